@@ -1,0 +1,10 @@
+namespace A
+{
+	/// <summary>
+	/// Exposes a single read-only LB value.
+	/// </summary>
+	public interface ACO
+	{
+		LB I { get; }
+	}
+}

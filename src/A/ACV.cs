@@ -1,0 +1,13 @@
+namespace A
+{
+	public sealed class ACV
+	{
+		public bool I;
+		public bool Z;
+		public ACV(bool canAfford, bool hasEnergy)
+		{
+			this.I = canAfford;
+			this.Z = hasEnergy;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace A
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public sealed class AchievementsBehaviour : MonoBehaviour
+    {
+    }
+}

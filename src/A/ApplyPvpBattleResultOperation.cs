@@ -1,0 +1,41 @@
+using GameLogic;
+using GameLogicSupport.Json;
+using JetBrains.Annotations;
+
+namespace A
+{
+    /// <summary>
+    /// Trophies is always set; Result is optional, and older payloads without it still apply
+    /// without adding history.
+    /// </summary>
+    public sealed class ApplyPvpBattleResultOperation : ZNF
+    {
+        [Json] public int Trophies;
+        [Json(Optional = true)] public PvpBattleResult Result;
+
+        [UsedImplicitly]
+        public ApplyPvpBattleResultOperation()
+        {
+        }
+
+        [PUF]
+        public ApplyPvpBattleResultOperation(string id, int trophies, PvpBattleResult result) : base(id)
+        {
+            Trophies = trophies;
+            Result = result;
+        }
+
+        public override PendingOperationType OperationType => PendingOperationType.ApplyPvpBattleResult;
+
+        /// <summary>
+        /// Only a present result is recorded; the trophy count itself is not applied here.
+        /// </summary>
+        public override void Z(HNF a)
+        {
+            if (Result != null)
+            {
+                a.XF.PA(Result);
+            }
+        }
+    }
+}

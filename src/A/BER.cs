@@ -1,0 +1,140 @@
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace A
+{
+	# pragma warning disable 1591
+	/// <summary>
+	/// The character screen. The selected name lives in PlayerPrefs, in this object and in the
+	/// synced data.
+	/// </summary>
+	public sealed class BER : DER
+	# pragma warning restore 1591
+	{
+		public TKR Behaviour;
+
+		private SPR data;
+		private OHR connection;
+
+		public bool IsDirty;
+		
+		private string transitionAtEnd;
+		
+		private TER manager;
+
+		/// <summary>
+		/// Returns whatever definition GetDefinition gives for the current name.
+		/// </summary>
+		public DPR Character => data.Master.Characters.GetDefinition(SelectedCharacterName);
+
+		private string selectedCharacterName;
+		public string SelectedCharacterName
+		{
+			get { return selectedCharacterName; }
+			private set { selectedCharacterName = value; }
+		}
+
+		public override string Name => "Character";
+		public override GameObject Content => Behaviour.gameObject;
+		public override bool IncludeInDirectActivitySwitching => true;
+		public override bool IsActive => true;
+		public override bool CloseParentOnAwake => true;
+		public override QER ActivityKind => QER.Basic;
+
+		public override void CreateActivity()
+		{
+			// Read from PlayerPrefs on every create, with "Base" as the fallback value. This
+			// overrides the synced value that Start applied.
+			SelectedCharacterName = PlayerPrefs.GetString("selected_character_name", "Base");
+			Behaviour.AddActivity(this);
+			Behaviour.gameObject.SetActive(true);
+			transitionAtEnd = null;
+		}
+		
+		public override void ResumeActivity()
+		{
+			base.ResumeActivity();
+			// A non-null transitionAtEnd means a transition was started before the activity left,
+			// so the appearance is reset when it returns.
+			if (transitionAtEnd != null)
+			{
+				Behaviour.CharacterAppearanceReset();
+			}
+
+			transitionAtEnd = null;
+		}
+		
+		public override void DestroyActivity()
+		{
+			Behaviour.gameObject.SetActive(false);
+			// Saved when the screen closes, so the next CreateActivity restores this choice.
+			PlayerPrefs.SetString("selected_character_name", SelectedCharacterName);
+		}
+		
+		[UsedImplicitly]
+		private void Start()
+		{
+			data = PVA.Get<SPR>();
+			connection = PVA.Get<OHR>();
+			manager = PVA.Get<TER>();
+			data.CharactersVariableChanged += OnCharactersDesynced;
+			connection.NetworkReconnected += OnCharactersResyncedSuccessfully;
+			PVA.Get<OER>().PauseChanged += OnGamePause;
+
+			// The synced selection wins in Start. Only when it is null does the character fall
+			// back to "Base", which is persisted everywhere.
+			if (data.SelectedCharacter.Value != null)
+			{
+				SelectedCharacterName = data.SelectedCharacter.Value;
+			}
+			else
+			{
+				SetInitialCharacterAppearance();
+			}
+		}
+
+		public void ChangeSelectedCharacter(string characterName)
+		{
+			SelectedCharacterName = characterName;
+			PlayerPrefs.SetString("selected_character_name", SelectedCharacterName);
+			data.SelectedCharacter.Value = characterName;
+		}
+
+		public DPR GetMasterCharacter(string name)
+		{
+			return data.Master.Characters.GetDefinition(name);
+		}
+
+		public void SetInitialCharacterAppearance()
+		{
+			ChangeSelectedCharacter("Base");
+		}
+		
+		public void TransitionTo(string characterName, float duration)
+		{
+			Behaviour.TransitionToCharacter(characterName, duration);
+			transitionAtEnd = characterName;
+		}
+
+		/// <summary>
+		/// Desync, reconnect and any real pause all mark the data as dirty for a later refresh.
+		/// </summary>
+		private void OnCharactersDesynced()
+		{
+			IsDirty = true;
+		}
+
+		private void OnCharactersResyncedSuccessfully(bool obj)
+		{
+			IsDirty = true;
+		}
+
+		private void OnGamePause(OER.PauseLength time)
+		{
+			if (time != OER.PauseLength.NoPause)
+			{
+				IsDirty = true;
+			}
+		}
+	}
+}

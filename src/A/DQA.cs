@@ -1,0 +1,54 @@
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace A
+{
+	public sealed class DQA : ORA
+	{
+		[SerializeField]
+		[UsedImplicitly]
+		private LHA CF;
+
+		[UsedImplicitly]
+		[SerializeField]
+		private AYA ZP;
+
+		[UsedImplicitly]
+		[SerializeField]
+		private DFF RF;
+
+		public override string TrackingId
+		{
+			get
+			{
+				return "AllianceRequestJoin";
+			}
+		}
+
+		public override LHA Frame
+		{
+			get
+			{
+				return CF;
+			}
+		}
+
+		/// <summary>
+		/// Falls back to the other text when the first one is null or empty.
+		/// </summary>
+		public string get_HVF()
+		{
+			if (string.IsNullOrEmpty(RF.get_AF()))
+			{
+				return RF.get_JF();
+			}
+			return RF.get_AF();
+		}
+
+		public void PFF(YPF alliance)
+		{
+			KHJ();
+			ZP.KI(alliance.Name);
+		}
+	}
+}

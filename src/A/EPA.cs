@@ -1,0 +1,81 @@
+using System;
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace A {
+    /// <summary>
+    /// Menu for choosing a building to construct on a lot. It also drives tutorial highlights on
+    /// the matching list entries.
+    /// </summary>
+    public sealed class EPA : MenuBase, IUIListener {
+        [UnityEngine.SerializeField, UsedImplicitly] private GPA _constructBuildingScreen;
+        [Inject] private GameSession _gameSession;
+        [Inject] private PlayerState _playerState;
+        [Inject] private TutorialController _tutorialController;
+
+        public override string TrackingId => "ConstructBuildingMenu";
+        public override UnityEngine.GameObject Root => _constructBuildingScreen.gameObject;
+        public override bool UsesLocalMenuAnimation => true;
+
+        public void Show(string positionId, GameController gameController) {
+            Require(ref _constructBuildingScreen);
+            _constructBuildingScreen.Init(this, positionId, gameController, _playerState.City);
+        }
+
+        public override void ShowUI() {
+            _constructBuildingScreen.gameObject.SetActive(true);
+        }
+
+        public override void HideUI() {
+            _constructBuildingScreen.gameObject.SetActive(false);
+        }
+
+        public void OnClose() {
+            UI.CloseScreen(null);
+        }
+
+        public void Tutorial() {
+            // With no active tutorial step, the menu is shown normally.
+            if (_tutorialController.CurrentStep == null) {
+                UI.ShowMenu();
+                return;
+            }
+
+            string trigger = _tutorialController.CurrentStep.Id;
+            // These step ids must match the tutorial data. Unknown ids show nothing and do not
+            // show the menu.
+            switch (trigger) {
+                case "construct_mine_menu":
+                    ShowTutorialFocus(trigger, "mine");
+                    break;
+                case "construct_iron_storage_menu":
+                    ShowTutorialFocus(trigger, "ironStorage");
+                    break;
+                case "construct_house_menu":
+                    ShowTutorialFocus(trigger, "house", true, ArrowPosition.Up, TextAnchor.MiddleCenter);
+                    break;
+                case "build_forge_menu":
+                    ShowTutorialFocus(trigger, "forge", false);
+                    break;
+                case "build_training_camp":
+                    ShowTutorialFocus(trigger, "trainingCamp", false, ArrowPosition.Down);
+                    break;
+            }
+        }
+
+        private void ShowTutorialFocus(string trigger, string buildingId, bool showArrow = true, ArrowPosition arrowDirection = ArrowPosition.Up, TextAnchor labelPosition = TextAnchor.UpperCenter) {
+            CPA button = _constructBuildingScreen.FindButton(buildingId);
+
+            // The list view may not have created the button yet, so this retries next frame. It
+            // keeps retrying every frame until the button exists.
+            if (button == null) {
+                this.InvokeNextFrame(new Action(Tutorial));
+            } else {
+                button.ShowOpeningAnimation();
+                // Completing the focus advances the tutorial. A null key hides the text label when
+                // showArrow is false.
+                UI.SetFocusRect(button.GetComponent<RectTransform>(), new Action(_tutorialController.CompleteStep), arrowDirection, LocalizedString.Get(showArrow ? LocalizationKeys.TutorialText(trigger) : null), labelPosition, true, true);
+            }
+        }
+    }
+}

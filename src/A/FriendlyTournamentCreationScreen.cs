@@ -1,0 +1,428 @@
+using Support;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.Annotations;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace A
+{
+    /// <summary>
+    /// Screen that creates a friendly tournament. Its view is initialised with the services on
+    /// every show, so Start must have run before the first show.
+    /// </summary>
+    public sealed class LLV : ALV
+    {
+        public UUV FV;
+
+        public override string PA {
+            get {
+                return "FriendlyTournamentCreation";
+            }
+        }
+
+        public override bool RA {
+            get {
+                return true;
+            }
+        }
+
+        public override bool QA {
+            get {
+                return true;
+            }
+        }
+
+        public override bool LA {
+            get {
+                return true;
+            }
+        }
+
+        public override GameObject EA {
+            get {
+                return this.FV.gameObject;
+            }
+        }
+
+        public override YLV DA {
+            get {
+                return YLV.Z;
+            }
+        }
+
+        private ELV screenManager;
+        private LDV dataProvider;
+        private QXV accountService;
+        private KCV session;
+        private FacebookLoginHelper facebookLoginHelper;
+
+        public override void XA() {
+            this.FV.TV(this, this.screenManager, this.dataProvider, this.accountService, this.session, this.facebookLoginHelper);
+            this.FV.gameObject.SetActive(true);
+        }
+
+        public override void ZA() {
+            this.FV.gameObject.SetActive(false);
+        }
+
+        [UsedImplicitly]
+        private void Start() {
+            this.screenManager = GNN.BV<ELV>();
+            this.dataProvider = GNN.BV<LDV>();
+            this.accountService = GNN.BV<QXV>();
+            this.session = GNN.BV<KCV>();
+            this.facebookLoginHelper = GNN.BV<FacebookLoginHelper>();
+        }
+
+        /// <summary>
+        /// Sets the selection screen's creating flag and re-renders it before the request, so the
+        /// list shows the creation in progress. OnTournamentCreated clears the flag again.
+        /// </summary>
+        public void FY(IMV arena, string tournamentName) {
+            this.screenManager.MV.QY(true, true);
+            this.session.DA(tournamentName, arena.I, this.OnTournamentCreated);
+            
+            DTV.MV(EventCategory.FriendlyTournaments, "CreatedTournament", arena.I);
+
+            String triggerName = "Create Friendly Tournament";
+            Dictionary<string, object> nameValueAttributes = new Dictionary<string, object>();
+            nameValueAttributes.Add("Arena", arena);
+            WOV.SV(triggerName, nameValueAttributes);
+        }
+
+        /// <summary>
+        /// Merges the returned tournaments into the selection screen, clears its creating flag and
+        /// renders.
+        /// </summary>
+        private void OnTournamentCreated(List<YMV> tournaments) {
+            this.screenManager.MV.OY(tournaments, true, true);
+        }
+    }
+
+    /// <summary>
+    /// Screen listing friendly tournaments. It keeps them keyed by id, so re-fetched entries
+    /// replace older ones instead of adding duplicates.
+    /// </summary>
+    public sealed class XLV : ALV
+    {
+        public NJV FV;
+        /// <summary>
+        /// True when the selected tournament has passed its YV time by session time. A missing
+        /// selection yields YMV.HV, so the result then depends on that value.
+        /// </summary>
+        public bool YY {
+            get {
+                return this.CY(this.IY());
+            }
+        }
+
+        public override string PA {
+            get {
+                return "FriendlyTournamentSelection";
+            }
+        }
+
+        public override bool RA {
+            get {
+                return true;
+            }
+        }
+
+        public override bool QA {
+            get {
+                return true;
+            }
+        }
+
+        public override bool LA {
+            get {
+                return true;
+            }
+        }
+
+        public override GameObject EA {
+            get {
+                return this.FV.gameObject;
+            }
+        }
+
+        public override YLV DA {
+            get {
+                return YLV.Z;
+            }
+        }
+
+        public bool CreatingRoom {
+            get;
+            private set;
+        }
+
+        private string selectedTournamentId;
+        private ELV screenManager;
+        private LDV dataProvider;
+        private KCV session;
+        private SGV tournamentService;
+        private bool loaded;
+        private bool hadOpenFlagged;
+        private bool renderPending;
+        private KTV notifications;
+
+        private Dictionary<string, YMV> tournaments = new Dictionary<string, YMV>(); // note: dictionary enumeration ordering is unspecified/by insertion order
+
+        /// <summary>
+        /// A selected id that is no longer in the dictionary schedules OnMissingTournament through
+        /// KNN.I and returns YMV.HV, so callers always get a non-null value. A null
+        /// selectedTournamentId makes TryGetValue throw.
+        /// </summary>
+        public YMV IY() {
+            YMV result;
+            if (!this.tournaments.TryGetValue(this.selectedTournamentId, out result)) {
+                KNN.I(this, this.OnMissingTournament);
+                return YMV.HV;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Shows the screen and starts a refresh. A render deferred while the screen was hidden is
+        /// drawn only once data has been loaded at least once.
+        /// </summary>
+        public override void XA() {
+            this.FV.QV(this, this.dataProvider);
+            this.XY(null, true);
+            this.FV.gameObject.SetActive(true);
+            if (this.renderPending && this.loaded) {
+                this.FV.OV(new List<YMV>(this.tournaments.Values));
+                this.renderPending = false;
+            }
+            if (!this.session.HI("FriendlyTournaments")) {
+                this.session.QI("FriendlyTournaments");
+            }
+            if (!this.session.HI("FriendlyTournaments2")) {
+                this.session.QI("FriendlyTournaments2");
+            }
+        }
+
+        public override void ZA() {
+            this.FV.gameObject.SetActive(false);
+        }
+
+        [UsedImplicitly]
+        private void Start() {
+            this.screenManager = GNN.BV<ELV>();
+            this.dataProvider = GNN.BV<LDV>();
+            this.session = GNN.BV<KCV>();
+            this.tournamentService = GNN.BV<SGV>();
+            this.notifications = GNN.BV<KTV>();
+            this.session.BN += this.OnSessionChanged;
+            this.session.VN += this.ResetTournaments;
+            this.notifications.FV += this.OnNotification;
+            
+            GNN.BV<BLV>().XV += this.OnPause;
+        }
+
+        /// <summary>
+        /// Drops all cached tournaments and marks the data as not loaded, so the next refresh
+        /// always applies. Rendering is deferred because the screen may be hidden.
+        /// </summary>
+        private void ResetTournaments() {
+            this.loaded = false;
+            this.tournaments = new Dictionary<string, YMV>();
+            this.QY(false, true);
+        }
+
+        // Actions
+
+        public void EY() {
+            this.screenManager.RN();
+        }
+
+        public void RY() {
+            this.screenManager.QN();
+        }
+
+        public void HY(YMV tournament) {
+            this.selectedTournamentId = tournament.I;
+            this.screenManager.ON();
+        }
+
+        // Public API - updates state and renderers as appropriate
+
+        public void QY(bool creating = false, bool render = true) {
+            if (creating) {
+                CreatingRoom = true;
+            }
+            this.hadOpenFlagged = this.HasOpenFlagged();
+            if (render) {
+                this.FV.OV(new List<YMV>(this.tournaments.Values));
+            } else {
+                this.renderPending = true;
+            }
+        }
+
+        /// <summary>
+        /// NotifyIfLeaderChanged must run before the entry is overwritten, since it compares
+        /// against the stored copy. An unknown id is simply added and raises no notification.
+        /// </summary>
+        public void OY(List<YMV> updated, bool finishedCreating = false, bool render = true) {
+            if (finishedCreating) {
+                CreatingRoom = false;
+            }
+            foreach (YMV tournament in updated) {
+                NotifyIfLeaderChanged(tournament);
+                this.tournaments[tournament.I] = tournament;
+            }
+            this.QY(false, render);
+        }
+
+        public void SY() {
+            CreatingRoom = false;
+        }
+
+        // Logic
+
+        private void NotifyIfLeaderChanged(YMV tournament) {
+            YMV existing;
+            if (this.tournaments.TryGetValue(tournament.I, out existing) && !HasFlaggedLeader(existing) && HasFlaggedLeader(tournament)) {
+                this.notifications.YV(KTV.EventType.Z, new PZV("dialog.notifications.message.tournaments"), "FriendlyTournaments", DialogImage.Z);
+            }
+        }
+
+        /// <summary>
+        /// The leader is the result with the lowest nonzero time. Results whose time is roughly 0
+        /// count as not yet raced. With no timed results, there is no leader and the result is
+        /// false.
+        /// </summary>
+        private static bool HasFlaggedLeader(YMV tournament) {
+            UXV leader = tournament.RV.Where(new Func<UXV, bool>(HasTime)).OrderBy(new Func<UXV, float>(GetTime)).FirstOrDefault<UXV>();
+            return leader != null && leader.RV;
+        }
+
+        /// <summary>
+        /// Shows the loading indicator only before the first successful load. The update is applied
+        /// when nothing is loaded yet, when the content hash differs, or when the open-and-flagged
+        /// state changed. A time-driven close can leave the hash unchanged and still needs a
+        /// re-render. The loaded flag is set only when rendering, so a non-rendering first fetch
+        /// will apply again next time. A failed fetch only logs and leaves the indicator as it is.
+        /// </summary>
+        public void XY(Action onChanged = null, bool render = true, bool forceRefresh = false) {
+            this.FV.MV(!this.loaded);
+            this.tournamentService.FN(delegate(List<YMV> fetched) {
+                if (!this.loaded || !this.IsSameData(new List<YMV>(this.tournaments.Values), fetched) || this.hadOpenFlagged != this.HasOpenFlagged()) {
+                    if (HMV.AN) {
+                        Debug.Log("Tournaments refreshed!");
+                    }
+                    // Expired entries are pruned before the merge, but fetched entries are still
+                    // added even if already expired.
+                    this.RemoveExpired();
+                    this.OY(fetched, false, render);
+                    GVN.I(onChanged);
+                } else if (HMV.AN) {
+                    Debug.Log("Same data, nothing to refresh!");
+                }
+                if (!this.loaded && render) {
+                    this.loaded = true;
+                    this.FV.MV(false);
+                }
+            }, delegate {
+                Debug.LogWarning("Failed to refresh friendly tournaments.");
+            }, forceRefresh);
+        }
+
+        private void RemoveExpired() {
+            // The list is copied first, because removing from the dictionary while enumerating
+            // Values would throw.
+            List<YMV> list = this.tournaments.Values.Where(new Func<YMV, bool>(this.GY)).ToList<YMV>();
+            using (List<YMV>.Enumerator enumerator = list.GetEnumerator()) {
+                while (enumerator.MoveNext()) {
+                    YMV current = enumerator.Current;
+                    this.tournaments.Remove(current.I);
+                }
+            }
+        }
+
+        public int KY() {
+            List<YMV> list = this.tournaments.Values.Where(new Func<YMV, bool>(this.IsOpen)).ToList<YMV>();
+            return list.Count;
+        }
+
+        private bool HasOpenFlagged() {
+            return this.tournaments.Values.Any(new Func<YMV, bool>(this.IsOpenAndFlagged));
+        }
+
+        // Predicates
+
+        public bool GY(YMV tournament) {
+            // Expired once session time reaches PV. This predicate is used for removal, separate
+            // from CY below.
+            return this.session.BY() >= tournament.PV;
+        }
+
+        public bool CY(YMV tournament) {
+            return this.session.BY() >= tournament.YV;
+        }
+
+        private bool IsSameData(List<YMV> current, List<YMV> fetched) {
+            return this.ComputeHash(current) == this.ComputeHash(fetched);
+        }
+
+        /// <summary>
+        /// Hash over each tournament's VN(false) in enumeration order. The same data in a different
+        /// order can therefore hash differently and only causes an extra refresh.
+        /// </summary>
+        private uint ComputeHash(List<YMV> list) {
+            GZV hasher = new GZV(GZV.HashType.BV, false, false);
+            foreach (YMV player in list) {
+                hasher.QV(String.Empty, player.VN(false));
+            }
+            return hasher.SV();
+        }
+
+        private void OnMissingTournament() {
+            this.session.AI();
+        }
+
+        private void OnSessionChanged(bool reset) {
+            if (reset) {
+                this.ResetTournaments();
+            }
+        }
+
+        /// <summary>
+        /// Forced refresh only while the screen is in the ILV.BV status, so hidden screens do not
+        /// fetch on every notification.
+        /// </summary>
+        private void OnNotification(Support.SGNotificationType type) {
+            if (base.Status == ILV.BV && (type == SGNotificationType.Z || type == SGNotificationType.I)) {
+                this.XY(null, true, true);
+            }
+        }
+
+        private void OnPause(BLV.PauseLength length) {
+            if(base.Status == ILV.BV) {
+                this.XY(null, true, true);
+            }
+        }
+
+        // LINQ functions
+
+        private static bool HasTime(UXV result) {
+            return !Mathf.Approximately(result.VV, 0f);
+        }
+
+        private static float GetTime(UXV result) {
+            return result.VV;
+        }
+
+        private bool IsOpen(YMV tournament) {
+            return !this.CY(tournament);
+        }
+
+        private bool IsOpenAndFlagged(YMV tournament) {
+            return tournament.Z && !this.CY(tournament);
+        }
+    }
+}

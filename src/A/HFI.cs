@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+namespace A {
+  /// <summary>
+  /// KA returns the list as IList, so callers should not rely on List-only members.
+  /// </summary>
+  public interface HFI {
+    int Z {
+      get;
+    }
+
+    IList<SFI> KA();
+
+    void AA(SFI p0);
+
+    void FA(TFI p0);
+
+    void IA(UFI p0);
+
+    void JA(OFI p0);
+  }
+}

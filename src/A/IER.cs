@@ -1,0 +1,10 @@
+namespace A
+{
+    [Renamable()]
+    public enum IER
+    {
+        None    ,
+        Unknown ,
+        Loading
+    }
+}

@@ -1,0 +1,15 @@
+using GameLogic;
+
+namespace A
+{
+    /// <summary>
+    /// Ascends a single owned hero, picked by its owned-hero id.
+    /// </summary>
+    public sealed class KBF : DNF
+    {
+        [GameLogicSupport.Json.Json]
+        public string OwnedHeroIdToAscend;
+
+        public override OperationType OperationType => OperationType.AscendHero;
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+
+namespace A {
+    /// <summary>
+    /// Every flag defaults to true and Feature defaults to "default", so a bare usage turns all
+    /// flags on. Several may sit on one target, and subclasses do not inherit it.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum |
+                    AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Event |
+                    AttributeTargets.Interface | AttributeTargets.Parameter | AttributeTargets.Delegate,
+        AllowMultiple = true, Inherited = false)]
+    public sealed class ObfuscationAttribute : Attribute {
+        public bool Exclude {
+            get { return _exclude; }
+            set { _exclude = value; }
+        }
+
+        public string Feature {
+            get { return _feature; }
+            set { _feature = value; }
+        }
+
+        public bool ApplyToMembers {
+            get { return _applyToMembers; }
+            set { _applyToMembers = value; }
+        }
+
+        public bool StripAfterObfuscation {
+            get { return _strip; }
+            set { _strip = value; }
+        }
+		
+        private bool _applyToMembers = true;
+        private bool _exclude = true;
+        private string _feature = "default";
+        private bool _strip = true;
+    }
+}

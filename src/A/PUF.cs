@@ -1,0 +1,9 @@
+using System;
+
+namespace A {
+
+[JetBrains.Annotations.MeansImplicitUse]
+public sealed class PUF : Attribute {
+}
+
+}

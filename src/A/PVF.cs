@@ -1,0 +1,13 @@
+using GameLogic;
+using GameLogicSupport.Json;
+
+namespace A
+{
+    /// <summary>
+    /// Carries no parameters. The operation type alone identifies the rematch request.
+    /// </summary>
+    public sealed class PVF : DNF
+    {
+        public override OperationType OperationType => OperationType.RematchPvpRaid;
+    }
+}

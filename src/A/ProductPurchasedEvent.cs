@@ -1,0 +1,19 @@
+using GameLogic;
+
+namespace A
+{
+    /// <summary>
+    /// Carries the purchased product's config so listeners can read its type and contents.
+    /// </summary>
+    public sealed class ProductPurchasedEvent : GNF
+    {
+        public readonly OCI Product;
+
+        public ProductPurchasedEvent(OCI product)
+        {
+            Product = product;
+        }
+
+        public override GameProgressEventType VA => GameProgressEventType.ProductPurchased;
+    }
+}

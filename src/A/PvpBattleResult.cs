@@ -1,0 +1,54 @@
+using GameLogicSupport.Json;
+
+namespace A
+{
+    public sealed class PvpBattleResult
+    {
+        [Json] public long ServerTime;
+
+        [Json] private VNF _attacker;
+        [Json] public int TrophyDelta;
+        [Json] public int FoodDelta;
+        [Json] public int IronDelta;
+        [Json] public bool Revenged;
+        [Json] public bool IsDefense;
+        [Json(Optional = true)] private bool _opponentRevenge;
+
+        /// <summary>
+        /// Backed by a private field so the serializer keeps the attacker.
+        /// </summary>
+        public VNF Attacker
+        {
+            get { return _attacker; }
+            set { _attacker = value; }
+        }
+
+        public bool IsOpponentRevenge => _opponentRevenge;
+
+        public bool IsVictory => TrophyDelta > 0;
+
+        /// <summary>
+        /// Only lost defenses can be revenged, and never a loss that was itself the opponent's
+        /// revenge.
+        /// </summary>
+        public bool CanBeRevenged => IsDefense && !IsVictory && !IsOpponentRevenge;
+
+        [JetBrains.Annotations.UsedImplicitlyAttribute]
+        public PvpBattleResult()
+        {
+        }
+
+        public PvpBattleResult(long serverTime, VNF attacker, int trophyDelta, int foodDelta, int ironDelta, bool isDefense, bool opponentRevenge)
+        {
+            ServerTime = serverTime;
+            Attacker = attacker;
+            TrophyDelta = trophyDelta;
+            FoodDelta = foodDelta;
+            IronDelta = ironDelta;
+            IsDefense = isDefense;
+            // New results always start un-revenged.
+            Revenged = false;
+            _opponentRevenge = opponentRevenge;
+        }
+    }
+}

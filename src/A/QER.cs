@@ -1,0 +1,8 @@
+namespace A {
+    [Renamable]
+    public enum QER {
+        Handshake = 0,
+        BadHandshake = 1,
+        GotHandshake = 2
+    }
+}

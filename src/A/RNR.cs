@@ -1,0 +1,5 @@
+namespace A {
+    public interface RNR {
+        NNR I(ONR context, int keySize, int macSize);
+    }
+}

@@ -1,0 +1,10 @@
+namespace A {
+  /// <summary>
+  /// Adds a YIA to what HIA already gives.
+  /// </summary>
+  public interface SIA: HIA {
+    YIA EA {
+      get;
+    }
+  }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace A
+{
+	/// <summary>
+	/// Marker attribute with no members.
+	/// </summary>
+	public sealed class VNN : PropertyAttribute
+	{
+	}
+}

@@ -1,0 +1,12 @@
+namespace A
+{
+    public sealed class WBF : QZF
+    {
+        public override GameLogic.Battle.BattleActionType ActionType => GameLogic.Battle.BattleActionType.ReviveHeroes;
+
+        public override string ToString()
+        {
+            return "Revive heroes";
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using GameLogic;
+using GameLogic.Base;
+using GameLogic.TrainingCamp;
+
+namespace A {
+  /// <summary>
+  /// This mirrors MAI with ZRI and TrainingAmountChange in place of NAI and CraftingAmountChange.
+  /// </summary>
+  public interface WRI: HZF {
+    TrainingCampAction Action {
+      get;
+    }
+
+    TNF HF {
+      get;
+    }
+
+    ZRI ActiveRecipe {
+      get;
+    }
+
+    OperationResult UF(string p0);
+
+    OperationResult YF();
+
+    OperationResult OF(string p0);
+
+    OperationResult XF(TrainingAmountChange p0);
+
+    OperationResult TF();
+  }
+}

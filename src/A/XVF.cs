@@ -1,0 +1,29 @@
+using GameLogic;
+using GameLogic.Map;
+
+namespace A {
+  /// <summary>
+  /// IA and JA share the LevelId signature, so a mix-up still compiles.
+  /// </summary>
+  public interface XVF {
+    PZF BattleData {
+      get;
+    }
+
+    HBF RaidOpponent {
+      get;
+    }
+
+    HBF IA(LevelId p0);
+
+    HBF JA(LevelId p0);
+
+    OperationResult EA();
+
+    MDF CA();
+
+    int LastTeamIdUsed {
+      get;
+    }
+  }
+}

@@ -1,0 +1,36 @@
+using GameLogic;
+
+namespace A {
+	/// <summary>
+	/// Per-row data for the construct list. A locked context has a null building, settings and
+	/// client data.
+	/// </summary>
+	public sealed class YPA {
+		public BuildingTemplate Building;
+		public BuildingSettings Settings;
+		public CityData.BuildingClientData Context;
+		public OperationResult Result;
+		public int Level;
+		public bool ShowLevel;
+        public bool IsLocked;
+
+        public YPA(BuildingTemplate building, BuildingSettings settings, CityData.BuildingClientData context, OperationResult result, int level, bool showLevel) {
+			Building = building;
+			Settings = settings;
+			Level = level;
+			Context = context;
+			Result = result;
+			ShowLevel = showLevel;
+		}
+
+        /// <summary>
+        /// A locked entry reports ItemUnavailable at level 1, so rows built from it render as not
+        /// ready.
+        /// </summary>
+        public static YPA LockedContext() {
+			return new YPA(null, null, null, OperationResult.ItemUnavailable, 1, true) {
+                IsLocked = true
+			};
+		}
+	}
+}

@@ -1,0 +1,25 @@
+namespace A {
+  /// <summary>
+  /// Unassigned static byte fields start at 0 and compare equal until assigned.
+  /// </summary>
+  public static class YTF {
+    public static byte I;
+    public static byte Z;
+    public static byte KA;
+    public static byte AA;
+    public static byte FA;
+    public static byte IA;
+    public static byte JA;
+    public static byte EA;
+    public static byte CA;
+    public static byte RA;
+    public static byte HA;
+    public static byte GA;
+    public static byte YA;
+    public static byte SA;
+    public static byte WA;
+    public static byte TA;
+    public static byte UA;
+    public static byte OA;
+  }
+}

@@ -1,0 +1,9 @@
+namespace A
+{
+    public interface ZHV
+    {
+        string I(object value);
+
+        System.Collections.Generic.IDictionary<string, object> Z(string json);
+    }
+}

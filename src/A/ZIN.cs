@@ -1,0 +1,7 @@
+namespace A
+{
+    /// <summary>
+    /// Gets the close reason as text.
+    /// </summary>
+    public delegate void ZIN(EOV webSocket, string reason);
+}

@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Networking;
+using Networking.Main;
+using Support;
+using UnityEngine;
+
+namespace A
+{
+	/// <summary>
+	/// Holds the player's timed quests as last sent by the server, keeps them refreshed and tracks
+	/// which quest ids have been seen.
+	/// </summary>
+	public sealed class ZRF : TLF
+	{
+		[SXF]
+		private ALA session;
+
+		[SXF]
+		private OWA services;
+
+		[SXF]
+		private KUF connection;
+
+		private int requestCooldown;
+
+		private readonly IndexedDictionary<int, WEI> activeQuests = new IndexedDictionary<int, WEI>();
+		private List<int> seenQuestIds = new List<int>();
+
+		private static readonly AXF SeenQuestsSetting = new AXF("seen_quests", string.Empty);
+
+		public event Action BXA;
+
+		public bool get_EZF() // has_quest_requirements
+		{
+			// Quests are active only with a session, quests enabled in config, and an XP level at
+			// or above the required level.
+			return this.session.get_LIJ() && this.GetQuestConfig().Enabled && !(this.session.get_RXF().get_DA().XpLevel < this.services.get_PA().Quests.PlayerLevelRequirement);
+		}
+
+		private GEI GetQuestConfig() // quest_config
+		{
+			return this.services.get_PA().Quests;
+		}
+
+		public List<WEI> get_WZI() // active_quests
+		{
+			return this.activeQuests.Values.ToList<WEI>();
+		}
+
+		public bool get_TZI() // has_free_daily_quest
+		{
+			// True if any active quest belongs to a free quest line.
+			return this.get_WZI().Any(this.IsFreeQuest);
+		}
+
+		public YEI CTI(string questLineId) // quest_line_by_id
+		{
+			if (!string.IsNullOrEmpty(questLineId))
+			{
+				YEI result;
+				if (this.GetQuestConfig().QuestLines.TryGetValue(questLineId, out result))
+				{
+					return result;
+				}
+			}
+			return null;
+		}
+
+		public WEI UZI(int questId) // active_quest_by_id
+		{
+			WEI result;
+			if (this.activeQuests.TryGetValue(questId, out result))
+			{
+				return result;
+			}
+			return null;
+		}
+
+		public YEI OZI(int questId) // quest_line_for_id
+		{
+			WEI quest = this.UZI(questId);
+			if (quest == null)
+			{
+				return null;
+			}
+			return this.CTI(quest.QuestLineId);
+		}
+
+		protected override void Initialize()
+		{
+			this.session.add_SL(new Action<WNF, UpdateProgressReason>(this.OnProgressUpdated));
+			this.session.add_WL(new Action(this.OnSecondTick));
+			this.connection.TEJ<GetActiveQuestsResponse>(new Action<GetActiveQuestsResponse>(this.OnActiveQuestsResponse));
+			base.Initialize();
+		}
+
+		private void RequestActiveQuests() // send_quest_list_request
+		{
+			// Requests are throttled by a countdown decremented once per second tick; while it is
+			// above zero, calls are ignored.
+			if (this.requestCooldown <= 0)
+			{
+				// The cooldown is set before the connection check, so an offline attempt still
+				// waits 30 ticks before trying again.
+				this.requestCooldown = 30;
+				if (!this.connection.get_FEJ())
+				{
+					return;
+				}
+				this.connection.UEJ<GetActiveQuestsRequest>(new GetActiveQuestsRequest(), true);
+			}
+		}
+
+		public bool LZI(int questId) // time_has_passed_for_quest
+		{
+			WEI quest;
+			// An unknown id counts as expired, so callers treat a quest that vanished after a
+			// refresh the same as one that ran out.
+			return !this.activeQuests.TryGetValue(questId, out quest) || quest.ExpirationTime < OTF.get_JA();
+		}
+
+		private void SetActiveQuests(List<WEI> quests) // set_active_quests
+		{
+			// The server list fully replaces the local one; a duplicate Id in the response makes
+			// Add throw.
+			this.activeQuests.Clear();
+			foreach (WEI current in quests)
+			{
+				this.activeQuests.Add(current.Id, current);
+			}
+			this.PassActiveQuestIds();
+			BOF.I(this.BXA);
+		}
+
+		private void OnProgressUpdated(WNF player, UpdateProgressReason reason) // on_player_data_update
+		{
+			this.RequestActiveQuests();
+		}
+
+		private void PassActiveQuestIds()
+		{
+			if (!this.session.get_LIJ())
+			{
+				return;
+			}
+			this.session.ALF(this.activeQuests.Keys.ToList<int>());
+		}
+
+		private void OnSecondTick() // per_second_update
+		{
+			if (!this.get_EZF())
+			{
+				return;
+			}
+			// Fewer than two active quests, or any expired one, triggers a refresh; the cooldown
+			// keeps this to at most one request per 30 ticks.
+			int count = this.activeQuests.Count;
+			if (this.requestCooldown > 0)
+			{
+				this.requestCooldown--;
+			}
+			if (count < 2)
+			{
+				this.RequestActiveQuests();
+				return;
+			}
+			long now = OTF.get_JA();
+			for (int i = 0; i < count; i++)
+			{
+				if (this.activeQuests.GetAt(i).Value.ExpirationTime < now)
+				{
+					this.RequestActiveQuests();
+					return;
+				}
+			}
+		}
+
+		public int PZI() // unseen_quest_count
+		{
+			this.LoadSeenQuests();
+			return this.activeQuests.Count(delegate(KeyValuePair<int, WEI> entry)
+			{
+				return !this.seenQuestIds.Contains(entry.Key);
+			});
+		}
+
+		public void ZZI() // mark_quests_as_seen
+		{
+			this.LoadSeenQuests();
+			foreach (int current in this.activeQuests.Keys)
+			{
+				if (!this.seenQuestIds.Contains(current))
+				{
+					this.seenQuestIds.Add(current);
+				}
+			}
+			// Only one id is dropped per call, so if several new quests are added at once the list
+			// can stay above five.
+			if (this.seenQuestIds.Count > 5)
+			{
+				this.seenQuestIds.RemoveAt(0);
+			}
+			ZRF.SeenQuestsSetting.set_AA(JOF.DA(this.seenQuestIds, null).BF(false));
+		}
+
+		private void LoadSeenQuests()
+		{
+			// A non-empty list is taken as already loaded; with nothing seen yet, the stored
+			// setting is read again on every call.
+			if (this.seenQuestIds.Count > 0)
+			{
+				return;
+			}
+			NXF json = new NXF(ZRF.SeenQuestsSetting.get_AA(), -2, false, false);
+			this.seenQuestIds = JOF.UA<List<int>>(json);
+		}
+
+		private bool IsFreeQuest(WEI quest) // is_quest_free
+		{
+			// Throws if the quest line id is not in the config, because CTI then returns null.
+			return this.CTI(quest.QuestLineId).get_KA();
+		}
+
+		private void OnActiveQuestsResponse(GetActiveQuestsResponse response) // on_get_active_quests_response
+		{
+			this.SetActiveQuests(response.ActiveQuestLines);
+		}
+	}
+}

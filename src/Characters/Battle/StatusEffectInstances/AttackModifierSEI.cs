@@ -1,0 +1,43 @@
+namespace Characters.Battle.StatusEffectInstances
+{
+    using GameLogic.Battle;
+    using GameLogic.Characters;
+    using GameLogic.Characters.StatusEffects;
+    using GameLogic.Expressions;
+    using GameLogic.Expressions.Values;
+    using Support;
+    using Characters.Battle.StatusEffects;
+
+    /// <summary>
+    /// Runtime attack multiplier that scales linearly with effect level.
+    /// </summary>
+    public sealed class AttackModifierSEI : TimeBasedStatusEffectInstance
+    {
+        public AttackModifierSEI(AttackModifierStatusEffect definition, int level, int turnsDuration)
+            : base(definition, level, turnsDuration)
+        {
+
+        }
+
+        public int AttackMultiplierPerMil
+        {
+            get
+            {
+                AttackModifierStatusEffect definition = (AttackModifierStatusEffect)this.definition;
+                // For example, 1200 + 50 × (3 - 1) gives 1300, which is 1.3× attack.
+                return definition.AttackMultiplierPerMil + definition.AttackMultiplierIncrementPerLevelPerMil * (this.Level - 1);
+            }
+        }
+
+        public override string GetValue(string parameter)
+        {
+            if (parameter == "attack")
+            {
+                // Shown as a multiplier percentage, unlike the additive accuracy and crit values.
+                return FormatUtils.ConvertMultiplierToPercentageString(AttackMultiplierPerMil);
+            }
+
+            return base.GetValue(parameter);
+        }
+    }
+}

@@ -1,0 +1,42 @@
+namespace Characters.Battle.StatusEffectInstances
+{
+    using GameLogic.Battle;
+    using GameLogic.Characters;
+    using GameLogic.Characters.StatusEffects;
+    using GameLogic.Expressions;
+    using GameLogic.Expressions.Values;
+    using Support;
+    using Characters.Battle.StatusEffects;
+
+    /// <summary>
+    /// Runtime dodge buff that scales linearly with level.
+    /// </summary>
+    public sealed class DodgeModifierSEI : TimeBasedStatusEffectInstance
+    {
+        public DodgeModifierSEI(DodgeModifierStatusEffect definition, int level, int turnsDuration)
+            : base(definition, level, turnsDuration)
+        {
+        }
+
+        public int DodgeIncrementPerMil
+        {
+            get
+            {
+                DodgeModifierStatusEffect definition = (DodgeModifierStatusEffect)this.definition;
+                // For example, 100 + 25 × (3 - 1) gives 150 per-mil, which is 15%.
+                return definition.DodgeIncrementPerMil + definition.DodgeIncrementPerLevelPerMil * (this.Level - 1);
+            }
+        }
+
+        public override string GetValue(string parameter)
+        {
+            if (parameter == "dodge")
+            {
+                // Shown as a plain percentage, not as a multiplier.
+                return FormatUtils.ConvertMillimilsToPercentageString(this.DodgeIncrementPerMil);
+            }
+
+            return base.GetValue(parameter);
+        }
+    }
+}

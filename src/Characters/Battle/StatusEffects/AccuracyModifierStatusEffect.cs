@@ -1,0 +1,27 @@
+namespace Characters.Battle.StatusEffects
+{
+    using GameLogic.Battle;
+    using GameLogic.Characters.StatusEffects;
+    using GameLogic.Expressions;
+    using GameLogicSupport.Json;
+
+    /// <summary>
+    /// Accuracy increase in per-mil, added on top of the stat. The per-level value applies from
+    /// level 2 onward.
+    /// </summary>
+    public sealed class AccuracyModifierStatusEffect : TimeBasedStatusEffect
+    {
+        [Json]
+        public int AccuracyIncrementPerMil;
+        [Json]
+        public int AccuracyIncrementPerLevelPerMil;
+
+        public override StatusEffectType StatusEffect
+        {
+            get
+            {
+                return StatusEffectType.AccuracyModifier;
+            }
+        }
+    }
+}

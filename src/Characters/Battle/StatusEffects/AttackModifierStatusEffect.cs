@@ -1,0 +1,27 @@
+namespace Characters.Battle.StatusEffects
+{
+    using GameLogic.Battle;
+    using GameLogic.Characters.StatusEffects;
+    using GameLogic.Expressions;
+    using GameLogicSupport.Json;
+
+    /// <summary>
+    /// Attack multiplier in per-mil, where 1000 means unchanged. The per-level increment applies
+    /// from level 2 onward.
+    /// </summary>
+    public sealed class AttackModifierStatusEffect : TimeBasedStatusEffect
+    {
+        [Json]
+        public int AttackMultiplierPerMil;
+        [Json]
+        public int AttackMultiplierIncrementPerLevelPerMil;
+
+        public override StatusEffectType StatusEffect
+        {
+            get
+            {
+                return StatusEffectType.AttackModifier;
+            }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+namespace Characters.Battle.StatusEffects
+{
+    using GameLogic.Battle;
+    using GameLogic.Characters.StatusEffects;
+    using GameLogicSupport.Json;
+
+    /// <summary>
+    /// Flat damage per turn, plus a flat increment per level above 1.
+    /// </summary>
+    public sealed class BleedStatusEffect : TimeBasedStatusEffect
+    {
+        [Json]
+        public int DamagePerTurn;
+        [Json]
+        public int DamageIncrementPerLevel;
+
+        public override StatusEffectType StatusEffect
+        {
+            get
+            {
+                return StatusEffectType.Bleeding;
+            }
+        }
+    }
+}

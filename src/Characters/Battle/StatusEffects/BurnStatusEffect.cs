@@ -1,0 +1,25 @@
+namespace Characters.Battle.StatusEffects
+{
+    using GameLogic.Battle;
+    using GameLogic.Characters.StatusEffects;
+    using GameLogicSupport.Json;
+
+    /// <summary>
+    /// Damage per turn is a per-mil fraction of a source stat supplied when the effect is applied.
+    /// </summary>
+    public sealed class BurnStatusEffect : TimeBasedStatusEffect
+    {
+        [Json]
+        public int DamageMultiplierPerMil;
+        [Json]
+        public int DamageMultiplierIncrementPerLevelPerMil;
+
+        public override StatusEffectType StatusEffect
+        {
+            get
+            {
+                return StatusEffectType.Burn;
+            }
+        }
+    }
+}

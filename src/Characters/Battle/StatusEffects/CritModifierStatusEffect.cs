@@ -1,0 +1,26 @@
+namespace Characters.Battle.StatusEffects
+{
+    using GameLogic.Battle;
+    using GameLogic.Characters.StatusEffects;
+    using GameLogic.Expressions;
+    using GameLogicSupport.Json;
+
+    /// <summary>
+    /// Additive crit chance in per-mil, with a per-level increment from level 2 onward.
+    /// </summary>
+    public sealed class CritModifierStatusEffect : TimeBasedStatusEffect
+    {
+        [Json]
+        public int CritIncrementPerMil;
+        [Json]
+        public int IncrementPerLevelPerMil;
+
+        public override StatusEffectType StatusEffect
+        {
+            get
+            {
+                return StatusEffectType.CritModifier;
+            }
+        }
+    }
+}

@@ -1,0 +1,27 @@
+namespace Characters.Battle.StatusEffects
+{
+    using GameLogic.Battle;
+    using GameLogic.Characters.StatusEffects;
+    using GameLogic.Expressions;
+    using GameLogicSupport.Json;
+
+    /// <summary>
+    /// Fraction of incoming damage deflected, in per-mil, with a per-level increment from level 2
+    /// onward.
+    /// </summary>
+    public sealed class DamageDeflectionStatusEffect : TimeBasedStatusEffect
+    {
+        [Json]
+        public int DamageDeflectionPerMil;
+        [Json]
+        public int DamageDeflectionPerLevelPerMil;
+
+        public override StatusEffectType StatusEffect
+        {
+            get
+            {
+                return StatusEffectType.DamageDeflection;
+            }
+        }
+    }
+}

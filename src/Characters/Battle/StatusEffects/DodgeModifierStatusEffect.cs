@@ -1,0 +1,26 @@
+namespace Characters.Battle.StatusEffects
+{
+    using GameLogic.Battle;
+    using GameLogic.Characters.StatusEffects;
+    using GameLogic.Expressions;
+    using GameLogicSupport.Json;
+
+    /// <summary>
+    /// Additive dodge chance in per-mil, with a per-level increment from level 2 onward.
+    /// </summary>
+    public sealed class DodgeModifierStatusEffect : TimeBasedStatusEffect
+    {
+        [Json]
+        public int DodgeIncrementPerMil;
+        [Json]
+        public int DodgeIncrementPerLevelPerMil;
+
+        public override StatusEffectType StatusEffect
+        {
+            get
+            {
+                return StatusEffectType.DodgeModifier;
+            }
+        }
+    }
+}

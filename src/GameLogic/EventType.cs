@@ -1,0 +1,6 @@
+namespace GameLogic {
+  public enum EventType {
+    Major = 0,
+    MonthlyHero = 1
+  }
+}

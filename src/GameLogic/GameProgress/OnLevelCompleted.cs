@@ -1,0 +1,24 @@
+using GameLogic.Map;
+using JetBrains.Annotations;
+
+namespace GameLogic.GameProgress
+{
+    /// <summary>
+    /// Raised once when the current level is completed and the player moves on.
+    /// </summary>
+    [PublicAPI]
+    public sealed class OnLevelCompleted : OnProgress
+    {
+        public readonly LevelId LevelId;
+
+        public OnLevelCompleted(LevelId levelId)
+        {
+            LevelId = levelId;
+        }
+
+        public override GameProgressEventType EventType
+        {
+            get { return GameProgressEventType.LevelCompleted; }
+        }
+    }
+}

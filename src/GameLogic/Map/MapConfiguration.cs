@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using GameLogicSupport.Json;
+using Support;
+
+namespace GameLogic.Map
+{
+    public sealed class MapConfiguration
+    {
+        [Json]
+        [JsonKey("id")]
+        public IndexedDictionary<string, ProvinceConfiguration> Provinces;
+
+        [Json]
+        public List<LevelConfiguration> Levels;
+
+        public Dictionary<LevelId, LevelConfiguration> LevelById;
+        private Dictionary<string, List<int>> _rewardedItems;
+
+        public MapConfiguration()
+        {
+        }
+
+        /// <summary>
+        /// Must run before LevelById, Level or GetItemInfo are used. The Levels order sets both
+        /// Number and each level's index within its province.
+        /// </summary>
+        public void Validate(Config config = null)
+        {
+            var order = 0;
+            var province = string.Empty;
+            for (var i = 0; i < Levels.Count; i++)
+            {
+                var level = Levels[i];
+                level.Number = i;
+                // The index restarts whenever the province changes. Levels of one province must be
+                // contiguous, because a province that shows up again would repeat indexes and the
+                // later entry would overwrite the earlier one in LevelById.
+                if (level.ProvinceId != province)
+                {
+                    order = 0;
+                    province = level.ProvinceId;
+                }
+
+                level.LevelId = new LevelId(level.ProvinceId, order);
+                order++;
+            }
+
+            LevelById = new Dictionary<LevelId, LevelConfiguration>();
+            foreach (var level in Levels)
+            {
+                LevelById[level.LevelId] = level;
+            }
+
+            _rewardedItems = new Dictionary<string, List<int>>();
+            // Province numbers start at 1 and follow dictionary order; they are compared against
+            // item FirstProvince.
+            var k = 1;
+            foreach (var position in Provinces.Values)
+            {
+                position.Initialize(k, config, _rewardedItems);
+                k++;
+            }
+        }
+
+        public void Initialize()
+        {
+            foreach (var position in Provinces.Values)
+            {
+                position.Initialize();
+            }
+        }
+
+        public ProvinceConfiguration Get(string provinceId)
+        {
+            return Utility.Get(provinceId, Provinces);
+        }
+
+        public LevelConfiguration Level(LevelId levelId)
+        {
+            return Utility.Get(levelId, LevelById);
+        }
+
+        /// <summary>
+        /// Returns the 1-based numbers of the provinces that boost this item, or null if none do.
+        /// </summary>
+        public List<int> GetItemInfo(string key)
+        {
+            List<int> listItems;
+            return _rewardedItems.TryGetValue(key, out listItems) ? listItems : null;
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using GameLogic;
+using GameLogic.Offers;
+using GameLogic.Tutorials;
+using GameLogicSupport.Json;
+using JetBrains.Annotations;
+
+namespace GameLogicSupport.Tutorials
+{
+    /// <summary>
+    /// Story state for one province at a time. Started is derived from CurrentProvinceId, and
+    /// Completed is never set here, so it stays false.
+    /// </summary>
+    public sealed class ProvinceStoryState : BaseTutorialState
+    {
+        [Json]
+        public HashSet<string> CompletedProvinceIdStories;
+
+        [Json]
+        public string CurrentProvinceId;
+
+        public ProvinceStoryState()
+        {
+            CompletedProvinceIdStories = new HashSet<string>();
+            // An empty id means no story is running; Started depends on this.
+            CurrentProvinceId = String.Empty;
+        }
+
+        public bool Started
+        {
+            get { return !string.IsNullOrEmpty(CurrentProvinceId); }
+        }
+
+        public bool Completed { get; private set; }
+
+        public bool IsActive
+        {
+            get { return !Started; }
+        }
+
+        public bool CanBeStarted(string provinceId)
+        {
+            // A province story can start only when none is running and this province's story has
+            // not been finished.
+            return !Started && !CompletedProvinceIdStories.Contains(provinceId);
+        }
+
+        public void Start(string provinceId)
+        {
+            CurrentProvinceId = provinceId;
+        }
+
+        /// <summary>
+        /// Records the current province as done and clears it, so Started becomes false again.
+        /// </summary>
+        public void Complete()
+        {
+            CompletedProvinceIdStories.Add(CurrentProvinceId);
+            CurrentProvinceId = String.Empty;
+        }
+
+        public bool AddGameLogicModifiers(GameLogicModifier modifier)
+        {
+            return false;
+        }
+
+        public void TrackOperation(GameStateOperation operation, OperationResult result, List<GameStateEvent> resultEvents)
+        {
+            // nothing to track, for now
+        }
+
+        /// <summary>
+        /// Does nothing: starting goes through Start(provinceId), because Started is derived from
+        /// the province id.
+        /// </summary>
+        public void Start()
+        {
+        }
+    }
+}

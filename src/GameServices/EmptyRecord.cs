@@ -1,0 +1,10 @@
+using System.Runtime;
+using UnityEngine;
+
+namespace GameServices {
+    /// <summary>
+    /// Sealed type with no members, so instances carry no state.
+    /// </summary>
+    public sealed class EmptyRecord {
+    }
+}

@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.Linq;
+using GameLogic.Base;
+using UnityEngine;
+
+namespace MergeMonsters
+{
+	public sealed class BaseConfigurationData : ScriptableObject {
+		[Serializable]
+		[SuppressMessage("ReSharper", "SpecifyArgumentName")]
+		public class BuildingIdToClientData : ClientDataDictionary<string, BuildingClientData> {
+			public BuildingIdToClientData() : base(new StringComparer()) { }
+		}
+
+		[Serializable]
+		[SuppressMessage("ReSharper", "SpecifyArgumentName")]
+		public class BuildingSlotIdToClientData : ClientDataDictionary<string, BuildingSlotClientData> {
+			public BuildingSlotIdToClientData() : base(new StringComparer()) { }
+		}
+
+		[Serializable]
+		[SuppressMessage("ReSharper", "SpecifyArgumentName")]
+		public class BaseSectionIdToData : ClientDataDictionary<string, BaseSectionData> {
+			public BaseSectionIdToData() : base(new StringComparer()) { }
+		}
+
+		[Serializable]
+		[SuppressMessage("ReSharper", "SpecifyArgumentName")]
+		public class LittlePersonStateToData : ClientDataDictionary<LittlePersonState, LittlePersonStateData> {
+			public LittlePersonStateToData() : base(new LittlePersonStateComparer()) { }
+		}
+
+		[Serializable]
+		[SuppressMessage("ReSharper", "SpecifyArgumentName")]
+		public class BuildingClientData {
+			public string Id;
+			public int[] LevelsForSprites;
+			public Sprite[] Sprites;
+			public BuildingAnimationData[] ExtraAnimations;
+			public Sprite ConstructInProgress;
+			public Sprite UpgradeInProgress;
+
+			public BuildingClientData(string id) {
+				Id = id;
+			}
+
+			/// <summary>
+			/// LevelsForSprites holds ascending thresholds that match Sprites index for index.
+			/// Levels below the second threshold use sprite 0, and levels past the last threshold
+			/// use the final sprite. With thresholds {1,5,10}, level 7 gives index 1.
+			/// </summary>
+			public Sprite GetSprite(int level) {
+				var count = LevelsForSprites.Length;
+				
+				for (int i = 0; i < count; i++) {
+					if (level < LevelsForSprites[i]) {
+						return Sprites[Mathf.Max(i - 1, 0)];
+					}
+				}
+
+				return Sprites[Sprites.Length - 1];
+			}
+
+			public List<BuildingAnimation> GetExtraAnimations(int level) {
+				// The index follows the same threshold rule as GetSprite, so animations line up
+				// with the shown sprite.
+				var indexLocationForLevels = GetIndexForLevel(level);
+				var realAnimations         = new List<BuildingAnimation>();
+
+				foreach (var anim in ExtraAnimations) {
+					// Animations below their minimum building level are left out entirely rather
+					// than hidden.
+					if (level < anim.MinBuildingLevel) {
+						continue;
+					}
+
+					// Shorter scale or position arrays clamp to their last entry, so one entry
+					// serves every level. An empty array still fails here.
+					var indexScales    = Math.Min(indexLocationForLevels, anim.LocalScales.Length - 1);
+					var indexPositions = Math.Min(indexLocationForLevels, anim.Positions.Length - 1);
+
+					realAnimations.Add(
+							new BuildingAnimation {
+								Prefab   = anim.Prefab,
+								Scale    = (Vector3) anim.LocalScales[indexScales],
+								Position = anim.Positions[indexPositions]
+							}
+					);
+				}
+
+				return realAnimations;
+			}
+
+			int GetIndexForLevel(int level) {
+				var count = LevelsForSprites.Length;
+
+				for (int i = 0; i < count; i++) {
+					if (level < LevelsForSprites[i]) {
+						return Mathf.Max(i - 1, 0);
+					}
+				}
+
+				// Levels at or above every threshold map to the last index. An empty threshold
+				// list yields -1.
+				return count - 1;
+			}
+		}
+
+		[Serializable]
+		public class BuildingAnimationData {
+			public RectTransform Prefab;
+			public int           MinBuildingLevel;
+			public Vector2[]     LocalScales;
+			public Vector2[]     Positions;
+		}
+
+		public sealed class BuildingAnimation {
+			public RectTransform Prefab;
+			public Vector3       Scale;
+			public Vector2       Position;
+		}
+
+		[Serializable]
+		[SuppressMessage("ReSharper", "SpecifyArgumentName")]
+		public class BuildingSlotClientData {
+			public string  Id;
+			public Vector3 Position;
+
+			public BuildingSlotClientData(string id) {
+				Id = id;
+			}
+		}
+		
+		[Serializable]
+		public class SlotTypesData {
+			public BuildingSlotType Type;
+			public Sprite Sprite;
+		}
+
+		[Serializable]
+		public class BaseSectionData {
+			public string        Id;
+			public int           StrongholdLevelRequirement;
+			public Vector2       NextUnlockPosition;
+
+			public List<Vector3> Points;
+			
+			public List<Vector3> FogPoints;
+			
+			public List<Vector3> ExtrudedFogPoints;
+			
+			public BaseSectionData(string id, int strongholdLevelRequirement) {
+				Id = id;
+				StrongholdLevelRequirement = strongholdLevelRequirement;
+				// Only Points is initialised; the fog lists stay as whatever serialization
+				// provides.
+				Points = new List<Vector3>();
+			}
+		}
+
+		[Serializable]
+		public class LittlePersonStateData {
+			public LittlePersonState State;
+			public List<Sprite> Frames;
+		}
+
+		[ConfigurationDataProperty("Id")] public BuildingIdToClientData           IdToClientData;
+		[ConfigurationDataProperty("Id")]
+		public BuildingSlotIdToClientData       IdToSlotClientData;
+		[ConfigurationDataProperty("Id")] public BaseSectionIdToData              SectionIdToSectionData;
+		[ConfigurationDataProperty("State")] public LittlePersonStateToData       State;
+
+		[SerializeField] private List<SlotTypesData> slotTypeData = new List<SlotTypesData>();
+		
+		public void PrepareClientData(StaticConfigurationManager staticConfig) {
+			
+		}
+
+		public Sprite GetSlotTypeSprite(BuildingSlotType buildingSlotType) {
+			// The first entry matching the slot type wins; an unmatched type returns a null
+			// sprite.
+			var found = slotTypeData.FirstOrDefault(it => it.Type == buildingSlotType);
+			return found?.Sprite;
+		}
+	}
+
+	public sealed class LittlePersonStateComparer : IEqualityComparer<LittlePersonState> {
+		public bool Equals(LittlePersonState x, LittlePersonState y) => x == y;
+
+		/// <summary>
+		/// The enum's integer value is used directly as the hash code.
+		/// </summary>
+		public int GetHashCode(LittlePersonState type) => (int) type;
+	}
+}

@@ -1,0 +1,9 @@
+namespace Networking.Main
+{
+    /// <summary>
+    /// Answered by GetActiveQuestsResponse.
+    /// </summary>
+    public class GetActiveQuestsRequest : ClientToServerMessage
+    {
+    }
+}

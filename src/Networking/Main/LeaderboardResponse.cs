@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using GameLogic;
+using GameLogicSupport.Json;
+using JetBrains.Annotations;
+
+namespace Networking.Main
+{
+    /// <summary>
+    /// FriendsOnly echoes the request flag, so the client can tell which board this reply fills.
+    /// </summary>
+    public class LeaderboardResponse : ServerToClientMessage
+    {
+        [Json]
+        public List<LeaderboardEntry> TopPlayers;
+        /// <summary>
+        /// The requesting player's own position, sent apart from TopPlayers, which may not include
+        /// that player.
+        /// </summary>
+        [Json]
+        public int MyRankingPosition;
+        [Json(Optional = true)]
+        public bool FriendsOnly;
+
+        [UsedImplicitlyAttribute]
+        public LeaderboardResponse()
+        {
+        }
+
+        [PublicAPI]
+        public LeaderboardResponse(List<LeaderboardEntry> topPlayers, int myRankingPosition, bool friendsOnly)
+        {
+            TopPlayers = topPlayers;
+            MyRankingPosition = myRankingPosition;
+            FriendsOnly = friendsOnly;
+        }
+    }
+}
