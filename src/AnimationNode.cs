@@ -1,7 +1,6 @@
 using Core;
 using JetBrains.Annotations;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Nests another AnimationRoot prefab as a child element; the instance is created once and reused

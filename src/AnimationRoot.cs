@@ -4,9 +4,7 @@ using System.Linq;
 using Core;
 using JetBrains.Annotations;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.Events;
-using UnityEngine.Experimental.Director;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using P31RestKit;
-using P31RestKit.Internal;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

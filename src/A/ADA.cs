@@ -1,7 +1,5 @@
 using System;
 using JetBrains.Annotations;
-using Ni.Foundation.GameLogic;
-using Ni.Foundation.GameLogic.Raid.ScenarioLocal;
 using UnityEngine;
 using UnityEngine.UI;
 namespace A

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using P31RestKit;
-using Stores;
 using UnityEngine;
 
 namespace A

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets._coreSdkScripts;
 using DarkTonic.MasterAudio;
 using GameLogic;
 using GameLogic.Alliance;

@@ -1,7 +1,6 @@
 using System;
 using GameLogic.Alliance;
 using JetBrains.Annotations;
-using Ni.Foundation.GameLogic;
 using UnityEngine;
 using UnityEngine.UI;
 namespace A

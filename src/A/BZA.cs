@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GameLogic.Forging;
-using I2.Loc;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 namespace A
 {
-    using Alt.Serialization;
     using System;
     using System.Linq;
 

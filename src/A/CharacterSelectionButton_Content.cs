@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Alt.NETType;
 
 namespace A
 {

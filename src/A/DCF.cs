@@ -1,5 +1,4 @@
 using DarkTonic.MasterAudio;
-using I2.Loc;
 using JetBrains.Annotations;
 using System;
 using System.Collections;

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using JetBrains.Annotations;
 using GameLogic;
 using GameLogic.Quests;
-using I;
 
 namespace A
 {

@@ -1,10 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using Alt.Net;
-using B;
 using Core;
 using JetBrains.Annotations;
-using Rewards;
 using Support;
 using UnityEngine;
 using UnityEngine.SceneManagement;

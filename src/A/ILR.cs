@@ -1,6 +1,5 @@
 using UnityEngine;
 using JetBrains.Annotations;
-using UnityEngine.SocialPlatforms;
 using Prime31;
 
 namespace A

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Alt.Attributes.Renaming;
 using JetBrains.Annotations;
 using Prime31;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using A.TutorialSteps;
-using I;
 using GameLogic;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,6 @@ namespace A
     #region Using Directives
 
     using JetBrains.Annotations;
-    using Segment;
     using System.Collections;
     using System.Collections.Generic;
     using UnityEngine;

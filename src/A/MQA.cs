@@ -1,4 +1,3 @@
-using Alt.NETType;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

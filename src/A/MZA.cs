@@ -1,6 +1,5 @@
 using System;
 using GameLogic.ItemTypes.Json.Shared;
-using I2.Loc;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

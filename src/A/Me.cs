@@ -1,4 +1,3 @@
-using Alt.NETType;
 using JetBrains.Annotations;
 using System;
 using System.Collections.Generic;

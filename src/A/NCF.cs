@@ -3,7 +3,6 @@ using Support;
 using UnityEngine;
 using UnityEngine.UI;
 using JetBrains.Annotations;
-using I2.Loc;
 
 namespace A
 {

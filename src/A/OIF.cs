@@ -2,7 +2,6 @@ namespace A {
   using GameLogic.Tutorial;
   using JetBrains.Annotations;
   using System.Collections.Generic;
-  using SRF;
   using UnityEngine;
 
   public sealed class OIF : XTA, ZWF {

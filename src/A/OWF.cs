@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Utilities.Rand;
-using Quests;
-using ChickenRanch;
 using GameLogic;
 using JetBrains.Annotations;
 

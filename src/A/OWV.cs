@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using JetBrains.Annotations;
-using A.UB;
 
 namespace A
 {

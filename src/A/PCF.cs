@@ -3,7 +3,6 @@ using Support;
 using System.Linq;
 using GameLogic.Map;
 using UnityEngine;
-using I2.Loc;
 using JetBrains.Annotations;
 
 namespace A

@@ -1,10 +1,7 @@
 using System;
 using System.Linq;
-using Alt.NETType;
 using GameLogic.Alliance;
 using JetBrains.Annotations;
-using Ni.Foundation.GameLogic;
-using SignalSystem;
 using UnityEngine;
 using UnityEngine.UI;
 using XSA;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Alt.Net;
-using B;
 using Core;
 using JetBrains.Annotations;
 using Support;

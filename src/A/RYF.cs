@@ -15,7 +15,6 @@ using GameLogic.DBC.WorldObjects;
 using GameLogic.Shop;
 using GameLogic.Specs;
 using JetBrains.Annotations;
-using ZENDAVIO.Common;
 using P31RestKit;
 using GameLogic.Expressions;
 using GameLogic.Maps;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using JetBrains.Annotations;
 using UnityEngine.Events;
-using A.UB;
 
 namespace A
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using JetBrains.Annotations;
-using UnityEngine.Assertions;
 
 namespace A {
     public class Service : MonoBehaviour {

@@ -6,7 +6,6 @@ namespace A {
   using GameLogic.Battle;
   using GameLogic.Characters;
   using GameLogic.Characters.Serialization;
-  using SRF;
   using JetBrains.Annotations;
   using UnityEngine;
 

@@ -5,13 +5,9 @@ namespace A {
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
-    using Analytics;
     using Core;
     using DarkTonic.MasterAudio;
-    using Extensions;
     using GameLogic;
-    using Models;
-    using Sirenix.Serialization;
     using UnityEngine;
 
     public sealed class TSA : TLF

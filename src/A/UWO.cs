@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using Alt.Net;
-using B;
 using Core;
 using JetBrains.Annotations;
-using Rewards;
 using UnityEngine;
 
 namespace A {

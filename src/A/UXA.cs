@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using DarkTonic.MasterAudio;
 using Facebook.Unity;
 using Fabric.Crashlytics;
-using Fibers;
 using GameLogic;
 using GameLogic.Alliance;
 using GameLogic.Inbox;

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Abilities;
 using Fabric.Answers;
 using GameLogic.Abilities;
-using Healing;
-using Internationalization;
 using JetBrains.Annotations;
 using Networking.Main;
 using UnityEngine;

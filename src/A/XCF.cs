@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using D;
 using DarkTonic.MasterAudio;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using K;
 
 namespace A
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using JetBrains.Annotations;
-using A.UB;
 
 namespace A
 {

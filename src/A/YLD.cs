@@ -2,7 +2,6 @@ namespace A
 {
     #region Using Directives
 
-    using Segment;
     using UnityEngine;
     using UnityEngine.UI;
 

@@ -5,7 +5,6 @@ using GameLogic.Events;
 using GameLogic.Loot;
 using GameLogic.Shop;
 using GameLogic.Tutorials;
-using Hydra.Rx;
 using JetBrains.Annotations;
 
 namespace Game

@@ -8,7 +8,6 @@ using GameLogic.Invasions;
 using GameLogic.Skills;
 using GameLogic.Tutorials;
 using System.Runtime.InteropServices;
-using Archon.SwissArmyLib.Events;
 using DarkTonic.MasterAudio;
 using Networking;
 using System.Threading;
@@ -16,7 +15,6 @@ using Core;
 using Fabric.Answers;
 using Fabric.Crashlytics;
 using GameLogic.Missions;
-using Hydra.Rx;
 using JetBrains.Annotations;
 using UnityEngine.SceneManagement;
 
