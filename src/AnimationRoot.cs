@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using A;
 using Core;
 using JetBrains.Annotations;
 using UnityEngine;
@@ -32,10 +33,10 @@ public class AnimationRoot : MonoBehaviour
     /// </summary>
     public class Properties
     {
-        public FlashTarget Source;
-        public FlashTarget Target;
-        public ScaleTarget SourceTransform;
-        public ScaleTarget TargetTransform;
+        public BYA Source;
+        public BYA Target;
+        public MYA SourceTransform;
+        public MYA TargetTransform;
         public string  TintGradient;
         public Color   MaskableTint = Color.white;
         

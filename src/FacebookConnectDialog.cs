@@ -1,26 +1,26 @@
 using DarkTonic.MasterAudio;
 using JetBrains.Annotations;
-using FENVENIA.UI;
+using A;
 using UnityEngine;
 
-public class FacebookConnectDialog : Dialog
+public class FacebookConnectDialog : ORA
 {
-  [UsedImplicitly][SerializeField] private AlertDialog _dialogFrame;
-  [UsedImplicitly][SerializeField] private NGUILabel _gemReward;
+  [UsedImplicitly][SerializeField] private LHA _dialogFrame;
+  [UsedImplicitly][SerializeField] private AYA _gemReward;
   [UsedImplicitly][SerializeField] private RectTransform _animationAnchor;
 
-  [UsedImplicitly][SerializeField] private BaseButton _connectButton;
-  [UsedImplicitly][SerializeField] private BaseButton _collectButton;
-  [UsedImplicitly][SerializeField] private NGUILabel _collectGemValue;
+  [UsedImplicitly][SerializeField] private ZHA _connectButton;
+  [UsedImplicitly][SerializeField] private ZHA _collectButton;
+  [UsedImplicitly][SerializeField] private AYA _collectGemValue;
 
-  [UsedImplicitly][SerializeField] private NGUILabel _reminderText;
+  [UsedImplicitly][SerializeField] private AYA _reminderText;
   [UsedImplicitly][SerializeField] private UnityEngine.UI.Image _characterImage;
 
-  [Inject] private GameProgressManager _gameProgressManager;
-  [Inject] private ConfigurationManager _config;
-  [Inject] private ActivityManager _activityManager;
-  [Inject] private FacebookSocialLoginHelper _facebookSocialLoginHelper;
-  [Inject] private SocialLoginHelper _socialLoginHelper;
+  [SXF] private ALA _gameProgressManager;
+  [SXF] private OWA _config;
+  [SXF] private UXA _activityManager;
+  [SXF] private FacebookSocialLoginHelper _facebookSocialLoginHelper;
+  [SXF] private WOF _socialLoginHelper;
 
   private int _rewardValue;
 
@@ -29,14 +29,14 @@ public class FacebookConnectDialog : Dialog
     get { return "FacebookConnect"; }
   }
 
-  public override AlertDialog Frame
+  public override LHA Frame
   {
     get {
       return _dialogFrame;
     }
   }
 
-  public override bool AllowsPopups
+  public bool AllowsPopups
   {
     get { return true; }
   }
@@ -47,51 +47,51 @@ public class FacebookConnectDialog : Dialog
   /// </summary>
   public void ConfigureContent(bool giveReward)
   {
-    OnceOnly();
+    KHJ();
 
     _connectButton.gameObject.SetActive(!giveReward);
     _collectButton.gameObject.SetActive(giveReward);
 
-    _collectButton.Click = new System.Action(() => AnimateRewardAndClose());
-    _connectButton.Click = new System.Action(() =>
+    _collectButton.LF = new System.Action(() => AnimateRewardAndClose());
+    _connectButton.LF = new System.Action(() =>
       {
-        _connectButton.SetInteractable(false);
+        _connectButton.UMA(false);
         // The button is disabled before sign-in starts so a second tap cannot start another
         // sign-in.
         _facebookSocialLoginHelper.SignIn();
-        _activityManager.CloseDialog();
+        _activityManager.YWF();
       });
 
-    _rewardValue = _config.GameData.Facebook.ConnectGemReward;
-    _gemReward.SetText("+ " + _rewardValue.ToString());
-    _collectGemValue.SetText(_rewardValue.ToString("D"));
-    _reminderText.SetMessage(LocalizedText.FromKey("dialog.facebook.reminder.android"));
+    _rewardValue = _config.PA.Facebook.ConnectGemReward;
+    _gemReward.KI("+ " + _rewardValue.ToString());
+    _collectGemValue.KI(_rewardValue.ToString("D"));
+    _reminderText.VF(EQF.RA("dialog.facebook.reminder.android"));
 
-    _reminderText.gameObject.SetActive(!_socialLoginHelper.IsConnected);
+    _reminderText.gameObject.SetActive(!_socialLoginHelper.IsLoggedIn);
 
     // Gems are added to the visible progress at once, but are only committed when the player
     // collects them.
     if (giveReward)
-      _gameProgressManager.VisibleProgress.AddGems(_config.GameData.Facebook.ConnectGemReward);
+      _gameProgressManager.VisibleProgress.JA(-_config.PA.Facebook.ConnectGemReward);
 
-    _characterImage.sprite = _config.ClientData.Characters.Find("oriental_panda_scout").GetSprite();
+    _characterImage.sprite = _config.VA.AA.JA("oriental_panda_scout").CA();
   }
 
   private void AnimateRewardAndClose()
   {
     // Clearing the handler stops a second tap from committing and animating the reward twice.
-    _collectButton.Click = null;
+    _collectButton.LF = null;
 
     // Commit happens before the animation, so the gems stay granted even if the animation never
     // finishes.
-    _gameProgressManager.VisibleProgress.Commit();
-    _activityManager.AnimateCurrencyReward(currency: GameLogic.ResourceType.Gems,
-      value: _rewardValue,
-      labelText: _collectGemValue,
-      animationSourceAnchor: _animationAnchor,
-      animationDelay: 0.5f,
-      finishDelay: 1f,
-      onFinalFinish: () => _activityManager.CloseDialog());
+    _gameProgressManager.VisibleProgress.RA();
+    _activityManager.YHF(GameLogic.ResourceType.Gems,
+      _rewardValue,
+      _collectGemValue,
+      _animationAnchor,
+      0.5f,
+      1f,
+      () => _activityManager.YWF());
 
     MasterAudio.PlaySoundAndForget("collect_valuable");
   }

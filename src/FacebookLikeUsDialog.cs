@@ -1,26 +1,26 @@
 using System.Collections;
 using JetBrains.Annotations;
-using FENVENIA.UI;
+using A;
 using UnityEngine;
 
-public class FacebookLikeUsDialog : Dialog
+public class FacebookLikeUsDialog : ORA
 {
-  [UsedImplicitlyAttribute][SerializeField] private AlertDialog _frame;
+  [UsedImplicitlyAttribute][SerializeField] private LHA _frame;
 
-  [UsedImplicitly][SerializeField] private BaseButton _goButton;
-  [UsedImplicitly][SerializeField] private BaseButton _closeButton;
+  [UsedImplicitly][SerializeField] private ZHA _goButton;
+  [UsedImplicitly][SerializeField] private ZHA _closeButton;
 
   [UsedImplicitlyAttribute][SerializeField] private RectTransform _artParent;
 
-  [Inject] private ActivityManager _activityManager;
-  [Inject] private ConfigurationManager _configurationManager;
+  [SXF] private UXA _activityManager;
+  [SXF] private OWA _configurationManager;
 
   public override string TrackingId
   {
     get { return "FacebookLikeUs"; }
   }
 
-  public override AlertDialog Frame
+  public override LHA Frame
   {
     get {
       return _frame;
@@ -41,25 +41,25 @@ public class FacebookLikeUsDialog : Dialog
     rectTransform.localScale = Vector3.one;
     rectTransform.anchoredPosition = Vector2.zero;
 
-    Sequencer.SafeInvoke(onFinalize);
+    BOF.I(onFinalize);
   }
 
   [UsedImplicitly]
   public void OnEnable()
   {
-    _goButton.Click = () =>
+    _goButton.LF = () =>
       {
         // The page is opened only after the dialog has finished closing, through the close
         // callback.
-        _activityManager.CloseDialog(() =>
+        _activityManager.YWF(() =>
         {
-          Application.OpenURL(_configurationManager.FacebookPage.Url);
+          Application.OpenURL(_configurationManager.JF.I);
         });
       };
 
-    _closeButton.Click = () =>
+    _closeButton.LF = () =>
       {
-        _activityManager.CloseDialog();
+        _activityManager.YWF();
       };
   }
 }

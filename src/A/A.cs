@@ -81,7 +81,7 @@ namespace A
 		{
 			XUF.YA(!this._isAddingAction, "Adding " + action, "BattleStateManager.cs:65");
 			this._isAddingAction = true;
-			if (this.State.CC(action) == BattleApplyActionResult.Triggered)
+			if (this.State.CC(action) == BattleActionResultCode.Ok)
 			{
 				this.Actions.Add(action);
 			}
@@ -119,7 +119,7 @@ namespace A
 					int               lhs      = (j + column) % 7;
 					NUF               position   = new NUF(lhs, index);
 					YVF               element    = State.VE(position);
-					if (element.Z != ElementType.None)
+					if (element.Z != YVF.SpecialType.None)
 					{
 						this.YA(position);
 						_battleData.Z++;
@@ -142,11 +142,11 @@ namespace A
 		/// </summary>
 		public bool TA(RVF a, int b)
 		{
-			if (!a.get_YF())
+			if (!a.YF)
 			{
 				return false;
 			}
-			List<RVF> sideAffected = this.State.YJ(a.Special.get_JA(), a.Special.get_HA(), a.Special.get_CA(), true);
+			List<RVF> sideAffected = this.State.YJ(a.Special.JA, a.Special.HA, a.Special.CA, true);
 			if (sideAffected.Count <= 0)
 			{
 				return false;
@@ -155,16 +155,16 @@ namespace A
 			bool flag                 = false;
 			// Healing specials keep num = 0 and flag = false as their target. Non-healing
 			// hero-side specials target the caster itself.
-			if (a.Special.get_EA() != Special.SpecialType.Healing)
+			if (a.Special.CA != HealthEffectType.Heal)
 			{
 				bool flag2 = false;
-				if (a.Special.get_JA() == SideAffectedType.Heroes)
+				if (a.Special.JA == SideAffectedType.Heroes)
 				{
 					num   = a.Index;
-					flag  = a.get_MA();
+					flag  = a.MA;
 					flag2 = true;
 				}
-				else if (a.Special.get_JA() == SideAffectedType.Boss && b >= 0)
+				else if (a.Special.JA == SideAffectedType.Enemies && b >= 0)
 				{
 					foreach (RVF iF2 in sideAffected)
 					{
@@ -181,7 +181,7 @@ namespace A
 				{
 					RVF iF3 = sideAffected.Count > 1 ? this.ChooseTarget(a, sideAffected) : sideAffected[0];
 					num                  = iF3.Index;
-					flag = iF3.get_MA();
+					flag = iF3.MA;
 				}
 			}
 			this.RA(a.Index, num, flag);
@@ -196,7 +196,7 @@ namespace A
 		/// </summary>
 		private RVF ChooseTarget(RVF hero, List<RVF> candidates)
 		{
-			if (_smartTargeting && hero.Special.get_CA() == HealthEffectType.Damage)
+			if (_smartTargeting && hero.Special.CA == HealthEffectType.Damage)
 			{
 				RVF best = null;
 				int bestScore = 0;
@@ -206,13 +206,13 @@ namespace A
 				foreach (RVF target in candidates)
 				{
 					int damage = hero.WF(true, 0);
-					int dealt = this.State.LJ(damage, target.TF(true, hero.get_HF()), false, false, false, false, false, 0);
+					int dealt = this.State.LJ(damage, target.TF(true, hero.HF), false, false, false, false, false, 0);
 					// Integer division. This divides by zero if a candidate has 0 current health,
 					// so candidates are expected to be alive.
 					int score = (1000 * dealt) / target.CurrentHealth;
 					if (score > 1000)
 					{
-						int remaining = ((TVF)target).get_HI();
+						int remaining = ((TVF)target).HI;
 						if (remaining < lowestRemaining)
 						{
 							bestScore       = score;
@@ -240,7 +240,7 @@ namespace A
 		/// </summary>
 		public bool OA(BFI a)
 		{
-			List<RVF> list = State.YJ(a.SideAffected, a.TargetElement, a.HealthEffect, a.get_FA());
+			List<RVF> list = State.YJ(a.SideAffected, a.TargetElement, a.HealthEffect, a.FA);
 			bool flag = a.SideAffected == SideAffectedType.Board;
 			if (list.Count <= 0 && !flag)
 			{
@@ -253,7 +253,7 @@ namespace A
 			else
 			{
 				RVF iF = ((list.Count > 1) ? list[_random.EA(list.Count)] : list[0]);
-				this.HA(a.Id, iF.Index, iF.get_MA());
+				this.HA(a.Id, iF.Index, iF.MA);
 			}
 			return true;
 		}
@@ -423,7 +423,7 @@ namespace A
 
 		public MDF CA()
 		{
-			int num = _game.get_VA().get_CA().Level;
+			int num = _game.VA.CA.Level;
 			return _config.Battle.PvpRerollCosts[num - 1];
 		}
 
@@ -442,18 +442,18 @@ namespace A
 		public void YA(LVF a)
 		{
 			LevelId levelId = a.LevelId;
-			if (!_game.get_PA().IA(TutorialType.Onboarding) && levelId.ProvinceId == "province_1")
+			if (!_game.PA.IA(TutorialType.Onboarding) && levelId.ProvinceId == "province_1")
 			{
-				while (!_game.get_BA().IA(levelId))
+				while (!_game.BA.IA(levelId))
 				{
-					_game.QI(_game.get_BA().CurrentLevelId);
+					_game.QI(_game.BA.CurrentLevelId);
 				}
 			}
-			XUF.GA(_game.get_BA().IA(levelId), "BattlingLogic.cs:80");
+			XUF.GA(_game.BA.IA(levelId), "BattlingLogic.cs:80");
 			RII rII = _config.Map.IA(levelId);
-			if (!_game.get_PA().JA(GameLogicModifier.FreeBattle))
+			if (!_game.PA.JA(GameLogicModifier.FreeBattle))
 			{
-				XUF.GA(_game.get_CF().AA() >= rII.EnergyCost, "BattlingLogic.cs:86");
+				XUF.GA(_game.CF.AA() >= rII.EnergyCost, "BattlingLogic.cs:86");
 				_game.MF(-rII.EnergyCost);
 			}
 			_game.MissionsState.WA(new BII());
@@ -464,7 +464,7 @@ namespace A
 			// is resolved or by ZA.
 			XUF.GA(BattleData == null, "BattlingLogic.cs:95");
 			JBF modifiers = null;
-			if (_game.get_PA().JA(GameLogicModifier.BattleGuaranteedHit))
+			if (_game.PA.JA(GameLogicModifier.BattleGuaranteedHit))
 			{
 				modifiers = new JBF(new[] { GameLogicModifier.BattleGuaranteedHit });
 			}
@@ -473,7 +473,7 @@ namespace A
 
 		public void SA(QVF q)
 		{
-			XUF.GA(_game.get_HF().AA() >= 1, "BattlingLogic.cs:112");
+			XUF.GA(_game.HF.AA() >= 1, "BattlingLogic.cs:112");
 			_game.AI(-1);
 			this._game.MissionsState.WA(new FJI());
 			this.LastTeamIdUsed = q.TeamId;
@@ -485,7 +485,7 @@ namespace A
 
 		public void WA(NVF a)
 		{
-			XUF.UA(_game.get_VA().DA(), "BattlingLogic.cs:134");
+			XUF.UA(_game.VA.DA(), "BattlingLogic.cs:134");
 			if (_game.Trophies < 0)
 			{
 				_game.II(-_game.Trophies);
@@ -506,7 +506,7 @@ namespace A
 			LevelId levelId = a.LevelId;
 			if (levelId != null)
 			{
-				XUF.GA(_game.get_BA().IA(levelId), "BattlingLogic.cs:145");
+				XUF.GA(_game.BA.IA(levelId), "BattlingLogic.cs:145");
 				XUF.GA(_config.Map.IA(levelId).IsCampaignPvE, "BattlingLogic.cs:146");
 			}
 			HBF hbf;
@@ -519,7 +519,7 @@ namespace A
 				hbf = IA(levelId);
 			}
 			XUF.UA(hbf, "BattlingLogic.cs:150");
-			XUF.GA(_game.get_RF().AA() >= 1, "BattlingLogic.cs:152");
+			XUF.GA(_game.RF.AA() >= 1, "BattlingLogic.cs:152");
 			_game.KI(-1);
 			this._game.MissionsState.WA(new KJI());
 			this.LastTeamIdUsed = a.TeamId;
@@ -533,7 +533,7 @@ namespace A
 			LevelId levelId = a.LevelId;
 			XIF xIF = _config.Quests.KA(levelId);
 			RII rII = xIF.Level;
-			XUF.GA(_game.get_CF().AA() >= rII.EnergyCost, "BattlingLogic.cs:175");
+			XUF.GA(_game.CF.AA() >= rII.EnergyCost, "BattlingLogic.cs:175");
 			_game.MF(-rII.EnergyCost);
 			this._game.MissionsState.WA(new EJI());
 			this.LastTeamIdUsed = a.TeamId;
@@ -579,7 +579,7 @@ namespace A
 			MZF result = (MZF)q.AA;
 			if (result.Z)
 			{
-				if (result.get_MA())
+				if (result.MA)
 				{
 					_opponentsByOutpost.Remove(result.I.ToString());
 					_game.RI(result.I);
@@ -589,7 +589,7 @@ namespace A
 					RaidOpponent = null;
 				}
 			}
-			else if (!result.get_MA())
+			else if (!result.MA)
 			{
 				_lastRaidOpponent = this.RaidOpponent;
 				this.RaidOpponent   = null;
@@ -597,7 +597,7 @@ namespace A
 			_game.MissionsState.WA(new AJI(result.Z, result.RA));
 			_game.DI(BattleData, result);
 			BattleData = null;
-			return result.Z ? OperationResult.Success : OperationResult.Failed;
+			return result.Z ? OperationResult.BattleVictory : OperationResult.BattleDefeat;
 		}
 
 		private OperationResult ResolvePve(VVF q)
@@ -634,7 +634,7 @@ namespace A
 			// counted from the logged actions.
 			ApplyPlayerActions(q.PlayerActions);
 			BattleData = null;
-			return result.Z ? OperationResult.Success : OperationResult.Failed;
+			return result.Z ? OperationResult.BattleVictory : OperationResult.BattleDefeat;
 		}
 
 		private OperationResult ResolveTitan(VVF q)
@@ -649,7 +649,7 @@ namespace A
 			this._game.DI(BattleData, result);
 			this.ApplyPlayerActions(q.PlayerActions);
 			BattleData = null;
-			return result.Z ? OperationResult.Success : OperationResult.Failed;
+			return result.Z ? OperationResult.BattleVictory : OperationResult.BattleDefeat;
 		}
 
 		private OperationResult ResolveQuest(VVF q)
@@ -687,7 +687,7 @@ namespace A
 				_game.QuestsState.IA(result.ZA);
 			}
 			BattleData = null;
-			return result.Z ? OperationResult.Success : OperationResult.Failed;
+			return result.Z ? OperationResult.BattleVictory : OperationResult.BattleDefeat;
 		}
 
 		/// <summary>
@@ -707,7 +707,7 @@ namespace A
 					_game.MissionsState.WA(new VII(1));
 					break;
 				case BattleActionType.ReviveHeroes:
-					if (!_game.get_PA().JA(GameLogicModifier.FreeBattleContinue))
+					if (!_game.PA.JA(GameLogicModifier.FreeBattleContinue))
 					{
 						_game.PF(-_config.Shop.IA(num));
 						num++;
@@ -724,7 +724,7 @@ namespace A
 		/// </summary>
 		public void PA(DEI report)
 		{
-			LHI      g = (LHI)_game.get_VA().DA();
+			LHI      g = (LHI)_game.VA.DA();
 			XUF.UA(g, "BattlingLogic.cs:364");
 			if (report.IronDelta >= 0)
 			{
@@ -742,15 +742,15 @@ namespace A
 			{
 				g.LI(ResourceType.Food, -report.FoodDelta, report.ServerTime);
 			}
-			if (!report.IsDefense && report.get_KA())
+			if (!report.IsDefense && report.KA)
 			{
-				DEI dEI = _game.get_QF().JA(report.get_I().Id);
+				DEI dEI = _game.QF.JA(report.I.Id);
 				if (dEI != null)
 				{
 					dEI.Revenged = true;
 				}
 			}
-			_game.get_QF().FA(report);
+			_game.QF.FA(report);
 		}
 
 		[PUF]

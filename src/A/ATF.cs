@@ -79,17 +79,17 @@ namespace A
 
 		private float fadeTarget = float.NaN;
 
-		public static float get_TFJ()
-		{
+		public static float TFJ
+		{ get {
 			// Width over height, measured against 9:16 portrait. A 1080x1920 screen gives 1.0; a
 			// 1080x2160 screen gives about 0.89.
 			return (float)(Screen.width * 16) / (float)(Screen.height * 9);
-		}
+		} }
 
 		[UsedImplicitly]
 		public void Start()
 		{
-			PNA.localScale = Vector3.one * get_TFJ();
+			PNA.localScale = Vector3.one * TFJ;
 		}
 
 		public void ECF(VWF controller, OWA config, TutorialStep step, KHI progress, bool reload)
@@ -98,14 +98,14 @@ namespace A
 			tutorialController = controller;
 			currentStep = step;
 			reloadCharacter = reload;
-			shownAt = XLF.get_HA().get_YA();
+			shownAt = XLF.HA.YA;
 			// Province stories look up text by province and step id; every other tutorial looks it
 			// up by step id alone.
-			string text = (progress.CurrentTutorialType == TutorialType.ProvinceStory) ? JQF.ZJ(progress.get_EA(), step.Id) : JQF.PJ(step.Id);
+			string text = (progress.CurrentTutorialType == TutorialType.ProvinceStory) ? JQF.ZJ(progress.EA, step.Id) : JQF.PJ(step.Id);
 			// These two steps pass the player's name into the dialog text.
 			bool flag = step.Id == "dialog_6_1" || step.Id == "onboarding_final_story";
-			dialogText = ((!flag) ? EQF.RA(text) : new EQF(text, playerService.get_RXF().get_QA().Name));
-			storyAssets = config.get_IF();
+			dialogText = ((!flag) ? EQF.RA(text) : new EQF(text, playerService.RXF.QA.Name));
+			storyAssets = config.IF;
 			StoryBackground storyBackground = step.Background;
 			StoryBackground? gPA = currentBackground;
 			// Rebuilds the background only when it differs from the one shown, or when none is
@@ -285,7 +285,7 @@ namespace A
 		{
 			// Clicks within 0.3 seconds of the step being shown are ignored, so a tap meant for
 			// the previous dialog does not skip this one.
-			if (!(Math.Abs(XLF.get_HA().get_YA() - shownAt) < 0.3f))
+			if (!(Math.Abs(XLF.HA.YA - shownAt) < 0.3f))
 			{
 				if (currentStep.FadeOut)
 				{

@@ -1,8 +1,4 @@
-using Assets.Scripts.GameLogic;
-using Assets.Scripts.Root.TroopStoreTypes.Json.Shared;
 using GameLogic;
-using GameLogic.BattleMechanics.Json.Shared;
-using GameLogic.BattlePreparation;
 using GameLogic.Items;
 using JetBrains.Annotations;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Linq;
-using Social;
 using GameLogic;
 using GameLogic.Battle;
 using GameLogic.Tutorials;

@@ -11,7 +11,7 @@ namespace A
     public sealed class ApplyPvpBattleResultOperation : ZNF
     {
         [Json] public int Trophies;
-        [Json(Optional = true)] public PvpBattleResult Result;
+        [Json(Optional = true)] public DEI Result;
 
         [UsedImplicitly]
         public ApplyPvpBattleResultOperation()
@@ -19,7 +19,7 @@ namespace A
         }
 
         [PUF]
-        public ApplyPvpBattleResultOperation(string id, int trophies, PvpBattleResult result) : base(id)
+        public ApplyPvpBattleResultOperation(string id, int trophies, DEI result) : base(id)
         {
             Trophies = trophies;
             Result = result;

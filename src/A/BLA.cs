@@ -155,23 +155,23 @@ namespace A
 
 		private void LoadAlliances(Action<List<YPF>> onLoaded)
 		{
-			IG.YI(isLoading: true);
+			IG.YI(true);
 			LS.KPF(delegate(List<YPF> loadedAlliances)
 			{
 				// The loading flag is cleared after onLoaded runs, so the list is already filled
 				// when the spinner goes away.
 				BOF.I(onLoaded, loadedAlliances);
-				IG.YI(isLoading: false);
+				IG.YI(false);
 			});
 		}
 
 		private void SearchAlliances(string querry, Action<List<YPF>> onLoaded)
 		{
-			IG.YI(isLoading: true);
+			IG.YI(true);
 			LS.APF(querry, delegate(List<YPF> loadedAlliances)
 			{
 				BOF.I(onLoaded, loadedAlliances);
-				IG.YI(isLoading: false);
+				IG.YI(false);
 				// An empty result shows the no-results state.
 				IG.SI(loadedAlliances.Count == 0);
 			});
@@ -229,7 +229,7 @@ namespace A
 			}
 			Action obj = delegate
 			{
-				IG.EI(show: true);
+				IG.EI(true);
 				LS.JPF(allianceName, description, symbolId, trophies, allianceType, delegate(YPF alliance)
 				{
 					// The valuable sound plays only when gems were actually spent.
@@ -238,12 +238,12 @@ namespace A
 						MasterAudio.PlaySoundAndForget("collect_valuable");
 					}
 					IG.GI();
-					IG.EI(show: false);
-					IG.JI(show: true);
+					IG.EI(false);
+					IG.JI(true);
 					WW.BTF(AllianceInfoType.Created);
 				}, delegate(string e)
 				{
-					IG.EI(show: false);
+					IG.EI(false);
 					WW.MTF(JQF.DI(e));
 				});
 			};
@@ -260,15 +260,15 @@ namespace A
 
 		private void JoinAlliance(YPF loadedAlliance)
 		{
-			IG.EI(show: true);
+			IG.EI(true);
 			LS.EPF(loadedAlliance, delegate(YPF alliance)
 			{
-				IG.EI(show: false);
-				IG.JI(show: true);
+				IG.EI(false);
+				IG.JI(true);
 				WW.BTF(AllianceInfoType.Joined, alliance.Name);
 			}, delegate(string e)
 			{
-				IG.EI(show: false);
+				IG.EI(false);
 				WW.MTF(JQF.DI(e));
 			});
 		}
@@ -320,7 +320,7 @@ namespace A
 			// The name is captured before confirmation so the dialog can show it.
 			WW.KUF(AllianceInfoType.ConfirmLeave, QNF.Rank, delegate
 			{
-				IG.JI(show: false);
+				IG.JI(false);
 				// This is checked again when the player confirms, because the alliance may already
 				// be gone by then.
 				if (QNF != null)
@@ -340,19 +340,19 @@ namespace A
 		{
 			WW.AUF(QNF, delegate(YPF allianceInfoPayload)
 			{
-				IG.EI(show: true);
+				IG.EI(true);
 				LS.MZF(allianceInfoPayload.Name, allianceInfoPayload.Description, allianceInfoPayload.SymbolId, allianceInfoPayload.TrophyRequirement, allianceInfoPayload.Type, delegate
 				{
-					IG.EI(show: false);
+					IG.EI(false);
 					IG.TI();
 				}, delegate(string e)
 				{
-					IG.EI(show: false);
+					IG.EI(false);
 					WW.MTF(JQF.DI(e));
 				});
 			}, delegate
 			{
-				IG.JI(show: false);
+				IG.JI(false);
 				LoadAlliances(ShowAlliances);
 			});
 		}
@@ -405,8 +405,8 @@ namespace A
 
 		private void HideLoading()
 		{
-			IG.YI(isLoading: false);
-			IG.EI(show: false);
+			IG.YI(false);
+			IG.EI(false);
 		}
 
 		private VQA CreateListItem(YPF alliance)

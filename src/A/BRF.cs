@@ -64,29 +64,29 @@ namespace A
 			case GameLogic.Quests.QuestLineType.RecurringCommon:
 				this.GP.VF(EQF.RA(JQF.FE(quest.QuestLineId)));
 				this.ILA.VF(EQF.RA("quests.common"));
-				this.ILA.set_PF(TextColor.AttackWeak);
+				this.ILA.PF = TextColor.AttackWeak;
 				break;
 			case GameLogic.Quests.QuestLineType.RecurringRare:
 				this.GP.VF(EQF.RA(JQF.FE(quest.QuestLineId)));
 				this.ILA.VF(EQF.RA("quests.rare"));
-				this.ILA.set_PF(TextColor.Default);
+				this.ILA.PF = TextColor.Default;
 				break;
 			case GameLogic.Quests.QuestLineType.RecurringUncommon:
 				this.GP.VF(EQF.RA(JQF.FE(quest.QuestLineId)));
 				this.ILA.VF(EQF.RA("quests.uncommon"));
-				this.ILA.set_PF(TextColor.HighlightDefault);
+				this.ILA.PF = TextColor.HighlightDefault;
 				break;
 			case GameLogic.Quests.QuestLineType.SeasonalEasy:
 			case GameLogic.Quests.QuestLineType.SeasonalMedium:
 			case GameLogic.Quests.QuestLineType.SeasonalHard:
 				this.ILA.VF(EQF.RA("quests.special"));
-				this.ILA.set_PF(TextColor.ResourceAvailable);
+				this.ILA.PF = TextColor.ResourceAvailable;
 				this.GP.VF(EQF.RA(JQF.FE(quest.QuestLineId)));
 				break;
 			}
 			// Remaining seconds, truncated to int; a quest already past expiry gives zero or less
 			// and the marker is hidden.
-			int secondsLeft = (int)(quest.ExpirationTime - OTF.get_JA());
+			int secondsLeft = (int)(quest.ExpirationTime - OTF.JA);
 			RHA timer = new RHA();
 			timer.OA(player);
 			timer.XA(secondsLeft);
@@ -95,11 +95,11 @@ namespace A
             var id = quest.Id;
 			// MXA shows only for quests without progress; KLA is shown only when progress exists
 			// and reports that the line passes its check.
-			bool hasProgress = player.get_EF().Z(id);
+			bool hasProgress = player.EF.Z(id);
 			this.MXA.SetActive(!hasProgress);
 			if (hasProgress)
 			{
-				UEI unlockData = player.get_EF().KA(id);
+				UEI unlockData = player.EF.KA(id);
 				this.KLA.SetActive(unlockData.AA(questLine));
 			}
 			else
@@ -111,14 +111,14 @@ namespace A
 		    // hides itself instead of selecting the quest.
 		    LF = () =>
 		    {
-                if (timer.get_UA() <= 0L)
+                if (timer.UA <= 0L)
 		        {
                     gameObject.SetActive(false);
                     return;
                 }
                 BOF.I(onSelected, id);
 		    };
-			base.gameObject.SetActive(timer.get_UA() > 0L);
+			base.gameObject.SetActive(timer.UA > 0L);
 		}
 	}
 }

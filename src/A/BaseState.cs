@@ -70,7 +70,7 @@ namespace A
             get
             {
                 // Two parallel constructions when the flag on LF is set, otherwise one.
-                return _gameLogic.LF.EF ? 2 : 1;
+                return _gameLogic.LF.IsSubscriptionActive ? 2 : 1;
             }
         }
         [Json]

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 namespace A
 {
-	public sealed class BuildingEntryGUI : MonoBehaviour
+	public sealed class ONA : MonoBehaviour
 	{
 		#region Properties
 		public RectTransform TooltipRectTransform => _tooltip.GetComponent<RectTransform>();

@@ -37,7 +37,7 @@ namespace A
         private BCI
             FeaturedSlot
         {
-            get { return lotteryState.FF.BA (ProductRotationSlot.LotteryFeatured).EA; }
+            get { return (BCI)lotteryState.FF.GetRotationState(ProductRotationSlot.LotteryFeatured).EA; }
         }
 
         private FEF view;

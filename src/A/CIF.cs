@@ -4,7 +4,6 @@ namespace A
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Shop;
-    using GameLogic.Tooltips;
     using JetBrains.Annotations;
     using System;
     using System.Collections.Generic;

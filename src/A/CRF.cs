@@ -110,7 +110,7 @@ namespace A
       gameData = data;
       shop = offers;
 
-      Refresh((BCI)offers.BA(ProductRotationSlot.LotteryFeatured).EA);
+      Refresh((BCI)offers.GetRotationState(ProductRotationSlot.LotteryFeatured).EA);
     }
 
     /* MonoBehaviour. */
@@ -153,7 +153,7 @@ namespace A
 
       // The timer comes from the same slot as the offer, so the countdown and the offer stay in
       // step.
-      featuredTimer = shop.BA(ProductRotationSlot.LotteryFeatured).CA;
+      featuredTimer = shop.GetRotationState(ProductRotationSlot.LotteryFeatured).CA;
 
       AA.VF(featuredTimer, 2);
 

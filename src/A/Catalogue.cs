@@ -8,10 +8,10 @@ using System;
 using System.Collections.Generic;
 
 namespace A {
-	public sealed class ShopCatalogueSettings
+	public sealed class WCI
 	{
 		[Json]
-		public List<FeaturedProductEntry> FeaturedRotation;
+		public List<UCI> FeaturedRotation;
 		[Json]
 		public string HeroLotteryProductId;
 		[Json]
@@ -24,7 +24,7 @@ namespace A {
 		public long PromoTimerDuration;
 	}
 
-	public sealed class ShopTimerSettings
+	public sealed class TCI
 	{
 	    [Json]
 		public long ReferenceDate;
@@ -34,7 +34,7 @@ namespace A {
 		public int Duration;
 	}
 
-	public sealed class FeaturedProductEntry
+	public sealed class UCI
 	{
 		[Json]
 		public string ProductId;
@@ -44,7 +44,7 @@ namespace A {
 		public int LimitPerCycle;
 	}
 
-	public abstract class CatalogueProduct
+	public abstract class OCI
 	{
 		[Json]
 		public string Id;
@@ -60,14 +60,14 @@ namespace A {
 		[UsedImplicitly]
 		static Dictionary<object, Type> _typesByTag = new Dictionary<object, Type>
 		{
-			{ ProductType.Gem, typeof(GemProduct) },
-			{ ProductType.Refill, typeof(RefillProduct) },
+			{ ProductType.Gem, typeof(LCI) },
+			{ ProductType.Refill, typeof(DCI) },
 			{ ProductType.BattleItem, typeof(BattleItemProduct) },
-			{ ProductType.HeroCapIncrease, typeof(HeroCapIncreaseProduct) },
-			{ ProductType.Bundle, typeof(BundleProduct) },
-			{ ProductType.Chest, typeof(ChestProduct) },
-			{ ProductType.Lottery, typeof(LotteryProduct) },
-			{ ProductType.LimitedOffer, typeof(LimitedOfferProduct) },
+			{ ProductType.HeroCapIncrease, typeof(PCI) },
+			{ ProductType.Bundle, typeof(ZCI) },
+			{ ProductType.Chest, typeof(VCI) },
+			{ ProductType.Lottery, typeof(BCI) },
+			{ ProductType.LimitedOffer, typeof(MCI) },
 			{ ProductType.Subscription, typeof(SubscriptionProduct) }
 		};
 
@@ -115,7 +115,7 @@ namespace A {
 		}
 	}
 
-	public sealed class CatalogueEntity
+	public sealed class XCI
 	{
 		[Json]
 		public EntityType Type;
@@ -127,8 +127,8 @@ namespace A {
 		// Returns the gem value of this entity.
 		public int GemValue(XNF state) => Type switch
 		{
-			EntityType.Food => (int) state.Shop.Z(Amount),
-			EntityType.Iron => (int) state.Shop.AA(Amount),
+			EntityType.Food => (int) state.Shop.FoodToGems(Amount),
+			EntityType.Iron => (int) state.Shop.IronToGems(Amount),
 			EntityType.Item => state.Inventory.Items[Id].GemValue * Amount,
 			EntityType.Hero => (state.Battle.Heroes[Id].Rarity - 1) is var count && count >= 0 && count < state.Shop.HeroGemValues.Count ?
 				state.Shop.HeroGemValues[count] * Amount : 0,
@@ -149,7 +149,7 @@ namespace A {
 		};
 	}
 
-	public sealed class GemProduct : CatalogueProduct
+	public sealed class LCI : OCI
 	{
 		public override ProductType ProductType => ProductType.Gem;
 
@@ -157,12 +157,12 @@ namespace A {
 		public int Gems;
 	}
 
-	public sealed class SubscriptionProduct : CatalogueProduct
+	public sealed class SubscriptionProduct : OCI
 	{
 		public override ProductType ProductType => ProductType.Subscription;
 	}
 
-	public sealed class RefillProduct : CatalogueProduct
+	public sealed class DCI : OCI
 	{
 		public override ProductType ProductType => ProductType.Refill;
 
@@ -172,12 +172,12 @@ namespace A {
 		public bool Halfway;
 	}
 
-	public sealed class BattleItemProduct : CatalogueProduct
+	public sealed class BattleItemProduct : OCI
 	{
 		public override ProductType ProductType => ProductType.BattleItem;
 	}
 
-	public sealed class HeroCapIncreaseProduct : CatalogueProduct
+	public sealed class PCI : OCI
 	{
 		public override ProductType ProductType => ProductType.HeroCapIncrease;
 
@@ -191,15 +191,15 @@ namespace A {
 		public int PriceIncreaseStepCount;
 	}
 
-	public sealed class BundleProduct : CatalogueProduct
+	public sealed class ZCI : OCI
 	{
 		public override ProductType ProductType => ProductType.Bundle;
 
 		[Json]
-		public List<CatalogueEntity> Contents;
+		public List<XCI> Contents;
 	}
 
-	public sealed class ChestProduct : CatalogueProduct
+	public sealed class VCI : OCI
 	{
 		public override ProductType ProductType => ProductType.Chest;
 
@@ -208,7 +208,7 @@ namespace A {
 		[Json]
 		public List<int> RarityWeights;
 		[Json]
-		public List<CatalogueEntity> Contents;
+		public List<XCI> Contents;
 
 		/// <summary>
 		/// Not marked for JSON, so it is never read from the catalogue data.
@@ -216,7 +216,7 @@ namespace A {
 		public List<int> CachedWeights;
 	}
 
-	public sealed class LotteryProduct : CatalogueProduct
+	public sealed class BCI : OCI
 	{
 		public override ProductType ProductType => ProductType.Lottery;
 
@@ -231,11 +231,11 @@ namespace A {
 		[Json]
 		public ElementType Element;
 		[Json(Optional = true)]
-		public CatalogueEntity FeaturedEntity;
+		public XCI FeaturedEntity;
 		[Json(Optional = true)]
 		public EventId AssociatedEvent;
 
-		public string Label => GCI.JA(Id);
+		public string Label => GCI.GetBulkProductId(Id);
 		/// <summary>
 		/// A per-mil chance of 0 means no heroes can be drawn.
 		/// </summary>
@@ -247,14 +247,14 @@ namespace A {
 		public bool CanDrawTroops => HeroProbabilityPerMil < 1000;
 	}
 
-	public sealed class LimitedOfferProduct : CatalogueProduct
+	public sealed class MCI : OCI
 	{
 		public override ProductType ProductType => ProductType.LimitedOffer;
 
 		[Json]
 		public LimitedOfferType OfferType;
 		[Json]
-		public List<CatalogueEntity> Contents;
+		public List<XCI> Contents;
 		[Json]
 		public int Duration;
 		[Json]

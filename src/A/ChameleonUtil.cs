@@ -7,7 +7,7 @@ using Random = System.Random;
 
 namespace A
 {
-    public static class ChameleonUtil
+    public static class MQF
     {
         /// <summary>
         /// Reused buffer to avoid allocating on each call; not thread safe and not reentrant.
@@ -65,12 +65,12 @@ namespace A
 
         public static void SetMaskable(Transform aTransform, bool value)
         {
-            aTransform.GetComponentsInChildren(true, ChameleonUtil.s_MaskableTableA);
+            aTransform.GetComponentsInChildren(true, MQF.s_MaskableTableA);
             for (int i = 0; i < s_MaskableTableA.Count; ++i)
                 s_MaskableTableA[i].maskable = value;
         }
 
-        public static Coroutine Tween(this MonoBehaviour a, float b, Action<float> c)
+        public static Coroutine IA(this MonoBehaviour a, float b, Action<float> c)
         {
             // Refuses to run while the task system reports an active task, and names that task in
             // the error.
@@ -88,6 +88,11 @@ namespace A
             Color color = aGfx.color;
             color.a = v;
             aGfx.color = color;
+        }
+
+        public static void JA(Graphic aGfx, float v)
+        {
+            aGfx.SetAlpha(v);
         }
 
         private static System.Collections.IEnumerator TweenRoutine(float length, Action<float> cb)
@@ -108,14 +113,14 @@ namespace A
         public static Coroutine TweenScale(this MonoBehaviour a, Transform transform,
             float length, Func<float, Vector3> func)
         {
-            return a.Tween(length, v => transform.localScale = func(v));
+            return a.IA(length, v => transform.localScale = func(v));
         }
 
         /// <summary>
         /// Searches the children of the GameObject recursively
         /// and returns the component of the first one with the given tag
         /// </summary>
-        public static TComponent FindInChildrenWithTag<TComponent>(this GameObject a, string b) where TComponent : Component
+        public static TComponent RA<TComponent>(this GameObject a, string b) where TComponent : Component
         {
             Transform aTransform = a.transform;
             for (int i = 0; i < aTransform.childCount; i++)
@@ -130,7 +135,7 @@ namespace A
 
                 if (components.childCount > 0)
                 {
-                    TComponent component = components.gameObject.FindInChildrenWithTag<TComponent>(b);
+                    TComponent component = components.gameObject.RA<TComponent>(b);
                     if (component != null)
                         return component;
                 }
@@ -139,7 +144,7 @@ namespace A
             return null;
         }
 
-        public static IEnumerable<TItem> Shuffle<TItem>(this IEnumerable<TItem> items)
+        public static IEnumerable<TItem> HA<TItem>(this IEnumerable<TItem> items)
         {
             var rnd = new Random();
             // Draws one random key per item; a fresh Random per call may repeat orders when seeded
@@ -147,7 +152,7 @@ namespace A
             return items.OrderBy(aX => rnd.Next());
         }
 
-        public static void DestroyChildren(Transform a)
+        public static void GA(Transform a)
         {
             // Iterates backwards because DestroyImmediate removes children at once and shifts the
             // indices.
@@ -157,12 +162,12 @@ namespace A
             }
         }
 
-        public static void FadeOut(this TDF old, float length)
+        public static void YA(this TDF old, float length)
         {
             old.StartCoroutine(TweenRoutine(length, v => old.KJ = 1 - v));
         }
 
-        public static void DisableFor(this XHA image, float v)
+        public static void SA(this XHA image, float v)
         {
             // An inactive object cannot run coroutines, so the call is skipped.
             if (!image.gameObject.activeInHierarchy)

@@ -5,13 +5,12 @@ using GameLogic;
 using GameLogic.Battle;
 using GameLogic.Characters;
 using GameLogic.Items;
-using GameLogic.Progression;
 using GameLogicSupport;
 using GameLogicSupport.Json;
 
 namespace A
 {
-	public sealed class HeroConfig : MBF
+	public sealed class WMF : MBF
 	{
 		[Json]
 		public int Rarity;
@@ -36,19 +35,19 @@ namespace A
 		}
 	}
 
-	public sealed class HeroDefinition : KMF
+	public sealed class TMF : KMF
 	{
 		[Json]
 		public int Xp;
 	}
 
-	public sealed class OwnedHero
+	public sealed class UMF
 	{
 		[Json]
 		public string Key;
 
 		[Json]
-		public HeroDefinition HeroDefinition;
+		public TMF HeroDefinition;
 	}
 
 	public sealed class HeroesState : LMF
@@ -58,15 +57,15 @@ namespace A
 
 		private HNF game;
 		private XNF config;
-		private Dictionary<string, OwnedHero> ownedIdToHeroDefinitions;
+		private Dictionary<string, UMF> ownedIdToHeroDefinitions;
 		private Dictionary<string, VMF> ownedIdToTroopDefinitions;
 		private HashSet<string> favoriteHeroes;
-		private List<Team> teams;
+		private List<QMF> teams;
 		private int defenseTeamId;
 		private int defenseTeamPower;
 
 		[Json]
-		public Dictionary<string, OwnedHero> OwnedIdToHeroDefinitions
+		public Dictionary<string, UMF> OwnedIdToHeroDefinitions
 		{
 			get { return ownedIdToHeroDefinitions; }
 			private set { ownedIdToHeroDefinitions = value; }
@@ -87,7 +86,7 @@ namespace A
 		}
 
 		[Json]
-		public List<Team> Teams
+		public List<QMF> Teams
 		{
 			get { return teams; }
 			private set { teams = value; }
@@ -129,7 +128,7 @@ namespace A
 						elements.Add(hero.Element);
 					}
 				}
-				OwnedIdToHeroDefinitions = new Dictionary<string, OwnedHero>();
+				OwnedIdToHeroDefinitions = new Dictionary<string, UMF>();
 				// The starter team below refers to owned ids "0" to "4", so it assumes the id
 				// generator hands out those values to these five heroes in this order.
 				AddHero("forest_woodsman", null, false, false);
@@ -139,22 +138,22 @@ namespace A
 				AddHero("oriental_brawler", null, false, false);
 				OwnedIdToTroopDefinitions = new Dictionary<string, VMF>();
 				FavoriteHeroes = new HashSet<string>();
-				Teams = new List<Team>
+				Teams = new List<QMF>
 				{
-					new Team
+					new QMF
 					{
-						TeamMembers = new List<TeamMember>
+						TeamMembers = new List<DMF>
 						{
-							new TeamMember {OwnedHeroId = "0", OwnedTroopId = "default"},
-							new TeamMember {OwnedHeroId = "1", OwnedTroopId = "default"},
-							new TeamMember {OwnedHeroId = "2", OwnedTroopId = "default"},
-							new TeamMember {OwnedHeroId = "3", OwnedTroopId = "default"},
-							new TeamMember {OwnedHeroId = "4", OwnedTroopId = "default"}
+							new DMF {OwnedHeroId = "0", OwnedTroopId = "default"},
+							new DMF {OwnedHeroId = "1", OwnedTroopId = "default"},
+							new DMF {OwnedHeroId = "2", OwnedTroopId = "default"},
+							new DMF {OwnedHeroId = "3", OwnedTroopId = "default"},
+							new DMF {OwnedHeroId = "4", OwnedTroopId = "default"}
 						},
 						BattleItemIds = new List<string>(4)
 					},
-					Team.CreateEmpty(),
-					Team.CreateEmpty()
+					QMF.CreateEmpty(),
+					QMF.CreateEmpty()
 				};
 				// DefenseTeamId still holds its default of 0 here, so the first team is the
 				// defence team.
@@ -197,7 +196,7 @@ namespace A
 		/// </summary>
 		public void AddHero(string heroId, ZRI source = null, bool highlight = false, bool notify = true)
 		{
-			var definition = new HeroDefinition
+			var definition = new TMF
 			{
 				Id = heroId,
 				Level = 1,
@@ -205,7 +204,7 @@ namespace A
 				SpecialLevel = 1
 			};
 			var ownedId = game.TI();
-			OwnedIdToHeroDefinitions.Add(ownedId, new OwnedHero
+			OwnedIdToHeroDefinitions.Add(ownedId, new UMF
 			{
 				Key = ownedId,
 				HeroDefinition = definition
@@ -234,7 +233,7 @@ namespace A
 
 		public void AddHeroWithLevel(string heroId, int level)
 		{
-			var definition = new HeroDefinition
+			var definition = new TMF
 			{
 				Id = heroId,
 				Level = level,
@@ -242,7 +241,7 @@ namespace A
 				SpecialLevel = 1
 			};
 			var ownedId = game.TI();
-			OwnedIdToHeroDefinitions.Add(ownedId, new OwnedHero
+			OwnedIdToHeroDefinitions.Add(ownedId, new UMF
 			{
 				Key = ownedId,
 				HeroDefinition = definition
@@ -266,7 +265,7 @@ namespace A
 			});
 			if (notify)
 			{
-				game.XI(new TroopAddedEvent(troopDefinition));
+				game.XI(new NMF(troopDefinition));
 			}
 		}
 
@@ -274,7 +273,7 @@ namespace A
 		/// Every team is checked against the cost cap, not only the defence team, and the first
 		/// failure ends the check.
 		/// </summary>
-		public OperationResult ValidateTeams(List<Team> teamList, int defenseTeamIndex)
+		public OperationResult ValidateTeams(List<QMF> teamList, int defenseTeamIndex)
 		{
 			for (var i = 0; i < teamList.Count; i++)
 			{
@@ -309,7 +308,7 @@ namespace A
 		/// Within one team, each non-empty slot must name a distinct owned hero, and any
 		/// non-default troop must be owned, unique in the team and match its hero's element.
 		/// </summary>
-		private void AssertTeamValid(Team team)
+		private void AssertTeamValid(QMF team)
 		{
 			var heroIds = new HashSet<string>();
 			var troopIds = new HashSet<string>();
@@ -317,7 +316,7 @@ namespace A
 			{
 				if (!member.IsEmpty)
 				{
-					XUF.OA(member.OwnedHeroId, (IDictionary<string, OwnedHero>)OwnedIdToHeroDefinitions, "Heroes.cs:197");
+					XUF.OA(member.OwnedHeroId, (IDictionary<string, UMF>)OwnedIdToHeroDefinitions, "Heroes.cs:197");
 					XUF.YA(!heroIds.Contains(member.OwnedHeroId), member.OwnedHeroId, "Heroes.cs:198");
 					heroIds.Add(member.OwnedHeroId);
 					if (!member.HasDefaultTroop)
@@ -334,7 +333,7 @@ namespace A
 			}
 		}
 
-		public HeroDefinition GetHeroDefinition(string ownedId)
+		public TMF GetHeroDefinition(string ownedId)
 		{
 			return XUF.IA(ownedId, OwnedIdToHeroDefinitions).HeroDefinition;
 		}
@@ -433,7 +432,7 @@ namespace A
 		/// other hero adds rarity times a multiplier, scaled by a per-mil factor when the elements
 		/// match.
 		/// </summary>
-		public int GetSpecialLevelUpChance(HeroConfig heroConfig, IEnumerable<string> sacrificeIds)
+		public int GetSpecialLevelUpChance(WMF heroConfig, IEnumerable<string> sacrificeIds)
 		{
 			var total = 0;
 			foreach (var sacrificeId in sacrificeIds)
@@ -464,7 +463,7 @@ namespace A
 			return Math.Min(1000, total);
 		}
 
-		public int GetSacrificeXp(HeroConfig heroConfig, IEnumerable<string> sacrificeIds)
+		public int GetSacrificeXp(WMF heroConfig, IEnumerable<string> sacrificeIds)
 		{
 			var total = 0;
 			foreach (var sacrificeId in sacrificeIds)
@@ -490,7 +489,7 @@ namespace A
 			DefenseTeamPower = GetTeamPower(Teams[DefenseTeamId]);
 		}
 
-		public int GetTeamCost(Team team)
+		public int GetTeamCost(QMF team)
 		{
 			var total = 0;
 			foreach (var member in team.TeamMembers)
@@ -506,7 +505,7 @@ namespace A
 			return total;
 		}
 
-		public int GetTeamPower(Team team)
+		public int GetTeamPower(QMF team)
 		{
 			var total = 0;
 			foreach (var member in team.TeamMembers)
@@ -514,7 +513,7 @@ namespace A
 				if (!member.IsEmpty)
 				{
 					// This reads the hero through game.AF, not this instance, unlike GetTeamCost.
-					var heroDefinition = game.AF.GetHeroDefinition(member.OwnedHeroId);
+					var heroDefinition = game.AF.YA(member.OwnedHeroId);
 					var heroConfig = XUF.IA(heroDefinition.Id, config.Battle.Heroes);
 					// A default troop is built as a level 1 troop of the hero's element, the same
 					// way GetTeamDefinitions does it.
@@ -546,7 +545,7 @@ namespace A
 			return total;
 		}
 
-		private int GetMemberPower(HeroConfig heroConfig, HeroDefinition heroDefinition, ZMF troopDefinition)
+		private int GetMemberPower(WMF heroConfig, TMF heroDefinition, ZMF troopDefinition)
 		{
 			var troopConfig = FindTroop(troopDefinition.Id, heroConfig.Element);
 			// A troop id missing from config adds no power and does not fail.
@@ -604,7 +603,7 @@ namespace A
 
 		public NZF GetTeamDefinitions(int teamIndex)
 		{
-			var heroDefinitions = new List<HeroDefinition>();
+			var heroDefinitions = new List<TMF>();
 			var troopDefinitions = new List<ZMF>();
 			foreach (var member in Teams[teamIndex].TeamMembers)
 			{
@@ -659,18 +658,113 @@ namespace A
 			}
 			return false;
 		}
+
+		public void VA(string heroId, ZRI source = null, bool highlight = false, bool notify = true)
+		{
+			AddHero(heroId, source, highlight, notify);
+		}
+
+		public void BA(string heroId, int level)
+		{
+			AddHeroWithLevel(heroId, level);
+		}
+
+		public void MA(string troopId, bool notify = true)
+		{
+			AddTroop(troopId, notify);
+		}
+
+		public OperationResult WA(string ownedHeroId, ICollection<string> sacrificeIds)
+		{
+			return CanLevelUp(ownedHeroId, sacrificeIds);
+		}
+
+		public OperationResult QA(string ownedHeroId)
+		{
+			return CanAscend(ownedHeroId);
+		}
+
+		public OperationResult GA(List<QMF> teamList, int defenseTeamIndex)
+		{
+			return ValidateTeams(teamList, defenseTeamIndex);
+		}
+
+		public bool TA
+		{
+			get { return HasFreeSlot; }
+		}
+
+		public TMF YA(string ownedId)
+		{
+			return GetHeroDefinition(ownedId);
+		}
+
+		public ZMF SA(string ownedId)
+		{
+			return GetTroopDefinition(ownedId);
+		}
+
+		public bool HA(string heroId)
+		{
+			return IsFavorite(heroId);
+		}
+
+		public bool HF(string ownedHeroId)
+		{
+			return IsInAnyTeam(ownedHeroId);
+		}
+
+		public int OA(WMF heroConfig, IEnumerable<string> sacrificeIds)
+		{
+			return GetSacrificeXp(heroConfig, sacrificeIds);
+		}
+
+		public int UA(WMF heroConfig, IEnumerable<string> sacrificeIds)
+		{
+			return GetSpecialLevelUpChance(heroConfig, sacrificeIds);
+		}
+
+		public int XA(QMF team)
+		{
+			return GetTeamCost(team);
+		}
+
+		public int LA(QMF team)
+		{
+			return GetTeamPower(team);
+		}
+
+		public int LA(NZF teamDefinitions)
+		{
+			return GetTeamPower(teamDefinitions);
+		}
+
+		public NZF DA(int teamIndex)
+		{
+			return GetTeamDefinitions(teamIndex);
+		}
+
+		public Dictionary<string, FII> RF(int teamIndex)
+		{
+			return GetTeamBattleItems(teamIndex);
+		}
+
+		public void IF()
+		{
+			UpdateDefenseTeamPower();
+		}
 	}
 
 	public sealed class HeroRemovedEvent : GNF
 	{
-		public readonly HeroDefinition Definition;
+		public readonly TMF Definition;
 
 		public override GameProgressEventType VA
 		{
 			get { return GameProgressEventType.HeroRemoved; }
 		}
 
-		public HeroRemovedEvent(HeroDefinition definition)
+		public HeroRemovedEvent(TMF definition)
 		{
 			Definition = definition;
 		}
@@ -680,22 +774,22 @@ namespace A
 	/// Teams made here always have TeamSize slots; BattleItemIds only reserves room for 4 items and
 	/// sets no limit.
 	/// </summary>
-	public sealed class Team
+	public sealed class QMF
 	{
 		[Json]
-		public List<TeamMember> TeamMembers;
+		public List<DMF> TeamMembers;
 
 		[Json]
 		public List<string> BattleItemIds;
 		
-		public static Team CreateEmpty()
+		public static QMF CreateEmpty()
 		{
-			var list = new List<TeamMember>();
+			var list = new List<DMF>();
 			for (var i = 0; i < HeroesState.TeamSize; i++)
 			{
-				list.Add(TeamMember.CreateEmpty());
+				list.Add(DMF.CreateEmpty());
 			}
-			return new Team
+			return new QMF
 			{
 				TeamMembers = list,
 				BattleItemIds = new List<string>(4)
@@ -708,7 +802,7 @@ namespace A
 		}
 	}
 
-	public sealed class TeamMember
+	public sealed class DMF
 	{
 		public static string EmptyHeroId = HeroesState.EmptyHeroId;
 
@@ -733,9 +827,9 @@ namespace A
 			get { return OwnedHeroId == EmptyHeroId; }
 		}
 
-		public static TeamMember CreateEmpty()
+		public static DMF CreateEmpty()
 		{
-			return new TeamMember
+			return new DMF
 			{
 				OwnedHeroId = HeroesState.EmptyHeroId,
 				OwnedTroopId = DefaultTroopId
@@ -749,18 +843,18 @@ namespace A
 		}
 	}
 
-	public sealed class TroopAddedEvent : GNF
+	public sealed class NMF : GNF
 	{
-		public readonly ZMF Definition;
+		public readonly ZMF SA;
 
 		public override GameProgressEventType VA
 		{
 			get { return GameProgressEventType.TroopAdded; }
 		}
 
-		public TroopAddedEvent(ZMF definition)
+		public NMF(ZMF definition)
 		{
-			Definition = definition;
+			SA = definition;
 		}
 	}
 }

@@ -257,17 +257,17 @@ namespace A
     }
     
     /// <summary>
-    /// Base for progress events with a parameter value (I) and a bonus time (Z).
+    /// Base for resource change events: the change (I) and the new amount (Z).
     /// </summary>
     public abstract class ANF : GNF
     {
         public readonly int I;
         public readonly int Z;
 
-        public ANF(int parameterValue, int bonusTime)
+        public ANF(int amountDelta, int newAmount)
         {
-            I = parameterValue;
-            Z = bonusTime;
+            I = amountDelta;
+            Z = newAmount;
         }
     }
 }

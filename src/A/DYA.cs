@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameLogic;
-using GameLogic.Universe;
 using JetBrains.Annotations;
 using UnityEngine;
 

@@ -40,7 +40,7 @@ namespace A
 		[UsedImplicitly]
 		private void Update()
 		{
-			float time = (float)(XLF.get_HA().get_YA() * I);
+			float time = (float)(XLF.HA.YA * I);
 			// The sine of scaled time is remapped from -1..1, so the arrow moves back and forth
 			// between start and end.
 			rectTransform.localPosition = Vector2.Lerp(startPosition, endPosition, BXF.KA(Mathf.Sin(time), -1f, 1f));
@@ -168,30 +168,30 @@ namespace A
 		/// </summary>
 		private int stepIndex = -1;
 
-		public TutorialStep get_PFJ()
-		{
+		public TutorialStep PFJ
+		{ get {
 			// Returns null while config or player data is unavailable, or when no tutorial is
 			// running.
-			if (gameConfig == null || LLA.get_FNF() || !playerService.get_LIJ())
+			if (gameConfig == null || LLA.FNF || !playerService.LIJ)
 			{
 				return null;
 			}
-			if (playerService.get_RXF().get_PA().CurrentTutorialType == TutorialType.None)
+			if (playerService.RXF.PA.CurrentTutorialType == TutorialType.None)
 			{
 				return null;
 			}
 			List<TutorialStep> list = WFJ();
 			return (this.stepIndex >= 0 && this.stepIndex < list.Count) ? list[this.stepIndex] : null;
-		}
+		} }
 
-		public int get_ZFJ()
-		{
-			if (gameConfig == null || LLA.get_FNF() || !playerService.get_LIJ() || playerService.get_RXF().get_PA().CurrentTutorialType != TutorialType.Onboarding)
+		public int ZFJ
+		{ get {
+			if (gameConfig == null || LLA.FNF || !playerService.LIJ || playerService.RXF.PA.CurrentTutorialType != TutorialType.Onboarding)
 			{
 				return -1;
 			}
 			return this.stepIndex;
-		}
+		} }
 
 		public int VFJ(string stepId)
 		{
@@ -216,9 +216,9 @@ namespace A
 		{
 			// SameAsPrevious is resolved by walking back to the nearest earlier step that names
 			// its music.
-			if (get_PFJ().Music != PlaylistType.SameAsPrevious)
+			if (PFJ.Music != PlaylistType.SameAsPrevious)
 			{
-				return get_PFJ().Music;
+				return PFJ.Music;
 			}
 			List<TutorialStep> list = WFJ();
 			for (int num = stepIndex; num >= 0; num--)
@@ -233,23 +233,23 @@ namespace A
 
 		public List<TutorialStep> WFJ()
 		{
-			switch (playerService.get_RXF().get_PA().CurrentTutorialType)
+			switch (playerService.RXF.PA.CurrentTutorialType)
 			{
 			case TutorialType.Onboarding:
-				return gameConfig.get_IF().FC;
+				return gameConfig.IF.FC;
 			case TutorialType.Forge:
-				return gameConfig.get_IF().RC;
+				return gameConfig.IF.RC;
 			case TutorialType.TrainingCamp:
-				return gameConfig.get_IF().HC;
+				return gameConfig.IF.HC;
 			case TutorialType.BattleItems:
-				return gameConfig.get_IF().YC;
+				return gameConfig.IF.YC;
 			case TutorialType.Troops:
-				return gameConfig.get_IF().WC;
+				return gameConfig.IF.WC;
 			case TutorialType.ProvinceStory:
 			{
-				string text = playerService.get_RXF().get_PA().get_EA();
+				string text = playerService.RXF.PA.EA;
 				ProvinceStorySteps value;
-				if (!string.IsNullOrEmpty(text) && gameConfig.get_IF().ZC.TryGetValue(text, out value))
+				if (!string.IsNullOrEmpty(text) && gameConfig.IF.ZC.TryGetValue(text, out value))
 				{
 					return value.Steps;
 				}
@@ -258,14 +258,14 @@ namespace A
 				throw new CNF("No tutorial steps for province " + text);
 			}
 			default:
-				throw new CNF("No tutorial steps tutorial " + playerService.get_RXF().get_PA().CurrentTutorialType);
+				throw new CNF("No tutorial steps tutorial " + playerService.RXF.PA.CurrentTutorialType);
 			}
 		}
 
 		protected override void Initialize()
 		{
-			playerService.add_SL(OnProgressUpdated);
-			navigator.add_GX(OnActivityChanged);
+			playerService.SL += OnProgressUpdated;
+			navigator.GX += OnActivityChanged;
 			base.Initialize();
 		}
 
@@ -294,12 +294,12 @@ namespace A
 
 		private void SyncStepFromProgress()
 		{
-			string text = playerService.get_RXF().get_PA().CurrentTutorialStep;
+			string text = playerService.RXF.PA.CurrentTutorialStep;
 			if (string.IsNullOrEmpty(text))
 			{
 				// Player data with no saved step starts onboarding at its first step when the
 				// progress check allows it.
-				if (playerService.get_RXF().get_PA().FA(TutorialType.Onboarding))
+				if (playerService.RXF.PA.FA(TutorialType.Onboarding))
 				{
 					playerService.ILF("dialog_1_1", TutorialType.Onboarding);
 					stepIndex = 0;
@@ -319,7 +319,7 @@ namespace A
 				if (tutorialStep.Id == text)
 				{
 					stepIndex = i;
-					Crashlytics.SetKeyValue("Tutorial", playerService.get_RXF().get_PA().CurrentTutorialType + "/" + text);
+					Crashlytics.SetKeyValue("Tutorial", playerService.RXF.PA.CurrentTutorialType + "/" + text);
 					return;
 				}
 			}
@@ -333,9 +333,9 @@ namespace A
 
 		public void JIJ(string expectedStepId = null)
 		{
-			if (expectedStepId != null && get_PFJ() != null && get_PFJ().Id != expectedStepId)
+			if (expectedStepId != null && PFJ != null && PFJ.Id != expectedStepId)
 			{
-				JLA.YDF("Expected tutorial step " + expectedStepId + " but found " + get_PFJ().Id + " instead");
+				JLA.YDF("Expected tutorial step " + expectedStepId + " but found " + PFJ.Id + " instead");
 			}
 			else
 			{
@@ -365,7 +365,7 @@ namespace A
 			{
 				AdvanceStep(resetInternal: true);
 			}
-			while (get_PFJ() == null || get_PFJ().Id != stepId);
+			while (PFJ == null || PFJ.Id != stepId);
 			GIJ();
 		}
 
@@ -377,16 +377,16 @@ namespace A
 				// at the end. In province stories checkpoint steps do not stop it.
 				AdvanceStep(resetInternal: true);
 			}
-			while (get_PFJ() != null && get_PFJ().Type == TutorialStepType.Story && (!get_PFJ().IsCheckpoint || playerService.get_RXF().get_PA().CurrentTutorialType == TutorialType.ProvinceStory));
+			while (PFJ != null && PFJ.Type == TutorialStepType.Story && (!PFJ.IsCheckpoint || playerService.RXF.PA.CurrentTutorialType == TutorialType.ProvinceStory));
 			GIJ();
 		}
 
 		private void AdvanceStep(bool resetInternal)
 		{
-			TutorialStep tutorialStep = get_PFJ();
+			TutorialStep tutorialStep = PFJ;
 			stepIndex++;
-			TutorialStep tutorialStep2 = get_PFJ();
-			TutorialType currentTutorialType = playerService.get_RXF().get_PA().CurrentTutorialType;
+			TutorialStep tutorialStep2 = PFJ;
+			TutorialType currentTutorialType = playerService.RXF.PA.CurrentTutorialType;
 			// The index still increases from -1 or past the end, but nothing is saved.
 			if (tutorialStep == null)
 			{
@@ -398,7 +398,7 @@ namespace A
 			string text = currentTutorialType.ToString();
 			if (currentTutorialType == TutorialType.ProvinceStory)
 			{
-				text = text + "_" + playerService.get_RXF().get_PA().get_EA();
+				text = text + "_" + playerService.RXF.PA.EA;
 			}
 			// The province story type is saved as "ProvinceStory_" followed by the province key.
 			playerService.FLF(text, tutorialStep.Id, tutorialStep2?.Id ?? string.Empty, arg, resetInternal);
@@ -441,7 +441,7 @@ namespace A
 
 		public void YIJ()
 		{
-			if (get_PFJ() != null && !get_PFJ().IsCheckpoint)
+			if (PFJ != null && !PFJ.IsCheckpoint)
 			{
 				// Moves back to the nearest checkpoint at or before the current step, then reopens
 				// its screen.
@@ -459,7 +459,7 @@ namespace A
 		/// </summary>
 		public bool SIJ()
 		{
-			TutorialStep tutorialStep = get_PFJ();
+			TutorialStep tutorialStep = PFJ;
 			if (tutorialStep == null)
 			{
 				return false;
@@ -467,7 +467,7 @@ namespace A
 			switch (tutorialStep.Type)
 			{
 			case TutorialStepType.Story:
-				navigator.YSF(get_PFJ(), HIJ);
+				navigator.YSF(PFJ, HIJ);
 				return true;
 			case TutorialStepType.Base:
 				return navigator.KSF();
@@ -479,7 +479,7 @@ namespace A
 					return false;
 				}
 				navigator.KWF();
-				navigator.RYF(HIJ, get_PFJ().LevelId);
+				navigator.RYF(HIJ, PFJ.LevelId);
 				return true;
 			case TutorialStepType.PveBattle:
 				return false;
@@ -519,12 +519,12 @@ namespace A
 				{
 					return false;
 				}
-				navigator.BGF(TeamEditType.PveBattlePreparation, get_PFJ().LevelId);
+				navigator.BGF(TeamEditType.PveBattlePreparation, PFJ.LevelId);
 				return true;
 			case TutorialStepType.Menu:
 				if (tutorialStep.Id == "start_team_edit")
 				{
-					navigator.EGF(gameConfig.get_PA().Map.Levels[0].I);
+					navigator.EGF(gameConfig.PA.Map.Levels[0].I);
 					return true;
 				}
 				return false;
@@ -536,8 +536,8 @@ namespace A
 
 		private void OnActivityChanged(XTA change)
 		{
-			SetActivity(change.get_VMA());
-			if (change.get_VMA() != null)
+			SetActivity(change.VMA);
+			if (change.VMA != null)
 			{
 				// Deferred so that GIJ in the same pass can mark the activity as handled, which
 				// prevents a second refresh.
@@ -545,7 +545,7 @@ namespace A
 				{
 					if (!activityHandled)
 					{
-						change.get_VMA().OMA();
+						change.VMA.OMA();
 					}
 				});
 			}

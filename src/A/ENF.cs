@@ -12,8 +12,8 @@ namespace A
         /// <summary>
         /// Progress event that fires on FoodChanged.
         /// </summary>
-        public ENF(int parameterValue, int bonusTime)
-            : base(parameterValue, bonusTime)
+        public ENF(int amountDelta, int newAmount)
+            : base(amountDelta, newAmount)
         {
         }
     }

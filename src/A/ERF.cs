@@ -82,7 +82,7 @@ namespace A
 
         // The cast assumes the featured lottery slot holds a BCI. Any other entry type makes it
         // throw an InvalidCastException.
-        BCI featuredEventOffer = (BCI)shop.BA(ProductRotationSlot.LotteryFeatured).EA;
+        BCI featuredEventOffer = (BCI)shop.GetRotationState(ProductRotationSlot.LotteryFeatured).EA;
 
         WW.ISF(featuredEventOffer);
         WW.AutomaticallySwitchingActivities = false;

@@ -47,7 +47,7 @@ namespace A
 			// Handlers read this.screen, so HA must run before this object is enabled; otherwise
 			// screen is null here.
 			this.EA.LF = this.screen.RTI;
-			this.Z.set_TF(new Action(this.screen.RTI));
+			this.Z.TF = new Action(this.screen.RTI);
 			MQF.SA(this.EA, 1f);
 			this.Z.DF(1f);
 		}
@@ -74,7 +74,7 @@ namespace A
 			{
 				DEI result = pair.Value;
 				int id = pair.Key;
-				list.Add(new KeyValuePair<string, FGF>(id.ToString(), new FGF(result, this.screen.get_MPA().get_AF(), id, new Action<string>(this.screen.RPF), true)));
+				list.Add(new KeyValuePair<string, FGF>(id.ToString(), new FGF(result, this.screen.MPA.AF, id, new Action<string>(this.screen.RPF), true)));
 				trophyDelta += result.TrophyDelta;
 			}
 			this.resultList = new OQF<FGF, AGF>(list, this.AA, this.FA, this.KA, true);

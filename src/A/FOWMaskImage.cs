@@ -10,7 +10,7 @@ namespace A
     /// <summary>
     /// Image for visual state of the section
     /// </summary>
-    public sealed class FOWMaskImage : Graphic
+    public sealed class XNA : Graphic
     {
         #region Properties and fields
         

@@ -23,7 +23,7 @@ namespace A
         /// </summary>
         public override void Z(HNF a)
         {
-            a.LF.FI();
+            a.LF.ClaimFacebookReward();
         }
     }
 }

@@ -42,13 +42,13 @@ namespace A
 		protected override void VC(int value)
 		{
 			base.VC(value);
-			this.counterLabel.KI(string.Format("{0} / {1}", this.WF, this.get_TR()));
+			this.counterLabel.KI(string.Format("{0} / {1}", this.WF, this.TR));
 		}
 
 		public void UG()
 		{
 			Vector2 anchoredPosition = this.markerTransform.anchoredPosition;
-			anchoredPosition.x = this.LF * this.EnemyInstance.get_UI();
+			anchoredPosition.x = this.LF * this.EnemyInstance.UI;
 			this.markerTransform.anchoredPosition = anchoredPosition;
 		}
 
@@ -58,7 +58,7 @@ namespace A
 			// e.g. 5 and 2000 give floor(2.5) + 2 = 4.
 			if (message.AA < 0)
 			{
-				message.AA = Mathf.FloorToInt(this.EnemyInstance.get_EI() / 2f) + this.EnemyInstance.get_CI() / 1000;
+				message.AA = Mathf.FloorToInt(this.EnemyInstance.EI / 2f) + this.EnemyInstance.CI / 1000;
 			}
 			this.laneQueues[message.AA].Enqueue(message);
 			this.ProcessLane(message.AA);
@@ -96,7 +96,7 @@ namespace A
 				this.laneBusy[lane] = true;
 				LKF message = this.laneQueues[lane].Dequeue();
 				// The same repeatable message shown less than 0.8 seconds ago is skipped.
-				if (message.IA && this.XF.ContainsKey(message.I) && XLF.get_HA().get_SA() - this.XF[message.I] < 0.8f)
+				if (message.IA && this.XF.ContainsKey(message.I) && XLF.HA.SA - this.XF[message.I] < 0.8f)
 				{
 					this.laneBusy[lane] = false;
 					yield return null;
@@ -108,7 +108,7 @@ namespace A
 				{
 					// Centres lane n relative to the enemy offset, in units of LF; with offset
 					// 2.5, lane 4 sits at 2 * LF.
-					position.x = (0.5f + message.AA - (this.EnemyInstance.get_CI() / 1000f + this.EnemyInstance.get_EI() / 2f)) * this.LF;
+					position.x = (0.5f + message.AA - (this.EnemyInstance.CI / 1000f + this.EnemyInstance.EI / 2f)) * this.LF;
 				}
 				bool stacked = message.IA && !message.FA;
 				RectTransform parent = stacked ? this.ZA : this.PA;
@@ -121,7 +121,7 @@ namespace A
 				entry.NWI(parent, position, message, false);
 				if (message.IA)
 				{
-					this.XF[message.I] = XLF.get_HA().get_SA();
+					this.XF[message.I] = XLF.HA.SA;
 				}
 				// The lane stays busy while the message is shown for its duration.
 				yield return new OLA(message.JA);
@@ -147,7 +147,7 @@ namespace A
 
 		protected override void NC()
 		{
-			this.LA.maxValue = (float)this.get_TR();
+			this.LA.maxValue = (float)this.TR;
 		}
 	}
 }

@@ -4,8 +4,6 @@ using GameLogic;
 using GameLogic.Battle;
 using GameLogic.Characters;
 using GameLogic.Items;
-using GameLogic.Outposts;
-using GameLogic.TimeService;
 
 namespace A
 {

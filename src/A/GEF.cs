@@ -92,26 +92,26 @@ namespace A
             WCI lottery = game.PA.Shop.Lottery;
             BEI shopContext = shop.RXF.FF;
 
-            // The magic lottery takes its own purchase path whenever shopContext.LA is set,
+            // The magic lottery takes its own purchase path whenever shopContext.FreeMagicLotteryAvailable is set,
             // without the result check below.
-            if (a == lottery.MagicLotteryProductId && shopContext.LA)
+            if (a == lottery.MagicLotteryProductId && shopContext.FreeMagicLotteryAvailable)
             {
                 RunWithRewards(() => shop.TXF());
                 return;
             }
 
-            switch (shopContext.PA(a))
+            switch (shopContext.CanPurchase(a))
             {
                 case OperationResult.Ok:
                     // Only draws where NA or HF holds are bought at once. Any other draw first
                     // shows a prompt built from DA, and buys after it is confirmed.
-                    if (shopContext.NA(a) || shopContext.HF(a))
+                    if (shopContext.CanPayWithCurrency(a) || shopContext.IsFreeByTutorial(a))
                     {
                         RunWithRewards(() => shop.WXF(a, (TMF) null, 0));
                     }
                     else
                     {
-                        WW.QUF(shopContext.DA(a), () => RunWithRewards(() => shop.WXF(a, (TMF)null, 0)));
+                        WW.QUF(shopContext.GetGemPrice(a), () => RunWithRewards(() => shop.WXF(a, (TMF)null, 0)));
                     }
                     break;
                 case OperationResult.NotEnoughGems:

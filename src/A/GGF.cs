@@ -35,7 +35,7 @@ namespace A
 		}
 		private void UpdateInfo()
 		{
-			this.KA.VF("options.account", this.connection.NDF());
+			this.KA.VF("options.account", this.connection.GetServerText());
 			this.AA.VF("options.version", A.Z.FA);
 		}
 	}

@@ -9,7 +9,7 @@ namespace A
 	/// <summary>
 	/// Signs in to Play Games Services and links the returned player id to the game server account.
 	/// </summary>
-	public sealed class GooglePlusSocialLoginHelper : TLF
+	public sealed class WOF : TLF
 	{
 		public static string SocialIdPrefix;
 

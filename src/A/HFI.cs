@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GameLogic.Inbox;
 
 namespace A {
   /// <summary>

@@ -2,7 +2,6 @@
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
-    using GameLogic.Alliances;
     using GameLogic.Items;
     using UnityEngine;
     using GameLogic.Quests;
@@ -462,7 +461,7 @@
                 // The tribute widget is set up with the timer value truncated from long to int.
                 this.DKA.BJF(
                     this.navigation.TYF,
-                    (int)this.gameState.RXF.FF.FF.UA);
+                    (int)this.gameState.RXF.FF.Countdown.UA);
                 this.gameState.UQ += this.UpdateGold;
                 this.gameState.LQ += this.OnOperationRushed;
                 this.gameState.WL += this.UpdateTributes;
@@ -1055,7 +1054,7 @@
             /// </summary>
             private void UpdateMembershipDays()
             {
-                int days = this.gameState.RXF.FF.MA;
+                int days = this.gameState.RXF.FF.Slot1And2And3NewlyUnlockedItems;
                 if (days == 0)
                 {
                     this.ZB.OEF();
@@ -1447,7 +1446,7 @@
             {
                 // Tributes show only when both the feature flag and the tribute service allow it.
                 // Otherwise the widget is hidden and its timer is not updated.
-                bool enabled = this.gameState.RXF.FF.IF
+                bool enabled = this.gameState.RXF.FF.HasActiveOffer
                          && this.tributes.QAF;
 
                 this.DKA.gameObject.SetActive(enabled);
@@ -1458,7 +1457,7 @@
                 }
 
                 this.DKA.VBI(
-                    (int)this.gameState.RXF.FF.FF.UA);
+                    (int)this.gameState.RXF.FF.Countdown.UA);
             }
 
             private void OnGemsClicked()

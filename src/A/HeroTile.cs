@@ -27,14 +27,14 @@ namespace A
         private static float dragTolerance = float.NaN;
         public RectTransform RectTransform { get; private set; }
 
-        public SpecialType Special { get; private set; }
+        public YVF.SpecialType Special { get; private set; }
         public ElementType Type { get; private set; }
 
         private bool _pointerDown;
         private Vector2 _startDragPosition;
 
         public void Init(HeroTileController controller, Sprite sprite, NUF id,
-            Material material, ElementType type, SpecialType special, Color specialColor)
+            Material material, ElementType type, YVF.SpecialType special, Color specialColor)
         {
             _controller = controller;
             RectTransform = GetComponent<RectTransform>();
@@ -50,13 +50,13 @@ namespace A
 
             Special = special;
             Type = type;
-            if (special != SpecialType.None)
+            if (special != YVF.SpecialType.None)
             {
                 _fullManaGlow.color = specialColor;
             }
             
-            _specialRHSUIImage.SetActive(special != SpecialType.None);
-            _matchFiveSpecial.SetActive(special == SpecialType.Match5);
+            _specialRHSUIImage.SetActive(special != YVF.SpecialType.None);
+            _matchFiveSpecial.SetActive(special == YVF.SpecialType.Match5);
 
             if (float.IsNaN(dragTolerance))
             {

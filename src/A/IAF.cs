@@ -32,7 +32,7 @@ namespace A
 				// stays.
 				if (this.allianceIcon != null && assets != null)
 				{
-					this.allianceIcon.sprite = assets.get_CF().Z(player.AllianceMembership.SymbolId);
+					this.allianceIcon.sprite = assets.CF.Z(player.AllianceMembership.SymbolId);
 				}
 			}
 			// Toggled on both branches so a reused fragment hides alliance parts left from an
@@ -57,7 +57,7 @@ namespace A
 				this.allianceLabel.KI(alliance.Name);
 				if (this.allianceIcon != null && assets != null)
 				{
-					this.allianceIcon.sprite = assets.get_CF().Z(alliance.SymbolId);
+					this.allianceIcon.sprite = assets.CF.Z(alliance.SymbolId);
 				}
 			}
 			this.allianceLabel.gameObject.SetActive(hasAlliance);

@@ -374,7 +374,7 @@ namespace A
 				return false;
 			}
 			OTA tutorialLevels = KA.IF;
-			if (LevelId.FA(levelId, tutorialLevels.SC) && AH.RXF.PA.FA(TutorialType.Troops))
+			if (LevelId.EqualsImpl(levelId, tutorialLevels.SC) && AH.RXF.PA.FA(TutorialType.Troops))
 			{
 				this.RC.AIJ();
 				return true;
@@ -532,6 +532,14 @@ namespace A
 		{
 			WW.KWF();
 			this.RC.CIJ(stepId);
+		}
+
+		/// <summary>
+		/// Points at the level's marker on the province map; clicking the marker runs onClick.
+		/// </summary>
+		private void ZDI(LevelId level, ArrowPosition arrow, Action onClick)
+		{
+			WW.BSF(IG.LI(level.Index), onClick, arrow, null, TextAnchor.MiddleCenter, true, false);
 		}
 
 		private void ShowBattleHints()

@@ -29,7 +29,7 @@ namespace A
 			this.currentOffer = offer;
 			string id = offer.Id;
 			base.gameObject.name = id;
-			string resourceString = offer.KA;
+			string resourceString = offer.CatalogueKey;
 			// Stored before UpdateIndicators, which reads it to show or hide the owned-currency
 			// display.
 			this.resourceAmount = this.lotteryController.IF.Z(resourceString);
@@ -72,7 +72,7 @@ namespace A
 			}
 			if (id == lottery.MagicLotteryProductId)
 			{
-				this.freeTimer = this.lotteryController.FF.XA;
+				this.freeTimer = this.lotteryController.FF.FreeMagicLotteryCountdown;
 				this.LI.VF(EQF.RA("lottery.magic.nextfree"));
 				this.OTA.VF(this.freeTimer, 2);
 				this.NTA.color = this.PTA;
@@ -93,7 +93,7 @@ namespace A
 			}
 			// This runs after the per-product branches, so for the featured product its indicators
 			// and timer label replace the earlier ones.
-			MEI lotteryRotationSlot = this.lotteryController.FF.BA(ProductRotationSlot.LotteryFeatured);
+			MEI lotteryRotationSlot = this.lotteryController.FF.GetRotationState(ProductRotationSlot.LotteryFeatured);
 			if (lotteryRotationSlot.EA.Id == id)
 			{
 				this.featuredTimer = lotteryRotationSlot.CA;
@@ -140,7 +140,7 @@ namespace A
 			// A finished timer rebinds every frame until the rebind installs an unfinished timer.
 			if (this.featuredTimer != null && this.featuredTimer.Finished)
 			{
-				this.ApplyOffer((BCI)this.lotteryController.FF.BA(ProductRotationSlot.LotteryFeatured).EA);
+				this.ApplyOffer((BCI)this.lotteryController.FF.GetRotationState(ProductRotationSlot.LotteryFeatured).EA);
 			}
 			if (this.freeTimer != null && this.freeTimer.Finished)
 			{

@@ -5,9 +5,7 @@ namespace A {
 	using System.Text;
 	using GameLogic.Battle;
 	using GameLogic.Characters;
-	using GameLogic.Characters.HeroSpecials;
 	using GameLogic.Characters.StatusEffects;
-	using GameLogic.Characters.TroopSpecials;
 	using GameLogic.Map;
 	using Support;
 
@@ -418,9 +416,9 @@ namespace A {
 		/// </summary>
 		private List<TBF> ApplySpecial(RVF caster, List<RVF> targets, bool targetIsEnemy, int targetIndex) {
 			List<TBF> effects = new List<TBF>(targets.Count);
-			if (caster.Special.WA != StatusEffectType.None) {
+			if (caster.Special.WA != BuffType.None) {
 				if (caster.Special.TA == SideAffectedType.Both && 
-					caster.Special.UA != StatusEffectType.None) {
+					caster.Special.UA != TargetType.None) {
 					UnityEngine.Debug.LogError(
 						"Unsupported special configuration:" + caster.Special.IA);
 				} else {
@@ -454,7 +452,7 @@ namespace A {
 			}
 			if (caster.Special.Z != null) {
 				if (caster.Special.OA == SideAffectedType.Both && 
-					caster.Special.XA != StatusEffectType.None) {
+					caster.Special.XA != TargetType.None) {
 					UnityEngine.Debug.LogError(
 						"Unsupported special configuration:" + caster.Special.IA);
 				} else {

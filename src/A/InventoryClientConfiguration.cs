@@ -48,7 +48,7 @@ namespace A
 			/// <summary>
 			/// Falls back to the shared default sprite when no image is assigned.
 			/// </summary>
-			public Sprite GetImage()
+			public Sprite I()
 			{
 				return this.Image == null ? HHA.AA() : this.Image;
 			}

@@ -91,7 +91,7 @@ namespace A
 		public void LA() // show_all
 		{
 			this.markers.Clear();
-			JTA questListWindowData = this.controller.get_MPA().get_RF();
+			JTA questListWindowData = this.controller.MPA.RF;
 			int recurringQuestCount = 0;
 			bool hasDailyQuest = false;
 			List<int> unOccupied = new List<int>();
@@ -103,12 +103,12 @@ namespace A
 		    }
 
             // the daily quest always occupies index0 or index2
-			if (this.quests.get_TZI())
+			if (this.quests.TZI)
 			{
 				unOccupied.Remove(0);
 				unOccupied.Remove(2);
 			}
-			foreach (WEI current in this.quests.get_WZI())
+			foreach (WEI current in this.quests.WZI)
 			{
 				// Stops once every recurring marker is used, so quests beyond the marker pool are
 				// not shown, daily ones included.
@@ -117,8 +117,8 @@ namespace A
 					break;
 				}
 				// The indexer throws if the quest's line is missing from the config.
-				YEI questLine = this.controller.get_PPI().QuestLines[current.QuestLineId];
-				bool isDailyQuest = questLine.get_KA();
+				YEI questLine = this.controller.PPI.QuestLines[current.QuestLineId];
+				bool isDailyQuest = questLine.KA;
 				BRF marker = (!isDailyQuest) ? this.IA[recurringQuestCount] : this.GA;
 				Vector2 position;
 				if (isDailyQuest)
@@ -141,7 +141,7 @@ namespace A
 				}
 				this.markers[current.Id] = marker;
 				Sprite sprite = questListWindowData.I[current.QuestLineId].I();
-				marker.BJF(current, questLine, sprite, position, this.controller.get_RXF(), this.controller.BPI);
+				marker.BJF(current, questLine, sprite, position, this.controller.RXF, this.controller.BPI);
 			}
 			// Markers left unused by this pass are hidden so leftovers from an earlier list do not
 			// stay visible.
@@ -155,7 +155,7 @@ namespace A
 
 		private void UpdateSelectedQuest() // update_selected_quest_window
 		{
-			int selectedQuestId = this.controller.get_ZPI();
+			int selectedQuestId = this.controller.ZPI;
 			// -1 means no quest is selected.
 			if (selectedQuestId == -1)
 			{
@@ -167,7 +167,7 @@ namespace A
 				this.controller.MPI(false); // close_completable
 				return;
 			}
-			int secondsLeft = (int)(quest.ExpirationTime - OTF.get_JA());
+			int secondsLeft = (int)(quest.ExpirationTime - OTF.JA);
 			if (secondsLeft <= 0)
 			{
 				this.controller.MPI(false); // close_completable
@@ -180,7 +180,7 @@ namespace A
 				this.YA.DA(quest);
 				return;
 			}
-			UEI progress = this.session.get_RXF().get_EF().KA(selectedQuestId); // quest_progressions
+			UEI progress = this.session.RXF.EF.KA(selectedQuestId); // quest_progressions
 			YEI questLine = this.quests.CTI(quest.QuestLineId);
 			List<SEI> questList = questLine.Quests;
 			for (int i = 0; i < this.JA.Count; i++)
@@ -196,15 +196,15 @@ namespace A
 					// open, and step 3 onward is locked.
 					bool finished = progress.NextQuestIndex > i; // quest_is_finished
 					bool accessible = progress.NextQuestIndex >= i; // quest_accessible
-					step.BJF(this.controller.get_MPA(), this.controller.get_ZLI(), questList[i], questLine, accessible, finished, i, questLine.Type, this.controller.FZI, this.controller.get_ZPI());
+					step.BJF(this.controller.MPA, this.controller.ZLI, questList[i], questLine, accessible, finished, i, questLine.Type, this.controller.FZI, this.controller.ZPI);
 					step.gameObject.SetActive(true);
 				}
 			}
-			JTA.QuestlineClientData questlineClientData = this.controller.get_MPA().get_RF().I[quest.QuestLineId]; // quest_client_data
+			JTA.QuestlineClientData questlineClientData = this.controller.MPA.RF.I[quest.QuestLineId]; // quest_client_data
 			this.HA.color = questlineClientData.TitleOutlineColor;
 			this.AA.VF(EQF.RA(JQF.FE(quest.QuestLineId)));
 			RHA timer = new RHA();
-			timer.OA(this.controller.get_RXF());
+			timer.OA(this.controller.RXF);
 			timer.XA(secondsLeft);
 			this.FA.VF(timer, 2);
 		}
@@ -212,9 +212,9 @@ namespace A
 		public void DA(bool animate = true) // show_completable_quest
 		{
 			this.SwitchView(true, animate);
-			this.I.get_DA().StopMovement();
+			this.I.DA.StopMovement();
 			this.I.IF();
-			this.I.BA(this.GetMarkerBounds(this.controller.get_ZPI()), true, 1f, animate);
+			this.I.BA(this.GetMarkerBounds(this.controller.ZPI), true, 1f, animate);
 			this.UpdateSelectedQuest();
 		}
 
@@ -238,13 +238,13 @@ namespace A
 			}
 			foreach (BRF current in this.IA)
 			{
-				MQF.SA(current, UYA.get_GA().Z.Duration * 0.5f);
+				MQF.SA(current, UYA.GA.Z.Duration * 0.5f);
 			}
 			foreach (DRF current2 in this.JA)
 			{
-				MQF.SA(current2, UYA.get_GA().Z.Duration * 0.5f);
+				MQF.SA(current2, UYA.GA.Z.Duration * 0.5f);
 			}
-			MXF.Z(this, this.BlendViews(showDetails, UYA.get_GA().Z.Duration), new SLA[0]);
+			MXF.Z(this, this.BlendViews(showDetails, UYA.GA.Z.Duration), new SLA[0]);
 		}
 
 		private void ApplyView(bool showDetails)
@@ -252,7 +252,7 @@ namespace A
 			this.Z.SetActive(!showDetails);
 			this.EA.gameObject.SetActive(!showDetails);
 			this.KA.SetActive(showDetails);
-			bool useSpecialPanel = showDetails && this.controller.AZI(this.controller.get_ZPI());
+			bool useSpecialPanel = showDetails && this.controller.AZI(this.controller.ZPI);
 			this.YA.gameObject.SetActive(useSpecialPanel);
 			this.SA.SetActive(!useSpecialPanel);
 		}
@@ -303,7 +303,7 @@ namespace A
 				marker = this.markers.First().Value;
 			}
 			Vector3 position = marker.GetComponent<RectTransform>().position;
-			Vector3 localPosition = this.I.get_QA().InverseTransformPoint(position);
+			Vector3 localPosition = this.I.QA.InverseTransformPoint(position);
 			// A fixed 650 by 850 box around the marker in the map content's local space, used as
 			// the zoom target.
 			Bounds bounds = new Bounds(localPosition, new Vector3(650f, 850f));

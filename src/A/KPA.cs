@@ -112,17 +112,17 @@ namespace A
 
 		public void BA(string name)
 		{
-			buildingViews[name].XF(true);
+			buildingViews[name].SetFlashing(true);
 		}
 
 		public void MA(string slot, bool val)
 		{
-			buildingViews[slot].OF(val);
+			buildingViews[slot].HighlightBg(val);
 		}
 
 		public RectTransform KF(string name)
 		{
-			return buildingViews[name].HF;
+			return buildingViews[name].ButtonTransform;
 		}
 
 		public ONA AF(string name)
@@ -133,7 +133,7 @@ namespace A
 		private void CreateBuildingView(DSA.BuildingSlotClientData data)
 		{
 			ONA buildingView = Instantiate(I);
-			buildingView.WF(this, baseController, uiController, data.Id);
+			buildingView.Init(this, baseController, uiController, data.Id);
 			buildingView.transform.SetParent(KA, false);
 			buildingView.name = data.Id;
 			buildingView.transform.localPosition = baseController.WMF(data.Id).Position;
@@ -243,7 +243,7 @@ namespace A
 
 		private void RefreshAndFocus(string slot)
 		{
-			buildingViews[slot].TF(false);
+			buildingViews[slot].ShowBuildingGUI(false);
 			FI(slot);
 		}
 
@@ -251,7 +251,7 @@ namespace A
 		{
 			int amount = data.RF();
 			baseController.LBF(data, null);
-			buildingViews[data.Slot].JI(amount);
+			buildingViews[data.Slot].ShowRewardCount(amount);
 		}
 
 		private void TryUpgrade(string slot, HZF data, Action onPaid, bool collectFirst)
@@ -260,7 +260,7 @@ namespace A
 			// until the upgrade succeeds or the user stops.
 			baseController.GMF(slot, () => {
 				OperationResult result = data.BA();
-				if (result == OperationResult.Success)
+				if (result == OperationResult.Ok)
 					OnUpgradeConfirmed(slot, data, onPaid, collectFirst);
 				else
 					baseController.EMF(data, result, () => TryUpgrade(slot, data, onPaid, collectFirst));
@@ -388,7 +388,7 @@ namespace A
 			{
 				UpdateBaseSections();
 				foreach (KeyValuePair<string, ONA> pair in buildingViews)
-					pair.Value.TF(false);
+					pair.Value.ShowBuildingGUI(false);
 				RefreshAllBuildings();
 				MF();
 				UpdateStrongholdDecorations();
@@ -403,12 +403,12 @@ namespace A
 		{
 			RefreshSlot(slot);
 			if (focusedSlot == slot)
-				buildingViews[focusedSlot].SI();
+				buildingViews[focusedSlot].ResetTooltip();
 		}
 
 		private void RefreshSlot(string slot)
 		{
-			buildingViews[slot].TF(false);
+			buildingViews[slot].ShowBuildingGUI(false);
 			RefreshAllBuildings();
 			MF();
 		}
@@ -431,27 +431,27 @@ namespace A
 		public void PF(JZF anEvent)
 		{
 			if (focusedSlot == anEvent.IA)
-				buildingViews[focusedSlot].SI();
-			buildingViews[anEvent.IA].TF(anEvent.JA);
+				buildingViews[focusedSlot].ResetTooltip();
+			buildingViews[anEvent.IA].ShowBuildingGUI(anEvent.JA);
 			if (anEvent.JA)
 				SortBuildingsByDepth();
 		}
 
 		public void ZF(string name)
 		{
-			buildingViews[name].TF(false);
+			buildingViews[name].ShowBuildingGUI(false);
 		}
 
 		public void VF()
 		{
 			foreach (KeyValuePair<string, ONA> pair in buildingViews)
-				pair.Value.XF(false);
+				pair.Value.SetFlashing(false);
 		}
 
 		private void RefreshAllBuildings()
 		{
 			foreach (KeyValuePair<string, ONA> pair in buildingViews)
-				pair.Value.PF();
+				pair.Value.ToggleIndicators();
 		}
 
 		public void MF()
@@ -459,7 +459,7 @@ namespace A
 			List<string> boostedSlots = baseController.MVF.YA();
 			boostedSlots.AddRange(baseController.MVF.SA());
 			foreach (string slot in boostedSlots)
-				buildingViews[slot].RI();
+				buildingViews[slot].RefreshProgressLabel();
 		}
 
 		private void UpdateStrongholdDecorations()
@@ -489,16 +489,16 @@ namespace A
 				return;
 			focusedSlot = slot;
 			if (animated)
-				buildingViews[slot].HI();
+				buildingViews[slot].OnClick();
 			else
-				buildingViews[slot].YI();
+				buildingViews[slot].SelectForMove();
 		}
 
 		public void II()
 		{
 			if (string.IsNullOrEmpty(focusedSlot))
 				return;
-			buildingViews[focusedSlot].SI();
+			buildingViews[focusedSlot].ResetTooltip();
 		}
 
 		public void JI(string mainSlot, IEnumerable<string> highlightedSlots)
@@ -511,12 +511,12 @@ namespace A
 			Action<float> shrink = progress => RA.sizeDelta = Vector2.Lerp(new Vector2(800, 1000), Vector2.zero, animationData.AnimationCurve.Evaluate(progress));
 			MXF.Z(this, ULA.LA(animationData.Duration, shrink));
 			WF();
-			buildingViews[mainSlot].XF(true);
+			buildingViews[mainSlot].SetFlashing(true);
 			foreach (string slot in highlightedSlots)
-				buildingViews[slot].OF(true);
+				buildingViews[slot].HighlightBg(true);
 			EA.RA(false);
 			foreach (ONA buildingView in buildingViews.Values)
-				buildingView.FI();
+				buildingView.HideTooltip();
 		}
 
 		public void EI(bool animated)
@@ -528,9 +528,9 @@ namespace A
 			EA.RA(true);
 			foreach (ONA buildingView in buildingViews.Values)
 			{
-				buildingView.OF(false);
-				buildingView.XF(false);
-				buildingView.WI();
+				buildingView.HighlightBg(false);
+				buildingView.SetFlashing(false);
+				buildingView.ResetTooltip();
 			}
 		}
 
@@ -554,7 +554,7 @@ namespace A
 				return;
 			int userStrongholdLevel = baseController.MVF.CA.Level;
 			DSA.BaseSectionData baseSectionData = baseController.MMF().Last(section => section.StrongholdLevelRequirement <= userStrongholdLevel);
-			JA.CA(baseSectionData, Z.GetComponent<JCF>().WA);
+			JA.Init(baseSectionData, Z.GetComponent<JCF>().WA);
 			shownSectionsId = baseController.AKI();
 		}
 

@@ -37,7 +37,7 @@ namespace A
 		{
 			this.XQA.AI(seconds, 2);
 			// The icon is reloaded only when the active offer id has changed.
-			if (this.currentOfferId != this.accountService.RXF.FF.JF)
+			if (this.currentOfferId != this.accountService.RXF.FF.ActiveOfferProductId)
 			{
 				this.BBI();
 			}
@@ -54,7 +54,7 @@ namespace A
 		private string currentOfferId;
 		private Sprite GetOfferIcon()
 		{
-			this.currentOfferId = this.accountService.RXF.FF.JF;
+			this.currentOfferId = this.accountService.RXF.FF.ActiveOfferProductId;
 			// With no active offer, the default icon is used.
 			return string.IsNullOrEmpty(this.currentOfferId) ? HHA.AA() : this.gameData.KF.EA.JA(this.currentOfferId).JA();
 		}

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameLogic.Concepts;
-using GameLogic.DBC;
 using UnityEngine;
 
 namespace A

@@ -1,7 +1,7 @@
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
-using XSA;
+using static A.XSA;
 namespace A
 {
 	/// <summary>

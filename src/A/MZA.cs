@@ -1,5 +1,4 @@
 using System;
-using GameLogic.ItemTypes.Json.Shared;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

@@ -21,6 +21,14 @@ namespace A
 		public HII IA;
 		#endregion
 
+		/// <summary>
+		/// Links the logic map once the game config has loaded.
+		/// </summary>
+		public void JA(HII map)
+		{
+			IA = map;
+		}
+
 		#region Fields
 		/// <summary>
 		/// Province data keyed by each ProvinceData's Id.

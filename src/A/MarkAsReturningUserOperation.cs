@@ -23,7 +23,7 @@ namespace A
         /// </summary>
         public override void Z(HNF a)
         {
-            a.LF.II();
+            a.LF.MarkEligibleForReturningUserOffer();
         }
     }
 }

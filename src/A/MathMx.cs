@@ -3,17 +3,17 @@ using System;
 using System.Collections.Generic;
 
 namespace A {
-    public static class MathMx {
+    public static class BXF {
         /// <summary>
         /// Maps a from b..c onto d..e without clamping, so values outside extrapolate: a=15, b=0,
         /// c=10, d=100, e=200 gives 250. b equal to c divides by zero.
         /// </summary>
-        public static float Lerp(float a, float b, float c, float d, float e) {
+        public static float Z(float a, float b, float c, float d, float e) {
             float t = (a - b) / (c - b);
             return d + t * (e - d);
         }
 
-        public static float LerpClamped(float a, float b, float c, float d, float e) {
+        public static float I(float a, float b, float c, float d, float e) {
             float t = Mathf.Clamp01((a - b) / (c - b));
             return d + t * (e - d);
         }
@@ -21,7 +21,7 @@ namespace A {
         /// <summary>
         /// Fraction of the way from b to c, clamped to 0..1: a=7, b=5, c=9 gives 0.5.
         /// </summary>
-        public static float UnLerpClamped(float a, float b, float c) {
+        public static float KA(float a, float b, float c) {
             float t = Mathf.Clamp01((a - b) / (c - b));
             return t;
         }
@@ -169,7 +169,7 @@ namespace A {
                 var off = steps[(result.Count - 1) % steps.Length];
                 
                 if (length > off) {
-                    result.Add(Vector2.Lerp(a, b, UnLerpClamped(off, previous, length)));
+                    result.Add(Vector2.Lerp(a, b, KA(off, previous, length)));
                     // Keeping the overshoot carries it into the next gap, so the spacing does not
                     // drift.
                     length -= off;
@@ -264,7 +264,7 @@ namespace A {
         /// <summary>
         /// Works on a copy, so the caller's list keeps its order. Needs at least three points.
         /// </summary>
-        public static bool TryTriangulate(List<Vector2> points, List<int> outTriangles) {
+        public static bool WA(List<Vector2> points, List<int> outTriangles) {
             outTriangles.Clear();
             var vertices = new List<Vector2>(points);
             CounterClockwise(vertices);
@@ -312,6 +312,22 @@ namespace A {
             outTriangles.Add(poolTriangles[0]);
             outTriangles.Add(poolTriangles[1]);
             outTriangles.Add(poolTriangles[2]);
+            return true;
+        }
+
+        /// <summary>
+        /// Where the line through a along b meets the line through c along d. Parallel lines do
+        /// not meet: the result is false and e is a.
+        /// </summary>
+        public static bool CA(Vector2 a, Vector2 b, Vector2 c, Vector2 d, out Vector2 e) {
+            float cross = b.x * d.y - b.y * d.x;
+            if (Mathf.Approximately(cross, 0f)) {
+                e = a;
+                return false;
+            }
+            Vector2 ac = c - a;
+            float t = (ac.x * d.y - ac.y * d.x) / cross;
+            e = a + b * t;
             return true;
         }
     }

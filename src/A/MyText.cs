@@ -9,7 +9,7 @@ using UnityEngine.UI;
 namespace A
 {
 	[ExecuteInEditMode]
-	public sealed class MyText : MaskableGraphic, ILayoutElement, UDF
+	public sealed class TDF : MaskableGraphic, ILayoutElement, UDF
 	{
 		#region Private fields
 
@@ -100,7 +100,7 @@ namespace A
 		#endregion
 		#region Public Fields
 
-		public EQF Localization
+		public EQF GI
 		{
 			[MethodImpl(MethodImplOptions.AggressiveInlining)]
 			get { return localization; }
@@ -109,7 +109,7 @@ namespace A
 
 		#region Public methods
 
-		public void SetKey(string key)
+		public void VF(string key)
 		{
 			if (localization.I == key && localization.Z == null && localization.KA == null && localization.AA == null)
 				return;
@@ -126,7 +126,7 @@ namespace A
 			SetLayoutDirty();
 		}
 
-		public void SetKey(string key, EQF settings)
+		public void VF(string key, EQF settings)
 		{
 			localization.I = key;
 			localization.Z = settings;
@@ -140,7 +140,7 @@ namespace A
 			SetLayoutDirty();
 		}
 
-		public void SetKey(string key, string argument)
+		public void VF(string key, string argument)
 		{
 			if (localization.I == key && localization.Z == null && localization.KA == argument && localization.AA == null)
 				return;
@@ -157,7 +157,7 @@ namespace A
 			SetLayoutDirty();
 		}
 
-		public void SetKey(string key, int number)
+		public void VF(string key, int number)
 		{
 			if (localization.I == key && localization.Z == null && localization.KA == null && localization.AA == number)
 				return;
@@ -174,7 +174,7 @@ namespace A
 			SetLayoutDirty();
 		}
 
-		public void SetKey(EQF data)
+		public void VF(EQF data)
 		{
 			localization.I = data.I;
 			localization.Z = data.Z;
@@ -188,12 +188,12 @@ namespace A
 			SetLayoutDirty();
 		}
 
-		public void SetRawText(string argument)
+		public void YI(string argument)
 		{
-			SetKey("$", argument);
+			VF("$", argument);
 		}
 
-		public void SetTime(int seconds, int units = 2)
+		public void AI(int seconds, int units = 2)
 		{
 			text = null;
 			textData.YA();
@@ -258,7 +258,7 @@ namespace A
 		#endregion
 		#region Properties
 
-		public string Text
+		public string SI
 		{
 			get { return text; }
 			set
@@ -271,7 +271,7 @@ namespace A
 			}
 		}
 
-		public bool IsLocalized
+		public bool WI
 		{
 			get { return isLocalized; }
 			set
@@ -284,7 +284,7 @@ namespace A
 			}
 		}
 
-		public WDF Font
+		public WDF QF
 		{
 			get { return font; }
 			set
@@ -296,7 +296,7 @@ namespace A
 			}
 		}
 
-		public int FontSize
+		public int TI
 		{
 			get { return fontSize; }
 			set
@@ -308,7 +308,7 @@ namespace A
 			}
 		}
 
-		public TextAnchor Alignment
+		public TextAnchor TF
 		{
 			get { return alignment; }
 			set
@@ -320,7 +320,7 @@ namespace A
 			}
 		}
 
-		public TextFittingMode FittingMode
+		public TextFittingMode OF
 		{
 			get { return fittingMode; }
 			set
@@ -332,7 +332,7 @@ namespace A
 			}
 		}
 
-		public HorizontalWrapMode HorizontalOverflow
+		public HorizontalWrapMode XF
 		{
 			get { return horizontalOverflow; }
 			set
@@ -344,7 +344,7 @@ namespace A
 			}
 		}
 
-		public VerticalWrapMode VerticalOverflow
+		public VerticalWrapMode LF
 		{
 			get { return verticalOverflow; }
 			set
@@ -356,7 +356,7 @@ namespace A
 			}
 		}
 
-		public int LineSpacing
+		public int NF
 		{
 			get { return lineSpacing; }
 			set
@@ -380,7 +380,7 @@ namespace A
 			}
 		}
 
-		public bool IsTransformed
+		public bool UF
 		{
 			get { return isTransformed; }
 			set
@@ -393,7 +393,7 @@ namespace A
 			}
 		}
 
-		public Color TextColor
+		public Color OI
 		{
 			get { return textColor; }
 			set
@@ -406,7 +406,7 @@ namespace A
 			}
 		}
 
-		public Color OutlineColor
+		public Color XI
 		{
 			get { return outlineColor; }
 			set
@@ -417,7 +417,7 @@ namespace A
 			}
 		}
 
-		public float OutlineWidth
+		public float LI
 		{
 			get { return outlineWidth; }
 			set
@@ -428,7 +428,7 @@ namespace A
 			}
 		}
 
-		public float OutlineSoftness
+		public float QI
 		{
 			get { return outlineSoftness; }
 			set
@@ -450,7 +450,7 @@ namespace A
 			}
 		}
 
-		public Color GradientColor
+		public Color NI
 		{
 			get { return gradientColor; }
 			set
@@ -462,7 +462,7 @@ namespace A
 			}
 		}
 
-		public bool HasShadow
+		public bool PI
 		{
 			get { return hasShadow; }
 			set
@@ -473,7 +473,7 @@ namespace A
 			}
 		}
 
-		public Color ShadowColor
+		public Color ZI
 		{
 			get { return shadowColor; }
 			set
@@ -484,7 +484,7 @@ namespace A
 			}
 		}
 
-		public float ShadowOutlineWidth
+		public float VI
 		{
 			get { return shadowOutlineWidth; }
 			set
@@ -495,7 +495,7 @@ namespace A
 			}
 		}
 
-		public float ShadowOutlineSoftness
+		public float BI
 		{
 			get { return shadowOutlineSoftness; }
 			set
@@ -506,7 +506,7 @@ namespace A
 			}
 		}
 
-		public Vector2 ShadowOffset
+		public Vector2 MI
 		{
 			get { return shadowOffset; }
 			set
@@ -524,6 +524,17 @@ namespace A
 			{
 				zPosition = Mathf.Clamp01(value);
 				SetVerticesDirty();
+			}
+		}
+
+		public float KJ
+		{
+			get { return color.a; }
+			set
+			{
+				Color c = color;
+				c.a = value;
+				color = c;
 			}
 		}
 		#endregion
@@ -576,7 +587,7 @@ namespace A
 
 		private void LoadFontData()
 		{
-			fontData = YDF.UA(font);
+			fontData = YDF.Acquire(font);
 		}
 
 		private void RebuildText()
@@ -664,11 +675,11 @@ namespace A
 
 			int scaledFontSize = Mathf.RoundToInt(fontSize * scaleFactor);
 			int scaledLetterSpacing = Mathf.RoundToInt(letterSpacing * scaleFactor);
-			HorizontalWrapMode hMode = FittingMode == TextFittingMode.SingleLineBestFit ? HorizontalWrapMode.Overflow : horizontalOverflow;
-			VerticalWrapMode vMode = FittingMode == default(TextFittingMode) ? verticalOverflow : VerticalWrapMode.Overflow;
+			HorizontalWrapMode hMode = OF == TextFittingMode.SingleLineBestFit ? HorizontalWrapMode.Overflow : horizontalOverflow;
+			VerticalWrapMode vMode = OF == default(TextFittingMode) ? verticalOverflow : VerticalWrapMode.Overflow;
 			float fitScale = 1;
 
-			if (FittingMode == TextFittingMode.MultilineBestFit)
+			if (OF == TextFittingMode.MultilineBestFit)
 			{
 				float newWidth = Mathf.Max(rectSize.x, textData.OA(font, fontSize, canvas.scaleFactor, scaledLetterSpacing));
 
@@ -680,7 +691,7 @@ namespace A
 			List<List<int>> lineIndexes = textData.UA(font, fontSize, canvas.scaleFactor, rectSize, hMode, vMode, lineSpacing, scaledLetterSpacing);
 
 			float textHeight = (fontSize + (fontSize + lineSpacing) * (lineIndexes.Count - 1)) * fitScale;
-			if (FittingMode == TextFittingMode.MultilineBestFit && textHeight > rectSize.y)
+			if (OF == TextFittingMode.MultilineBestFit && textHeight > rectSize.y)
 			{
 				float scale = textHeight / rectSize.y;
 				fitScale /= scale;
@@ -688,9 +699,9 @@ namespace A
 				scaleFactor *= scale;
 			}
 
-			float heightCut = (1f - font.GA) * fontSize * fitScale;
+			float heightCut = (1f - font.Baseline) * fontSize * fitScale;
 			Vector3 vertexOrigin = new Vector3(0, rect.yMax - heightCut, zPosition);
-			MyTextUtils.AlignOrigin(Alignment, ref vertexOrigin, 0, rect.height - textHeight, 0);
+			MyTextUtils.AlignOrigin(TF, ref vertexOrigin, 0, rect.height - textHeight, 0);
 
 			vh.Clear();
 			VertexBuffer.Clear();
@@ -706,7 +717,7 @@ namespace A
 			for (int i = 0; i < lineIndexes.Count; i++)
 			{
 				List<int> lineByteCodes = lineIndexes[i];
-				fontData.DA(lineByteCodes, scaledFontSize);
+				fontData.AddCharacters(lineByteCodes, scaledFontSize);
 
 				float lineWidth = rect.width;
 				int charIndex = 0;
@@ -717,24 +728,24 @@ namespace A
 						continue;
 
 					HDF.JDF characterData;
-					if (fontData.LA(byteCode, scaledFontSize, out characterData))
+					if (fontData.TryGetGlyph(byteCode, scaledFontSize, out characterData))
 					{
-						lineWidth -= (characterData.AA + charIndex) / scaleFactor;
+						lineWidth -= (characterData.Advance + charIndex) / scaleFactor;
 						charIndex = scaledLetterSpacing;
 					}
 				}
 
-				if (FittingMode == TextFittingMode.SingleLineBestFit && lineWidth < 0)
+				if (OF == TextFittingMode.SingleLineBestFit && lineWidth < 0)
 				{
 					float scale = (rect.width - lineWidth) / rect.width;
 
 					scaleFactor *= scale;
-					MyTextUtils.AlignOrigin(Alignment, ref vertexOrigin, 0, 0, heightCut * (1f - 1f / scale));
+					MyTextUtils.AlignOrigin(TF, ref vertexOrigin, 0, 0, heightCut * (1f - 1f / scale));
 					lineWidth = 0;
 				}
 
 				vertexOrigin.x = rect.xMin;
-				MyTextUtils.AlignOrigin(Alignment, ref vertexOrigin, lineWidth, 0, 0);
+				MyTextUtils.AlignOrigin(TF, ref vertexOrigin, lineWidth, 0, 0);
 
 				for (int j = 0; j < lineByteCodes.Count; j++)
 				{
@@ -754,15 +765,15 @@ namespace A
 					}
 
 					HDF.JDF characterData;
-					if (fontData.LA(byteCode, scaledFontSize, out characterData))
+					if (fontData.TryGetGlyph(byteCode, scaledFontSize, out characterData))
 					{
 						if (hasShadow)
 						{
 							Vector3 shadowVertexOrigin = vertexOrigin + (Vector3)shadowOffset;
-							MyTextUtils.AddCharacterQuad(characterData, scaledFontSize, scaleFactor, fontData.SA, shadowTint, shadowOutlineTint, shadowOutlineWidth, shadowOutlineSoftness, false, VertexBuffer, ref shadowVertexOrigin);
+							MyTextUtils.AddCharacterQuad(characterData, scaledFontSize, scaleFactor, fontData.AspectRatio, shadowTint, shadowOutlineTint, shadowOutlineWidth, shadowOutlineSoftness, false, VertexBuffer, ref shadowVertexOrigin);
 						}
 
-						MyTextUtils.AddCharacterQuad(characterData, scaledFontSize, scaleFactor, fontData.SA, mainColor, outlineColor, outlineWidth, outlineSoftness, true, VertexBuffer, ref vertexOrigin);
+						MyTextUtils.AddCharacterQuad(characterData, scaledFontSize, scaleFactor, fontData.AspectRatio, mainColor, outlineColor, outlineWidth, outlineSoftness, true, VertexBuffer, ref vertexOrigin);
 
 						vertexOrigin.x += scaledLetterSpacing / scaleFactor;
 					}
@@ -869,7 +880,7 @@ namespace A
 					if (byteCode > 0xFFFFFF)
 						continue;
 
-					length += font.OA(byteCode, scaledFontSize) + letterSpacing;
+					length += font.GetAdvance(byteCode, scaledFontSize) + letterSpacing;
 				}
 
 				result = Mathf.Max(result, length / scaleFactor);
@@ -890,7 +901,7 @@ namespace A
 		}
 
 
-		public float GetTextHeight(XDF textData)
+		public float CI(XDF textData)
 		{
 			if (canvas == null)
 				return 0;
@@ -901,7 +912,7 @@ namespace A
 			return fontSize + (fontSize + lineSpacing) * (lineIndexes.Count - 1);
 		}
 
-		public int GetCharacterCount(XDF textData)
+		public int RI(XDF textData)
 		{
 			if (canvas == null)
 				return 0;
@@ -924,7 +935,7 @@ namespace A
 			return result;
 		}
 
-		public void RequestTextCharacters()
+		public void EJ()
 		{
 			LoadFontData();
 
@@ -932,7 +943,7 @@ namespace A
 			textData.LA(fontData, scaledFontSize);
 		}
 
-		public void RequestCharacters(string text)
+		public void CJ(string text)
 		{
 			LoadFontData();
 
@@ -941,7 +952,7 @@ namespace A
 			for (int i = 0; i < text.Length; i++)
 			{
 				HDF.JDF unused;
-				fontData.LA(text[i], scaledFontSize, out unused);
+				fontData.TryGetGlyph(text[i], scaledFontSize, out unused);
 			}
 		}
 

@@ -55,18 +55,18 @@ namespace A
 		{
 			// A larger outline shrinks the inset, so outline 1 draws the full padded glyph and
 			// outline 0 trims it by the whole padding.
-			float thickness = characterData.KA * (1f - outline);
-			float k = characterData.I.width * thickness / characterData.Z.width;
+			float thickness = characterData.Padding * (1f - outline);
+			float k = characterData.Uv.width * thickness / characterData.Bounds.width;
 
-			float drawLeft = characterData.Z.xMin + thickness;
-			float drawRight = characterData.Z.xMax - thickness;
-			float drawBottom = characterData.Z.yMin - thickness;
-			float drawTop = characterData.Z.yMax + thickness;
+			float drawLeft = characterData.Bounds.xMin + thickness;
+			float drawRight = characterData.Bounds.xMax - thickness;
+			float drawBottom = characterData.Bounds.yMin - thickness;
+			float drawTop = characterData.Bounds.yMax + thickness;
 
-			float left = characterData.I.xMin + k;
-			float right = characterData.I.xMax - k;
-			float bottom = characterData.I.yMin + k * uvRatio;
-			float top = characterData.I.yMax - k * uvRatio;
+			float left = characterData.Uv.xMin + k;
+			float right = characterData.Uv.xMax - k;
+			float bottom = characterData.Uv.yMin + k * uvRatio;
+			float top = characterData.Uv.yMax - k * uvRatio;
 
 			// Only the main pass gets a vertical gradient offset; shadow quads pass zero.
 			float offsetY = hasThickness ? drawBottom / fontSize * 1.5f : 0;
@@ -112,7 +112,7 @@ namespace A
 
 			// Advances the pen by the glyph advance in canvas units, so the caller adds letter
 			// spacing separately.
-			charOrigin.x += characterData.AA / scaleFactor;
+			charOrigin.x += characterData.Advance / scaleFactor;
 		}
 	}
 }

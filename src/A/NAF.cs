@@ -704,9 +704,9 @@ namespace A
 					});
 				});
 			};
-			// The type checks are two separate ifs, so a Pvp result falls through to the Quest
+			// The type checks are two separate ifs, so a PvE result falls through to the Quest
 			// check and returns there. Any other battle type starts no animation at all.
-			if (this.battleResult.BA == BattleType.Pvp)
+			if (this.battleResult.BA == BattleType.PvE)
 			{
 				BZF pvpResult = (BZF)this.battleResult;
 				BOF.I(onComplete, pvpResult.GA, pvpResult.KA, pvpResult.AA, pvpResult.HA);

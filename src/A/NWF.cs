@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using GameUI.View.Battle;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -593,6 +594,29 @@ namespace A
 				boundsMax.x = Mathf.Max(boundsMax.x, targetRect.xMax);
 				boundsMax.y = Mathf.Max(boundsMax.y, targetRect.yMax);
 			}
+		}
+
+		/// <summary>
+		/// The target's rect in this overlay's space, measured from the overlay's lower-left
+		/// corner, grown by border on each side.
+		/// </summary>
+		private void CFJ(RectTransform target, float border, out Rect result)
+		{
+			RectTransform self = GetComponent<RectTransform>();
+			Rect own = self.rect;
+			Vector3[] corners = new Vector3[4];
+			target.GetWorldCorners(corners);
+			Vector2 min = new Vector2(float.MaxValue, float.MaxValue);
+			Vector2 max = new Vector2(float.MinValue, float.MinValue);
+			foreach (Vector3 corner in corners)
+			{
+				Vector3 local = self.InverseTransformPoint(corner);
+				float x = local.x - own.xMin;
+				float y = local.y - own.yMin;
+				min = new Vector2(Mathf.Min(min.x, x), Mathf.Min(min.y, y));
+				max = new Vector2(Mathf.Max(max.x, x), Mathf.Max(max.y, y));
+			}
+			result = Rect.MinMaxRect(min.x - border, min.y - border, max.x + border, max.y + border);
 		}
 
 		private void EnsureMaskTexture()

@@ -1,5 +1,4 @@
 namespace A {
-  using GameLogic.Tutorial;
   using JetBrains.Annotations;
   using System.Collections.Generic;
   using UnityEngine;

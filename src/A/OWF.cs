@@ -75,7 +75,7 @@ namespace A
 				commanderWindow.OAJ(GA);
 			};
 
-			bool isEvent = context.ICJ;
+			bool isEvent = context.IsLoggedIn;
 			// Event flow prefills the social name and validates it on the server; otherwise the
 			// default name is trusted directly.
 			string nameToUse = isEvent ? context.SocialCredentials.PlayerName : commanderWindow.UAJ;

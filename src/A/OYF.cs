@@ -1,10 +1,4 @@
-using GameLogic.Concepts;
-using GameLogic.DBC;
-using GameLogic.DBC.Enums;
-using GameLogic.DBC.WorldObjects;
-using GameLogic.Messages;
 using P31RestKit;
-using GameLogic.Specs;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,7 +4,7 @@ using GameLogic.Alliance;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
-using XSA;
+using static A.XSA;
 namespace A
 {
 	/// <summary>

@@ -7,13 +7,13 @@ namespace A
     /// Pools instances keyed by prefab instance ID under one hidden object beneath the tagged main
     /// canvas.
     /// </summary>
-    public sealed class PoolManager : MonoBehaviour
+    public sealed class FAF : MonoBehaviour
 	{
-		private static PoolManager _instance;
+		private static FAF _instance;
 
 		private readonly Dictionary<int, Stack<GameObject>> _pools = new Dictionary<int, Stack<GameObject>>();
 
-		private static PoolManager Instance
+		private static FAF Instance
 		{
 			get
 			{
@@ -22,7 +22,7 @@ namespace A
 					GameObject canvas = GameObject.FindWithTag("MainCanvas");
 					// The search includes inactive children because the pool object is kept
 					// inactive.
-					_instance = canvas.GetComponentInChildren<PoolManager>(true);
+					_instance = canvas.GetComponentInChildren<FAF>(true);
 					if (_instance == null)
 					{
 						GameObject poolObject = new GameObject("PoolManager")
@@ -34,7 +34,7 @@ namespace A
 						poolObject.SetActive(false);
 						poolObject.transform.SetParent(canvas.transform, false);
 						poolObject.transform.localPosition = Vector3.left * 5000f;
-						_instance = poolObject.AddComponent<PoolManager>();
+						_instance = poolObject.AddComponent<FAF>();
 					}
 					else
 					{
@@ -45,17 +45,17 @@ namespace A
 			}
 		}
 
-		public static void Prewarm<T>(T prefab, int count) where T : MonoBehaviour
+		public static void AA<T>(T prefab, int count) where T : MonoBehaviour
 		{
 			Instance.Prewarm(prefab.gameObject, count);
 		}
 
-		public static T Get<T>(T prefab) where T : MonoBehaviour
+		public static T FA<T>(T prefab) where T : MonoBehaviour
 		{
 			return Instance.Get(prefab.gameObject).GetComponent<T>();
 		}
 
-		public static void Return<T>(T instance, T prefab) where T : MonoBehaviour
+		public static void IA<T>(T instance, T prefab) where T : MonoBehaviour
 		{
 			if (!(instance == null))
 			{

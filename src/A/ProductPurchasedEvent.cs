@@ -5,11 +5,11 @@ namespace A
     /// <summary>
     /// Carries the purchased product's config so listeners can read its type and contents.
     /// </summary>
-    public sealed class ProductPurchasedEvent : GNF
+    public sealed class HCI : GNF
     {
         public readonly OCI Product;
 
-        public ProductPurchasedEvent(OCI product)
+        public HCI(OCI product)
         {
             Product = product;
         }

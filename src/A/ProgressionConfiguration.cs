@@ -9,7 +9,7 @@ namespace A
     /// </summary>
     public sealed class ProgressionConfig
     {
-        [Json] public List<XpLevelConfig> XpLevels;
+        [Json] public List<IEI> XpLevels;
 
         /// <summary>
         /// Fails through XUF.OA when any level rewards an item id missing from the inventory item
@@ -27,7 +27,7 @@ namespace A
         }
     }
 
-    public sealed class XpLevelConfig
+    public sealed class IEI
     {
         [Json] public int Level;
         [Json] public int RequiredXp;
@@ -36,10 +36,10 @@ namespace A
         [Json] public int HeroRosterCap;
 
         [Json] public int GemReward;
-        [Json] public List<ItemRewardConfig> ItemsReward;
+        [Json] public List<JEI> ItemsReward;
     }
 
-    public sealed class ItemRewardConfig
+    public sealed class JEI
     {
         [Json] public string ItemId;
         [Json] public int Amount;

@@ -26,9 +26,19 @@ namespace A
         /// XpLevel is 1-based, so level 1 reads index 0; NextLevel reads index XpLevel, one entry
         /// ahead.
         /// </summary>
-        public XpLevelConfig CurrentLevel => _state.Config.Progression.XpLevels[XpLevel - 1];
+        public IEI CurrentLevel => _state.Config.Progression.XpLevels[XpLevel - 1];
 
-        private XpLevelConfig NextLevel => _state.Config.Progression.XpLevels[XpLevel];
+        private IEI NextLevel => _state.Config.Progression.XpLevels[XpLevel];
+
+        int KEI.FA => XpLevelCount;
+
+        int KEI.IA => RequiredXp;
+
+        int KEI.JA => HeroRosterCap;
+
+        IEI KEI.EA => CurrentLevel;
+
+        int KEI.CA => MaximumTeamCost;
 
         public void Initialize(HNF state, bool isNew)
         {

@@ -2,7 +2,7 @@ using GameLogicSupport.Json;
 
 namespace A
 {
-    public sealed class PvpBattleResult
+    public sealed class DEI
     {
         [Json] public long ServerTime;
 
@@ -17,31 +17,31 @@ namespace A
         /// <summary>
         /// Backed by a private field so the serializer keeps the attacker.
         /// </summary>
-        public VNF Attacker
+        public VNF I
         {
             get { return _attacker; }
             set { _attacker = value; }
         }
 
-        public bool IsOpponentRevenge => _opponentRevenge;
+        public bool Z => _opponentRevenge;
 
-        public bool IsVictory => TrophyDelta > 0;
+        public bool KA => TrophyDelta > 0;
 
         /// <summary>
         /// Only lost defenses can be revenged, and never a loss that was itself the opponent's
         /// revenge.
         /// </summary>
-        public bool CanBeRevenged => IsDefense && !IsVictory && !IsOpponentRevenge;
+        public bool AA => IsDefense && !KA && !Z;
 
         [JetBrains.Annotations.UsedImplicitlyAttribute]
-        public PvpBattleResult()
+        public DEI()
         {
         }
 
-        public PvpBattleResult(long serverTime, VNF attacker, int trophyDelta, int foodDelta, int ironDelta, bool isDefense, bool opponentRevenge)
+        public DEI(long serverTime, VNF attacker, int trophyDelta, int foodDelta, int ironDelta, bool isDefense, bool opponentRevenge)
         {
             ServerTime = serverTime;
-            Attacker = attacker;
+            I = attacker;
             TrophyDelta = trophyDelta;
             FoodDelta = foodDelta;
             IronDelta = ironDelta;

@@ -11,19 +11,19 @@ namespace A
         /// </summary>
         private int _seenCount;
 
-        [Json] private List<PvpBattleResult> _results;
+        [Json] private List<DEI> _results;
 
         public void Initialize(bool isNew)
         {
             if (isNew)
             {
-                _results = new List<PvpBattleResult>();
+                _results = new List<DEI>();
             }
 
             _seenCount = _results.Count;
         }
 
-        public void AddResult(PvpBattleResult result)
+        public void FA(DEI result)
         {
             _results.Add(result);
 
@@ -37,7 +37,7 @@ namespace A
             }
         }
 
-        public List<PvpBattleResult> GetResults()
+        public List<DEI> KA()
         {
             return _results;
         }
@@ -46,9 +46,9 @@ namespace A
         /// Keys are current list indices, newest first; calling it again returns nothing until new
         /// results arrive.
         /// </summary>
-        public Dictionary<int, PvpBattleResult> TakeNewDefenses()
+        public Dictionary<int, DEI> AA()
         {
-            var results = new Dictionary<int, PvpBattleResult>();
+            var results = new Dictionary<int, DEI>();
 
             for (var i = _results.Count - 1; i >= _seenCount; --i)
             {
@@ -64,7 +64,7 @@ namespace A
             return results;
         }
 
-        public PvpBattleResult FindRevengeable(string attackerId)
+        public DEI JA(string attackerId)
         {
             // Searches newest first, so the latest revengeable loss to that attacker is returned,
             // or null.
@@ -72,7 +72,7 @@ namespace A
             {
                 var result = _results[i];
 
-                if (result.Attacker.Id == attackerId && result.CanBeRevenged && !result.Revenged)
+                if (result.I.Id == attackerId && result.AA && !result.Revenged)
                 {
                     return result;
                 }

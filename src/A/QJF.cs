@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GameLogic.Defines;
 using GameLogic.Items;
 using GameLogic.Characters;
 using JetBrains.Annotations;

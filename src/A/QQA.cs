@@ -93,7 +93,7 @@ namespace A
 				LQA entry = new LQA
 				{
 					I = member,
-					KA = configProvider.get_AF().KA(member.AvatarId),
+					KA = configProvider.AF.KA(member.AvatarId),
 					Z = i + 1,
 					AA = onMemberSelected
 				};

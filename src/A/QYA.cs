@@ -1,7 +1,6 @@
 using GameLogic;
 using GameLogic.Battle;
 using GameLogic.Missions;
-using GameLogic.Universe;
 using JetBrains.Annotations;
 using System;
 using UnityEngine;
@@ -67,7 +66,7 @@ namespace A
     /// <summary>
     /// The background's rect is used as the anchor when placing alerts for this item.
     /// </summary>
-    public RectTransform get_LA() => m_Background.get_ZFF();
+    public RectTransform LA => m_Background.ZFF;
 
     /// <summary>
     /// The click handler and data have to be set before PA and DA run, since both read
@@ -86,16 +85,16 @@ namespace A
     {
       m_ImageText.VF(EQF.RA(JQF.LJ(AssignedMission.Id)));
 
-      TNF missionState = AssignedMission.get_JA();
-      TNF skipState = AssignedMission.get_EA();
+      TNF missionState = AssignedMission.JA;
+      TNF skipState = AssignedMission.EA;
 
-      if (missionState.get_Finished())
+      if (missionState.Finished)
       {
-        int maxProgress = AssignedMission.get_CA().get_FA();
+        int maxProgress = AssignedMission.CA.FA;
 
         Slider.maxValue = maxProgress;
 
-        int progress = AssignedMission.get_CA().get_AA();
+        int progress = AssignedMission.CA.AA;
         Slider.value = progress;
 
         m_RemainingTimeText.BF("common.value_and_max", progress, maxProgress);
@@ -103,13 +102,13 @@ namespace A
       else
       {
         Slider.value = 0;
-        m_RemainingTimeText.VF(AssignedMission.get_JA());
+        m_RemainingTimeText.VF(AssignedMission.JA);
       }
 
       // Set after the unfinished/finished branch, so PA compares against the state as it was last
       // drawn.
-      Missionpenita = !missionState.get_Finished();
-      bool isMissionSkipped = !skipState.get_Finished() && !AssignedMission.get_CA().get_IA();
+      Missionpenita = !missionState.Finished;
+      bool isMissionSkipped = !skipState.Finished && !AssignedMission.CA.IA;
       m_TitleText.gameObject.SetActive(isMissionSkipped);
       if (isMissionSkipped)
       {
@@ -130,12 +129,12 @@ namespace A
 
       ChestBottom.color = isMissionCompleteable ? new Color(0.6f, 0.6f, 0.6f) : Color.white;
 
-      m_ImageText.set_PF(isRare ? GetElementTextColor(wantedMissionData.Mission.GoalSubject) : TextColor.MissionCyan);
+      m_ImageText.PF = isRare ? GetElementTextColor(wantedMissionData.Mission.GoalSubject) : TextColor.MissionCyan;
 
       m_ImageText.gameObject.SetActive(!Missionpenita);
       CheckImage.gameObject.SetActive(Missionpenita);
 
-      m_Background.set_RRF(!isMissionCompleteable);
+      m_Background.RRF = !isMissionCompleteable;
     }
 
     private TextColor GetElementTextColor(string goalSubject)
@@ -172,21 +171,21 @@ namespace A
     public void PA()
     {
       // Redraws only when a mission that was drawn as unfinished has since finished.
-      if (Missionpenita && AssignedMission.get_JA().get_Finished())
+      if (Missionpenita && AssignedMission.JA.Finished)
       {
         DA();
       }
 
       // The ready animation starts once a finished mission can be claimed, and stops and resets
       // when that no longer holds.
-      if (!IsAnimationStarted && AssignedMission.get_JA().get_Finished() && AssignedMission.get_CA().get_IA())
+      if (!IsAnimationStarted && AssignedMission.JA.Finished && AssignedMission.CA.IA)
       {
         IsAnimationStarted = true;
         ReadyEffect.SetActive(true);
       }
       else if (IsAnimationStarted)
       {
-        if (!AssignedMission.get_JA().get_Finished() || !AssignedMission.get_CA().get_IA())
+        if (!AssignedMission.JA.Finished || !AssignedMission.CA.IA)
         {
           IsAnimationStarted = false;
           ResetAnimation();
@@ -198,7 +197,7 @@ namespace A
     {
       // The time wraps over a 3-second cycle, and only the last second plays the curve. At time
       // 2.5, animationTime is 0.5; for anything under 2, it stays at 0.
-      float time = (float)XLF.get_HA().get_YA() % 3f;
+      float time = (float)XLF.HA.YA % 3f;
       float animationTime = Mathf.Max(0f, time - 3f + 1f);
       m_Background.transform.localScale = Vector3.one * ReadyAnimation.Evaluate(animationTime);
     }

@@ -4,7 +4,7 @@ using GameLogicSupport.Json;
 
 namespace A
 {
-    public sealed class QuestConfig
+    public sealed class GEI
     {
         private static string _reserved;
 
@@ -14,11 +14,11 @@ namespace A
         [Json] public int SimultaneousRecurringQuestsCount;
         [Json] public int RareQuestProbabilityPerMil;
         [Json] public int UncommonQuestProbabilityPerMil;
-        [Json, BUF("id")] public Support.IndexedDictionary<string, QuestLineConfig> QuestLines;
+        [Json, BUF("id")] public Support.IndexedDictionary<string, YEI> QuestLines;
         [Json] public List<LootTierConfig> LootTiers;
 
         /// <summary>
-        /// Must run after loading and before GetQuest, since it gives every quest its level id and
+        /// Must run after loading and before KA, since it gives every quest its level id and
         /// fills in displayed reward amounts.
         /// </summary>
         public void Initialize()
@@ -30,7 +30,7 @@ namespace A
                 for (var i = 0; i < quests.Count; i++)
                 {
                     // The province id is "quest_" plus the line id and the index is the position
-                    // in the line; GetQuestLineId strips that prefix back off.
+                    // in the line; AA strips that prefix back off.
                     quests[i].Level.I = new GameLogic.Map.LevelId("quest_" + line.Id, i);
                     quests[i].UpdateDisplayedRewards();
                 }
@@ -40,19 +40,19 @@ namespace A
         /// <summary>
         /// Throws if the line id is unknown or the index is past the end of that line.
         /// </summary>
-        public QuestEntryConfig GetQuest(GameLogic.Map.LevelId levelId)
+        public SEI KA(GameLogic.Map.LevelId levelId)
         {
-            return QuestLines[GetQuestLineId(levelId)].Quests[levelId.Index];
+            return QuestLines[AA(levelId)].Quests[levelId.Index];
         }
 
-        public static string GetQuestLineId(GameLogic.Map.LevelId levelId)
+        public static string AA(GameLogic.Map.LevelId levelId)
         {
             // Assumes the province id starts with "quest_"; e.g. "quest_forest" gives "forest".
             return levelId.ProvinceId.Substring("quest_".Length);
         }
     }
 
-    public sealed class QuestLineConfig
+    public sealed class YEI
     {
         public static int Reserved;
 
@@ -61,7 +61,7 @@ namespace A
         [Json] public int Duration;
         [Json] public string LootProvince;
         [Json] public int LootItemLimit;
-        [Json] public List<QuestEntryConfig> Quests;
+        [Json] public List<SEI> Quests;
         [Json] public int MinDifficultyMultiplierPerMil;
         [Json] public int MaxDifficultyMultiplierPerMil;
 
@@ -70,10 +70,10 @@ namespace A
         /// <summary>
         /// Any type other than built-in and the two recurring kinds counts as an event line.
         /// </summary>
-        public bool IsEvent => Type != QuestLineType.BuiltIn && Type != QuestLineType.RecurringRare && Type != QuestLineType.RecurringUncommon;
+        public bool KA => Type != QuestLineType.BuiltIn && Type != QuestLineType.RecurringRare && Type != QuestLineType.RecurringUncommon;
     }
 
-    public sealed class QuestEntryConfig
+    public sealed class SEI
     {
         [Json] public RII Level;
         [Json] public int RecommendedTeamPower;
@@ -114,7 +114,7 @@ namespace A
             }
         }
 
-        public List<XCI> GetItemRewards(XNF config, UUF random)
+        public List<XCI> Z(XNF config, UUF random)
         {
             var contents = new List<XCI>();
             var list = ItemRewards;
@@ -130,7 +130,7 @@ namespace A
             return contents;
         }
 
-        public UUF CreateRandom(int seed, int offset)
+        public UUF KA(int seed, int offset)
         {
             // The same seed and offset always give the same sequence, so rewards can be
             // reproduced.

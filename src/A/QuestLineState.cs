@@ -3,18 +3,18 @@ using GameLogicSupport.Json;
 
 namespace A
 {
-    public sealed class ActiveQuestLine
+    public sealed class WEI
     {
         [Json] public int Id { get; private set; }
         [Json] public string QuestLineId { get; private set; }
         [Json] public long ExpirationTime { get; private set; }
         [Json] public int MapPositionIndex { get; private set; }
 
-        public ActiveQuestLine()
+        public WEI()
         {
         }
 
-        public ActiveQuestLine(int id, string questLineId, long expirationTime, int mapPositionIndex)
+        public WEI(int id, string questLineId, long expirationTime, int mapPositionIndex)
         {
             Id = id;
             QuestLineId = questLineId;
@@ -39,7 +39,7 @@ namespace A
             }
         }
 
-        public bool IsActive(int questLineId)
+        public bool Z(int questLineId)
         {
             return QuestProgresses.ContainsKey(questLineId);
         }
@@ -48,7 +48,7 @@ namespace A
         /// Creates and stores an empty progress on a miss, so calling it also makes the line count
         /// as active.
         /// </summary>
-        public UEI GetProgress(int questLineId)
+        public UEI KA(int questLineId)
         {
             if (!QuestProgresses.TryGetValue(questLineId, out var progress))
             {
@@ -65,7 +65,7 @@ namespace A
             {
                 // Starting a line that is already active fails the check rather than resetting its
                 // progress.
-                XUF.GA(!IsActive(id), "QuestsState.cs:75");
+                XUF.GA(!Z(id), "QuestsState.cs:75");
                 QuestProgresses[id] = new QuestLineProgress { ActiveQuestLineId = id };
             }
         }
@@ -73,9 +73,9 @@ namespace A
         /// <summary>
         /// Unknown ids are ignored instead of creating progress.
         /// </summary>
-        public void AdvanceQuest(int questLineId)
+        public void IA(int questLineId)
         {
-            if (IsActive(questLineId))
+            if (Z(questLineId))
             {
                 var progress = XUF.IA(questLineId, QuestProgresses);
                 ++progress.NextQuestIndex;
@@ -119,7 +119,7 @@ namespace A
         [Json] public int NextQuestIndex { get; set; }
         [Json] public bool EndStoryShown { get; set; }
 
-        public bool IsCompleted(QuestLineConfig questLine)
+        public bool AA(YEI questLine)
         {
             // Also true for a line with no quests, since index 0 is already past the end.
             return NextQuestIndex >= questLine.Quests.Count;

@@ -1,7 +1,6 @@
 namespace A {
   using GameLogic;
   using GameLogic.Characters;
-  using GameLogic.TowerExpedition;
   using JetBrains.Annotations;
   using UnityEngine;
 

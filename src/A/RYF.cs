@@ -4,20 +4,9 @@ using System.Linq;
 using A;
 using Facebook.Unity;
 using GameLogic;
-using GameLogic.BattleMatch;
-using GameLogic.BattleMatch.TrainerLogic;
-using GameLogic.Concepts;
-using GameLogic.ControlLocal.Achievements;
-using GameLogic.ControlLocal.Flags;
-using GameLogic.DBC;
-using GameLogic.DBC.Enums;
-using GameLogic.DBC.WorldObjects;
 using GameLogic.Shop;
-using GameLogic.Specs;
 using JetBrains.Annotations;
 using P31RestKit;
-using GameLogic.Expressions;
-using GameLogic.Maps;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -138,7 +127,7 @@ namespace A
 		{
 			// Each refresh rereads the slot's current entry, so after a rotation the card shows
 			// whatever product now occupies the slot.
-			MEI entree = shopCatalog.BA(slot);
+			MEI entree = shopCatalog.GetRotationState(slot);
 			offerTimer = entree.CA;
 			OCI shopProduct = entree.EA;
 
@@ -155,7 +144,7 @@ namespace A
 
 			I.VF(JQF.YJ(shopProduct.Id));
 
-			CA.IIF(new object[] { HHA.IA(ResourceType.Gems), CQF.Z(shopCatalog.DA(shopProduct.Id).ToString()) });
+			CA.IIF(new object[] { HHA.IA(ResourceType.Gems), CQF.Z(shopCatalog.GetGemPrice(shopProduct.Id).ToString()) });
 
 			if (offerTimer != null)
 			{

@@ -9,16 +9,16 @@ namespace A
     /// <summary>
     /// A row in the raid history list. Every row reports the same fixed height, 200, through FKF.
     /// </summary>
-    public sealed class RaidListScreen : TLF, LQF<FGF>
+    public sealed class AGF : TLF, LQF<FGF>
     {
         int LQF<FGF>.FKF(FGF item)
         {
-            return this.get_GAI();
+            return this.GAI;
         }
 
         public int MinSize { get { return this.minSize; } private set { this.minSize = value; } }
         public int MaxSize { get { return this.maxSize; } private set { this.maxSize = value; } }
-        public int get_GAI() { return 200; }
+        public int GAI { get { return 200; } }
         public int Spacing { get { return 20; } }
         public float ScaleDuration { get { return this.scaleDuration; } private set { this.scaleDuration = value; } }
 
@@ -29,12 +29,12 @@ namespace A
         public void IKF(FGF item)
         {
             DEI result = item.RaidResult;
-            // get_KA decides both the won/lost text and the green/red colour.
-            this.PLA.VF(EQF.RA(result.get_KA() ? "defenseresults.youwon" : "defenseresults.youlost"));
-            this.ZLA.color = result.get_KA() ? Color.green : Color.red;
+            // KA decides both the won/lost text and the green/red colour.
+            this.PLA.VF(EQF.RA(result.KA ? "defenseresults.youwon" : "defenseresults.youlost"));
+            this.ZLA.color = result.KA ? Color.green : Color.red;
             this.ZWA.VF(JQF.AI(result.ServerTime));
 
-            this.GP.KI(result.get_I().Name);
+            this.GP.KI(result.I.Name);
             this.CP.sprite = item.IA();
             this.HZ.NFF(ResourceType.Trophies, result.TrophyDelta, false, true);
             // A trophy delta of 0 shows in red, because only values above 0 count as green.
@@ -56,7 +56,7 @@ namespace A
 
             // The revenge button and the description label are mutually exclusive. Exactly one of
             // them is shown.
-            bool canRevenge = result.get_AA();
+            bool canRevenge = result.AA;
             ((Component) this.MLA).gameObject.SetActive(canRevenge);
             if (canRevenge)
             {
@@ -66,22 +66,22 @@ namespace A
                 this.MLA.IIF(result.Revenged ? "raids.alreadyrevenged" : "raids.revenge");
                 // item.RevengeIndex, not the row's list position, identifies which entry to
                 // revenge.
-                this.MLA.LF = () => this.FA.DGF(result.get_I().Name, item.RevengeIndex);
+                this.MLA.LF = () => this.FA.DGF(result.I.Name, item.RevengeIndex);
             }
             ((Component) this.KQA).gameObject.SetActive(!canRevenge);
             // For defenses, a non-revenge entry gets an empty label only when the item is flagged
             // IsDefenseResult, and "raids.enemyattack" otherwise.
             this.KQA.VF(EQF.RA(result.IsDefense
-                ? result.get_Z()
+                ? result.Z
                     ? "raids.enemyrevenge"
                     : item.IsDefenseResult
                         ? string.Empty
                         : "raids.enemyattack"
-                : result.get_Z()
+                : result.Z
                     ? "raids.playerrevenge"
                     : "raids.playerattack"));
             // Clicking the row passes the other player's Id to the item's own callback.
-            this.SF.LF = () => BOF.I(item.OnClick, result.get_I().Id);
+            this.SF.LF = () => BOF.I(item.OnClick, result.I.Id);
         }
 
         public void JKF(float progress)
@@ -136,7 +136,7 @@ namespace A
         public int RevengeIndex { get { return this.revengeIndex; } private set { this.revengeIndex = value; } }
         public System.Action<string> OnClick { get { return this.onClick; } private set { this.onClick = value; } }
         public bool IsDefenseResult { get { return this.isDefenseResult; } private set { this.isDefenseResult = value; } }
-        public Sprite IA() { return this.avatars.KA(this.RaidResult.get_I().AvatarId); }
+        public Sprite IA() { return this.avatars.KA(this.RaidResult.I.AvatarId); }
 
         private ITA avatars;
         private DEI raidResult;
@@ -154,8 +154,8 @@ namespace A
         public override string LA { get { return "Raids"; } }
         public override GameObject XMA { get { return IG.gameObject; } }
         public override bool LMA { get { return true; } }
-        public WNF get_NNF() { return this.AH.get_RXF(); }
-        public YPF get_QNF() { return this.LS.CurrentAlliance; }
+        public WNF NNF { get { return this.AH.RXF; } }
+        public YPF QNF { get { return this.LS.CurrentAlliance; } }
 
         public bool RefreshViewOnResume { get { return this.refreshViewOnResume; } set { this.refreshViewOnResume = value; } }
 
@@ -202,7 +202,7 @@ namespace A
         public void HLI()
         {
             UXA navigator = this.WW;
-            int defenseTeamId = this.get_NNF().get_AF().DefenseTeamId;
+            int defenseTeamId = this.NNF.AF.DefenseTeamId;
             // Opens team editing on the current defense team.
             navigator.BGF(TeamEditType.EditRaidsDefenseTeam, null, defenseTeamId);
         }
@@ -214,7 +214,7 @@ namespace A
 
         public Sprite IBI()
         {
-            return this.KA.get_AF().KA(this.get_NNF().get_QA().AvatarId);
+            return this.KA.AF.KA(this.NNF.QA.AvatarId);
         }
 
         public void JBI(System.Action<Networking.Main.LeaderboardResponse> onLoaded)
@@ -256,20 +256,20 @@ namespace A
             this.Z.LF = this.controller.HLI;
             this.AA.LF = this.OpenTopPlayers;
             this.KA.LF = this.controller.YBI;
-            this.I.set_TF(this.controller.RJI);
+            this.I.TF = this.controller.RJI;
             MXF.I(this, this.RequestLeaderboard);
         }
 
         public void WA(IGF controller)
         {
             this.controller = controller;
-            this.FA.KI(this.controller.get_NNF().get_DA().XpLevel.ToString("D"));
-            this.IA.AA(this.controller.get_NNF().get_QA().Name, this.controller.get_QNF(), null);
+            this.FA.KI(this.controller.NNF.DA.XpLevel.ToString("D"));
+            this.IA.AA(this.controller.NNF.QA.Name, this.controller.QNF, null);
             this.JA.sprite = this.controller.IBI();
-            this.EA.NFF(ResourceType.Trophies, Mathf.Max(0, this.controller.get_NNF().Trophies), false, false);
+            this.EA.NFF(ResourceType.Trophies, Mathf.Max(0, this.controller.NNF.Trophies), false, false);
             this.CA.KI("-");
 
-            UHI storage = this.controller.get_NNF().get_VA().DA();
+            UHI storage = this.controller.NNF.VA.DA();
             // Food and iron are read once here and are not refreshed by TA.
             this.HA.KI(storage.JF(ResourceType.Food).ToString("D"));
             this.GA.KI(storage.JF(ResourceType.Iron).ToString("D"));
@@ -285,26 +285,26 @@ namespace A
         /// </summary>
         public void TA()
         {
-            int defenseTeamId = this.controller.get_NNF().get_AF().DefenseTeamId;
-            QMF team = this.controller.get_NNF().get_AF().Teams[defenseTeamId];
-            this.RA.KI(this.controller.get_NNF().get_AF().LA(team).ToString("D"));
+            int defenseTeamId = this.controller.NNF.AF.DefenseTeamId;
+            QMF team = this.controller.NNF.AF.Teams[defenseTeamId];
+            this.RA.KI(this.controller.NNF.AF.LA(team).ToString("D"));
 
             int slotCount = this.YA.Count;
             for (int i = 0; i < slotCount; i++)
             {
                 AGA slot = this.YA[i];
                 DMF member = team.TeamMembers[i];
-                slot.set_HJF(member.get_AA());
+                slot.HJF = member.AA;
                 // A member flagged by get_AA gets no click handler, and no hero is assigned to its
                 // slot.
-                if (member.get_AA())
+                if (member.AA)
                 {
                     slot.LF = null;
                 }
                 else
                 {
-                    TMF hero = this.controller.get_NNF().get_AF().YA(member.OwnedHeroId);
-                    slot.set_CJF(hero);
+                    TMF hero = this.controller.NNF.AF.YA(member.OwnedHeroId);
+                    slot.CJF = hero;
                     slot.LF = () => this.controller.MXI(hero);
                 }
             }

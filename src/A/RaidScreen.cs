@@ -12,7 +12,7 @@ namespace A
     /// loot and trophies, the attack and reroll buttons, and the attack team picker. AF must run
     /// before the object is enabled, since OnEnable reads the controller.
     /// </summary>
-    public sealed class RaidScreen : MonoBehaviour
+    public sealed class MHF : MonoBehaviour
     {
         public void AF(ZHF controller)
         {
@@ -24,18 +24,18 @@ namespace A
             // IF, so nothing here depends on an opponent.
             this.RF();
 
-            this.LA.KI(this.controller.get_NNF().get_DA().XpLevel.ToString("D"));
-            this.QA.AA(this.controller.get_NNF().get_QA().Name, this.controller.get_QNF(), null);
+            this.LA.KI(this.controller.NNF.DA.XpLevel.ToString("D"));
+            this.QA.AA(this.controller.NNF.QA.Name, this.controller.QNF, null);
             this.DA.sprite = this.controller.IBI();
             // A negative trophy count is shown as 0.
-            this.NA.NFF(ResourceType.Trophies, Mathf.Max(0, this.controller.get_NNF().Trophies), false, false);
+            this.NA.NFF(ResourceType.Trophies, Mathf.Max(0, this.controller.NNF.Trophies), false, false);
 
             // The rank shows "-" until OnLeaderboardLoaded returns a positive position.
             this.PA.KI("-");
 
             // The picker starts on the last team used for raids, and UpdateTeamPower then copies
             // that choice into the controller's SelectedTeamId.
-            this.OA.JA(this.controller.get_NNF().get_AF().Teams, this.controller.get_NNF().get_ZA().LastTeamIdUsed, this.controller.get_NNF(),
+            this.OA.JA(this.controller.NNF.AF.Teams, this.controller.NNF.ZA.LastTeamIdUsed, this.controller.NNF,
                 this.controller.MXI);
             this.UpdateTeamPower();
         }
@@ -44,7 +44,7 @@ namespace A
         /// Showing this object also refreshes the attack button via IIF. Hiding it leaves the
         /// button as it is.
         /// </summary>
-        public void set_KF(bool visible) { this.BA.SetActive(visible); if (visible) { this.Z.IIF(); } }
+        public bool KF { set { this.BA.SetActive(value); if (value) { this.Z.IIF(); } } }
 
         [UsedImplicitly]
         private void OnEnable()
@@ -54,17 +54,17 @@ namespace A
             this.Z.LF = this.controller.RTI;
             this.AA.LF = this.controller.ABI;
             this.FA.LF = this.controller.HLI;
-            this.I.set_TF(this.controller.RJI);
+            this.I.TF = this.controller.RJI;
             MXF.I(this, this.RequestLeaderboard);
             // This is paired with the removal in OnDisable, so repeated enables do not stack the
             // team-power listener.
-            this.OA.add_FA(this.UpdateTeamPower);
+            this.OA.FA += this.UpdateTeamPower;
         }
 
         [UsedImplicitly]
         private void OnDisable()
         {
-            this.OA.remove_FA(this.UpdateTeamPower);
+            this.OA.FA -= this.UpdateTeamPower;
         }
 
         /// <summary>
@@ -80,8 +80,8 @@ namespace A
             this.FA.UMA(!busy);
             // The refill offer only appears when energy is below 1 and a PvpEnergy refill is on
             // sale.
-            this.KA.SetActive(!busy && this.controller.get_NNF().get_RF().AA() < 1
-                                 && this.controller.get_NNF().get_IF().KA(Shop.RefillType.PvpEnergy) != null);
+            this.KA.SetActive(!busy && this.controller.NNF.RF.AA() < 1
+                                 && this.controller.NNF.IF.KA(Shop.RefillType.PvpEnergy) != null);
         }
 
         /// <summary>
@@ -92,20 +92,20 @@ namespace A
             ((Component)this.AA).gameObject.SetActive(!this.controller.IsRevenge);
             if (!this.controller.IsRevenge)
             {
-                MDF raidConfig = this.controller.get_NNF().get_ZA().CA();
+                MDF raidConfig = this.controller.NNF.ZA.CA();
                 // The reroll cost turns red when raidConfig.AA returns a nonzero value for the
                 // player.
                 this.AA.IIF("raids.reroll",
                     HHA.IA(raidConfig.Z),
-                    raidConfig.AA(this.controller.get_NNF()) == 0 ? default(TextColor) : TextColor.Red,
+                    raidConfig.AA(this.controller.NNF) == 0 ? default(TextColor) : TextColor.Red,
                     CQF.Z(raidConfig.I.ToString("D"))
                 );
             }
 
             this.CA.KI(opponent.XpLevel.ToString("D"));
             this.RA.AA(opponent, null);
-            this.HA.sprite = this.controller.get_MPA().get_AF().KA(opponent.AvatarId);
-            this.EA.KI(this.controller.get_NNF().get_AF().LA(opponent.Team).ToString("D"));
+            this.HA.sprite = this.controller.MPA.AF.KA(opponent.AvatarId);
+            this.EA.KI(this.controller.NNF.AF.LA(opponent.Team).ToString("D"));
 
             GA.NFF(ResourceType.Trophies, opponent.Trophies, false, false);
             // A ranking position of 0 or less means unranked and is shown as "-".
@@ -116,7 +116,7 @@ namespace A
             this.TA.KI("+" + opponent.TrophiesOnWin.ToString("D"));
             // The trophy loss shown is capped at what the player holds. For example, with a
             // possible loss of 30 and 12 trophies held, the label shows "-12".
-            this.UA.KI("-" + Mathf.Min(opponent.TrophiesOnDefeat, this.controller.get_NNF().Trophies).ToString("D"));
+            this.UA.KI("-" + Mathf.Min(opponent.TrophiesOnDefeat, this.controller.NNF.Trophies).ToString("D"));
 
             // The lambda captures opponent, so the button attacks this opponent even if the field
             // is refilled later.
@@ -151,7 +151,7 @@ namespace A
                 TMF hero = opponent.Team.HeroDefinitions[i];
                 AGA slot = this.JA[i];
                 ((Component)slot).gameObject.SetActive(true);
-                slot.set_CJF(hero);
+                slot.CJF = hero;
                 // The loop variable hero is declared inside the body, so each lambda captures its
                 // own hero.
                 slot.LF = () => this.controller.MXI(hero);
@@ -171,7 +171,7 @@ namespace A
         {
             // Rebuilds the picker around the team the controller currently holds instead of the
             // last team used.
-            this.OA.JA(this.controller.get_NNF().get_AF().Teams, this.controller.SelectedTeamId, this.controller.get_NNF(), this.controller.MXI);
+            this.OA.JA(this.controller.NNF.AF.Teams, this.controller.SelectedTeamId, this.controller.NNF, this.controller.MXI);
             this.UpdateTeamPower();
         }
 
@@ -180,8 +180,8 @@ namespace A
             // The picker's selection is the source for the controller's SelectedTeamId.
             // SelectedTeamId must be a valid index into Teams.
             this.controller.SelectedTeamId = this.OA.SelectedTeamId;
-            QMF teamInfo = this.controller.get_NNF().get_AF().Teams[this.OA.SelectedTeamId];
-            this.XA.KI(this.controller.get_NNF().get_AF().LA(teamInfo).ToString("D"));
+            QMF teamInfo = this.controller.NNF.AF.Teams[this.OA.SelectedTeamId];
+            this.XA.KI(this.controller.NNF.AF.LA(teamInfo).ToString("D"));
         }
 
         private void OnLeaderboardLoaded(LeaderboardResponse response)
@@ -193,17 +193,17 @@ namespace A
         {
             if (!this.controller.IsRevenge)
             {
-                MDF raidConfig = this.controller.get_NNF().get_ZA().CA();
+                MDF raidConfig = this.controller.NNF.ZA.CA();
                 this.AA.IIF("raids.reroll",
                     HHA.IA(raidConfig.Z),
-                    raidConfig.AA(this.controller.get_NNF()) == 0 ? default(TextColor) : TextColor.Red,
+                    raidConfig.AA(this.controller.NNF) == 0 ? default(TextColor) : TextColor.Red,
                     CQF.Z(raidConfig.I.ToString("D"))
                 );
             }
 
             // An attack costs exactly 1 PvpEnergy, matching the "1" label below.
-            bool hasEnergy = this.controller.get_NNF().get_RF().AA() >= 1;
-            this.KA.SetActive(!hasEnergy && this.controller.get_NNF().get_IF().KA(Shop.RefillType.PvpEnergy) != null);
+            bool hasEnergy = this.controller.NNF.RF.AA() >= 1;
+            this.KA.SetActive(!hasEnergy && this.controller.NNF.IF.KA(Shop.RefillType.PvpEnergy) != null);
             this.Z.IIF("raids.attack", HHA.IA(ResourceType.PvpEnergy), hasEnergy ? TextColor.Green : TextColor.Red, CQF.Z("1"));
         }
 

@@ -8,7 +8,7 @@ using UnityEngine;
 namespace A
 {
     // Scene in which the user reconnects to the game's server.
-    public sealed class ReconnectScene : XTA
+    public sealed class CLA : XTA
     {
         #region Editor
 

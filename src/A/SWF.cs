@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GameLogic;
-using GameLogic.Helpers;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
@@ -79,7 +78,7 @@ namespace A
 		[UsedImplicitly]
 		private void OnEnable()
 		{
-			I.TF = screen.RJI;
+			I.TF = screen.Close;
 			Z.LF = OnConfirmClicked;
 			KA.FH += OnSortChanged;
 		}
@@ -114,19 +113,19 @@ namespace A
 		{
 			Z.UMA(false);
 
-			ZMF ownedTroopData = screen.NNF.AF.SA(screen.OwnedTroopId);
-			PMF troopStat = screen.MPA.PA.Battle.Troops[ownedTroopData.Id];
+			ZMF ownedTroopData = screen.PlayerState.AF.SA(screen.OwnedTroopId);
+			PMF troopStat = screen.GameData.PA.Battle.Troops[ownedTroopData.Id];
 			CA.CJF = ownedTroopData;
 			CA.GJF = false;
 
-			KKI troopLevelUp = screen.MPA.PA.TroopLevelUp;
+			KKI troopLevelUp = screen.GameData.PA.TroopLevelUp;
 
-			EA.VA(troopStat, troopLevelUp, ownedTroopData.Level, ownedTroopData.Level, screen.MMI, false);
+			EA.Setup(troopStat, troopLevelUp, ownedTroopData.Level, ownedTroopData.Level, screen.ShowStatInfo, false);
 
-			AKI levelUpDefinition = screen.MPA.PA.TroopLevelUp.I(troopStat.Rarity);
-			int maxTroopCardLevel = screen.SAJ(ownedTroopData, levelUpDefinition);
+			AKI levelUpDefinition = screen.GameData.PA.TroopLevelUp.I(troopStat.Rarity);
+			int maxTroopCardLevel = screen.GetMaxLevel(ownedTroopData, levelUpDefinition);
 			
-			YA.BF("barracks.maxtrooplevel", maxTroopCardLevel, screen.YAJ().Level);
+			YA.BF("barracks.maxtrooplevel", maxTroopCardLevel, screen.GetBarracks().Level);
 			HA.VF(EQF.RA(JQF.WJ(troopStat.Id)));
 
 			GA.NFF(ResourceType.Food, 0, false, false);
@@ -138,12 +137,12 @@ namespace A
 		}
 		private void RefreshXpBar()
 		{
-			ZMF troop = screen.NNF.AF.SA(screen.OwnedTroopId);
-			PMF troopStat = screen.MPA.PA.Battle.Troops[troop.Id];
+			ZMF troop = screen.PlayerState.AF.SA(screen.OwnedTroopId);
+			PMF troopStat = screen.GameData.PA.Battle.Troops[troop.Id];
 
-			AKI levelUpDefinition = screen.MPA.PA.TroopLevelUp.I(troopStat.Rarity);
+			AKI levelUpDefinition = screen.GameData.PA.TroopLevelUp.I(troopStat.Rarity);
 
-			int maxTroopCardLevel = screen.SAJ(troop, levelUpDefinition);
+			int maxTroopCardLevel = screen.GetMaxLevel(troop, levelUpDefinition);
 
 			// Holds one entry per level from the current level up to the cap inclusive; if the
 			// troop is already at the cap it has exactly one entry.
@@ -181,19 +180,19 @@ namespace A
 				return false;
 			}
 
-			ZMF troop = screen.NNF.AF.SA(kvp.Key);
-			PMF troopStat = screen.MPA.PA.Battle.Troops[troop.Id];
+			ZMF troop = screen.PlayerState.AF.SA(kvp.Key);
+			PMF troopStat = screen.GameData.PA.Battle.Troops[troop.Id];
 			return troopStat.Element == findTroopStat.Element;
 		}
 		private void PopulateTroopList()
 		{
-			ZMF ownedTroopData = screen.NNF.AF.SA(screen.OwnedTroopId);
-			PMF troopStat = screen.MPA.PA.Battle.Troops[ownedTroopData.Id];
+			ZMF ownedTroopData = screen.PlayerState.AF.SA(screen.OwnedTroopId);
+			PMF troopStat = screen.GameData.PA.Battle.Troops[ownedTroopData.Id];
 
 			selectedTroopIds.Clear();
 			NA();
 
-			List<VMF> possibleTroops = screen.NNF.AF.OwnedIdToTroopDefinitions.Values.Where(kvp => IsCandidate(kvp, troopStat)).ToList();
+			List<VMF> possibleTroops = screen.PlayerState.AF.OwnedIdToTroopDefinitions.Values.Where(kvp => IsCandidate(kvp, troopStat)).ToList();
 			// Shows the empty-state object only when no same-element troop exists.
 			SA.SetActive(possibleTroops.Count == 0);
 
@@ -203,7 +202,7 @@ namespace A
 			foreach (VMF kvp in possibleTroops)
 			{
 				// Troops on any team are flagged and made not selectable (FA is the inverse).
-				bool isListedInTeam = screen.NNF.AF.Teams.Any(team => team.TeamMembers.Any(member => member.OwnedTroopId == kvp.Key));
+				bool isListedInTeam = screen.PlayerState.AF.Teams.Any(team => team.TeamMembers.Any(member => member.OwnedTroopId == kvp.Key));
 				shuffledTroopList.Add(
 					new KeyValuePair<string, VZA>(
 						kvp.Key, new VZA
@@ -214,7 +213,7 @@ namespace A
 							IA = false,
 							CA = true,
 							FA = !isListedInTeam,
-							AA = screen.GJI,
+							AA = screen.ShowTroopDetails,
 							KA = OnTroopSelected
 						})
 					);
@@ -231,14 +230,14 @@ namespace A
 		}
 		private void OnConfirmClicked()
 		{
-			screen.PXI(selectedTroopIds);
+			screen.AdvanceTroop(selectedTroopIds);
 		}
 		private void OnTroopSelected(string selected)
 		{
-			ZMF ownedTroopData = screen.NNF.AF.SA(screen.OwnedTroopId);
-			PMF troopStat = screen.MPA.PA.Battle.Troops[ownedTroopData.Id];
+			ZMF ownedTroopData = screen.PlayerState.AF.SA(screen.OwnedTroopId);
+			PMF troopStat = screen.GameData.PA.Battle.Troops[ownedTroopData.Id];
 
-			KKI troopLevelUp = screen.MPA.PA.TroopLevelUp;
+			KKI troopLevelUp = screen.GameData.PA.TroopLevelUp;
 			AKI levelUpDefinition = troopLevelUp.I(troopStat.Rarity);
 
 			SQF<VZA, ZZA> item = troopList.HA(selected);
@@ -261,15 +260,15 @@ namespace A
 				// count limit even at max level.
 				if (selectedTroopIds.Count >= 10)
 				{
-					screen.DXI();
+					screen.ShowMaxSelectionDialog();
 					return;
 				}
 
 				// Blocks adding once the projected level already reaches the cap; e.g. level 8
 				// plus 2 pending with cap 10 is refused.
-				if (ownedTroopData.Level + pendingLevelGain >= screen.SAJ(ownedTroopData, levelUpDefinition))
+				if (ownedTroopData.Level + pendingLevelGain >= screen.GetMaxLevel(ownedTroopData, levelUpDefinition))
 				{
-					screen.NXI();
+					screen.ShowMaxLevelDialog();
 					return;
 				}
 
@@ -293,12 +292,12 @@ namespace A
 
 			if (troopCount > 0)
 			{
-				PPF previewTroopLevelUp = screen.YAJ();
+				PPF previewTroopLevelUp = screen.GetBarracks();
 				int totalLevelUpXp = previewTroopLevelUp.XA(selectedTroopIds);
 
 				int rpLevelUpXp;
 				int newLevelGathered;
-				pendingLevelGain = screen.BXI(ownedTroopData, levelUpDefinition, totalLevelUpXp, out rpLevelUpXp, out newLevelGathered);
+				pendingLevelGain = screen.CalculateLevelsGained(ownedTroopData, levelUpDefinition, totalLevelUpXp, out rpLevelUpXp, out newLevelGathered);
 
 				ShowLevelGain(newLevelGathered);
 			}
@@ -310,7 +309,7 @@ namespace A
 
 			// Stat preview compares current level with level plus pending gain; both are equal
 			// when nothing is selected.
-			EA.VA(troopStat, troopLevelUp, ownedTroopData.Level, ownedTroopData.Level + pendingLevelGain, screen.MMI, false);
+			EA.Setup(troopStat, troopLevelUp, ownedTroopData.Level, ownedTroopData.Level + pendingLevelGain, screen.ShowStatInfo, false);
 		}
 		private int CompareListItems(SQF<VZA, ZZA> kvp1, SQF<VZA, ZZA> kvp2)
 		{

@@ -16,7 +16,7 @@ namespace A
 	/// happen on the Unity main thread, while each TcpServerConnection does its socket work on its
 	/// own threads.
 	/// </summary>
-	public sealed class ServerConnection : GameService
+	public sealed class KUF : TLF
 	{
 		/// <summary>
 		/// One validator instance is shared by every connection, so any state added to it would be
@@ -32,14 +32,14 @@ namespace A
 
 		private bool _useIPv6;
 
-		[Dependency]
-		private ILocalData _localData;
+		[SXF]
+		private OWA _localData;
 
-		private ServerAddress _chatServer;
+		private QDF _chatServer;
 
 		private double _nextChatConnectTime;
 
-		public Action<bool> ChatConnectionChanged;
+		public Action<bool> MZA;
 
 		private TcpServerConnection<ChatMessages.ServerToClientMessage, ChatMessages.ClientToServerMessage> _chatConnection;
 
@@ -59,17 +59,17 @@ namespace A
 
 		private bool _mainLoggedIn;
 
-		public Action<bool> MainConnectionChanged;
+		public Action<bool> YVA;
 
 		private readonly PersistentString _devicePublicId = new PersistentString( "DevicePublicId", null );
 
 		private Dictionary<string, Action<string>> _requestErrorHandlers = new Dictionary<string, Action<string>>();
 
-		public event Action<PlayerProgress> RegistrationProgressReceived;
+		public event Action<HNF> SVA;
 
 		public event Action InitialConnectStarted;
 
-		public string PublicDeviceId
+		public string WJJ
 		{
 			get
 			{
@@ -88,7 +88,7 @@ namespace A
 		{
 			get
 			{
-				string id = PublicDeviceId;
+				string id = WJJ;
 				// Pads with leading underscores to at least four characters, so an empty id
 				// becomes "____" and "ab" becomes "__ab".
 				while ( id.Length < 4 )
@@ -104,12 +104,12 @@ namespace A
 			get { return !string.IsNullOrEmpty( _deviceId ); }
 		}
 
-		public bool IsChatConnected
+		public bool NJJ
 		{
 			get { return _chatConnection != null && !_chatConnection.Closed && _chatLoggedIn; }
 		}
 
-		public bool IsMainConnected
+		public bool FEJ
 		{
 			get
 			{
@@ -144,7 +144,7 @@ namespace A
 			_authToken = authToken;
 			PlayerPrefs.SetString( "DeviceId", _deviceId );
 			PlayerPrefs.SetString( "AuthToken", _authToken );
-			// Stores a null public id as given; PublicDeviceId then falls back to the device id.
+			// Stores a null public id as given; WJJ then falls back to the device id.
 			_devicePublicId.Value = publicId;
 			Fabric.Crashlytics.Crashlytics.SetUserIdentifier( CrashlyticsUserId );
 		}
@@ -164,13 +164,13 @@ namespace A
 			{
 				return null;
 			}
-			if ( GameLog.IsReportingEnabled )
+			if ( JLA.RDF )
 			{
-				GameLog.Report( "Error in " + connectionName + " connection", exception );
+				JLA.GDF( "Error in " + connectionName + " connection", exception );
 				SocketException ex = exception as SocketException;
 				if ( ex != null )
 				{
-					GameLog.Error( "The ErrorCode for socket exception: " + ex.ErrorCode + ". SocketErrorCode: " + ex.SocketErrorCode );
+					Debug.LogError( "The ErrorCode for socket exception: " + ex.ErrorCode + ". SocketErrorCode: " + ex.SocketErrorCode );
 				}
 			}
 			// Server error codes get an "api." prefix; redirect and chat/main error codes are
@@ -201,15 +201,15 @@ namespace A
 				}
 				return text2;
 			}
-			if ( exception is FrameFormatInvalidException )
+			if ( exception is JUF )
 			{
 				text = "network.protocol";
 			}
 			// When reporting is on, the exception was already reported above, so it is only
 			// reported here when reporting is off.
-			if ( !GameLog.IsReportingEnabled )
+			if ( !JLA.RDF )
 			{
-				GameLog.Report( "Unexpected error in " + connectionName + " connection", exception );
+				JLA.GDF( "Unexpected error in " + connectionName + " connection", exception );
 			}
 			return text;
 		}
@@ -246,7 +246,7 @@ namespace A
 
 		public void SendChat<T>( T message, bool resetTimeout = false ) where T : ChatMessages.ClientToServerMessage
 		{
-			if ( !IsChatConnected )
+			if ( !NJJ )
 			{
 				Debug.LogError( "Not connected to chat service, ignoring " + typeof( T ) );
 				return;
@@ -264,7 +264,7 @@ namespace A
 			}
 			if ( _chatConnection == null )
 			{
-				if ( IsMainConnected && GameTime.Instance.Milliseconds >= _nextChatConnectTime )
+				if ( FEJ && XLF.HA.WA >= _nextChatConnectTime )
 				{
 					ConnectChat();
 				}
@@ -282,7 +282,7 @@ namespace A
 			}
 			if ( _chatConnection.Closed )
 			{
-				CloseChat( GetErrorReason( "chat", _chatConnection.State, _chatConnection.Error ), false );
+				KEJ( GetErrorReason( "chat", _chatConnection.State, _chatConnection.Error ), false );
 			}
 		}
 
@@ -290,22 +290,22 @@ namespace A
 		{
 			// Sets the next attempt 30000 ms ahead before connecting, so a failed or closed link
 			// is not retried every frame.
-			_nextChatConnectTime = GameTime.Instance.Milliseconds + 30000L;
-			_chatServer = _localData.Addresses.ChatServer;
-			GameLog.Info( "Connecting to chat service at " + _chatServer );
+			_nextChatConnectTime = XLF.HA.WA + 30000L;
+			_chatServer = _localData.LA.ChatServer;
+			JLA.SDF( "Connecting to chat service at " + _chatServer );
 			_chatLoggedIn = false;
-			_chatConnection = new TcpServerConnection<ChatMessages.ServerToClientMessage, ChatMessages.ClientToServerMessage>( _useIPv6, _chatServer.Host, _chatServer.Port, new MessageFrameSerializer<ChatMessages.ClientToServerMessage>( new ClientMessageWriter() ), new MessageFrameDeserializer<ChatMessages.ServerToClientMessage>( new ChatMessageReader() ), 4096, 65536, _tlsAuthentication, new DebugProtocolCheckBinding( "chat/v10c" ) );
+			_chatConnection = new TcpServerConnection<ChatMessages.ServerToClientMessage, ChatMessages.ClientToServerMessage>( _useIPv6, _chatServer.Host, _chatServer.Port, new UTF<ChatMessages.ClientToServerMessage>( new GTF() ), new TTF<ChatMessages.ServerToClientMessage>( new HTF() ), 4096, 65536, _tlsAuthentication, new DebugProtocolCheckBinding( "chat/v10c" ) );
 			_chatConnection.SetTimeoutSeconds( 30 );
 			_chatConnection.SetKeepAliveSeconds( 90, new ChatMessages.PingRequest() );
 			_chatConnection.Send( new ChatMessages.LoginRequest
 			{
 				DeviceId = _deviceId,
 				AuthToken = _authToken,
-				Language = UserSettings.Language
+				Language = JQF.VA.ToString()
 			}, true );
 		}
 
-		public void CloseChat( string reason, bool reconnectNow = false )
+		public void KEJ( string reason, bool reconnectNow = false )
 		{
 			if ( reconnectNow )
 			{
@@ -317,17 +317,17 @@ namespace A
 			{
 				return;
 			}
-			GameLog.Info( "Chat service connection closed due to " + reason );
+			JLA.SDF( "Chat service connection closed due to " + reason );
 			_chatConnection.Close( null );
 			_chatConnection = null;
 			// Invoke is called directly, so a null subscriber list throws here, unlike the
-			// SafeAction calls elsewhere.
-			ChatConnectionChanged.Invoke( false );
+			// BOF.I calls elsewhere.
+			MZA.Invoke( false );
 		}
 
-		public void RefreshChatAvatar()
+		public void AEJ()
 		{
-			if ( IsChatConnected )
+			if ( NJJ )
 			{
 				_chatConnection.Send( new ChatMessages.RefreshAvatarRequest(), false );
 			}
@@ -351,7 +351,7 @@ namespace A
 			_isInitialConnect = isInitialConnect;
 			if ( isInitialConnect )
 			{
-				SafeAction.Invoke( InitialConnectStarted );
+				BOF.I( InitialConnectStarted );
 			}
 		}
 
@@ -362,20 +362,20 @@ namespace A
 			// cannot fire on the new one.
 			_mainRouter.Reset();
 			Uri uri = new Uri( url );
-			GameLog.Info( "Connecting to main service via " + uri.Host + ":" + uri.Port );
-			_mainConnection = new TcpServerConnection<MainMessages.ServerToClientMessage, MainMessages.ClientToServerMessage>( _useIPv6, uri.Host, uri.Port, new MessageFrameSerializer<MainMessages.ClientToServerMessage>( new ClientMessageWriter() ), new MessageFrameDeserializer<MainMessages.ServerToClientMessage>( new MainMessageReader() ), 65536, 131072, _tlsAuthentication, new DebugProtocolCheckBinding( "v47a" ) );
+			JLA.SDF( "Connecting to main service via " + uri.Host + ":" + uri.Port );
+			_mainConnection = new TcpServerConnection<MainMessages.ServerToClientMessage, MainMessages.ClientToServerMessage>( _useIPv6, uri.Host, uri.Port, new UTF<MainMessages.ClientToServerMessage>( new GTF() ), new TTF<MainMessages.ServerToClientMessage>( new WTF() ), 65536, 131072, _tlsAuthentication, new DebugProtocolCheckBinding( "v47a" ) );
 			_mainConnection.SetTimeoutSeconds( 30 );
 			_mainConnection.SetKeepAliveSeconds( 90, new MainMessages.PingRequest() );
 			// Queued client events travel with the login or registration and are acknowledged only
 			// when the response arrives, by the count taken here.
 			List<MainMessages.ClientEvent> pendingEvents = ClientEventQueue.Instance.TakePending();
-			long startTime = GameTime.Instance.Milliseconds;
+			long startTime = XLF.HA.WA;
 			if ( IsRegistered )
 			{
 				// The count is captured now so events queued after this point are not acknowledged
 				// by this response.
 				_mainRouter.Once<MainMessages.LoginResponse>( response => OnLogin( response, pendingEvents.Count ) );
-				MainMessages.LoginRequest loginRequest = new MainMessages.LoginRequest( BuildInfo.Platform.ToString(), DeviceIds.AdvertisingId, DeviceIds.VendorId, _deviceId, _authToken, _localData.ConfigHash, SystemInfo.deviceModel, SystemInfo.operatingSystem, "1.5.2", "378", _isInitialConnect );
+				MainMessages.LoginRequest loginRequest = new MainMessages.LoginRequest( JQF.VA.ToString(), DeviceIds.AdvertisingId, DeviceIds.IsTrackingEnabled, _deviceId, _authToken, _localData.GA, SystemInfo.deviceModel, SystemInfo.operatingSystem, "1.5.2", "378", _isInitialConnect );
 				if ( pendingEvents.Count > 0 )
 				{
 					loginRequest.PreLoginEvents = pendingEvents;
@@ -389,7 +389,7 @@ namespace A
 			else
 			{
 				_mainRouter.Once<MainMessages.RegistrationResponse>( response => OnRegistration( response, startTime, pendingEvents.Count ) );
-				MainMessages.RegistrationRequest registrationRequest = new MainMessages.RegistrationRequest( BuildInfo.Platform.ToString(), DeviceIds.AdvertisingId, DeviceIds.VendorId, InstallSource.Id, SystemInfo.deviceModel, SystemInfo.operatingSystem, "1.5.2", "378", null );
+				MainMessages.RegistrationRequest registrationRequest = new MainMessages.RegistrationRequest( JQF.VA.ToString(), DeviceIds.AdvertisingId, DeviceIds.IsTrackingEnabled, DeviceIds.VendorId, SystemInfo.deviceModel, SystemInfo.operatingSystem, "1.5.2", "378", null );
 				if ( pendingEvents.Count > 0 )
 				{
 					registrationRequest.PreRegistrationEvents = pendingEvents;
@@ -405,53 +405,53 @@ namespace A
 		private void OnLogin( MainMessages.LoginResponse response, int sentEventCount )
 		{
 			ClientEventQueue.Instance.Acknowledge( sentEventCount );
-			ServerClock.Sync( response.ServerTime );
-			if ( UserSettings.FirstServerTime == 0L )
+			OTF.HA( response.ServerTime );
+			if ( JRF.PA == 0L )
 			{
-				UserSettings.FirstServerTime = response.ServerTime;
+				JRF.PA = response.ServerTime;
 			}
 			if ( response.Config != null )
 			{
-				_localData.ApplyConfig( response.Config, false );
+				_localData.YA( response.Config, false );
 				// A config that moves the chat server forces an immediate chat reconnect to the
 				// new address.
-				if ( _chatServer != null && !_chatServer.Equals( _localData.Addresses.ChatServer ) )
+				if ( _chatServer != null && !_chatServer.Equals( _localData.LA.ChatServer ) )
 				{
-					CloseChat( "address_change", true );
+					KEJ( "address_change", true );
 				}
 			}
 			_mainLoggedIn = true;
 			PlayerId = response.PlayerId;
-			SafeAction.Invoke( MainConnectionChanged, true );
+			BOF.I( YVA, true );
 		}
 
 		private void OnRegistration( MainMessages.RegistrationResponse response, long startTime, int sentEventCount )
 		{
 			ClientEventQueue.Instance.Acknowledge( sentEventCount );
 			// Elapsed milliseconds to seconds, e.g. 2500 ms gives 2.5.
-			float num = ( GameTime.Instance.Milliseconds - startTime ) / 1000f;
-			GameLog.Info( "Registration took " + num + " seconds" );
+			float num = ( XLF.HA.WA - startTime ) / 1000f;
+			JLA.SDF( "Registration took " + num + " seconds" );
 			// Credentials are persisted before anything else so a crash later in this handler does
 			// not force a second registration.
 			SaveCredentials( response.DeviceId, response.AuthToken, response.PublicId );
-			UserSettings.FirstServerTime = response.ServerTime;
-			ServerClock.Sync( response.ServerTime );
+			JRF.PA = response.ServerTime;
+			OTF.HA( response.ServerTime );
 			if ( response.Config != null )
 			{
-				_localData.ApplyConfig( response.Config, false );
+				_localData.YA( response.Config, false );
 			}
 			_mainLoggedIn = true;
 			PlayerId = response.PlayerId;
 			if ( string.IsNullOrEmpty( PlayerId ) )
 			{
-				Debug.LogError( "Empty player id for device " + PublicDeviceId + "!" );
+				Debug.LogError( "Empty player id for device " + WJJ + "!" );
 			}
 			else
 			{
-				PlayerTracking.SetPlayerId( PlayerId );
+				APSManager.SendPlayerEvent( PlayerId );
 			}
-			SafeAction.Invoke( RegistrationProgressReceived, response.Progress );
-			SafeAction.Invoke( MainConnectionChanged, true );
+			BOF.I( SVA, response.Progress );
+			BOF.I( YVA, true );
 		}
 
 		private void UpdateMain()
@@ -509,7 +509,7 @@ namespace A
 				return;
 			}
 			string text3 = GetErrorReason( "main", connectionState, exception );
-			SafeAction.Invoke( MainConnectionChanged, false );
+			BOF.I( YVA, false );
 			_mainServerUrl = null;
 			_mainConnection = null;
 			_redirectCount = 0;
@@ -524,14 +524,14 @@ namespace A
 			// outstanding is retried automatically; any other failure is final.
 			if ( text3 == "network" && connectionState == TcpServerConnectionState.Connected && !_mainRouter.HasOnceHandlers )
 			{
-				GameLog.Info( "Main connection closed due to network error, retrying" );
+				JLA.SDF( "Main connection closed due to network error, retrying" );
 				Connect( _isInitialConnect );
 				return;
 			}
 			// Later attempts use IPv4 after a final failure.
 			_useIPv6 = false;
-			GameLog.Error( "Main connection closed due to " + text3 + ". Giving up." );
-			GameBackend.OnServerConnectionFailed( text3 );
+			Debug.LogError( "Main connection closed due to " + text3 + ". Giving up." );
+			QXA.KXF( text3 );
 		}
 
 		private bool TryRedirect()
@@ -556,7 +556,7 @@ namespace A
 				_mainConnection.Close( new ConnectRedirectException( "api.TooManyRedirects" ) );
 				return false;
 			}
-			GameLog.Info( "Redirected to " + url );
+			JLA.SDF( "Redirected to " + url );
 			_mainConnection = null;
 			_mainServerUrl = url;
 			return true;
@@ -572,7 +572,7 @@ namespace A
 
 		private bool CheckMainConnected( MainMessages.ClientToServerMessage message, Action<string> onError )
 		{
-			if ( IsMainConnected )
+			if ( FEJ )
 			{
 				return true;
 			}
@@ -580,21 +580,21 @@ namespace A
 			{
 				// With an error callback the caller gets "offline"; without one the whole
 				// connection is reported as failed, keyed by the frame name.
-				SafeAction.Invoke( onError, "offline" );
+				BOF.I( onError, "offline" );
 			}
 			else
 			{
-				GameBackend.OnServerConnectionFailed( "network.unexpected." + message.Frame );
+				QXA.KXF( "network.unexpected." + message.Frame );
 			}
 			return false;
 		}
 
-		public void AddHandler<T>( Action<T> handler ) where T : MainMessages.ServerToClientMessage
+		public void TEJ<T>( Action<T> handler ) where T : MainMessages.ServerToClientMessage
 		{
 			_mainRouter.On<T>( handler );
 		}
 
-		public void Send<T>( T message, bool resetTimeout = false ) where T : MainMessages.ClientToServerMessage
+		public void UEJ<T>( T message, bool resetTimeout = false ) where T : MainMessages.ClientToServerMessage
 		{
 			if ( !CheckMainConnected( message, null ) )
 			{
@@ -603,7 +603,7 @@ namespace A
 			_mainConnection.Send( message, resetTimeout );
 		}
 
-		public void Request<TRequest, TResponse>( TRequest request, Action<TResponse> onResponse, Action<string> onError = null ) where TRequest : MainMessages.ClientToServerMessage where TResponse : MainMessages.ServerToClientMessage
+		public void OEJ<TRequest, TResponse>( TRequest request, Action<TResponse> onResponse, Action<string> onError = null ) where TRequest : MainMessages.ClientToServerMessage where TResponse : MainMessages.ServerToClientMessage
 		{
 			if ( !CheckMainConnected( request, onError ) )
 			{
@@ -621,9 +621,9 @@ namespace A
 			_mainConnection.Send( request, true );
 		}
 
-		public void GetLeaderboard( bool friendsOnly, Action<MainMessages.LeaderboardResponse> onResponse, Action<string> onError )
+		public void XEJ( bool friendsOnly, Action<MainMessages.LeaderboardResponse> onResponse, Action<string> onError )
 		{
-			Request<MainMessages.GetLeaderboardRequest, MainMessages.LeaderboardResponse>( new MainMessages.GetLeaderboardRequest { FriendsOnly = friendsOnly }, response =>
+			OEJ<MainMessages.GetLeaderboardRequest, MainMessages.LeaderboardResponse>( new MainMessages.GetLeaderboardRequest { FriendsOnly = friendsOnly }, response =>
 			{
 				// Drops a leaderboard response of the other kind, since handlers from earlier
 				// requests stay registered.
@@ -634,21 +634,21 @@ namespace A
 			}, onError );
 		}
 
-		public void CheckPlayerName( string name, Action<MainMessages.CheckPlayerNameResponse> onResponse )
+		public void LEJ( string name, Action<MainMessages.CheckPlayerNameResponse> onResponse )
 		{
 			// Names shorter than 3 or longer than 24 characters are rejected locally without a
 			// server round trip.
 			if ( name.Length < 3 )
 			{
-				SafeAction.Invoke( onResponse, new MainMessages.CheckPlayerNameResponse( name, "too_short" ) );
+				BOF.I( onResponse, new MainMessages.CheckPlayerNameResponse( name, "too_short" ) );
 				return;
 			}
 			if ( name.Length > 24 )
 			{
-				SafeAction.Invoke( onResponse, new MainMessages.CheckPlayerNameResponse( name, "too_long" ) );
+				BOF.I( onResponse, new MainMessages.CheckPlayerNameResponse( name, "too_long" ) );
 				return;
 			}
-			Request<MainMessages.CheckPlayerNameRequest, MainMessages.CheckPlayerNameResponse>( new MainMessages.CheckPlayerNameRequest { Name = name }, onResponse, null );
+			OEJ<MainMessages.CheckPlayerNameRequest, MainMessages.CheckPlayerNameResponse>( new MainMessages.CheckPlayerNameRequest { Name = name }, onResponse, null );
 		}
 
 		private void OnChatAck( ChatMessages.AckResponse response )
@@ -656,9 +656,9 @@ namespace A
 			// Only the acknowledgement of the login request marks chat as logged in.
 			if ( response.Ref == ChatMessages.LoginRequest.FrameId )
 			{
-				GameLog.Info( "Connected to chat service" );
+				JLA.SDF( "Connected to chat service" );
 				_chatLoggedIn = true;
-				SafeAction.Invoke( ChatConnectionChanged, true );
+				BOF.I( MZA, true );
 			}
 		}
 

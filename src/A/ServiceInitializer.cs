@@ -6,7 +6,7 @@ using UnityEngine;
 using JetBrains.Annotations;
 
 namespace A {
-    public class Service : MonoBehaviour {
+    public class TLF : MonoBehaviour {
         private bool                   _awakened;
         private bool                   _isInitialized;
         
@@ -18,7 +18,7 @@ namespace A {
 
         [UsedImplicitly]
         protected virtual void Awake() {
-            Setup();
+            KHJ();
         }
 
         public event Action Initialized;
@@ -26,7 +26,7 @@ namespace A {
         /// <summary>
         /// Runs once per instance and only in play mode, so repeat calls return early.
         /// </summary>
-        protected void Setup() {
+        protected void KHJ() {
             if (!Application.isPlaying) {
                 return;
             }
@@ -39,7 +39,7 @@ namespace A {
             InjectDependencies(this);
         }
 
-        protected virtual void OnDependenciesInjected() {
+        protected virtual void MMA() {
         }
 
         protected virtual void Initialize() {
@@ -54,10 +54,10 @@ namespace A {
         /// Fills each field marked with SXF from the registry by its declared type, and Get throws
         /// when nothing matches. GetFields does not return private fields declared in base classes.
         /// </summary>
-        private void InjectDependencies(Service caller) {
-            List<Service> dependencies = new List<Service>();
+        private void InjectDependencies(TLF caller) {
+            List<TLF> dependencies = new List<TLF>();
             Type attributeType = typeof(SXF);
-            Type servicesType  = typeof(Service);
+            Type servicesType  = typeof(TLF);
             Type callerType    = caller.GetType();
             ReferenceRegistry references = ReferenceRegistry.Instance;
 
@@ -81,7 +81,7 @@ namespace A {
                     // InitializationOptional are waited on. Two services waiting on each other
                     // never initialize.
                     if (servicesType.IsAssignableFrom(fieldType)) {
-                        Service dependency = (Service) service;
+                        TLF dependency = (TLF) service;
 
                         if (dependency.IsInitialized) {
                             continue;
@@ -96,7 +96,7 @@ namespace A {
             }
 
             // Runs once fields are set, possibly well before Initialize.
-            OnDependenciesInjected();
+            MMA();
 
             if (dependencies.Count == 0) {
                 Initialize();
@@ -105,7 +105,7 @@ namespace A {
                 // Every handler decrements the one captured count, so Initialize runs when the
                 // last awaited dependency raises Initialized.
                 int count = dependencies.Count;
-                foreach (Service dependency in dependencies) {
+                foreach (TLF dependency in dependencies) {
                     dependency.Initialized += delegate() {
                                           count--;
                                           if (count == 0) {
@@ -118,7 +118,7 @@ namespace A {
     }
     
     
-    public class SingletonService : Service {
+    public class ULF : TLF {
         private static readonly HashSet<Type>
             AwakenedTypes = new HashSet<Type>();
 

@@ -6,7 +6,7 @@ using GameLogicSupport.Json;
 
 namespace A
 {
-    public sealed class ShopConfig
+    public sealed class GCI
     {
         /// <summary>
         /// Products are keyed by their "id" field; Validate walks all of them.
@@ -99,7 +99,7 @@ namespace A
         }
 
         /// <summary>
-        /// Beyond checking, this also fills chest.Z and LotteriesByEvent, so it must run before
+        /// Beyond checking, this also fills chest.CachedWeights and LotteriesByEvent, so it must run before
         /// anything reads them.
         /// </summary>
         public void Validate(XNF config)
@@ -147,15 +147,15 @@ namespace A
                         XUF.YA(trw > 0, product.Id, "ShopConfiguration.cs:112");
 
                         // Rebuilt on each run so a repeated Validate does not grow the list.
-                        chest.Z = new List<int>();
+                        chest.CachedWeights = new List<int>();
 
                         foreach (var item in chest.Contents)
                         {
-                            var rarity = item.Z(config);
+                            var rarity = item.Rarity(config);
                             // Rarity starts at 1 and picks RarityWeights[rarity - 1]; rarity 0
                             // gets weight 0. A rarity larger than the weight list would go out of
                             // range.
-                            chest.Z.Add(rarity > 0 ? chest.RarityWeights[rarity - 1] : 0);
+                            chest.CachedWeights.Add(rarity > 0 ? chest.RarityWeights[rarity - 1] : 0);
                         }
 
                         break;
@@ -242,7 +242,7 @@ namespace A
         }
     }
 
-    public sealed class LootTierConfig
+    public sealed class YCI
     {
         /// <summary>
         /// Index tables for weighted draws; entry 0 means no reward, so a weight at index 0 is the

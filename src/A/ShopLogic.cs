@@ -143,7 +143,7 @@ namespace A
 			get
 			{
 				YNF result;
-				if (_limitedOfferTimer.get_Finished())
+				if (_limitedOfferTimer.Finished)
 				{
 					result = _recurringOffers.Timer;
 				}
@@ -159,7 +159,7 @@ namespace A
 		{
 			get
 			{
-				return !_limitedOfferTimer.get_Finished() || _recurringOffers.get_AA();
+				return !_limitedOfferTimer.Finished || _recurringOffers.AA;
 			}
 		}
 
@@ -172,13 +172,13 @@ namespace A
 			get
 			{
 				string result;
-				if (!_limitedOfferTimer.get_Finished())
+				if (!_limitedOfferTimer.Finished)
 				{
 					result = _activeOfferProductId;
 				}
 				else
 				{
-					result = _recurringOffers.get_FA();
+					result = _recurringOffers.FA;
 				}
 				return result;
 			}
@@ -209,7 +209,7 @@ namespace A
 		{
 			get
 			{
-				List<MCI> list = _config.YA(GameLogic.Shop.LimitedOfferType.Starter);
+				List<MCI> list = _config.GetLimitedOffers(GameLogic.Shop.LimitedOfferType.Starter);
 				foreach (MCI current in list)
 				{
 					if (!_shownOffers.Contains(current.Id))
@@ -229,7 +229,7 @@ namespace A
 		{
 			get
 			{
-				foreach (MCI current in _config.YA(GameLogic.Shop.LimitedOfferType.TriggeredOnXp))
+				foreach (MCI current in _config.GetLimitedOffers(GameLogic.Shop.LimitedOfferType.TriggeredOnXp))
 				{
 					if (_shownOffers.Contains(current.Id))
 					{
@@ -279,7 +279,7 @@ namespace A
 			_freeMagicLotteryTimer.OA(this._environment);
 			_lotteryPromoTimer.OA(this._environment);
 			_limitedOfferTimer.OA(this._environment);
-			_recurringOffers.IA(this._environment, this._config.YA(GameLogic.Shop.LimitedOfferType.Recurring), isNewDatabase);
+			_recurringOffers.IA(this._environment, this._config.GetLimitedOffers(GameLogic.Shop.LimitedOfferType.Recurring), isNewDatabase);
 			// Timers are started only on a new database, so a loaded game keeps its saved
 			// countdown progress.
 			if (isNewDatabase)
@@ -315,9 +315,9 @@ namespace A
 				switch (refillKind)
 				{
 				case GameLogic.Shop.RefillType.Food:
-					return (int)this._config.Z(this.GetRefillAmount(product3));
+					return (int)this._config.FoodToGems(this.GetRefillAmount(product3));
 				case GameLogic.Shop.RefillType.Iron:
-					return (int)this._config.AA(this.GetRefillAmount(product3));
+					return (int)this._config.IronToGems(this.GetRefillAmount(product3));
 				}
 			}
 			return product.GemPrice;
@@ -339,7 +339,7 @@ namespace A
 			{
 			case GameLogic.Shop.RefillType.Food:
 			{
-				int num = this._environment.get_VA().XA(GameLogic.ResourceType.Food) - this._environment.Food;
+				int num = this._environment.VA.XA(GameLogic.ResourceType.Food) - this._environment.Food;
 				int result;
 				if (product.Halfway)
 				{
@@ -354,7 +354,7 @@ namespace A
 			}
 			case GameLogic.Shop.RefillType.Iron:
 			{
-				int num2 = this._environment.get_VA().XA(GameLogic.ResourceType.Iron) - this._environment.Iron;
+				int num2 = this._environment.VA.XA(GameLogic.ResourceType.Iron) - this._environment.Iron;
 				int result2;
 				if (product.Halfway)
 				{
@@ -369,26 +369,26 @@ namespace A
 			case GameLogic.Shop.RefillType.PveEnergy:
 			{
 				int result3;
-				if (this._environment.get_CF().get_IA())
+				if (this._environment.CF.IA)
 				{
 					result3 = 0;
 				}
 				else
 				{
-					result3 = this._environment.get_CF().get_FA();
+					result3 = this._environment.CF.FA;
 				}
 				return result3;
 			}
 			case GameLogic.Shop.RefillType.PvpEnergy:
 			{
 				int result4;
-				if (this._environment.get_RF().get_IA())
+				if (this._environment.RF.IA)
 				{
 					result4 = 0;
 				}
 				else
 				{
-					result4 = this._environment.get_RF().get_FA();
+					result4 = this._environment.RF.FA;
 				}
 				return result4;
 			}
@@ -451,7 +451,7 @@ namespace A
 					OperationResult result;
 					if (expirationTimestamp <= this.SubscriptionExpirationTime)
 					{
-						result = OperationResult.ProductAlreadyOwned;
+						result = OperationResult.NoOpTransaction;
 					}
 					else
 					{
@@ -466,7 +466,7 @@ namespace A
 				OperationResult result2;
 				if (this.Transactions.ContainsKey(transactionId))
 				{
-					result2 = OperationResult.ProductAlreadyOwned;
+					result2 = OperationResult.NoOpTransaction;
 				}
 				else
 				{
@@ -490,7 +490,7 @@ namespace A
 			if (num == 0)
 			{
 				XUF.UA(purchaseDetails.TransactionId, "ShopLogic.cs:225");
-				XUF.SA<OperationResult>(this.CheckTransaction(purchaseDetails.TransactionId, product, purchaseDetails.IA), OperationResult.Ok, "ShopLogic.cs:226");
+				XUF.SA<OperationResult>(this.CheckTransaction(purchaseDetails.TransactionId, product, purchaseDetails.Timestamp), OperationResult.Ok, "ShopLogic.cs:226");
 				// The transaction is recorded even if GiveProduct later returns false, as it does
 				// for a subscription whose expiry is no later than the current one.
 				this.Transactions.Add(purchaseDetails.TransactionId, new IRI
@@ -510,7 +510,7 @@ namespace A
 			{
 				if (this.CanPayWithCurrency(product))
 				{
-					this._environment.JI(product.get_KA(), -1);
+					this._environment.JI(product.CatalogueKey, -1);
 				}
 				else
 				{
@@ -518,7 +518,7 @@ namespace A
 				}
 			}
 			// Purchase side effects apply only when the grant actually happened.
-			if (this.GiveProduct(product, purchaseDetails.IA))
+			if (this.GiveProduct(product, purchaseDetails.Timestamp))
 			{
 				this._environment.XI(new HCI(product));
 				this.UpdateFirstSpenderSummons(product);
@@ -526,7 +526,7 @@ namespace A
 				{
 					this._lastRichOfferTime = this._environment.Time;
 				}
-				if (product.Id == this._recurringOffers.get_FA())
+				if (product.Id == this._recurringOffers.FA)
 				{
 					this._recurringOffers.CurrentOfferPurchased = true;
 				}
@@ -564,7 +564,7 @@ namespace A
 
 		private bool CanPayWithCurrency(OCI product)
 		{
-			return !string.IsNullOrEmpty(product.get_KA()) && this._environment.get_IF().Z(product.get_KA()) >= 1;
+			return !string.IsNullOrEmpty(product.CatalogueKey) && this._environment.IF.Z(product.CatalogueKey) >= 1;
 		}
 
 		/// <summary>
@@ -573,9 +573,9 @@ namespace A
 		/// </summary>
 		public bool IsFreeByTutorial(string productId)
 		{
-			bool flag = productId == this._config.Lottery.MagicLotteryProductId && this._environment.get_PA().JA(GameLogic.Tutorials.GameLogicModifier.FreeMagicSummon);
-			bool flag2 = productId == this._config.Lottery.MagicLotteryProductId && this._environment.get_PA().JA(GameLogic.Tutorials.GameLogicModifier.FreeTroopSummon);
-			bool flag3 = productId == this._config.Lottery.HeroLotteryProductId && this._environment.get_PA().JA(GameLogic.Tutorials.GameLogicModifier.FreeHeroSummon);
+			bool flag = productId == this._config.Lottery.MagicLotteryProductId && this._environment.PA.JA(GameLogic.Tutorials.GameLogicModifier.FreeMagicSummon);
+			bool flag2 = productId == this._config.Lottery.MagicLotteryProductId && this._environment.PA.JA(GameLogic.Tutorials.GameLogicModifier.FreeTroopSummon);
+			bool flag3 = productId == this._config.Lottery.HeroLotteryProductId && this._environment.PA.JA(GameLogic.Tutorials.GameLogicModifier.FreeHeroSummon);
 			return flag || flag3 || flag2;
 		}
 
@@ -583,7 +583,7 @@ namespace A
 		{
 			get
 			{
-				return this.FreeMagicLotteryCountdown.get_Finished();
+				return this.FreeMagicLotteryCountdown.Finished;
 			}
 		}
 
@@ -600,7 +600,7 @@ namespace A
 		{
 			get
 			{
-				return this._lotteryPromoTimer.get_Finished();
+				return this._lotteryPromoTimer.Finished;
 			}
 		}
 
@@ -616,7 +616,7 @@ namespace A
 		/// </summary>
 		public bool CanShowLimitedOffer(string productId)
 		{
-			if (!this._config.LimitedOffersEnabled || !this._limitedOfferTimer.get_Finished() || this._shownOffers.Contains(productId) || this._recurringOffers.get_AA())
+			if (!this._config.LimitedOffersEnabled || !this._limitedOfferTimer.Finished || this._shownOffers.Contains(productId) || this._recurringOffers.AA)
 			{
 				return false;
 			}
@@ -625,12 +625,12 @@ namespace A
 			{
 			case GameLogic.Shop.LimitedOfferType.Starter:
 			{
-				bool flag = this._environment.get_DA().XpLevel >= mCI.PlayerLevelToTrigger;
+				bool flag = this._environment.DA.XpLevel >= mCI.PlayerLevelToTrigger;
 				long num = this._environment.Time - this._lastStarterOfferTime;
 				return flag && num > mCI.TimeToTrigger && !this.AnyXpTriggeredOfferShown;
 			}
 			case GameLogic.Shop.LimitedOfferType.TriggeredOnXp:
-				return this._environment.get_DA().XpLevel >= mCI.PlayerLevelToTrigger;
+				return this._environment.DA.XpLevel >= mCI.PlayerLevelToTrigger;
 			case GameLogic.Shop.LimitedOfferType.PleaseBuy:
 			{
 				// Time since the player started, and only for players who have no recorded
@@ -720,10 +720,10 @@ namespace A
 					this._environment.VF(this.GetRefillAmount(dCI), false);
 					break;
 				case GameLogic.Shop.RefillType.PveEnergy:
-					this._environment.MF(this._environment.get_CF().get_FA());
+					this._environment.MF(this._environment.CF.FA);
 					break;
 				case GameLogic.Shop.RefillType.PvpEnergy:
-					this._environment.KI(this._environment.get_RF().get_FA());
+					this._environment.KI(this._environment.RF.FA);
 					break;
 				}
 				return true;
@@ -750,7 +750,7 @@ namespace A
 				// so no offer of that type can be shown again.
 				if (mCI.OfferType == GameLogic.Shop.LimitedOfferType.Starter || mCI.OfferType == GameLogic.Shop.LimitedOfferType.SuperRich)
 				{
-					List<MCI> list = this._config.YA(mCI.OfferType);
+					List<MCI> list = this._config.GetLimitedOffers(mCI.OfferType);
 					foreach (MCI current in list)
 					{
 						this._shownOffers.Add(current.Id);
@@ -763,7 +763,7 @@ namespace A
 			{
 				VCI vCI = (VCI)product;
 				// The weighted pick is offset by +1, so a chest always gives at least one entry.
-				List<XCI> list2 = this.PickChestContents(vCI.Contents, vCI.Z, HNF.NI(this._random, vCI.Weights) + 1);
+				List<XCI> list2 = this.PickChestContents(vCI.Contents, vCI.CachedWeights, HNF.NI(this._random, vCI.Weights) + 1);
 				this.GiveEntities(list2);
 				this.AdvanceRotation(vCI.Id);
 				this._environment.XI(new JRI(vCI.Id, list2));
@@ -776,7 +776,7 @@ namespace A
 				this._environment.MissionsState.WA(new RJI(bCI.Amount));
 				// Tutorial summons give a fixed entity in place of a random draw, and skip the
 				// pity count and the seasonal bonus.
-				if (bCI.Id == this._config.Lottery.MagicLotteryProductId && this._environment.get_PA().JA(GameLogic.Tutorials.GameLogicModifier.FreeMagicSummon))
+				if (bCI.Id == this._config.Lottery.MagicLotteryProductId && this._environment.PA.JA(GameLogic.Tutorials.GameLogicModifier.FreeMagicSummon))
 				{
 					TMF tMF = new TMF
 					{
@@ -788,7 +788,7 @@ namespace A
 					this._environment.XI(new GMF(tMF));
 					return true;
 				}
-				if (bCI.Id == this._config.Lottery.HeroLotteryProductId && this._environment.get_PA().JA(GameLogic.Tutorials.GameLogicModifier.FreeHeroSummon))
+				if (bCI.Id == this._config.Lottery.HeroLotteryProductId && this._environment.PA.JA(GameLogic.Tutorials.GameLogicModifier.FreeHeroSummon))
 				{
 					TMF tMF2 = new TMF
 					{
@@ -800,7 +800,7 @@ namespace A
 					this._environment.XI(new GMF(tMF2));
 					return true;
 				}
-				if (bCI.Id == this._config.Lottery.MagicLotteryProductId && this._environment.get_PA().JA(GameLogic.Tutorials.GameLogicModifier.FreeTroopSummon))
+				if (bCI.Id == this._config.Lottery.MagicLotteryProductId && this._environment.PA.JA(GameLogic.Tutorials.GameLogicModifier.FreeTroopSummon))
 				{
 					string nonMagicUnitToId = SHI.BA(this._environment, config);
 					// The troop is sent as an event once the magic-summon tutorial step is done;
@@ -819,10 +819,10 @@ namespace A
 					return true;
 				}
 				List<XCI> list3 = new List<XCI>();
-				bool flag = bCI.get_FA() && !bCI.get_IA();
+				bool flag = bCI.CanDrawHeroes && !bCI.CanDrawTroops;
 				EventId associatedEvent = bCI.AssociatedEvent;
 				List<List<string>> list4;
-				if (bCI.get_FA())
+				if (bCI.CanDrawHeroes)
 				{
 					list4 = config.Battle.HA(bCI.Element, associatedEvent, true);
 				}
@@ -832,7 +832,7 @@ namespace A
 				}
 				List<List<string>> list5 = list4;
 				List<List<string>> list6;
-				if (bCI.get_IA())
+				if (bCI.CanDrawTroops)
 				{
 					list6 = config.Battle.YA(bCI.Element, true);
 				}
@@ -891,7 +891,7 @@ namespace A
 				this.GiveEntities(list3);
 				// Seasonal bonus summons apply only to the same kind of lottery as the pity draw,
 				// and only while a season object exists.
-				if (flag && this._environment.get_TF() != null)
+				if (flag && this._environment.TF != null)
 				{
 					this.GiveSeasonalBonusSummons(config, bCI.Amount);
 				}
@@ -926,11 +926,11 @@ namespace A
 		/// </summary>
 		private void GiveSeasonalBonusSummons(XNF config, int totalSummons)
 		{
-			List<string> list = config.Battle.GA(this._environment.get_TF().Id);
+			List<string> list = config.Battle.GA(this._environment.TF.Id);
 			for (int i = 0; i < totalSummons; i++)
 			{
 				int num = this._random.EA(1000);
-				if (num < this._environment.get_TF().BonusSummonChancePerMil)
+				if (num < this._environment.TF.BonusSummonChancePerMil)
 				{
 					string id = list[this._random.EA(list.Count)];
 					this._environment.HeroesState.VA(id, null, true, true);
@@ -1009,15 +1009,15 @@ namespace A
 		/// </summary>
 		private void AdvanceRotation(string productId)
 		{
-			if (this.Slot1RotationState.get_EA().Id == productId)
+			if (this.Slot1RotationState.EA.Id == productId)
 			{
 				this.Slot1RotationState.UA();
 			}
-			if (this.Slot2RotationState.get_EA().Id == productId)
+			if (this.Slot2RotationState.EA.Id == productId)
 			{
 				this.Slot2RotationState.UA();
 			}
-			if (this.Slot3RotationState.get_EA().Id == productId)
+			if (this.Slot3RotationState.EA.Id == productId)
 			{
 				this.Slot3RotationState.UA();
 			}
@@ -1084,8 +1084,8 @@ namespace A
 			{
 				ironAmount = 0;
 			}
-			int num = (int)this._config.Z(foodAmount);
-			int num2 = (int)this._config.AA(ironAmount);
+			int num = (int)this._config.FoodToGems(foodAmount);
+			int num2 = (int)this._config.IronToGems(ironAmount);
 			int num3 = num + num2;
 			if (num3 == 0)
 			{
@@ -1095,7 +1095,7 @@ namespace A
 			{
 				return OperationResult.NotEnoughGems;
 			}
-			if (this._environment.Food + foodAmount > this._environment.get_VA().XA(ResourceType.Food) || this._environment.Iron + ironAmount > this._environment.get_VA().XA(ResourceType.Iron))
+			if (this._environment.Food + foodAmount > this._environment.VA.XA(ResourceType.Food) || this._environment.Iron + ironAmount > this._environment.VA.XA(ResourceType.Iron))
 			{
 				return OperationResult.OutOfStorage;
 			}
@@ -1129,8 +1129,8 @@ namespace A
 			{
 				iron = 0;
 			}
-			int num = (int)this._config.Z(food);
-			int num2 = (int)this._config.AA(iron);
+			int num = (int)this._config.FoodToGems(food);
+			int num2 = (int)this._config.IronToGems(iron);
 			int num3 = num + num2;
 			if (num3 == 0)
 			{
@@ -1212,8 +1212,8 @@ namespace A
 			List<XCI> list = new List<XCI>();
 			// The product is computed in long because cap times per-mil can overflow int. With a
 			// cap of 10000 and a roll of 150, the result is 10000 * 150 / 1000 = 1500.
-			long num = (long)this._environment.get_VA().XA(GameLogic.ResourceType.Food) * (long)this._random.EA(lootConfig.FoodMinPerMil, lootConfig.FoodMaxPerMil) / 1000L;
-			long num2 = (long)this._environment.get_VA().XA(GameLogic.ResourceType.Iron) * (long)this._random.EA(lootConfig.IronMinPerMil, lootConfig.IronMaxPerMil) / 1000L;
+			long num = (long)this._environment.VA.XA(GameLogic.ResourceType.Food) * (long)this._random.EA(lootConfig.FoodMinPerMil, lootConfig.FoodMaxPerMil) / 1000L;
+			long num2 = (long)this._environment.VA.XA(GameLogic.ResourceType.Iron) * (long)this._random.EA(lootConfig.IronMinPerMil, lootConfig.IronMaxPerMil) / 1000L;
 			if (num > 0L)
 			{
 				list.Add(new XCI
@@ -1285,7 +1285,7 @@ namespace A
 				}
 			}
 			// A single gem draw, looked up in YCI.I. A value of 0 adds no gem entry.
-			int num = YCI.I[HNF.NI(random, lootingConfig.GemRewardWeights)];
+			int num = YCI.GemRewardValues[HNF.NI(random, lootingConfig.GemRewardWeights)];
 			if (num > 0)
 			{
 				loot.Add(new XCI
@@ -1297,7 +1297,7 @@ namespace A
 			for (int l = 0; l < lootingConfig.TokenRewardDraws; l++)
 			{
 				// An empty id from the table means this draw gives no token.
-				string text = YCI.Z[HNF.NI(random, lootingConfig.TokenRewardWeights)];
+				string text = YCI.TokenRewardIds[HNF.NI(random, lootingConfig.TokenRewardWeights)];
 				if (!string.IsNullOrEmpty(text))
 				{
 					loot.Add(new XCI
@@ -1308,7 +1308,7 @@ namespace A
 					});
 				}
 			}
-			string text2 = YCI.KA[HNF.NI(random, lootingConfig.RefillItemWeights)];
+			string text2 = YCI.RefillItemIds[HNF.NI(random, lootingConfig.RefillItemWeights)];
 			if (!string.IsNullOrEmpty(text2))
 			{
 				loot.Add(new XCI

@@ -3,7 +3,7 @@ using GameLogicSupport.Json;
 
 namespace A
 {
-    public sealed class BuyResourceOperation : DNF
+    public sealed class FCI : DNF
     {
         [Json] public ResourceType Resource;
         [Json] public int Amount;
@@ -15,7 +15,7 @@ namespace A
     /// Only the product id is required; transaction, currency and price are optional. Timestamp is
     /// not serialized.
     /// </summary>
-    public sealed class PurchaseProductOperation : DNF
+    public sealed class ICI : DNF
     {
         [Json] public string ProductId;
         [Json(Optional = true)] public string TransactionId;
@@ -40,7 +40,7 @@ namespace A
     /// <summary>
     /// Starts the limited offer named by ProductId.
     /// </summary>
-    public sealed class StartLimitedOfferOperation : DNF
+    public sealed class CCI : DNF
     {
         [Json] public string ProductId;
 

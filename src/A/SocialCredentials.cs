@@ -1,5 +1,4 @@
 using System;
-using GameLogicSupport.Cryptography;
 using GameLogicSupport.Json;
 using JetBrains.Annotations;
 
@@ -10,7 +9,7 @@ namespace A
 	/// Defines the credentials the server needs to validate to accept a social query for
 	/// a certain player.
 	/// </summary>
-	public sealed class SocialCredentials
+	public sealed class DHI
 	{
 	    [Json]
 		public string SocialId;
@@ -26,7 +25,7 @@ namespace A
 		public readonly GameCenterSignature Signature;
 
 		[UsedImplicitlyAttribute]
-		public SocialCredentials()
+		public DHI()
 		{
 		}
 
@@ -34,7 +33,7 @@ namespace A
         /// socialId must not be null; an empty or null name falls back to the id, so PlayerName is
         /// never empty when socialId is not.
         /// </summary>
-        public SocialCredentials(string socialId, string playerName)
+        public DHI(string socialId, string playerName)
 		{
             Utils.AssertNotNull(socialId, "SocialCredentials.cs:19");
             SocialId = socialId;
@@ -45,7 +44,7 @@ namespace A
 		/// <summary>
 		/// Play Services token path, used on Android.
 		/// </summary>
-		public SocialCredentials(string socialId, string playerName, string playServicesToken) : this(socialId, playerName)
+		public DHI(string socialId, string playerName, string playServicesToken) : this(socialId, playerName)
 		{
 			PlayServicesToken = playServicesToken;
 		}
@@ -53,7 +52,7 @@ namespace A
 		/// <summary>
 		/// Game Center path, which carries a signature in place of a token.
 		/// </summary>
-		public SocialCredentials(string socialId, string playerName, GameCenterSignature signature): this(socialId, playerName)
+		public DHI(string socialId, string playerName, GameCenterSignature signature): this(socialId, playerName)
 		{
 			Signature = signature;
 		}

@@ -7,17 +7,17 @@ namespace A
 	/// <summary>
 	/// Setters are private, so after construction only the serializer can change Id and Name.
 	/// </summary>
-	public sealed class SocialFriend
+	public sealed class QHI
 	{
 	    string _id;
 	    string _name;
 
 		[UsedImplicitly]
-		public SocialFriend()
+		public QHI()
 		{
 		}
 
-		public SocialFriend(string id, string name)
+		public QHI(string id, string name)
 		{
 		    Id = id;
 		    Name = name;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameLogic.Battle;
-using GameLogic.Universe;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

@@ -32,7 +32,7 @@ namespace A {
     [UsedImplicitly] [SerializeField] [Header("Boss Graphics")] RectTransform ZA;
     [SerializeField] [UsedImplicitly] RectTransform VA;
     ICF owner;
-    KTA mapData;
+    MapClientConfiguration mapData;
     DCF mapCamera;
     XCF selectedView;
     JCF maskRenderer;
@@ -59,7 +59,7 @@ namespace A {
       }
     }
 
-    public void XF(ICF controller, KTA map, bool focusCurrent, bool showWorld) {
+    public void XF(ICF controller, MapClientConfiguration map, bool focusCurrent, bool showWorld) {
       owner = controller;
       mapData = map;
       mapCamera = AA.GetComponent<DCF>();
@@ -68,7 +68,7 @@ namespace A {
       var currentLevel = owner.NNF.BA.CurrentLevelId;
       // Once the last level is passed, the current level id is past the end, so the province of
       // the final level is used instead.
-      currentProvinceId = currentLevel.IsAfterLast ? mapData.IA.Levels.Last().ProvinceId : currentLevel.ProvinceId;
+      currentProvinceId = currentLevel.IsAfterLast ? mapData.IA.Levels.Last().I.ProvinceId : currentLevel.ProvinceId;
       if (showWorld) {
         // Switch to the world view before the mask and provinces are built, so the world-view
         // state is in place before they are created.
@@ -305,7 +305,7 @@ namespace A {
       if (focusCurrentProvince) {
         focusCurrentProvince = false;
         var province = mapData.FA[currentProvinceId];
-        var bounds = province.I(mapData.I);
+        var bounds = province.GetBounds(mapData.I);
         mapCamera.EF();
         mapCamera.BA(bounds, false, 1, false);
       }
@@ -450,7 +450,7 @@ namespace A {
       Z.gameObject.SetActive(true);
       KA.gameObject.SetActive(true);
       var animated = animate && !owner.CDI;
-      var bounds = selectedProvince.I(mapData.I);
+      var bounds = selectedProvince.GetBounds(mapData.I);
       // The selected province is framed at 0.88 of the view, which leaves a margin around it.
       mapCamera.BA(bounds, true, .88f, animated);
       Transition(true, animated, () => {
@@ -510,7 +510,7 @@ namespace A {
       rect.SetParent(selectedView.rectTransform, false);
       rect.localScale = Vector3.one;
       rect.localPosition = center + offset;
-      var isCurrent = LevelId.FA(levelId, owner.NNF.BA.CurrentLevelId);
+      var isCurrent = LevelId.EqualsImpl(levelId, owner.NNF.BA.CurrentLevelId);
       // Levels whose KA flag is set get a button that shows partial progress. Other levels get the
       // plain button, marked by YDI or SDI.
       if (owner.PNF.Map.IA(levelId).KA) {

@@ -5,7 +5,6 @@ namespace A {
   using GameLogic;
   using GameLogic.Battle;
   using GameLogic.Characters;
-  using GameLogic.Characters.Serialization;
   using JetBrains.Annotations;
   using UnityEngine;
 

@@ -50,11 +50,11 @@ namespace A
 			}
 		}
 
-		public GRI get_DNF()
-		{
+		public GRI DNF
+		{ get {
 			YPF currentAlliance = CurrentAlliance;
 			return currentAlliance?.TitanState;
-		}
+		} }
 
 		public List<UPF> CurrentAllianceEvents
 		{
@@ -68,15 +68,15 @@ namespace A
 			}
 		}
 
-		public bool get_JZF()
-		{
+		public bool JZF
+		{ get {
 			return CurrentAlliance != null;
-		}
+		} }
 
-		public bool get_EZF()
-		{
-			return gameService.get_LIJ() && gameService.get_RXF().get_DA().XpLevel >= configProvider.get_PA().Alliance.PlayerLevelRequirement;
-		}
+		public bool EZF
+		{ get {
+			return gameService.LIJ && gameService.RXF.DA.XpLevel >= configProvider.PA.Alliance.PlayerLevelRequirement;
+		} }
 
 		/// <summary>
 		/// Compares by id only, treating null as id 0; a refreshed copy of the same alliance does
@@ -103,9 +103,9 @@ namespace A
 			CurrentAlliance = a;
 			// A titan whose enemy config id is missing from the battle config is dropped, so later
 			// code never looks up an enemy that does not exist.
-			if (get_JZF() && get_DNF() != null && !configProvider.get_PA().Battle.Enemies.ContainsKey(get_DNF().EnemyConfigId))
+			if (JZF && DNF != null && !configProvider.PA.Battle.Enemies.ContainsKey(DNF.EnemyConfigId))
 			{
-				Debug.LogError($"Received titan {get_DNF().Id} that doesn't exist in the battle enemy config: {get_DNF().EnemyConfigId}");
+				Debug.LogError($"Received titan {DNF.Id} that doesn't exist in the battle enemy config: {DNF.EnemyConfigId}");
 				CurrentAlliance.TitanState = null;
 			}
 			BOF.I(MN, changed);
@@ -184,15 +184,15 @@ namespace A
 
 		private void OnBattleFinished(ZZF a)
 		{
-			if (a.RA.get_BA() != GameLogic.Battle.BattleType.Titan || get_DNF() == null)
+			if (a.RA.BA != GameLogic.Battle.BattleType.Titan || DNF == null)
 			{
 				return;
 			}
 			KVF titanBattle = (KVF)a.RA;
 			// Only a titan battle against the titan currently tracked updates its state.
-			if (!(get_DNF().Id != titanBattle.DA))
+			if (!(DNF.Id != titanBattle.DA))
 			{
-				get_DNF().SA(titanBattle.PA, server.PlayerId);
+				DNF.SA(titanBattle.PA, server.PlayerId);
 			}
 		}
 
@@ -244,7 +244,7 @@ namespace A
 		private void SetMembers(List<SPF> a)
 		{
 			membersOutdated = false;
-			membersUpdateTime = XLF.get_HA().get_WA();
+			membersUpdateTime = XLF.HA.WA;
 			members.Clear();
 			foreach (SPF item in a)
 			{
@@ -261,7 +261,7 @@ namespace A
 		/// </summary>
 		public void UZF(Action<List<SPF>> a)
 		{
-			if (!membersOutdated && XLF.get_HA().get_WA() - membersUpdateTime < 60000)
+			if (!membersOutdated && XLF.HA.WA - membersUpdateTime < 60000)
 			{
 				BOF.I(a, members.Values.ToList());
 			}
@@ -308,7 +308,7 @@ namespace A
 
 		private void UpdateTopPlayers(string a, List<SRI> b)
 		{
-			GRI titan = get_DNF();
+			GRI titan = DNF;
 			if (titan != null && titan.Id == a)
 			{
 				titan.TopPlayers.Clear();

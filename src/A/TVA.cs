@@ -56,7 +56,7 @@ namespace A
 			// on reused views.
 			KHJ();
 
-			var sprite = config.MA.I.Item(itemId).I();
+			var sprite = config.MA.I[itemId].I();
 			TH.sprite = sprite;
 
 			var owned = controller.RXF.IF.Z(itemId);

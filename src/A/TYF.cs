@@ -3,15 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using GameLogic;
-using GameLogic.Concepts;
-using GameLogic.DBC;
-using GameLogic.DBC.WorldObjects;
-using GameLogic.Expressions;
-using GameLogic.Maps;
 using JetBrains.Annotations;
-using GameLogic.Messages;
 using P31RestKit;
-using GameLogic.Specs;
 using GameLogic.Shop;
 using UnityEngine;
 using UnityEngine.UI;
@@ -304,7 +297,7 @@ namespace A
 
 		private void UpdateUnusedBadge()
 		{
-			int unused = inventory.RXF.FF.MA;
+			int unused = inventory.RXF.FF.Slot1And2And3NewlyUnlockedItems;
 			KA.SetActive(unused > 0);
 			AA.YI(unused.ToString("D"));
 		}

@@ -13,18 +13,18 @@ namespace A
     /// A component to split up an IEnumerator across multiple frames without a Coroutine. At most 512 tasks can be
     /// queued at once.
     /// </summary>
-    public sealed class TaskManager : MonoBehaviour
+    public sealed class YLA : MonoBehaviour
     {
         #region Interface
 
         /// <summary>
         /// Returns whether, at the current time, the code is being executed inside a Task.
         /// </summary>
-        public static bool IsInTask
+        public static bool JA
         {
             // Current is reset to Default after every step, so this is true only while a task's
             // code is running.
-            get { return TaskObject.Current != TaskObject.Default; }
+            get { return ULA.Current != ULA.Default; }
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace A
         /// <param name="sender">The sender of the IEnumerator.</param>
         /// <param name="routine">The IEnumerator coroutine to fire off.</param>
         /// <param name="tags">An optional list of tags on the task.</param>
-        public static TaskObject StartTask(string name, MonoBehaviour sender, IEnumerator routine, params TaskTag[] tags)
+        public static ULA CA(string name, MonoBehaviour sender, IEnumerator routine, params SLA[] tags)
         {
             return Instance.CreateTask(name, sender, routine, tags);
         }
@@ -42,7 +42,7 @@ namespace A
         /// <summary>
         /// Finishes all Tasks with the specified tag.
         /// </summary>
-        public static void StopTasks(TaskTag tag)
+        public static void GA(SLA tag)
         {
             Instance.StopTagged(tag);
         }
@@ -50,7 +50,7 @@ namespace A
         /// <summary>
         /// Returns whether any running task has the given tag.
         /// </summary>
-        public static bool IsRunning(TaskTag tag)
+        public static bool WA(SLA tag)
         {
             return Instance.FindRunning(tag) != null;
         }
@@ -58,7 +58,7 @@ namespace A
         /// <summary>
         /// Waits until no tasks with the specified tag are running, or until the timeout has passed.
         /// </summary>
-        public static IEnumerator WaitForTag(TaskTag tag, string waiterName, float timeout = 10.0f)
+        public static IEnumerator WaitForTag(SLA tag, string waiterName, float timeout = 10.0f)
         {
             var waiter = new WaiterName(waiterName);
             // Each waiter gets a new key, so two waiters with the same name do not overwrite each
@@ -67,7 +67,7 @@ namespace A
             try
             {
                 float elapsed = 0;
-                while (IsRunning(tag))
+                while (WA(tag))
                 {
                     // A timeout of zero or less gives up on the first frame a tagged task is still
                     // running, without logging.
@@ -98,22 +98,22 @@ namespace A
         /// <summary>
         /// Waits until a task has finished, or until the timeout has passed.
         /// </summary>
-        public static IEnumerator WaitForTask(TaskObject task, string waiterName, float timeout = 10.0f)
+        public static IEnumerator WaitForTask(ULA task, string waiterName, float timeout = 10.0f)
         {
             var waiter = new WaiterName(waiterName);
             // The tag is built from the task's name only for GetDebugData; tags match by
             // reference, so this one matches no task.
-            Instance.waiting[waiter] = new TaskTag(task.Name);
+            Instance.waiting[waiter] = new SLA(task.GA);
             try
             {
                 float elapsed = 0;
-                while (task.IsRunning)
+                while (task.WA)
                 {
                     if (elapsed > timeout)
                     {
                         if (timeout > 0)
                         {
-                            Debug.LogFormat("Taskmanager waited for {0} for {1} secs (200)", task.Name, timeout);
+                            Debug.LogFormat("Taskmanager waited for {0} for {1} secs (200)", task.GA, timeout);
                         }
                         yield break;
                     }
@@ -166,18 +166,18 @@ namespace A
         /// <summary>
         /// Returns the static instance of this singleton, and finds/creates the singleton if needed.
         /// </summary>
-        private static TaskManager Instance
+        private static YLA Instance
         {
             get
             {
                 // Order: the cached instance, then one already in the scene, then a new hidden one
                 // kept across scene loads.
                 if (instance != null) return instance;
-                instance = FindObjectOfType<TaskManager>();
+                instance = FindObjectOfType<YLA>();
 
                 if (instance != null) return instance;
                 var host = new GameObject("TaskManager") {hideFlags = HideFlags.HideAndDontSave};
-                instance = host.AddComponent<TaskManager>();
+                instance = host.AddComponent<YLA>();
 
                 return instance;
             }
@@ -201,19 +201,19 @@ namespace A
             }
         }
 
-        private List<TaskObject> running = new List<TaskObject>();
-        private List<TaskObject> nextFrame = new List<TaskObject>();
-        private readonly Dictionary<WaiterName, TaskTag> waiting = new Dictionary<WaiterName, TaskTag>();
+        private List<ULA> running = new List<ULA>();
+        private List<ULA> nextFrame = new List<ULA>();
+        private readonly Dictionary<WaiterName, SLA> waiting = new Dictionary<WaiterName, SLA>();
         private int lastUpdateFrame;
-        [CanBeNull] private static TaskManager instance;
+        [CanBeNull] private static YLA instance;
 
         /// <summary>
         /// <para>Starts a new Task for the given IEnumerator.</para>
         /// </summary>
         /// <param name="name">A name to give the task, e.x. a function name</param>
-        private TaskObject CreateTask(string name, MonoBehaviour sender, IEnumerator routine, params TaskTag[] tags)
+        private ULA CreateTask(string name, MonoBehaviour sender, IEnumerator routine, params SLA[] tags)
         {
-            var task = new TaskObject(name, sender, routine, tags);
+            var task = new ULA(name, sender, routine, tags);
             // The limit counts this frame's and the next frame's queues together: with 512 tasks
             // queued, the next call throws.
             if (nextFrame.Count + running.Count >= 512)
@@ -238,7 +238,7 @@ namespace A
         /// <summary>
         /// Adds the task to the given queue if it wants to keep running, and finishes it otherwise.
         /// </summary>
-        private static void Enqueue(bool keepRunning, TaskObject task, List<TaskObject> queue)
+        private static void Enqueue(bool keepRunning, ULA task, List<ULA> queue)
         {
             if (keepRunning)
             {
@@ -255,7 +255,7 @@ namespace A
         /// <summary>
         /// Finishes all tasks with the given tag.
         /// </summary>
-        private void StopTagged(TaskTag tag)
+        private void StopTagged(SLA tag)
         {
             // Stopped tasks stay in the queues; their next Step returns false, and Update finishes
             // and drops them then.
@@ -281,14 +281,14 @@ namespace A
         /// Returns a running task with the tag being looked for, null otherwise. 
         /// </summary>
         [CanBeNull]
-        private TaskObject FindRunning(TaskTag tag)
+        private ULA FindRunning(SLA tag)
         {
             for (var i = 0; i < running.Count; i++)
             {
                 var task = running[i];
                 // Stopped tasks still in a queue are skipped, so IsRunning is false as soon as
                 // StopTasks runs.
-                if (task.IsRunning && task.HasTag(tag))
+                if (task.WA && task.HasTag(tag))
                 {
                     return task;
                 }
@@ -296,7 +296,7 @@ namespace A
             for (var i = 0; i < nextFrame.Count; i++)
             {
                 var task = nextFrame[i];
-                if (task.IsRunning && task.HasTag(tag))
+                if (task.WA && task.HasTag(tag))
                 {
                     return task;
                 }
@@ -349,13 +349,18 @@ namespace A
     /// <summary>
     /// Tags to mark Tasks with.
     /// </summary>
-    public sealed class TaskTag
+    public sealed class SLA
     {
         public readonly string Name;
 
-        public TaskTag(string name)
+        public SLA(string name)
         {
             Name = name;
+        }
+
+        public bool WA()
+        {
+            return YLA.WA(this);
         }
 
         public override string ToString()
@@ -367,18 +372,18 @@ namespace A
     /// <summary>
     /// An individual, thread-like Enumerator loop that is stepped once per frame.
     /// </summary>
-    public sealed class TaskObject
+    public sealed class ULA
     {
         /// <summary>
         /// Stands for "no task". It has no stack, so it never runs, and finalizers cannot be added
         /// to it.
         /// </summary>
-        public static readonly TaskObject Default = new TaskObject();
+        public static readonly ULA Default = new ULA();
 
         /// <summary>
         /// Returns the task that's currently being processed.
         /// </summary>
-        public static TaskObject Current
+        public static ULA Current
         {
             get { return current; }
             private set { current = value; }
@@ -387,7 +392,7 @@ namespace A
         /// <summary>
         /// Returns the name for this task object.
         /// </summary>
-        public string Name
+        public string GA
         {
             get
             {
@@ -410,7 +415,7 @@ namespace A
         /// <summary>
         /// Returns true if the task is currently running and could have more progress to be made. 
         /// </summary>
-        public bool IsRunning
+        public bool WA
         {
             // The stack is null once finished and empty after the last routine returns, and either
             // means the task is done.
@@ -418,13 +423,13 @@ namespace A
         }
 
         /// <summary>
-        /// <para>Checks if the given tag has been mentioned when constructing this task in TaskManager.</para>
+        /// <para>Checks if the given tag has been mentioned when constructing this task in YLA.</para>
         /// </summary>
-        public bool HasTag(TaskTag tag)
+        public bool HasTag(SLA tag)
         {
             for (var i = 0; i < tags.Length; i++)
             {
-                // Tags are compared by reference, so a new TaskTag with the same name does not
+                // Tags are compared by reference, so a new SLA with the same name does not
                 // match.
                 if (tags[i] == tag)
                 {
@@ -443,7 +448,7 @@ namespace A
             {
                 while (true)
                 {
-                    if (!IsRunning)
+                    if (!WA)
                         return false;
 
                     // The first test is true only when an owner was given; then a destroyed owner,
@@ -485,7 +490,7 @@ namespace A
             }
             catch (Exception e)
             {
-                LogHelper.LogException("Uncaught exception in task " + Name, e);
+                LogHelper.LogException("Uncaught exception in task " + GA, e);
         
                 // An exception ends the task; the caller then finishes it.
                 return false;
@@ -515,7 +520,7 @@ namespace A
         /// <summary>
         /// <para>Registers a callback to be called when this task finishes.</para>
         /// </summary>
-        public void AddFinalizer(Action callback)
+        public void XA(Action callback)
         {
             if (this == Default)
             {
@@ -524,7 +529,7 @@ namespace A
 
             // A finalizer added after the task has finished runs at once, so it always runs
             // exactly once.
-            if (IsRunning)
+            if (WA)
             {
                 onFinished += callback;
             }
@@ -537,7 +542,7 @@ namespace A
         /// <summary>Calls the setter every frame with the progress from 0 to 1 over the given duration.</summary>
         /// <param name="duration">The duration, in seconds</param>
         /// <param name="setter">The function that receives the progress; it is called every frame</param>
-        public static IEnumerator Animate(float duration, Action<float> setter)
+        public static IEnumerator LA(float duration, Action<float> setter)
         {
             // Progress goes from 0 toward 1 with unscaled time. A duration of zero or less skips
             // the loop and calls setter(1) at once, so no division by zero happens.
@@ -552,7 +557,7 @@ namespace A
         /// <summary>Waits for a set amount of time, and then runs a callback.</summary>
         /// <param name="delay">The delay, in seconds</param>
         /// <param name="callback">The callback to call after the given time</param>
-        public static IEnumerator Delay(float delay, Action callback)
+        public static IEnumerator QA(float delay, Action callback)
         {
             float remaining = delay;
             // A delay of zero or less calls the callback in the same step, without waiting a
@@ -568,7 +573,7 @@ namespace A
 
         public override string ToString()
         {
-            return Name + ZXF.KA(tags, FormatTag);
+            return GA + ZXF.KA(tags, FormatTag);
         }
 
         #region Private
@@ -583,7 +588,7 @@ namespace A
         private readonly MonoBehaviour owner;
 
         private readonly IEnumerator routine;
-        private readonly TaskTag[] tags;
+        private readonly SLA[] tags;
         [CanBeNull] private Stack<IEnumerator> stack;
 
         private static readonly Queue<Stack<IEnumerator>> StackPool = new Queue<Stack<IEnumerator>>();
@@ -591,13 +596,13 @@ namespace A
         private Action onFinished;
 
 
-        private static TaskObject current;
+        private static ULA current;
 
         #endregion
 
         #region Constructors
 
-        static TaskObject()
+        static ULA()
         {
             Current = Default;
         }
@@ -605,12 +610,12 @@ namespace A
         /// <summary>
         /// <para>Constructor for the default state, indicating there is no task.</para>
         /// </summary>
-        private TaskObject()
+        private ULA()
         {
             name = "Default";
         }
 
-        public TaskObject(string name, MonoBehaviour owner, IEnumerator routine, TaskTag[] tags)
+        public ULA(string name, MonoBehaviour owner, IEnumerator routine, SLA[] tags)
         {
             this.name = name;
             this.routine = routine;
@@ -643,7 +648,7 @@ namespace A
         /// <summary>
         /// Formats tags for ToString.
         /// </summary>
-        private static string FormatTag(TaskTag tag)
+        private static string FormatTag(SLA tag)
         {
             return tag.ToString();
         }

@@ -17,7 +17,7 @@ namespace A
     {
         private readonly TcpClient _tcpClient;
 
-        private TimestampedStream _stream;
+        private WUF _stream;
         
         private readonly object _lock;
 
@@ -27,9 +27,9 @@ namespace A
 
         private readonly Queue<TReceive> _receivedMessages;
 
-        private readonly ClientToServerMessageSerializer<TSend> _serializer;
+        private readonly CUF<TSend> _serializer;
 
-        private readonly ServerToClientMessageDeserializer<TReceive> _deserializer;
+        private readonly EUF<TReceive> _deserializer;
 
         private readonly byte[] _out;
 
@@ -53,7 +53,7 @@ namespace A
 
         private Exception _error;
 
-        public TcpServerConnection(bool IsIPv6, string Host, int Port, ClientToServerMessageSerializer<TSend> Serializer, ServerToClientMessageDeserializer<TReceive> Deserializer, int MaxFrameOut = 4096, int MaxFrameIn = 65536, TlsAuthentication Authentication = null, IProtocolCheckBinding ProtocolCheckBinding = null)
+        public TcpServerConnection(bool IsIPv6, string Host, int Port, CUF<TSend> Serializer, EUF<TReceive> Deserializer, int MaxFrameOut = 4096, int MaxFrameIn = 65536, TlsAuthentication Authentication = null, IProtocolCheckBinding ProtocolCheckBinding = null)
         {
 			this._lock = new object();
 			this._outgoingMessages = new Queue<TSend>();
@@ -273,9 +273,9 @@ namespace A
             // rejected here.
             if (num > this._maxFrameIn)
             {
-                throw new FrameFormatInvalidException("Invalid frame size " + num + " (" + this._maxFrameIn + " max)");
+                throw new JUF("Invalid frame size " + num + " (" + this._maxFrameIn + " max)");
             }
-            return this._deserializer.Deserialize(reader, num);
+            return this._deserializer.AA(reader, num);
         }
 
         private void Connect(string Host, int Port)
@@ -332,7 +332,7 @@ namespace A
 
         private void SendFrame( BinaryWriter writer, TSend item )
         {
-            int num = this._serializer.Serialize( this._out, 4, item );
+            int num = this._serializer.Z( this._out, 4, item );
             // Little-endian length prefix, e.g. 300 is written as 44 01 00 00.
             this._out[0] = (byte)num;
             this._out[1] = (byte)(num >> 8);
@@ -343,7 +343,7 @@ namespace A
             writer.Flush();
         }
 
-        private TimestampedStream ConnectionSetup()
+        private WUF ConnectionSetup()
         {
             Stream stream;
 
@@ -362,7 +362,7 @@ namespace A
                 stream = tlsClientProtocol.Stream;
             }
             
-            return new TimestampedStream(stream);
+            return new WUF(stream);
         }
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace A
 {
-    public sealed class TitanCountdown : MonoBehaviour
+    public sealed class DSF : MonoBehaviour
     {
         [UsedImplicitlyAttribute]
         [SerializeField]
@@ -16,12 +16,12 @@ namespace A
         /// <summary>
         /// False until a titan has been set, so a fresh countdown never reports time up.
         /// </summary>
-        public bool IsTimeUp
+        public bool AA
         {
             get { return _nextTitan != null && _nextTitan.UA <= 0L; }
         }
 
-        public void SetNextTitan(RHA nextTitan)
+        public void FA(RHA nextTitan)
         {
             _nextTitan = nextTitan;
             Z.VF(EQF.RA("titan.nexttitan.time"));
@@ -29,10 +29,10 @@ namespace A
             I.gameObject.SetActive(true);
         }
         /// <summary>
-        /// Hides the timer text only. IsTimeUp still reflects the last titan passed to
-        /// SetNextTitan.
+        /// Hides the timer text only. AA still reflects the last titan passed to
+        /// FA.
         /// </summary>
-        public void ShowSoon()
+        public void IA()
         {
             Z.VF(EQF.RA("titan.nexttitan.soon"));
             I.gameObject.SetActive(false);

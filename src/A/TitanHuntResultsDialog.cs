@@ -3,7 +3,7 @@ using JetBrains.Annotations;
 
 namespace A
 {
-    public sealed class TitanHuntResultsDialog : XTA
+    public sealed class NSF : XTA
     {
         [UsedImplicitlyAttribute]
         [UnityEngine.SerializeField]

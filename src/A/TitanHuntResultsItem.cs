@@ -53,7 +53,7 @@ namespace A
         [SoundGroup]
         private string WA;
 
-        private TitanHuntResultsDialog _dialog;
+        private NSF _dialog;
         [UsedImplicitlyAttribute]
         private void OnEnable()
         {
@@ -61,7 +61,7 @@ namespace A
             MQF.SA(Z, 1f);
         }
 
-        public void Fill(TitanHuntResultsDialog dialog, HRI hunt)
+        public void Fill(NSF dialog, HRI hunt)
         {
             _dialog = dialog;
             // Wraps the hunt in a GRI so the shared slider code and the fields below can read it.

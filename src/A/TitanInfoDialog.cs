@@ -6,7 +6,7 @@ using GameLogic.Tutorials;
 
 namespace A
 {
-    public sealed class TitanInfoDialog : XTA
+    public sealed class VSF : XTA
     {
         [UsedImplicitlyAttribute]
         [UnityEngine.SerializeField]

@@ -66,7 +66,7 @@ namespace A
         [UsedImplicitlyAttribute]
         private NDA XA;
 
-        private TitanInfoDialog _dialog;
+        private VSF _dialog;
         private bool _canAttack;
         private long _lastSeconds;
 
@@ -79,7 +79,7 @@ namespace A
             AA.LF = _dialog.Attack;
             KA.LF = _dialog.Close;
         }
-        public void Fill(TitanInfoDialog screenParent, GRI info, Sprite faction, Color factionColor, UQA userManager)
+        public void Fill(VSF screenParent, GRI info, Sprite faction, Color factionColor, UQA userManager)
         {
             _dialog = screenParent;
             Z.TF = _dialog.Close;

@@ -4,7 +4,7 @@ using GameLogic;
 
 namespace A
 {
-    public sealed class TitanResultsDialog : XTA
+    public sealed class MSF : XTA
     {
         [UsedImplicitlyAttribute]
         [UnityEngine.SerializeField]
@@ -22,9 +22,9 @@ namespace A
         /// <summary>
         /// Clamped at zero, so a titan past its escape time reads 0.
         /// </summary>
-        public long TimeLeft { get { return System.Math.Max(0L, this._titan.EscapeTime - this._playerService.RXF.Time); } }
+        public long MKJ { get { return System.Math.Max(0L, this._titan.EscapeTime - this._playerService.RXF.Time); } }
         public override UnityEngine.GameObject XMA { get { return IG.gameObject; } }
-        public WNF PlayerState { get { return _playerService.RXF; } }
+        public WNF NNF { get { return _playerService.RXF; } }
         public override bool LMA { get { return true; } }
         public void Setup(GRI wreck, KVF timeline)
         {
@@ -41,18 +41,18 @@ namespace A
         {
             IG.gameObject.SetActive(false);
         }
-        public void Close()
+        public void RTI()
         {
             WW.DYF(null, false, null);
         }
         /// <summary>
         /// When JZF is false, continuing only closes. Otherwise it moves on with this titan's id.
         /// </summary>
-        public void Continue()
+        public void HAJ()
         {
             if (_allianceManager.JZF == false)
             {
-                Close();
+                RTI();
                 return;
             }
             WW.AYF(_titan.Id);
@@ -62,7 +62,7 @@ namespace A
         /// </summary>
         public override bool DMA()
         {
-            Close();
+            RTI();
             return true;
         }
     }

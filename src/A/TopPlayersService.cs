@@ -6,7 +6,7 @@ using Fabric.Crashlytics;
 namespace A
 {
     // Caches a list of top players in the game, and makes requests to refresh it.
-    public sealed class TopPlayersService : TLF
+    public sealed class ILA : TLF
     {
         #region Dependency injection
 
@@ -39,6 +39,7 @@ namespace A
         protected override void Initialize()
         {
             game.NL += OnNewGame;
+            base.Initialize();
         }
 
         /// <summary>
@@ -53,7 +54,7 @@ namespace A
         /// Serves the cached list without a request unless forceRefresh is set; a null cache, as
         /// after a new game, always goes to the server.
         /// </summary>
-        public void GetTopPlayers(Action<LeaderboardResponse> onReceived, Action<string> onError = null, bool forceRefresh = false)
+        public void EDF(Action<LeaderboardResponse> onReceived, Action<string> onError = null, bool forceRefresh = false)
         {
             if (TopPlayersCache != null && !forceRefresh)
             {
@@ -65,7 +66,7 @@ namespace A
             // not raised.
             server.XEJ(false, OnResponse, onError);
 
-            // The cache is stored before callers are told, so a handler that calls GetTopPlayers
+            // The cache is stored before callers are told, so a handler that calls EDF
             // again gets the new list without another request.
             void OnResponse(LeaderboardResponse response)
             {

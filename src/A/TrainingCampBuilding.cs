@@ -14,9 +14,9 @@ namespace A {
   /// Only the timer and recipe id are persisted; the recipe object is resolved again from the id on
   /// load.
   /// </summary>
-  public sealed class TrainingCampBuilding : IZF, HZF, WRI {
+  public sealed class NRI : IZF, HZF, WRI {
     private TrainingCamps _trainingCamps;
-    private TrainingCampConfiguration _configuration;
+    private PRI _configuration;
 
     [Json]
     private YNF _actionTimer;
@@ -25,11 +25,11 @@ namespace A {
 
     private bool _finishedEventRaised;
     private GameLogic.TrainingCamp.TrainingCampAction _action;
-    private TrainingCampRecipe _activeRecipe;
+    private ZRI _activeRecipe;
 
-    public TrainingCampBuilding() {}
+    public NRI() {}
 
-    public TrainingCampBuilding(MPF a, string b) : base(a, b) {}
+    public NRI(MPF a, string b) : base(a, b) {}
 
     public override BuildingType TypeOfBuilding => BuildingType.TrainingCamp;
 
@@ -44,7 +44,7 @@ namespace A {
       private set => _action = value;
     }
 
-    public TrainingCampRecipe ActiveRecipe {
+    public ZRI ActiveRecipe {
       get => _activeRecipe;
       private set => _activeRecipe = value;
     }
@@ -296,7 +296,7 @@ namespace A {
       }
       // The building cannot be used for the base action while it is doing anything other than
       // idle.
-      var b = Action == 0 ? 0 : OperationResult.InvalidShopListingState;
+      var b = Action == 0 ? 0 : OperationResult.InvalidTrainingCampState;
       return b;
     }
 
@@ -305,7 +305,7 @@ namespace A {
       if (b != 0) {
         return b;
       }
-      var c = Action == 0 ? 0 : OperationResult.InvalidShopListingState;
+      var c = Action == 0 ? 0 : OperationResult.InvalidTrainingCampState;
       return c;
     }
 
@@ -318,5 +318,15 @@ namespace A {
       // collecting would fail.
       return a == OperationResult.Ok || a == OperationResult.HeroCapReached || CanCompleteResearch() == OperationResult.Ok;
     }
+
+    public OperationResult UF(string a) => CanStartResearch(a);
+
+    public OperationResult YF() => CanCompleteResearch();
+
+    public OperationResult OF(string a) => CanStartTraining(a);
+
+    public OperationResult XF(GameLogic.TrainingCamp.TrainingAmountChange a) => CanChangeTrainingAmount(a);
+
+    public OperationResult TF() => CanCollectHeroes();
   }
 }

@@ -1,7 +1,6 @@
 using GameLogic;
 using GameLogic.Battle;
 using GameLogic.Characters;
-using GameLogic.Inventory;
 using GameLogic.Map;
 using Support;
 
@@ -10,10 +9,10 @@ namespace A {
   /// Recipes keyed by id. Their order also decides which recipe the tutorials treat as the first
   /// one.
   /// </summary>
-  public sealed class TrainingCampConfiguration {
+  public sealed class PRI {
     [BUF("id")]
     [GameLogicSupport.Json.Json]
-    public IndexedDictionary<string, TrainingCampRecipe> Recipes;
+    public IndexedDictionary<string, ZRI> Recipes;
 
     public void Initialize(XNF a) {
       foreach (var b in Recipes.Values) {

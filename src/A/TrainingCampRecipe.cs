@@ -9,7 +9,7 @@ namespace A {
   /// <summary>
   /// Static recipe data, plus hero pools per rarity that are built in Initialize.
   /// </summary>
-  public sealed class TrainingCampRecipe {
+  public sealed class ZRI {
     [GameLogicSupport.Json.Json]
     public string Id;
 
@@ -57,7 +57,7 @@ namespace A {
         var d = RarityWeights[c];
         b += d;
       }
-      (b > 0).YA("Training " + Id + " has only zero weights", "TrainingCampConfiguration.cs:48");
+      (b > 0).YA("Training " + Id + " has only zero weights", "PRI.cs:48");
     }
 
     /// <summary>

@@ -6,9 +6,9 @@ namespace A {
   /// Raised once when a research timer finishes, from the building's ZA.
   /// </summary>
   public sealed class TrainingCampRecipeResearchedEvent : GNF {
-    public readonly TrainingCampRecipe Recipe;
+    public readonly ZRI Recipe;
 
-    public TrainingCampRecipeResearchedEvent(TrainingCampRecipe a) {
+    public TrainingCampRecipeResearchedEvent(ZRI a) {
       Recipe = a;
     }
 

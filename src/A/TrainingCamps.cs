@@ -12,7 +12,7 @@ namespace A {
     [GameLogicSupport.Json.Json]
     private List<string> _knownRecipeIds;
 
-    private Dictionary<string, TrainingCampRecipe> _knownRecipes;
+    private Dictionary<string, ZRI> _knownRecipes;
     private BPF _baseState;
 
     public void JA(HNF a, BPF b, bool c) {
@@ -25,7 +25,7 @@ namespace A {
       _knownRecipes = _knownRecipeIds.CA(a.Config.TrainingCamp.Recipes);
     }
 
-    public void AddKnownRecipe(TrainingCampRecipe a) {
+    public void AddKnownRecipe(ZRI a) {
       // Adds to both collections without a duplicate check. AddKnownRecipes is the call that skips
       // recipes already known.
       _knownRecipeIds.Add(a.Id);
@@ -34,14 +34,14 @@ namespace A {
 
     public bool IsRecipeKnown(string a) => _knownRecipes.ContainsKey(a);
 
-    public TrainingCampRecipe FindKnownRecipe(string a) {
+    public ZRI FindKnownRecipe(string a) {
       return _knownRecipes.TryGetValue(a, out var c) ? c : null;
     }
 
     /// <summary>
     /// Unlike FindKnownRecipe, this expects the recipe to be known.
     /// </summary>
-    public TrainingCampRecipe GetKnownRecipe(string a) => a.IA(_knownRecipes);
+    public ZRI GetKnownRecipe(string a) => a.IA(_knownRecipes);
 
     public bool IsRecipeBeingResearched(string a) {
       var b = _baseState.QA("trainingCamp");
@@ -54,11 +54,11 @@ namespace A {
       return false;
     }
 
-    private TrainingCampBuilding GetTrainingCamp(string a) {
+    private NRI GetTrainingCamp(string a) {
       var b = a.IA(_baseState.Buildings);
       // Operations are only allowed on an active building.
       b.Active.GA("TrainingCamps.cs:59");
-      return (TrainingCampBuilding)b;
+      return (NRI)b;
     }
 
     public void StartResearch(URI a) {
@@ -85,12 +85,20 @@ namespace A {
       GetTrainingCamp(a.SlotId).CancelTraining();
     }
 
-    public void AddKnownRecipes(ICollection<TrainingCampRecipe> a) {
+    public void AddKnownRecipes(ICollection<ZRI> a) {
       foreach (var b in a) {
         if (!_knownRecipes.ContainsKey(b.Id)) {
           AddKnownRecipe(b);
         }
       }
     }
+
+    public bool KA(string a) => IsRecipeKnown(a);
+
+    public ZRI AA(string a) => FindKnownRecipe(a);
+
+    public ZRI FA(string a) => GetKnownRecipe(a);
+
+    public bool IA(string a) => IsRecipeBeingResearched(a);
   }
 }

@@ -6,9 +6,9 @@ namespace A {
   /// Raised once when a training timer finishes, from the building's ZA.
   /// </summary>
   public sealed class TrainingFinishedEvent : GNF {
-    public readonly TrainingCampRecipe Recipe;
+    public readonly ZRI Recipe;
 
-    public TrainingFinishedEvent(TrainingCampRecipe a) {
+    public TrainingFinishedEvent(ZRI a) {
       Recipe = a;
     }
 

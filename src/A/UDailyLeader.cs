@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace A
 {
-	public sealed class UDailyLeader : MonoBehaviour
+	public sealed class NDA : MonoBehaviour
 	{
 		[UsedImplicitly, SerializeField] private List<UDailyLeaderItem> items;
 
@@ -18,7 +18,7 @@ namespace A
 		/// <summary>
 		/// Fills the fixed slots from the top players; slots beyond the list are cleared.
 		/// </summary>
-		public void Show(GRI tourney, UQA nameResolver, Action<string> onShowAll)
+		public void FA(GRI tourney, UQA nameResolver, Action<string> onShowAll)
 		{
 			List<YRI> topPlayers;
 			

@@ -9,17 +9,14 @@ using Fabric.Crashlytics;
 using GameLogic;
 using GameLogic.Alliance;
 using GameLogic.Inbox;
-using GameLogic.Main;
 using GameLogic.Map;
-using GameLogic.Messages;
 using GameLogic.Tutorials;
+using GameUI.View.Battle;
 using JetBrains.Annotations;
 using Networking.Main;
-using Networking.Messages;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using MessageBox = GameLogic.Main.MessageBox;
 using Object = UnityEngine.Object;
 
 namespace A
@@ -124,14 +121,14 @@ namespace A
         private Action fullscreenOpening;
         private readonly Queue<Action> pendingActions = new Queue<Action>();
 
-        public bool get_PHF()
+        public bool PHF
         {
-            return OW.Count > 0;
+            get { return OW.Count > 0; }
         }
 
-        public XTA get_ZHF()
+        public XTA ZHF
         {
-            return get_PHF() ? OW.I() : null;
+            get { return PHF ? OW.Peek() : null; }
         }
 
         public bool AutomaticallySwitchingActivities
@@ -142,9 +139,9 @@ namespace A
 
         private bool automaticallySwitchingActivities;
 
-        public bool get_VHF()
+        public bool VHF
         {
-            return LU.isActiveAndEnabled;
+            get { return LU.isActiveAndEnabled; }
         }
 
         /// <summary>
@@ -152,24 +149,30 @@ namespace A
         /// logged in, and IA on the tutorial state accepts TutorialType.Onboarding. Queued actions
         /// in KGF wait until all of these hold.
         /// </summary>
-        public bool get_BHF()
+        public bool BHF
         {
-            return get_PHF() && get_ZHF().get_PMA() && game.get_LIJ() &&
-                   game.get_RXF().get_PA().IA(TutorialType.Onboarding);
+            get
+            {
+                return PHF && ZHF.PMA && game.LIJ &&
+                       game.RXF.PA.IA(TutorialType.Onboarding);
+            }
         }
 
-        public HZA get_MHF()
+        public HZA MHF
         {
-            return DU;
+            get { return DU; }
         }
 
-        public bool get_ZMA()
+        public bool ZMA
         {
-            for (int index = 0; index < OW.Count; index++)
-                if (OW[index].get_ZMA())
-                    return true;
+            get
+            {
+                for (int index = 0; index < OW.Count; index++)
+                    if (OW[index].ZMA)
+                        return true;
 
-            return false;
+                return false;
+            }
         }
 
         [UsedImplicitly]
@@ -180,28 +183,20 @@ namespace A
                 HandleBackButton();
         }
 
-        [MethodImpl(MethodImplOptions.Synchronized)]
-        public void add_GX(Action<XTA> handler)
+        public event Action<XTA> GX
         {
-            this.activityChanged += handler;
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add { this.activityChanged += value; }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove { this.activityChanged -= value; }
         }
 
-        [MethodImpl(MethodImplOptions.Synchronized)]
-        public void remove_GX(Action<XTA> handler)
+        public event Action YX
         {
-            this.activityChanged -= handler;
-        }
-
-        [MethodImpl(MethodImplOptions.Synchronized)]
-        public void add_YX(Action handler)
-        {
-            this.fullscreenOpening += handler;
-        }
-
-        [MethodImpl(MethodImplOptions.Synchronized)]
-        public void remove_YX(Action handler)
-        {
-            this.fullscreenOpening -= handler;
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add { this.fullscreenOpening += value; }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove { this.fullscreenOpening -= value; }
         }
 
         /// <summary>
@@ -211,7 +206,7 @@ namespace A
         /// </summary>
         public void KGF(Action action)
         {
-            if (get_BHF())
+            if (BHF)
                 action.I();
             else
                 this.pendingActions.Enqueue(action);
@@ -224,7 +219,7 @@ namespace A
         /// </summary>
         private void RunPendingAction()
         {
-            if (!get_BHF())
+            if (!BHF)
                 return;
 
             // ZYF pushes a dialog when there are pending entries. The push re-enters
@@ -255,9 +250,9 @@ namespace A
             // The game event handlers are registered after base.Awake, since game is assigned
             // there.
             base.Awake();
-            game.add_HQ(OnRewardsGranted);
-            game.add_GQ(OnProductPurchased);
-            game.add_XQ(OnMysticVisionCompleted);
+            game.HQ += OnRewardsGranted;
+            game.GQ += OnProductPurchased;
+            game.XQ += OnMysticVisionCompleted;
         }
 
         /// <summary>
@@ -270,12 +265,12 @@ namespace A
             if (OW.Count <= 0)
                 return;
 
-            XTA top = OW.I();
+            XTA top = OW.Peek();
 
-            bool loggedIn = game.get_LIJ();
+            bool loggedIn = game.LIJ;
             // The tutorial check is short-circuited on login. Without a logged-in game there is no
             // tutorial state to query, so the player counts as not in a tutorial.
-            bool inTutorial = loggedIn && game.get_RXF().get_PA().CurrentTutorialType != TutorialType.None;
+            bool inTutorial = loggedIn && game.RXF.PA.CurrentTutorialType != TutorialType.None;
 
             // During a tutorial the top activity is not asked and nothing is popped, so the back
             // button cannot break the tutorial flow. It falls through to the quit-confirmation
@@ -287,7 +282,7 @@ namespace A
                 YWF();
             else
             {
-                long now = XLF.get_HA().get_WA();
+                long now = XLF.HA.WA;
 
                 // The press time and the toast duration are both 3000, so the second press counts
                 // only while the toast is still showing. This assumes get_WA returns milliseconds.
@@ -337,8 +332,8 @@ namespace A
                 DW.IGF();
             else if (activity == WU)
                 WU.IGF(false);
-            else if (activity.get_LMA())
-                get_MHF().JFI(activity.SW);
+            else if (activity.LMA)
+                MHF.JFI(activity.SW);
         }
 
         /// <summary>
@@ -404,12 +399,12 @@ namespace A
 
         public void TGF(string id)
         {
-            this.Push(GT, delegate { GT.ECF(id); });
+            this.Push(GT, delegate { GT.Initialize(id); });
         }
 
         public void UGF(string id, int first, int second, List<Sprite> sprites)
         {
-            this.Push(YT, delegate { YT.ECF(id, first, second, sprites); });
+            this.Push(YT, delegate { YT.Initialize(id, first, second, sprites); });
         }
 
         /// <summary>
@@ -497,41 +492,41 @@ namespace A
         {
             WithTitan(info.DA, false, delegate(GRI titan)
             {
-                SwitchTo(this.BW, delegate { this.BW.ECF(titan, info); });
+                SwitchTo(this.BW, delegate { this.BW.Setup(titan, info); });
             });
         }
 
         public void IYF(LevelId level, int value)
         {
-            SwitchTo(XW, delegate { XW.FRI(level, value); });
+            SwitchTo(XW, delegate { XW.StartPveBattle(level, value); });
         }
 
         public void JYF(LevelId level, int value, bool flag)
         {
-            SwitchTo(XW, delegate { XW.IRI(level, value, flag); });
+            SwitchTo(XW, delegate { XW.StartPvpBattle(level, value, flag); });
         }
 
         public void EYF(string titanId, int value)
         {
             WithTitan(titanId, true, delegate(GRI titan)
             {
-                SwitchTo(this.XW, delegate { this.XW.JRI(titan, value); });
+                SwitchTo(this.XW, delegate { this.XW.StartTitanBattle(titan, value); });
             });
         }
 
         public void CYF(LevelId level, int first, int second)
         {
-            SwitchTo(XW, delegate { XW.ERI(level, first, second); });
+            SwitchTo(XW, delegate { XW.BeforeQuestBattleMethod(level, first, second); });
         }
 
         public void RYF(Action callback, LevelId level)
         {
-            SwitchTo(XW, delegate { XW.MRI(callback, level); });
+            SwitchTo(XW, delegate { XW.OnboardingTutorial(callback, level); });
         }
 
         public void HYF()
         {
-            XW.ORI();
+            XW.ConfirmAction();
         }
 
         public void GYF(MZF battle, bool first, PAF result, bool second)
@@ -551,12 +546,12 @@ namespace A
 
         public void WYF(HRI data)
         {
-            this.Push(YU, delegate { YU.ECF(data); });
+            this.Push(YU, delegate { YU.Setup(data); });
         }
 
         public void TYF()
         {
-            if (game.get_LIJ() && game.get_RXF().get_FF().get_IF())
+            if (game.LIJ && game.RXF.FF.HasActiveOffer)
                 this.Push(SU);
         }
 
@@ -599,7 +594,7 @@ namespace A
             SwitchTo(DW, delegate
             {
                 DW.WDI();
-                DW.ECF(null);
+                DW.ECF(null, false);
             }, delegate
             {
                 if (flag)
@@ -621,7 +616,7 @@ namespace A
         /// </summary>
         public bool ZYF()
         {
-            Dictionary<int, DEI> entries = game.get_RXF().get_SF().AA();
+            Dictionary<int, DEI> entries = game.RXF.SF.AA();
             if (entries.Count > 0)
             {
                 VGF(entries);
@@ -642,7 +637,7 @@ namespace A
         /// </summary>
         public void BYF(Action action)
         {
-            if (get_ZHF() != this.NW)
+            if (ZHF != this.NW)
                 SwitchTo(this.NW, null, action);
             else
                 action.I();
@@ -732,7 +727,7 @@ namespace A
         /// </summary>
         public void YSF(TutorialStep step, Action onDone)
         {
-            bool wasHidden = get_ZHF() != this.JU;
+            bool wasHidden = ZHF != this.JU;
             SwitchTo(JU, delegate { JU.ECF(onDone, step, wasHidden); });
         }
 
@@ -867,8 +862,8 @@ namespace A
         /// </summary>
         private void WithTitan(string titanId, bool mustBeAlive, Action<GRI> action)
         {
-            GRI titan = this.onlineService.get_DNF();
-            if (titan != null && titan.Id == titanId && (!mustBeAlive || (titan.get_YA() > 0 && titan.EscapeTime > this.game.get_RXF().Time)))
+            GRI titan = this.onlineService.DNF;
+            if (titan != null && titan.Id == titanId && (!mustBeAlive || (titan.YA > 0 && titan.EscapeTime > this.game.RXF.Time)))
             {
                 action(titan);
             }
@@ -896,7 +891,7 @@ namespace A
         {
             // The previous top is captured before the stack is cleared. OnSwitched and the
             // transition log need it to compare the old screen with the new one.
-            XTA previous = OW.Count > 0 ? OW.I() : null;
+            XTA previous = OW.Count > 0 ? OW.Peek() : null;
 
             try
             {
@@ -904,7 +899,7 @@ namespace A
 
                 while (OW.Count > 0)
                 {
-                    XTA closing = OW.Z();
+                    XTA closing = OW.Pop();
                     closing.Status = LTA.I;
                     closing.QMA();
                 }
@@ -916,7 +911,7 @@ namespace A
                 // without that screen yet counting as current.
                 prepare.I();
 
-                OW.KA(activity);
+                OW.Push(activity);
                 activity.Status = LTA.KA;
 
                 UpdateOverlay(activity);
@@ -1001,11 +996,11 @@ namespace A
 
                 if (OW.Count > 0)
                 {
-                    previous = OW.I();
+                    previous = OW.Peek();
                     // Suspension only happens when something is already on the stack. The argument
                     // tells the current top whether the incoming activity covers it (get_LMA on
                     // the new activity).
-                    SuspendActivities(activity.get_LMA());
+                    SuspendActivities(activity.LMA);
                 }
 
                 LogTransition("Push", previous, activity);
@@ -1014,7 +1009,7 @@ namespace A
                 // marked active.
                 prepare.I();
 
-                OW.KA(activity);
+                OW.Push(activity);
                 activity.Status = LTA.KA;
 
                 UpdateOverlay(activity);
@@ -1048,7 +1043,7 @@ namespace A
                 activity.BMA(!covered);
                 activity.Status = LTA.Z;
 
-                covered |= activity.get_LMA();
+                covered |= activity.LMA;
             }
         }
 
@@ -1064,7 +1059,7 @@ namespace A
 
         private static string ActivityName(XTA activity)
         {
-            return activity == null ? "N/A" : activity.get_LA();
+            return activity == null ? "N/A" : activity.LA;
         }
 
         /// <summary>
@@ -1081,7 +1076,7 @@ namespace A
 
                 if (OW.Count > 0)
                 {
-                    closed = OW.Z();
+                    closed = OW.Pop();
                     closed.Status = LTA.I;
                     closed.QMA();
 
@@ -1095,7 +1090,7 @@ namespace A
 
                 if (OW.Count > 0)
                 {
-                    resumed = OW.I();
+                    resumed = OW.Peek();
                     // The new top is marked active and resumed (YMA), not started again (GMA).
                     // Activities that set RefreshViewOnResume rely on this path.
                     resumed.Status = LTA.KA;
@@ -1119,9 +1114,9 @@ namespace A
             }
         }
 
-        public RectTransform get_SWF()
+        public RectTransform SWF
         {
-            return ZU;
+            get { return ZU; }
         }
 
         public void WWF(string dialogId, EQF title, EQF message, DialogType type = DialogType.Normal, params EHA[] buttons)
@@ -1148,8 +1143,8 @@ namespace A
         {
             MGA dialog = Object.Instantiate(this.BU);
             dialog.SimpleDialogId = dialogId;
-            dialog.set_HRF(message);
-            dialog.set_GRF(size);
+            dialog.HRF = message;
+            dialog.GRF = size;
 
             if (leaveCurrent)
             {
@@ -1209,7 +1204,7 @@ namespace A
         {
             XZA dialog = Object.Instantiate(this.MU);
             dialog.XFA = type;
-            dialog.PFF(data, this.content, this.game.get_RXF());
+            dialog.PFF(data, this.content, this.game.RXF);
             ShowDialog(title, dialog, DialogType.Normal, buttons);
         }
 
@@ -1281,21 +1276,21 @@ namespace A
             ShowDialog(EQF.RA("missions.completed"), dialog, DialogType.Normal,
                 new EHA("common.claim", delegate
                 {
-                    OperationResult result = this.game.get_RXF().get_JF().JA(mission.get_TrackId());
+                    OperationResult result = this.game.RXF.JF.JA(mission.TrackId);
                     switch (result)
                     {
                         case OperationResult.Ok:
                             YWF();
-                            MasterAudio.PlaySoundAndForget(dialog.get_HNI());
-                            this.game.ZXF(mission.get_TrackId());
+                            MasterAudio.PlaySoundAndForget(dialog.HNI);
+                            this.game.ZXF(mission.TrackId);
                             // The toast shows the sum of the mission's reward amounts, whatever
                             // their types.
-                            NSF(new EQF("inbox.mailcollected", THA.OA(mission.get_Definition()).Sum(reward => reward.Amount)), 300);
+                            NSF(new EQF("inbox.mailcollected", THA.OA(mission.Definition).Sum(reward => reward.Amount)), 300);
                             break;
                         case OperationResult.OutOfStorage:
                         {
                             YWF();
-                            ResourceType resource = mission.get_Definition().FoodReward > 0
+                            ResourceType resource = mission.Definition.FoodReward > 0
                                 ? ResourceType.Food
                                 : ResourceType.Iron;
                             TTF(resource);
@@ -1322,7 +1317,7 @@ namespace A
                 new EHA("common.claim", () =>
                 {
                     this.game.VisibleProgress.RA();
-                    YHF(ResourceType.Gems, product.Gems, dialog.get_AMI(), dialog.get_KMI(), 1f, 2.4f,
+                    YHF(ResourceType.Gems, product.Gems, dialog.AMI, dialog.KMI, 1f, 2.4f,
                         () => { YWF(); });
                 }));
         }
@@ -1354,19 +1349,19 @@ namespace A
         {
             SGF dialog = Object.Instantiate(this.GO);
             dialog.PFF(bundle, details, this.content);
-            BEI shop = game.get_RXF().get_FF();
+            BEI shop = game.RXF.FF;
             // The price comes from the shop state when the dialog opens. The button shows that
             // value even if it changes before the click.
-            int price = shop.DA(bundle.Id);
+            int price = shop.GetGemPrice(bundle.Id);
             ShowDialog(EQF.RA("shop.bundledialog.title"), dialog, DialogType.Normal,
                 new EHA("shop.buy", HHA.IA(ResourceType.Gems), CQF.Z(price.ToString()), delegate
                 {
                     YWF();
-                    if (shop.PA(bundle.Id) == OperationResult.Ok)
+                    if (shop.CanPurchase(bundle.Id) == OperationResult.Ok)
                     {
                         game.WXF(bundle.Id);
                     }
-                    else if (shop.PA(bundle.Id) ==
+                    else if (shop.CanPurchase(bundle.Id) ==
                              OperationResult.NotEnoughGems)
                     {
                         STF();
@@ -1416,7 +1411,7 @@ namespace A
             IYF dialog = Object.Instantiate(this.SO);
             dialog.PFF(product);
             ShowDialog(EQF.RA(JQF.YJ(product.Id)), dialog, DialogType.Normal, new EHA(HHA.IA(ResourceType.Gems),
-                game.get_RXF().get_FF().DA(product.Id).ToString("D"), delegate
+                game.RXF.FF.GetGemPrice(product.Id).ToString("D"), delegate
                 {
                     YWF(onConfirmed);
                 }, ZHA.ButtonStyle.Green));
@@ -1436,7 +1431,7 @@ namespace A
         /// </summary>
         public void RTF(string cancelText = "common.cancel", Action onCancel = null, string expandText = "herocap.notenough.expand")
         {
-            if (get_VHF())
+            if (VHF)
             {
                 onCancel.I();
                 return;
@@ -1444,8 +1439,8 @@ namespace A
 
             // The cast assumes the hero_cap_increase product entry is of type PCI; any other type
             // throws here.
-            PCI product = (PCI) this.content.get_PA().Shop.Products["hero_cap_increase"];
-            int price = game.get_RXF().get_FF().DA("hero_cap_increase");
+            PCI product = (PCI) this.content.PA.Shop.Products["hero_cap_increase"];
+            int price = game.RXF.FF.GetGemPrice("hero_cap_increase");
 
             TWF("HeroTrainingCap", EQF.RA("herocap.notenough.title"), EQF.RA("herocap.notenough.message"),
                 DialogType.Normal,
@@ -1457,7 +1452,7 @@ namespace A
                 new EHA(expandText, HHA.IA(ResourceType.Gems), CQF.Z(price.ToString()), delegate
                 {
                     YWF();
-                    if (game.get_RXF().Gems >= price)
+                    if (game.RXF.Gems >= price)
                     {
                         int increase = product.Amount;
                         ETF(product, delegate
@@ -1466,10 +1461,10 @@ namespace A
                             // applies the purchase. The result dialog can then show the old and
                             // new values. Example: a cap of 20 and a product amount of 5 shows 20
                             // to 25.
-                            int currentCap = game.get_RXF().get_DA().get_JA();
+                            int currentCap = game.RXF.DA.JA;
                             game.WXF(product.Id);
                             CTF(currentCap, currentCap + increase,
-                                content.get_KF().Z.get_Item(product.Id).I());
+                                content.KF.Z[product.Id].I());
                         });
                     }
                     else
@@ -1480,7 +1475,7 @@ namespace A
         public void HTF(EQF title, HZF building, params EHA[] buttons)
         {
             DZA dialog = Object.Instantiate(this.AO);
-            dialog.PFF(building, this.game.get_RXF());
+            dialog.PFF(building, this.game.RXF);
             ShowDialog(title, dialog, DialogType.Normal, buttons);
         }
 
@@ -1499,18 +1494,18 @@ namespace A
         /// </summary>
         public void YTF(BDF cost, ResourceType resource, Action onBought = null)
         {
-            if (get_VHF())
+            if (VHF)
                 return;
 
-            WNF player = game.get_RXF();
+            WNF player = game.RXF;
 
             int missing = cost.CA(resource, player);
 
             int foodPrice = resource == ResourceType.Food
-                ? (int) this.content.get_PA().Shop.Z(missing)
+                ? (int) this.content.PA.Shop.FoodToGems(missing)
                 : 0;
             int ironPrice = resource == ResourceType.Iron
-                ? (int) this.content.get_PA().Shop.AA(missing)
+                ? (int) this.content.PA.Shop.IronToGems(missing)
                 : 0;
 
             int price = foodPrice + ironPrice;
@@ -1520,7 +1515,7 @@ namespace A
             // This result is used only to colour the price red when gems are short. The button
             // repeats the check on click, since the player's state may have changed while the
             // dialog was open.
-            OperationResult result = player.get_FF().VA(resource, missing);
+            OperationResult result = player.FF.CanRefillResource(resource, missing);
             TextColor priceColor = result == OperationResult.NotEnoughGems
                 ? TextColor.Red
                 : TextColor.White;
@@ -1532,7 +1527,7 @@ namespace A
                     {
                         // Every outcome handled here closes the dialog before its follow-up.
                         // onBought runs only on Ok, after the resource is granted with XXF.
-                        switch (player.get_FF().VA(resource, missing))
+                        switch (player.FF.CanRefillResource(resource, missing))
                         {
                             case OperationResult.Ok:
                                 game.XXF(resource, missing);
@@ -1561,7 +1556,7 @@ namespace A
 
         public void WTF()
         {
-            if (get_VHF())
+            if (VHF)
                 return;
 
             WWF("NotEnoughRecruits", EQF.RA("base.insufficientrecruits.title"), EQF.RA("base.insufficientrecruits.message"));
@@ -1574,7 +1569,7 @@ namespace A
         /// </summary>
         public bool TTF(ResourceType resource)
         {
-            if (get_VHF())
+            if (VHF)
                 return false;
 
             switch (resource)
@@ -1608,7 +1603,7 @@ namespace A
         private string FindHouseSlot(out bool isEmptySlot)
         {
             isEmptySlot = false;
-            RZF village = game.get_RXF().get_VA();
+            RZF village = game.RXF.VA;
             List<HZF> houses = village.QA("house", true);
 
             foreach (HZF house in houses)
@@ -1653,7 +1648,7 @@ namespace A
         /// </summary>
         private bool ShowStorageFull(string buildingType, ResourceType resource)
         {
-            RZF village = game.get_RXF().get_VA();
+            RZF village = game.RXF.VA;
             List<HZF> storages = village.QA(buildingType, true);
 
             foreach (HZF storage in storages)
@@ -1711,10 +1706,10 @@ namespace A
                 }
             }
 
-            int strongholdLevel = village.get_CA().Level;
+            int strongholdLevel = village.CA.Level;
             // Once the stronghold is at its max level there is nothing further to offer, so no
             // dialog is shown.
-            if (strongholdLevel == this.content.get_PA().Base.Buildings["stronghold"].MaxLevel)
+            if (strongholdLevel == this.content.PA.Base.Buildings["stronghold"].MaxLevel)
                 return false;
 
             WWF("OutOfStorage" + resource, EQF.RA("base.outofstorage.title"),
@@ -1769,18 +1764,18 @@ namespace A
             });
             EHA claimButton = new EHA("common.claim", delegate
             {
-                MasterAudio.PlaySoundAndForget(dialog.get_NLI());
+                MasterAudio.PlaySoundAndForget(dialog.SoundOnInit);
                 this.game.UQF(mail.Id);
                 this.game.OQF(mail.Id);
                 YWF();
 
                 RFI donation = (RFI) mail;
-                int total = donation.get_KA().Select(item => item.Amount).Sum();
+                int total = donation.KA.Select(item => item.Amount).Sum();
                 NSF(new EQF("inbox.mailcollected", total), 300, true);
             });
             EHA actionButton;
             this.game.TQF(mail.Id);
-            dialog.PFF(mail, this.content);
+            dialog.Setup(mail, this.content);
             switch (mail.MailType)
             {
                 case MailType.Text:
@@ -1797,7 +1792,7 @@ namespace A
                     {
                         actionButton = new EHA("button.reply", delegate
                         {
-                            string playerId = this.messenger.get_WJJ();
+                            string playerId = this.messenger.WJJ;
                             // The reply subject carries the mail title and the local player id
                             // from the messenger, so the recipient can tell who replied.
                             THA.MA(textMail.ReplyTo, "Re: " + textMail.Title + " (#" + playerId + ")");
@@ -1940,7 +1935,7 @@ namespace A
             ShowDialog(EQF.RA("alliance.settings"), dialog, DialogType.Normal, new EHA("common.save", delegate
             {
                 YWF();
-                onSaved.I(dialog.get_GVF());
+                onSaved.I(dialog.GVF);
             }));
         }
 
@@ -1951,7 +1946,7 @@ namespace A
             ShowDialog(EQF.RA("alliance.requestjoin.title"), dialog, DialogType.Normal, new EHA("common.cancel", delegate { YWF(); }, ZHA.ButtonStyle.Red), new EHA("common.send", delegate
             {
                 YWF();
-                onSend.I(dialog.get_HVF());
+                onSend.I(dialog.HVF);
             }));
         }
 
@@ -1974,8 +1969,8 @@ namespace A
         /// </summary>
         public void EUF(string heroId)
         {
-            YCI lootTier = this.content.get_PA().Missions.WantedMissionLootTiers[0];
-            List<XCI> loot = THA.VA(this.content.get_PA(), lootTier, 10);
+            YCI lootTier = this.content.PA.Missions.WantedMissionLootTiers[0];
+            List<XCI> loot = THA.VA(this.content.PA, lootTier, 10);
 
             DYA dialog = Object.Instantiate(this.BO);
             dialog.PFF(heroId, loot);
@@ -2054,7 +2049,7 @@ namespace A
         public void OUF()
         {
             KIF dialog = Object.Instantiate(this.CX);
-            dialog.NFF(this.content.get_PA().Profile);
+            dialog.NFF(this.content.PA.Profile);
             ShowBareDialog(EQF.RA(string.Empty), dialog, DialogType.DecisionNeeded);
         }
 
@@ -2087,14 +2082,14 @@ namespace A
         public void DUF(AccountOverview otherAccount, Action onSwitch)
         {
             IYA dialog = Object.Instantiate(this.FX);
-            WNF player = game.get_RXF();
+            WNF player = game.RXF;
             AccountOverview currentAccount = new AccountOverview
             {
-                Name = player.get_QA().Name,
-                AvatarId = player.get_QA().AvatarId,
+                Name = player.QA.Name,
+                AvatarId = player.QA.AvatarId,
                 Gems = player.Gems,
-                XpLevel = player.get_DA().XpLevel,
-                StrongholdLevel = player.get_VA().get_CA().Level,
+                XpLevel = player.DA.XpLevel,
+                StrongholdLevel = player.VA.CA.Level,
                 Trophies = player.Trophies
             };
             dialog.PFF(currentAccount, otherAccount, CloseAccountSwitch, onSwitch);
@@ -2171,7 +2166,7 @@ namespace A
         /// </summary>
         private void OnRewardsGranted(JRI reward)
         {
-            if (get_ZHF() is XGF)
+            if (ZHF is XGF)
                 YWF();
 
             KGF(delegate
@@ -2184,7 +2179,7 @@ namespace A
         {
             // The product is looked up when the purchase event arrives, not when the queued dialog
             // finally shows.
-            LCI product = (LCI) this.content.get_PA().Shop.Products[purchase.DA];
+            LCI product = (LCI) this.content.PA.Shop.Products[purchase.ProductId];
 
             KGF(delegate
             {
@@ -2210,7 +2205,7 @@ namespace A
 
         private void ShowTitan(GRI titan)
         {
-            this.Push(VW, delegate { VW.ECF(titan); });
+            this.Push(VW, delegate { VW.Setup(titan); });
         }
 
         /// <summary>
@@ -2221,7 +2216,7 @@ namespace A
         {
             YWF();
 
-            if (UT == get_ZHF())
+            if (UT == ZHF)
                 UT.JMI();
             else
                 ASF();
@@ -2254,7 +2249,7 @@ namespace A
 
         private void OpenCurrentLevel()
         {
-            NYF(game.get_RXF().get_BA().CurrentLevelId);
+            NYF(game.RXF.BA.CurrentLevelId);
         }
 
         private void CloseInvalidName()

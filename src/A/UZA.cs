@@ -34,8 +34,8 @@ namespace A
 		{
 			var builder = new StringBuilder();
 			var sender = "[" + message.FA + "] ";
-			// Senders with the Language role are coloured yellow and everyone else cyan.
-			builder.Append(JQF.GI(sender, message.Z == PlayerRole.Language ? Color.yellow : Color.cyan));
+			// System senders are coloured yellow and everyone else cyan.
+			builder.Append(JQF.GI(sender, message.Z == ChatMessageType.System ? Color.yellow : Color.cyan));
 			// Line breaks become spaces so that each preview takes exactly one line.
 			builder.Append(JQF.WF(message.EA).Replace('\r', ' ').Replace('\n', ' '));
 			return builder.ToString();

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using DarkTonic.MasterAudio;
-using GameLogic.Ai;
 using GameLogic.Battle;
-using GameLogic.BattleGrid;
 using GameLogic.Map;
-using GameLogic.Server;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GameLogic;
 using GameLogic.Battle;
-using GameLogic.Heroes;
 
 namespace A
 {

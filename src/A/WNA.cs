@@ -1038,7 +1038,7 @@ namespace A
             {
                 return;
             }
-            if (IsLotteryPromoExpired() && _playerData.RXF.FF.IF)
+            if (IsLotteryPromoExpired() && _playerData.RXF.FF.HasActiveOffer)
             {
                 _queuedActions.Enqueue(new Action(WW.TYF));
                 JRF.VA = OTF.EA;
@@ -1047,7 +1047,7 @@ namespace A
             IEnumerable<OCI> limitedOffers = _dataInterface.PA.Shop.Products.Values.Where(product => product.ProductType == ProductType.LimitedOffer);
             foreach (OCI product in limitedOffers)
             {
-                if (offers.AF(product.Id) && _shopManager.ZAF(product.Id) != null)
+                if (offers.CanShowLimitedOffer(product.Id) && _shopManager.ZAF(product.Id) != null)
                 {
                     _playerData.LXF(product.Id);
                     _queuedActions.Enqueue(new Action(WW.TYF));
@@ -1066,8 +1066,8 @@ namespace A
         private void TryQueuePendingOfferPopup()
         {
             if (_tutorialManager.PFJ == null && 
-                _playerData.RXF.FF.QA && 
-                !_playerData.RXF.FF.IF)
+                _playerData.RXF.FF.LotteryPromotionAvailable && 
+                !_playerData.RXF.FF.HasActiveOffer)
             {
                 _queuedActions.Enqueue(new Action(ShowPendingOfferPopup));
             }
@@ -1159,8 +1159,8 @@ namespace A
                 case "collect_iron":
                     ONA mineSlot = _gui.AF("area1_a3");
                     _gui.TF("area1_a3", 0f, null);
-                    mineSlot.AI();
-                    WW.BSF(mineSlot.RF, new Action(() => HideHintsAndCompleteStepAfter(1.2f)), ArrowPosition.Up, A.EQF.RA(JQF.PJ(tutorialId)), TextAnchor.UpperCenter, true, true);
+                    mineSlot.ShowTooltip();
+                    WW.BSF(mineSlot.TooltipRectTransform, new Action(() => HideHintsAndCompleteStepAfter(1.2f)), ArrowPosition.Up, A.EQF.RA(JQF.PJ(tutorialId)), TextAnchor.UpperCenter, true, true);
                     return;
                 case "recruits":
                     _gui.TF("area1_b2", 0f, null);
@@ -1346,7 +1346,7 @@ namespace A
 
         private void ShowPendingOfferPopup()
         {
-            if (!_playerData.RXF.FF.QA)
+            if (!_playerData.RXF.FF.LotteryPromotionAvailable)
             {
                 return;
             }

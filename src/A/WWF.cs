@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Fabric.Answers;
-using GameLogic.Abilities;
 using JetBrains.Annotations;
 using Networking.Main;
 using UnityEngine;

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace A
 {
-	public sealed class WatchtowerController : XTA
+	public sealed class KBA : XTA
 	{
 		[SerializeField, UsedImplicitly] private WatchtowerMenu _menu;
 

@@ -55,7 +55,7 @@ namespace A
 
 		private OQF<FGF, AGF> _history;
 
-		private WatchtowerController _controller;
+		private KBA _controller;
 		
 		private float _timer;
 
@@ -75,7 +75,7 @@ namespace A
 			_compositeTitle.TF = _controller.ShowInfo;
 		}
 
-		public void Setup(WatchtowerController controller)
+		public void Setup(KBA controller)
 		{
 			_controller = controller;
 			var model = _controller.Watchtower;

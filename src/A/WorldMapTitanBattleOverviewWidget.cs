@@ -8,7 +8,7 @@ namespace A
     /// Overview panel for a titan battle on the world map. Setup must run before the panel is
     /// enabled, because OnEnable reads the controller that Setup stores.
     /// </summary>
-    public sealed class WorldMapTitanBattleOverviewWidget : MonoBehaviour
+    public sealed class KWF : MonoBehaviour
     {
         [UsedImplicitly, SerializeField]
         private LRA _backgroundButton;
@@ -57,7 +57,7 @@ namespace A
             _attackButton.LF = _controller.HAJ;
         }
 
-        public void Setup(MSF component, GRI battleState, KVF playerAttacks, UQA accountState)
+        public void SA(MSF component, GRI battleState, KVF playerAttacks, UQA accountState)
         {
             _controller = component;
             _backgroundButton.TF = _controller.RTI;

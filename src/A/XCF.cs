@@ -12,7 +12,7 @@ namespace A
     /// </summary>
     public sealed class XCF : MaskableGraphic, IPointerClickHandler, ICanvasRaycastFilter
     {
-        private KTA map;
+        private MapClientConfiguration map;
         private TCF mapView;
         private readonly List<Vector2> outlinePoints = new List<Vector2>();
         private readonly List<int> fillTriangles = new List<int>();
@@ -26,7 +26,7 @@ namespace A
 
         public Bounds WA => bounds;
 
-        public void TA(KTA newMap, string provinceId, bool isInteractable, TCF view)
+        public void TA(MapClientConfiguration newMap, string provinceId, bool isInteractable, TCF view)
         {
             map = newMap;
             ProvinceId = provinceId;

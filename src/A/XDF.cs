@@ -232,7 +232,7 @@ namespace A
 
                 int previousWidth = lineWidth;
                 if (code > 32 || code == 32 && !previousWasSpace)
-                    lineWidth += font.OA(code, scaledSize) + characterSpacing;
+                    lineWidth += font.GetAdvance(code, scaledSize) + characterSpacing;
                 // A newline always breaks; characterSpacing is allowed on top because the last
                 // glyph needs no trailing gap.
                 bool breakLine = lineWidth > maxWidth + characterSpacing || code == 10;
@@ -297,7 +297,7 @@ namespace A
                     lineWidth = 0;
                     // The next line starts with the leftover word, so its width is counted again.
                     for (int wordIndex = 0; wordIndex < XDF.WordBuffer.Count; ++wordIndex)
-                        lineWidth += font.OA(XDF.WordBuffer[wordIndex], scaledSize) + characterSpacing;
+                        lineWidth += font.GetAdvance(XDF.WordBuffer[wordIndex], scaledSize) + characterSpacing;
                     XDF.LineBuffer.Add(line);
 
                     if (XDF.LineBuffer.Count >= maxLines)
@@ -377,7 +377,7 @@ namespace A
                 }
                 else
                 {
-                    int glyphWidth = font.OA(code, scaledSize);
+                    int glyphWidth = font.GetAdvance(code, scaledSize);
                     int spacing = wordWidth > 0 ? characterSpacing : 0;
                     wordWidth += glyphWidth + spacing;
                     if (code == 45)
@@ -409,7 +409,7 @@ namespace A
             for (var index = 0; index < this._codes.Count; ++index)
             {
                 HDF.JDF glyphFeatures;
-                font.LA(_codes[index], size, out glyphFeatures);
+                font.TryGetGlyph(_codes[index], size, out glyphFeatures);
             }
         }
     }

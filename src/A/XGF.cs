@@ -1,6 +1,5 @@
 using DarkTonic.MasterAudio;
 using GameLogic;
-using GameLogic.Gameplay;
 using GameLogic.Items;
 using GameLogic.Shop;
 using System;
@@ -49,7 +48,7 @@ namespace A
 		{
 			this.NHF<NGF>(ref this.IG);
 			BEI offers = this.accountService.RXF.FF;
-			this.IG.QA(this, this.gameData, offers.JF, offers.FF);
+			this.IG.QA(this, this.gameData, offers.ActiveOfferProductId, offers.Countdown);
 			this.IG.VA(this.store.LAF);
 			this.XMA.SetActive(true);
 			this.store.YA += new Action(this.OnStoreStateChanged);
@@ -79,7 +78,7 @@ namespace A
 		}
 		private int GetSortWeight(XCI content, ItemType preferredType)
 		{
-			int weight = content.I(this.gameData.PA);
+			int weight = content.GemValue(this.gameData.PA);
 			if (content.Type == EntityType.Gem)
 			{
 				// Gems are weighted 100 times and items of the preferred type 50 times, so they
@@ -95,9 +94,9 @@ namespace A
 		public void DBI()
 		{
 			BEI offers = this.accountService.RXF.FF;
-			if (offers.PA(offers.JF) == OperationResult.OK)
+			if (offers.CanPurchase(offers.ActiveOfferProductId) == OperationResult.Ok)
 			{
-				this.store.BAF(offers.JF);
+				this.store.BAF(offers.ActiveOfferProductId);
 			}
 			else
 			{
@@ -132,7 +131,7 @@ namespace A
 				return "??";
 			}
 			MCI offer = (MCI)XUF.IA<OCI, string>(productId, this.gameData.PA.Shop.Products);
-			int gemValue = Enumerable.Sum<XCI>(offer.Contents, (XCI content) => content.I(this.gameData.PA));
+			int gemValue = Enumerable.Sum<XCI>(offer.Contents, (XCI content) => content.GemValue(this.gameData.PA));
 			float fullPrice = (float)gemValue * pricePerGem;
 			double price = (double)offerPrice.IA;
 			double discount = 1.0 - price / (double)fullPrice;
@@ -164,7 +163,7 @@ namespace A
 		}
 		private int GetGemValue(XCI content)
 		{
-			return content.I(this.gameData.PA);
+			return content.GemValue(this.gameData.PA);
 		}
 	}
 }

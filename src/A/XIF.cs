@@ -1,11 +1,7 @@
 using System.Collections.Generic;
-using GameLogic.Battle.Environment;
 using UnityEngine;
 using UnityEngine.UI;
 using JetBrains.Annotations;
-using GameLogic.Player;
-using GameLogic.Summoning;
-using GameLogic.Leveling;
 using GameLogic;
 using GameLogic.Battle;
 using GameLogic.Shop;

@@ -1,6 +1,5 @@
 using GameLogic;
 using GameLogic.Battle;
-using GameLogic.Battle.Abilities;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

@@ -102,7 +102,7 @@ namespace A
 			this.TIA.UMA(this.quantity > 1);
 			// Total gem cost is the quantity times the unit price. For example, 3 items at 40 gems
 			// each cost 120.
-			int price = this.quantity * this.profile.FF.DA(this.itemId);
+			int price = this.quantity * this.profile.FF.GetGemPrice(this.itemId);
 			this.WIA.IIF(new object[]
 			{
 				"shop.buy",
@@ -116,7 +116,7 @@ namespace A
 			this.dialogService.YWF(null);
 			// PA is checked once for the item, and then WXF is called once for each unit. PA is
 			// called again below only when the first result was not OK.
-			if (this.profile.FF.PA(this.itemId) == OperationResult.OK)
+			if (this.profile.FF.CanPurchase(this.itemId) == OperationResult.Ok)
 			{
 				for (int i = 0; i < this.quantity; i++)
 				{
@@ -126,7 +126,7 @@ namespace A
 				return;
 			}
 			// Any result other than OK or NotEnoughGems shows nothing beyond the YWF call above.
-			if (this.profile.FF.PA(this.itemId) == OperationResult.NotEnoughGems)
+			if (this.profile.FF.CanPurchase(this.itemId) == OperationResult.NotEnoughGems)
 			{
 				this.dialogService.STF();
 			}

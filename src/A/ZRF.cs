@@ -32,28 +32,28 @@ namespace A
 
 		public event Action BXA;
 
-		public bool get_EZF() // has_quest_requirements
-		{
+		public bool EZF // has_quest_requirements
+		{ get {
 			// Quests are active only with a session, quests enabled in config, and an XP level at
 			// or above the required level.
-			return this.session.get_LIJ() && this.GetQuestConfig().Enabled && !(this.session.get_RXF().get_DA().XpLevel < this.services.get_PA().Quests.PlayerLevelRequirement);
-		}
+			return this.session.LIJ && this.GetQuestConfig().Enabled && !(this.session.RXF.DA.XpLevel < this.services.PA.Quests.PlayerLevelRequirement);
+		} }
 
 		private GEI GetQuestConfig() // quest_config
 		{
-			return this.services.get_PA().Quests;
+			return this.services.PA.Quests;
 		}
 
-		public List<WEI> get_WZI() // active_quests
-		{
+		public List<WEI> WZI // active_quests
+		{ get {
 			return this.activeQuests.Values.ToList<WEI>();
-		}
+		} }
 
-		public bool get_TZI() // has_free_daily_quest
-		{
+		public bool TZI // has_free_daily_quest
+		{ get {
 			// True if any active quest belongs to a free quest line.
-			return this.get_WZI().Any(this.IsFreeQuest);
-		}
+			return this.WZI.Any(this.IsFreeQuest);
+		} }
 
 		public YEI CTI(string questLineId) // quest_line_by_id
 		{
@@ -90,8 +90,8 @@ namespace A
 
 		protected override void Initialize()
 		{
-			this.session.add_SL(new Action<WNF, UpdateProgressReason>(this.OnProgressUpdated));
-			this.session.add_WL(new Action(this.OnSecondTick));
+			this.session.SL += new Action<WNF, UpdateProgressReason>(this.OnProgressUpdated);
+			this.session.WL += new Action(this.OnSecondTick);
 			this.connection.TEJ<GetActiveQuestsResponse>(new Action<GetActiveQuestsResponse>(this.OnActiveQuestsResponse));
 			base.Initialize();
 		}
@@ -105,7 +105,7 @@ namespace A
 				// The cooldown is set before the connection check, so an offline attempt still
 				// waits 30 ticks before trying again.
 				this.requestCooldown = 30;
-				if (!this.connection.get_FEJ())
+				if (!this.connection.FEJ)
 				{
 					return;
 				}
@@ -118,7 +118,7 @@ namespace A
 			WEI quest;
 			// An unknown id counts as expired, so callers treat a quest that vanished after a
 			// refresh the same as one that ran out.
-			return !this.activeQuests.TryGetValue(questId, out quest) || quest.ExpirationTime < OTF.get_JA();
+			return !this.activeQuests.TryGetValue(questId, out quest) || quest.ExpirationTime < OTF.JA;
 		}
 
 		private void SetActiveQuests(List<WEI> quests) // set_active_quests
@@ -141,7 +141,7 @@ namespace A
 
 		private void PassActiveQuestIds()
 		{
-			if (!this.session.get_LIJ())
+			if (!this.session.LIJ)
 			{
 				return;
 			}
@@ -150,7 +150,7 @@ namespace A
 
 		private void OnSecondTick() // per_second_update
 		{
-			if (!this.get_EZF())
+			if (!this.EZF)
 			{
 				return;
 			}
@@ -166,7 +166,7 @@ namespace A
 				this.RequestActiveQuests();
 				return;
 			}
-			long now = OTF.get_JA();
+			long now = OTF.JA;
 			for (int i = 0; i < count; i++)
 			{
 				if (this.activeQuests.GetAt(i).Value.ExpirationTime < now)
@@ -202,7 +202,7 @@ namespace A
 			{
 				this.seenQuestIds.RemoveAt(0);
 			}
-			ZRF.SeenQuestsSetting.set_AA(JOF.DA(this.seenQuestIds, null).BF(false));
+			ZRF.SeenQuestsSetting.AA = JOF.DA(this.seenQuestIds, null).BF(false);
 		}
 
 		private void LoadSeenQuests()
@@ -213,14 +213,14 @@ namespace A
 			{
 				return;
 			}
-			NXF json = new NXF(ZRF.SeenQuestsSetting.get_AA(), -2, false, false);
+			NXF json = new NXF(ZRF.SeenQuestsSetting.AA, -2, false, false);
 			this.seenQuestIds = JOF.UA<List<int>>(json);
 		}
 
 		private bool IsFreeQuest(WEI quest) // is_quest_free
 		{
 			// Throws if the quest line id is not in the config, because CTI then returns null.
-			return this.CTI(quest.QuestLineId).get_KA();
+			return this.CTI(quest.QuestLineId).KA;
 		}
 
 		private void OnActiveQuestsResponse(GetActiveQuestsResponse response) // on_get_active_quests_response

@@ -4,7 +4,6 @@ using GameLogic;
 using GameLogic.Battle;
 using GameLogic.Missions;
 using GameLogic.Tutorials;
-using GameLogic.Universe;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,9 +32,9 @@ namespace A
       // can reach them.
       KHJ();
       AssignMissionItems();
-      Wallet.add_UQ(UpdateMissionItemsStatus);
-      Wallet.add_OQ(Wallet_MissionCompleted);
-      Wallet.add_WL(ServerNotifiedGUIManager_MissionUpdated);
+      Wallet.UQ += UpdateMissionItemsStatus;
+      Wallet.OQ += Wallet_MissionCompleted;
+      Wallet.WL += ServerNotifiedGUIManager_MissionUpdated;
     }
 
     /// <summary>
@@ -45,14 +44,14 @@ namespace A
     [UsedImplicitly]
     private void OnDisable()
     {
-      Wallet.remove_UQ(UpdateMissionItemsStatus);
-      Wallet.remove_OQ(Wallet_MissionCompleted);
-      Wallet.remove_WL(ServerNotifiedGUIManager_MissionUpdated);
+      Wallet.UQ -= UpdateMissionItemsStatus;
+      Wallet.OQ -= Wallet_MissionCompleted;
+      Wallet.WL -= ServerNotifiedGUIManager_MissionUpdated;
     }
 
     private void AssignMissionItems()
     {
-      IList<UII> assignedWantedMissions = Wallet.get_RXF().get_JF().IA();
+      IList<UII> assignedWantedMissions = Wallet.RXF.JF.IA();
       // Header slots and assigned missions are paired by index, so the two counts have to match.
       XUF.GA(Header.Count == assignedWantedMissions.Count, "WantedMissions.cs:39");
       for (int i = 0; i < assignedWantedMissions.Count; i++)
@@ -61,7 +60,7 @@ namespace A
         QYA missionItem = Header[i];
         // The mission and item are copied into locals for this pass, so each click handler keeps
         // its own pair and not the last one the loop saw.
-        missionItem.QA(mission, WorldManager.get_PA().Missions, () => Header_Clicked(mission, missionItem.get_LA()));
+        missionItem.QA(mission, WorldManager.PA.Missions, () => Header_Clicked(mission, missionItem.LA));
       }
     }
 
@@ -80,25 +79,25 @@ namespace A
     /// </summary>
     private void Header_Clicked(UII mission, RectTransform item)
     {
-      if (mission.get_JA().get_Finished() && mission.get_CA().get_IA())
+      if (mission.JA.Finished && mission.CA.IA)
       {
         Wallet.VXF(mission.Id);
         UpdateMissionItemsStatus();
         return;
       }
-      if (!mission.get_EA().get_Finished())
+      if (!mission.EA.Finished)
       {
         UserAlert.QHF(new EQF("missions.wanted", new EQF(JQF.LJ(mission.Id))), EQF.RA("missions.paused." + mission.Id), item, 0, TextAnchor.MiddleCenter, GGA.VerticalPosition.Auto);
         return;
       }
-      if (!mission.get_JA().get_Finished())
+      if (!mission.JA.Finished)
       {
-        var skips = Wallet.get_RXF().get_JF().get_EA();
+        var skips = Wallet.RXF.JF.EA;
         // With no skips left, a tooltip is shown in place of the skip button.
         if (skips.AA() == 0)
         {
           var tooltip = new RHA();
-          tooltip.OA(Wallet.get_RXF());
+          tooltip.OA(Wallet.RXF);
           tooltip.XA(skips.JA());
           UserAlert.QHF(EQF.RA("missions.wanted.skips_used.title"), EQF.RA(String.Empty), item, 0, TextAnchor.MiddleCenter, GGA.VerticalPosition.Auto, tooltip);
         }
@@ -106,13 +105,13 @@ namespace A
         {
           UserAlert.QHF(EQF.RA("missions.wanted.skip"), item, GGA.VerticalPosition.Bottom, new EHA[]
                     {
-                        new EHA("button.skip", HHA.FA(IconType.Gems), CQF.Z(mission.get_JA().get_CurrentSkipCost().ToString()), new Action(delegate
+                        new EHA("button.skip", HHA.FA(IconType.Gems), CQF.Z(mission.JA.CurrentSkipCost.ToString()), new Action(delegate
                         {
                           // CanSkip is checked again when the button is pressed, because the state
                           // may have changed since the alert was opened.
-                          if (mission.get_JA().get_CanSkip())
+                          if (mission.JA.CanSkip)
                           {
-                            UserAlert.QUF(mission.get_JA().get_CurrentSkipCost(), () =>
+                            UserAlert.QUF(mission.JA.CurrentSkipCost, () =>
                             {
                               Wallet.BXF(mission.Id);
                               UpdateMissionItemsStatus();
@@ -148,16 +147,16 @@ namespace A
       foreach (QYA missionTab in Header)
       {
         string missionId = missionTab.AssignedMission.Id;
-        YJI wantedMissionData = WorldManager.get_PA().Missions.WantedMissions[missionId];
+        YJI wantedMissionData = WorldManager.PA.Missions.WantedMissions[missionId];
         MissionGoal goal = wantedMissionData.Mission.Goal;
         // Goals not listed here leave the tab's active state as it was.
         switch (goal)
         {
           case MissionGoal.KillTitans:
-            missionTab.gameObject.SetActive(TutorialsManager.get_JZF() || Wallet.get_RXF().get_PA().IA(SimpleTutorialType.FirstTitanInfo));
+            missionTab.gameObject.SetActive(TutorialsManager.JZF || Wallet.RXF.PA.IA(SimpleTutorialType.FirstTitanInfo));
             break;
           case MissionGoal.KillPvpEnemies:
-            missionTab.gameObject.SetActive(Wallet.get_RXF().get_VA().get_RA());
+            missionTab.gameObject.SetActive(Wallet.RXF.VA.RA);
             break;
           case MissionGoal.KillPveEnemies:
             missionTab.gameObject.SetActive(true);

@@ -10,6 +10,7 @@ namespace GameLogic {
     ApplyCost = 4,
     MarkAsReturningUser = 5,
     ApplyPvpBattleResult = 6,
-    AllianceLeft = 7
+    AllianceLeft = 7,
+    QuestTimed = 8
   }
 }

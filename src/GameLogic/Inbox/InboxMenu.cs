@@ -1,4 +1,5 @@
 using DarkTonic.MasterAudio;
+using A;
 using JetBrains.Annotations;
 using UI.Elements;
 using UnityEngine;
@@ -8,7 +9,7 @@ namespace GameLogic.Inbox {
 	/// <summary>
 	/// Opens the inbox view and keeps it in step with the inbox service while the menu is open.
 	/// </summary>
-	public sealed class InboxMenu : XTA {
+	public sealed class HJF : XTA {
 		public override string LA {
 			get { return "Inbox"; }
 		}
@@ -47,9 +48,9 @@ namespace GameLogic.Inbox {
 		}
 
 		void OnInboxServiceUpdate( ZNF xEventData ) {
-			// Only Update events rebuild the list; other operation types are ignored.
+			// Only incoming mails rebuild the list; other operation types are ignored.
 			switch( xEventData.OperationType ) {
-				case InboxOperationType.Update:
+				case PendingOperationType.IncomingMail:
 					m_MessagesPrefab.UpdateContent();
 					break;
 			}

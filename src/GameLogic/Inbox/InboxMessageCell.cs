@@ -1,6 +1,6 @@
 using DarkTonic.MasterAudio;
+using A;
 using JetBrains.Annotations;
-using UI.Controls;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,15 +1,15 @@
 using System;
 using System.Linq;
-using GameLogic.HeroManagement;
+using GameLogic;
 using JetBrains.Annotations;
 using UnityEngine;
 
-namespace GameLogic.Inventory {
+namespace A {
 
 	/// <summary>
 	/// Opens the inventory dialog and gives it data lookups and navigation to related screens.
 	/// </summary>
-	public sealed class InventoryMenu : XTA {
+	public sealed class TJF : XTA {
 
 		public override string LA {
 			get { return "Inventory"; }

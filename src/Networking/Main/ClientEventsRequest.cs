@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GameLogicSupport.Json;
-using GameLogic.Analytics;
 
 namespace Networking.Main
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using JetBrains.Annotations;
 using GameLogicSupport;
 using GameLogicSupport.Json;
+using A;
 
 namespace Networking.Main
 {
@@ -100,7 +101,7 @@ namespace Networking.Main
         /// Optional full progress sent at registration; the constructor leaves it null by default.
         /// </summary>
         [Json(Optional = true)]
-        public GameState InitialProgress;
+        public HNF InitialProgress;
 
         [Json(Optional = true)]
         public bool TestClient;
@@ -110,7 +111,7 @@ namespace Networking.Main
         {
         }
 
-        public RegistrationRequest(string language, string advertisingId, bool advertisingTrackingEnabled, string deviceIdentifier, string deviceModel, string deviceOs, string clientVersion, string clientBuild, GameState initialProgress = null)
+        public RegistrationRequest(string language, string advertisingId, bool advertisingTrackingEnabled, string deviceIdentifier, string deviceModel, string deviceOs, string clientVersion, string clientBuild, HNF initialProgress = null)
         {
             Language = language;
             AdvertisingId = advertisingId;
@@ -211,14 +212,14 @@ namespace Networking.Main
         public int BaseHash;
 
         [Json]
-        public List<GameStateOperation> Operations;
+        public List<DNF> Operations;
 
         [UsedImplicitly]
         public UpdateProgressRequest()
         {
         }
 
-        public UpdateProgressRequest(int baseVersion, int baseHash, List<GameStateOperation> operations)
+        public UpdateProgressRequest(int baseVersion, int baseHash, List<DNF> operations)
         {
             BaseVersion = baseVersion;
             BaseHash = baseHash;
@@ -235,7 +236,7 @@ namespace Networking.Main
     public class SocialLoginRequest : ClientToServerMessage
     {
         [Json]
-        public NetworkSocialLogin SocialLogin;
+        public DHI SocialLogin;
 
         [Json(Optional = true)]
         public bool ConfirmSwitch;
@@ -247,6 +248,6 @@ namespace Networking.Main
         public string Id;
 
         [Json]
-        public GameState Progress;
+        public HNF Progress;
     }
 }

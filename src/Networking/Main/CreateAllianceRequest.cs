@@ -1,10 +1,7 @@
 using System;
 using GameLogic;
-using GameLogic.Validation;
-using GameLogicSupport.Cryptography;
 using GameLogicSupport.Json;
 using JetBrains.Annotations;
-using Assets.Scripts.Networking.Messages;
 
 
 namespace Networking.Main
@@ -50,7 +47,7 @@ namespace Networking.Main
 		[Json]
 		public int RequiredTrophiesToJoin;
 		[Json]
-		public Alliance.AllianceType Type;
+		public GameLogic.Alliance.AllianceType Type;
     }
 
     /// <summary>
@@ -88,7 +85,7 @@ namespace Networking.Main
 		[Json]
 		public string MemberId;
 		[Json]
-		public Alliance.AllianceRank CurrentRank;
+		public GameLogic.Alliance.AllianceRank CurrentRank;
 	}
 
 	public class PromoteAllianceMemberRequest : ClientToServerMessage
@@ -96,7 +93,7 @@ namespace Networking.Main
 		[Json]
 		public string MemberId;
 		[Json]
-		public Alliance.AllianceRank CurrentRank;
+		public GameLogic.Alliance.AllianceRank CurrentRank;
 	}
 
 	public class AcceptJoinAllianceRequest : ClientToServerMessage

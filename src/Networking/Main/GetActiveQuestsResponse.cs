@@ -12,7 +12,7 @@ namespace Networking.Main
     public class GetActiveQuestsResponse : ServerToClientMessage
     {
 		[Json]
-		public List<QuestLineData> ActiveQuestLines;
+		public List<WEI> ActiveQuestLines;
 
         [UsedImplicitlyAttribute]
         public GetActiveQuestsResponse()
@@ -20,7 +20,7 @@ namespace Networking.Main
         }
 
         [PublicAPI]
-        public GetActiveQuestsResponse(List<QuestLineData> activeQuestLines)
+        public GetActiveQuestsResponse(List<WEI> activeQuestLines)
         {
             ActiveQuestLines = activeQuestLines;
         }

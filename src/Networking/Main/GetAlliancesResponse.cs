@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using A;
 using GameLogic;
-using GameLogicSupport.Fundamental;
 using GameLogicSupport.Json;
 using JetBrains.Annotations;
 
@@ -11,14 +10,14 @@ namespace Networking.Main {
     /// </summary>
     public class GetAlliancesResponse : ServerToClientMessage {
         [Json]
-        public List<AllianceOverview> Alliances;
+        public List<YPF> Alliances;
 
         [UsedImplicitlyAttribute]
         public GetAlliancesResponse() {
         }
 
         [PublicAPI]
-        public GetAlliancesResponse(List<AllianceOverview> alliances) {
+        public GetAlliancesResponse(List<YPF> alliances) {
             Alliances = alliances;
         }
     }
@@ -30,14 +29,14 @@ namespace Networking.Main {
         [Json]
         public int AllianceId;
         [Json]
-        public List<PlayerOverviewForRanking> Members;
+        public List<SPF> Members;
 
         [UsedImplicitlyAttribute]
         public GetAllianceMembersResponse() {
         }
 
         [PublicAPI]
-        public GetAllianceMembersResponse(int allianceId, List<PlayerOverviewForRanking> members) {
+        public GetAllianceMembersResponse(int allianceId, List<SPF> members) {
             AllianceId = allianceId;
             Members = members;
         }
@@ -50,14 +49,14 @@ namespace Networking.Main {
         [Json]
         public string TitanId;
         [Json]
-        public List<PlayerOverviewWithDamage> TopPlayers;
+        public List<SRI> TopPlayers;
 
         [UsedImplicitlyAttribute]
         public GetTitanTopDamageListResponse() {
         }
 
         [PublicAPI]
-        public GetTitanTopDamageListResponse(string titanId, List<PlayerOverviewWithDamage> topPlayers) {
+        public GetTitanTopDamageListResponse(string titanId, List<SRI> topPlayers) {
             TitanId = titanId;
             TopPlayers = topPlayers;
         }
@@ -86,14 +85,14 @@ namespace Networking.Main {
     /// </summary>
     public class UpdateAllianceResponse : ServerToClientMessage {
 	    [Json]
-	    public AllianceOverview Alliance;
+	    public YPF Alliance;
 
         [UsedImplicitlyAttribute]
         public UpdateAllianceResponse() {
         }
 
         [PublicAPI]
-        public UpdateAllianceResponse(AllianceOverview alliance) {
+        public UpdateAllianceResponse(YPF alliance) {
             Alliance = alliance;
         }
     }
@@ -108,7 +107,7 @@ namespace Networking.Main {
         }
 
         [PublicAPI]
-        public CreateAllianceResponse(AllianceOverview alliance) : base(alliance) {
+        public CreateAllianceResponse(YPF alliance) : base(alliance) {
         }
     }
 
@@ -132,14 +131,14 @@ namespace Networking.Main {
 		/// <summary>
 		/// Optional, so this can arrive with no alliance at all.
 		/// </summary>
-		[Json(Optional = true)] public AllianceOverview Alliance;
+		[Json(Optional = true)] public YPF Alliance;
 
         [UsedImplicitlyAttribute]
         public UpdateAllianceDataNotification() {
         }
 
         [PublicAPI]
-        public UpdateAllianceDataNotification(AllianceOverview alliance) {
+        public UpdateAllianceDataNotification(YPF alliance) {
             Alliance = alliance;
         }
     }
@@ -150,14 +149,14 @@ namespace Networking.Main {
     public class UpdateAllianceEventsNotification : ServerToClientMessage
     {
         [Json]
-        public List<GameEvent> Events;
+        public List<UPF> Events;
 
         [UsedImplicitlyAttribute]
         public UpdateAllianceEventsNotification() {
         }
 
         [PublicAPI]
-        public UpdateAllianceEventsNotification(List<GameEvent> events) {
+        public UpdateAllianceEventsNotification(List<UPF> events) {
             Events = events;
         }
     }
@@ -169,14 +168,14 @@ namespace Networking.Main {
 	public class PendingOperationsNotification : ServerToClientMessage
 	{
 		[Json]
-		public List<PendingOperation> Operations;
+		public List<ZNF> Operations;
 
         [UsedImplicitlyAttribute]
         public PendingOperationsNotification() {
         }
 
         [PublicAPI]
-        public PendingOperationsNotification(List<PendingOperation> operations) {
+        public PendingOperationsNotification(List<ZNF> operations) {
             Operations = operations;
         }
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GameLogic;
+using A;
 using GameLogicSupport.Json;
 using JetBrains.Annotations;
 
@@ -11,7 +11,7 @@ namespace Networking.Main
     public class LeaderboardResponse : ServerToClientMessage
     {
         [Json]
-        public List<LeaderboardEntry> TopPlayers;
+        public List<SPF> TopPlayers;
         /// <summary>
         /// The requesting player's own position, sent apart from TopPlayers, which may not include
         /// that player.
@@ -27,7 +27,7 @@ namespace Networking.Main
         }
 
         [PublicAPI]
-        public LeaderboardResponse(List<LeaderboardEntry> topPlayers, int myRankingPosition, bool friendsOnly)
+        public LeaderboardResponse(List<SPF> topPlayers, int myRankingPosition, bool friendsOnly)
         {
             TopPlayers = topPlayers;
             MyRankingPosition = myRankingPosition;

@@ -63,7 +63,7 @@ namespace Networking.Main
     public class OpponentDataResponse : OperationResponse
     {
         [Json(Optional = true)]
-        public AttackerSerializedGameState Data;
+        public HBF Data;
 
         [UsedImplicitlyAttribute]
         public OpponentDataResponse()
@@ -71,7 +71,7 @@ namespace Networking.Main
         }
 
         [PublicAPI]
-        public OpponentDataResponse(AttackerSerializedGameState data)
+        public OpponentDataResponse(HBF data)
         {
             Data = data;
         }

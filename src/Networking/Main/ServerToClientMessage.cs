@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using A;
-using GameLogicSupport.Fundamental;
-using GameLogicSupport.
-
-Facebook;
 using GameLogicSupport.Json;
 using GameLogic;
 using JetBrains.Annotations;
@@ -110,11 +106,11 @@ namespace Networking.Main
         [Json]
         public string PublicId;
         [Json]
-        public GameConfig Config; // Configuration to be applied to the game.
+        public DDF Config; // Configuration to be applied to the game.
         [Json]
         public long ServerTime;
         [Json] // Initial progress, used when we don't have a profile from FB.
-        public HiddenNightProgress Progress;
+        public HNF Progress;
         [Json]
         public string PlayerId;
 
@@ -127,7 +123,7 @@ namespace Networking.Main
         /// All seven values are required; none is optional on the wire.
         /// </summary>
         [PublicAPI]
-        public RegistrationResponse(string deviceId, string authToken, string publicId, GameConfig config, long serverTime, HiddenNightProgress progress,
+        public RegistrationResponse(string deviceId, string authToken, string publicId, DDF config, long serverTime, HNF progress,
             string playerId)
         {
             DeviceId = deviceId;
@@ -154,7 +150,7 @@ namespace Networking.Main
         /// Optional, so a login can return without a config; the constructor defaults it to null.
         /// </summary>
         [Json(Optional = true)]
-        public GameConfig Config;
+        public DDF Config;
 
         [UsedImplicitlyAttribute]
         public LoginResponse()
@@ -162,7 +158,7 @@ namespace Networking.Main
         }
 
         [PublicAPI]
-        public LoginResponse(long serverTime, string playerId, GameConfig config = null)
+        public LoginResponse(long serverTime, string playerId, DDF config = null)
         {
             ServerTime = serverTime;
             PlayerId = playerId;
@@ -185,7 +181,7 @@ namespace Networking.Main
         [Json]
         public int Version;
         [Json]
-        public HiddenNightProgress Progress;
+        public HNF Progress;
 
 
         [UsedImplicitlyAttribute]
@@ -194,7 +190,7 @@ namespace Networking.Main
         }
 
         [PublicAPI]
-        public GetProgressResponse(int version, HiddenNightProgress progress)
+        public GetProgressResponse(int version, HNF progress)
         {
             Version = version;
             Progress = progress;
@@ -240,7 +236,7 @@ namespace Networking.Main
         [Json]
         public int Version;
         [Json]
-        public HiddenNightProgress Progress;
+        public HNF Progress;
         [Json]
         public long ServerTime;
         /// <summary>
@@ -258,7 +254,7 @@ namespace Networking.Main
         }
 
         [PublicAPI]
-        public UpdateProgressConflictResponse(UpdateProgressReason reason, int version, HiddenNightProgress progress, long serverTime)
+        public UpdateProgressConflictResponse(UpdateProgressReason reason, int version, HNF progress, long serverTime)
         {
             Reason = reason;
             Version = version;
@@ -270,7 +266,7 @@ namespace Networking.Main
         /// Same as the constructor above, adding which conflict occurred and its version.
         /// </summary>
         [PublicAPI]
-        public UpdateProgressConflictResponse(UpdateProgressReason reason, int version, HiddenNightProgress progress, long serverTime, string conflictId,
+        public UpdateProgressConflictResponse(UpdateProgressReason reason, int version, HNF progress, long serverTime, string conflictId,
             int conflictVersion)
         {
             Reason = reason;

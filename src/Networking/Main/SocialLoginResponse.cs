@@ -1,4 +1,4 @@
-using GameLogic;
+using A;
 using GameLogicSupport.Json;
 using JetBrains.Annotations;
 
@@ -7,7 +7,7 @@ namespace Networking.Main
     /// <summary>
     /// Adds Gems and StrongholdLevel to the player overview, shown when choosing between accounts.
     /// </summary>
-    public class AccountOverview : PlayerOverview
+    public class AccountOverview : VNF
     {
         [Json]
         public int Gems;

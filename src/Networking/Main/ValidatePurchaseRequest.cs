@@ -1,8 +1,6 @@
 using GameLogicSupport.Json;
 using GameLogic;
-using Assets.Scripts.Logic;
 using JetBrains.Annotations;
-using Assets.Scripts.Networking.Messages;
 
 
 namespace Networking.Main

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using DarkTonic.MasterAudio;
 using GameLogic.Inbox;
+using A;
 using JetBrains.Annotations;
-using UI.Controls;
 using UnityEngine;
 using UnityEngine.UI;
 using KeyValuePair = System.Collections.Generic.KeyValuePair<string, GameLogic.Inbox.SFI>;
@@ -52,10 +52,10 @@ namespace UI.Elements {
 		[UsedImplicitlyAttribute]
 		[SerializeField]
 		private AYA m_UnreadMailsCount;
-		private InboxMenu m_Menu;
+		private HJF m_Menu;
 		private ALA m_InboxService;
 		private OQF<SFI, InboxMessageCell> m_List;
-		public void InitializeFromScene( [NotNull] InboxMenu menu, [NotNull] ALA inboxService ) {
+		public void InitializeFromScene( [NotNull] HJF menu, [NotNull] ALA inboxService ) {
 			m_Menu = menu;
 			m_InboxService = inboxService;
 			m_TabbedNavigationController.AA( new List<TabType>() {

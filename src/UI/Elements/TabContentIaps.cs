@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DarkTonic.MasterAudio;
+using A;
 using JetBrains.Annotations;
-using UI.Controls;
 using UnityEngine;
 using UnityEngine.UI;
 

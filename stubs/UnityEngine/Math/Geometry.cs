@@ -419,7 +419,7 @@ namespace UnityEngine
 
     public partial struct LayerMask
     {
-        // The engine's built-in layers; a project's own layers are added with AddLayer.
+        // The engine's built-in layers.
         private static readonly Dictionary<string, int> Layers = new Dictionary<string, int>
         {
             { "Default", 0 },
@@ -440,14 +440,6 @@ namespace UnityEngine
             LayerMask mask = new LayerMask();
             mask.m_Mask = intVal;
             return mask;
-        }
-
-        public static void AddLayer(string layerName, int layer)
-        {
-            lock (Layers)
-            {
-                Layers[layerName] = layer;
-            }
         }
 
         // -1 for a name that is not a layer.

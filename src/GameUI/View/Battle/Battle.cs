@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using A;
 using DarkTonic.MasterAudio;
 using GameLogic;
 using GameLogic.Battle;
@@ -9,11 +10,7 @@ using GameLogic.Characters;
 using GameLogic.Map;
 using GameUI.View.Battle;
 using GameUI.Controller;
-using GameUI.View.Tutorial;
-using GameUI.WidgetComponents.Boss;
-using GameUI.WidgetComponents.Shared.MessageBox;
 using JetBrains.Annotations;
-using P31.Generics;
 using P31RestKit;
 using UnityEngine;
 
@@ -22,7 +19,7 @@ namespace GameUI.View.Battle
 	/// <summary>
 	/// Focuses on the presentation logic keeping track of UI state and playing back actions of the logic layer
 	/// </summary>
-	public sealed class Battle : BaseView, IDelegateHolder, OVF
+	public sealed class RBA : BaseView, IDelegateHolder, OVF, WAF
 	{
 		#region Local Fields
 
@@ -81,10 +78,10 @@ namespace GameUI.View.Battle
 
 		#region Injected Fields
 
-		[Injected] OWA world;
-		[Injected] ALA game;
-		[Injected] UOF Analytics;
-		[Injected] CTF tutorials;
+		[SXF] OWA world;
+		[SXF] ALA game;
+		[SXF] UOF Analytics;
+		[SXF] CTF tutorials;
 
 		#endregion
 
@@ -771,18 +768,18 @@ namespace GameUI.View.Battle
 
 			onBoardingTutorialCompletion = completion;
 
-			List<HeroInstanceData> instancesOb = new List<HeroInstanceData>();
-			List<TroopInstanceData> instancesOb2 = new List<TroopInstanceData>();
+			List<TMF> instancesOb = new List<TMF>();
+			List<ZMF> instancesOb2 = new List<ZMF>();
 			// Each onboarding level has its own fixed team and seed, taken from the onboarding
 			// parameters by level index.
 			UTA.WTA battleParameters = world.QA.LevelParameters[levelId.Index];
 			foreach (UTA.TTA unit in battleParameters.TeamMembers) {
 				// Special level is fixed at 1 for every onboarding hero.
-				instancesOb.Add(new HeroInstanceData { Id = unit.HeroId, Level = unit.HeroLevel, AscensionLevel = unit.AscensionLevel, SpecialLevel = 1 });
-				instancesOb2.Add(new TroopInstanceData { Id = unit.TroopId, Level = unit.TroopLevel });
+				instancesOb.Add(new TMF { Id = unit.HeroId, Level = unit.HeroLevel, AscensionLevel = unit.AscensionLevel, SpecialLevel = 1 });
+				instancesOb2.Add(new ZMF { Id = unit.TroopId, Level = unit.TroopLevel });
 			}
 
-			var instance = new ArmyInstanceData(instancesOb, instancesOb2);
+			var instance = new NZF(instancesOb, instancesOb2);
 
 			// A fixed seed makes every run of an onboarding level play out the same way, so the
 			// hand prompts at fixed board cells line up.
@@ -1387,6 +1384,27 @@ namespace GameUI.View.Battle
 		{
 			WW.MSF(() => ResumeAfterMessage(), EQF.RA(JQF.PJ("battle.special")), TextAnchor.MiddleCenter, null, TextAnchor.MiddleCenter, true);
 		}
+		#endregion
+
+		#region Logic Listener
+
+		void OVF.YKF(List<TVF> p0) { ShowEnemyWave(p0); }
+		void OVF.SKF(List<YVF> p0, List<NUF> p1) { SelectNextDistributableElement(p0, p1); }
+		void OVF.WKF(NUF p0, NUF p1, bool p2) { SwitchElementDistributedState(p0, p1, p2); }
+		void OVF.TKF(List<JVF> p0, int p1, int p2) { UpdateScoreState(p0, p1, p2); }
+		void OVF.UKF(IList<DBF> p0) { TransitionTroopsState(p0); }
+		void OVF.OKF(List<NUF> p0, List<NUF> p1, List<YVF> p2, List<NUF> p3, IList<YVF> p4, IList<NUF> p5) { CreateElementsState(p0, p1, p2, p3, p4, p5); }
+		void OVF.XKF(List<NUF> p0, List<NUF> p1) { ResetElementsState(p0, p1); }
+		void OVF.LKF(List<TVF> p0, List<WVF> p1) { HandlePerformAttackState(p0, p1); }
+		void OVF.QKF(string p0, int p1, IList<TBF> p2) { UseItemState(p0, p1, p2); }
+		void OVF.DKF(UVF p0, IList<TBF> p1) { CastHeroSpecialState(p0, p1); }
+		void OVF.NKF(TVF p0, IList<TBF> p1) { CastEnemySpecialState(p0, p1); }
+		void OVF.ZKF(IEnumerable<TBF> p0) { ReviveHeroes(p0); }
+		void OVF.PKF(List<TBF> p0, List<UBF> p1) { UpdateStatus(p0, p1); }
+		void OVF.VKF() { StartPlayerTurnState(); }
+		void OVF.TQ() { BattleOver(); }
+		void WAF.BKF() { ShowSpecialTutorial(); }
+
 		#endregion
 	}
 }

@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using A;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    // Does Unity's part of the start: loads the Main scene, then runs frames until
+    // Application.Quit, or for the number of seconds given on the command line.
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            double seconds = double.PositiveInfinity;
+            if (args.Length > 0 && !double.TryParse(args[0], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+            {
+                Console.Error.WriteLine("usage: host [seconds]");
+                return 2;
+            }
+
+            HostLoop.RegisterScene(MainScene.Name, MainScene.Build);
+            HostLoop.Start();
+            SceneManager.LoadScene(MainScene.Name);
+            HostLoop.Run(seconds);
+            return 0;
+        }
+    }
+
+    // The Main scene's root objects as the scene file holds them: a ReferenceRegistry whose
+    // References hold the services, the app root QXA and the screen stack UXA. Every object a
+    // component refers to through a serialized field is made below it (as a UI object, with a
+    // RectTransform) and set in the field, as loading a scene does, and every service an [SXF]
+    // field asks for is made and registered. The scene is made inactive and then activated, so
+    // Awake runs only once everything is in place.
+    public static class MainScene
+    {
+        public const string Name = "Main";
+
+        // How deep serialized references are followed below a root object.
+        private const int Depth = 4;
+
+        public static void Build()
+        {
+            Make().SetActive(true);
+        }
+
+        // The scene's objects, still inactive.
+        public static GameObject Make()
+        {
+            var scene = new GameObject(Name);
+            scene.SetActive(false);
+            var registry = scene.AddComponent<ReferenceRegistry>();
+
+            var services = new Dictionary<Type, Component>();
+            var pending = new Queue<Component>();
+
+            foreach (Type root in new[] { typeof(QXA), typeof(UXA) })
+            {
+                pending.Enqueue(AddService(scene, root, services, registry));
+            }
+
+            while (pending.Count > 0)
+            {
+                Component component = pending.Dequeue();
+                Wire(component, 0, new HashSet<Type> { component.GetType() }, services, registry, pending, scene);
+            }
+
+            return scene;
+        }
+
+        private static Component AddService(GameObject scene, Type type, Dictionary<Type, Component> services, ReferenceRegistry registry)
+        {
+            var holder = new GameObject(type.Name);
+            holder.AddComponent<RectTransform>();
+            holder.transform.SetParent(scene.transform, false);
+            Component service = holder.AddComponent(type);
+            services[type] = service;
+            registry.References.Add(service);
+            return service;
+        }
+
+        // Sets every empty serialized reference to a new object of the field's type, and queues
+        // each service that an [SXF] field asks for and that is not in the scene yet.
+        private static void Wire(Component component, int depth, HashSet<Type> path, Dictionary<Type, Component> services,
+            ReferenceRegistry registry, Queue<Component> pending, GameObject scene)
+        {
+            for (Type type = component.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type fieldType = field.FieldType;
+                    if (!typeof(Component).IsAssignableFrom(fieldType) || fieldType.IsAbstract)
+                    {
+                        continue;
+                    }
+
+                    if (field.IsDefined(typeof(SXF), false))
+                    {
+                        if (!services.ContainsKey(fieldType) && !IsRegistered(fieldType, services))
+                        {
+                            pending.Enqueue(AddService(scene, fieldType, services, registry));
+                        }
+                        continue;
+                    }
+
+                    bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
+                    if (!serialized || field.IsNotSerialized || depth >= Depth || path.Contains(fieldType) ||
+                        (Object)field.GetValue(component) != null)
+                    {
+                        continue;
+                    }
+
+                    var child = new GameObject(field.Name);
+                    child.AddComponent<RectTransform>();
+                    child.transform.SetParent(component.transform, false);
+                    Component value = typeof(Transform).IsAssignableFrom(fieldType) ? child.transform : child.AddComponent(fieldType);
+                    field.SetValue(component, value);
+
+                    path.Add(fieldType);
+                    Wire(value, depth + 1, path, services, registry, pending, scene);
+                    path.Remove(fieldType);
+                }
+            }
+        }
+
+        private static bool IsRegistered(Type type, Dictionary<Type, Component> services)
+        {
+            foreach (Type registered in services.Keys)
+            {
+                if (type.IsAssignableFrom(registered))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+    }
+}

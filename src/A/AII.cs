@@ -1,0 +1,20 @@
+namespace A
+{
+    /// <summary>
+    /// The result of a finished forge crafting: the item made and how many.
+    /// </summary>
+    public sealed class AII
+    {
+        /// <summary>The item made.</summary>
+        public readonly LFI TA;
+
+        /// <summary>The amount made.</summary>
+        public readonly int UA;
+
+        public AII(LFI item, int amount)
+        {
+            TA = item;
+            UA = amount;
+        }
+    }
+}

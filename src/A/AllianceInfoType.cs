@@ -1,0 +1,16 @@
+namespace A
+{
+    public enum AllianceInfoType
+    {
+        Generic,
+        ComingSoon,
+        EmptyName,
+        Created,
+        Joined,
+        NotJoined,
+        ConfirmLeave,
+        ConfirmKick,
+        ConfirmPromote,
+        ConfirmDemote,
+    }
+}

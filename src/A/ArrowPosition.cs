@@ -1,0 +1,12 @@
+namespace A
+{
+    public enum ArrowPosition
+    {
+        None,
+        Up,
+        Down,
+        Left,
+        Right,
+        TopRight,
+    }
+}

@@ -1,0 +1,9 @@
+namespace A
+{
+    public enum BackgroundStyle
+    {
+        Empty,
+        Message,
+        Guidelines,
+    }
+}

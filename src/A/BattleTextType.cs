@@ -1,0 +1,10 @@
+namespace A
+{
+    public enum BattleTextType
+    {
+        Dodge,
+        Crit,
+        Strong,
+        Healing
+    }
+}

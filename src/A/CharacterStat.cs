@@ -1,0 +1,10 @@
+namespace A
+{
+    public enum CharacterStat
+    {
+        Health,
+        Attack,
+        Defense,
+        Critical,
+    }
+}

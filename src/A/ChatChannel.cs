@@ -1,0 +1,9 @@
+namespace A
+{
+    public enum ChatChannel
+    {
+        None,
+        Global,
+        Alliance
+    }
+}

@@ -1,0 +1,12 @@
+namespace A
+{
+    public enum ChatMessageType
+    {
+        User,
+        System,
+        Guidelines,
+        PendingJoinRequest,
+        AcceptedJoinRequest,
+        RejectedJoinRequest
+    }
+}

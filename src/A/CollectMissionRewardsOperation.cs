@@ -1,0 +1,15 @@
+using GameLogic;
+using GameLogicSupport.Json;
+
+namespace A
+{
+    /// <summary>
+    /// Collects the rewards of the finished mission track TrackId.
+    /// </summary>
+    public sealed class CollectMissionRewardsOperation : DNF
+    {
+        [Json] public string TrackId;
+
+        public override OperationType OperationType => OperationType.CollectMissionRewards;
+    }
+}

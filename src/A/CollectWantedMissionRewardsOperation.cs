@@ -1,0 +1,15 @@
+using GameLogic;
+using GameLogicSupport.Json;
+
+namespace A
+{
+    /// <summary>
+    /// Collects the rewards of the finished wanted mission MissionId.
+    /// </summary>
+    public sealed class CollectWantedMissionRewardsOperation : DNF
+    {
+        [Json] public string MissionId;
+
+        public override OperationType OperationType => OperationType.CollectWantedMissionRewards;
+    }
+}

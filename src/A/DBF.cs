@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+
+namespace A
+{
+    /// <summary>
+    /// A troop sent from a matched cell: its hits on the front enemies of the column, or the mana
+    /// it gave when no enemy stood in the column.
+    /// </summary>
+    public sealed class DBF
+    {
+        public readonly NUF I;
+        public readonly BMF Z;
+        public readonly List<NBF> KA = new List<NBF>();
+        public List<TBF> AA = new List<TBF>();
+
+        public DBF(NUF position, BMF troop)
+        {
+            I = position;
+            Z = troop;
+        }
+
+        public static DBF RA(NUF position, BMF troop, List<TBF> manaGained)
+        {
+            return new DBF(position, troop) { AA = manaGained };
+        }
+
+        public void EA(NBF hit)
+        {
+            KA.Add(hit);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace A
+{
+    /// <summary>
+    /// Told when the player has finished the onboarding tutorial.
+    /// </summary>
+    public sealed class EOF : TLF
+    {
+        public void BEJ()
+        {
+            JLA.YDF("Onboarding completed");
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace A {
+  public interface HB {
+  }
+}

@@ -1,0 +1,393 @@
+using System;
+using System.Collections.Generic;
+using GameLogic;
+using GameLogic.Inbox;
+using GameLogic.Map;
+using GameLogic.Tutorials;
+using GameLogicSupport.Json;
+
+namespace A
+{
+    /// <summary>
+    /// The player's whole game state: resources, every sub-state and the config it runs against.
+    /// Operations are applied here and handed on to the sub-state that owns them; the current
+    /// tutorial sees every operation after it has been applied.
+    /// </summary>
+    public sealed class HNF : WNF
+    {
+        [Json] private HeroesState _heroesState;
+        [Json] private ProgressionState _progressionState;
+        [Json] private BPF _baseState;
+        [Json] private CVF _battlingLogic;
+        [Json] private ShopLogic _shop;
+        [Json] private TrainingCamps _trainingCamps;
+        [Json] private QuestsState _questsState;
+        [Json] private PvpState _pvpState;
+        [Json] private TutorialsState _tutorialsState;
+        [Json] private InboxState _inboxState;
+        [Json] private long _nextUniqueId;
+
+        private List<GNF> _events = new List<GNF>();
+
+        public XNF Config { get; private set; }
+
+        [Json] public long Time { get; private set; }
+        [Json] public long StartTime { get; private set; }
+        [Json] public UUF Random { get; private set; }
+        [Json] public int Gems { get; private set; }
+        [Json] public int Food { get; private set; }
+        [Json] public int Iron { get; private set; }
+        [Json] public int Recruits { get; private set; }
+        [Json] public int Trophies { get; private set; }
+        [Json] public long LastAllianceChatSeenTime { get; private set; }
+
+        /// <summary>
+        /// Age of the account, in the units of Time.
+        /// </summary>
+        public long UF => Time - StartTime;
+
+        public HeroesState HeroesState => _heroesState;
+        public LMF AF => _heroesState;
+
+        public ProgressionState ProgressionState => _progressionState;
+        public KEI DA => _progressionState;
+
+        public RZF VA => _baseState;
+
+        public CVF XF => _battlingLogic;
+        public XVF ZA => _battlingLogic;
+
+        public ShopLogic LF => _shop;
+        public BEI FF => _shop;
+
+        public TrainingCamps TrainingCamps => _trainingCamps;
+        public TRI KF => _trainingCamps;
+
+        public QuestsState QuestsState => _questsState;
+        public TEI EF => _questsState;
+
+        public PvpState QF => _pvpState;
+        public LEI SF => _pvpState;
+
+        public TutorialsState TutorialsState => _tutorialsState;
+        public KHI PA => _tutorialsState;
+
+        public InboxState InboxState => _inboxState;
+        public HFI YF => _inboxState;
+
+        /// <summary>
+        /// Energies and video ads: CF player-versus-level energy, RF player-versus-player energy,
+        /// HF alliance energy, GF video ads.
+        /// </summary>
+        public ONF CF { get; private set; }
+        public ONF RF { get; private set; }
+        public ONF HF { get; private set; }
+        public ONF GF { get; private set; }
+
+        public DJI QA { get; private set; }
+        public QFI IF { get; private set; }
+        public ERI NA { get; private set; }
+        public EII BA { get; private set; }
+        public WII JF { get; private set; }
+        public KFI MA { get; private set; }
+
+        /// <summary>
+        /// The running event and the running sale, if any.
+        /// </summary>
+        public INF WF { get; private set; }
+        public INF TF { get; private set; }
+
+        public HNF()
+        {
+        }
+
+        public HNF(XNF config, long serverTime, UUF random)
+        {
+            Time = serverTime;
+            StartTime = serverTime;
+            Random = random;
+            GI(config, true);
+        }
+
+        /// <summary>
+        /// Takes a config: on a new state every sub-state is created and the starting resources are
+        /// set; every sub-state then re-reads the config.
+        /// </summary>
+        public void GI(XNF config, bool isNew)
+        {
+            if (isNew)
+            {
+                Gems = config.InitialGemAmount;
+                Food = config.Base.InitialFoodAmount;
+                Iron = config.Base.InitialIronAmount;
+                Recruits = config.Base.InitialRecruitsAmount;
+                Trophies = -1;
+
+                _heroesState = new HeroesState();
+                _progressionState = new ProgressionState();
+                _baseState = new BPF();
+                _battlingLogic = new CVF();
+                _shop = new ShopLogic();
+                _trainingCamps = new TrainingCamps();
+                _questsState = new QuestsState();
+                _pvpState = new PvpState();
+                _tutorialsState = new TutorialsState();
+                _inboxState = new InboxState();
+            }
+
+            Config = config;
+
+            _battlingLogic.RA(this, isNew);
+            _shop.Init(this, isNew);
+            _progressionState.Initialize(this, isNew);
+            _heroesState.Initialize(this, isNew);
+            _trainingCamps.JA(this, _baseState, isNew);
+            _baseState.KF(this, isNew);
+            _questsState.Initialize(this, isNew);
+            _pvpState.Initialize(isNew);
+            _tutorialsState.Initialize(this, isNew);
+            _inboxState.Initialize(this, isNew);
+        }
+
+        public void PF(int amount)
+        {
+            if (amount == 0)
+            {
+                return;
+            }
+
+            Gems += amount;
+            _events.Add(new SNF(amount, Gems));
+        }
+
+        /// <summary>
+        /// Food, iron and recruits are capped by the base's storage; a negative amount spends.
+        /// </summary>
+        public void ZF(int amount, bool silently)
+        {
+            if (amount == 0)
+            {
+                return;
+            }
+
+            var oldFood = Food;
+            Food = Math.Min(Food + amount, _baseState.XA(ResourceType.Food));
+            _events.Add(new ENF(Food - oldFood, Food));
+        }
+
+        public void VF(int amount, bool silently)
+        {
+            if (amount == 0)
+            {
+                return;
+            }
+
+            var oldIron = Iron;
+            Iron = Math.Min(Iron + amount, _baseState.XA(ResourceType.Iron));
+            _events.Add(new UNF(Iron - oldIron, Iron));
+        }
+
+        public void BF(int amount, bool silently)
+        {
+            if (amount == 0)
+            {
+                return;
+            }
+
+            Recruits = Math.Min(Recruits + amount, _baseState.XA(ResourceType.Recruits));
+        }
+
+        public void II(int amount)
+        {
+            Trophies += amount;
+            _events.Add(new EPF(amount, Trophies));
+        }
+
+        public void NF(int amount)
+        {
+            if (amount == 0)
+            {
+                return;
+            }
+
+            _progressionState.AddXp(amount);
+        }
+
+        /// <summary>
+        /// Reports a finished battle with its outcome.
+        /// </summary>
+        public void DI(PZF battle, VZF result)
+        {
+            XI(new ZZF(battle, result));
+        }
+
+        public void XI(GNF a)
+        {
+            _events.Add(a);
+        }
+
+        /// <summary>
+        /// Unique ids for things the state creates (heroes and the like), as decimal strings.
+        /// </summary>
+        public string TI()
+        {
+            var result = _nextUniqueId.ToString("D");
+            _nextUniqueId++;
+            return result;
+        }
+
+        /// <summary>
+        /// Applies one player operation and lets the current tutorial see it and its result.
+        /// </summary>
+        public OperationResult EI(DNF operation)
+        {
+            var result = ApplyOperation(operation);
+            _tutorialsState.NA(operation, result, _events);
+            return result;
+        }
+
+        /// <summary>
+        /// The events raised since the last call; the list starts empty again.
+        /// </summary>
+        public List<GNF> OI()
+        {
+            var events = _events;
+            _events = new List<GNF>();
+            return events;
+        }
+
+        private OperationResult ApplyOperation(DNF operation)
+        {
+            switch (operation.OperationType)
+            {
+                case OperationType.BuyResource:
+                    _shop.RefillResource((FCI)operation);
+                    return OperationResult.Ok;
+                case OperationType.PurchaseProduct:
+                    _shop.Purchase((ICI)operation);
+                    return OperationResult.Ok;
+                case OperationType.StartLimitedOffer:
+                    _shop.ShowLimitedOffer((CCI)operation);
+                    return OperationResult.Ok;
+                case OperationType.UpdateActiveTutorialStep:
+                    _tutorialsState.UA((UpdateActiveTutorialStepOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.StartTutorialFlow:
+                    _tutorialsState.SA((StartTutorialFlowOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.StartProvinceStory:
+                    _tutorialsState.TA((StartProvinceStoryOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.CompleteSimpleTutorial:
+                    _tutorialsState.OA((CompleteSimpleTutorialOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.StartPveBattle:
+                    _battlingLogic.YA((LVF)operation);
+                    return OperationResult.Ok;
+                case OperationType.StartTitanBattle:
+                    _battlingLogic.SA((QVF)operation);
+                    return OperationResult.Ok;
+                case OperationType.RequestOpponent:
+                    _battlingLogic.WA((NVF)operation);
+                    return OperationResult.Ok;
+                case OperationType.StartPvpBattle:
+                    _battlingLogic.TA((ZVF)operation);
+                    return OperationResult.Ok;
+                case OperationType.FinishBattle:
+                    return _battlingLogic.OA((VVF)operation);
+                case OperationType.StartQuestBattle:
+                    _battlingLogic.UA((DVF)operation);
+                    return OperationResult.Ok;
+                case OperationType.UpdateTeams:
+                    _heroesState.SetTeams((BVF)operation);
+                    return OperationResult.Ok;
+                case OperationType.LevelUpHero:
+                    _heroesState.LevelUp((MVF)operation);
+                    return OperationResult.Ok;
+                case OperationType.AscendHero:
+                    _heroesState.Ascend((KBF)operation);
+                    return OperationResult.Ok;
+                case OperationType.LevelUpTroop:
+                    _baseState.UF((ABF)operation);
+                    return OperationResult.Ok;
+                case OperationType.CreateBuilding:
+                    _baseState.FF((GZF)operation);
+                    return OperationResult.Ok;
+                case OperationType.UpgradeBuilding:
+                    _baseState.JF((YZF)operation);
+                    return OperationResult.Ok;
+                case OperationType.SkipBuildingTimer:
+                    _baseState.EF((SZF)operation);
+                    return OperationResult.Ok;
+                case OperationType.CollectResources:
+                    return _baseState.CF((WZF)operation);
+                case OperationType.RelocateBuilding:
+                    return _baseState.RF((UZF)operation);
+                case OperationType.ConvertToAdvancedBuilding:
+                    _baseState.OF((OZF)operation);
+                    return OperationResult.Ok;
+                case OperationType.ConvertFromAdvancedBuilding:
+                    _baseState.XF((XZF)operation);
+                    return OperationResult.Ok;
+                case OperationType.StartQuestLine:
+                    _questsState.StartQuestLines((StartQuestLineOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.ConcludeQuestLine:
+                    _questsState.ConcludeQuestLines((ConcludeQuestLineOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.RemoveOldQuestLines:
+                    _questsState.RemoveOldQuestLines((RemoveOldQuestLinesOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.ApplyPendingOperations:
+                    foreach (var subOperation in ((ApplyPendingOperationsOperation)operation).Operations)
+                    {
+                        subOperation.Z(this);
+                    }
+                    return OperationResult.Ok;
+                case OperationType.ReadMail:
+                    _inboxState.FA((TFI)operation);
+                    return OperationResult.Ok;
+                case OperationType.ApplyMail:
+                    _inboxState.IA((UFI)operation);
+                    return OperationResult.Ok;
+                case OperationType.DeleteMail:
+                    _inboxState.JA((OFI)operation);
+                    return OperationResult.Ok;
+                case OperationType.AllianceChatSeen:
+                    LastAllianceChatSeenTime = ((XPF)operation).LastChatSeenTime;
+                    return OperationResult.Ok;
+            }
+            throw new InvalidOperationException("Unsupported operation type " + operation.OperationType);
+        }
+
+        /// <summary>
+        /// Picks an index with a chance proportional to its weight.
+        /// </summary>
+        public static int NI(UUF random, List<int> weights)
+        {
+            var total = 0;
+            for (var i = 0; i < weights.Count; i++)
+            {
+                total += weights[i];
+            }
+
+            var randomNumber = random.EA(total);
+
+            for (var i = 0; i < weights.Count; i++)
+            {
+                randomNumber -= weights[i];
+                if (randomNumber < 0)
+                {
+                    return i;
+                }
+            }
+
+            throw new InvalidOperationException("Failed to compute a random weighted index: " + randomNumber + "/" + total);
+        }
+
+        public int NI(List<int> weights)
+        {
+            return NI(Random, weights);
+        }
+    }
+}

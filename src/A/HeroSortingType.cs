@@ -1,0 +1,9 @@
+namespace A
+{
+    public enum HeroSortingType
+    {
+        ByPower,
+        ByElement,
+        ByName
+    }
+}

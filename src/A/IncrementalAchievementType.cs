@@ -1,0 +1,12 @@
+namespace A
+{
+    public enum IncrementalAchievementType
+    {
+        UseHeroSpecial,
+        UseBattleItems,
+        SaveRecruits,
+        KillMonsters,
+        KillTitans,
+        WinPvpBattles
+    }
+}

@@ -1,0 +1,9 @@
+namespace A
+{
+    public enum InfoPanelType
+    {
+        Hero,
+        Enemy,
+        BattleItem
+    }
+}

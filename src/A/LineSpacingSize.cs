@@ -1,0 +1,11 @@
+namespace A
+{
+    public enum LineSpacingSize
+    {
+        Default,
+        None,
+        NoneMinus,
+        Tiny,
+        Small,
+    }
+}

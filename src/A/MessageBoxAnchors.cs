@@ -1,0 +1,9 @@
+namespace A
+{
+    public enum MessageBoxAnchors
+    {
+        Default,
+        BattleOverGrid,
+        BattleOverEnemies,
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace A
+{
+    /// <summary>
+    /// Content of a dialog: it is shown inside a dialog frame, names itself for tracking and
+    /// brings the frame (size, title, close action) it is laid out in.
+    /// </summary>
+    public abstract class ORA : TLF
+    {
+        public abstract string TrackingId { get; }
+
+        public abstract LHA Frame { get; }
+
+        public virtual bool HMA
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public virtual void GMA()
+        {
+        }
+
+        public virtual void YMA()
+        {
+        }
+    }
+}

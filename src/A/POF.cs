@@ -1,0 +1,13 @@
+namespace A
+{
+    /// <summary>
+    /// Push notifications: whether the player wants them is kept in the local settings.
+    /// </summary>
+    public sealed class POF : TLF
+    {
+        public void DRJ(bool enabled)
+        {
+            JRF.DA = enabled;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace A
+{
+    public enum ShadowType
+    {
+        None,
+        Tiny,
+        Small,
+        Big,
+        Casual,
+        CasualSmall,
+        CasualBig,
+    }
+}

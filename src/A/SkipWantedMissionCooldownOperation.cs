@@ -1,0 +1,15 @@
+using GameLogic;
+using GameLogicSupport.Json;
+
+namespace A
+{
+    /// <summary>
+    /// Pays to end the cooldown of the wanted mission MissionId.
+    /// </summary>
+    public sealed class SkipWantedMissionCooldownOperation : DNF
+    {
+        [Json] public string MissionId;
+
+        public override OperationType OperationType => OperationType.SkipWantedMissionCooldown;
+    }
+}

@@ -1,0 +1,30 @@
+namespace A
+{
+    public enum TabType
+    {
+        ShopFeatured,
+        ShopGems,
+        ShopResources,
+        ShopBattleItems,
+        InventoryGeneral,
+        InventoryTroops,
+        InventoryBattleItems,
+        InventoryAscensionMaterials,
+        InventoryIngredients,
+        InventoryLoot,
+        AllianceBrowse,
+        AllianceJoin,
+        AllianceCreate,
+        AllianceMembers,
+        AllianceTitans,
+        ChatGlobal,
+        ChatAlliance,
+        InboxMessages,
+        InboxSocial,
+        TopPlayers,
+        TopAlliances,
+        EventsEasy,
+        EventsMedium,
+        EventsHard
+    }
+}

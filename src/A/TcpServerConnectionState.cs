@@ -1,0 +1,10 @@
+namespace A
+{
+	public enum TcpServerConnectionState
+	{
+		Connecting,
+		TlsNegotiation,
+		ProtocolNegotiation,
+		Connected
+	}
+}

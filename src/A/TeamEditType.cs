@@ -1,0 +1,12 @@
+namespace A
+{
+    public enum TeamEditType
+    {
+        OnlyEditTeam,
+        PveBattlePreparation,
+        QuestBattlePreparation,
+        TitanBattlePreparation,
+        EditRaidsAttackTeam,
+        EditRaidsDefenseTeam,
+    }
+}

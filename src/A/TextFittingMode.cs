@@ -1,0 +1,10 @@
+namespace A
+{
+    public enum TextFittingMode
+    {
+        WordWrap,
+        SingleLineBestFit,
+        MultilineBestFit,
+        ResizeToFit,
+    }
+}

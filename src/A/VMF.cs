@@ -1,0 +1,13 @@
+using GameLogicSupport.Json;
+
+namespace A
+{
+    public sealed class VMF
+    {
+        [Json]
+        public string Key;
+
+        [Json]
+        public ZMF TroopDefinition;
+    }
+}

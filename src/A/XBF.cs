@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using GameLogic;
+using GameLogic.Battle;
+using GameLogic.Map;
+
+namespace A
+{
+    public sealed class XBF : PZF
+    {
+        // Parameters
+        [GameLogicSupport.Json.Json]
+        public GRI Titan;
+
+        [GameLogicSupport.Json.Json]
+        public int InitialDamage;
+
+        [GameLogicSupport.Json.Json]
+        public Dictionary<string, FII> Items;
+
+        public XBF() { }
+
+        public XBF(UUF rng, int teamId, GRI titan, int initialDamage, NZF team, Dictionary<string, FII> items)
+            : base(rng, teamId, team)
+        {
+            Titan = titan;
+            InitialDamage = initialDamage;
+            Items = items;
+        }
+
+        public override LevelId CA => null;
+        public override VZF RA => new KVF(null, false, new Dictionary<ElementType, int>(), false, 0, 0, 0, 0, Titan.Id, 0);
+        public override BattleType BattleType => BattleType.Titan;
+    }
+}

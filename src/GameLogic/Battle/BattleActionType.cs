@@ -1,0 +1,12 @@
+namespace GameLogic.Battle
+{
+	public enum BattleActionType
+	{
+		SwitchElements,
+		UseHeroSpecial,
+		UseItem,
+		ReviveHeroes,
+		DebugWin,
+		TriggerSpecialElement
+	}
+}

@@ -1,0 +1,11 @@
+namespace GameLogic.Battle
+{
+	public enum BattleType
+	{
+		PvE,
+		PvP,
+		Titan,
+		Quest,
+		OnBoardingTutorial
+	}
+}

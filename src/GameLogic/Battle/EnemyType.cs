@@ -1,0 +1,11 @@
+namespace GameLogic.Battle
+{
+	public enum EnemyType
+	{
+		Common,
+		Normal,
+		Elite,
+		BigBoss,
+		Titan
+	}
+}

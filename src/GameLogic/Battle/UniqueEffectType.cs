@@ -1,0 +1,9 @@
+namespace GameLogic.Battle
+{
+	public enum UniqueEffectType
+	{
+		None,
+		ResetAttackTurns,
+		ReshuffleBoard
+	}
+}

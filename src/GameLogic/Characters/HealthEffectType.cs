@@ -1,0 +1,10 @@
+namespace GameLogic.Characters
+{
+	public enum HealthEffectType
+	{
+		None,
+		Damage,
+		Heal,
+		Revival
+	}
+}

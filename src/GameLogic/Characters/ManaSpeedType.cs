@@ -1,0 +1,9 @@
+namespace GameLogic.Characters
+{
+	public enum ManaSpeedType
+	{
+		Slow,
+		Average,
+		Fast
+	}
+}

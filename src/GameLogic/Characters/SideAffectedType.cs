@@ -1,0 +1,10 @@
+namespace GameLogic.Characters
+{
+	public enum SideAffectedType
+	{
+		Heroes,
+		Enemies,
+		Both,
+		Board
+	}
+}

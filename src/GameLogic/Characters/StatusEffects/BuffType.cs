@@ -1,0 +1,11 @@
+namespace GameLogic.Characters.StatusEffects
+{
+	public enum BuffType
+	{
+		None,
+		Unspecified,
+		Buff,
+		Debuff,
+		MajorDebuff
+	}
+}

@@ -1,0 +1,9 @@
+namespace GameLogic.Characters
+{
+	public enum TargetType
+	{
+		None,
+		Single,
+		NearToTarget
+	}
+}

@@ -1,0 +1,13 @@
+namespace GameLogic.Characters
+{
+	public enum TroopStat
+	{
+		None,
+		HealthMultiplier,
+		AttackMultiplier,
+		DefenseMultiplier,
+		CriticalIncrement,
+		HealingBonus,
+		ManaBonus
+	}
+}

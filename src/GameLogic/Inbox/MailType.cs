@@ -1,0 +1,8 @@
+namespace GameLogic.Inbox
+{
+    public enum MailType
+    {
+        Text,
+        Donation,
+    }
+}

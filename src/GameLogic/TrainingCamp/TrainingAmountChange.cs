@@ -1,0 +1,6 @@
+namespace GameLogic.TrainingCamp {
+  public enum TrainingAmountChange {
+    Decrement = 0,
+    Increment = 1
+  }
+}

@@ -1,0 +1,10 @@
+namespace Networking.Main
+{
+	public enum SocialLoginResult
+	{
+		NotChanged,
+		Linked,
+		NeedConfirmation,
+		Switched
+	}
+}

@@ -1,0 +1,6 @@
+public enum PlaylistType
+{
+    None,
+    SameAsPrevious,
+    Quest
+}

@@ -1,0 +1,8 @@
+public enum StoryCharacterMood
+{
+    Default,
+    Happy,
+    Smiling,
+    Serious,
+    Angry
+}

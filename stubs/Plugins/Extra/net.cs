@@ -1,0 +1,36 @@
+// Stand-in of the UniRate asset (rate-this-app prompt): members the game calls. The player's
+// answers it receives are written to the console; it never opens a store page.
+using System;
+using UnityEngine;
+
+public partial class UniRate : MonoBehaviour
+{
+    private static UniRate _instance;
+
+    public static UniRate Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new GameObject("UniRate").AddComponent<UniRate>();
+            }
+            return _instance;
+        }
+    }
+
+    private void UniRateUserWantRemind()
+    {
+        Console.WriteLine("[UniRate] remind later");
+    }
+
+    private void UniRateUserDeclinedPrompt()
+    {
+        Console.WriteLine("[UniRate] declined");
+    }
+
+    private void UniRateUserWantToRate()
+    {
+        Console.WriteLine("[UniRate] wants to rate");
+    }
+}
