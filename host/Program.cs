@@ -33,8 +33,9 @@ namespace Host
     // The Main scene's root objects as the scene file holds them: a ReferenceRegistry whose
     // References hold the services, the app root QXA and the screen stack UXA. Every object a
     // component refers to through a serialized field is made below it (as a UI object, with a
-    // RectTransform) and set in the field, as loading a scene does, and every service an [SXF]
-    // field asks for is made and registered. The scene is made inactive and then activated, so
+    // RectTransform) and every asset (ScriptableObject) it refers to is made, and set in the
+    // field, as loading a scene does; every service an [SXF] field asks for is made and
+    // registered. The scene is made inactive and then activated, so
     // Awake runs only once everything is in place.
     public static class MainScene
     {
@@ -83,24 +84,27 @@ namespace Host
             return service;
         }
 
-        // Sets every empty serialized reference to a new object of the field's type, and queues
-        // each service that an [SXF] field asks for and that is not in the scene yet.
-        private static void Wire(Component component, int depth, HashSet<Type> path, Dictionary<Type, Component> services,
+        // Sets every empty serialized reference to a new object of the field's type (an asset for
+        // a ScriptableObject field), and queues each service that an [SXF] field asks for and that
+        // is not in the scene yet.
+        private static void Wire(Object target, int depth, HashSet<Type> path, Dictionary<Type, Component> services,
             ReferenceRegistry registry, Queue<Component> pending, GameObject scene)
         {
-            for (Type type = component.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+            Type stop = target is ScriptableObject ? typeof(ScriptableObject) : typeof(MonoBehaviour);
+            for (Type type = target.GetType(); type != null && type != stop; type = type.BaseType)
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     Type fieldType = field.FieldType;
-                    if (!typeof(Component).IsAssignableFrom(fieldType) || fieldType.IsAbstract)
+                    bool asset = typeof(ScriptableObject).IsAssignableFrom(fieldType);
+                    if (!(asset || typeof(Component).IsAssignableFrom(fieldType)) || fieldType.IsAbstract)
                     {
                         continue;
                     }
 
                     if (field.IsDefined(typeof(SXF), false))
                     {
-                        if (!services.ContainsKey(fieldType) && !IsRegistered(fieldType, services))
+                        if (!asset && !IsRegistered(fieldType, services))
                         {
                             pending.Enqueue(AddService(scene, fieldType, services, registry));
                         }
@@ -109,16 +113,31 @@ namespace Host
 
                     bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
                     if (!serialized || field.IsNotSerialized || depth >= Depth || path.Contains(fieldType) ||
-                        (Object)field.GetValue(component) != null)
+                        (Object)field.GetValue(target) != null)
                     {
                         continue;
                     }
 
-                    var child = new GameObject(field.Name);
-                    child.AddComponent<RectTransform>();
-                    child.transform.SetParent(component.transform, false);
-                    Component value = typeof(Transform).IsAssignableFrom(fieldType) ? child.transform : child.AddComponent(fieldType);
-                    field.SetValue(component, value);
+                    Object value;
+                    if (asset)
+                    {
+                        value = ScriptableObject.CreateInstance(fieldType);
+                        value.name = fieldType.Name;
+                    }
+                    else
+                    {
+                        Component owner = target as Component;
+                        if (owner == null)
+                        {
+                            continue;
+                        }
+
+                        var child = new GameObject(field.Name);
+                        child.AddComponent<RectTransform>();
+                        child.transform.SetParent(owner.transform, false);
+                        value = typeof(Transform).IsAssignableFrom(fieldType) ? child.transform : child.AddComponent(fieldType);
+                    }
+                    field.SetValue(target, value);
 
                     path.Add(fieldType);
                     Wire(value, depth + 1, path, services, registry, pending, scene);

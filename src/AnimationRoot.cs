@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using A;
+using AnimationSupport;
 using Core;
 using JetBrains.Annotations;
 using UnityEngine;
@@ -170,22 +171,22 @@ public class AnimationRoot : MonoBehaviour
 
         if( _tintedElements.Count > 0 )
         {
-            var defMat = MaterialExtensions.LookupMaterial( properties.TintGradient );
+            var defMat = FSA.GetTintableMaterial( properties.TintGradient );
             for( var n = 0; n < _tintedElements.Count; ++n )
             {
                 var child = _tintedElements[n];
 
                 // Graphics with a TintGradientTransform manage their own material, so only a
                 // refresh is requested.
-                var childTrans = child.GetComponent<TintGradientTransform>();
+                var childTrans = child.GetComponent<JSA>();
                 if( childTrans != null )
                 {
-                    childTrans.Refresh();
+                    childTrans.OnTintGradientChanged();
                 }
                 else
                 {
                     var gradient = child.GetComponent<GradientOverride>();
-                    child.material = gradient != null ? MaterialExtensions.LookupMaterial( gradient.Gradient ) : defMat;
+                    child.material = gradient != null ? FSA.GetTintableMaterial( gradient.Gradient ) : defMat;
                 }
             }
         }

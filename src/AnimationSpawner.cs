@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using A;
 using Core;
 using JetBrains.Annotations;
 using UnityEngine;
@@ -52,7 +53,7 @@ public class AnimationSpawner : AnimationElement
     [UsedImplicitly]
     private void Awake()
     {
-        ObjectPool.Init( _prefab, 4 );
+        FAF.AA( _prefab, 4 );
     }
 
     [UsedImplicitly]
@@ -66,7 +67,7 @@ public class AnimationSpawner : AnimationElement
     {
         for( int index = 0; index < _unusedInstances.Count; index++ )
         {
-            _unusedInstances[index].ReturnToPool( _prefab );
+            FAF.IA( _unusedInstances[index], _prefab );
         }
 
         _unusedInstances.Clear();
@@ -76,7 +77,7 @@ public class AnimationSpawner : AnimationElement
     {
         for( int index = 0; index < _instances.Count; index++ )
         {
-            _instances[index].Root.ReturnToPool( _prefab );
+            FAF.IA( _instances[index].Root, _prefab );
         }
 
         _instances.Clear();
@@ -186,7 +187,7 @@ public class AnimationSpawner : AnimationElement
         AnimationRoot root;
         if( _unusedInstances.Count == 0 )
         {
-            root = _prefab.PooledInstantiate();
+            root = FAF.FA( _prefab );
         }
         else
         {
@@ -208,7 +209,7 @@ public class AnimationSpawner : AnimationElement
     public override void Init( AnimationRoot.Properties properties, float timeOffset )
     {
         _properties = properties;
-        ObjectPool.Init( _prefab, 4 );
+        FAF.AA( _prefab, 4 );
         ReturnUnusedInstancesToPool();
 
         SetTime( timeOffset );

@@ -1,9 +1,11 @@
+using GameLogic;
+
 namespace A
 {
     /// <summary>
     /// The result of a finished forge crafting: the item made and how many.
     /// </summary>
-    public sealed class AII
+    public sealed class AII : GNF
     {
         /// <summary>The item made.</summary>
         public readonly LFI TA;
@@ -16,5 +18,7 @@ namespace A
             TA = item;
             UA = amount;
         }
+
+        public override GameProgressEventType VA => GameProgressEventType.ForgeCraftingFinished;
     }
 }

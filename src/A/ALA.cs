@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GameLogic;
+using GameLogic.Forge;
 using GameLogic.Inbox;
 using GameLogic.Map;
 using GameLogic.TrainingCamp;
@@ -344,37 +345,57 @@ namespace A
 		#region Forge and training camp
 		public void FQF(string slotId)
 		{
-			this.Apply(new FinishForgeResearchOperation { Slot = slotId });
+			this.Apply(new FinishForgeResearchOperation { SlotId = slotId });
 		}
 
 		public void EQF(string slotId)
 		{
-			this.Apply(new SkipForgeTimerOperation { Slot = slotId });
+			this.Apply(new SkipForgeTimerOperation { SlotId = slotId });
+		}
+
+		public void StartForgeResearch(string slotId, string itemId)
+		{
+			this.Apply(new StartForgeResearchOperation { SlotId = slotId, ItemId = itemId });
+		}
+
+		public void StartForgeCrafting(string slotId, string itemId)
+		{
+			this.Apply(new StartForgeCraftingOperation { SlotId = slotId, ItemId = itemId });
+		}
+
+		public void ChangeForgeCraftingAmount(string slotId, CraftingAmountChange change)
+		{
+			this.Apply(new ChangeForgeCraftingAmountOperation { SlotId = slotId, Change = change });
+		}
+
+		public void CancelForgeActivity(string slotId)
+		{
+			this.Apply(new CancelForgeActivityOperation { SlotId = slotId });
 		}
 
 		public void RQF(string slotId, string recipeId)
 		{
-			this.Apply(new StartTrainingCampResearchOperation { Slot = slotId, RecipeId = recipeId });
+			this.Apply(new URI { SlotId = slotId, RecipeId = recipeId });
 		}
 
 		public void HQF(string slotId)
 		{
-			this.Apply(new FinishTrainingCampResearchOperation { Slot = slotId });
+			this.Apply(new ORI { SlotId = slotId });
 		}
 
 		public void GQF(string slotId, string recipeId)
 		{
-			this.Apply(new StartTrainingCampTrainingOperation { Slot = slotId, RecipeId = recipeId });
+			this.Apply(new XRI { SlotId = slotId, RecipeId = recipeId });
 		}
 
 		public void YQF(string slotId, TrainingAmountChange change)
 		{
-			this.Apply(new ChangeTrainingCampTrainingAmountOperation { Slot = slotId, Change = change });
+			this.Apply(new LRI { SlotId = slotId, Change = change });
 		}
 
 		public void SQF(string slotId)
 		{
-			this.Apply(new SkipTrainingCampTimerOperation { Slot = slotId });
+			this.Apply(new QRI { SlotId = slotId });
 		}
 
 		/// <summary>
@@ -400,6 +421,11 @@ namespace A
 		public void RLF(string ownedHeroId)
 		{
 			this.Apply(new KBF { OwnedHeroIdToAscend = ownedHeroId });
+		}
+
+		public void UpdateTeams(List<QMF> teams, int defenseTeamId)
+		{
+			this.Apply(new BVF { Teams = teams, DefenseTeamId = defenseTeamId });
 		}
 
 		public void PIF(string ownedHeroId, bool favorite)
@@ -438,6 +464,11 @@ namespace A
 		public void UXF()
 		{
 			this.Apply(new ResetPromoTimerOperation());
+		}
+
+		public void OXF()
+		{
+			this.Apply(new MarkRotatingProductsAsSeenOperation());
 		}
 
 		public void LXF(string productId)

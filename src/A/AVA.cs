@@ -99,8 +99,8 @@ namespace A
                     icon = HHA.IA(ResourceType.Xp);
                     break;
                 case GameLogic.Shop.EntityType.Item:
-                    icon = client.get_MA().I[reward.Id].I();
-                    var inlineItemDef = client.get_PA().Inventory.Items[reward.Id];
+                    icon = client.MA.I[reward.Id].I();
+                    var inlineItemDef = client.PA.Inventory.Items[reward.Id];
                     var isBattleItem = inlineItemDef.ItemType == ItemType.Battle;
                     var isLotteryToken = inlineItemDef.ItemType == ItemType.LotteryToken;
                     var isRefill = inlineItemDef.ItemType == ItemType.Refill;
@@ -110,17 +110,17 @@ namespace A
                     showRarity = showRarity && !isBattleItem && !isLotteryToken && !isRefill;
                     break;
                 case GameLogic.Shop.EntityType.Troop:
-                    icon = client.get_VA().get_UA()[reward.Id].I();
-                    rarity = client.get_PA().Battle.Troops[reward.Id].Rarity;
+                    icon = client.VA.UA[reward.Id].I();
+                    rarity = client.PA.Battle.Troops[reward.Id].Rarity;
                     showAmount = false;
                     break;
                 case GameLogic.Shop.EntityType.Hero:
                     isHero = true;
-                    icon = client.get_VA().NA(reward.Id);
-                    var hero = client.get_PA().Battle.Heroes[reward.Id];
+                    icon = client.VA.NA(reward.Id);
+                    var hero = client.PA.Battle.Heroes[reward.Id];
                     rarity = hero.AA();
                     this.IA.sprite = HHA.HA(hero.Element);
-                    this.JA.color = client.get_VA().I[hero.Element].Z;
+                    this.JA.color = client.VA.I[hero.Element].Z;
                     this.FA.SetActive(true);
                     this.KA.enabled = false;
                     this.I.enabled = false;

@@ -115,7 +115,7 @@ namespace A
             
             // Campaign and quest results use different result types (BZF and AVF). The cast must
             // match the battle type, or it throws InvalidCastException.
-            if (result.CA.BattleType == BattleType.Campaign)
+            if (result.CA.BattleType == BattleType.PvE)
             {
                 BZF battleResult = (BZF) result.RA;
 

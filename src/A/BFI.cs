@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using GameLogic.Battle;
 using GameLogic.Characters;
@@ -34,7 +35,32 @@ namespace A
         /// </summary>
         public bool FA
         {
-            get { return StatusEffects.Count > 0 || BuffToRemove != BuffType.None; }
+            get { return AA || BuffToRemove != BuffType.None; }
+        }
+
+        public bool AA
+        {
+            get { return StatusEffects.Count > 0; }
+        }
+
+        /// <summary>
+        /// Wraps another key mapper for the item description: "health" and "mana" are handled
+        /// here and every other key goes to previous.
+        /// </summary>
+        public Func<string, string> IA(Func<string, string> previous)
+        {
+            return key =>
+            {
+                switch (key)
+                {
+                    case "health":
+                        return HealthPoints.ToString();
+                    case "mana":
+                        return (Math.Abs(ManaRestoredPerMil) / 10).ToString("D") + "%";
+                    default:
+                        return previous(key);
+                }
+            };
         }
     }
 }

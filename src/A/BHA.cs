@@ -22,16 +22,22 @@ namespace A
 	    
 		private Material gradientMaterial;
 
-		public void set_IA(Color value)
+		public Color IA
 		{
-			innerColor = value;
-			SetMaterialDirty();
+			set
+			{
+				innerColor = value;
+				SetMaterialDirty();
+			}
 		}
 
-		public void set_JA(Color value)
+		public Color JA
 		{
-			outerColor = value;
-			SetMaterialDirty();
+			set
+			{
+				outerColor = value;
+				SetMaterialDirty();
+			}
 		}
 
 		protected override void Awake()

@@ -18,11 +18,6 @@ namespace A
             stats = config.KA(definition.Level, levelUp, false);
         }
 
-        public string Id
-        {
-            get { return I.Id; }
-        }
-
         public int JA(TroopStat stat)
         {
             return stats.JA(stat);

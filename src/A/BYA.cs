@@ -3,16 +3,12 @@ using UnityEngine;
 namespace A
 {
     /// <summary>
-    /// Something an animation can tint: it has an anchor and a main and hero-face colour, which an
-    /// animation root sets and later releases.
+    /// Something an animation can tint: an animation root sets its main and hero-face colour and later
+    /// releases them.
     /// </summary>
     public interface BYA
     {
         RectTransform Anchor { get; }
-
-        Color MainColor { get; set; }
-
-        Color HeroFaceColor { get; set; }
 
         void SetMainColor(AnimationRoot root, Color color);
 

@@ -41,7 +41,7 @@ namespace A
             {
                 // Skips entries whose KA is null or has no GYA component, so only rows that exist
                 // and carry a GYA are returned.
-                return from entry in this.listView.get_EA()
+                return from entry in this.listView.EA
                 where entry.KA != null
                 select entry.KA.GetComponent<GYA>() into item
                 where item != null
@@ -53,7 +53,7 @@ namespace A
         private void OnEnable()
         {
             // Uses this.controller, so OnEnable needs YA to have set a controller first.
-            this.I.set_TF(new Action(this.controller.RJI));
+            this.I.TF = new Action(this.controller.RJI);
             this.Z.add_FH(new Action(this.ResortList));
         }
 
@@ -93,7 +93,7 @@ namespace A
             {
                 // Re-sorts the existing entries in place with the same comparison used at build
                 // time, instead of building a new list view.
-                this.listView.get_EA().Sort(new Comparison<SQF<VZA, ZZA>>(this.CompareEntries));
+                this.listView.EA.Sort(new Comparison<SQF<VZA, ZZA>>(this.CompareEntries));
                 this.listView.SA();
             }
         }
@@ -101,7 +101,7 @@ namespace A
         private void RebuildList()
         {
             var entries = new List<KeyValuePair<string, VZA>>();
-            var troops = this.controller.get_NNF().get_AF().OwnedIdToTroopDefinitions.Values.ToList<VMF>();
+            var troops = this.controller.NNF.AF.OwnedIdToTroopDefinitions.Values.ToList<VMF>();
             // The list view keeps this order, so the initial order matches what ResortList later
             // produces.
             troops.Sort(new Comparison<VMF>(this.Z.XRF));
@@ -109,9 +109,9 @@ namespace A
             {
                 var key = troop.Key;
                 var teamNumbers = new List<int>();
-                for (var i = 0; i < this.controller.get_NNF().get_AF().Teams.Count; i++)
+                for (var i = 0; i < this.controller.NNF.AF.Teams.Count; i++)
                 {
-                    var team = this.controller.get_NNF().get_AF().Teams[i];
+                    var team = this.controller.NNF.AF.Teams[i];
                     foreach (var member in team.TeamMembers)
                     {
                         if (member.OwnedTroopId == key)

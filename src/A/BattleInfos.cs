@@ -125,7 +125,7 @@ namespace A
 
             // Battle mode shows current health and battle value; otherwise max health and the
             // computed attack and defense are shown, coloured against the base values.
-            var isBattleMode = context.SR;
+            var isBattleMode = context.IsHero;
 
             if (isBattleMode)
             {
@@ -207,7 +207,7 @@ namespace A
         /// </summary>
         private void ShowStatuses(YKF context, RVF character, RectTransform container, GameObject group, VSA assets)
         {
-            var statusList = context.RR;
+            var statusList = context.CurrentEffects;
             var hasStatus = statusList.Count > 0;
 
             // With an empty list the container and group are hidden and the old elements are left

@@ -80,15 +80,15 @@ namespace A
         {
             // The back action is bound to this.screen, so JF must assign the screen before this
             // component is enabled.
-            this.I.set_TF(new Action(this.screen.RJI));
+            this.I.TF = new Action(this.screen.RJI);
             this.Z.LF = new Action(this.OnAscendClicked);
         }
 
         public void JF(FIF screen, string id)
         {
             this.screen = screen;
-            var data = this.screen.get_NNF().get_AF().YA(id);
-            XNF staticData = this.screen.get_MPA().get_PA();
+            var data = this.screen.NNF.AF.YA(id);
+            XNF staticData = this.screen.MPA.PA;
             var hero = staticData.Battle.Heroes[data.Id];
 
             var special = staticData.Battle.CharacterSpecials[hero.SpecialId];
@@ -98,9 +98,9 @@ namespace A
             this.EA.VF(EQF.RA(JQF.JJ(data.Id)));
             this.JA.VF(EQF.RA(JQF.JJ(data.Id)));
 
-            var portrait = this.screen.get_MPA().get_VA().AA.JA(hero.Id).CA();
-            Color backvolor = this.screen.get_MPA().get_VA().I[hero.Element].KA;
-            Color textcolor = this.screen.get_MPA().get_VA().I[hero.Element].AA;
+            var portrait = this.screen.MPA.VA.AA.JA(hero.Id).CA();
+            Color backvolor = this.screen.MPA.VA.I[hero.Element].KA;
+            Color textcolor = this.screen.MPA.VA.I[hero.Element].AA;
             this.AA.HA(new KEF {
                 Z = EntityType.Hero,
                 I = hero.Id,
@@ -127,8 +127,8 @@ namespace A
             var levelup = staticData.CharacterLevelUp;
             var stardifference = levelup.Z(hero.Rarity);
 
-            this.HA.set_WA(stardifference);
-            this.GA.set_WA(stardifference);
+            this.HA.WA = stardifference;
+            this.GA.WA = stardifference;
             // Current-ascension pips: pip i shows only while i+1 <= AscensionLevel, so ascension 2
             // lights the first two.
             for (int i = 0; i < this.YA.Count; i++) {
@@ -165,7 +165,7 @@ namespace A
             bool islevelmaxed = data.Level >= levelupMax;
 
             this.Z.UMA(islevelmaxed);
-            this.Z.GetComponent<ZHA>().set_YIF(islevelmaxed);
+            this.Z.GetComponent<ZHA>().YIF = islevelmaxed;
             this.KF.gameObject.SetActive(!islevelmaxed);
 
             // The limit text is only filled while it is visible.
@@ -173,7 +173,7 @@ namespace A
                 this.KF.VF("heroascension.levellimit", levelupMax);
             }
 
-            var elementdata = this.screen.get_MPA().get_VA().I[hero.Element];
+            var elementdata = this.screen.MPA.VA.I[hero.Element];
 
             // The left team cost is the current ascension's and the right one is the next
             // ascension's.
@@ -190,7 +190,7 @@ namespace A
             // The element colour is reused, but alpha is forced to 0.75 after the copy.
             PA.color = new Color(PA.color.r, PA.color.g, PA.color.b, 0.75f);
 
-            var sprite = this.screen.get_MPA().get_VA().get_TA()[hero.SpecialId].I();
+            var sprite = this.screen.MPA.VA.TA[hero.SpecialId].I();
 
             DA.GetComponent<Image>().sprite = sprite;
 
@@ -199,23 +199,23 @@ namespace A
 
             NA.GetComponent<Image>().sprite = sprite;
 
-            VA.color = this.screen.get_MPA().get_VA().I[hero.Element].AA;
+            VA.color = this.screen.MPA.VA.I[hero.Element].AA;
 
             OA.LF = delegate
             {
-                this.screen.QHF(new EQF("teamedit.cost"), new EQF("teamcost.description"), OA.get_ZFF(), PopupPosition.Top);
+                this.screen.QHF(new EQF("teamedit.cost"), new EQF("teamcost.description"), OA.ZFF, PopupPosition.Top);
             };
 
             XA.LF = delegate
             {
-                this.screen.QHF(new EQF("teamedit.cost"), new EQF("teamcost.description"), XA.get_ZFF(), PopupPosition.Top);
+                this.screen.QHF(new EQF("teamedit.cost"), new EQF("teamcost.description"), XA.ZFF, PopupPosition.Top);
             };
 
             // Both attack values use the same level, so the two special descriptions differ only
             // by ascension and special level.
             int curratt = hero.JA(CharacterStat.Attack, data.Level, data.AscensionLevel, levelup);
             int nextatt = hero.JA(CharacterStat.Attack, data.Level, (data.AscensionLevel + 1), levelup);
-            var statusEffects = special.get_I() ? staticData.Battle.EA(special.StatusEffects) : null;
+            var statusEffects = special.I ? staticData.Battle.EA(special.StatusEffects) : null;
             EMF currdesc = new EMF(special, statusEffects, data.SpecialLevel, curratt);
             EMF nextdesc = new EMF(special, statusEffects, (data.SpecialLevel + 1), nextatt);
 
@@ -224,11 +224,11 @@ namespace A
 
             DA.LF = delegate
             {
-                this.screen.QHF(EQF.RA(JQF.CJ(hero.SpecialId)), text, DA.get_ZFF(), PopupPosition.Top);
+                this.screen.QHF(EQF.RA(JQF.CJ(hero.SpecialId)), text, DA.ZFF, PopupPosition.Top);
             };
             NA.LF = delegate
             {
-                this.screen.QHF(EQF.RA(JQF.CJ(hero.SpecialId)), text2, NA.get_ZFF(), PopupPosition.Top);
+                this.screen.QHF(EQF.RA(JQF.CJ(hero.SpecialId)), text2, NA.ZFF, PopupPosition.Top);
             };
         }
 
@@ -246,7 +246,7 @@ namespace A
 
         public RectTransform get_IF()
         {
-            return this.Z.get_ZFF();
+            return this.Z.ZFF;
         }
     }
 }

@@ -90,7 +90,7 @@ namespace A
             aGfx.color = color;
         }
 
-        public static void JA(Graphic aGfx, float v)
+        public static void JA(this Graphic aGfx, float v)
         {
             aGfx.SetAlpha(v);
         }

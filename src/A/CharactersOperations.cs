@@ -281,7 +281,7 @@ namespace A
 				// This throws on a structural fault, while cost and empty-defence problems come
 				// back as a result code.
 				AssertTeamValid(team);
-				if (game.AF.GetTeamCost(team) > game.DA.CA)
+				if (game.AF.XA(team) > game.DA.CA)
 				{
 					return OperationResult.NotEnoughTeamCost;
 				}
@@ -636,7 +636,7 @@ namespace A
 				XUF.SA(item.ItemType, ItemType.Battle, "Heroes.cs:488");
 				// The amount is capped by both the inventory and the item's per-battle limit; the
 				// same item listed twice throws on Add.
-				dictionary.Add(itemId, new FII(item, Math.Min(availableAmount, item.AmountLimitPerBattle)));
+				dictionary.Add(itemId, new FII(item, Math.Min(availableAmount, ((BFI)item).AmountLimitPerBattle)));
 			}
 			return dictionary;
 		}
@@ -840,6 +840,21 @@ namespace A
 		{
 			OwnedHeroId = HeroesState.EmptyHeroId;
 			OwnedTroopId = DefaultTroopId;
+		}
+
+		public bool AA
+		{
+			get { return IsEmpty; }
+		}
+
+		public bool KA
+		{
+			get { return HasDefaultTroop; }
+		}
+
+		public void IA()
+		{
+			Clear();
 		}
 	}
 

@@ -125,7 +125,7 @@ namespace A
             get
             {
                 // Throws if KA is null, unlike ApplySettings, which checks for an empty key first.
-                return KA.WF();
+                return JQF.WF(KA);
             }
         }
 
@@ -157,7 +157,7 @@ namespace A
             inputField.characterLimit = IA;
             valueText.TF = FA;
             placeholderText.TF = FA;
-            var placeholder = string.IsNullOrEmpty(KA) ? string.Empty : KA.WF(null);
+            var placeholder = string.IsNullOrEmpty(KA) ? string.Empty : JQF.WF(KA, null);
             placeholderText.KI(placeholder);
             var placeholderComponent = inputField.placeholder.GetComponent<Text>();
             placeholderComponent.text = placeholder;

@@ -187,7 +187,7 @@ namespace A {
 
             KHJ();
 
-            RZF capacities = gameState.RXF.AE;
+            RZF capacities = gameState.RXF.VA;
             WNF progress = gameState.RXF;
             switch (TG) {
             
@@ -211,11 +211,11 @@ namespace A {
 
             // The three energy types take the current value from AA() and the maximum from FA().
             case ResourceType.PveEnergy:
-                ShowValue(progress.GE.AA(), progress.GE.FA());
+                ShowValue(progress.CF.AA(), progress.CF.FA);
                 break;
 
             case ResourceType.PvpEnergy:
-                ShowValue(progress.IE.AA(), progress.IE.FA());
+                ShowValue(progress.RF.AA(), progress.RF.FA);
                 break;
 
             case ResourceType.Trophies:
@@ -223,7 +223,7 @@ namespace A {
                 break;
 
             case ResourceType.AllianceEnergy:
-                ShowValue(progress.DE.AA(), progress.DE.FA());
+                ShowValue(progress.HF.AA(), progress.HF.FA);
                 break;
             }
         }
@@ -310,7 +310,7 @@ namespace A {
             // Only Food, Iron and Recruits have a capacity, so only their tooltips add the
             // maximum.
             if (TG == ResourceType.Food || TG == ResourceType.Iron || TG == ResourceType.Recruits) {
-                var max = JQF.HI(gameState.RXF.AE.XA(TG));
+                var max = JQF.HI(gameState.RXF.VA.XA(TG));
                 var maxMessage = new EQF("resource.tooltip.max", max);
                 var content = EQF.JA("$$", new EQF(JQF.IJ(TG)), maxMessage);
                 ui.QHF(EQF.RA(JQF.FJ(this.TG)), content, selfRect);

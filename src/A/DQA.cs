@@ -36,13 +36,16 @@ namespace A
 		/// <summary>
 		/// Falls back to the other text when the first one is null or empty.
 		/// </summary>
-		public string get_HVF()
+		public string HVF
 		{
-			if (string.IsNullOrEmpty(RF.get_AF()))
+			get
 			{
-				return RF.get_JF();
+				if (string.IsNullOrEmpty(RF.AF))
+				{
+					return RF.JF;
+				}
+				return RF.AF;
 			}
-			return RF.get_AF();
 		}
 
 		public void PFF(YPF alliance)

@@ -34,12 +34,12 @@ namespace A
 		{
 			foreach (string buildingId in baseConfig.Buildings.Keys)
 			{
-				XUF.OA(buildingId, I, "DSA.IA");
+				XUF.OA(buildingId, I);
 			}
 
 			foreach (string slotId in baseConfig.Slots.Keys)
 			{
-				XUF.OA(slotId, Z, "DSA.IA");
+				XUF.OA(slotId, Z);
 			}
 		}
 

@@ -498,7 +498,7 @@ namespace A
 				{
 					return false;
 				}
-				navigator.DYF(null, starsMap: false, navigator.RGF);
+				navigator.DYF(null, false, navigator.RGF);
 				return true;
 			case TutorialStepType.ForgeMenu:
 				if (currentActivity != null)

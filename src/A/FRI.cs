@@ -43,7 +43,8 @@ namespace A
 
         public void JA()
         {
-            if (!Timer.Finished)
+            // Nothing rotates while an offer runs, or when no recurring offer is configured.
+            if (!Timer.Finished || _offers.Count == 0)
             {
                 return;
             }

@@ -4,11 +4,11 @@ using GameLogicSupport.Json;
 namespace A
 {
     /// <summary>
-    /// Completes the finished research of the forge in Slot.
+    /// Completes the finished research of the forge in SlotId.
     /// </summary>
     public sealed class FinishForgeResearchOperation : DNF
     {
-        [Json] public string Slot;
+        [Json] public string SlotId;
 
         public override OperationType OperationType => OperationType.FinishForgeResearch;
     }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace A
 {
-    public sealed class GradientDefinitions : ScriptableObject
+    public sealed class FSA : ScriptableObject
     {
         [SerializeField, UsedImplicitly]
         private Material _materialSource;
@@ -19,13 +19,13 @@ namespace A
 
         private static readonly Dictionary<string, Material> s_materials = new Dictionary<string, Material>();
 
-        private static GradientDefinitions s_resource;
+        private static FSA s_resource;
         /// <summary>
         /// Loaded on first use and reloaded if the cached asset has been destroyed, since a Unity
         /// null check fails for destroyed objects.
         /// </summary>
-        private static GradientDefinitions _Resource =>
-            s_resource ? s_resource : (s_resource = Resources.Load<GradientDefinitions>("GradientDefinitions"));
+        private static FSA _Resource =>
+            s_resource ? s_resource : (s_resource = Resources.Load<FSA>("GradientDefinitions"));
 
         public static Material MaterialSource => _Resource._materialSource;
         public static Shader ShaderSource => MaterialSource.shader;
@@ -69,7 +69,7 @@ namespace A
             var gradient = GetGradient(id);
             if (gradient != null)
             {
-                InitMaterial(gradient, res);
+                HA(gradient, res);
             }
         }
 
@@ -77,7 +77,7 @@ namespace A
         /// The definition must hold at least four colours and four positions; the shader has
         /// exactly four gradient stops.
         /// </summary>
-        public static void InitMaterial(GradientDefinition definition, Material res)
+        public static void HA(GradientDefinition definition, Material res)
         {
             if (!res)
             {

@@ -38,15 +38,15 @@ namespace A
                 : new Sprite();
         }
 
-        public static Sprite MissingGraphics()
+        public static Sprite AA()
         {
-            return Get(IconType.MissingGraphics);
+            return FA(IconType.MissingGraphics);
         }
         
         /// <summary>
-        /// Gets the icon of the specified <see cref="IconType"/>. Returns <see cref="MissingGraphics"/> icon when not found.
+        /// Gets the icon of the specified <see cref="IconType"/>. Returns <see cref="AA"/> icon when not found.
         /// </summary>
-        public static Sprite Get(IconType iconType)
+        public static Sprite FA(IconType iconType)
         {
             // Resources.Load returns null if the asset is absent, so the Find call that follows
             // would then fail.
@@ -56,109 +56,109 @@ namespace A
         }
 
         /// <summary>
-        /// Gets the resource icon by the specified <paramref name="resourceType"/>. Returns <see cref="MissingGraphics"/> icon when not found.
+        /// Gets the resource icon by the specified <paramref name="resourceType"/>. Returns <see cref="AA"/> icon when not found.
         /// </summary>
-        public static Sprite ResourceIcon(ResourceType resourceType)
+        public static Sprite IA(ResourceType resourceType)
         {
             switch (resourceType)
             {
-                case ResourceType.Gems: return Get(IconType.Gems);
-                case ResourceType.Food: return Get(IconType.Food);
-                case ResourceType.Iron: return Get(IconType.Iron);
-                case ResourceType.Recruits: return Get(IconType.Recruits);
-                case ResourceType.PveEnergy: return Get(IconType.PveEnergy);
-                case ResourceType.PvpEnergy: return Get(IconType.PvpEnergy);
-                case ResourceType.Trophies: return Get(IconType.Trophies);
-                case ResourceType.BattleChests: return Get(IconType.BattleChests);
-                case ResourceType.BattleResources: return Get(IconType.BattleResources);
+                case ResourceType.Gems: return FA(IconType.Gems);
+                case ResourceType.Food: return FA(IconType.Food);
+                case ResourceType.Iron: return FA(IconType.Iron);
+                case ResourceType.Recruits: return FA(IconType.Recruits);
+                case ResourceType.PveEnergy: return FA(IconType.PveEnergy);
+                case ResourceType.PvpEnergy: return FA(IconType.PvpEnergy);
+                case ResourceType.Trophies: return FA(IconType.Trophies);
+                case ResourceType.BattleChests: return FA(IconType.BattleChests);
+                case ResourceType.BattleResources: return FA(IconType.BattleResources);
                 // The resource is named Xp but the icon key is XpIcon.
-                case ResourceType.Xp: return Get(IconType.XpIcon);
-                case ResourceType.AllianceEnergy: return Get(IconType.AllianceEnergy);
-                default: return MissingGraphics();
+                case ResourceType.Xp: return FA(IconType.XpIcon);
+                case ResourceType.AllianceEnergy: return FA(IconType.AllianceEnergy);
+                default: return AA();
             }
         }
 
         /// <summary>
-        /// Gets the resource icon by the specified <paramref name="resourceType"/> for resource bar. Returns <see cref="MissingGraphics"/> icon when not found.
+        /// Gets the resource icon by the specified <paramref name="resourceType"/> for resource bar. Returns <see cref="AA"/> icon when not found.
         /// </summary>
-        public static Sprite ResourceIconBar(ResourceType resourceType)
+        public static Sprite JA(ResourceType resourceType)
         {
             switch (resourceType)
             {
                 // Only the three bar resources have bar icons; every other resource falls back to
                 // MissingGraphics.
-                case ResourceType.Food: return Get(IconType.ResourceBarFood);
-                case ResourceType.Iron: return Get(IconType.ResourceBarIron);
-                case ResourceType.Recruits: return Get(IconType.ResourceBarRecruits);
-                default: return MissingGraphics();
+                case ResourceType.Food: return FA(IconType.ResourceBarFood);
+                case ResourceType.Iron: return FA(IconType.ResourceBarIron);
+                case ResourceType.Recruits: return FA(IconType.ResourceBarRecruits);
+                default: return AA();
             }
         }
         
         /// <summary>
-        /// Gets the element icon by the specified <paramref name="elementType"/>. Returns <see cref="MissingGraphics"/> icon when not found.
+        /// Gets the element icon by the specified <paramref name="elementType"/>. Returns <see cref="AA"/> icon when not found.
         /// </summary>
         public static Sprite ElementIcon(ElementType elementType)
         {
             switch (elementType)
             {
-                case ElementType.Blue: return Get(IconType.HeroIconBlue);
-                case ElementType.Green: return Get(IconType.HeroIconGreen);
-                case ElementType.Purple: return Get(IconType.HeroIconPurple);
-                case ElementType.Red: return Get(IconType.HeroIconRed);
-                case ElementType.Yellow: return Get(IconType.HeroIconYellow);
-                default: return MissingGraphics();
+                case ElementType.Blue: return FA(IconType.HeroIconBlue);
+                case ElementType.Green: return FA(IconType.HeroIconGreen);
+                case ElementType.Purple: return FA(IconType.HeroIconPurple);
+                case ElementType.Red: return FA(IconType.HeroIconRed);
+                case ElementType.Yellow: return FA(IconType.HeroIconYellow);
+                default: return AA();
             }
         }
 
         /// <summary>
-        /// Gets the stat icon by the specified <paramref name="stat"/>. Returns <see cref="MissingGraphics"/> icon when not found.
+        /// Gets the stat icon by the specified <paramref name="stat"/>. Returns <see cref="AA"/> icon when not found.
         /// </summary>
-        public static Sprite StatIcon(CharacterStat stat)
+        public static Sprite CA(CharacterStat stat)
         {
             switch (stat)
             {
-                case CharacterStat.Attack: return Get(IconType.StatAttack);
-                case CharacterStat.Defense: return Get(IconType.StatDefence);
-                case CharacterStat.Health: return Get(IconType.StatHealth);
-                case CharacterStat.Critical: return Get(IconType.StatCritical);
-                default: return MissingGraphics();
+                case CharacterStat.Attack: return FA(IconType.StatAttack);
+                case CharacterStat.Defense: return FA(IconType.StatDefence);
+                case CharacterStat.Health: return FA(IconType.StatHealth);
+                case CharacterStat.Critical: return FA(IconType.StatCritical);
+                default: return AA();
             }
         }
 
         /// <summary>
-        /// Gets the <paramref name="stat"/> icon by the specified <see cref="TroopStat"/>. Returns <see cref="MissingGraphics"/> icon when not found.
+        /// Gets the <paramref name="stat"/> icon by the specified <see cref="TroopStat"/>. Returns <see cref="AA"/> icon when not found.
         /// </summary>
-        public static Sprite TroopStatIcon(TroopStat stat)
+        public static Sprite RA(TroopStat stat)
         {
             switch (stat)
             {
                 // Troop multipliers reuse the same stat icons as character stats.
-                case TroopStat.AttackMultiplier: return Get(IconType.StatAttack);
-                case TroopStat.DefenseMultiplier: return Get(IconType.StatDefence);
-                case TroopStat.HealthMultiplier: return Get(IconType.StatHealth);
-                case TroopStat.CriticalIncrement: return Get(IconType.StatCritical);
-                case TroopStat.HealingBonus: return Get(IconType.HealingBonus);
-                case TroopStat.ManaBonus: return Get(IconType.ManaBonus);
-                default: return MissingGraphics();
+                case TroopStat.AttackMultiplier: return FA(IconType.StatAttack);
+                case TroopStat.DefenseMultiplier: return FA(IconType.StatDefence);
+                case TroopStat.HealthMultiplier: return FA(IconType.StatHealth);
+                case TroopStat.CriticalIncrement: return FA(IconType.StatCritical);
+                case TroopStat.HealingBonus: return FA(IconType.HealingBonus);
+                case TroopStat.ManaBonus: return FA(IconType.ManaBonus);
+                default: return AA();
             }
         }
 
         /// <summary>
         /// Gets the hero background icon by the specified <paramref name="elementType"/> and <paramref name="trainer"/>. Returns default/null icon when not found.
         /// </summary>
-        public static Sprite HeroBackground(ElementType elementType, bool trainer = false)
+        public static Sprite HA(ElementType elementType, bool trainer = false)
         {
             // The trainer flag takes precedence over elementType.
             if (trainer)
-                return Get(IconType.HeroBackgroundTrainer);
+                return FA(IconType.HeroBackgroundTrainer);
 
             switch (elementType)
             {
-                case ElementType.Blue: return Get(IconType.HeroBackgroundBlue);
-                case ElementType.Green: return Get(IconType.HeroBackgroundGreen);
-                case ElementType.Purple: return Get(IconType.HeroBackgroundPurple);
-                case ElementType.Red: return Get(IconType.HeroBackgroundRed);
-                case ElementType.Yellow: return Get(IconType.HeroBackgroundYellow);
+                case ElementType.Blue: return FA(IconType.HeroBackgroundBlue);
+                case ElementType.Green: return FA(IconType.HeroBackgroundGreen);
+                case ElementType.Purple: return FA(IconType.HeroBackgroundPurple);
+                case ElementType.Red: return FA(IconType.HeroBackgroundRed);
+                case ElementType.Yellow: return FA(IconType.HeroBackgroundYellow);
                 // Unlike the other lookups, an unknown element returns null rather than
                 // MissingGraphics.
                 default: return null;
@@ -166,17 +166,17 @@ namespace A
         }
 
         /// <summary>
-        /// Gets the mail type icon by the specified <paramref name="mailType"/>. Returns <see cref="MissingGraphics"/> icon when not found.
+        /// Gets the mail type icon by the specified <paramref name="mailType"/>. Returns <see cref="AA"/> icon when not found.
         /// </summary>
-        public static Sprite MailIcon(MailType mailType, bool read = true)
+        public static Sprite GA(MailType mailType, bool read = true)
         {
             switch (mailType)
             {
                 // Only text mail has a read/unread variant; donation mail always uses a single
                 // icon.
-                case MailType.Text: return Get(read ? IconType.MailRead : IconType.MailUnread);
-                case MailType.Donation: return Get(IconType.MailDonation);
-                default: return MissingGraphics();
+                case MailType.Text: return FA(read ? IconType.MailRead : IconType.MailUnread);
+                case MailType.Donation: return FA(IconType.MailDonation);
+                default: return AA();
             }
         }
 
@@ -187,17 +187,17 @@ namespace A
         {
             switch (language)
             {
-                case LanguageType.English: return Get(IconType.LanguageEnglish);
-                case LanguageType.Spanish: return Get(IconType.LanguageSpanish);
-                case LanguageType.German: return Get(IconType.LanguageGerman);
-                case LanguageType.French: return Get(IconType.LanguageFrench);
-                case LanguageType.Italian: return Get(IconType.LanguageItalian);
-                case LanguageType.Portuguese: return Get(IconType.LanguagePortuguese);
-                case LanguageType.Polish: return Get(IconType.LanguagePolish);
-                case LanguageType.Russian: return Get(IconType.LanguageRussian);
-                case LanguageType.Dutch: return Get(IconType.LanguageDutch);
-                case LanguageType.Indonesian: return Get(IconType.LanguageIndonesian);
-                default: return Get(IconType.LanguageUndefined);
+                case LanguageType.English: return FA(IconType.LanguageEnglish);
+                case LanguageType.Spanish: return FA(IconType.LanguageSpanish);
+                case LanguageType.German: return FA(IconType.LanguageGerman);
+                case LanguageType.French: return FA(IconType.LanguageFrench);
+                case LanguageType.Italian: return FA(IconType.LanguageItalian);
+                case LanguageType.Portuguese: return FA(IconType.LanguagePortuguese);
+                case LanguageType.Polish: return FA(IconType.LanguagePolish);
+                case LanguageType.Russian: return FA(IconType.LanguageRussian);
+                case LanguageType.Dutch: return FA(IconType.LanguageDutch);
+                case LanguageType.Indonesian: return FA(IconType.LanguageIndonesian);
+                default: return FA(IconType.LanguageUndefined);
             }
         }
         

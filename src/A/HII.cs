@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using GameLogic.Map;
 using GameLogicSupport.Json;
 using Support;
@@ -49,13 +48,12 @@ namespace A
         /// </summary>
         public List<int> JA(string itemId)
         {
-            List<string> provinceIds = Provinces.Keys.ToList();
             List<int> numbers = new List<int>();
             foreach (YII province in Provinces.Values)
             {
                 if (province.I.Contains(itemId))
                 {
-                    numbers.Add(provinceIds.IndexOf(province.Id) + 1);
+                    numbers.Add(Provinces.GetIndex(province.Id) + 1);
                 }
             }
 

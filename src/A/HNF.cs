@@ -15,12 +15,15 @@ namespace A
     /// </summary>
     public sealed class HNF : WNF
     {
+        [Json] private ProfileState _profileState;
         [Json] private HeroesState _heroesState;
         [Json] private ProgressionState _progressionState;
         [Json] private BPF _baseState;
         [Json] private CVF _battlingLogic;
         [Json] private ShopLogic _shop;
         [Json] private TrainingCamps _trainingCamps;
+        [Json] private InventoryState _inventoryState;
+        [Json] private Forges _forges;
         [Json] private QuestsState _questsState;
         [Json] private PvpState _pvpState;
         [Json] private TutorialsState _tutorialsState;
@@ -46,6 +49,9 @@ namespace A
         /// </summary>
         public long UF => Time - StartTime;
 
+        public ProfileState ProfileState => _profileState;
+        public DJI QA => _profileState;
+
         public HeroesState HeroesState => _heroesState;
         public LMF AF => _heroesState;
 
@@ -60,8 +66,14 @@ namespace A
         public ShopLogic LF => _shop;
         public BEI FF => _shop;
 
+        public Forges Forges => _forges;
+        public KFI MA => _forges;
+
         public TrainingCamps TrainingCamps => _trainingCamps;
         public TRI KF => _trainingCamps;
+
+        public InventoryState InventoryState => _inventoryState;
+        public QFI IF => _inventoryState;
 
         public QuestsState QuestsState => _questsState;
         public TEI EF => _questsState;
@@ -84,12 +96,9 @@ namespace A
         public ONF HF { get; private set; }
         public ONF GF { get; private set; }
 
-        public DJI QA { get; private set; }
-        public QFI IF { get; private set; }
         public ERI NA { get; private set; }
         public EII BA { get; private set; }
         public WII JF { get; private set; }
-        public KFI MA { get; private set; }
 
         /// <summary>
         /// The running event and the running sale, if any.
@@ -123,12 +132,15 @@ namespace A
                 Recruits = config.Base.InitialRecruitsAmount;
                 Trophies = -1;
 
+                _profileState = new ProfileState();
                 _heroesState = new HeroesState();
                 _progressionState = new ProgressionState();
                 _baseState = new BPF();
                 _battlingLogic = new CVF();
                 _shop = new ShopLogic();
+                _forges = new Forges();
                 _trainingCamps = new TrainingCamps();
+                _inventoryState = new InventoryState();
                 _questsState = new QuestsState();
                 _pvpState = new PvpState();
                 _tutorialsState = new TutorialsState();
@@ -139,14 +151,28 @@ namespace A
 
             _battlingLogic.RA(this, isNew);
             _shop.Init(this, isNew);
+            _profileState.Initialize(this, isNew);
             _progressionState.Initialize(this, isNew);
             _heroesState.Initialize(this, isNew);
+            _forges.JA(this, _baseState, isNew);
             _trainingCamps.JA(this, _baseState, isNew);
             _baseState.KF(this, isNew);
+            _inventoryState.Initialize(this, isNew);
             _questsState.Initialize(this, isNew);
             _pvpState.Initialize(isNew);
             _tutorialsState.Initialize(this, isNew);
             _inboxState.Initialize(this, isNew);
+        }
+
+        /// <summary>
+        /// Moves the state to the time: finished buildings complete and the shop's rotations move
+        /// on.
+        /// </summary>
+        public void WI(long time)
+        {
+            Time = time;
+            _baseState.AF();
+            _shop.UpdateRotations();
         }
 
         public void PF(int amount)
@@ -201,6 +227,19 @@ namespace A
         {
             Trophies += amount;
             _events.Add(new EPF(amount, Trophies));
+        }
+
+        /// <summary>
+        /// Item rewards go to the inventory.
+        /// </summary>
+        public void JI(string itemId, int amount)
+        {
+            if (amount == 0)
+            {
+                return;
+            }
+
+            _inventoryState.IA(itemId, amount);
         }
 
         public void NF(int amount)
@@ -266,8 +305,29 @@ namespace A
                 case OperationType.PurchaseProduct:
                     _shop.Purchase((ICI)operation);
                     return OperationResult.Ok;
+                case OperationType.PlayFreeLottery:
+                    _shop.ClaimFreeMagicLottery();
+                    return OperationResult.Ok;
+                case OperationType.ResetPromoTimer:
+                    _shop.RestartLotteryPromotion();
+                    return OperationResult.Ok;
+                case OperationType.MarkRotatingProductsAsSeen:
+                    _shop.AcknowledgeSlotRotations();
+                    return OperationResult.Ok;
                 case OperationType.StartLimitedOffer:
                     _shop.ShowLimitedOffer((CCI)operation);
+                    return OperationResult.Ok;
+                case OperationType.UpdateProfileName:
+                    _profileState.UpdateName((UpdateProfileNameOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.UpdateProfileAvatar:
+                    _profileState.UpdateAvatar((UpdateProfileAvatarOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.BlockPlayer:
+                    _profileState.BlockPlayer((BlockPlayerOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.UnblockPlayer:
+                    _profileState.UnblockPlayer((UnblockPlayerOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.UpdateActiveTutorialStep:
                     _tutorialsState.UA((UpdateActiveTutorialStepOperation)operation);
@@ -328,6 +388,45 @@ namespace A
                     return OperationResult.Ok;
                 case OperationType.ConvertFromAdvancedBuilding:
                     _baseState.XF((XZF)operation);
+                    return OperationResult.Ok;
+                case OperationType.ViewVideoAd:
+                    _baseState.TF();
+                    return OperationResult.Ok;
+                case OperationType.StartForgeResearch:
+                    _forges.StartResearch((StartForgeResearchOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.FinishForgeResearch:
+                    _forges.CompleteResearch((FinishForgeResearchOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.StartForgeCrafting:
+                    _forges.StartCrafting((StartForgeCraftingOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.ChangeForgeCraftingAmount:
+                    _forges.ChangeCraftingAmount((ChangeForgeCraftingAmountOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.SkipForgeTimer:
+                    _forges.SkipTimer((SkipForgeTimerOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.CancelForgeActivity:
+                    _forges.CancelActivity((CancelForgeActivityOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.StartTrainingCampResearch:
+                    _trainingCamps.StartResearch((URI)operation);
+                    return OperationResult.Ok;
+                case OperationType.FinishTrainingCampResearch:
+                    _trainingCamps.CompleteResearch((ORI)operation);
+                    return OperationResult.Ok;
+                case OperationType.StartTrainingCampTraining:
+                    _trainingCamps.StartTraining((XRI)operation);
+                    return OperationResult.Ok;
+                case OperationType.ChangeTrainingCampTrainingAmount:
+                    _trainingCamps.ChangeTrainingAmount((LRI)operation);
+                    return OperationResult.Ok;
+                case OperationType.SkipTrainingCampTimer:
+                    _trainingCamps.SkipTimer((QRI)operation);
+                    return OperationResult.Ok;
+                case OperationType.CancelTrainingCampActivity:
+                    _trainingCamps.CancelTraining((DRI)operation);
                     return OperationResult.Ok;
                 case OperationType.StartQuestLine:
                     _questsState.StartQuestLines((StartQuestLineOperation)operation);

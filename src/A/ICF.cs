@@ -556,7 +556,7 @@ namespace A
 			{
 				// The defeat hint is shown only for campaign losses and can be suppressed by the
 				// caller.
-				if (lastBattleResult.BA != BattleType.Campaign || skipDefeatHint)
+				if (lastBattleResult.BA != BattleType.PvE || skipDefeatHint)
 				{
 					return;
 				}

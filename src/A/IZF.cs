@@ -218,12 +218,13 @@ namespace A
 
         public void BF()
         {
-            BA().SA(OperationResult.Ok, "BuildingState.cs:190");
+            XUF.SA(BA(), OperationResult.Ok, "BuildingState.cs:190");
             // Production stops while upgrading, so what was made is collected first.
             CF(true);
             Config.KA(Level).FA(IA);
             _buildingTimer.XA(Config.AA(Level).Value, Config.FA(Level).Value);
             _buildingAction = BuildingActionType.Upgrading;
+            IA.XI(new CZF(Slot));
         }
 
         public virtual OperationResult KF(bool toAdvanced)
@@ -365,6 +366,51 @@ namespace A
         public void II()
         {
             Level = Config.MaxLevel;
+        }
+
+        /// <summary>
+        /// Pays to finish the running upgrade or conversion at once and applies it.
+        /// </summary>
+        public void MF()
+        {
+            XUF.GA(_buildingTimer.CanSkip, "BuildingState.cs:202");
+            _buildingTimer.NA();
+            // Either job may own the timer, so both are applied.
+            RefreshUpgradeTimer();
+            RefreshConvertTimer();
+        }
+
+        /// <summary>
+        /// One level up, up to the max; a running timer is finished first so it cannot undo the
+        /// change.
+        /// </summary>
+        public void JI()
+        {
+            if (NA)
+            {
+                MF();
+            }
+            if (Level == Config.MaxLevel)
+            {
+                return;
+            }
+            Level = Level + 1;
+        }
+
+        /// <summary>
+        /// One level down, not below 1.
+        /// </summary>
+        public void EI()
+        {
+            if (NA)
+            {
+                MF();
+            }
+            if (Level == 1)
+            {
+                return;
+            }
+            Level = Level - 1;
         }
     }
 }

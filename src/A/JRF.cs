@@ -1,5 +1,6 @@
 #region Using Directives
 
+using System;
 using GameLogic;
 using JetBrains.Annotations;
 using UnityEngine;
@@ -11,6 +12,11 @@ namespace A
   public sealed partial class JRF
   {
 // ReSharper disable RedundantExtendsListEntry
+    static JRF()
+    {
+      GF();
+    }
+
     [NotNullAttribute]
     private static AXF storage = new AXF("user_settings", CreateDefaultSettings());
 
@@ -338,6 +344,36 @@ namespace A
       settingsLocal.CF("old_alliance_message2", oldAllianceMessage2);
 
       SerializedSettings = settingsLocal.BF(false);
+    }
+
+    /// <summary>
+    /// Reads the stored blob into the fields. A key the blob lacks keeps the field's default; a
+    /// missing chat room is reset to the device language's room.
+    /// </summary>
+    private static void GF()
+    {
+      NXF settingsLocal = new NXF(SerializedSettings, -2, false, false);
+
+      audioSfxVolume = settingsLocal.WF("audio_sfx").XA;
+      audioMusicVolume = settingsLocal.WF("audio_music").XA;
+      notificationsPush = settingsLocal.UF("notifications_push", true);
+      playAnonymous = settingsLocal.UF("play_anonymous", false);
+      registrationTime = settingsLocal.WF("registration_time").SA;
+      lastNotificationsPopupTime = settingsLocal.WF("last_notifications_popup_time").SA;
+      lastLimitedOfferPopupTime = settingsLocal.WF("last_limited_offer_popup_time").SA;
+      lastFacebookPopupTime = settingsLocal.WF("last_facebook_popup_time").SA;
+      relocateHintShown = settingsLocal.UF("relocate_hint_shown", false);
+      chatHintShown = settingsLocal.UF("chat_hint_shown", false);
+      LanguageType language;
+      if (Enum.TryParse(settingsLocal.WF("language").HA, out language) && language != LanguageType.Undefined)
+        JQF.VA = language;
+      Enum.TryParse(settingsLocal.WF("hero_sorting").HA, out heroSorting);
+      Enum.TryParse(settingsLocal.WF("troop_sorting").HA, out troopSorting);
+      chatRoom = settingsLocal.WF("chat_room").HA;
+      if (chatRoom == null)
+        ResetChatRoom("chat_room");
+      oldAllianceMessage1 = settingsLocal.WF("old_alliance_message1").SA;
+      oldAllianceMessage2 = settingsLocal.WF("old_alliance_message2").SA;
     }
 
     private static void ResetChatRoom([NotNull] string value)

@@ -1,11 +1,12 @@
 using System.Collections.Generic;
+using GameLogic;
 
 namespace A
 {
     /// <summary>
     /// Rewards granted for a product.
     /// </summary>
-    public sealed class JRI
+    public sealed class JRI : GNF
     {
         /// <summary>The product id.</summary>
         public readonly string DA;
@@ -18,5 +19,7 @@ namespace A
             DA = productId;
             AA = rewards;
         }
+
+        public override GameProgressEventType VA => GameProgressEventType.ShopPackageReceived;
     }
 }

@@ -222,8 +222,8 @@ namespace A
 			this.heroKey = key;
 			// Favourite state is read once here and only written back to the player in OnDisable,
 			// so toggling the star costs nothing until the card closes.
-			this.isFavorite = this.player.get_RXF().get_AF().HA(key);
-			DZF battle = this.gameData.get_PA().Battle;
+			this.isFavorite = this.player.RXF.AF.HA(key);
+			DZF battle = this.gameData.PA.Battle;
 			// The Heroes lookup by heroData.Id has no fallback; a hero id missing from the battle
 			// data fails here before any UI is touched.
 			WMF dbsencharacter = battle.Heroes[heroData.Id];
@@ -235,30 +235,30 @@ namespace A
 			{
 				// AscensionLevel must be set before the next line because the level cap is looked
 				// up per rarity and ascension.
-				heroData.AscensionLevel = this.gameData.get_PA().CharacterLevelUp.Z(dbsencharacter.Rarity);
-				heroData.Level = this.gameData.get_PA().CharacterLevelUp.KA(dbsencharacter.Rarity, heroData.AscensionLevel).MaxLevel;
+				heroData.AscensionLevel = this.gameData.PA.CharacterLevelUp.Z(dbsencharacter.Rarity);
+				heroData.Level = this.gameData.PA.CharacterLevelUp.KA(dbsencharacter.Rarity, heroData.AscensionLevel).MaxLevel;
 			}
 			// The disclaimer row is hidden in preview mode; trainers get a longer disclaimer text
 			// shown at default size, others the small size.
 			this.ZE.transform.parent.gameObject.SetActive(!isPreview);
 			this.ZE.VF(EQF.RA(isTrainer ? "herocard.trainerdisclaimer" : "herocard.disclaimer"));
-			this.ZE.set_DF(isTrainer ? TextSize.Default : TextSize.Small);
+			this.ZE.DF = isTrainer ? TextSize.Default : TextSize.Small;
 			this.EC.gameObject.SetActive(isTrainer);
 			this.IJ.VF(EQF.RA(JQF.JJ(heroData.Id)));
 			this.CJ.VF(EQF.RA(JQF.CJ(dbsencharacter.SpecialId)));
 			JMF dbsspecial = battle.CharacterSpecials[dbsencharacter.SpecialId];
 			// statusEffects stays null when get_I() is false, and the loop further down checks for
 			// that null.
-			List<OAI> statusEffects = (!dbsspecial.get_I()) ? null : battle.EA(dbsspecial.StatusEffects);
+			List<OAI> statusEffects = (!dbsspecial.I) ? null : battle.EA(dbsspecial.StatusEffects);
 			// Attack is computed after the trainer override above, so a trainer's skill numbers
 			// reflect its raised level and ascension.
-			int attack = dbsencharacter.IA(CharacterStat.Attack, heroData, this.gameData.get_PA().CharacterLevelUp);
+			int attack = dbsencharacter.IA(CharacterStat.Attack, heroData, this.gameData.PA.CharacterLevelUp);
 			EMF parameterHandler = new EMF(dbsspecial, statusEffects, heroData.SpecialLevel, attack);
 			string descriptionKey = JQF.RJ(dbsencharacter.SpecialId);
 			this.YJ.MF(descriptionKey, new Func<string, string>(parameterHandler.QA));
 			// The description is resolved a second time only to measure it. Over 160 characters it
 			// drops to the small text size so long skill texts fit.
-			this.YJ.set_DF((JQF.WF(EQF.EA(descriptionKey, new Func<string, string>(parameterHandler.QA))).Length > 160) ? TextSize.Small : TextSize.Default);
+			this.YJ.DF = (JQF.WF(EQF.EA(descriptionKey, new Func<string, string>(parameterHandler.QA))).Length > 160) ? TextSize.Small : TextSize.Default;
 			// Each stat row's parent button opens a tooltip. These handlers are reassigned on
 			// every call rather than added to, so reopening the card does not stack them.
 			this.VJ.transform.parent.GetComponent<XHA>().LF = new Action(this.ShowAttackMultiplierInfo);
@@ -281,18 +281,18 @@ namespace A
 				// indices 0 to 2 are shown and 3 to 4 hidden.
 				this.KE[i].SetActive(i + 1 <= dbsencharacter.Rarity);
 			}
-			this.IE.sprite = this.gameData.get_VA().ZA(dbsencharacter.Element, YVF.SpecialType.None);
-			VWA dbscharacterportraitinfo = this.gameData.get_VA().AA.JA(dbsencharacter.Id);
+			this.IE.sprite = this.gameData.VA.ZA(dbsencharacter.Element, YVF.SpecialType.None);
+			VWA dbscharacterportraitinfo = this.gameData.VA.AA.JA(dbsencharacter.Id);
 			this.JE.sprite = dbscharacterportraitinfo.CA();
 			this.JE.rectTransform.anchoredPosition = dbscharacterportraitinfo.KA;
 			this.JE.rectTransform.localScale = Vector2.one * dbscharacterportraitinfo.AA;
-			INF guild = this.player.get_RXF().get_TF();
+			INF guild = this.player.RXF.TF;
 			// The guild badge shows only outside preview, when the player has a guild and the
 			// hero's origin matches that guild's id.
 			bool isGuildUnit = !isPreview && guild != null && dbsencharacter.Origin == guild.Id;
 			this.JC.SetActive(isGuildUnit);
 			this.CC.SetActive(isGuildUnit);
-			BSA dbselementconfig = this.gameData.get_VA().I.get_Item(dbsencharacter.Element);
+			BSA dbselementconfig = this.gameData.VA.I[dbsencharacter.Element];
 			Color dbselementconfigcolor = dbselementconfig.Z;
 			Color dbselementconfigcolor2 = dbselementconfig.JA;
 			Color dbselementconfigcolor3 = dbselementconfig.EA;
@@ -319,7 +319,7 @@ namespace A
 			this.ZJ.color = dbselementconfigcolor3;
 			this.QE.color = dbselementconfigcolor5;
 			this.YE.color = dbselementconfig.IA;
-			this.WE.sprite = this.gameData.get_VA().get_TA().get_Item(dbsencharacter.SpecialId).I();
+			this.WE.sprite = this.gameData.VA.TA[dbsencharacter.SpecialId].I();
 			this.TE.color = dbselementconfigcolor;
 			this.SE.color = dbselementconfigcolor4;
 			this.JJ.color = ((dbscharacterportraitinfo.JA != new Color(0f, 0f, 0f, 0f)) ? dbscharacterportraitinfo.JA : dbselementconfigcolor4);
@@ -334,29 +334,29 @@ namespace A
 			switch (dbselementconfig.I)
 			{
 			case ElementType.Blue:
-				this.GJ.set_PF(TextColor.HeroCardBlue);
-				this.CJ.set_PF(TextColor.HeroCardBlue);
-				this.RJ.set_PF(TextColor.HeroCardBlue);
+				this.GJ.PF = TextColor.HeroCardBlue;
+				this.CJ.PF = TextColor.HeroCardBlue;
+				this.RJ.PF = TextColor.HeroCardBlue;
 				break;
 			case ElementType.Green:
-				this.GJ.set_PF(TextColor.HeroCardGreen);
-				this.CJ.set_PF(TextColor.HeroCardGreen);
-				this.RJ.set_PF(TextColor.HeroCardGreen);
+				this.GJ.PF = TextColor.HeroCardGreen;
+				this.CJ.PF = TextColor.HeroCardGreen;
+				this.RJ.PF = TextColor.HeroCardGreen;
 				break;
 			case ElementType.Red:
-				this.GJ.set_PF(TextColor.HeroCardRed);
-				this.CJ.set_PF(TextColor.HeroCardRed);
-				this.RJ.set_PF(TextColor.HeroCardRed);
+				this.GJ.PF = TextColor.HeroCardRed;
+				this.CJ.PF = TextColor.HeroCardRed;
+				this.RJ.PF = TextColor.HeroCardRed;
 				break;
 			case ElementType.Purple:
-				this.GJ.set_PF(TextColor.HeroCardPurple);
-				this.CJ.set_PF(TextColor.HeroCardPurple);
-				this.RJ.set_PF(TextColor.HeroCardPurple);
+				this.GJ.PF = TextColor.HeroCardPurple;
+				this.CJ.PF = TextColor.HeroCardPurple;
+				this.RJ.PF = TextColor.HeroCardPurple;
 				break;
 			case ElementType.Yellow:
-				this.GJ.set_PF(TextColor.HeroCardYellow);
-				this.CJ.set_PF(TextColor.HeroCardYellow);
-				this.RJ.set_PF(TextColor.HeroCardYellow);
+				this.GJ.PF = TextColor.HeroCardYellow;
+				this.CJ.PF = TextColor.HeroCardYellow;
+				this.RJ.PF = TextColor.HeroCardYellow;
 				break;
 			}
 			// Each custom button is instantiated under DE at a fixed 340 by 400 size. A button
@@ -367,8 +367,8 @@ namespace A
 				dbsherorowdata.IIF(dbscustombuttoninfo.Contents);
 				dbsherorowdata.LF = (dbscustombuttoninfo.OnClick ?? new Action(this.CloseDialog));
 				dbsherorowdata.transform.SetParent(this.DE, false);
-				dbsherorowdata.set_HIF(340);
-				dbsherorowdata.set_GIF(400);
+				dbsherorowdata.HIF = 340;
+				dbsherorowdata.GIF = 400;
 				this.JFF(dbsherorowdata, false);
 			}
 		}
@@ -380,7 +380,7 @@ namespace A
 			{
 				return;
 			}
-			bool flag = this.player.get_RXF().get_AF().HA(this.heroKey);
+			bool flag = this.player.RXF.AF.HA(this.heroKey);
 			if (flag != this.isFavorite)
 			{
 				// The UI refresh after PIF lets other views pick up the changed favourite.
@@ -396,7 +396,7 @@ namespace A
 		public override void GMA()
 		{
 			this.RefreshStats();
-			this.PE.gameObject.SetActive(this.CF.get_OF());
+			this.PE.gameObject.SetActive(this.CF.OF);
 			this.PE.LF = this.CF.WA;
 			this.AC.LF = new Action(this.ToggleFavorite);
 		}
@@ -420,7 +420,7 @@ namespace A
 			KYA icon = Object.Instantiate<KYA>(this.VE, this.BE);
 			// The icon's tooltip uses an empty title and a shared major-debuff description rather
 			// than anything specific to the effect.
-			icon.BJF(this.gameData.get_VA().get_XA().get_Item(statusEffectId).I(), () => this.ui.QHF(EQF.RA(string.Empty), EQF.RA(descriptionKey), icon.get_ZFF(), 0, TextAnchor.MiddleCenter, GGA.VerticalPosition.Auto, null));
+			icon.BJF(this.gameData.VA.XA[statusEffectId].I(), () => this.ui.QHF(EQF.RA(string.Empty), EQF.RA(descriptionKey), icon.ZFF, 0, TextAnchor.MiddleCenter, GGA.VerticalPosition.Auto, null));
 		}
 
 		private void UpdateFavoriteIcon()
@@ -438,10 +438,10 @@ namespace A
 
 		private void RefreshStats()
 		{
-			WMF dbsencharacter = this.gameData.get_PA().Battle.Heroes[this.hero.Id];
-			AMF dbscharacterlevelupconfig = this.gameData.get_PA().CharacterLevelUp;
+			WMF dbsencharacter = this.gameData.PA.Battle.Heroes[this.hero.Id];
+			AMF dbscharacterlevelupconfig = this.gameData.PA.CharacterLevelUp;
 			IMF dbscharacterleveluprarityconfig = dbscharacterlevelupconfig.KA(dbsencharacter.Rarity, this.hero.AscensionLevel);
-			JMF dbsspecial = this.gameData.get_PA().Battle.CharacterSpecials[dbsencharacter.SpecialId];
+			JMF dbsspecial = this.gameData.PA.Battle.CharacterSpecials[dbsencharacter.SpecialId];
 			this.RJ.KI(string.Format("{0}/{1}", this.hero.SpecialLevel, dbsspecial.MaxLevel));
 			this.HJ.KI(this.hero.SpecialLevel.ToString());
 			switch (dbsencharacter.ManaSpeed)
@@ -485,9 +485,9 @@ namespace A
 			this.DJ.KI(health.ToString("D"));
 			this.NJ.KI(attack.ToString("D"));
 			this.PJ.KI(defense.ToString("D"));
-			this.MJ.KI(this.gameData.get_PA().Battle.CA(this.hero).ToString("D"));
+			this.MJ.KI(this.gameData.PA.Battle.CA(this.hero).ToString("D"));
 			int maxAscensionLevel = dbscharacterlevelupconfig.Z(dbsencharacter.Rarity);
-			this.AE.set_WA(maxAscensionLevel);
+			this.AE.WA = maxAscensionLevel;
 			for (int i = 0; i < this.FE.Count; i++)
 			{
 				// Ascension markers fill in the same left-to-right way as the rarity stars.
@@ -512,12 +512,12 @@ namespace A
 		public void OMA()
 		{
 			// With no active tutorial step, any leftover pointer is cleared through AWF.
-			if (this.tutorial.get_PFJ() == null)
+			if (this.tutorial.PFJ == null)
 			{
 				this.ui.AWF();
 				return;
 			}
-			string stepId = this.tutorial.get_PFJ().Id;
+			string stepId = this.tutorial.PFJ.Id;
 			switch (stepId)
 			{
 			case "training_collect_finalize":
@@ -526,14 +526,14 @@ namespace A
 				// For this step WA[0]'s own click handler is removed, so the tap only advances the
 				// tutorial.
 				dbsherodetailcontentbutton.LF = null;
-				this.ui.BSF(dbsherodetailcontentbutton.get_ZFF(), new Action(this.OnTutorialTargetClicked), ArrowPosition.Up, EQF.RA(JQF.PJ(stepId)), TextAnchor.MiddleCenter, true, false);
+				this.ui.BSF(dbsherodetailcontentbutton.ZFF, new Action(this.OnTutorialTargetClicked), ArrowPosition.Up, EQF.RA(JQF.PJ(stepId)), TextAnchor.MiddleCenter, true, false);
 				break;
 			}
 			case "open_levelup":
-				this.ui.BSF(this.WA[0].get_ZFF(), new Action(this.OnTutorialTargetClicked), ArrowPosition.Up, null, TextAnchor.MiddleCenter, true, false);
+				this.ui.BSF(this.WA[0].ZFF, new Action(this.OnTutorialTargetClicked), ArrowPosition.Up, null, TextAnchor.MiddleCenter, true, false);
 				break;
 			case "open_upgrade":
-				this.ui.BSF(this.WA[1].get_ZFF(), new Action(this.OnTutorialTargetClicked), ArrowPosition.Up, null, TextAnchor.MiddleCenter, true, false);
+				this.ui.BSF(this.WA[1].ZFF, new Action(this.OnTutorialTargetClicked), ArrowPosition.Up, null, TextAnchor.MiddleCenter, true, false);
 				break;
 			}
 		}

@@ -143,7 +143,7 @@ namespace A {
             // The check is repeated on every tap, because state may have changed since the grid
             // was built.
             var result = model.XAI(recipe.Id, buildingId);
-            if (result == OperationResult.AllGood) {
+            if (result == OperationResult.Ok) {
                 controller.MLF(recipe.Id, buildingId, delegate { model.ZNF(); });
                 return;
             }
@@ -155,7 +155,7 @@ namespace A {
 
         private void RevertRecipe(MPF recipe) {
             var result = model.LAI(buildingId);
-            if (result == OperationResult.AllGood) {
+            if (result == OperationResult.Ok) {
                 model.ZNF();
                 controller.KQF(buildingId);
             }

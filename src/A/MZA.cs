@@ -71,14 +71,14 @@ namespace A
                 // amount, like "x 3" for amount 3, and turns ZI on.
                 case DialogType.ForgeResearchDone:
                     this.KS.VF(EQF.RA(JQF.KJ(itemKey)));
-                    this.AIA.sprite = client.get_MA().I[itemKey].I();
+                    this.AIA.sprite = client.MA.I[itemKey].I();
                     this.KIA.VF(EQF.RA("forge.researchachieved.label"));
                     this.MFA.gameObject.SetActive(false);
                     this.ZI.SetActive(false);
                     break;
                 case DialogType.CraftingDone:
                     this.KS.VF(EQF.RA(JQF.KJ(itemKey)));
-                    this.AIA.sprite = client.get_MA().I[itemKey].I();
+                    this.AIA.sprite = client.MA.I[itemKey].I();
                     this.KIA.VF(EQF.RA("forge.crafteditem.label"));
                     this.MFA.KI("x " + amount);
                     this.ZI.SetActive(true);
@@ -87,7 +87,7 @@ namespace A
                     // Training research takes its name from GJ and its sprite from get_EF(); forge
                     // items use KJ and get_MA().
                     this.KS.VF(EQF.RA(JQF.GJ(itemKey)));
-                    this.AIA.sprite = client.get_EF().I[itemKey].I();
+                    this.AIA.sprite = client.EF.I[itemKey].I();
                     this.KIA.VF(EQF.RA("forge.researchachieved.label"));
                     this.MFA.gameObject.SetActive(false);
                     this.ZI.SetActive(false);
@@ -98,13 +98,13 @@ namespace A
         public void OMA()
         {
             // With no current step, the callout is cleared and no arrow is shown.
-            if (this.RC.get_PFJ() == null)
+            if (this.RC.PFJ == null)
             {
                 this.FA.AWF();
                 return;
             }
 
-            var stepId = this.RC.get_PFJ().Id;
+            var stepId = this.RC.PFJ.Id;
             switch (stepId)
             {
                 case "forge_collect":

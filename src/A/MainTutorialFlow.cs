@@ -167,9 +167,9 @@ namespace A {
           break;
         case GameLogic.OperationType.UpgradeBuilding:
           var d = _config.Map.Levels[0].I;
-          // Only the stronghold upgrade counts, and only while LevelId.FA holds for the current
+          // Only the stronghold upgrade counts, and only while LevelId.EqualsImpl holds for the current
           // level against the first map level.
-          if (((YZF)a).Slot == "stronghold" && LevelId.FA(_state.BA.CurrentLevelId, d)) {
+          if (((YZF)a).Slot == "stronghold" && LevelId.EqualsImpl(_state.BA.CurrentLevelId, d)) {
             _state.QI(_state.BA.CurrentLevelId);
           }
           break;

@@ -129,7 +129,7 @@ namespace A {
             var p2 = Mathf.Min(points.Count - 1, index + 1);
             var p3 = Mathf.Min(points.Count  - 1, index + 2);
 
-            return MathMx.CatmullRom(points[p0], points[p1], points[p2], points[p3], t - index);
+            return BXF.CatmullRom(points[p0], points[p1], points[p2], points[p3], t - index);
         }
 
 

@@ -97,9 +97,9 @@ namespace A
 
         private void RefreshXpBar()
         {
-            TMF ownedHero = trainingContext.NNF.AF.YA(trainingContext.OwnedHeroId);
-            WMF hero = trainingContext.MPA.PA.Battle.Heroes[ownedHero.Id];
-            IMF levelTable = trainingContext.MPA.PA.CharacterLevelUp.KA(hero.Rarity, ownedHero.AscensionLevel);
+            TMF ownedHero = trainingContext.get_NNF().AF.YA(trainingContext.OwnedHeroId);
+            WMF hero = trainingContext.get_MPA().PA.Battle.Heroes[ownedHero.Id];
+            IMF levelTable = trainingContext.get_MPA().PA.CharacterLevelUp.KA(hero.Rarity, ownedHero.AscensionLevel);
             Dictionary<int, int> xpByLevel = new Dictionary<int, int>();
             // Holds requirements only from the current level up to the table's maximum, inclusive.
             for (int level = ownedHero.Level; level <= levelTable.MaxLevel; level++)
@@ -126,20 +126,20 @@ namespace A
         public void ZA()
         {
             Z.UMA(false);
-            TMF ownedHero = trainingContext.NNF.AF.YA(trainingContext.OwnedHeroId);
-            WMF hero = trainingContext.MPA.PA.Battle.Heroes[ownedHero.Id];
+            TMF ownedHero = trainingContext.get_NNF().AF.YA(trainingContext.OwnedHeroId);
+            WMF hero = trainingContext.get_MPA().PA.Battle.Heroes[ownedHero.Id];
             EA.CJF = ownedHero;
             EA.GJF = false;
-            AMF levelUp = trainingContext.MPA.PA.CharacterLevelUp;
+            AMF levelUp = trainingContext.get_MPA().PA.CharacterLevelUp;
             // Same start and end level, so no gain is previewed yet.
             JA.RA(hero, levelUp, ownedHero.Level, ownedHero.Level, ownedHero.AscensionLevel, ownedHero.AscensionLevel, false);
-            BSA elementStyle = trainingContext.MPA.VA.I[hero.Element];
+            BSA elementStyle = trainingContext.get_MPA().VA.I[hero.Element];
             SA.color = elementStyle.JA;
             SA.color = new Color(SA.color.r, SA.color.g, SA.color.b, 0.75f);
-            YA.GetComponent<Image>().sprite = trainingContext.MPA.VA.TA[hero.SpecialId].I();
+            YA.GetComponent<Image>().sprite = trainingContext.get_MPA().VA.TA[hero.SpecialId].I();
             GA.KI(ownedHero.SpecialLevel.ToString());
             HA.VF(EQF.RA(JQF.CJ(hero.SpecialId)));
-            if (ownedHero.SpecialLevel < trainingContext.MPA.PA.Battle.CharacterSpecials[hero.SpecialId].MaxLevel)
+            if (ownedHero.SpecialLevel < trainingContext.get_MPA().PA.Battle.CharacterSpecials[hero.SpecialId].MaxLevel)
             {
                 RA.VF("herolevelup.special.chance", 0);
             }
@@ -174,14 +174,14 @@ namespace A
             selectedHeroIds.Clear();
             VA();
             // The hero being trained is left out so it cannot be chosen to train itself.
-            List<UMF> candidates = trainingContext.NNF.AF.OwnedIdToHeroDefinitions.Values.Where(IsNotTrainedHero).ToList();
+            List<UMF> candidates = trainingContext.get_NNF().AF.OwnedIdToHeroDefinitions.Values.Where(IsNotTrainedHero).ToList();
             candidates.Sort(KA.AEF);
             List<KeyValuePair<string, EJF>> entries = new List<KeyValuePair<string, EJF>>();
             foreach (UMF candidate in candidates)
             {
                 // Heroes in any team, or locked, are listed but get FA false.
-                bool inTeam = trainingContext.NNF.AF.Teams.Any(team => team.TeamMembers.Any(member => member.OwnedHeroId == candidate.Key));
-                bool locked = trainingContext.NNF.AF.HA(candidate.Key);
+                bool inTeam = trainingContext.get_NNF().AF.Teams.Any(team => team.TeamMembers.Any(member => member.OwnedHeroId == candidate.Key));
+                bool locked = trainingContext.get_NNF().AF.HA(candidate.Key);
                 entries.Add(new KeyValuePair<string, EJF>(candidate.Key, new EJF
                 {
                     Prefab = IA,
@@ -197,11 +197,11 @@ namespace A
                     {
                         // Everything is read again on each click rather than captured, so the
                         // preview tracks the hero's current state.
-                        TMF trainedHero = trainingContext.NNF.AF.YA(trainingContext.OwnedHeroId);
-                        WMF hero = trainingContext.MPA.PA.Battle.Heroes[trainedHero.Id];
-                        AMF levelUp = trainingContext.MPA.PA.CharacterLevelUp;
+                        TMF trainedHero = trainingContext.get_NNF().AF.YA(trainingContext.OwnedHeroId);
+                        WMF hero = trainingContext.get_MPA().PA.Battle.Heroes[trainedHero.Id];
+                        AMF levelUp = trainingContext.get_MPA().PA.CharacterLevelUp;
                         IMF levelTable = levelUp.KA(hero.Rarity, trainedHero.AscensionLevel);
-                        bool specialMaxed = trainedHero.SpecialLevel >= trainingContext.MPA.PA.Battle.CharacterSpecials[hero.SpecialId].MaxLevel;
+                        bool specialMaxed = trainedHero.SpecialLevel >= trainingContext.get_MPA().PA.Battle.CharacterSpecials[hero.SpecialId].MaxLevel;
                         SQF<EJF, JJF> listEntry = heroList.HA(heroId);
                         EJF entryData = listEntry.Z;
                         if (selectedHeroIds.Contains(heroId))
@@ -244,7 +244,7 @@ namespace A
                         WA.NFF(ResourceType.Food, selectedCount * costPerHero, true, false);
                         if (selectedCount > 0)
                         {
-                            int totalXp = trainingContext.NNF.AF.OA(hero, selectedHeroIds);
+                            int totalXp = trainingContext.get_NNF().AF.OA(hero, selectedHeroIds);
                             int remainingXp;
                             int effectiveXp;
                             int levels = trainingContext.BXI(trainedHero, levelTable, totalXp, out remainingXp, out effectiveXp);
@@ -261,7 +261,7 @@ namespace A
                         {
                             // UA's result is integer-divided by 10 before display, so 57 shows as
                             // 5.
-                            RA.VF("herolevelup.special.chance", trainingContext.NNF.AF.UA(hero, selectedHeroIds) / 10);
+                            RA.VF("herolevelup.special.chance", trainingContext.get_NNF().AF.UA(hero, selectedHeroIds) / 10);
                         }
                     }
                 }));

@@ -32,7 +32,7 @@ namespace A {
     }
 
     public WNF get_NNF() {
-      return this.playerService.get_RXF();
+      return this.playerService.RXF;
     }
 
     public OWA get_MPA() {
@@ -73,7 +73,7 @@ namespace A {
     /// not closed.
     /// </summary>
     public override bool DMA() {
-      if (IG.get_DA()) {
+      if (IG.DA) {
         IG.NA();
         return true;
       }
@@ -81,21 +81,21 @@ namespace A {
     }
 
     public void OMA() {
-      if (tutorial.get_PFJ() == null) {
+      if (tutorial.PFJ == null) {
         WW.AWF();
         return;
       }
-      string text = tutorial.get_PFJ().Id;
+      string text = tutorial.PFJ.Id;
       switch (text) {
         case "collect":
           // While get_DA() holds, the collect arrow is not placed.
-          if (IG.get_DA()) {
+          if (IG.DA) {
             return;
           }
           // The button's own handler is cleared so that only the tutorial callback acts on the
           // tap.
-          IG.get_QA().LF = null;
-          WW.BSF(this.IG.get_QA().get_ZFF(), () => {
+          IG.QA.LF = null;
+          WW.BSF(this.IG.QA.ZFF, () => {
             OnCollectTutorialTapped();
           }, ArrowPosition.Right, null, TextAnchor.MiddleCenter, true, false);
           return;

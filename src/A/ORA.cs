@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace A
@@ -11,6 +12,11 @@ namespace A
         public abstract string TrackingId { get; }
 
         public abstract LHA Frame { get; }
+
+        /// <summary>
+        /// The buttons the dialog frame made for this content, in order.
+        /// </summary>
+        public readonly List<XHA> WA = new List<XHA>();
 
         public virtual bool HMA
         {

@@ -4,12 +4,11 @@ using UnityEngine;
 namespace A
 {
 	/// <summary>
-	/// Dialog frame: a screen that shows a dialog's content with a title and a row of buttons. A
+	/// Dialog screen: shows a dialog's content in its frame with a title and a row of buttons. A
 	/// button with no action of its own closes the dialog.
 	/// </summary>
 	public sealed class PXA : XTA
 	{
-		[SerializeField, UsedImplicitly] private AYA title;
 		[SerializeField, UsedImplicitly] private RectTransform contentRoot;
 		[SerializeField, UsedImplicitly] private RectTransform buttonRow;
 		[SerializeField, UsedImplicitly] private ZHA buttonTemplate;
@@ -20,6 +19,11 @@ namespace A
 		public override string LA
 		{
 			get { return content != null ? "Dialog" + content.TrackingId : "Dialog"; }
+		}
+
+		public override bool HMA
+		{
+			get { return content != null && content.HMA; }
 		}
 
 		public override GameObject XMA
@@ -50,9 +54,14 @@ namespace A
 
 			content.transform.SetParent(contentRoot != null ? contentRoot : transform, false);
 
-			if (this.title != null)
+			// The content's frame shows the title, and a close button unless the dialog waits
+			// for a decision; contents may set their own close action when they are shown.
+			LHA frame = content.Frame;
+			if (frame != null)
 			{
-				this.title.VF(title);
+				frame.UF = title;
+				frame.OF = type != DialogType.DecisionNeeded;
+				frame.WA = Close;
 			}
 
 			if (buttonTemplate != null)
@@ -65,6 +74,7 @@ namespace A
 					button.WIF = data.ButtonStyle;
 					System.Action onClick = data.OnClick;
 					button.LF = onClick ?? Close;
+					content.WA.Add(button);
 				}
 			}
 
@@ -74,6 +84,12 @@ namespace A
 		public override void GMA()
 		{
 			gameObject.SetActive(true);
+			content.GMA();
+		}
+
+		public override void YMA()
+		{
+			content.YMA();
 		}
 
 		public override void QMA()

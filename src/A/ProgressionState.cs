@@ -88,7 +88,7 @@ namespace A
             }
         }
 
-        public void ExpandHeroRosterCap(int amount)
+        public void YA(int amount)
         {
             HeroRosterCapExpansion += amount;
         }

@@ -18,8 +18,8 @@ namespace A
 		/// </summary>
 		public void KA(VSA assets, XAI trait)
 		{
-			this.traitIcon.sprite = assets.get_XA().get_Item(trait.get_CF()).I();
-			this.traitDescription.VF(EQF.EA(JQF.EE(trait.get_HF()), new System.Func<string, string>(trait.UA)));
+			this.traitIcon.sprite = assets.XA[trait.CF].I();
+			this.traitDescription.VF(EQF.EA(JQF.EE(trait.HF), new System.Func<string, string>(trait.UA)));
 		}
 	}
 }

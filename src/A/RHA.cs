@@ -18,7 +18,7 @@ namespace A
         public int UnitSkipCost { get; private set; }
         public int TotalAmount { get; private set; }
 
-        public long EndTime
+        public long TA
         {
             get { return StartTime + FullDuration; }
         }
@@ -26,10 +26,10 @@ namespace A
         public long FullDuration { get; private set; }
         public int FullSkipCost { get; private set; }
 
-        public long RemainingTime
+        public long UA
         {
             // Clamped at zero, so the value never goes negative once EndTime has passed.
-            get { return System.Math.Max(EndTime - _Environment.Time, 0L); }
+            get { return System.Math.Max(TA - _Environment.Time, 0L); }
         }
 
         public int CurrentSkipCost { get; private set; }

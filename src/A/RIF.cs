@@ -37,14 +37,14 @@ namespace A {
       // With parseColor the difference stays visible and is coloured by direction. Without it, the
       // difference is hidden unless the stat strictly increased.
       if (parseColor) {
-        this.KA.set_PF(hp2 > hp1 ? TextColor.NUMBER_POSITIVE : TextColor.HEALTH_REMAINING);
+        this.KA.PF = hp2 > hp1 ? TextColor.NUMBER_POSITIVE : TextColor.HEALTH_REMAINING;
       } else {
         this.KA.gameObject.SetActive(hp2 > hp1);
       }
 
       // The "to" value is highlighted only on a strict increase. Equal or lower values use the
       // normal colour.
-      this.Z.set_PF(hp2 > hp1 ? TextColor.NUMBER_INCREASED : TextColor.NUMBER_NORMAL);
+      this.Z.PF = hp2 > hp1 ? TextColor.NUMBER_INCREASED : TextColor.NUMBER_NORMAL;
 
       int attack1 = hero.JA(CharacterStat.Attack, levelFrom, ascensionFrom, levelup);
       int attack2 = hero.JA(CharacterStat.Attack, levelTo, ascensionTo, levelup);
@@ -52,12 +52,12 @@ namespace A {
       this.FA.KI(attack2.ToString("D"));
       this.IA.KI(JQF.LI(attack2 - attack1, false));
       if (parseColor) {
-        this.IA.set_PF(attack2 > attack1 ? TextColor.NUMBER_POSITIVE : TextColor.HEALTH_REMAINING);
+        this.IA.PF = attack2 > attack1 ? TextColor.NUMBER_POSITIVE : TextColor.HEALTH_REMAINING;
       } else {
         this.IA.gameObject.SetActive(attack2 > attack1);
       }
 
-      this.FA.set_PF(attack2 > attack1 ? TextColor.NUMBER_INCREASED : TextColor.NUMBER_NORMAL);
+      this.FA.PF = attack2 > attack1 ? TextColor.NUMBER_INCREASED : TextColor.NUMBER_NORMAL;
 
       int defense1 = hero.JA(CharacterStat.Defense, levelFrom, ascensionFrom, levelup);
       int defense2 = hero.JA(CharacterStat.Defense, levelTo, ascensionTo, levelup);
@@ -65,11 +65,11 @@ namespace A {
       this.EA.KI(defense2.ToString("D"));
       this.CA.KI(JQF.LI(defense2 - defense1, false));
       if (parseColor) {
-        this.CA.set_PF(defense2 > defense1 ? TextColor.NUMBER_POSITIVE : TextColor.HEALTH_REMAINING);
+        this.CA.PF = defense2 > defense1 ? TextColor.NUMBER_POSITIVE : TextColor.HEALTH_REMAINING;
       } else {
         this.CA.gameObject.SetActive(defense2 > defense1);
       }
-      this.EA.set_PF(defense2 > defense1 ? TextColor.NUMBER_INCREASED : TextColor.NUMBER_NORMAL);
+      this.EA.PF = defense2 > defense1 ? TextColor.NUMBER_INCREASED : TextColor.NUMBER_NORMAL;
     }
   }
 }

@@ -30,5 +30,18 @@ namespace A
         /// Set when the map or quest config is loaded.
         /// </summary>
         public LevelId I;
+
+        /// <summary>
+        /// Place of the level in the map's level list.
+        /// </summary>
+        public int Z;
+
+        /// <summary>
+        /// An outpost: a campaign level fought against another player's team.
+        /// </summary>
+        public bool KA
+        {
+            get { return IsCampaignPvE; }
+        }
     }
 }

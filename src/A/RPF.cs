@@ -1,11 +1,12 @@
 using System.Collections.Generic;
+using GameLogic;
 
 namespace A
 {
     /// <summary>
     /// A mystic vision has been completed; its rewards were given.
     /// </summary>
-    public sealed class RPF
+    public sealed class RPF : GNF
     {
         /// <summary>The rewards.</summary>
         public readonly List<XCI> AA;
@@ -14,5 +15,7 @@ namespace A
         {
             AA = rewards;
         }
+
+        public override GameProgressEventType VA => GameProgressEventType.VideoAdsRewardsReceived;
     }
 }

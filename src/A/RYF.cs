@@ -297,8 +297,8 @@ namespace A
 			item.transform.SetParent(bottomRow ? OA : UA);
 			item.transform.localScale = Vector3.one;
 			item.name = itemAndCost.Id;
-			item.UA = true;
-			item.OA = bottomRow;
+			item.set_UA(true);
+			item.set_OA(bottomRow);
 			item.XA(itemAndCost, shopState, contracts);
 		}
 	}

@@ -81,7 +81,7 @@ namespace A
             // The refill offer only appears when energy is below 1 and a PvpEnergy refill is on
             // sale.
             this.KA.SetActive(!busy && this.controller.NNF.RF.AA() < 1
-                                 && this.controller.NNF.IF.KA(Shop.RefillType.PvpEnergy) != null);
+                                 && this.controller.NNF.IF.KA(GameLogic.Shop.RefillType.PvpEnergy) != null);
         }
 
         /// <summary>
@@ -203,7 +203,7 @@ namespace A
 
             // An attack costs exactly 1 PvpEnergy, matching the "1" label below.
             bool hasEnergy = this.controller.NNF.RF.AA() >= 1;
-            this.KA.SetActive(!hasEnergy && this.controller.NNF.IF.KA(Shop.RefillType.PvpEnergy) != null);
+            this.KA.SetActive(!hasEnergy && this.controller.NNF.IF.KA(GameLogic.Shop.RefillType.PvpEnergy) != null);
             this.Z.IIF("raids.attack", HHA.IA(ResourceType.PvpEnergy), hasEnergy ? TextColor.Green : TextColor.Red, CQF.Z("1"));
         }
 

@@ -1,4 +1,5 @@
 using GameLogic.Battle;
+using AnimationSupport;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Sprites;
@@ -108,7 +109,7 @@ namespace A
 			this.target = tracker;
 			this.poolPrefab = prefab;
 			this.targetSessionId = tracker.UniqueSessionId;
-			base.GetComponent<JSA>().set_JA("Element" + element);
+			base.GetComponent<JSA>().JA = "Element" + element;
 			MQF.JA(this, 0f);
 			base.transform.position = position;
 			// lifetime above 1 counts down in seconds as hold time, and the last unit counts down

@@ -33,6 +33,27 @@ public sealed class SDA : ORA
         }
     }
 
+    /// <summary>
+    /// Shows the alliance. The join button appears only with an action to join an open alliance,
+    /// the request button only with an action to ask an invite-only one.
+    /// </summary>
+    public void PFF(YPF alliance, Action join, Action requestJoin)
+    {
+        this.CZ.sprite = this.gameData.CF.Z(alliance.SymbolId);
+        this.ZP.KI(alliance.Name);
+        this.PZ.KI(alliance.Description);
+        this.RZ.VF("alliance.leader", alliance.LeaderName);
+        this.NP.KI(alliance.MembersCount.ToString("D") + "/" + this.gameData.PA.Alliance.MaxMembers.ToString("D"));
+        this.SP.KI(alliance.Trophies.ToString("D"));
+        this.ZZ.KI(alliance.TrophyRequirement.ToString("D"));
+        this.UZ.VF(EQF.RA(JQF.NI(alliance.Type)));
+        this.BZ.LF = join;
+        this.BZ.gameObject.SetActive(join != null);
+        this.OZ.LF = requestJoin;
+        this.OZ.gameObject.SetActive(requestJoin != null);
+        this.UVF();
+    }
+
     public void TVF(List<SPF> symbols, Action<string> onSelected)
     {
         this.VZ.EVF(symbols, onSelected);

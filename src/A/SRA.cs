@@ -43,7 +43,21 @@ namespace A
 			get { return purchaseInProgress; }
 		}
 
+		/// <summary>
+		/// The store is set up once the game config is there, and again whenever it changes.
+		/// </summary>
 		protected override void Initialize()
+		{
+			gameData.XA += OnConfigUpdated;
+			if (gameData.LA != null)
+			{
+				OnConfigUpdated();
+			}
+
+			base.Initialize();
+		}
+
+		private void OnConfigUpdated()
 		{
 			ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
 			foreach (OCI product in gameData.PA.Shop.Products.Values)
@@ -60,7 +74,6 @@ namespace A
 			}
 
 			UnityPurchasing.Initialize(this, builder);
-			base.Initialize();
 		}
 
 		/// <summary>

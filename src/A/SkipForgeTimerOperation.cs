@@ -4,11 +4,11 @@ using GameLogicSupport.Json;
 namespace A
 {
     /// <summary>
-    /// Pays to finish the running activity of the forge in Slot at once.
+    /// Pays to finish the running activity of the forge in SlotId at once.
     /// </summary>
     public sealed class SkipForgeTimerOperation : DNF
     {
-        [Json] public string Slot;
+        [Json] public string SlotId;
 
         public override OperationType OperationType => OperationType.SkipForgeTimer;
     }

@@ -161,7 +161,7 @@ namespace A
 		{
 			// Redraws the button only when the discount flag flips, so the sprite and label work
 			// runs once per change, not every frame.
-			if (IsMagicLottery && freeDiscountPurchased != userSummoning.LA)
+			if (IsMagicLottery && freeDiscountPurchased != userSummoning.FreeMagicLotteryAvailable)
 			{
 				MF();
 			}
@@ -181,7 +181,7 @@ namespace A
 			gameController = controller;
 			
 			// Captured once here, so the timer shown stays the one current at bind time.
-			freeDiscountTimer = userSummoning.XA;
+			freeDiscountTimer = userSummoning.FreeMagicLotteryCountdown;
 			
 			var id = item.Id;
 			// An associated event swaps the plain title and featured text for the event header and
@@ -207,7 +207,7 @@ namespace A
 			JA.SetActive(hasAssociatedEvent);
 			AA.VF(EQF.RA(isFeaturedLottery ? "lottery.description.featured" : string.Empty));
 			
-			GA.NFF(ResourceType.Gems, userSummoning.DA(item.AA), false, false);
+			GA.NFF(ResourceType.Gems, userSummoning.GetGemPrice(item.Label), false, false);
 			
 			var objectsValue = string.Empty;
 			// Troop ids are tested first, so a magic-lottery id that also contains "troop" gets
@@ -236,7 +236,7 @@ namespace A
 		/// </summary>
 		public void MF()
 		{
-			freeDiscountPurchased = userSummoning.LA;
+			freeDiscountPurchased = userSummoning.FreeMagicLotteryAvailable;
 			var freeMagicSummon = tutorial.JA(GameLogicModifier.FreeMagicSummon);
 			var freeTroopSummon = tutorial.JA(GameLogicModifier.FreeTroopSummon);
 			var freeHeroSummon = tutorial.JA(GameLogicModifier.FreeHeroSummon);
@@ -256,9 +256,9 @@ namespace A
 			
 			// When the user holds a ticket for this product, the draw costs one of product.KA
 			// instead of gems, and the panel shows how many are owned.
-			if (!isFreeSummon && userSummoning.NA(product.Id))
+			if (!isFreeSummon && userSummoning.CanPayWithCurrency(product.Id))
 			{
-				var itemId = product.KA;
+				var itemId = product.CatalogueKey;
 				
 				HA.KRF(itemId, 1, false);
 				HA.gameObject.SetActive(true);
@@ -285,7 +285,7 @@ namespace A
 				return;
 			}
 			
-			HA.NFF(ResourceType.Gems, userSummoning.DA(product.Id), false, false);
+			HA.NFF(ResourceType.Gems, userSummoning.GetGemPrice(product.Id), false, false);
 			HA.gameObject.SetActive(!isFreeSummon);
 			RA.VF(EQF.RA(isFreeSummon ? "lottery.free" : "lottery.draw1"));
 			
@@ -316,7 +316,7 @@ namespace A
 			// index 0.
 			var summonRarity = -1;
 			
-			if (item.FA)
+			if (item.CanDrawHeroes)
 			{
 				var allHeroes = stats.HA(item.Element, item.AssociatedEvent, true);
 				
@@ -332,7 +332,7 @@ namespace A
 				}
 			}
 			
-			if (item.IA)
+			if (item.CanDrawTroops)
 			{
 				var allTroops = stats.YA(item.Element, true);
 				
@@ -575,7 +575,7 @@ namespace A
 		
 		private void OnRewardClicked()
 		{
-			owner.QQI(product.AA);
+			owner.QQI(product.Label);
 		}
 		
 		private void OnInfoClicked()

@@ -37,7 +37,7 @@ namespace A {
     }
 
     public WNF get_NNF() {
-      return this.playerService.get_RXF();
+      return this.playerService.RXF;
     }
 
     public OWA get_MPA() {
@@ -103,19 +103,19 @@ namespace A {
       var heroIds = new HashSet<string>(data);
       // Retries the whole feed after the food purchase flow completes.
       System.Action ofunc = () => PXI(heroIds);
-      var operationResult = this.get_NNF().get_AF().WA(OwnedHeroId, heroIds);
-      var ownedHero = this.get_NNF().get_AF().YA(OwnedHeroId);
-      var staticHero = this.dataService.get_PA().Battle.Heroes[ownedHero.Id];
-      var infolevelup = this.dataService.get_PA().CharacterLevelUp.KA(staticHero.Rarity, ownedHero.AscensionLevel);
+      var operationResult = this.get_NNF().AF.WA(OwnedHeroId, heroIds);
+      var ownedHero = this.get_NNF().AF.YA(OwnedHeroId);
+      var staticHero = this.dataService.PA.Battle.Heroes[ownedHero.Id];
+      var infolevelup = this.dataService.PA.CharacterLevelUp.KA(staticHero.Rarity, ownedHero.AscensionLevel);
       switch (operationResult) {
         case OperationResult.Ok:
-          int expGain = this.get_NNF().get_AF().OA(staticHero, heroIds);
+          int expGain = this.get_NNF().AF.OA(staticHero, heroIds);
           int leftoverExp;
           int exceedingExp;
           // The level count is based on the experience gain computed before the feed is applied.
           // The feed itself only runs inside oNewLevel.
           int levels = BXI(ownedHero, infolevelup, expGain, out leftoverExp, out exceedingExp);
-          var heroPortraits = (from ownedHeroId in heroIds select this.dataService.get_VA().NA(this.get_NNF().get_AF().YA(ownedHeroId).Id)).ToList();
+          var heroPortraits = (from ownedHeroId in heroIds select this.dataService.VA.NA(this.get_NNF().AF.YA(ownedHeroId).Id)).ToList();
           int levelSpecial = ownedHero.SpecialLevel;
 
           System.Action oNewLevel = () => {
@@ -168,8 +168,8 @@ namespace A {
     private List<string> GetValuableHeroIds(IEnumerable<string> data, bool exceptTrainers = true) {
       List<TMF> list = new List<TMF>();
       foreach (var str in data) {
-        TMF item = get_NNF().get_AF().YA(str);
-        WMF hero = this.dataService.get_PA().Battle.Heroes[item.Id];
+        TMF item = get_NNF().AF.YA(str);
+        WMF hero = this.dataService.PA.Battle.Heroes[item.Id];
         if (!exceptTrainers || !hero.IsTrainer) {
           if (hero.AA() >= 3 || item.AscensionLevel > 1) {
             list.Add(item);
@@ -189,7 +189,7 @@ namespace A {
     }
 
     private int GetHeroPower(TMF herodata) {
-      return this.dataService.get_PA().Battle.CA(herodata);
+      return this.dataService.PA.Battle.CA(herodata);
     }
 
     /// <summary>
@@ -232,17 +232,17 @@ namespace A {
     }
 
     public void MXI(string ownedHeroId) {
-      var ownedHero = this.get_NNF().get_AF().YA(ownedHeroId);
+      var ownedHero = this.get_NNF().AF.YA(ownedHeroId);
       this.WW.LWF(ownedHero, true, ownedHeroId, new EHA("button.ok"));
     }
 
     public void OMA() {
-      if (this.tutorial.get_PFJ() == null) {
+      if (this.tutorial.PFJ == null) {
         this.WW.AWF();
         return;
       }
 
-      string stepId = this.tutorial.get_PFJ().Id;
+      string stepId = this.tutorial.PFJ.Id;
 
       System.Action action;
       switch (stepId) {
@@ -251,7 +251,7 @@ namespace A {
         case "choose_target_1":
           IG.AF();
           AGA nGA0 = this.IG.PA(0);
-          nGA0.set_TJF(false);
+          nGA0.TJF = false;
           action = () => {
             this.WW.BSF(nGA0.GetComponent<RectTransform>(), () => {
               OnTutorialTargetTapped();
@@ -262,7 +262,7 @@ namespace A {
           break;
         case "choose_target_2": {
             var t = this.IG.PA(1);
-            t.set_TJF(false);
+            t.TJF = false;
             WW.BSF(t.GetComponent<RectTransform>(), () => {
               OnTutorialTargetTapped();
             }, ArrowPosition.Right, null, TextAnchor.MiddleCenter, true, true);
@@ -271,7 +271,7 @@ namespace A {
 
         case "choose_target_3": {
             var t = this.IG.PA(2);
-            t.set_TJF(false);
+            t.TJF = false;
             WW.BSF(t.GetComponent<RectTransform>(), () => {
               OnTutorialTargetTapped();
             }, ArrowPosition.Right, null, TextAnchor.MiddleCenter, true, true);
@@ -279,7 +279,7 @@ namespace A {
           }
 
         case "confirm_selection":
-          WW.BSF(IG.get_QA(), () => {
+          WW.BSF(IG.QA, () => {
             OnTutorialConfirmTapped();
           }, ArrowPosition.Up, null, TextAnchor.MiddleCenter, true, true);
           break;

@@ -56,7 +56,7 @@ namespace A {
       _trainingCamps = IA.TrainingCamps;
       // The recipe is restored from the saved id, so a research or training job survives a reload.
       // A null id means no active recipe.
-      ActiveRecipe = _activeRecipeId.JA(_configuration.Recipes);
+      ActiveRecipe = XUF.JA(_activeRecipeId, _configuration.Recipes);
       if (_actionTimer == null) {
         _actionTimer = new YNF();
       }
@@ -76,7 +76,7 @@ namespace A {
       if (_trainingCamps.IsRecipeKnown(a)) {
         return OperationResult.InvalidTrainingCampRecipeState;
       }
-      var b = a.IA(_configuration.Recipes);
+      var b = XUF.IA(a, _configuration.Recipes);
       if (Level < b.BuildingLevel) {
         return OperationResult.TrainingCampLevelTooLow;
       }
@@ -90,8 +90,8 @@ namespace A {
     public void StartResearch(string a) {
       // Start* methods assume the Can* check already passed and assert it; callers must check
       // first.
-      CanStartResearch(a).SA(OperationResult.Ok, "TrainingCamp.cs:56");
-      var b = a.IA(_configuration.Recipes);
+      XUF.SA(CanStartResearch(a), OperationResult.Ok, "TrainingCamp.cs:56");
+      var b = XUF.IA(a, _configuration.Recipes);
       // The cost is only charged when FreeTraining is off, matching the waiver in
       // CanStartResearch.
       if (!IA.PA.JA(GameLogicModifier.FreeTraining)) {
@@ -113,7 +113,7 @@ namespace A {
     }
 
     public void CompleteResearch() {
-      CanCompleteResearch().SA(OperationResult.Ok, "TrainingCamp.cs:74");
+      XUF.SA(CanCompleteResearch(), OperationResult.Ok, "TrainingCamp.cs:74");
       // The recipe is recorded as known before the active recipe is cleared, because
       // AddKnownRecipe reads it.
       _trainingCamps.AddKnownRecipe(ActiveRecipe);
@@ -150,7 +150,7 @@ namespace A {
     }
 
     public void StartTraining(string a) {
-      CanStartTraining(a).SA(OperationResult.Ok, "TrainingCamp.cs:97");
+      XUF.SA(CanStartTraining(a), OperationResult.Ok, "TrainingCamp.cs:97");
       var b = _trainingCamps.GetKnownRecipe(a);
       if (!IA.PA.JA(GameLogicModifier.FreeTraining)) {
         b.TrainingCost.FA(IA);
@@ -182,7 +182,7 @@ namespace A {
     }
 
     public void ChangeTrainingAmount(GameLogic.TrainingCamp.TrainingAmountChange a) {
-      CanChangeTrainingAmount(a).SA(OperationResult.Ok, "TrainingCamp.cs:123");
+      XUF.SA(CanChangeTrainingAmount(a), OperationResult.Ok, "TrainingCamp.cs:123");
       switch (a) {
         case GameLogic.TrainingCamp.TrainingAmountChange.Decrement:
           // The timer changes first, then the cost is refunded or charged, so the two stay paired
@@ -215,7 +215,7 @@ namespace A {
       if (a) {
         return OperationResult.Ok;
       }
-      CanCollectHeroes().SA(OperationResult.Ok, "TrainingCamp.cs:150");
+      XUF.SA(CanCollectHeroes(), OperationResult.Ok, "TrainingCamp.cs:150");
       // Hands out only as many as fit under the cap. For example, with a cap of 20, 18 owned and 5
       // completed, 2 are given and 3 stay queued.
       var b = System.Math.Max(0, IA.DA.JA - IA.AF.OwnedIdToHeroDefinitions.Count);
@@ -252,7 +252,7 @@ namespace A {
 
     public void SkipTimer() {
       // Asserts that an action is running, since skipping an idle timer is invalid.
-      Action.WA(GameLogic.TrainingCamp.TrainingCampAction.Idle, "TrainingCamp.cs:183");
+      XUF.WA(Action, GameLogic.TrainingCamp.TrainingCampAction.Idle, "TrainingCamp.cs:183");
       _actionTimer.NA();
       // Called right away so the finished event fires in the same step as the skip.
       ZA();

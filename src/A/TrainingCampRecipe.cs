@@ -57,7 +57,7 @@ namespace A {
         var d = RarityWeights[c];
         b += d;
       }
-      (b > 0).YA("Training " + Id + " has only zero weights", "PRI.cs:48");
+      XUF.YA(b > 0, "Training " + Id + " has only zero weights", "TrainingCampConfiguration.cs:48");
     }
 
     /// <summary>

@@ -22,7 +22,7 @@ namespace A {
         _knownRecipeIds = new List<string>();
       }
       _baseState = b;
-      _knownRecipes = _knownRecipeIds.CA(a.Config.TrainingCamp.Recipes);
+      _knownRecipes = XUF.CA(_knownRecipeIds, a.Config.TrainingCamp.Recipes);
     }
 
     public void AddKnownRecipe(ZRI a) {
@@ -41,7 +41,7 @@ namespace A {
     /// <summary>
     /// Unlike FindKnownRecipe, this expects the recipe to be known.
     /// </summary>
-    public ZRI GetKnownRecipe(string a) => a.IA(_knownRecipes);
+    public ZRI GetKnownRecipe(string a) => XUF.IA(a, _knownRecipes);
 
     public bool IsRecipeBeingResearched(string a) {
       var b = _baseState.QA("trainingCamp");
@@ -55,9 +55,9 @@ namespace A {
     }
 
     private NRI GetTrainingCamp(string a) {
-      var b = a.IA(_baseState.Buildings);
+      var b = XUF.IA(a, _baseState.Buildings);
       // Operations are only allowed on an active building.
-      b.Active.GA("TrainingCamps.cs:59");
+      XUF.GA(b.Active, "TrainingCamps.cs:59");
       return (NRI)b;
     }
 

@@ -192,7 +192,7 @@ namespace A
         /// </summary>
         public void QTI()
         {
-            if (LevelId.FA(this.battleResult.I, null))
+            if (LevelId.EqualsImpl(this.battleResult.I, null))
             {
                 this.serverState.NLF();
                 WW.BYF(new Action(this.OnPvpRetryReady));
@@ -209,7 +209,7 @@ namespace A
         /// </summary>
         public void RTI()
         {
-            if (LevelId.FA(this.battleResult.I, null))
+            if (LevelId.EqualsImpl(this.battleResult.I, null))
             {
                 if (this.returnDirectly)
                 {

@@ -129,7 +129,7 @@ namespace A
       {
         _IsDirty = false;
       }
-      else if (XLF.get_HA().get_YA() - _LastRefreshTime < 2.0)
+      else if (XLF.HA.YA - _LastRefreshTime < 2.0)
       {
         return;
       }
@@ -141,9 +141,9 @@ namespace A
     {
       // The time is stored before the watchtower check, so a missing watchtower is only logged
       // once every 2 seconds and not on every frame.
-      _LastRefreshTime = (float)XLF.get_HA().get_YA();
-      WNF wallet = WorldManager.get_RXF();
-      UHI watchtower = wallet.get_VA().DA();
+      _LastRefreshTime = (float)XLF.HA.YA;
+      WNF wallet = WorldManager.RXF;
+      UHI watchtower = wallet.VA.DA();
       if (watchtower == null)
       {
         JLA.YDF("Watchtower resource bars require a watchtower building!");
@@ -165,7 +165,7 @@ namespace A
     private void Refresh()
     {
       CheckIfSetUpHappened();
-      _Label.set_DF(FontSize);
+      _Label.DF = FontSize;
       _Icon.sprite = HHA.IA(m_ResourceType);
       _Fill.sprite = HHA.JA(m_ResourceType);
       _Border.gameObject.SetActive(false);

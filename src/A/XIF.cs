@@ -97,13 +97,13 @@ namespace A
         public void PA(OIF context, string ownedHeroId, int xpGained, int levelsGained, int specialLevelsGained, List<Sprite> sprites)
         {
             screenContext = context;
-            TMF ownedHero = screenContext.NNF.AF.YA(ownedHeroId);
-            WMF hero = screenContext.MPA.PA.Battle.Heroes[ownedHero.Id];
-            AMF levelUp = screenContext.MPA.PA.CharacterLevelUp;
+            TMF ownedHero = screenContext.get_NNF().AF.YA(ownedHeroId);
+            WMF hero = screenContext.get_MPA().PA.Battle.Heroes[ownedHero.Id];
+            AMF levelUp = screenContext.get_MPA().PA.CharacterLevelUp;
             IMF levelTable = levelUp.KA(hero.Rarity, ownedHero.AscensionLevel);
-            Sprite portrait = screenContext.MPA.VA.AA.JA(hero.Id).CA();
-            Color primaryColor = screenContext.MPA.VA.I[hero.Element].KA;
-            Color secondaryColor = screenContext.MPA.VA.I[hero.Element].AA;
+            Sprite portrait = screenContext.get_MPA().VA.AA.JA(hero.Id).CA();
+            Color primaryColor = screenContext.get_MPA().VA.I[hero.Element].KA;
+            Color secondaryColor = screenContext.get_MPA().VA.I[hero.Element].AA;
             Z.HA(new KEF
             {
                 Z = EntityType.Hero,
@@ -113,12 +113,12 @@ namespace A
                 IA = secondaryColor
             });
             KA.RA(hero, levelUp, ownedHero.Level - levelsGained, ownedHero.Level, ownedHero.AscensionLevel, ownedHero.AscensionLevel, true);
-            BSA elementStyle = screenContext.MPA.VA.I[hero.Element];
+            BSA elementStyle = screenContext.get_MPA().VA.I[hero.Element];
             EA.color = elementStyle.JA;
             // Keeps the element colour's RGB but forces alpha to 0.75.
             EA.color = new Color(EA.color.r, EA.color.g, EA.color.b, 0.75f);
-            JA.GetComponent<Image>().sprite = screenContext.MPA.VA.TA[hero.SpecialId].I();
-            CA.color = screenContext.MPA.VA.I[hero.Element].AA;
+            JA.GetComponent<Image>().sprite = screenContext.get_MPA().VA.TA[hero.SpecialId].I();
+            CA.color = screenContext.get_MPA().VA.I[hero.Element].AA;
             // The highlight shows only when the special skill actually went up.
             CA.gameObject.SetActive(specialLevelsGained > 0);
             IA.KI(ownedHero.SpecialLevel.ToString());
@@ -127,7 +127,7 @@ namespace A
             FA.DF = (specialLevelsGained > 0) ? TextSize.IA : TextSize.RA;
             AA.VF(EQF.RA(JQF.CJ(hero.SpecialId)));
             // The max-level message wins even if levels were gained in this same level-up.
-            if (ownedHero.SpecialLevel >= screenContext.MPA.PA.Battle.CharacterSpecials[hero.SpecialId].MaxLevel)
+            if (ownedHero.SpecialLevel >= screenContext.get_MPA().PA.Battle.CharacterSpecials[hero.SpecialId].MaxLevel)
             {
                 FA.VF(EQF.RA("herolevelup.special.maxlevel"));
             }

@@ -10,24 +10,36 @@ namespace A
         [Json] public FNF Events;
         [Json] public ProgressionConfig Progression;
         [Json] public BJI Profile;
+        [Json] public HJI Missions;
         [Json] public GEI Quests;
         [Json] public DZF Battle;
         [Json] public VPF Base;
         [Json] public HII Map;
         [Json] public DFI Inventory;
+        [Json] public DAI Forge;
         [Json] public PRI TrainingCamp;
         [Json] public QPF Barracks;
         [Json] public GCI Shop;
+        [Json] public GPF Alliance;
         [Json] public AMF CharacterLevelUp;
         [Json] public KKI TroopLevelUp;
         [Json] public HeroAscensionConfig HeroAscension;
         [Json] public int InitialGemAmount;
         [Json] public JNF Facebook;
+        [Json] public ChatSettings Chat;
 
         [VUF]
         private void Init()
         {
             Battle.LevelUp = CharacterLevelUp;
+            Forge.Initialize(this);
+            TrainingCamp.Initialize(this);
+            HeroAscension.Initialize(this);
+        }
+
+        public sealed class ChatSettings
+        {
+            [Json] public int ChatMessageLength;
         }
     }
 }

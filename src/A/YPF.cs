@@ -23,5 +23,13 @@ namespace A
         [Json] public AllianceType Type;
         [Json(Optional = true)] public GRI TitanState;
         [Json] public bool CanAttackTitan;
+
+        /// <summary>
+        /// Shallow copy: the titan is shared with the original, not cloned.
+        /// </summary>
+        public YPF I()
+        {
+            return (YPF)MemberwiseClone();
+        }
     }
 }

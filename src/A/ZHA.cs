@@ -98,26 +98,34 @@ namespace A
 			get { return button; }
 		}
 		
-		public TNF get_KIF()
+		public TNF KIF
 		{
-			return skipSource;
+			get
+			{
+				return skipSource;
+			}
 		}
 		
-		public TextSize get_AIF()
+		public TextSize AIF
 		{
-			return textSize;
-		}
-		
-		public void set_AIF(TextSize value)
-		{
-			textSize = value;
+			get
+			{
+				return textSize;
+			}
+			set
+			{
+				textSize = value;
 			
-			ApplyAll();
+				ApplyAll();
+			}
 		}
 		
-		public void set_FIF(bool value)
+		public bool FIF
 		{
-			labelFlag = value;
+			set
+			{
+				labelFlag = value;
+			}
 		}
 		
 		/// <summary>
@@ -137,8 +145,8 @@ namespace A
 			// -1 is never a real cost, so the next Update always writes the label.
 			displayedSkipCost = -1;
 			
-			layoutGroup.padding.left = get_QDA();
-			layoutGroup.padding.right = get_QDA();
+			layoutGroup.padding.left = QDA;
+			layoutGroup.padding.right = QDA;
 			
 			int n = buttonRoot.childCount;
 			
@@ -188,14 +196,14 @@ namespace A
 				
 				if (phrase != null)
 				{
-					RectTransform element = CreateElement(i, XYA.get_LA().Z);
+					RectTransform element = CreateElement(i, XYA.LA.Z);
 					
 					TDF label = element.GetComponent<TDF>();
 
 					ApplyTextEffects(element.gameObject);
 					
-					label.set_TI(XYA.get_LA().PA(textSize));
-					label.set_UF(labelFlag);
+					label.TI = XYA.LA.PA(textSize);
+					label.UF = labelFlag;
 					
 					// This colour is overwritten a few lines later by either the pending colour or
 					// the enabled or disabled colour.
@@ -227,7 +235,7 @@ namespace A
 				
 				if (sprite != null)
 				{
-					RectTransform rect = CreateElement(i, XYA.get_LA().KA);
+					RectTransform rect = CreateElement(i, XYA.LA.KA);
 					
 					ApplyTextEffects(rect.gameObject, false);
 
@@ -238,7 +246,7 @@ namespace A
 
 					// Icons fill the inner height and keep their aspect: height 110 with vertical
 					// padding 20 gives 90, so a 64×32 sprite gets width 180.
-					int num2 = Math.Max(0, get_FKF() - buttonRoot.GetComponent<HorizontalLayoutGroup>().padding.vertical);
+					int num2 = Math.Max(0, FKF - buttonRoot.GetComponent<HorizontalLayoutGroup>().padding.vertical);
 
 					element.preferredHeight = num2;
 					element.preferredWidth = ((num2 * sprite.rect.width) / sprite.rect.height);
@@ -256,7 +264,7 @@ namespace A
 				
 				if (item is TextColor)
 				{
-					pendingColor = XYA.get_LA().QA((TextColor)item);
+					pendingColor = XYA.LA.QA((TextColor)item);
 					continue;
 				}
 				
@@ -273,11 +281,11 @@ namespace A
 					skipSource = skippable;
 				
 					{
-						RectTransform rect = CreateElement(i, XYA.get_LA().Z);
+						RectTransform rect = CreateElement(i, XYA.LA.Z);
 						
 						TDF label = rect.GetComponent<TDF>();
 						
-						label.set_TI(XYA.get_LA().PA(textSize));
+						label.TI = XYA.LA.PA(textSize);
 						label.VF("button.skip");
 						
 						ApplyTextEffects(rect.gameObject);
@@ -288,7 +296,7 @@ namespace A
 					{
 						// Sibling indices i, i+1 and i+2 keep the skip text, gem icon and cost
 						// label in order ahead of later items.
-						RectTransform rect = CreateElement(i + 1, XYA.get_LA().KA);
+						RectTransform rect = CreateElement(i + 1, XYA.LA.KA);
 
 						Sprite gemsSprite = HHA.IA(GameLogic.ResourceType.Gems);
 
@@ -298,7 +306,7 @@ namespace A
 
 						LayoutElement element = rect.GetComponent<LayoutElement>();
 
-						int num2 = Math.Max(0, get_FKF() - buttonRoot.GetComponent<HorizontalLayoutGroup>().padding.vertical);
+						int num2 = Math.Max(0, FKF - buttonRoot.GetComponent<HorizontalLayoutGroup>().padding.vertical);
 
 						element.preferredHeight = num2;
 
@@ -308,10 +316,10 @@ namespace A
 					}
 
 					{
-						RectTransform rect = CreateElement(i + 2, XYA.get_LA().Z);
+						RectTransform rect = CreateElement(i + 2, XYA.LA.Z);
 
 						skipCostLabel = rect.GetComponent<TDF>();
-						skipCostLabel.set_TI(XYA.get_LA().PA(textSize));
+						skipCostLabel.TI = XYA.LA.PA(textSize);
 
 						ApplyTextEffects(rect.gameObject);
 
@@ -336,20 +344,20 @@ namespace A
 
 			if (label != null)
 			{
-				label.set_PI(true);
-				label.set_ZI(new Color(0f, 0f, 0f, 0.5f));
-				label.set_MI(new Vector2(0f, -4f));
+				label.PI = true;
+				label.ZI = new Color(0f, 0f, 0f, 0.5f);
+				label.MI = new Vector2(0f, -4f);
 
-				label.set_VI(0.4f);
-				label.set_BI(0.5f);
+				label.VI = 0.4f;
+				label.BI = 0.5f;
 				
 				if (!extended)
 				{
 					return;
 				}
 
-				label.set_XI(new Color(0f, 0f, 0f, 0.4f));
-				label.set_LI(0.4f);
+				label.XI = new Color(0f, 0f, 0f, 0.4f);
+				label.LI = 0.4f;
 
 				return;
 			}
@@ -407,146 +415,162 @@ namespace A
 			
 			defaultLabel.VF(defaultTextKey);
 
-			defaultLabel.set_TI(XYA.get_LA().PA(textSize));
+			defaultLabel.TI = XYA.LA.PA(textSize);
 		}
 		
-		public int get_HIF()
+		public int HIF
 		{
-			// A width of 0 means unset and falls back to the shared default.
-			return minimumWidth > 0 ? minimumWidth : XYA.get_LA().AA;
-		}
-		
-		public void set_HIF(int value)
-		{
-			EnsureCreated();
-			minimumWidth = Mathf.Max(0, value);
-			layoutElement.minWidth = minimumWidth > 0 ? minimumWidth : XYA.get_LA().AA;
-			MarkLayoutDirty();
-		}
-		
-		public int get_GIF()
-		{
-			// 0 means no upper limit.
-			return maximumWidth > 0 ? maximumWidth : int.MaxValue;
-		}
-		
-		public void set_GIF(int value)
-		{
-			EnsureCreated();
-			maximumWidth = Mathf.Max(0, value);
-			MarkLayoutDirty();
-		}
-		
-		public int get_FKF()
-		{
-			return fixedHeight > 0 ? fixedHeight : defaultHeight;
-		}
-		
-		public void set_FKF(int value)
-		{
-			EnsureCreated();
-			fixedHeight = Mathf.Max(0, value);
-			buttonRoot.sizeDelta = new Vector2(buttonRoot.sizeDelta.x, get_FKF());
-			MarkLayoutDirty();
-		}
-		
-		public int get_QDA()
-		{
-			// 0 falls back to 40 pixels per side.
-			return horizontalPadding > 0 ? horizontalPadding : 40;
-		}
-		
-		public void set_QDA(int value)
-		{
-			EnsureCreated();
-			horizontalPadding = Mathf.Max(0, value);
-			layoutGroup.padding.left = horizontalPadding;
-			layoutGroup.padding.right = horizontalPadding;
-			MarkLayoutDirty();
-		}
-		
-		public bool get_YIF()
-		{
-			return glowEnabled;
-		}
-		
-		public void set_YIF(bool value)
-		{
-			EnsureCreated();
-			glowEnabled = value;
-			glowObject.SetActive(value);
-		}
-		
-		public bool get_SIF()
-		{
-			return imageShadowEnabled;
-		}
-		
-		public void set_SIF(bool value)
-		{
-			EnsureCreated();
-			imageShadowEnabled = value;
-			
-			// Turning the shadow off leaves an already added Shadow in place.
-			if (value)
+			get
 			{
-				AddImageShadow(imageObject);
+				// A width of 0 means unset and falls back to the shared default.
+				return minimumWidth > 0 ? minimumWidth : XYA.LA.AA;
+			}
+			set
+			{
+				EnsureCreated();
+				minimumWidth = Mathf.Max(0, value);
+				layoutElement.minWidth = minimumWidth > 0 ? minimumWidth : XYA.LA.AA;
+				MarkLayoutDirty();
 			}
 		}
 		
-		public ButtonStyle get_WIF()
+		public int GIF
 		{
-			return style;
-		}
-		
-		public void set_WIF(ButtonStyle value)
-		{
-			EnsureCreated();
-			style = value;
-			
-			var styleAssets = XYA.get_LA().ZA(style);
-
-			button.image.sprite = styleAssets.Normal;
-			
-			frameObject.SetActive(style == ButtonStyle.Framed);
-			
-		    // The tint is only set, never reset, so switching away from Darkened keeps it.
-		    if (style == ButtonStyle.Darkened) {
-                button.image.color = new Color(0.75f, 0.75f, 0.75f, 1.00f);
-		    }
-
-			var state = button.spriteState;
-			state.pressedSprite = styleAssets.Pressed;
-
-			// Styles without a disabled sprite keep whatever disabled sprite was set before.
-			if (styleAssets.Disabled != null)
+			get
 			{
-				state.disabledSprite = styleAssets.Disabled;
+				// 0 means no upper limit.
+				return maximumWidth > 0 ? maximumWidth : int.MaxValue;
 			}
-			
-			button.spriteState = state;
-
-			MarkLayoutDirty();
-		}
-		
-		public HitAreaSize get_TIF()
-		{
-			return hitAreaSize;
-		}
-		
-		public void set_TIF(HitAreaSize value)
-		{
-			EnsureCreated();
-			hitAreaSize = value;
-			
-			switch (hitAreaSize)
+			set
 			{
-				case HitAreaSize.Default:
-					hitArea.sizeDelta = new Vector2(60f, 60f);
-					break;  
-				case HitAreaSize.Medium:
-					hitArea.sizeDelta = new Vector2(80f, 80f);
-					break;  
+				EnsureCreated();
+				maximumWidth = Mathf.Max(0, value);
+				MarkLayoutDirty();
+			}
+		}
+		
+		public int FKF
+		{
+			get
+			{
+				return fixedHeight > 0 ? fixedHeight : defaultHeight;
+			}
+			set
+			{
+				EnsureCreated();
+				fixedHeight = Mathf.Max(0, value);
+				buttonRoot.sizeDelta = new Vector2(buttonRoot.sizeDelta.x, FKF);
+				MarkLayoutDirty();
+			}
+		}
+		
+		public int QDA
+		{
+			get
+			{
+				// 0 falls back to 40 pixels per side.
+				return horizontalPadding > 0 ? horizontalPadding : 40;
+			}
+			set
+			{
+				EnsureCreated();
+				horizontalPadding = Mathf.Max(0, value);
+				layoutGroup.padding.left = horizontalPadding;
+				layoutGroup.padding.right = horizontalPadding;
+				MarkLayoutDirty();
+			}
+		}
+		
+		public bool YIF
+		{
+			get
+			{
+				return glowEnabled;
+			}
+			set
+			{
+				EnsureCreated();
+				glowEnabled = value;
+				glowObject.SetActive(value);
+			}
+		}
+		
+		public bool SIF
+		{
+			get
+			{
+				return imageShadowEnabled;
+			}
+			set
+			{
+				EnsureCreated();
+				imageShadowEnabled = value;
+			
+				// Turning the shadow off leaves an already added Shadow in place.
+				if (value)
+				{
+					AddImageShadow(imageObject);
+				}
+			}
+		}
+		
+		public ButtonStyle WIF
+		{
+			get
+			{
+				return style;
+			}
+			set
+			{
+				EnsureCreated();
+				style = value;
+			
+				var styleAssets = XYA.LA.ZA(style);
+
+				button.image.sprite = styleAssets.Normal;
+			
+				frameObject.SetActive(style == ButtonStyle.Framed);
+			
+			    // The tint is only set, never reset, so switching away from Darkened keeps it.
+			    if (style == ButtonStyle.Darkened) {
+	                button.image.color = new Color(0.75f, 0.75f, 0.75f, 1.00f);
+			    }
+
+				var state = button.spriteState;
+				state.pressedSprite = styleAssets.Pressed;
+
+				// Styles without a disabled sprite keep whatever disabled sprite was set before.
+				if (styleAssets.Disabled != null)
+				{
+					state.disabledSprite = styleAssets.Disabled;
+				}
+			
+				button.spriteState = state;
+
+				MarkLayoutDirty();
+			}
+		}
+		
+		public HitAreaSize TIF
+		{
+			get
+			{
+				return hitAreaSize;
+			}
+			set
+			{
+				EnsureCreated();
+				hitAreaSize = value;
+			
+				switch (hitAreaSize)
+				{
+					case HitAreaSize.Default:
+						hitArea.sizeDelta = new Vector2(60f, 60f);
+						break;  
+					case HitAreaSize.Medium:
+						hitArea.sizeDelta = new Vector2(80f, 80f);
+						break;  
+				}
 			}
 		}
 
@@ -558,7 +582,7 @@ namespace A
 		        return;
 		    }
 
-			buttonRoot = QQF.AA(get_ZFF(), Template).GetComponent<RectTransform>();
+			buttonRoot = QQF.AA(ZFF, Template).GetComponent<RectTransform>();
 
 			button = buttonRoot.GetComponent<Button>();
 		    layoutElement = buttonRoot.GetComponent<LayoutElement>();
@@ -625,7 +649,7 @@ namespace A
 
 			// A finished source shows a cost of 0; the label is only rewritten when the value
 			// changes.
-			int cost = skipSource.get_Finished() ? 0 : skipSource.get_CurrentSkipCost();
+			int cost = skipSource.Finished ? 0 : skipSource.CurrentSkipCost;
 
 		    if (displayedSkipCost == cost) {
 		        return;
@@ -643,21 +667,21 @@ namespace A
 				return;
 			}
 			
-			LayoutRebuilder.MarkLayoutForRebuild(get_ZFF());
+			LayoutRebuilder.MarkLayoutForRebuild(ZFF);
 		}
 		
 		private void ApplyAll()
 		{
 			RefreshDefaultLabel();
 			
-			set_HIF(minimumWidth);
-			set_GIF(maximumWidth);
-			set_FKF(fixedHeight);
-			set_WIF(style);
-			set_TIF(hitAreaSize);
+			HIF = minimumWidth;
+			GIF = maximumWidth;
+			FKF = fixedHeight;
+			WIF = style;
+			TIF = hitAreaSize;
 			
-			set_YIF(glowEnabled);
-			set_SIF(imageShadowEnabled);
+			YIF = glowEnabled;
+			SIF = imageShadowEnabled;
 		}
 		
 		/// <summary>
@@ -668,14 +692,14 @@ namespace A
 		{
 			layoutElement.preferredWidth = -1f;
 
-			get_ZFF().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, GetPreferredWidth());
+			ZFF.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, GetPreferredWidth());
 
-			layoutElement.preferredWidth = get_ZFF().rect.width;
+			layoutElement.preferredWidth = ZFF.rect.width;
 		}
 		
 		public void SetLayoutVertical()
 		{
-			get_ZFF().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, get_FKF());
+			ZFF.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, FKF);
 		}
 
 		private float GetPreferredWidth()
@@ -696,7 +720,7 @@ namespace A
 		{
 			get
 			{
-				return get_HIF();
+				return HIF;
 			}
 		}
 
@@ -720,7 +744,7 @@ namespace A
 		{
 			get
 			{
-				return get_FKF();
+				return FKF;
 			}
 		}
 
@@ -728,7 +752,7 @@ namespace A
 		{
 			get
 			{
-				return get_FKF();
+				return FKF;
 			}
 		}
 

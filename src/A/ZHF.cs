@@ -3,6 +3,7 @@ using GameLogic.Map;
 using GameLogic.Shop;
 using Networking.Main;
 using System;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 namespace A
@@ -134,7 +135,7 @@ namespace A
 			this.IsRevenge = false;
 			// Only this case takes the name of the stored raid opponent; otherwise the name is
 			// cleared, which decides the dialog shown when no opponent comes back.
-			if (LevelId.FA(a, null))
+			if (LevelId.EqualsImpl(a, null))
 			{
 				HBF raidOpponent = this.AH.RXF.ZA.RaidOpponent;
 				this.opponentName = ((raidOpponent != null) ? raidOpponent.Name : null);
@@ -341,6 +342,19 @@ namespace A
 		private void StartBattle()
 		{
 			this.WW.JYF(this.levelId, this.SelectedTeamId, this.IsRevenge);
+		}
+
+		/// <summary>
+		/// Loads the opponent's heroes one after another and calls onLoaded once all are in.
+		/// </summary>
+		private IEnumerator MVI(NZF team, Action onLoaded)
+		{
+			var loader = this.KA.VA.FA;
+			foreach (TMF hero in team.HeroDefinitions)
+			{
+				yield return loader.EA(hero.Id);
+			}
+			BOF.I(onLoaded);
 		}
 		
 		private void OnSearchNewOpponentConfirmed()

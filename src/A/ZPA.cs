@@ -29,6 +29,24 @@ namespace A {
         }
 
         /// <summary>
+        /// Shows the strip at the world position with one cell per action, replacing the cells of
+        /// the last use. Title and description are shown only with showTitles.
+        /// </summary>
+        public void EA(Vector3 worldPosition, string titleText, string description, bool showTitles, PPA[] actions) {
+            foreach (var cell in cells) Destroy(cell.gameObject);
+            cells.Clear();
+
+            transform.position = worldPosition;
+            title.gameObject.SetActive(showTitles);
+            subtitle.gameObject.SetActive(showTitles);
+            title.KI(titleText);
+            subtitle.KI(description);
+            foreach (var action in actions) AddCell(action);
+
+            gameObject.SetActive(true);
+        }
+
+        /// <summary>
         /// Destroys every cell and then hides the strip, so the next use starts from an empty list.
         /// </summary>
         public void RA() {

@@ -1,5 +1,7 @@
 using System;
 using JetBrains.Annotations;
+using A;
+using Core;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -11,13 +13,13 @@ namespace AnimationSupport
 	/// </summary>
 	[RequireComponent(typeof(Graphic))]
 	[ExecuteInEditMode]
-	public sealed class TintingDevice : MonoBehaviour
+	public sealed class JSA : MonoBehaviour
 	{
 		private static Shader _shader;
 
 		private Graphic _graphic;
 
-		public string TintGradient
+		public string JA
 		{
 			get { return _tintGradient; }
 			set
@@ -74,7 +76,7 @@ namespace AnimationSupport
 			// if there is none, the material stays untinted.
 			if (!String.IsNullOrEmpty(_tintGradient))
 			{
-				TintGradients.Apply(_tintGradient, _graphic.material);
+				FSA.InitMaterial(_tintGradient, _graphic.material);
 			}
 			else
 			{
@@ -82,7 +84,7 @@ namespace AnimationSupport
 
 				if (root != null && root.AnimationProperties != null)
 				{
-					TintGradients.Apply(root.AnimationProperties.TintGradient, _graphic.material);
+					FSA.InitMaterial(root.AnimationProperties.TintGradient, _graphic.material);
 				}
 			}
 

@@ -82,6 +82,14 @@ namespace Support
 			return new KeyValuePair<TKey, TValue>(key, dictionary[key]);
 		}
 
+		/// <summary>
+		/// Position of the key in the order of adding; -1 when absent.
+		/// </summary>
+		public int GetIndex(TKey key)
+		{
+			return keys.IndexOf(key);
+		}
+
 		public void Add(TKey key, TValue value)
 		{
 			dictionary.Add(key, value);

@@ -12,7 +12,7 @@ namespace GameLogic.Inbox
     {
         [UsedImplicitly]
         static readonly Dictionary<object, System.Type> _typesByTag = new Dictionary<object, System.Type> {
-            { MailType.Text, typeof(TextMailReceived) },
+            { MailType.Text, typeof(XFI) },
             { MailType.Donation, typeof(RFI) }
         };
 

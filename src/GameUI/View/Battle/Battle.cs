@@ -311,9 +311,9 @@ namespace GameUI.View.Battle
 			this.isRevengeBattle = isRevengeBattle;
 			ResetDictumCameraTimeValues(true);
 			battleController = new EVF(game.OLF(levelId, pvpBackgroundId, this), game.RXF.ZA.BattleData);
-			// A level id that matches null under FA is reported to analytics as "raid" instead of
-			// by its id.
-			Analytics.XCJ(GameLogic.Map.LevelId.FA(levelId, null) ? "raid" : levelId.ToString(), true);
+			// A level id that matches null under EqualsImpl is reported to analytics as "raid"
+			// instead of by its id.
+			Analytics.XCJ(GameLogic.Map.LevelId.EqualsImpl(levelId, null) ? "raid" : levelId.ToString(), true);
 		}
 		#endregion
 
@@ -479,9 +479,9 @@ namespace GameUI.View.Battle
 			switch (Type)
 			{
 				case GameLogic.Battle.BattleType.PvP:
-					// PvP battles whose level id matches null under FA use the shared PvP
+					// PvP battles whose level id matches null under EqualsImpl use the shared PvP
 					// background. Other PvP battles use their map level's background.
-					if (GameLogic.Map.LevelId.FA(battleController.State.DI, null))
+					if (GameLogic.Map.LevelId.EqualsImpl(battleController.State.DI, null))
 					{
 						battlegroundId = world.PA.Battle.PvpBackgroundId;
 					}
@@ -851,16 +851,16 @@ namespace GameUI.View.Battle
 			if (tutorials.PFJ == null)
 			{
 				OTA tutorialParameters = world.IF;
-				if (GameLogic.Map.LevelId.FA(battleController.State.DI, tutorialParameters.TC))
+				if (GameLogic.Map.LevelId.EqualsImpl(battleController.State.DI, tutorialParameters.TC))
 					return ShowSimpleTutorial(GameLogic.Tutorials.SimpleTutorialType.BattleElements);
 
-				if (GameLogic.Map.LevelId.FA(battleController.State.DI, tutorialParameters.UC))
+				if (GameLogic.Map.LevelId.EqualsImpl(battleController.State.DI, tutorialParameters.UC))
 					return ShowSimpleTutorial(GameLogic.Tutorials.SimpleTutorialType.BattleSpecialReminder1);
 
-				if (GameLogic.Map.LevelId.FA(battleController.State.DI, tutorialParameters.OC))
+				if (GameLogic.Map.LevelId.EqualsImpl(battleController.State.DI, tutorialParameters.OC))
 					return ShowSimpleTutorial(GameLogic.Tutorials.SimpleTutorialType.BattleSpecialReminder2);
 
-				if (GameLogic.Map.LevelId.FA(battleController.State.DI, tutorialParameters.XC))
+				if (GameLogic.Map.LevelId.EqualsImpl(battleController.State.DI, tutorialParameters.XC))
 					return ShowSimpleTutorial(GameLogic.Tutorials.SimpleTutorialType.BattleSpecialReminder3);
 
 				if (Type == GameLogic.Battle.BattleType.Titan)

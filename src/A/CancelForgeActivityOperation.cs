@@ -1,0 +1,15 @@
+using GameLogic;
+using GameLogicSupport.Json;
+
+namespace A
+{
+    /// <summary>
+    /// Stops the research or crafting running in the forge in SlotId.
+    /// </summary>
+    public sealed class CancelForgeActivityOperation : DNF
+    {
+        [Json] public string SlotId;
+
+        public override OperationType OperationType => OperationType.CancelForgeActivity;
+    }
+}
