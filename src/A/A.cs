@@ -531,7 +531,7 @@ namespace A
 		public void UA(DVF a)
 		{
 			LevelId levelId = a.LevelId;
-			XIF xIF = _config.Quests.KA(levelId);
+			SEI xIF = _config.Quests.KA(levelId);
 			RII rII = xIF.Level;
 			XUF.GA(_game.CF.AA() >= rII.EnergyCost, "BattlingLogic.cs:175");
 			_game.MF(-rII.EnergyCost);
@@ -709,7 +709,7 @@ namespace A
 				case BattleActionType.ReviveHeroes:
 					if (!_game.PA.JA(GameLogicModifier.FreeBattleContinue))
 					{
-						_game.PF(-_config.Shop.IA(num));
+						_game.PF(-_config.Shop.GetReviveHeroesPrice(num));
 						num++;
 					}
 					break;

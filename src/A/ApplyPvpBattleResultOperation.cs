@@ -8,18 +8,18 @@ namespace A
     /// Trophies is always set; Result is optional, and older payloads without it still apply
     /// without adding history.
     /// </summary>
-    public sealed class ApplyPvpBattleResultOperation : ZNF
+    public sealed class QEI : ZNF
     {
         [Json] public int Trophies;
         [Json(Optional = true)] public DEI Result;
 
         [UsedImplicitly]
-        public ApplyPvpBattleResultOperation()
+        public QEI()
         {
         }
 
         [PUF]
-        public ApplyPvpBattleResultOperation(string id, int trophies, DEI result) : base(id)
+        public QEI(string id, int trophies, DEI result) : base(id)
         {
             Trophies = trophies;
             Result = result;

@@ -40,7 +40,7 @@ namespace A
             {
                 ULA task = _task;
                 _task = null;
-                task.Stop();
+                task.Finish();
             }
             foreach (Image item in _items)
             {

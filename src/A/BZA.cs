@@ -54,7 +54,7 @@ namespace A
         {
             // Uses this.controller, so OnEnable needs YA to have set a controller first.
             this.I.TF = new Action(this.controller.RJI);
-            this.Z.add_FH(new Action(this.ResortList));
+            this.Z.FH += new Action(this.ResortList);
         }
 
         [UsedImplicitly]
@@ -62,7 +62,7 @@ namespace A
         {
             // Removes a new delegate over the same method; delegates on the same target and method
             // compare equal, so this undoes the add in OnEnable.
-            this.Z.remove_FH(new Action(this.ResortList));
+            this.Z.FH -= new Action(this.ResortList);
         }
 
         [UsedImplicitly]

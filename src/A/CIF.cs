@@ -147,7 +147,7 @@ namespace A
             // Food and materials come from the next ascension step's table entry for this rarity
             // and element, not the current one.
             var nextascensionid = new RarityAscensionPairId(hero.Rarity, data.AscensionLevel + 1);
-            KNF currentelementascension = staticData.HeroAscension.I[nextascensionid].Z[hero.Element];
+            KNF currentelementascension = staticData.HeroAscension.RecipesByPair[nextascensionid].CostsByElement[hero.Element];
 
             this.BA.BJF(ResourceType.Food, currentelementascension.Food);
 
@@ -203,12 +203,12 @@ namespace A
 
             OA.LF = delegate
             {
-                this.screen.QHF(new EQF("teamedit.cost"), new EQF("teamcost.description"), OA.ZFF, PopupPosition.Top);
+                this.screen.QHF(new EQF("teamedit.cost"), new EQF("teamcost.description"), OA.ZFF, GGA.VerticalPosition.Top);
             };
 
             XA.LF = delegate
             {
-                this.screen.QHF(new EQF("teamedit.cost"), new EQF("teamcost.description"), XA.ZFF, PopupPosition.Top);
+                this.screen.QHF(new EQF("teamedit.cost"), new EQF("teamcost.description"), XA.ZFF, GGA.VerticalPosition.Top);
             };
 
             // Both attack values use the same level, so the two special descriptions differ only
@@ -224,11 +224,11 @@ namespace A
 
             DA.LF = delegate
             {
-                this.screen.QHF(EQF.RA(JQF.CJ(hero.SpecialId)), text, DA.ZFF, PopupPosition.Top);
+                this.screen.QHF(EQF.RA(JQF.CJ(hero.SpecialId)), text, DA.ZFF, GGA.VerticalPosition.Top);
             };
             NA.LF = delegate
             {
-                this.screen.QHF(EQF.RA(JQF.CJ(hero.SpecialId)), text2, NA.ZFF, PopupPosition.Top);
+                this.screen.QHF(EQF.RA(JQF.CJ(hero.SpecialId)), text2, NA.ZFF, GGA.VerticalPosition.Top);
             };
         }
 

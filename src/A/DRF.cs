@@ -54,9 +54,9 @@ namespace A
 			AXA.VF(new EQF("quests.difficulty." + (lineType == QuestLineType.RecurringRare || lineType == QuestLineType.RecurringUncommon ? number + 1 : number)));
 
 			List<XCI> rewards = quest.Z(gameData.PA, quest.KA(iteration, index));
-			// Rewards are sorted in descending order of the value Z returns. Subtraction as the
+			// Rewards are sorted in descending order of the value Rarity returns. Subtraction as the
 			// comparer can overflow for very large values.
-			rewards.Sort((first, second) => second.Z(gameData.PA) - first.Z(gameData.PA));
+			rewards.Sort((first, second) => second.Rarity(gameData.PA) - first.Rarity(gameData.PA));
 
 			List<XCI> shownRewards = new List<XCI>();
 			// Configured display rewards take priority; the computed list is used only when none

@@ -49,7 +49,7 @@ namespace A
 
 		public void RA(HBF player, WNF match)
 		{
-			this.opponentInfo.Name.YI(match.get_QA().Name);
+			this.opponentInfo.Name.YI(match.QA.Name);
 			this.playerInfo.Name.YI(player.Name);
 		}
 

@@ -357,7 +357,7 @@ namespace A
 				WW.WWF("CancelCraft",
 					EQF.RA(removeOne ? "buildings.remove.title" : "forge.cancel.title"),
 					EQF.RA(removeOne ? "buildings.remove.message" : "forge.cancel.message"),
-					default(XZA.DialogType),
+					default(DialogType),
 					new EHA[]
 					{
 						new EHA(removeOne ? "common.remove" : "common.stop", OnCancelConfirmed, ZHA.ButtonStyle.Red, false),

@@ -75,7 +75,7 @@ namespace A
 			// The requirement is looked up by rarity and the next ascension level (current level +
 			// 1).
 			RarityAscensionPairId key = new RarityAscensionPairId (heroConfig.Rarity, hero.AscensionLevel + 1);
-			KNF requirement = KA.PA.HeroAscension.I [key].Z [heroConfig.Element];
+			KNF requirement = KA.PA.HeroAscension.RecipesByPair [key].CostsByElement [heroConfig.Element];
 			switch (result) {
 				case OperationResult.Ok:
 					AH.RLF (heroId);
@@ -106,7 +106,7 @@ namespace A
 			string id = RC.PFJ.Id;
 			string text = id;
 			if (text == "press_upgrade") {
-				WW.BSF (IG.IF, delegate {
+				WW.BSF (IG.get_IF(), delegate {
                     WW.KWF();
 					RC.EIJ (false);
 				}, ArrowPosition.Right, EQF.RA (JQF.PJ (id)), TextAnchor.UpperCenter, true, false);

@@ -22,7 +22,7 @@ namespace A {
       foreach (var recipe in a.Config.Forge.Recipes) {
         recipesById[recipe.ItemId] = recipe;
       }
-      _knownRecipes = _knownRecipeIds.CA(recipesById);
+      _knownRecipes = XUF.CA(_knownRecipeIds, recipesById);
     }
 
     /// <summary>
@@ -45,7 +45,7 @@ namespace A {
     /// <summary>
     /// Unlike AA, this expects the recipe to be known.
     /// </summary>
-    public NAI FA(string a) => a.IA(_knownRecipes);
+    public NAI FA(string a) => XUF.IA(a, _knownRecipes);
 
     public bool IA(string a) {
       foreach (var b in _baseState.QA("forge", false)) {
@@ -58,9 +58,9 @@ namespace A {
     }
 
     private BAI GetForge(string a) {
-      var b = a.IA(_baseState.Buildings);
+      var b = XUF.IA(a, _baseState.Buildings);
       // Operations are only allowed on an active building.
-      b.Active.GA("Forges.cs:63");
+      XUF.GA(b.Active, "Forges.cs:63");
       return (BAI)b;
     }
 

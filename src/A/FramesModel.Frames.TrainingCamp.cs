@@ -381,7 +381,7 @@ namespace A
 				WW.WWF("CancelCraft",
 					EQF.RA(removeOne ? "buildings.remove.title" : "forge.cancel.title"),
 					EQF.RA(removeOne ? "buildings.remove.message" : "forge.cancel.message"),
-					default(XZA.DialogType),
+					default(DialogType),
 					new EHA[]
 					{
 						new EHA(removeOne ? "common.remove" : "common.stop", OnCancelConfirmed, ZHA.ButtonStyle.Red, false),
@@ -524,7 +524,7 @@ namespace A
 
 		public Sprite NEI(string itemId)
 		{
-			return config.EF.I.Item(itemId).I();
+			return config.EF.I[itemId].I();
 		}
 
 		public int PEI(string id)

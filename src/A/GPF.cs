@@ -16,6 +16,8 @@ namespace A
         [Json] public int TitanLivesMin;
         [Json] public int TitanLivesMax;
         [Json] public int CreateCostGems;
+        [Json] public int MaxAllianceEnergy;
+        [Json] public TimedResourceConfig AllianceEnergy;
         [Json] public List<YCI> TitanLootTiers;
     }
 }

@@ -18,16 +18,23 @@ namespace A
         [Json] private ProfileState _profileState;
         [Json] private HeroesState _heroesState;
         [Json] private ProgressionState _progressionState;
+        [Json] private StatisticsState _statisticsState;
         [Json] private BPF _baseState;
+        [Json] private MapState _mapState;
         [Json] private CVF _battlingLogic;
         [Json] private ShopLogic _shop;
         [Json] private TrainingCamps _trainingCamps;
         [Json] private InventoryState _inventoryState;
+        [Json] private MissionsState _missionsState;
         [Json] private Forges _forges;
         [Json] private QuestsState _questsState;
         [Json] private PvpState _pvpState;
         [Json] private TutorialsState _tutorialsState;
         [Json] private InboxState _inboxState;
+        [Json] private TimedResourceState _pveEnergy;
+        [Json] private TimedResourceState _pvpEnergy;
+        [Json] private TimedResourceState _allianceEnergy;
+        [Json] private TimedResourceState _videoAds;
         [Json] private long _nextUniqueId;
 
         private List<GNF> _events = new List<GNF>();
@@ -55,10 +62,16 @@ namespace A
         public HeroesState HeroesState => _heroesState;
         public LMF AF => _heroesState;
 
+        public StatisticsState StatisticsState => _statisticsState;
+        public ERI NA => _statisticsState;
+
         public ProgressionState ProgressionState => _progressionState;
         public KEI DA => _progressionState;
 
         public RZF VA => _baseState;
+
+        public MapState MapState => _mapState;
+        public EII BA => _mapState;
 
         public CVF XF => _battlingLogic;
         public XVF ZA => _battlingLogic;
@@ -74,6 +87,9 @@ namespace A
 
         public InventoryState InventoryState => _inventoryState;
         public QFI IF => _inventoryState;
+
+        public MissionsState MissionsState => _missionsState;
+        public WII JF => _missionsState;
 
         public QuestsState QuestsState => _questsState;
         public TEI EF => _questsState;
@@ -91,20 +107,16 @@ namespace A
         /// Energies and video ads: CF player-versus-level energy, RF player-versus-player energy,
         /// HF alliance energy, GF video ads.
         /// </summary>
-        public ONF CF { get; private set; }
-        public ONF RF { get; private set; }
-        public ONF HF { get; private set; }
-        public ONF GF { get; private set; }
-
-        public ERI NA { get; private set; }
-        public EII BA { get; private set; }
-        public WII JF { get; private set; }
+        public ONF CF => _pveEnergy;
+        public ONF RF => _pvpEnergy;
+        public ONF HF => _allianceEnergy;
+        public ONF GF => _videoAds;
 
         /// <summary>
-        /// The running event and the running sale, if any.
+        /// The events running now, if any: WF the monthly hero, TF the summon event.
         /// </summary>
-        public INF WF { get; private set; }
-        public INF TF { get; private set; }
+        public INF WF => Config.Events.Z(Time);
+        public INF TF => Config.Events.I(Time);
 
         public HNF()
         {
@@ -135,16 +147,23 @@ namespace A
                 _profileState = new ProfileState();
                 _heroesState = new HeroesState();
                 _progressionState = new ProgressionState();
+                _statisticsState = new StatisticsState();
                 _baseState = new BPF();
+                _mapState = new MapState();
                 _battlingLogic = new CVF();
                 _shop = new ShopLogic();
                 _forges = new Forges();
                 _trainingCamps = new TrainingCamps();
                 _inventoryState = new InventoryState();
+                _missionsState = new MissionsState();
                 _questsState = new QuestsState();
                 _pvpState = new PvpState();
                 _tutorialsState = new TutorialsState();
                 _inboxState = new InboxState();
+                _pveEnergy = new TimedResourceState();
+                _pvpEnergy = new TimedResourceState();
+                _allianceEnergy = new TimedResourceState();
+                _videoAds = new TimedResourceState();
             }
 
             Config = config;
@@ -157,21 +176,32 @@ namespace A
             _forges.JA(this, _baseState, isNew);
             _trainingCamps.JA(this, _baseState, isNew);
             _baseState.KF(this, isNew);
+            _mapState.Initialize(this, isNew);
             _inventoryState.Initialize(this, isNew);
+            _missionsState.Initialize(this, isNew);
             _questsState.Initialize(this, isNew);
             _pvpState.Initialize(isNew);
             _tutorialsState.Initialize(this, isNew);
             _inboxState.Initialize(this, isNew);
+            _pveEnergy.Initialize(TimedResourceType.PveEnergy, this, Config.PveEnergy, isNew);
+            _pvpEnergy.Initialize(TimedResourceType.PvpEnergy, this, Config.PvpEnergy, isNew);
+            _allianceEnergy.Initialize(TimedResourceType.AllianceEnergy, this, Config.Alliance.AllianceEnergy, isNew);
+            _videoAds.Initialize(TimedResourceType.VideoAds, this, Config.VideoAds, isNew);
         }
 
         /// <summary>
-        /// Moves the state to the time: finished buildings complete and the shop's rotations move
-        /// on.
+        /// Moves the state to the time: finished buildings complete, the energies and video ads
+        /// refill, the shop's rotations and the missions move on.
         /// </summary>
         public void WI(long time)
         {
             Time = time;
             _baseState.AF();
+            _pveEnergy.Update();
+            _pvpEnergy.Update();
+            _allianceEnergy.Update();
+            _videoAds.Update();
+            _missionsState.Update();
             _shop.UpdateRotations();
         }
 
@@ -188,6 +218,7 @@ namespace A
 
         /// <summary>
         /// Food, iron and recruits are capped by the base's storage; a negative amount spends.
+        /// Unless silently, the missions are told of the change.
         /// </summary>
         public void ZF(int amount, bool silently)
         {
@@ -199,6 +230,10 @@ namespace A
             var oldFood = Food;
             Food = Math.Min(Food + amount, _baseState.XA(ResourceType.Food));
             _events.Add(new ENF(Food - oldFood, Food));
+            if (!silently)
+            {
+                _missionsState.WA(new ResourceMissionEvent(ResourceType.Food, Food - oldFood));
+            }
         }
 
         public void VF(int amount, bool silently)
@@ -211,6 +246,10 @@ namespace A
             var oldIron = Iron;
             Iron = Math.Min(Iron + amount, _baseState.XA(ResourceType.Iron));
             _events.Add(new UNF(Iron - oldIron, Iron));
+            if (!silently)
+            {
+                _missionsState.WA(new ResourceMissionEvent(ResourceType.Iron, Iron - oldIron));
+            }
         }
 
         public void BF(int amount, bool silently)
@@ -220,13 +259,62 @@ namespace A
                 return;
             }
 
+            var oldRecruits = Recruits;
             Recruits = Math.Min(Recruits + amount, _baseState.XA(ResourceType.Recruits));
+            _events.Add(new ResourceChangedEvent(GameProgressEventType.RecruitsChanged, Recruits - oldRecruits, Recruits));
+            if (!silently)
+            {
+                _missionsState.WA(new ResourceMissionEvent(ResourceType.Recruits, Recruits - oldRecruits));
+            }
+        }
+
+        /// <summary>
+        /// Energy rewards (a negative amount spends): MF player-versus-level, KI player-versus-player,
+        /// AI alliance energy.
+        /// </summary>
+        public void MF(int amount)
+        {
+            if (amount == 0)
+            {
+                return;
+            }
+
+            _pveEnergy.ChangeAmount(amount);
+        }
+
+        public void KI(int amount)
+        {
+            if (amount == 0)
+            {
+                return;
+            }
+
+            _pvpEnergy.ChangeAmount(amount);
+        }
+
+        public void AI(int amount)
+        {
+            if (amount == 0)
+            {
+                return;
+            }
+
+            _allianceEnergy.ChangeAmount(amount);
+        }
+
+        /// <summary>
+        /// A video ad was watched.
+        /// </summary>
+        public void FI()
+        {
+            _videoAds.ChangeAmount(-1);
         }
 
         public void II(int amount)
         {
             Trophies += amount;
             _events.Add(new EPF(amount, Trophies));
+            _statisticsState.UpdateHighestTrophies(Trophies);
         }
 
         /// <summary>
@@ -253,6 +341,22 @@ namespace A
         }
 
         /// <summary>
+        /// A won map level: the current level moves the player on.
+        /// </summary>
+        public void QI(LevelId levelId)
+        {
+            _mapState.LevelCompleted(levelId);
+        }
+
+        /// <summary>
+        /// An outpost won from another player.
+        /// </summary>
+        public void RI(LevelId levelId)
+        {
+            _mapState.OutpostTaken(levelId);
+        }
+
+        /// <summary>
         /// Reports a finished battle with its outcome.
         /// </summary>
         public void DI(PZF battle, VZF result)
@@ -276,12 +380,14 @@ namespace A
         }
 
         /// <summary>
-        /// Applies one player operation and lets the current tutorial see it and its result.
+        /// Applies one player operation and lets the current tutorial see it and its result; the
+        /// statistics are kept up after it.
         /// </summary>
         public OperationResult EI(DNF operation)
         {
             var result = ApplyOperation(operation);
             _tutorialsState.NA(operation, result, _events);
+            _statisticsState.Update(operation);
             return result;
         }
 
@@ -316,6 +422,9 @@ namespace A
                     return OperationResult.Ok;
                 case OperationType.StartLimitedOffer:
                     _shop.ShowLimitedOffer((CCI)operation);
+                    return OperationResult.Ok;
+                case OperationType.UseRefillItem:
+                    _inventoryState.UseRefillItem((UseRefillItemOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.UpdateProfileName:
                     _profileState.UpdateName((UpdateProfileNameOperation)operation);
@@ -427,6 +536,15 @@ namespace A
                     return OperationResult.Ok;
                 case OperationType.CancelTrainingCampActivity:
                     _trainingCamps.CancelTraining((DRI)operation);
+                    return OperationResult.Ok;
+                case OperationType.CollectMissionRewards:
+                    _missionsState.CollectReward((CollectMissionRewardsOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.CollectWantedMissionRewards:
+                    _missionsState.CollectWantedMissionReward((CollectWantedMissionRewardsOperation)operation);
+                    return OperationResult.Ok;
+                case OperationType.SkipWantedMissionCooldown:
+                    _missionsState.SkipMissionCooldown((SkipWantedMissionCooldownOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.StartQuestLine:
                     _questsState.StartQuestLines((StartQuestLineOperation)operation);

@@ -57,6 +57,7 @@ namespace A
         public override void Z(HNF a)
         {
             I = a.LF.GiveTitanLoot(RewardTier);
+            a.MissionsState.WA(this);
         }
     }
 }

@@ -1085,7 +1085,7 @@
             {
                 WNF state = this.gameState.RXF;
                 BEI features = state.FF;
-                this.currentEvent = features.XA;
+                this.currentEvent = features.FreeMagicLotteryCountdown;
 
                 // Skips the work while the event's time left is unchanged. The initial -1 forces
                 // the first call to refresh.

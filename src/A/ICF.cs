@@ -278,11 +278,11 @@ namespace A
 			HZA.LayoutMode mode;
 			if (showingWorld)
 			{
-				mode = HZA.LayoutMode.World;
+				mode = HZA.LayoutMode.MapWorld;
 			}
 			else
 			{
-				mode = HZA.LayoutMode.Province;
+				mode = HZA.LayoutMode.MapProvince;
 			}
 			layout.JFI(mode, new Action(this.ShowWorld), true, false);
 		}

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using GameLogic;
 using GameLogic.Base;
 using GameLogic.Tutorials;
 using GameLogicSupport.Json;
+using JetBrains.Annotations;
 
 namespace A
 {
@@ -13,10 +15,34 @@ namespace A
     /// </summary>
     public class IZF : HZF
     {
+        /// <summary>
+        /// Saved buildings carry TypeOfBuilding as their type tag; the JSON reader picks the class
+        /// from this table.
+        /// </summary>
+        [UsedImplicitly]
+        private static Dictionary<object, Type> _typesByTag = new Dictionary<object, Type>
+        {
+            { BuildingType.Basic, typeof(IZF) },
+            { BuildingType.Barracks, typeof(NPF) },
+            { BuildingType.Forge, typeof(BAI) },
+            { BuildingType.TrainingCamp, typeof(NRI) },
+            { BuildingType.Watchtower, typeof(LHI) }
+        };
+
+        /// <summary>
+        /// What the building timer is counting down.
+        /// </summary>
+        private enum BuildingJob
+        {
+            None = 0,
+            Upgrading = 1,
+            Converting = 2
+        }
+
         protected HNF IA;
 
         [Json] private long _lastCollectionTime;
-        [Json] private BuildingActionType _buildingAction;
+        [Json] private BuildingJob _buildingAction;
         [Json] private YNF _buildingTimer;
 
         [Json(TypeTag = true)]
@@ -39,12 +65,12 @@ namespace A
 
         public bool QA
         {
-            get { return _buildingTimer.Active && _buildingAction == BuildingActionType.Upgrading; }
+            get { return _buildingTimer.Active && _buildingAction == BuildingJob.Upgrading; }
         }
 
         public bool DA
         {
-            get { return _buildingTimer.Active && _buildingAction == BuildingActionType.Converting; }
+            get { return _buildingTimer.Active && _buildingAction == BuildingJob.Converting; }
         }
 
         public bool NA
@@ -133,7 +159,7 @@ namespace A
             // Production restarts from the moment the timer ended, so time after it still counts.
             _lastCollectionTime = _buildingTimer.TA;
             _buildingTimer.PA();
-            _buildingAction = BuildingActionType.None;
+            _buildingAction = BuildingJob.None;
             IA.XI(new EZF(Slot, Level));
             return false;
         }
@@ -150,7 +176,7 @@ namespace A
             }
             _lastCollectionTime = _buildingTimer.TA;
             _buildingTimer.PA();
-            _buildingAction = BuildingActionType.None;
+            _buildingAction = BuildingJob.None;
             IA.XI(new KZF(Slot));
             return false;
         }
@@ -223,7 +249,7 @@ namespace A
             CF(true);
             Config.KA(Level).FA(IA);
             _buildingTimer.XA(Config.AA(Level).Value, Config.FA(Level).Value);
-            _buildingAction = BuildingActionType.Upgrading;
+            _buildingAction = BuildingJob.Upgrading;
             IA.XI(new CZF(Slot));
         }
 
@@ -276,7 +302,7 @@ namespace A
             {
                 _buildingTimer.XA(IA.Config.Base.ConvertBuildingSeconds, IA.Config.Base.ConvertBuildingSkipCost);
             }
-            _buildingAction = BuildingActionType.Converting;
+            _buildingAction = BuildingJob.Converting;
             IA.XI(new AZF(Slot));
         }
 

@@ -13,10 +13,12 @@ namespace A
         [Json] private Dictionary<string, int> _amounts;
 
         private Dictionary<string, Item> _items;
+        private HNF _state;
         private DFI _config;
 
         public void Initialize(HNF state, bool isNew)
         {
+            _state = state;
             _config = state.Config.Inventory;
             if (isNew)
             {
@@ -94,6 +96,31 @@ namespace A
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// Spends one owned refill item and fills its energy up to the maximum.
+        /// </summary>
+        public void UseRefillItem(UseRefillItemOperation a)
+        {
+            var config = (KII)_config.Items[a.ItemId];
+            XUF.GA(Z(a.ItemId) > 0, a.ItemId);
+
+            IA(a.ItemId, -1);
+            switch (config.TypeOfRefill)
+            {
+                case RefillType.PveEnergy:
+                    _state.MF(_state.CF.FA - _state.CF.AA());
+                    break;
+                case RefillType.PvpEnergy:
+                    _state.KI(_state.RF.FA - _state.RF.AA());
+                    break;
+                case RefillType.AllianceEnergy:
+                    _state.AI(_state.HF.FA - _state.HF.AA());
+                    break;
+                default:
+                    throw new CNF("Unsupported item refill type: " + config.TypeOfRefill);
+            }
         }
 
         private sealed class Item : LFI

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using GameLogic;
 using GameLogic.Battle;
 using GameLogic.Shop;
 using UnityEngine;
@@ -120,6 +121,11 @@ namespace A
 		private void OnDisable ()
 		{
 			rewardsAnimation.ILI ();
+		}
+
+		private void NA ()
+		{
+			Z.gameObject.SetActive (true);
 		}
 		
 		public void QA ()

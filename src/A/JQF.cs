@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using GameLogic;
 using GameLogic.Alliance;
+using GameLogic.Characters.StatusEffects;
 using GameLogic.Tutorials;
 using UnityEngine;
 
@@ -298,9 +299,9 @@ namespace A
 			return "specials.description." + specialId;
 		}
 
-		public static string EE(string traitId)
+		public static string EE(StatusEffectType trait)
 		{
-			return "traits.description." + traitId;
+			return "traits.description." + trait.ToString().ToLowerInvariant();
 		}
 
 		public static string EJ(string enemyId)

@@ -124,7 +124,7 @@ namespace A
 				customizationMode = AZI(selectedQuestLineId);
 			}
 
-			WW.MHF.JFI(isMainScreen ? HZA.LayoutMode.Main_Screen : HZA.LayoutMode.Event_Screen, CloseQuestLine, animated, customizationMode);
+			WW.MHF.JFI(isMainScreen ? HZA.LayoutMode.QuestsMap : HZA.LayoutMode.QuestsProvince, CloseQuestLine, animated, customizationMode);
 		}
 
 		private void ShowStartStory(int questLineId, System.Action<bool> onDone)

@@ -121,7 +121,7 @@ namespace A
             // no heroes.
             var heroes = account.RXF.AF.OwnedIdToHeroDefinitions.Values.ToList();
             heroes.Sort(CompareByPower);
-            LA.VF(heroes[0].HeroDefinition.Id.JJ().RA());
+            LA.VF(EQF.RA(JQF.JJ(heroes[0].HeroDefinition.Id)));
             OA.KI(profileScreen.IXI());
             var defenseTeamId = account.RXF.AF.DefenseTeamId;
             var defenseTeam = account.RXF.AF.Teams[defenseTeamId];
@@ -140,7 +140,7 @@ namespace A
             var strongestTitan = account.RXF.NA.StrongestTitanDefeated;
             if(strongestTitan != null)
             {
-                VA.VF(account.RXF.NA.StrongestTitanDefeated.EnemyId.EJ().RA());
+                VA.VF(EQF.RA(JQF.EJ(account.RXF.NA.StrongestTitanDefeated.EnemyId)));
                 BA.KI(account.RXF.NA.StrongestTitanDefeated.Stars.ToString("D") + "*");
                 BA.gameObject.SetActive(true);
             }
@@ -153,7 +153,7 @@ namespace A
             // A negative index means the campaign is finished.
             if(levelIndex < 0)
             {
-                WA.VF("missions.empirequest.completed".RA());
+                WA.VF(EQF.RA("missions.empirequest.completed"));
             }
             else
             {

@@ -101,8 +101,8 @@ namespace A {
       var b = _config.Forge.Recipes[0].CraftingCost;
       b.JA(_state);
       var c = _config.Battle.Heroes["nomad_female_archer"];
-      var d = _config.HeroAscension.I[new RarityAscensionPairId(c.Rarity, 2)];
-      var e = d.Z[c.Element];
+      var d = _config.HeroAscension.RecipesByPair[new RarityAscensionPairId(c.Rarity, 2)];
+      var e = d.CostsByElement[c.Element];
       e.JA(_state);
       _state.HeroesState.BA("nordic_female_scout", 1);
       _state.HeroesState.BA("cultist_thief", 1);

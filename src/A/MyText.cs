@@ -956,7 +956,7 @@ namespace A
 			}
 		}
 
-		public static string StripTags(string input)
+		public static string RJ(string input)
 		{
 			return TagRegex.Replace(input, string.Empty);
 		}

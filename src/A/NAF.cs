@@ -227,7 +227,7 @@ namespace A
 		/// </summary>
 		public void WE(int gems, int healCount)
 		{
-			int healCost = this.controller.FTI.Shop.IA(healCount);
+			int healCost = this.controller.FTI.Shop.GetReviveHeroesPrice(healCount);
 			var gemColor = gems < healCost ? TextColor.NotAvailable : TextColor.ResourceAvailable;
 
 			this.HA.IIF(new object[] { "battleresults.defeat.fight", HHA.FA(IconType.Gems), gemColor, CQF.Z(healCost.ToString("D")) });

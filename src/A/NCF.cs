@@ -62,7 +62,7 @@ namespace A
         public void PFF(TII a)
         {
             KHJ();
-            TUA.VF(a.Definition.Id.LJ().RA());
+            TUA.VF(EQF.RA(JQF.LJ(a.Definition.Id)));
             UUA.HFF(a.Definition.OA());
         }
 

@@ -1,3 +1,4 @@
+using DarkTonic.MasterAudio;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using UnityEngine;

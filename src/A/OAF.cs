@@ -235,7 +235,7 @@ namespace A
             }
 
             int continueBattleCost
-                = KA.PA.Shop.IA(continueCount);
+                = KA.PA.Shop.GetReviveHeroesPrice(continueCount);
             if (AH.VisibleProgress.Gems >= continueBattleCost)
             {
                 WW.QUF(
@@ -279,7 +279,7 @@ namespace A
             int cost = 0;
             for (int i = 0; i < battleIndex; i++)
             {
-                cost += KA.PA.Shop.IA(i);
+                cost += KA.PA.Shop.GetReviveHeroesPrice(i);
             }
 
             return cost;

@@ -79,7 +79,7 @@ namespace A{
 		private void OnEnable(){
 			// XA must run before the first enable, since the close handler and tab lists come from
 			// the controller it stores.
-			this.I.TF=this.controller.ZNF;
+			this.I.TF=this.controller.Close;
 			this.Z.Z+=this.OnTabSelected;
 			this.KA.Z+=this.OnTabSelected;
 			// Reselects the stored top tab so the list is rebuilt each time the screen opens.
@@ -115,17 +115,17 @@ namespace A{
 			switch(tab){
 			case TabType.InventoryBattleItems:{
 				this.selectedTab=tab;
-				var items=this.controller.VLI(ItemType.Battle);
+				var items=this.controller.GetItems(ItemType.Battle);
 				this.ShowItems(this.CreateItems(items));
 				this.SetLootTabsVisible(false);
 				var buttons=new List<EHA>();
-				var recipe=this.controller.IQI();
+				var recipe=this.controller.GetForgeCandidate();
 				// The craft button is added only when the controller reports a recipe; "get more"
 				// is always shown.
 				if(recipe!=null){
-					buttons.Add(new EHA("forge.craft.button",()=>this.controller.AQI(recipe.Slot),ZHA.ButtonStyle.Normal,false));
+					buttons.Add(new EHA("forge.craft.button",()=>this.controller.OpenCategory(recipe.Slot),ZHA.ButtonStyle.Normal,false));
 				}
-				buttons.Add(new EHA("common.getmore",this.controller.FQI,ZHA.ButtonStyle.Normal,false));
+				buttons.Add(new EHA("common.getmore",this.controller.OpenBattleItemsShop,ZHA.ButtonStyle.Normal,false));
 				this.SetButtons(true,buttons.ToArray());
 				this.ResizeViewPort(ViewPortSize.BottomButtonsShown);
 				this.HA.gameObject.SetActive(!items.Any());
@@ -135,13 +135,13 @@ namespace A{
 			case TabType.InventoryTroops:{
 				this.selectedTab=tab;
 				var troops=new List<XJF>();
-				foreach(var owned in this.controller.BLI()){
-					var troop=this.controller.PNF.Battle.Troops[owned.TroopDefinition.Id];
+				foreach(var owned in this.controller.GetOwnedTroops()){
+					var troop=this.controller.Config.Battle.Troops[owned.TroopDefinition.Id];
 					troops.Add(new XJF{
 						YA=troop.Id,
 						WA=troop,
 						TA=owned.TroopDefinition,
-						UA=this.controller.PNF.TroopLevelUp,
+						UA=this.controller.Config.TroopLevelUp,
 						OA=this.context.VA.UA[troop.Id].I(),
 						XA=this.context.VA.I[troop.Element].GA,
 						Prefab=this.AA
@@ -149,7 +149,7 @@ namespace A{
 				}
 				this.ShowItems(troops);
 				this.SetLootTabsVisible(false);
-				this.SetButtons(true,new EHA("teamedit.equip",this.controller.KQI,ZHA.ButtonStyle.Normal,false),new EHA("common.getmore",this.controller.MLI,ZHA.ButtonStyle.Normal,false));
+				this.SetButtons(true,new EHA("teamedit.equip",this.controller.EditTeam,ZHA.ButtonStyle.Normal,false),new EHA("common.getmore",this.controller.OpenLinkedMenu,ZHA.ButtonStyle.Normal,false));
 				this.ResizeViewPort(ViewPortSize.BottomButtonsShown);
 				this.HA.gameObject.SetActive(!troops.Any());
 				this.HA.VF(EQF.RA("teamedit.notroops"));
@@ -157,9 +157,9 @@ namespace A{
 			}
 			case TabType.InventoryGeneral:{
 				this.selectedTab=tab;
-				var items=this.controller.VLI(ItemType.LotteryToken);
+				var items=this.controller.GetItems(ItemType.LotteryToken);
 				// Lottery tokens then refills, kept in that order because this tab does not sort.
-				items.AddRange(this.controller.VLI(ItemType.Refill));
+				items.AddRange(this.controller.GetItems(ItemType.Refill));
 				this.ShowItems(this.CreateItems(items),false);
 				this.SetLootTabsVisible(false);
 				this.SetButtons(false);
@@ -182,7 +182,7 @@ namespace A{
 				break;
 			case TabType.InventoryAscensionMaterials:{
 				this.selectedLootTab=tab;
-				var items=this.controller.VLI(ItemType.HeroCrafting);
+				var items=this.controller.GetItems(ItemType.HeroCrafting);
 				this.ShowItems(this.CreateItems(items));
 				this.SetLootTabsVisible(true);
 				this.SetButtons(false);
@@ -193,7 +193,7 @@ namespace A{
 			}
 			case TabType.InventoryIngredients:{
 				this.selectedLootTab=tab;
-				var items=this.controller.VLI(ItemType.ItemCrafting);
+				var items=this.controller.GetItems(ItemType.ItemCrafting);
 				this.ShowItems(this.CreateItems(items));
 				this.SetLootTabsVisible(true);
 				this.SetButtons(false);
@@ -242,7 +242,7 @@ namespace A{
 				YA=item.Id,
 				SA=item,
 				LA=this.context.XF(item.Id),
-				QA=item.Config.ItemType==ItemType.Refill&&this.CanUseRefill(((KII)item.Config).TypeOfRefill,this.controller.NNF),
+				QA=item.Config.ItemType==ItemType.Refill&&this.CanUseRefill(((KII)item.Config).TypeOfRefill,this.controller.PlayerData),
 				OA=this.context.MA.I[item.Id].I(),
 				KA=this.ShowItemInfo,
 				DA=this.UseRefill,
@@ -289,7 +289,7 @@ namespace A{
 
 		private void ShowItemInfo(XJF item, RectTransform anchor){
 			var config=item.SA.Config;
-			THA.AF(config.Id, this.context, this.controller.ZLI,anchor,false);
+			THA.AF(config.Id, this.context, this.controller.Navigation,anchor,false);
 		}
 
 		/// <summary>

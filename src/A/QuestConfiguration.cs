@@ -15,7 +15,7 @@ namespace A
         [Json] public int RareQuestProbabilityPerMil;
         [Json] public int UncommonQuestProbabilityPerMil;
         [Json, BUF("id")] public Support.IndexedDictionary<string, YEI> QuestLines;
-        [Json] public List<LootTierConfig> LootTiers;
+        [Json] public List<YCI> LootTiers;
 
         /// <summary>
         /// Must run after loading and before KA, since it gives every quest its level id and

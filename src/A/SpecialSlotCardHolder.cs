@@ -29,7 +29,7 @@ namespace A
             // it.
             Awake();
             _element = type;
-            Render(_specialCard._clientData);
+            Render(_specialCard.VA);
         }
 
         private void Render(VSA for_clientData)

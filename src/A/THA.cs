@@ -82,7 +82,7 @@ namespace A {
         /// </summary>
         public static int HA([NotNull] string itemId, [NotNull] WNF wallet) {
             var shop = wallet.FF;
-            var price = shop.DA(itemId);
+            var price = shop.GetGemPrice(itemId);
             var amount = price > 0 ? wallet.Gems / price : 1;
             return amount;
         }
@@ -476,7 +476,7 @@ namespace A {
             for (var i = 1; i < lottery.TokenRewardWeights.Count; i++) {
                 var weight = lottery.TokenRewardWeights[i];
                 if (weight > 0) {
-                    tokenIds.Add(YCI.Z[i]);
+                    tokenIds.Add(YCI.TokenRewardIds[i]);
                 }
             }
             foreach (var tokenId in tokenIds) {
@@ -486,7 +486,7 @@ namespace A {
             for (var i = 1; i < lottery.RefillItemWeights.Count; i++) {
                 var weight = lottery.RefillItemWeights[i];
                 if (weight > 0) {
-                    refillIds.Add(YCI.KA[i]);
+                    refillIds.Add(YCI.RefillItemIds[i]);
                 }
             }
             foreach (var refillId in refillIds) {

@@ -44,7 +44,7 @@ namespace A {
     public ZRI GetKnownRecipe(string a) => XUF.IA(a, _knownRecipes);
 
     public bool IsRecipeBeingResearched(string a) {
-      var b = _baseState.QA("trainingCamp");
+      var b = _baseState.QA("trainingCamp", false);
       foreach (var c in b) {
         var d = (WRI)c;
         if (d.Action == GameLogic.TrainingCamp.TrainingCampAction.Researching && d.ActiveRecipe.Id == a) {

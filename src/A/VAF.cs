@@ -110,7 +110,7 @@ namespace A
             {
                 // Empty string when the player has no alliance, which BAF uses to hide the
                 // alliance label.
-                return (!this.allianceService.JZF()) ? string.Empty : this.allianceService.CurrentAlliance.Name;
+                return (!this.allianceService.JZF) ? string.Empty : this.allianceService.CurrentAlliance.Name;
             }
         }
 

@@ -165,39 +165,22 @@ namespace A
 			}
 		}
 
-		[Serializable]
-		public class Portrait
-		{
-			public string Id;
-			public Sprite Z;
-
-			public Portrait(string id)
-			{
-				Id = id;
-			}
-
-			public Sprite CA()
-			{
-				return Z == null ? HHA.AA() : Z;
-			}
-		}
-
 		/// <summary>
 		/// Hero portraits by id, and portraits downloaded from a url.
 		/// </summary>
 		[Serializable]
-		public class PortraitLibrary : RXF<string, Portrait>
+		public class PortraitLibrary : RXF<string, VWA>
 		{
 			public PortraitLibrary() : base(new CWA())
 			{
 			}
 
-			public Portrait JA(string id)
+			public VWA JA(string id)
 			{
-				Portrait portrait;
+				VWA portrait;
 				if (!TryGetValue(id, out portrait))
 				{
-					portrait = new Portrait(id);
+					portrait = new VWA(id);
 					Add(id, portrait);
 				}
 				return portrait;
@@ -206,9 +189,9 @@ namespace A
 			/// <summary>
 			/// Downloads a picture; a failed download gives an empty portrait.
 			/// </summary>
-			public IEnumerator EA(string url, Action<Portrait> loaded)
+			public IEnumerator EA(string url, Action<VWA> loaded)
 			{
-				Portrait portrait = new Portrait(url);
+				VWA portrait = new VWA(url);
 				using (WWW request = new WWW(url))
 				{
 					yield return request;

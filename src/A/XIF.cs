@@ -90,6 +90,11 @@ namespace A
             rewardPopup.ILI();
         }
 
+        private void ZA()
+        {
+            TA.gameObject.SetActive(true);
+        }
+
         /// <summary>
         /// Fills the result screen for a hero that has already levelled up, so the earlier level is
         /// worked out by subtraction: level 12 with 3 levels gained shows 9 to 12.

@@ -20,6 +20,9 @@ namespace A
         [Json] public PRI TrainingCamp;
         [Json] public QPF Barracks;
         [Json] public GCI Shop;
+        [Json] public TimedResourceConfig PveEnergy;
+        [Json] public TimedResourceConfig PvpEnergy;
+        [Json] public TimedResourceConfig VideoAds;
         [Json] public GPF Alliance;
         [Json] public AMF CharacterLevelUp;
         [Json] public KKI TroopLevelUp;

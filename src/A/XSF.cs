@@ -441,7 +441,7 @@ namespace A
 				foreach (TeamMemberUi memberUi in memberList.List)
 				{
 					memberUi.IsHighlighted = false;
-					memberUi.AA(false, false);
+					memberUi.SetPortrait(false, false);
 					memberUi.ShowInfoButton = !this.controller.UMI;
 					memberUi.ShowCloseButton = false;
 				}
@@ -541,7 +541,7 @@ namespace A
 						}
 						this.ShowHeroSelection(team, slot);
 					};
-					memberUi.FA(!member.AA);
+					memberUi.SetHeroSlotEmpty(!member.AA);
 					memberUi.OnClickHeroClose = delegate
 					{
 						SQF<EJF, JJF> pair = this.heroList.HA(member.OwnedHeroId);
@@ -555,7 +555,7 @@ namespace A
 						}
 						this.teamsChanged = true;
 						member.IA();
-						memberUi.FA(false);
+						memberUi.SetHeroSlotEmpty(false);
 						this.UpdateTeamStats(false);
 					};
 					memberUi.OnClickTroop = delegate
@@ -584,7 +584,7 @@ namespace A
 					{
 						TMF hero = this.controller.NNF.AF.YA(member.OwnedHeroId);
 						WMF heroConfig = this.controller.MPA.PA.Battle.Heroes[hero.Id];
-						memberUi.I(heroConfig, hero, this.controller.MPA.PA.CharacterLevelUp);
+						memberUi.FillHeroData(heroConfig, hero, this.controller.MPA.PA.CharacterLevelUp);
 						memberUi.OnClickHeroInfo = delegate
 						{
 							this.controller.MXI(member.OwnedHeroId);
@@ -605,7 +605,7 @@ namespace A
 							troop = this.controller.NNF.AF.SA(member.OwnedTroopId);
 						}
 						PMF troopConfig = this.controller.MPA.PA.Battle.Troops[troop.Id];
-						memberUi.Z(troopConfig, troop, this.controller.MPA.PA.TroopLevelUp);
+						memberUi.FillTroopData(troopConfig, troop, this.controller.MPA.PA.TroopLevelUp);
 					}
 				}
 				// After a rebuild, the open selection for the current team is shown again so the
@@ -908,7 +908,7 @@ namespace A
 			this.MA.VF(EQF.RA("teamedit.selecthero"));
 			foreach (TeamMemberUi current in this.GA[this.controller.TeamSelectedId].List)
 			{
-				current.AA(true, true);
+				current.SetPortrait(true, true);
 			}
 			if (!this.PA.activeSelf)
 			{
@@ -987,7 +987,7 @@ namespace A
 			this.MA.VF(EQF.RA("teamedit.selecttroop"));
 			foreach (TeamMemberUi memberUi in this.GA[this.controller.TeamSelectedId].List)
 			{
-				memberUi.AA(true, false);
+				memberUi.SetPortrait(true, false);
 			}
 			if (!this.PA.activeSelf)
 			{
@@ -1072,7 +1072,7 @@ namespace A
 				{
 					memberUi.IsHighlighted = false;
 					memberUi.ShowInfoButton = true;
-					memberUi.AA(false, false);
+					memberUi.SetPortrait(false, false);
 				}
 			}
 			this.YA.verticalNormalizedPosition = 1f;
@@ -1088,7 +1088,7 @@ namespace A
 			// SetTroop restores a matching one below.
 			member.OwnedTroopId = "default";
 			TeamMemberUi teamMemberUi = this.GA[team].List[slot];
-			teamMemberUi.FA(true);
+			teamMemberUi.SetHeroSlotEmpty(true);
 			TMF hero = this.controller.NNF.AF.YA(ownedHeroId);
 			DZF battle = this.controller.MPA.PA.Battle;
 			WMF heroConfig = battle.Heroes[hero.Id];
@@ -1128,7 +1128,7 @@ namespace A
 			{
 				this.SetTroop(previousTroopId, team, slot);
 			}
-			teamMemberUi.I(heroConfig, hero, this.controller.MPA.PA.CharacterLevelUp);
+			teamMemberUi.FillHeroData(heroConfig, hero, this.controller.MPA.PA.CharacterLevelUp);
 			teamMemberUi.OnClickHeroInfo = delegate
 			{
 				this.controller.MXI(member.OwnedHeroId);
@@ -1146,11 +1146,11 @@ namespace A
 				}
 				this.teamsChanged = true;
 				member.IA();
-				teamMemberUi.FA(false);
+				teamMemberUi.SetHeroSlotEmpty(false);
 				this.UpdateTeamStats(false);
 			};
-			teamMemberUi.Z(troopConfig, troop, this.controller.MPA.PA.TroopLevelUp);
-			teamMemberUi.FA(true);
+			teamMemberUi.FillTroopData(troopConfig, troop, this.controller.MPA.PA.TroopLevelUp);
+			teamMemberUi.SetHeroSlotEmpty(true);
 		}
 
 		private void SetTroop(string ownedTroopId, int team, int slot)
@@ -1165,7 +1165,7 @@ namespace A
 				string id = this.controller.NNF.AF.YA(member.OwnedHeroId).Id;
 				ElementType element = this.controller.MPA.PA.Battle.Heroes[id].Element;
 				string id2 = this.controller.MPA.PA.Battle.Z[element];
-				teamMemberUi.Z(this.controller.MPA.PA.Battle.Troops[id2], new ZMF
+				teamMemberUi.FillTroopData(this.controller.MPA.PA.Battle.Troops[id2], new ZMF
 				{
 					Id = id2,
 					Level = 1
@@ -1174,7 +1174,7 @@ namespace A
 			else
 			{
 				ZMF troop = this.controller.NNF.AF.SA(ownedTroopId);
-				teamMemberUi.Z(this.controller.MPA.PA.Battle.Troops[troop.Id], troop, troopLevelUp);
+				teamMemberUi.FillTroopData(this.controller.MPA.PA.Battle.Troops[troop.Id], troop, troopLevelUp);
 			}
 		}
 

@@ -112,6 +112,11 @@ namespace A
 			WW.QHF(header, body, anchor, offset, TextAnchor.MiddleCenter, GGA.VerticalPosition.Auto, null);
 		}
 
+		public void QHF(EQF header, EQF body, RectTransform anchor, GGA.VerticalPosition position)
+		{
+			WW.QHF(header, body, anchor, 0, TextAnchor.MiddleCenter, position, null);
+		}
+
 		public void DHF(KII data)
 		{
 			WW.WUF(data);

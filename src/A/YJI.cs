@@ -9,7 +9,7 @@ namespace A
     public sealed class YJI
     {
         [Json] public string Id;
-        [Json] public SJI Mission;
+        [Json] public MissionDefinition Mission;
         [Json] public int CooldownDuration;
         [Json] public int LootTier;
         [Json] public bool Rare;

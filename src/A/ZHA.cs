@@ -84,7 +84,11 @@ namespace A
 			
 			BlueSort = 10,
 			
-			BlueAchievements = 11
+			BlueAchievements = 11,
+			
+			Standard = Normal,
+			
+			Filled = Highlighted
 		}
 		
 		public enum HitAreaSize

@@ -19,7 +19,7 @@ namespace A
             { PendingOperationType.FacebookReward, typeof(FacebookRewardOperation) },
             { PendingOperationType.TitanResult, typeof(HRI) },
             { PendingOperationType.MarkAsReturningUser, typeof(MarkAsReturningUserOperation) },
-            { PendingOperationType.ApplyPvpBattleResult, typeof(ApplyPvpBattleResultOperation) },
+            { PendingOperationType.ApplyPvpBattleResult, typeof(QEI) },
             { PendingOperationType.AllianceLeft, typeof(LPF) },
         };
 

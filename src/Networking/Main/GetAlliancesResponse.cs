@@ -67,14 +67,14 @@ namespace Networking.Main {
     /// </summary>
     public class GetPlayerInfoResponse : ServerToClientMessage {
         [Json]
-        public DetailedPlayerInfo PlayerInfo;
+        public MNF PlayerInfo;
 
         [UsedImplicitlyAttribute]
         public GetPlayerInfoResponse() {
         }
 
         [PublicAPI]
-        public GetPlayerInfoResponse(DetailedPlayerInfo playerInfo) {
+        public GetPlayerInfoResponse(MNF playerInfo) {
             PlayerInfo = playerInfo;
         }
     }

@@ -1,9 +1,0 @@
-namespace Networking.Main
-{
-	/// <summary>
-	/// Profile of another player as GetPlayerInfoRequest returns it.
-	/// </summary>
-	public class DetailedPlayerInfo
-	{
-	}
-}

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using A;
+using UnityEngine;
+using Xunit;
+
+namespace Security.Tests
+{
+    // The graphics helpers: a sprite's mesh data for bent images, and the remap, intersection and
+    // triangulation math of masks and bars.
+    [Collection("HostLoop")]
+    public class UiGraphicsTests
+    {
+        [Fact]
+        public void SpriteMeshMapsItsVerticesToItsUvsAndGivesTwoEdgeChains()
+        {
+            HostLoop.Reset();
+            try
+            {
+                var texture = new Texture2D(256, 128);
+                Sprite sprite = Sprite.Create(texture, new Rect(64, 32, 128, 64), new Vector2(0.5f, 0.5f), 100f);
+                NLF.LLF mesh = NLF.AA(sprite);
+
+                Assert.Same(mesh, NLF.AA(sprite));
+                Assert.Equal(mesh.KA.Length, mesh.AA.Length);
+                Assert.Equal(0, mesh.FA.Length % 3);
+                for (int i = 0; i < mesh.KA.Length; i++)
+                {
+                    Vector2 v = mesh.KA[i];
+                    Assert.Equal(mesh.AA[i].x, v.x * mesh.JA.x + mesh.IA.x, 4);
+                    Assert.Equal(mesh.AA[i].y, v.y * mesh.JA.y + mesh.IA.y, 4);
+                }
+                Assert.Equal(2, mesh.RA.Length);
+                Assert.Equal(2, mesh.HA.Length);
+                Assert.True(mesh.RA[0].y > mesh.RA[1].y);
+                Assert.True(mesh.RA[0].x < mesh.HA[0].x);
+            }
+            finally
+            {
+                HostLoop.Reset();
+            }
+        }
+
+        [Fact]
+        public void RemapClampsOnlyWhenAskedAndPolygonsTriangulate()
+        {
+            Assert.Equal(250f, BXF.Z(15f, 0f, 10f, 100f, 200f));
+            Assert.Equal(200f, BXF.I(15f, 0f, 10f, 100f, 200f));
+            Assert.Equal(0.5f, BXF.KA(7f, 5f, 9f));
+            Assert.Equal(0f, BXF.KA(1f, 5f, 9f));
+
+            Vector2 hit;
+            Assert.True(BXF.CA(new Vector2(0f, 1f), Vector2.right, new Vector2(3f, 0f), Vector2.up, out hit));
+            Assert.Equal(3f, hit.x, 4);
+            Assert.Equal(1f, hit.y, 4);
+            Assert.False(BXF.CA(Vector2.zero, Vector2.right, Vector2.up, Vector2.left, out hit));
+
+            var square = new List<Vector2> { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
+            var triangles = new List<int>();
+            Assert.True(BXF.WA(square, triangles));
+            Assert.Equal(6, triangles.Count);
+            Assert.All(triangles, index => Assert.InRange(index, 0, 3));
+        }
+    }
+}
