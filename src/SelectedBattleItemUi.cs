@@ -1,12 +1,13 @@
 using System;
 using JetBrains.Annotations;
 using UnityEngine;
+using A;
 
 [Serializable]
 public class SelectedBattleItemUi : MonoBehaviour {
-    [UsedImplicitly, SerializeField] private SimpleButtonView _unequipButton;
-    [UsedImplicitly, SerializeField] private LabeledItemCountUi _itemCountUi;
-    [UsedImplicitly, SerializeField] private PhatTextView _description;
+    [UsedImplicitly, SerializeField] private XHA _unequipButton;
+    [UsedImplicitly, SerializeField] private YGA _itemCountUi;
+    [UsedImplicitly, SerializeField] private TDF _description;
     
     // Gameobjects
     [UsedImplicitly, SerializeField] private GameObject _itemEquippedObjects;
@@ -17,15 +18,15 @@ public class SelectedBattleItemUi : MonoBehaviour {
     public bool ItemEquipped { get; private set; }
     
     
-    public void Set(string itemName, ItemBase item, int quantityEquipped, int quantityCollected, Action onUnequip) {
+    public void Set(string itemName, EQF item, int quantityEquipped, int quantityCollected, Action onUnequip) {
         // Setup
-        _itemCountUi.Set(itemName, 0, 0);
-        // Set passes zero counts, so this line must follow it to show the real numbers.
-        _itemCountUi.SetItemQuantity(quantityEquipped, quantityCollected);
-        _description.Set(item);
+        _itemCountUi.VEF(itemName, 0, 0);
+        // VEF passes zero counts, so this line must follow it to show the real numbers.
+        _itemCountUi.ACF(quantityEquipped, quantityCollected);
+        _description.VF(item);
         
         // Reassigned on every Set, so repeated calls leave the button with one handler.
-        _unequipButton.Action = OnUnEquip;
+        _unequipButton.LF = OnUnEquip;
         _itemEquippedObjects.SetActive(true);
         _emptyIndicator.SetActive(false);
 
@@ -46,6 +47,6 @@ public class SelectedBattleItemUi : MonoBehaviour {
         SetEmpty();
         // The panel is already shown empty before the queued callback runs, so the callback sees
         // ItemEquipped false and can call Set again to refill it.
-        ActionQueueHandler.EnqueueAction(_onUnequip);
+        this.I(_onUnequip);
     }
 }

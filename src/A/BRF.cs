@@ -88,8 +88,8 @@ namespace A
 			// and the marker is hidden.
 			int secondsLeft = (int)(quest.ExpirationTime - OTF.JA);
 			RHA timer = new RHA();
-			timer.OA(player);
-			timer.XA(secondsLeft);
+			timer.SetEnvironment(player);
+			timer.StartTimer(secondsLeft);
 			this.LI.VF(timer, 2);
 			base.transform.localPosition = position;
             var id = quest.Id;

@@ -102,8 +102,8 @@ namespace A
         private static RHA CreateCountdown(WNF a, long b)
         {
             var cd = new RHA();
-            cd.OA(a);
-            cd.XA(b);
+            cd.SetEnvironment(a);
+            cd.StartTimer(b);
             return cd;
         }
 

@@ -74,7 +74,7 @@ namespace A
 			{
 				DEI result = pair.Value;
 				int id = pair.Key;
-				list.Add(new KeyValuePair<string, FGF>(id.ToString(), new FGF(result, this.screen.MPA.AF, id, new Action<string>(this.screen.RPF), true)));
+				list.Add(new KeyValuePair<string, FGF>(id.ToString(), new FGF(result, this.screen.get_MPA().AF, id, new Action<string>(this.screen.RPF), true)));
 				trophyDelta += result.TrophyDelta;
 			}
 			this.resultList = new OQF<FGF, AGF>(list, this.AA, this.FA, this.KA, true);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Prime31;
-using Social;
 
 namespace A
 {

@@ -469,6 +469,14 @@ public sealed partial class IDA : MonoBehaviour
     }
 
     [UsedImplicitly]
+    void OnEnable()
+    {
+        this.account.WL += this.OnTimerTick;
+        this.KA.Z += this.OnJoinTabChanged;
+        this.WF.Z += this.PI;
+    }
+
+    [UsedImplicitly]
     void OnDisable()
     {
         // Detaches handlers so a disabled view gets no timer or tab events.
@@ -490,6 +498,34 @@ public sealed partial class IDA : MonoBehaviour
             case TabType.AllianceCreate:
                 this.IA.SetActive(true);
                 this.JA.SetActive(false);
+                break;
+        }
+    }
+
+    void PI(TabType tab)
+    {
+        this.alliances.LPF(tab);
+
+        switch (tab)
+        {
+            case TabType.AllianceMembers:
+                this.YF.SetActive(true);
+                this.SF.SetActive(false);
+                this.HF.gameObject.SetActive(true);
+                this.GF.gameObject.SetActive(false);
+                break;
+
+            case TabType.AllianceTitans:
+                this.YF.SetActive(true);
+                this.SF.SetActive(false);
+                this.HF.gameObject.SetActive(false);
+                this.GF.gameObject.SetActive(true);
+                break;
+
+            case TabType.AllianceBrowse:
+                this.YF.SetActive(false);
+                this.SF.SetActive(true);
+                this.OF.verticalNormalizedPosition = 1f;
                 break;
         }
     }

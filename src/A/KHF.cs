@@ -204,8 +204,8 @@ namespace A
 			this.HA.color = questlineClientData.TitleOutlineColor;
 			this.AA.VF(EQF.RA(JQF.FE(quest.QuestLineId)));
 			RHA timer = new RHA();
-			timer.OA(this.controller.RXF);
-			timer.XA(secondsLeft);
+			timer.SetEnvironment(this.controller.RXF);
+			timer.StartTimer(secondsLeft);
 			this.FA.VF(timer, 2);
 		}
 

@@ -18,6 +18,21 @@ namespace A
         /// </summary>
         public readonly List<XHA> WA = new List<XHA>();
 
+        /// <summary>
+        /// Adds a button the content made itself to WA, at the front when first is set.
+        /// </summary>
+        protected void JFF(XHA button, bool first)
+        {
+            if (first)
+            {
+                WA.Insert(0, button);
+            }
+            else
+            {
+                WA.Add(button);
+            }
+        }
+
         public virtual bool HMA
         {
             get

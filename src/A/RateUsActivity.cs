@@ -165,7 +165,7 @@ namespace A
         [UsedImplicitly]
         private void OnDisable()
         {
-            JA.GA();
+            MQF.GA(JA);
         }
     }
 }

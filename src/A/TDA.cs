@@ -38,8 +38,8 @@ public sealed class TDA : MonoBehaviour
     static RHA CreateTimer(WNF timeSource, long seconds)
     {
         var timer = new RHA();
-        timer.OA(timeSource);
-        timer.XA(seconds);
+        timer.SetEnvironment(timeSource);
+        timer.StartTimer(seconds);
         return timer;
     }
 

@@ -83,11 +83,11 @@ namespace A
 			I.VF(EQF.RA(JQF.FE(input.QuestLineId)));
 
 			RHA questEndedTimeargs = new RHA();
-			questEndedTimeargs.OA(questsTab.RXF);
+			questEndedTimeargs.SetEnvironment(questsTab.RXF);
 			// Seconds left until the quest line expires, truncated to int; this goes negative once
 			// the expiration time has passed.
 			int secondsUntilEnd = (int)(input.ExpirationTime - OTF.JA);
-			questEndedTimeargs.XA(secondsUntilEnd);
+			questEndedTimeargs.StartTimer(secondsUntilEnd);
 			Z.VF(questEndedTimeargs, 2);
 
 			AA.FA(currentTab);

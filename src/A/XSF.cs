@@ -1233,7 +1233,7 @@ namespace A
 						}
 						else
 						{
-							selectedUi.I(itemId, this.controller.MPA.XF(itemId), Mathf.Min(item.Amount, limit), limit, delegate
+							selectedUi.Set(itemId, this.controller.MPA.XF(itemId), Mathf.Min(item.Amount, limit), limit, delegate
 							{
 								this.UnequipBattleItem(itemId, item.Amount);
 							});
@@ -1257,7 +1257,7 @@ namespace A
 				BFI bFI = (BFI)this.controller.MPA.PA.Inventory.Items[itemId];
 				int amount = this.controller.NNF.IF.Z(itemId);
 				int amountMax = bFI.AmountLimitPerBattle;
-				this.CF[i].I(itemId, this.controller.MPA.XF(itemId), Mathf.Min(amount, amountMax), amountMax, delegate
+				this.CF[i].Set(itemId, this.controller.MPA.XF(itemId), Mathf.Min(amount, amountMax), amountMax, delegate
 				{
 					this.UnequipBattleItem(itemId, amount);
 				});
@@ -1265,7 +1265,7 @@ namespace A
 			}
 			for (int j = num; j < this.CF.Count; j++)
 			{
-				this.CF[j].Z();
+				this.CF[j].SetEmpty();
 			}
 			this.RF.SetActive(true);
 			this.TA.SetActive(false);

@@ -231,7 +231,7 @@ namespace A
 		public void RTI()
 		{
 			// A battle with an empty selected team is refused before energy is checked.
-			if (this.NNF.AF.Teams[this.SelectedTeamId].Z())
+			if (this.NNF.AF.Teams[this.SelectedTeamId].IsEmpty())
 			{
 				this.WW.WWF("EmptyTeamSelected", EQF.RA("teamedit.emptyteam.startbattle.title"), EQF.RA("teamedit.emptyteam.startbattle.message"), DialogType.Normal, new EHA[0]);
 				return;

@@ -97,8 +97,8 @@ namespace A
         if (skips.AA() == 0)
         {
           var tooltip = new RHA();
-          tooltip.OA(Wallet.RXF);
-          tooltip.XA(skips.JA());
+          tooltip.SetEnvironment(Wallet.RXF);
+          tooltip.StartTimer(skips.JA());
           UserAlert.QHF(EQF.RA("missions.wanted.skips_used.title"), EQF.RA(String.Empty), item, 0, TextAnchor.MiddleCenter, GGA.VerticalPosition.Auto, tooltip);
         }
         else
