@@ -7,41 +7,40 @@ namespace A {
     /// Menu for choosing a building to construct on a lot. It also drives tutorial highlights on
     /// the matching list entries.
     /// </summary>
-    public sealed class EPA : MenuBase, IUIListener {
+    public sealed class EPA : XTA {
         [UnityEngine.SerializeField, UsedImplicitly] private GPA _constructBuildingScreen;
-        [Inject] private GameSession _gameSession;
-        [Inject] private PlayerState _playerState;
-        [Inject] private TutorialController _tutorialController;
+        [SXF] private OWA _playerState;
+        [SXF] private CTF _tutorialController;
 
-        public override string TrackingId => "ConstructBuildingMenu";
-        public override UnityEngine.GameObject Root => _constructBuildingScreen.gameObject;
-        public override bool UsesLocalMenuAnimation => true;
+        public override string LA => "ConstructBuildingMenu";
+        public override UnityEngine.GameObject XMA => _constructBuildingScreen.gameObject;
+        public override bool LMA => true;
 
-        public void Show(string positionId, GameController gameController) {
-            Require(ref _constructBuildingScreen);
-            _constructBuildingScreen.Init(this, positionId, gameController, _playerState.City);
+        public void ECF(string positionId, WNA gameController) {
+            NHF(ref _constructBuildingScreen);
+            _constructBuildingScreen.Init(this, positionId, gameController, _playerState.ZA);
         }
 
-        public override void ShowUI() {
+        public override void GMA() {
             _constructBuildingScreen.gameObject.SetActive(true);
         }
 
-        public override void HideUI() {
+        public override void QMA() {
             _constructBuildingScreen.gameObject.SetActive(false);
         }
 
         public void OnClose() {
-            UI.CloseScreen(null);
+            WW.YWF(null);
         }
 
         public void Tutorial() {
             // With no active tutorial step, the menu is shown normally.
-            if (_tutorialController.CurrentStep == null) {
-                UI.ShowMenu();
+            if (_tutorialController.PFJ == null) {
+                WW.AWF();
                 return;
             }
 
-            string trigger = _tutorialController.CurrentStep.Id;
+            string trigger = _tutorialController.PFJ.Id;
             // These step ids must match the tutorial data. Unknown ids show nothing and do not
             // show the menu.
             switch (trigger) {
@@ -69,12 +68,12 @@ namespace A {
             // The list view may not have created the button yet, so this retries next frame. It
             // keeps retrying every frame until the button exists.
             if (button == null) {
-                this.InvokeNextFrame(new Action(Tutorial));
+                MXF.I(this, new Action(Tutorial));
             } else {
                 button.ShowOpeningAnimation();
                 // Completing the focus advances the tutorial. A null key hides the text label when
                 // showArrow is false.
-                UI.SetFocusRect(button.GetComponent<RectTransform>(), new Action(_tutorialController.CompleteStep), arrowDirection, LocalizedString.Get(showArrow ? LocalizationKeys.TutorialText(trigger) : null), labelPosition, true, true);
+                WW.BSF(button.GetComponent<RectTransform>(), new Action(() => _tutorialController.EIJ()), arrowDirection, showArrow ? EQF.RA(JQF.PJ(trigger)) : null, labelPosition, true, true);
             }
         }
     }

@@ -14,7 +14,7 @@ namespace A {
         [UsedImplicitly, SerializeField]
         private Button button;
         [UsedImplicitly, SerializeField]
-        private GeneratedLabelPopout _generatedLabelPopout;
+        private TDF _generatedLabelPopout;
         [UsedImplicitly, SerializeField]
         private Image _resourceLogo;
         [UsedImplicitly, SerializeField]
@@ -24,24 +24,24 @@ namespace A {
         [SerializeField, UsedImplicitly] private Sprite _trainableCircle;
         [UsedImplicitly, SerializeField]
         private AnimationCurve _animationCurve;
-        public bool Interactable => button.interactable;
+        public bool XA => button.interactable;
         private string _buildingId;
-        private BuildingBase _building;
-        private GameController _gameController;
-        private ParentOverlayScreen _parentOverlayScreen;
+        private HZF _building;
+        private WNA _gameController;
+        private UXA _parentOverlayScreen;
         private Image _image;
         private Action _onClick;
         private bool _initialized;
         private bool _isFull;
-        private ResourceItemAnimation _resourceItemAnimation;
+        private ONA _resourceItemAnimation;
 
         /// <summary>
         /// If the building id does not resolve, this returns before anything is stored. The object
         /// then stays uninitialized and Update never runs its checks.
         /// </summary>
-        public void Init([NotNull] string buildingId, GameController gameController, ParentOverlayScreen parentOverlayScreen, ResourceItemAnimation resourceItemAnimation, Action onClick) {
+        public void LA([NotNull] string buildingId, WNA gameController, UXA parentOverlayScreen, ONA resourceItemAnimation, Action onClick) {
             _buildingId = buildingId;
-            _building = gameController.GetBuildingData(buildingId);
+            _building = gameController.OBF(buildingId);
             if (_building == null) {
                 return;
             }
@@ -64,7 +64,7 @@ namespace A {
             // This refetches the building only after a successful Init, because the lookup needs
             // the stored _gameController.
             if (_building == null && _initialized) {
-                _building = _gameController.GetBuildingData(_buildingId);
+                _building = _gameController.OBF(_buildingId);
             }
         }
 
@@ -83,8 +83,8 @@ namespace A {
             // Polling refreshes the sprite only when the full or accepting state is reached. A
             // Watchtower counts as full while it is accepting resources, and any other producer
             // counts as full at max capacity.
-            if ((_building.TypeOfBuilding == BuildingType.Watchtower && ((BuildingWithLevelConfigWithClientDataBase)_building).AcceptingResources)
-                || _building.Config.ProductionType != ResourceType.None && _building.CurrentCapacity() == _building.MaxCapacity()) {
+            if ((_building.TypeOfBuilding == BuildingType.Watchtower && ((UHI)_building).LF)
+                || _building.Config.ProductionType != ResourceType.None && _building.JF() == _building.FF()) {
                 UpdateGenerated();
             }
         }
@@ -93,16 +93,16 @@ namespace A {
         /// This fades out the button after a collect of amount. At the end of the highlight it
         /// hides both the resource animation and this object.
         /// </summary>
-        public void DisableCollecting(int amount) {
+        public void QA(int amount) {
             button.interactable = false;
-            this.StartManagedCoroutine(CollectResourceCoroutine(amount));
+            MXF.Z(this, CollectResourceCoroutine(amount));
         }
 
-        public void EnableCollecting() {
+        public void DA() {
             button.interactable = true;
             // This restores the alpha that the fade coroutines drove toward zero.
-            _image.SetAlpha(1f);
-            _resourceLogo.SetAlpha(1f);
+            _image.JA(1f);
+            _resourceLogo.JA(1f);
             gameObject.SetActive(true);
         }
 
@@ -110,12 +110,12 @@ namespace A {
         /// With disableForever the button is hidden at once. Otherwise it fades out over 0.4
         /// seconds and is hidden by the highlight callback.
         /// </summary>
-        public void DisableCollectButton(bool disableForever = false) {
+        public void NA(bool disableForever = false) {
             button.interactable = false;
             if (disableForever) {
                 gameObject.SetActive(false);
             } else {
-                this.StartManagedCoroutine(CollectResourcesCoroutine());
+                MXF.Z(this, CollectResourcesCoroutine());
             }
         }
 
@@ -124,24 +124,24 @@ namespace A {
                 case BuildingType.Forge: {
                     // The cast relies on Forge buildings always being ForgeBuildingClientData.
                     // With no active recipe, the previous sprite is kept.
-                    ForgeBuildingClientData forgeWithClientData = (ForgeBuildingClientData)_building;
+                    MAI forgeWithClientData = (MAI)_building;
                     if (forgeWithClientData.ActiveRecipe != null) {
-                        _resourceLogo.sprite = _gameController.GetCraftableWeaponSprite(forgeWithClientData.ActiveRecipe.ItemId);
+                        _resourceLogo.sprite = CLF.HA<OWA>().MA.I[forgeWithClientData.ActiveRecipe.ItemId].I();
                     }
                     break;
                 }
                 case BuildingType.TrainingCamp: {
-                    TrainingCampBuildingClientData traingCampWithClientData = (TrainingCampBuildingClientData)_building;
+                    WRI traingCampWithClientData = (WRI)_building;
                     if (traingCampWithClientData.ActiveRecipe != null) {
-                        _resourceLogo.sprite = SpriteLookup.Get(IconType.TrainingCollect);
+                        _resourceLogo.sprite = HHA.FA(IconType.TrainingCollect);
                     }
                     break;
                 }
                 case BuildingType.Watchtower:
-                    _resourceLogo.sprite = SpriteLookup.Get(IconType.FoodAndIron);
+                    _resourceLogo.sprite = HHA.FA(IconType.FoodAndIron);
                     break;
                 default:
-                    _resourceLogo.sprite = SpriteLookup.GetResourceSprite(_building.Config.ProductionType);
+                    _resourceLogo.sprite = HHA.IA(_building.Config.ProductionType);
                     break;
             }
         }
@@ -155,9 +155,9 @@ namespace A {
                 _image.sprite = _productionCircle;
             } else {
                 if (_building.TypeOfBuilding == BuildingType.Watchtower) {
-                    _isFull = ((BuildingWithLevelConfigWithClientDataBase)_building).AcceptingResources;
+                    _isFull = ((UHI)_building).LF;
                 } else {
-                    _isFull = _building.CurrentCapacity() == _building.MaxCapacity();
+                    _isFull = _building.JF() == _building.FF();
                 }
                 
                 _image.sprite = _isFull ? _lockedIcon : _collectIcon;
@@ -166,10 +166,10 @@ namespace A {
 
         private System.Collections.IEnumerator CollectResourcesCoroutine()
         {
-            ObjectStateController.Current.HighlightCollectButton(new Action(RemoveCollectButton));
-            yield return ObjectStateController.UpdateOnAnimationCoroutine(0.4f, delegate(float percent) {
-                _image.SetAlpha(1f - percent);
-                _resourceLogo.SetAlpha(1f - percent);
+            ULA.Current.XA(new Action(RemoveCollectButton));
+            yield return ULA.LA(0.4f, delegate(float percent) {
+                _image.JA(1f - percent);
+                _resourceLogo.JA(1f - percent);
             });
         }
 
@@ -178,8 +178,7 @@ namespace A {
         }
 
         private System.Collections.IEnumerator CollectResourceCoroutine(int amount) {
-            ObjectStateController.Current.HighlightCollectButton(delegate {
-                _resourceItemAnimation.SetVisible(false);
+            ULA.Current.XA(delegate {
                 gameObject.SetActive(false);
             });
             
@@ -187,32 +186,32 @@ namespace A {
             // label pop-out.
             switch (_building.Config.ProductionType) {
                 case ResourceType.Food:
-                    _parentOverlayScreen.InstantiateCollectedResource(ResourceType.Food, amount, null, _resourceLogo.transform, 0.5f, 1f, null);
+                    _parentOverlayScreen.YHF(ResourceType.Food, amount, null, _resourceLogo.transform, 0.5f, 1f, null);
                     break;
                 case ResourceType.Iron:
-                    _parentOverlayScreen.InstantiateCollectedResource(ResourceType.Iron, amount, null, _resourceLogo.transform, 0.5f, 1f, null);
+                    _parentOverlayScreen.YHF(ResourceType.Iron, amount, null, _resourceLogo.transform, 0.5f, 1f, null);
                     break;
             }
 
             // Zero or negative amounts show an empty label instead of "0".
-            _generatedLabelPopout.Text = amount <= 0 ? string.Empty : amount.ToString();
+            _generatedLabelPopout.SI = amount <= 0 ? string.Empty : amount.ToString();
             RectTransform rectTransform = _image.rectTransform;
             // The label rises from 50 to 200 units above the image over 0.8 seconds while
             // everything fades. For example, a curve value of 0.5 puts it at 125 units with 0.5
             // alpha.
             Vector2 labelStartPos = rectTransform.anchoredPosition + (Vector2.up * 50);
             Vector2 labelEndPos = labelStartPos + (Vector2.up * 150);
-            yield return ObjectStateController.UpdateOnAnimationCoroutine(0.8f, delegate(float per) {
+            yield return ULA.LA(0.8f, delegate(float per) {
                 float t = _animationCurve.Evaluate(per);
                 _generatedLabelPopout.rectTransform.anchoredPosition = Vector2.Lerp(labelStartPos, labelEndPos, t);
-                _generatedLabelPopout.SetAlpha(1f - t);
-                _resourceLogo.SetAlpha(1f - t);
-                _image.SetAlpha(1f - t);
+                _generatedLabelPopout.JA(1f - t);
+                _resourceLogo.JA(1f - t);
+                _image.JA(1f - t);
             });
         }
 
         private void OnClicked() {
-            ActionUtils.SafeInvoke(_onClick);
+            BOF.I(_onClick);
         }
     }
 }

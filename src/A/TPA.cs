@@ -7,53 +7,53 @@ namespace A {
     /// Menu for converting buildings at a lot. It passes the convertible building and the
     /// controller checks through to the screen.
     /// </summary>
-    public sealed class TPA : MenuBase {
-        [SerializeField, UsedImplicitly] private ConvertBuildingsScreen _convertBuildingsScreen;
-        [Inject] private GameSession _gameSession;
-        [Inject] private PlayerState _playerState;
-        [Inject] private TutorialController _tutorialController;
+    public sealed class TPA : XTA {
+        [SerializeField, UsedImplicitly] private LPA _convertBuildingsScreen;
+        [SXF] private ALA _gameSession;
+        [SXF] private OWA _playerState;
+        [SXF] private CTF _tutorialController;
 
-        public override string TrackingId => "ConvertBuildingMenu";
-        public override GameObject Root => _convertBuildingsScreen.gameObject;
-        public override bool UsesLocalMenuAnimation => true;
+        public override string LA => "ConvertBuildingMenu";
+        public override GameObject XMA => _convertBuildingsScreen.gameObject;
+        public override bool LMA => true;
 
-        public void Show(string positionId, GameController gameController) {
-            Require(ref _convertBuildingsScreen);
+        public void ECF(string positionId, WNA gameController) {
+            NHF(ref _convertBuildingsScreen);
             // The lookup always goes through the factory when the menu opens.
-            BuildingBase converableBuilding = FindConverableBuilding(positionId, true);
-            _convertBuildingsScreen.Init(this, positionId, converableBuilding, gameController, _playerState.City);
+            HZF converableBuilding = UAI(positionId, true);
+            _convertBuildingsScreen.WA(this, positionId, converableBuilding, gameController, _playerState.ZA);
         }
 
-        public BuildingBase FindConverableBuilding(string positionId, bool goThroughFactory) {
-            BuildingBase converableBuilding =
-                _gameSession.ServerData.BuildingController.FindConverableBuilding(positionId, goThroughFactory);
+        public HZF UAI(string positionId, bool goThroughFactory) {
+            HZF converableBuilding =
+                _gameSession.RXF.VA.WA(positionId, goThroughFactory);
             return converableBuilding;
         }
 
-        public override void ShowUI() {
+        public override void GMA() {
             _convertBuildingsScreen.gameObject.SetActive(true);
         }
 
-        public override void HideUI() {
+        public override void QMA() {
             _convertBuildingsScreen.gameObject.SetActive(false);
         }
 
-        public void OnClose() {
-            UI.CloseScreen(null);
+        public void ZNF() {
+            WW.YWF(null);
         }
 
-        public int GetNextLevel(string buildingId) {
-            BuildingBase buildingData = _gameSession.ServerData.BuildingController.GetConvertingBuilding(buildingId);
+        public int OAI(string buildingId) {
+            HZF buildingData = _gameSession.RXF.VA.TA(buildingId);
             // Returns 0 when no building is currently converting for this id.
             return buildingData?.Level ?? 0;
         }
 
-        public OperationResult CanConstructBuilding(string buildingId, string converableBuildingId) {
-            return _gameSession.ServerData.BuildingController.CanConvertBuilding(buildingId, converableBuildingId);
+        public OperationResult XAI(string buildingId, string converableBuildingId) {
+            return _gameSession.RXF.VA.BA(buildingId, converableBuildingId);
         }
 
-        public OperationResult CanConvertBuilding(string buildingId) {
-            return _gameSession.ServerData.BuildingController.CheckPossibleAdvancedBuilding(buildingId);
+        public OperationResult LAI(string buildingId) {
+            return _gameSession.RXF.VA.MA(buildingId);
         }
     }
 }

@@ -9,34 +9,33 @@ namespace A {
     /// Prompt shown when another construction is ongoing. It offers to skip it with gems or to open
     /// the shop.
     /// </summary>
-    public sealed class WPA : TutorialUpgradeRequestScreen {
-        [UnityEngine.SerializeField, UsedImplicitly] private FrameBase _frame;
-        [UsedImplicitly, SerializeField] private LocalizedText _desc;
-        [UsedImplicitly, SerializeField] private BreakoutReponsiveButton _screenButton;
-        [UsedImplicitly, SerializeField] private BreakoutReponsiveButton _skipButton;
-        [UsedImplicitly, SerializeField] private BreakoutReponsiveButton _buyGemsButton;
-        [Inject] private ParentOverlayScreen _parentOverlayScreen;
+    public sealed class WPA : ORA {
+        [UnityEngine.SerializeField, UsedImplicitly] private LHA _frame;
+        [UsedImplicitly, SerializeField] private AYA _desc;
+        [UsedImplicitly, SerializeField] private ZHA _screenButton;
+        [UsedImplicitly, SerializeField] private ZHA _skipButton;
+        [UsedImplicitly, SerializeField] private ZHA _buyGemsButton;
+        [SXF] private UXA _parentOverlayScreen;
 
         public override string TrackingId => "OtherConstructionOngoing";
 
-        public override FrameBase Frame => _frame;
+        public override LHA Frame => _frame;
 
-        public void Show(int costGem, LocalizedString costGemText, Action action) {
-            Tutorial();
+        public void PFF(int costGem, EQF costGemText, Action action) {
             // Tapping the screen only closes the prompt, without running the action.
-            _screenButton.OnButtonDidClick = () => ActionUtils.SafeInvoke(_frame.CloseAction);
-            _skipButton.OnButtonDidClick = () => {
-                ActionUtils.SafeInvoke(_frame.CloseAction);
+            _screenButton.LF = () => BOF.I(_frame.WA);
+            _skipButton.LF = () => {
+                BOF.I(_frame.WA);
                 // The frame closes before the action runs, so the action may open another screen.
-                ActionUtils.SafeInvoke(action);
+                BOF.I(action);
             };
-            _buyGemsButton.OnButtonDidClick = delegate {
-                ActionUtils.SafeInvoke(_frame.CloseAction);
-                _parentOverlayScreen.ShowShop(TabType.ShopResources);
+            _buyGemsButton.LF = delegate {
+                BOF.I(_frame.WA);
+                _parentOverlayScreen.ASF(TabType.ShopResources);
             };
             // The skip label gets its text key, gem sprite and cost as ordered arguments.
-            _skipButton.SetText(new object[] {"button.skip", SpriteLookup.GetResourceSprite(ResourceType.Gems), costGem.ToString()});
-            _desc.Set(costGemText);
+            _skipButton.IIF(new object[] {"button.skip", HHA.IA(ResourceType.Gems), costGem.ToString()});
+            _desc.VF(costGemText);
         }
     }
 }

@@ -6,16 +6,16 @@ namespace A {
 	/// client data.
 	/// </summary>
 	public sealed class YPA {
-		public BuildingTemplate Building;
-		public BuildingSettings Settings;
-		public CityData.BuildingClientData Context;
+		public MPF I;
+		public VPF Settings;
+		public DSA.BuildingClientData Context;
 		public OperationResult Result;
 		public int Level;
 		public bool ShowLevel;
         public bool IsLocked;
 
-        public YPA(BuildingTemplate building, BuildingSettings settings, CityData.BuildingClientData context, OperationResult result, int level, bool showLevel) {
-			Building = building;
+        public YPA(MPF building, VPF settings, DSA.BuildingClientData context, OperationResult result, int level, bool showLevel) {
+			I = building;
 			Settings = settings;
 			Level = level;
 			Context = context;
@@ -27,7 +27,7 @@ namespace A {
         /// A locked entry reports ItemUnavailable at level 1, so rows built from it render as not
         /// ready.
         /// </summary>
-        public static YPA LockedContext() {
+        public static YPA EA() {
 			return new YPA(null, null, null, OperationResult.ItemUnavailable, 1, true) {
                 IsLocked = true
 			};

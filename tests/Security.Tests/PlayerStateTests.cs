@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using A;
+using Networking.Main;
+using Xunit;
+
+namespace Security.Tests
+{
+    // The progress service keeps the state the server confirmed and the player's operations queued
+    // on top of it, each with the state it produced (VTF). It is saved with the progress and must
+    // come back the same; the server's acknowledgements move the base forward.
+    public class PlayerStateTests
+    {
+        private static ProgressionState State(int xpProgress)
+        {
+            return JOF.UA<ProgressionState>(new NXF("{\"xpLevel\":2,\"xpProgress\":" + xpProgress + ",\"heroRosterCapExpansion\":0}", -2, false, false));
+        }
+
+        private static XPF ChatSeen(long time, int hash)
+        {
+            return new XPF { LastChatSeenTime = time, Hash = hash };
+        }
+
+        [Fact]
+        public void QueuedOperationsSurviveSavingAndAcknowledgementMovesTheBase()
+        {
+            var track = new VTF<ProgressionState, DNF, OperationResponse>(DNF.JA);
+            track.UA(5, 77, State(10));
+            var answers = new List<OperationResponse>();
+            track.XA(ChatSeen(100, 11), State(20), answers.Add);
+            track.XA(ChatSeen(200, 12), State(30), answers.Add);
+
+            var restored = new VTF<ProgressionState, DNF, OperationResponse>(DNF.JA);
+            restored.WA(new NXF(track.TA().BF(false), -2, false, false));
+
+            Assert.Equal(7, restored.HA);
+            Assert.Equal(77, restored.CA);
+            Assert.Equal(200, ((XPF)restored.RA[1]).LastChatSeenTime);
+            Assert.Equal(30, restored.GA.XpProgress);
+
+            track.QA(new List<OperationResponse> { AckResponse.Ack });
+
+            Assert.Equal(6, track.EA);
+            Assert.Equal(11, track.CA);
+            Assert.Single(track.RA);
+            Assert.Equal(new List<OperationResponse> { AckResponse.Ack }, answers);
+            Assert.True(track.NA(7));
+            Assert.False(track.NA(5));
+            Assert.Equal(30, JOF.UA<ProgressionState>(track.VA(7)).XpProgress);
+        }
+
+        [Fact]
+        public void AcknowledgingMoreOperationsThanQueuedIsRefused()
+        {
+            var track = new VTF<ProgressionState, DNF, OperationResponse>(DNF.JA);
+            track.UA(0, 1, State(0));
+            track.XA(ChatSeen(1, 2), State(1));
+
+            Assert.ThrowsAny<System.Exception>(() => track.QA(new List<OperationResponse> { AckResponse.Ack, AckResponse.Ack }));
+        }
+    }
+}
