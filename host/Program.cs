@@ -23,6 +23,7 @@ namespace Host
             }
 
             HostLoop.RegisterScene(MainScene.Name, MainScene.Build);
+            MainScene.RegisterTemplates();
             HostLoop.Start();
             SceneManager.LoadScene(MainScene.Name);
             HostLoop.Run(seconds);
@@ -44,6 +45,41 @@ namespace Host
         // How deep serialized references are followed below a root object.
         private const int Depth = 4;
 
+        private static GameObject prefabs;
+
+        // The widget templates the code loads by name from Resources (QQF), made with the parts
+        // the code looks up in them; like prefabs they sit under an inactive holder.
+        public static void RegisterTemplates()
+        {
+            var templates = new GameObject("Templates");
+            templates.SetActive(false);
+            Object.DontDestroyOnLoad(templates);
+
+            var text = Part(templates, "StyledTextTemplate");
+            text.AddComponent<TDF>();
+            HostLoop.RegisterResource(text.name, text);
+
+            var button = Part(templates, "GenericButtonTemplate");
+            button.AddComponent<UnityEngine.UI.LayoutElement>();
+            button.AddComponent<UnityEngine.UI.HorizontalLayoutGroup>();
+            UnityEngine.UI.Image face = button.AddComponent<UnityEngine.UI.Image>();
+            button.AddComponent<UnityEngine.UI.Button>().targetGraphic = face;
+            GameObject content = Part(button, "Content");
+            Part(content, "Frame");
+            Part(content, "Image");
+            Part(content, "Glow");
+            Part(content, "HitArea");
+            HostLoop.RegisterResource(button.name, button);
+        }
+
+        private static GameObject Part(GameObject parent, string name)
+        {
+            var part = new GameObject(name);
+            part.AddComponent<RectTransform>();
+            part.transform.SetParent(parent.transform, false);
+            return part;
+        }
+
         public static void Build()
         {
             Make().SetActive(true);
@@ -56,12 +92,32 @@ namespace Host
             scene.SetActive(false);
             var registry = scene.AddComponent<ReferenceRegistry>();
 
+            // Prefabs (dialogs and their contents, which the code instantiates) are assets, not
+            // scene objects: they are kept under an inactive holder, so only their copies wake.
+            prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+
             var services = new Dictionary<Type, Component>();
             var pending = new Queue<Component>();
 
             foreach (Type root in new[] { typeof(QXA), typeof(UXA) })
             {
                 pending.Enqueue(AddService(scene, root, services, registry));
+            }
+
+            // Objects made later (dialogs, list items) ask for services too: every service any
+            // [SXF] field of the program asks for is in the scene.
+            foreach (Type type in typeof(QXA).Assembly.GetTypes())
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type service = field.FieldType;
+                    if (field.IsDefined(typeof(SXF), false) && typeof(Component).IsAssignableFrom(service) &&
+                        !service.IsAbstract && !IsRegistered(service, services))
+                    {
+                        pending.Enqueue(AddService(scene, service, services, registry));
+                    }
+                }
             }
 
             while (pending.Count > 0)
@@ -97,7 +153,8 @@ namespace Host
                 {
                     Type fieldType = field.FieldType;
                     bool asset = typeof(ScriptableObject).IsAssignableFrom(fieldType);
-                    if (!(asset || typeof(Component).IsAssignableFrom(fieldType)) || fieldType.IsAbstract)
+                    bool plain = fieldType == typeof(GameObject);
+                    if (!(asset || plain || typeof(Component).IsAssignableFrom(fieldType)) || fieldType.IsAbstract)
                     {
                         continue;
                     }
@@ -132,12 +189,30 @@ namespace Host
                             continue;
                         }
 
+                        // A dialog is a prefab; a screen's view stays hidden until the screen shows it.
+                        bool prefab = typeof(ORA).IsAssignableFrom(fieldType) || typeof(PXA).IsAssignableFrom(fieldType);
                         var child = new GameObject(field.Name);
                         child.AddComponent<RectTransform>();
-                        child.transform.SetParent(owner.transform, false);
-                        value = typeof(Transform).IsAssignableFrom(fieldType) ? child.transform : child.AddComponent(fieldType);
+                        child.transform.SetParent(prefab ? prefabs.transform : owner.transform, false);
+                        if (owner is XTA && !prefab && !typeof(XTA).IsAssignableFrom(fieldType))
+                        {
+                            child.SetActive(false);
+                        }
+                        if (plain)
+                        {
+                            value = child;
+                        }
+                        else
+                        {
+                            value = typeof(Transform).IsAssignableFrom(fieldType) ? child.transform : child.AddComponent(fieldType);
+                        }
                     }
                     field.SetValue(target, value);
+
+                    if (plain)
+                    {
+                        continue;
+                    }
 
                     path.Add(fieldType);
                     Wire(value, depth + 1, path, services, registry, pending, scene);
