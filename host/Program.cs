@@ -36,8 +36,8 @@ namespace Host
     // component refers to through a serialized field is made below it (as a UI object, with a
     // RectTransform) and every asset (ScriptableObject) it refers to is made, and set in the
     // field, as loading a scene does; every service an [SXF] field asks for is made and
-    // registered. The scene is made inactive and then activated, so
-    // Awake runs only once everything is in place.
+    // registered. A screen's views start hidden, and dialogs are prefabs outside the scene. The
+    // scene is made inactive and then activated, so Awake runs only once everything is in place.
     public static class MainScene
     {
         public const string Name = "Main";
@@ -70,6 +70,19 @@ namespace Host
             Part(content, "Glow");
             Part(content, "HitArea");
             HostLoop.RegisterResource(button.name, button);
+
+            var iconButton = Part(templates, "IconButtonTemplate");
+            iconButton.AddComponent<UnityEngine.UI.LayoutElement>();
+            UnityEngine.UI.Image iconFace = Part(iconButton, "Image").AddComponent<UnityEngine.UI.Image>();
+            iconButton.AddComponent<UnityEngine.UI.Button>().targetGraphic = iconFace;
+            Part(iconButton, "Text").AddComponent<AYA>();
+            Part(Part(iconButton, "Indicator"), "IndicatorLabel").AddComponent<TDF>();
+            HostLoop.RegisterResource(iconButton.name, iconButton);
+
+            var fonts = Part(templates, "FontManager");
+            fonts.tag = "FontManager";
+            fonts.AddComponent<YDF>();
+            HostLoop.RegisterResource("DynamicFont/FontManager", fonts);
         }
 
         private static GameObject Part(GameObject parent, string name)
@@ -111,9 +124,8 @@ namespace Host
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    Type service = field.FieldType;
-                    if (field.IsDefined(typeof(SXF), false) && typeof(Component).IsAssignableFrom(service) &&
-                        !service.IsAbstract && !IsRegistered(service, services))
+                    Type service = Concrete(field.FieldType);
+                    if (field.IsDefined(typeof(SXF), false) && service != null && !IsRegistered(service, services))
                     {
                         pending.Enqueue(AddService(scene, service, services, registry));
                     }
@@ -219,6 +231,28 @@ namespace Host
                     path.Remove(fieldType);
                 }
             }
+        }
+
+        // The service class for a field type: the type itself, or for an abstract one the class
+        // of the program that implements it.
+        private static Type Concrete(Type type)
+        {
+            if (!typeof(Component).IsAssignableFrom(type))
+            {
+                return null;
+            }
+            if (!type.IsAbstract)
+            {
+                return type;
+            }
+            foreach (Type candidate in type.Assembly.GetTypes())
+            {
+                if (!candidate.IsAbstract && type.IsAssignableFrom(candidate))
+                {
+                    return candidate;
+                }
+            }
+            return null;
         }
 
         private static bool IsRegistered(Type type, Dictionary<Type, Component> services)

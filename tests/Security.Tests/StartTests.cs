@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using System.Reflection;
+using A;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Security.Tests
+{
+    // The start: the Main scene's services initialise each after the services it waits for, and
+    // the app root then shows the connecting screen.
+    public class StartTests
+    {
+        [Fact]
+        public void ServicesInitialiseAfterTheirDependenciesAndTheConnectingScreenShows()
+        {
+            HostLoop.Reset();
+            MainScene.RegisterTemplates();
+            HostLoop.Start();
+            try
+            {
+                GameObject scene = MainScene.Make();
+                var order = new List<TLF>();
+                foreach (TLF service in scene.GetComponentsInChildren<TLF>(true))
+                {
+                    TLF current = service;
+                    service.Initialized += () => order.Add(current);
+                }
+
+                scene.SetActive(true);
+                HostLoop.RunFrame(1f / 30f);
+                HostLoop.RunFrame(1f / 30f);
+
+                QXA root = scene.GetComponentInChildren<QXA>();
+                UXA screens = scene.GetComponentInChildren<UXA>();
+                Assert.Contains(root, order);
+                foreach (TLF service in order)
+                {
+                    foreach (FieldInfo field in service.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    {
+                        var injected = field.GetCustomAttribute<SXF>();
+                        var dependency = field.GetValue(service) as TLF;
+                        if (injected != null && !injected.InitializationOptional && dependency != null)
+                        {
+                            Assert.True(order.IndexOf(dependency) >= 0 && order.IndexOf(dependency) < order.IndexOf(service),
+                                service.GetType().Name + " initialised before " + dependency.GetType().Name);
+                        }
+                    }
+                }
+
+                Assert.IsType<CLA>(screens.ZHF);
+            }
+            finally
+            {
+                HostLoop.Reset();
+            }
+        }
+    }
+}
