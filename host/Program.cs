@@ -81,8 +81,90 @@ namespace Host
 
             var fonts = Part(templates, "FontManager");
             fonts.tag = "FontManager";
-            fonts.AddComponent<YDF>();
+            YDF fontManager = fonts.AddComponent<YDF>();
+            fontManager.fontMaterial = fontManager.blitMaterial = new Material((Shader)null);
             HostLoop.RegisterResource("DynamicFont/FontManager", fonts);
+
+            RegisterAssets(templates);
+        }
+
+        // The assets the code loads from Resources, each with its plainest values, as loading an
+        // asset gives them: a serialized class field holds a default instance, a table keyed by
+        // an enum a default entry for each key; missing art (sprites, the font) is blank.
+        private static void RegisterAssets(GameObject templates)
+        {
+            var styles = Asset<XYA>();
+            GameObject label = Part(templates, "ButtonLabel");
+            label.AddComponent<TDF>();
+            styles.Z = label.GetComponent<RectTransform>();
+            GameObject icon = Part(templates, "ButtonIcon");
+            icon.AddComponent<UnityEngine.UI.Image>();
+            icon.AddComponent<UnityEngine.UI.LayoutElement>();
+            styles.KA = icon.GetComponent<RectTransform>();
+            styles.IA = templates.transform.Find("StyledTextTemplate") as RectTransform;
+            // The text sizes the TextSize names give.
+            styles.CA = 30; styles.RA = 35; styles.HA = 40; styles.GA = 45; styles.YA = 55; styles.SA = 70; styles.WA = 80;
+            styles.JA = Asset<WDF>();
+            styles.JA.fontData = new TextAsset();
+            HostLoop.RegisterResource("UiStyles", styles);
+            HostLoop.RegisterResource("CommonIconsAsset", Asset<HHA>());
+            HostLoop.RegisterResource("Configuration/BattleConfig", Asset<VSA>());
+            HostLoop.RegisterResource("Configuration/BaseConfig", Asset<DSA>());
+            HostLoop.RegisterResource("Configuration/InventoryConfig", Asset<InventoryClientConfiguration>());
+        }
+
+        private static T Asset<T>() where T : ScriptableObject
+        {
+            var asset = ScriptableObject.CreateInstance<T>();
+            asset.name = typeof(T).Name;
+            Fill(asset);
+            return asset;
+        }
+
+        private static void Fill(object target)
+        {
+            for (Type type = target.GetType(); type != null && type != typeof(ScriptableObject); type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type fieldType = field.FieldType;
+                    bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
+                    if (!serialized || field.GetValue(target) != null)
+                    {
+                        continue;
+                    }
+                    if (fieldType == typeof(Sprite))
+                    {
+                        field.SetValue(target, new Sprite());
+                    }
+                    else if (fieldType == typeof(string))
+                    {
+                        field.SetValue(target, string.Empty);
+                    }
+                    else if (fieldType.IsArray)
+                    {
+                        field.SetValue(target, Array.CreateInstance(fieldType.GetElementType(), 0));
+                    }
+                    else if (fieldType.IsClass && fieldType.IsSerializable && !typeof(Object).IsAssignableFrom(fieldType) && fieldType.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        object value = Activator.CreateInstance(fieldType);
+                        Fill(value);
+                        field.SetValue(target, value);
+                        Type[] keyed = fieldType.BaseType != null && fieldType.BaseType.IsGenericType ? fieldType.BaseType.GetGenericArguments() : null;
+                        var key = field.GetCustomAttribute<JXF>();
+                        if (key != null && keyed != null && keyed[0].IsEnum && value is System.Collections.IDictionary table)
+                        {
+                            foreach (object k in Enum.GetValues(keyed[0]))
+                            {
+                                object entry = Activator.CreateInstance(keyed[1], true);
+                                Fill(entry);
+                                keyed[1].GetField(key.KeyFieldName)?.SetValue(entry, k);
+                                table[k] = entry;
+                            }
+                        }
+                    }
+                }
+            }
         }
 
         private static GameObject Part(GameObject parent, string name)
@@ -137,6 +219,9 @@ namespace Host
                 Component component = pending.Dequeue();
                 Wire(component, 0, new HashSet<Type> { component.GetType() }, services, registry, pending, scene);
             }
+
+            // The HUD starts hidden: it shows itself when given a layout mode.
+            scene.GetComponentInChildren<HZA>(true).gameObject.SetActive(false);
 
             return scene;
         }

@@ -109,7 +109,15 @@ namespace A
 
         public int FA(DZF constants)
         {
-            return constants.MaxManaBySpeed[ManaSpeed];
+            switch (ManaSpeed)
+            {
+                case ManaSpeedType.Slow:
+                    return constants.SlowMaxMana;
+                case ManaSpeedType.Average:
+                    return constants.AverageMaxMana;
+                default:
+                    return constants.FastMaxMana;
+            }
         }
     }
 }

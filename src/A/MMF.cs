@@ -47,7 +47,7 @@ namespace A
             var power = 0;
             foreach (var pair in stats)
             {
-                power += (pair.Value - PMF.FA(pair.Key)) * battle.TroopStatPowerPerMil / 1000;
+                power += (pair.Value - PMF.FA(pair.Key)) * battle.TroopPowerBonusPerStatPerMil / 1000;
             }
             return power;
         }

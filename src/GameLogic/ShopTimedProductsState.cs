@@ -2,19 +2,19 @@ using System;
 using System.Collections.Generic;
 using GameLogic.Shop;
 using GameLogicSupport.Json;
-using Util;
+using GameLogic;
 
-namespace GameLogic
+namespace A
 {
 
 /// <summary>
 /// Rotates a list of timed products one after another on a repeating cycle, or shows the active
 /// event's product while an event runs.
 /// </summary>
-public sealed class ShopTimedProductsState : ITimedProductState
+public sealed class ARI : MEI
 {
 	[Json]
-	private YetAnotherTimer _timer;
+	private YNF _timer;
 
 	[Json(Optional = true)]
 	private EventId _associatedEvent;
@@ -22,10 +22,10 @@ public sealed class ShopTimedProductsState : ITimedProductState
 
 
 	// Reference: Game
-	private Game Game;
+	private HNF Game;
 
 	// Reference: List of timed products.
-	private List<TimedProductConfig> TimedProducts;
+	private List<UCI> TimedProducts;
 
 	// The total duration of the products contained in TimedProducts
 	private long TotalDuration;
@@ -47,23 +47,23 @@ public sealed class ShopTimedProductsState : ITimedProductState
 
 
 
-	public BaseTimer Timer => _timer;
+	public TNF CA => _timer;
 	
 	/// <summary>
 	/// Clamped so an out-of-range Index still resolves to the last product instead of throwing.
 	/// </summary>
 	string Id => TimedProducts[Math.Min(Index, TimedProducts.Count - 1)].ProductId;
 	
-	public ProductConfig Product => _associatedEvent != EventId.None ? Game.Config.Shop.GameEventConfigs[_associatedEvent] : Game.Config.Shop.Products.GetById(Id);
+	public OCI EA => _associatedEvent != EventId.None ? Game.Config.Shop.LotteriesByEvent[_associatedEvent] : Game.Config.Shop.Products[Id];
 	
-	public int Limit => CurrentLimit;
+	public int RA => CurrentLimit;
 	
 	/// <summary>
 	/// Zero or negative LimitPerCycle means the product can be bought without limit.
 	/// </summary>
-	public bool HasLimit => TimedProducts[Index].LimitPerCycle > 0;
+	public bool HA => TimedProducts[Index].LimitPerCycle > 0;
 	
-	public bool LimitReached => HasLimit && Limit == 0;
+	public bool GA => HA && RA == 0;
 
 
 
@@ -71,7 +71,7 @@ public sealed class ShopTimedProductsState : ITimedProductState
 	/// A restored state keeps its saved Index, timer and limit; only a new state starts at the
 	/// first product with a full limit.
 	/// </summary>
-	public void Init(Game baseGame, List<TimedProductConfig> timedProducts, bool isNewState, bool isEvent = false)
+	public void SA(HNF baseGame, List<UCI> timedProducts, bool isNewState, bool isEvent = false)
 	{
 		Game = baseGame;
 		TimedProducts = timedProducts;
@@ -85,40 +85,40 @@ public sealed class ShopTimedProductsState : ITimedProductState
 
 		if(_timer == null)
 		{
-			_timer = new YetAnotherTimer();
+			_timer = new YNF();
 		}
 
-		_timer.ApplyGameReference(Game);
+		_timer.OA(Game);
 
 		if(isNewState)
 		{
 			Index = 0;
-			_timer.Set(TimedProducts[Index].Duration);
+			_timer.XA(TimedProducts[Index].Duration, 0);
 			CurrentLimit = TimedProducts[Index].LimitPerCycle;
 			NewProductSeen = true;
 		}
 	}
 
-	public void Update()
+	public void WA()
 	{
 		// Switches to the active event's product whenever the stored event differs from the one
 		// now running.
-		if(IsEvent && Game.ActiveEvent != null && _associatedEvent != Game.ActiveEvent.Id)
+		if(IsEvent && Game.TF != null && _associatedEvent != Game.TF.Id)
 		{
 			// Associated event is out of date
-			var oldEvent = Game.ActiveEvent;
-			_timer.Cancel();
+			var oldEvent = Game.TF;
+			_timer.PA();
 			_associatedEvent = oldEvent.Id;
 
-			_timer = new YetAnotherTimer();
-			_timer.ApplyGameReference(Game);
+			_timer = new YNF();
+			_timer.OA(Game);
 
 			// The timer is offset so it ends one tick after the event's EndTime. For example, an
 			// event from 100 to 200 at time 150 gives total 100 and remaining 51, so the offset is
 			// -49.
 			var totalDuration = oldEvent.EndTime - oldEvent.StartTime;
 			var remainingDuration = oldEvent.EndTime + 1 - Game.Time;
-			_timer.Set(totalDuration, startTimeOffset: remainingDuration - totalDuration);
+			_timer.XA(totalDuration, 0, startTimeOffset: remainingDuration - totalDuration);
 
 			// The event product starts with no purchases left until a later rotation restores a
 			// limit.
@@ -134,7 +134,7 @@ public sealed class ShopTimedProductsState : ITimedProductState
 			
 			// Skips every product whose slot passed while the game was not updated. The modulo
 			// drops whole cycles, so TotalDuration must be above zero.
-			var sinceTimer = Game.Time - _timer.EndTime;
+			var sinceTimer = Game.Time - _timer.TA;
 			var duration = TotalDuration;
 			var startTimeOffset = sinceTimer % duration;
 			// Advances until the elapsed time falls inside a product's slot. For example,
@@ -147,11 +147,11 @@ public sealed class ShopTimedProductsState : ITimedProductState
 			}
 			
 			_associatedEvent = EventId.None;
-			_timer = new YetAnotherTimer();
-			_timer.ApplyGameReference(Game);
+			_timer = new YNF();
+			_timer.OA(Game);
 			// The negated offset is the time already spent in the new slot; from the example
 			// above, 30 - 5 = 25 gives an offset of -25.
-			_timer.Set(TimedProducts[Index].Duration, startTimeOffset: -(startTimeOffset + TimedProducts[Index].Duration));
+			_timer.XA(TimedProducts[Index].Duration, 0, startTimeOffset: -(startTimeOffset + TimedProducts[Index].Duration));
 			
 			CurrentLimit = TimedProducts[Index].LimitPerCycle;
 			NewProductSeen = false;
@@ -159,7 +159,7 @@ public sealed class ShopTimedProductsState : ITimedProductState
 	}
 
 	// Sets NewProductSeen to true.
-	public void SetProductSeen()
+	public void TA()
 	{
 		NewProductSeen = true;
 	}
@@ -167,7 +167,7 @@ public sealed class ShopTimedProductsState : ITimedProductState
 	/// <summary>
 	/// Never lets the limit go below zero.
 	/// </summary>
-	public void ReduceLimit()
+	public void UA()
 	{
 		if(CurrentLimit <= 0)
 		{

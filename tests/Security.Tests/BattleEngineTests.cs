@@ -27,7 +27,7 @@ namespace Security.Tests
                 Enemies = new IndexedDictionary<string, RMF>(),
                 StatusEffects = new IndexedDictionary<string, OAI>(),
                 WaveFormations = new IndexedDictionary<string, VBF>(),
-                MaxManaBySpeed = new Dictionary<ManaSpeedType, int> { { ManaSpeedType.Fast, 30 }, { ManaSpeedType.Average, 40 }, { ManaSpeedType.Slow, 50 } },
+                FastMaxMana = 30, AverageMaxMana = 40, SlowMaxMana = 50,
                 DamageAttackMultiplierPerMil = 1000,
                 DamageDefenseMultiplierPerMil = 500,
                 DamageDivisorForTroopsPerMil = 1000,

@@ -48,7 +48,12 @@ namespace Security.Tests
                     }
                 }
 
-                Assert.IsType<CLA>(screens.ZHF);
+                // Dialogs (a failed Play Games sign-in) may come first; the connecting screen follows.
+                for (int frame = 0; frame < 300 && !screens.OW.Exists(activity => activity is CLA); frame++)
+                {
+                    HostLoop.RunFrame(1f / 30f);
+                }
+                Assert.Contains(screens.OW, activity => activity is CLA);
             }
             finally
             {

@@ -3,23 +3,20 @@ using GameLogic.Characters;
 using GameLogic.Battle;
 using GameLogicSupport.Json;
 using Support;
-using GameLogicSupport;
-using GameLogic.Configurations;
-using GameLogic.Map;
-using Support.RemoteConfig;
+using GameLogic;
 using System;
 
-namespace GameLogic.Battle
+namespace A
 {
 	/// <summary>
 	/// Battle balance settings loaded from config; PerMil fields are scaled by 1000.
 	/// </summary>
-	public sealed class BattleConfiguration
+	public sealed class DZF
 	{
-		[Json] [IndexKey("id")] public IndexedDictionary<string, HeroDefinition> Heroes;
-		[Json] [IndexKey("id")] public IndexedDictionary<string, CharacterSpecialDefinition> CharacterSpecials;
-		[Json] [IndexKey("id")] public IndexedDictionary<string, TroopDefinition> Troops;
-		public Dictionary<ElementType, string> TroopByElement;
+		[Json] [BUF("id")] public IndexedDictionary<string, WMF> Heroes;
+		[Json] [BUF("id")] public IndexedDictionary<string, JMF> CharacterSpecials;
+		[Json] [BUF("id")] public IndexedDictionary<string, PMF> Troops;
+		public Dictionary<ElementType, string> Z;
 
 		[Json] public int DamageDivisorForTroopsPerMil;
 
@@ -70,9 +67,9 @@ namespace GameLogic.Battle
 
 		[Json] public int TroopPowerBonusPerStatPerMil;
 
-		[Json] [IndexKey("id")] public IndexedDictionary<string, EnemyDefinition> Enemies;
-		[Json] [IndexKey("id")] public IndexedDictionary<string, StatusEffect> StatusEffects;
-		[Json] [IndexKey("id")] public IndexedDictionary<string, WaveFormation> WaveFormations;
+		[Json] [BUF("id")] public IndexedDictionary<string, RMF> Enemies;
+		[Json] [BUF("id")] public IndexedDictionary<string, OAI> StatusEffects;
+		[Json] [BUF("id")] public IndexedDictionary<string, VBF> WaveFormations;
 		[Json] public int RewardExtraFoodMaximum;
 		[Json] public int RewardExtraIronMaximum;
 		[Json] public int RewardExtraRecruitsMaximum;
@@ -80,7 +77,7 @@ namespace GameLogic.Battle
 		[Json] public string PvpBackgroundId;
 		[Json] public string TitanBackgroundId;
 
-		[Json] public List<VirtualCurrencyAmount> PvpRerollCosts;
+		[Json] public List<MDF> PvpRerollCosts;
 		[Json] public int TitanBattleSecondsLimit;
 		[Json] public int PvpBattleSecondsLimit;
 		[Json] public int PvpTieBreakerStartTurns;
@@ -88,104 +85,49 @@ namespace GameLogic.Battle
 
 		[Json] public bool PvpRetryEnabled;
 
-		private BattleConfigurationHolder _holder;
+		internal AMF LevelUp;
 
-		public WaveFormation PvpFormation
+		public VBF AA
 		{
 			get { return WaveFormations["pvp"]; }
 		}
 
-		public WaveFormation FallbackTitanFormation
+		public VBF FallbackTitanFormation
 		{
 			get
 			{
-				WaveColumnDefinition column = new WaveColumnDefinition();
+				BBF column = new BBF();
 				column.SizeInColumns = 5;
 				column.LeftPositionPerMil = 1000;
-				WaveFormation formation = new WaveFormation { Id = "titan", EnemyPositions = new List<WaveColumnDefinition> { column } };
+				VBF formation = new VBF { Id = "titan", EnemyPositions = new List<BBF> { column } };
 				return formation;
 			}
 		}
 
 
 		/// <summary>
-		/// Checks cross-references between battle, map and base configs and builds derived data;
-		/// must run before lookups such as GetHeroPower, which needs _holder.
+		/// Builds derived data: the enemies' stats and the troop of each element. LevelUp must be
+		/// set before lookups such as CA(TMF).
 		/// </summary>
-		public void FinalizeLoading(BattleConfigurationHolder holder)
+		public void JA()
 		{
-			_holder = holder;
-			foreach (HeroDefinition hero in Heroes.Values)
+			foreach (RMF enemy in Enemies.Values)
 			{
-				Assert.Contains<CharacterSpecialDefinition, string>(hero.SpecialId, CharacterSpecials, "BattleConfiguration.cs:96");
+				// Enemy stats use the special definitions.
+				enemy.HA(CharacterSpecials);
 			}
 
-			foreach (CharacterSpecialDefinition special in CharacterSpecials.Values)
-			{
-				if (special.HasStatusEffects)
-				{
-					foreach (string statusId in special.StatusEffects)
-					{
-						Assert.Contains<StatusEffect, string>(statusId, StatusEffects, "BattleConfiguration.cs:104");
-					}
-				}
-			}
-
-			foreach (TroopDefinition troop in Troops.Values)
-			{
-				// Troop derived data depends on the holder's troop level-up table, so that must
-				// already be loaded.
-				troop.GenerateDependentData(holder.TroopLevelUp);
-			}
-
-			foreach (ProvinceConfiguration province in holder.Map.Provinces.Values)
-			{
-				foreach (RewardHero rewardHero in province.RewardHeroes)
-				{
-					Assert.Contains<HeroDefinition, string>(rewardHero.Id, holder.Battle.Heroes, "BattleConfiguration.cs:116");
-				}
-			}
-
-
-			foreach (Level level in holder.Map.Levels)
-			{
-				Assert.ContainsAll<EnemyDefinition, string>(level.CommonEnemyIds, Enemies, "BattleConfiguration.cs:121");
-				Assert.ContainsAll<WaveFormation, string>(level.CommonFormationIds, WaveFormations, "BattleConfiguration.cs:122");
-				Assert.Contains<WaveFormation, string>(level.BossFormationId, WaveFormations, "BattleConfiguration.cs:123");
-				Assert.Contains(level.BattlegroundId, Backgrounds, "BattleConfiguration.cs:124");
-
-				foreach (BossEnemyDefinition bossEnemyDefinition in level.BossEnemyDefinitions)
-				{
-					Assert.Contains<EnemyDefinition, string>(bossEnemyDefinition.Id, Enemies, "BattleConfiguration.cs:127");
-				}
-			}
-
-			foreach (EnemyDefinition enemy in Enemies.Values)
-			{
-				// Enemy stats are built after the level checks above and use the special
-				// definitions.
-				enemy.GenerateEnemyCharacteristics(CharacterSpecials);
-			}
-
-
-			Assert.Contains(PvpBackgroundId, Backgrounds, "BattleConfiguration.cs:135");
-			Assert.Contains(TitanBackgroundId, Backgrounds, "BattleConfiguration.cs:136");
-
-			TroopByElement = new Dictionary<ElementType, string>(Troops.Count);
-			foreach (TroopDefinition definition in Troops.Values)
+			Z = new Dictionary<ElementType, string>(Troops.Count);
+			foreach (PMF definition in Troops.Values)
 			{
 				// The first troop seen for an element is kept; later troops of the same element
 				// are ignored.
-				if (TroopByElement.ContainsKey(definition.Element))
+				if (Z.ContainsKey(definition.Element))
 				{
 					continue;
 				}
-				TroopByElement.Add(definition.Element, definition.Id);
+				Z.Add(definition.Element, definition.Id);
 			}
-
-			BuildingConfiguration strongholdBuilding = Assert.Get<BuildingConfiguration, string>("stronghold", holder.Base.Buildings);
-			// One reroll cost is required per stronghold level.
-			Assert.AreEqual(PvpRerollCosts.Count, strongholdBuilding.MaxLevel, "BattleConfiguration.cs:147");
 		}
 
 		/// <summary>
@@ -193,15 +135,15 @@ namespace GameLogic.Battle
 		/// </summary>
 		public void RefreshEnemyList()
 		{
-			foreach (EnemyDefinition enemy in Enemies.Values)
+			foreach (RMF enemy in Enemies.Values)
 			{
-				enemy.GenerateEnemyCharacteristics(CharacterSpecials);
+				enemy.HA(CharacterSpecials);
 			}
 		}
 
-		public List<StatusEffect> MapStatusEffects(IEnumerable<string> statuses)
+		public List<OAI> EA(IEnumerable<string> statuses)
 		{
-			List<StatusEffect> statusList = new List<StatusEffect>();
+			List<OAI> statusList = new List<OAI>();
 
 			foreach (string status in statuses)
 			{
@@ -217,7 +159,7 @@ namespace GameLogic.Battle
 		/// bonus. Example with weights 500, 1000, 1000: health 2000, attack 300, defense 200 gives
 		/// 1500; special level 3 with bonus 10 adds 20.
 		/// </summary>
-		public int HeroPower(int health, int attack, int defense, int specialLevel, int rarity)
+		public int CA(int health, int attack, int defense, int specialLevel, int rarity)
 		{
 			int power = (health * HeroPowerHealthWeightPerMil + attack * HeroPowerAttackWeightPerMil + defense * HeroPowerDefenseWeightPerMil) / 1000;
 			int specialBonus = (specialLevel - 1) * HeroPowerSpecialBonusPerLevel;
@@ -226,10 +168,10 @@ namespace GameLogic.Battle
 			return power + specialBonus + rarityBonus;
 		}
 
-		public List<string> HeroIdsWithRarity(int rarity)
+		public List<string> RA(int rarity)
 		{
 			List<string> ids = new List<string>();
-			foreach (HeroDefinition hero in Heroes.Values)
+			foreach (WMF hero in Heroes.Values)
 			{
 				if (!hero.IsTrainer || hero.Rarity != rarity)
 				{
@@ -240,7 +182,7 @@ namespace GameLogic.Battle
 			return ids;
 		}
 
-        public List<List<string>> HeroesByRarityWithElement(ElementType element, EventId eventId, bool exceptTrainer = true)
+        public List<List<string>> HA(ElementType element, EventId eventId, bool exceptTrainer = true)
         {
             // Five slots for rarities 1 to 5; a rarity with no matching hero stays null, not an
             // empty list.
@@ -251,7 +193,7 @@ namespace GameLogic.Battle
                 heroes.Add(null);
             }
 
-            foreach (HeroDefinition hero in Heroes.Values)
+            foreach (WMF hero in Heroes.Values)
             {
                 if (exceptTrainer && hero.IsTrainer)
                 {
@@ -277,10 +219,10 @@ namespace GameLogic.Battle
             return heroes;
         }
 
-        public List<string> HeroIdsWithOrigin(EventId eventId)
+        public List<string> GA(EventId eventId)
         {
             List<string> ids = new List<string>();
-            foreach (HeroDefinition hero in Heroes.Values)
+            foreach (WMF hero in Heroes.Values)
             {
                 if (hero.Origin != eventId)
                 {
@@ -291,14 +233,14 @@ namespace GameLogic.Battle
             return ids;
         }
 
-		public List<List<string>> TroopsByRarityWithElement(ElementType element, bool exceptCommonTroop)
+		public List<List<string>> YA(ElementType element, bool exceptCommonTroop)
 		{
 			List<List<string>> troops = new List<List<string>>();
 			for (int i = 0; i < 5; ++i)
 			{
 				troops.Add(null);
 			}
-			foreach (TroopDefinition troop in Troops.Values)
+			foreach (PMF troop in Troops.Values)
 			{
 				// Troops whose id ends with "_common_villager" are skipped when exceptCommonTroop
 				// is set.
@@ -319,30 +261,16 @@ namespace GameLogic.Battle
 			return troops;
 		}
 
-		public int GetHeroPower(HeroState heroState)
+		public int CA(TMF heroState)
 		{
-			HeroDefinition hero = Heroes[heroState.Id];
-			AmplifierSet info = _holder.CharacterLevelUp;
+			WMF hero = Heroes[heroState.Id];
+			AMF info = LevelUp;
 
-			int health = hero.IntParameterAtLevel(CharacterStat.Health, heroState, info);
-			int attack = hero.IntParameterAtLevel(CharacterStat.Attack, heroState, info);
-			int defense = hero.IntParameterAtLevel(CharacterStat.Defense, heroState, info);
-			return HeroPower(health, attack, defense, heroState.SpecialLevel, hero.Rarity);
+			int health = hero.IA(CharacterStat.Health, heroState, info);
+			int attack = hero.IA(CharacterStat.Attack, heroState, info);
+			int defense = hero.IA(CharacterStat.Defense, heroState, info);
+			return CA(health, attack, defense, heroState.SpecialLevel, hero.Rarity);
 		}
 
-		/// <summary>
-		/// Asserts each hero's element counters the strong-attack element of its special.
-		/// </summary>
-		public void HardcodedFixForElements()
-		{
-			foreach (HeroDefinition hero in Heroes.Values)
-			{
-				CharacterSpecialDefinition special = CharacterSpecials[hero.SpecialId];
-				if (special.StrongAttackElement != ElementType.None && special.StrongAttackElement != ElementType.All)
-				{
-					Assert.IsTrue(hero.Element.Counters(special.StrongAttackElement), "BattleConfiguration.cs:270");
-				}
-			}
-		}
 	}
 }

@@ -1,17 +1,19 @@
 using System;
 using System.Collections.Generic;
+using GameLogic;
 using GameLogic.Base;
+using GameLogic.Tutorials;
 using GameLogicSupport.Json;
 using JetBrains.Annotations;
 using Support;
 
-namespace GameLogic.Buildings
+namespace A
 {
 	/// <summary>
 	/// A base building whose level, slot, active flag and single upgrade/convert timer are saved;
 	/// subclasses add behaviour through the virtual hooks.
 	/// </summary>
-	public class BuildingState : IBuildingState
+	public class IZF : HZF
 	{
 		public static int STRONGHOLD_CONVERT_SECONDS;
 		public static int BARRACK_CONVERT_SECONDS;
@@ -20,33 +22,33 @@ namespace GameLogic.Buildings
 		[UsedImplicitly]
 		static private Dictionary<object, Type> _typesByTag = new Dictionary<object, Type>
 		{
-			{BuildingType.Basic, typeof(BuildingState)},
-			{BuildingType.Barracks, typeof(BarracksState)},
-			{BuildingType.Forge, typeof(ForgeState)},
-			{BuildingType.TrainingCamp, typeof(TrainingCampState)},
-			{BuildingType.Watchtower, typeof(WatchtowerState)}
+			{BuildingType.Basic, typeof(IZF)},
+			{BuildingType.Barracks, typeof(NPF)},
+			{BuildingType.Forge, typeof(BAI)},
+			{BuildingType.TrainingCamp, typeof(NRI)},
+			{BuildingType.Watchtower, typeof(LHI)}
 		};
 
-		protected IBaseState Base;
+		protected HNF IA;
 		[Json] private long _lastCollectionTime;
 		[Json] private BuildingActionType _buildingAction;
-		[Json] private BuildingTimer _buildingTimer;
+		[Json] private YNF _buildingTimer;
 
 		[Json(TypeTag = true)] public virtual BuildingType TypeOfBuilding { get { return BuildingType.Basic; } }
 		[Json] public string ConfigId { get; private set; }
 		[Json] public int Level { get; private set; }
 		[Json] public string Slot { get; private set; }
 		[Json] public bool Active { get; private set; }
-		public BuildingConfiguration Config { get; private set; }
-		public IBuildingTimer Timer { get { return _buildingTimer; } }
+		public MPF Config { get; private set; }
+		public TNF LA { get { return _buildingTimer; } }
 
-		public bool IsUpgrading { get { return _buildingTimer.Active && _buildingAction == BuildingActionType.Upgrading; } }
-		public bool IsConverting { get { return _buildingTimer.Active && _buildingAction == BuildingActionType.Converting; } }
-		public bool IsConvertingOrUpgrading { get { return IsUpgrading || IsConverting; } }
-		public virtual bool IsBusy { get { return IsConvertingOrUpgrading; } }
+		public bool QA { get { return _buildingTimer.Active && _buildingAction == BuildingActionType.Upgrading; } }
+		public bool DA { get { return _buildingTimer.Active && _buildingAction == BuildingActionType.Converting; } }
+		public bool NA { get { return QA || DA; } }
+		public virtual bool PA { get { return NA; } }
 
 		//used for deserialization
-		public BuildingState()
+		public IZF()
 		{
 			
 		}
@@ -55,36 +57,36 @@ namespace GameLogic.Buildings
 		/// Advanced configs start at level 1; basic ones start at 0 and reach level 1 when their
 		/// first upgrade finishes.
 		/// </summary>
-		public BuildingState(BuildingConfiguration config, string slot)
+		public IZF(MPF config, string slot)
 		{
 			ConfigId = config.Id;
 			Slot = slot;
-			Level = config.IsAdvanced ? 1 : 0;
+			Level = config.I ? 1 : 0;
 			Active = true;
 		}
 
-		public void ClientChangeSlot(string slot)
+		public void PF(string slot)
 		{
 			Slot = slot;
 		}
 
 		/// <summary>
-		/// Must run after load and before any other call, since Base, Config and the timer are not
+		/// Must run after load and before any other call, since IA, Config and the timer are not
 		/// saved fields.
 		/// </summary>
-		public void Initialize(IBaseState baseState, BuildingConfiguration config)
+		public void UA(HNF baseState, MPF config)
 		{
-			Base = baseState;
+			IA = baseState;
 			Config = config;
 			if (_buildingTimer == null)
 			{
-				_buildingTimer = new BuildingTimer();
+				_buildingTimer = new YNF();
 			}
-			_buildingTimer.Initialize(Base);
-			InitializeAfterDeserialization();
+			_buildingTimer.OA(IA);
+			UA();
 		}
 
-		protected virtual void InitializeAfterDeserialization()
+		protected virtual void UA()
 		{
 		}
 
@@ -92,7 +94,7 @@ namespace GameLogic.Buildings
 		/// Returns true only when the building is active and no timer is still running; a finished
 		/// timer is applied first and still returns false for this call.
 		/// </summary>
-		public virtual bool Refresh()
+		public virtual bool ZA()
 		{
 			if (!Active)
 			{
@@ -111,7 +113,7 @@ namespace GameLogic.Buildings
 
 		private bool RefreshUpgradeTimer()
 		{
-			if (!IsUpgrading)
+			if (!QA)
 			{
 				return false;
 			}
@@ -123,16 +125,15 @@ namespace GameLogic.Buildings
 			Level = Math.Min(Level + 1, Config.MaxLevel);
 			// Production restarts from the moment the timer ended, not from the refresh time, so
 			// time spent offline after completion still counts.
-			_lastCollectionTime = _buildingTimer.FinishTime;
+			_lastCollectionTime = _buildingTimer.TA;
 			// Level 1 here means the building was just constructed from level 0.
 			if (Level == 1)
 			{
 				OnConstructionFinished(_lastCollectionTime);
 			}
-			_buildingTimer.Finish();
+			_buildingTimer.PA();
 			_buildingAction = BuildingActionType.None;
-			Base.RegisterGameProgressEvent(new BuildingUpgradeFinishedEvent(Slot, Level));
-			Base.MissionsState.AddMissionProgress(new OpenSlotMission());
+			IA.XI(new EZF(Slot, Level));
 			return false;
 		}
 
@@ -142,7 +143,7 @@ namespace GameLogic.Buildings
 
 		private bool RefreshConvertTimer()
 		{
-			if (!IsConverting)
+			if (!DA)
 			{
 				return false;
 			}
@@ -150,24 +151,24 @@ namespace GameLogic.Buildings
 			{
 				return true;
 			}
-			_lastCollectionTime = _buildingTimer.FinishTime;
-			_buildingTimer.Finish();
+			_lastCollectionTime = _buildingTimer.TA;
+			_buildingTimer.PA();
 			_buildingAction = BuildingActionType.None;
-			Base.RegisterGameProgressEvent(new BuildingConvertFinishedEvent(Slot));
+			IA.XI(new KZF(Slot));
 			return false;
 		}
 
-		public virtual OperationResult CanStartUpgrading()
+		public virtual OperationResult BA()
 		{
 			if (!Active)
 			{
 				return OperationResult.BuildingInactive;
 			}
-			if (IsConverting)
+			if (DA)
 			{
 				return OperationResult.AlreadyConverting;
 			}
-			if (IsUpgrading)
+			if (QA)
 			{
 				return OperationResult.AlreadyUpgrading;
 			}
@@ -175,23 +176,20 @@ namespace GameLogic.Buildings
 			{
 				return OperationResult.AlreadyAtMaxLevel;
 			}
-			if (Config.SlotType != SlotType.Habitation)
+			if (IA.VA.CA.Level < MA())
 			{
-				if (Base.StrongholdState.Building.Level < AdvancedBuildingsLevelRequired())
-				{
-					return OperationResult.NeedsStrongholdUpgrade;
-				}
+				return OperationResult.NeedsStrongholdUpgrade;
 			}
 			// Cost is read from the current level's config, so upgrading from level N pays level
 			// N's cost.
-			var upgradeResult = Config.GetLevelConfig(Level).CanAfford(Base);
+			var upgradeResult = Config.KA(Level).AA(IA);
 			if (upgradeResult != OperationResult.Ok)
 			{
 				return upgradeResult;
 			}
 			// The MultipleConstructions modifier lifts the construction limit for upgrades only;
 			// conversions still check it.
-			if (Base.StrongholdState.ConstructionCount >= Base.StrongholdState.MaxConstructionCount && !Base.GameModifiers.IsModifierActive(GameLogicModifier.MultipleConstructions))
+			if (IA.VA.GA >= IA.VA.IA && !IA.PA.JA(GameLogicModifier.MultipleConstructions))
 			{
 				return OperationResult.OtherConstructionOngoing;
 			}
@@ -202,17 +200,17 @@ namespace GameLogic.Buildings
 		/// Stronghold level needed for the next upgrade; -1 for the stronghold itself, so any level
 		/// passes.
 		/// </summary>
-		public int AdvancedBuildingsLevelRequired()
+		public int MA()
 		{
 			if (ConfigId == "stronghold")
 			{
 				return -1;
 			}
 
-			if (Config.IsAdvanced)
+			if (Config.I)
 			{
-				IBuildingState stronghold = Base.StrongholdState.Building;
-				int convertToAdvancedStrongholdLevelRequired = Base.Config.Base.ConvertToAdvancedStrongholdLevelRequired;
+				HZF stronghold = IA.VA.CA;
+				int convertToAdvancedStrongholdLevelRequired = IA.Config.Base.ConvertToAdvancedStrongholdLevelRequired;
 				// When the stronghold has enough levels left above the advanced threshold, each
 				// building level needs one more stronghold level; otherwise the levels are spread
 				// in proportion. Example: threshold 10, stronghold max 20, building max 5, level 2
@@ -229,35 +227,35 @@ namespace GameLogic.Buildings
 			return Level + 1;
 		}
 
-		public void StartUpgrading()
+		public void BF()
 		{
-			Assert.AreEqual(CanStartUpgrading(), OperationResult.Ok, "BuildingState.cs:190");
+			XUF.SA(BA(), OperationResult.Ok, "BuildingState.cs:190");
 			// Collect before paying and starting the timer, since production is zero while
 			// upgrading and would otherwise be lost.
-			CollectResource(true);
-			Config.GetLevelConfig(Level).ApplyCost(Base);
-			_buildingTimer.Start(Config.BuildingSeconds(Level).Value, Config.SkipCost(Level).Value, 0L);
+			CF(true);
+			Config.KA(Level).FA(IA);
+			_buildingTimer.XA(Config.AA(Level).Value, Config.FA(Level).Value, 0L);
 			_buildingAction = BuildingActionType.Upgrading;
-			Base.RegisterGameProgressEvent(new BuildingUpgradeStartedEvent(Slot));
+			IA.XI(new CZF(Slot));
 		}
 
-		public void ForceSkipUpgrade()
+		public void MF()
 		{
-			Assert.IsTrue(_buildingTimer.CanSkip, "BuildingState.cs:202");
-			_buildingTimer.Fake();
+			XUF.GA(_buildingTimer.CanSkip, "BuildingState.cs:202");
+			_buildingTimer.NA();
 			// Both refreshes run because the shared timer may belong to either an upgrade or a
 			// conversion.
 			RefreshUpgradeTimer();
 			RefreshConvertTimer();
 		}
 
-		public virtual OperationResult CanStartConversion(bool toAdvanced)
+		public virtual OperationResult KF(bool toAdvanced)
 		{
-			if (!Config.CanBeConverted || toAdvanced == Config.IsAdvanced)
+			if (!Config.Z || toAdvanced == Config.I)
 			{
 				return OperationResult.ConversionNotSupported;
 			}
-			if (!Base.StrongholdState.IsAdvanced)
+			if (!IA.VA.FA)
 			{
 				return OperationResult.NeedsStrongholdUpgrade;
 			}
@@ -265,78 +263,78 @@ namespace GameLogic.Buildings
 			{
 				return OperationResult.BuildingInactive;
 			}
-			if (IsConverting)
+			if (DA)
 			{
 				return OperationResult.AlreadyConverting;
 			}
-			if (IsUpgrading)
+			if (QA)
 			{
 				return OperationResult.AlreadyUpgrading;
 			}
-			if (Base.StrongholdState.ConstructionCount >= Base.StrongholdState.MaxConstructionCount)
+			if (IA.VA.GA >= IA.VA.IA)
 			{
 				return OperationResult.OtherConstructionOngoing;
 			}
 			return OperationResult.Ok;
 		}
 
-		public void ClientDeactivate()
+		public void KI()
 		{
 			Active = false;
 		}
 
-		public void ClientActivate(bool advanced)
+		public void AI(bool advanced)
 		{
 			Active = true;
 			// Becoming advanced uses the level-0 build time and skip cost of the new config; going
 			// back uses the base-wide convert values.
 			if (advanced)
 			{
-				_buildingTimer.Start(Config.BuildingSeconds(0).Value, Config.SkipCost(0).Value, 0L);
+				_buildingTimer.XA(Config.AA(0).Value, Config.FA(0).Value, 0L);
 			}
 			else
 			{
-				_buildingTimer.Start(Base.Config.Base.ConvertBuildingSeconds, Base.Config.Base.ConvertBuildingSkipCost, 0L);
+				_buildingTimer.XA(IA.Config.Base.ConvertBuildingSeconds, IA.Config.Base.ConvertBuildingSkipCost, 0L);
 			}
 			_buildingAction = BuildingActionType.Converting;
-			Base.RegisterGameProgressEvent(new BuildingConvertStartedEvent(Slot));
+			IA.XI(new AZF(Slot));
 		}
 
-		public int Capacity(ResourceType type)
+		public int AF(ResourceType type)
 		{
-			return Config.CapacityByResource(type, Level);
+			return Config.IA(type, Level);
 		}
 
-		public int ProductionMaxAmount()
+		public int FF()
 		{
-			return Config.ProductionMaxAmount(Level);
+			return Config.EA(Level);
 		}
 
-		public int ProductionPerHour()
+		public int IF()
 		{
-			return Config.ProductionPerHour(Level);
+			return Config.JA(Level);
 		}
 
-		public int ProductionAmount()
+		public int JF()
 		{
-			if (Config.ProductionType == ResourceType.None || IsConvertingOrUpgrading)
+			if (Config.ProductionType == ResourceType.None || NA)
 			{
 				return 0;
 			}
 			// Hourly rate prorated by elapsed seconds; 1800 s at 600 per hour gives 300.
-			int amount = (int)((Base.Time - _lastCollectionTime) * Config.ProductionPerHour(Level) / 3600L);
+			int amount = (int)((IA.Time - _lastCollectionTime) * Config.JA(Level) / 3600L);
 			// Until the onboarding collect step is done, the amount is fixed regardless of elapsed
 			// time, still capped below.
-			if (!Base.TutorialsState.OnboardingTutorialState.CollectIronCompleted)
+			if (!IA.TutorialsState.OnboardingTutorialState.CollectIronCompleted)
 			{
 				amount = 2500;
 			}
-			return Math.Min(amount, Config.ProductionMaxAmount(Level));
+			return Math.Min(amount, Config.EA(Level));
 		}
 
-		public virtual bool ResourceReadyToCollect()
+		public virtual bool EF()
 		{
-			if (IsConvertingOrUpgrading)
+			if (NA)
 			{
 				return false;
 			}
@@ -345,10 +343,10 @@ namespace GameLogic.Buildings
 				return false;
 			}
 			// Ready only when more than a tenth of the production cap has built up.
-			return ProductionAmount() > ProductionMaxAmount() / 10;
+			return JF() > FF() / 10;
 		}
 
-		public virtual OperationResult CollectResource(bool collectAll)
+		public virtual OperationResult CF(bool collectAll)
 		{
 			// A level-0 building is still under construction and has nothing to collect.
 			if (Level == 0)
@@ -358,13 +356,23 @@ namespace GameLogic.Buildings
 			ResourceType resourceType = Config.ProductionType;
 			if (resourceType != ResourceType.None)
 			{
-				int generatedAmount = ProductionAmount();
-				int amountToCollect = CollectableResourceAmount();
-				Base.AddResource(resourceType, amountToCollect);
-				Base.MissionsState.AddMissionProgress(new ResourceCollectionMission(resourceType, amountToCollect, true));
+				int generatedAmount = JF();
+				int amountToCollect = RF();
+				switch (resourceType)
+				{
+					case ResourceType.Food:
+						IA.ZF(amountToCollect, false);
+						break;
+					case ResourceType.Iron:
+						IA.VF(amountToCollect, false);
+						break;
+					case ResourceType.Recruits:
+						IA.BF(amountToCollect, false);
+						break;
+				}
 				// Whatever did not fit in storage is kept by moving the collection time back by
 				// the seconds it took to produce.
-				_lastCollectionTime = Base.Time - GetCollectionTimeOffset(generatedAmount - amountToCollect);
+				_lastCollectionTime = IA.Time - GetCollectionTimeOffset(generatedAmount - amountToCollect);
 				if (amountToCollect < generatedAmount) //not all was collected due to OutOfStorage
 				{
 					return OperationResult.OutOfStorage;
@@ -373,12 +381,12 @@ namespace GameLogic.Buildings
 			return OperationResult.Ok;
 		}
 
-		public int CollectableResourceAmount()
+		public int RF()
 		{
 			ResourceType resourceType = Config.ProductionType;
-			int currentAmount = Base.ResourceAmount(resourceType);
-			int maximumAmount = Base.StrongholdState.StorageCapacity(resourceType);
-			int generatedAmount = ProductionAmount();
+			int currentAmount = resourceType == ResourceType.Food ? IA.Food : resourceType == ResourceType.Iron ? IA.Iron : IA.Recruits;
+			int maximumAmount = IA.VA.XA(resourceType);
+			int generatedAmount = JF();
 			// Limited by the free storage space.
 			return Math.Min(generatedAmount, maximumAmount - currentAmount);
 		}
@@ -387,21 +395,21 @@ namespace GameLogic.Buildings
 		{
 			// Converts an amount back into production seconds; 300 units at 600 per hour gives
 			// 1800.
-			return uncollectedResourceAmount * 3600L / Config.ProductionPerHour(Level);
+			return uncollectedResourceAmount * 3600L / Config.JA(Level);
 		}
 
-		public void UpgradeToMax()
+		public void II()
 		{
 			Level = Config.MaxLevel;
 		}
 
-		public void UpgradeByOneLevel()
+		public void JI()
 		{
 			// Any running timer is completed first so the level change below is not overwritten by
 			// it.
-			if (IsConvertingOrUpgrading)
+			if (NA)
 			{
-				ForceSkipUpgrade();
+				MF();
 			}
 			if (Level == Config.MaxLevel)
 			{
@@ -410,11 +418,11 @@ namespace GameLogic.Buildings
 			Level = Level + 1;
 		}
 
-		public void DowngradeByOneLevel()
+		public void EI()
 		{
-			if (IsConvertingOrUpgrading)
+			if (NA)
 			{
-				ForceSkipUpgrade();
+				MF();
 			}
 			if (Level == 1)
 			{
@@ -425,9 +433,9 @@ namespace GameLogic.Buildings
 
 		public void ChangeLevel(int level)
 		{
-			if (IsConvertingOrUpgrading)
+			if (NA)
 			{
-				ForceSkipUpgrade();
+				MF();
 			}
 
 			// Values outside 1..MaxLevel are ignored without change.

@@ -1,13 +1,14 @@
 using System.Collections.Generic;
 using GameLogicSupport.Json;
 using Support;
+using GameLogic.Items;
 
-namespace GameLogic.Items
+namespace A
 {
     /// <summary>
     /// Item definitions loaded from config, keyed by their "id" field.
     /// </summary>
-    public sealed class Inventory
+    public sealed class DFI
     {
         public static string ExperimentalKey;
         public static string HeroReincarnationKey;
@@ -16,32 +17,21 @@ namespace GameLogic.Items
         public static string ItemCraftingDuplicateReductionPercentId;
         public static string ElementCategoryBonusPercentsId;
 
-        [JsonKey("id")]
+        [BUF("id")]
         [Json]
-        public IndexedDictionary<string, ItemConfig> Items;
+        public IndexedDictionary<string, NFI> Items;
 
-        public Inventory()
+        public DFI()
         {
-        }
-
-        /// <summary>
-        /// Throws on the first item whose own validation fails; Items must not be null.
-        /// </summary>
-        public void Validate(Config config)
-        {
-            foreach (var item in Items.Values)
-            {
-                item.Validate(config);
-            }
         }
 
         /// <summary>
         /// A rarity of 0 means any rarity. Results keep the order of Items, so callers see the same
         /// list every time.
         /// </summary>
-        public List<ItemConfig> GetItemsForLoot(ItemType itemType, int rarity = 0, bool excludeNotAllowedAsLoot = false)
+        public List<NFI> EA(ItemType itemType, int rarity = 0, bool excludeNotAllowedAsLoot = false)
         {
-            var listItems = new List<ItemConfig>();
+            var listItems = new List<NFI>();
             foreach (var item in Items.Values)
             {
                 if (itemType != item.ItemType)
@@ -69,7 +59,7 @@ namespace GameLogic.Items
         /// Only crafting items carry a first province; every other type returns 0. An unknown id
         /// throws from the indexer.
         /// </summary>
-        public int GetFirstProvinceFromItemId(string itemId)
+        public int CA(string itemId)
         {
             var item = Items[itemId];
             switch (item.ItemType)

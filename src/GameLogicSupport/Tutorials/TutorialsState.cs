@@ -1,47 +1,44 @@
 using System;
 using System.Collections.Generic;
 using GameLogic;
-using GameLogic.Inventory;
 using GameLogic.Missions;
-using GameLogic.Offers;
 using GameLogic.Tutorials;
 using GameLogicSupport.Json;
-using GameLogicSupport.Operations;
 using JetBrains.Annotations;
 
-namespace GameLogicSupport.Tutorials
+namespace A
 {
     /// <summary>
     /// Holds every tutorial's state plus the current tutorial and step. Only one tutorial is
     /// current at a time, and operations are passed on to that one only.
     /// </summary>
-    public sealed class TutorialsState : IOperationTracker
+    public sealed class TutorialsState : KHI
     {
         // Completable tutorials
         [Json]
-        public OnboardingTutorialState OnboardingTutorialState;
+        public MainTutorialFlow OnboardingTutorialState;
 
         [Json]
-        public ForgeTutorialState ForgeTutorialState;
+        public ForgeTutorialFlow ForgeTutorialState;
 
         [Json]
-        public TrainingCampTutorialState TrainingTutorialState;
+        public TrainingCampTutorialFlow TrainingTutorialState;
 
         [Json]
-        public BattleItemsTutorialState BattleItemsTutorialState;
+        public BattleItemsTutorialFlow BattleItemsTutorialState;
 
         [Json]
-        public TroopsTutorialState TroopsTutorialState;
+        public TroopsTutorialFlow TroopsTutorialState;
 
         [Json]
-        public ProvinceStoryState ProvinceStoryState;
+        public ProvinceStoryFlow ProvinceStoryState;
 
         // Simple tutorials
         [Json]
         public HashSet<SimpleTutorialType> CompletedSimpleTutorials;
 
-        private GameState _gameState;
-        private GameLogicConfig _gameLogicConfig;
+        private HNF _gameState;
+        private XNF _gameLogicConfig;
 
         // The current Step
         [Json]
@@ -55,7 +52,7 @@ namespace GameLogicSupport.Tutorials
         /// Must be called before anything else. loadFromFullState resets all progress; otherwise
         /// the deserialized states are kept and only re-initialized.
         /// </summary>
-        public void SetGameState(GameState gameState, bool loadFromFullState)
+        public void Initialize(HNF gameState, bool loadFromFullState)
         {
             _gameState = gameState;
             _gameLogicConfig = _gameState.Config;
@@ -65,21 +62,21 @@ namespace GameLogicSupport.Tutorials
                 CurrentTutorialStep = String.Empty;
                 CurrentTutorialType = TutorialType.None;
 
-                OnboardingTutorialState = new OnboardingTutorialState();
-                ForgeTutorialState = new ForgeTutorialState();
-                TrainingTutorialState = new TrainingCampTutorialState();
-                BattleItemsTutorialState = new BattleItemsTutorialState();
-                TroopsTutorialState = new TroopsTutorialState();
-                ProvinceStoryState = new ProvinceStoryState();
+                OnboardingTutorialState = new MainTutorialFlow();
+                ForgeTutorialState = new ForgeTutorialFlow();
+                TrainingTutorialState = new TrainingCampTutorialFlow();
+                BattleItemsTutorialState = new BattleItemsTutorialFlow();
+                TroopsTutorialState = new TroopsTutorialFlow();
+                ProvinceStoryState = new ProvinceStoryFlow();
                 CompletedSimpleTutorials = new HashSet<SimpleTutorialType>();
             }
 
-            OnboardingTutorialState.Initialize(gameState, _gameLogicConfig);
-            ForgeTutorialState.Initialize(gameState, _gameLogicConfig);
-            TrainingTutorialState.Initialize(gameState, _gameLogicConfig);
+            OnboardingTutorialState.PA(gameState, _gameLogicConfig);
+            ForgeTutorialState.PA(gameState, _gameLogicConfig);
+            TrainingTutorialState.PA(gameState, _gameLogicConfig);
             // BattleItemsTutorialState is initialized without the config.
-            BattleItemsTutorialState.Initialize(gameState);
-            TroopsTutorialState.Initialize(_gameLogicConfig);
+            BattleItemsTutorialState.PA(gameState);
+            TroopsTutorialState.PA(_gameLogicConfig);
 
             // Without a checkpoint the step cannot be resumed, so the tutorial is ended and marked
             // complete instead of being left running.
@@ -97,7 +94,7 @@ namespace GameLogicSupport.Tutorials
         /// An empty next step ends the tutorial. Otherwise the step is only saved when it is a
         /// checkpoint, so a reload resumes from the last checkpoint.
         /// </summary>
-        public void TutorialStepCompleted(TutorialStepCompletedOperation operation)
+        public void UA(UpdateActiveTutorialStepOperation operation)
         {
             if (string.IsNullOrEmpty(operation.NextStepId))
             {
@@ -114,7 +111,7 @@ namespace GameLogicSupport.Tutorials
         }
 
         /// <summary>
-        /// Clears the current tutorial and step before completing it. The end operation is queued
+        /// Clears the current tutorial and step before completing it. The completion event is raised
         /// only the first time the tutorial completes, so repeated endings add no duplicates.
         /// </summary>
         private void EndCurrentTutorial()
@@ -137,17 +134,16 @@ namespace GameLogicSupport.Tutorials
                 return; // nothing to do
             }
 
-            prevTutorialState.Complete();
+            prevTutorialState.QA();
 
-            // Queued as delayed, so it runs after the current operation rather than inside it.
-            _gameState.AddDelayedGameStateOperation(new TutorialEndedOperation(prevTutorial));
+            _gameState.XI(new TutorialFlowCompletedEvent(prevTutorial));
         }
 
         /// <summary>
         /// Does nothing if the tutorial was already started. Otherwise it becomes the current
         /// tutorial, replacing any other without ending it.
         /// </summary>
-        public void StartTutorial(TutorialStartedOperation operation)
+        public void SA(StartTutorialFlowOperation operation)
         {
             var tutorialState = GetTutorialState(operation.Tutorial);
 
@@ -156,17 +152,17 @@ namespace GameLogicSupport.Tutorials
                 return; // already started
             }
 
-            // For a state that has been started, IsActive is false, so this assert only passes for
+            // For a state that has been started, XA is false, so this assert only passes for
             // a tutorial that has not been started.
-            SharedUtils.Assert(CanBeStartedToSkipForcefully(operation.Tutorial), "TutorialsState.cs:118");
+            XUF.GA(FA(operation.Tutorial), "TutorialsState.cs:118");
 
-            tutorialState.Start();
+            tutorialState.LA();
 
             CurrentTutorialType = operation.Tutorial;
             CurrentTutorialStep = operation.FirstStepId;
         }
 
-        public void ProvinceStoryStarted(ProvinceStoryStartedOperation operation)
+        public void TA(StartProvinceStoryOperation operation)
         {
             if (ProvinceStoryState.Started)
             {
@@ -175,15 +171,15 @@ namespace GameLogicSupport.Tutorials
 
             // Asserts that no other tutorial is current and that this province's story has not
             // been finished.
-            SharedUtils.Assert(CanBeStartedToSkipForcefully(operation.ProvinceId), "TutorialsState.cs:131");
+            XUF.GA(CA(operation.ProvinceId), "TutorialsState.cs:131");
 
-            ProvinceStoryState.Start(operation.ProvinceId);
+            ProvinceStoryState.SA(operation.ProvinceId);
 
             CurrentTutorialType = TutorialType.ProvinceStory;
             CurrentTutorialStep = operation.FirstStepId;
         }
 
-        public void SimpleTutorialCompleted(SimpleTutotialCompletedOperation operation)
+        public void OA(CompleteSimpleTutorialOperation operation)
         {
             CompletedSimpleTutorials.Add(operation.Tutorial);
         }
@@ -191,7 +187,7 @@ namespace GameLogicSupport.Tutorials
         /// <summary>
         /// Throws for TutorialType.None or any unlisted type, so callers check for None first.
         /// </summary>
-        private BaseTutorialState GetTutorialState(TutorialType tutorialType)
+        private AHI GetTutorialState(TutorialType tutorialType)
         {
             switch (tutorialType)
             {
@@ -214,34 +210,34 @@ namespace GameLogicSupport.Tutorials
                     return ProvinceStoryState;
 
                 default:
-                    throw new GameLogicException("Unknwon tutorial type " + tutorialType);
+                    throw new ArgumentException("Unknwon tutorial type " + tutorialType);
             }
         }
 
         /// <summary>
         /// Returns true only if the tutorial has not been started yet.
         /// </summary>
-        public bool CanBeStartedToSkipForcefully(TutorialType tutorial)
+        public bool FA(TutorialType tutorial)
         {
-            return GetTutorialState(tutorial).IsActive;
+            return GetTutorialState(tutorial).XA;
         }
 
-        public bool CanBeStartedToSkipForcefully(string provinceId)
+        public bool CA(string provinceId)
         {
             if (CurrentTutorialType != TutorialType.None)
             {
                 return false;
             }
 
-            return ProvinceStoryState.CanBeStarted(provinceId);
+            return ProvinceStoryState.CA(provinceId);
         }
 
-        public bool IsTutorialCompleted(TutorialType tutorial)
+        public bool IA(TutorialType tutorial)
         {
             return GetTutorialState(tutorial).Completed;
         }
 
-        public bool IsSimpleTutorialCompleted(SimpleTutorialType simpleTutorial)
+        public bool IA(SimpleTutorialType simpleTutorial)
         {
             return CompletedSimpleTutorials.Contains(simpleTutorial);
         }
@@ -250,17 +246,17 @@ namespace GameLogicSupport.Tutorials
         /// Modifiers apply only while a tutorial is current, and only the ones that tutorial
         /// grants.
         /// </summary>
-        public bool AddGameLogicModifiers(GameLogicModifier modifier)
+        public bool JA(GameLogicModifier modifier)
         {
             if (CurrentTutorialType == TutorialType.None)
             {
                 return false;
             }
 
-            return GetTutorialState(CurrentTutorialType).AddGameLogicModifiers(modifier);
+            return GetTutorialState(CurrentTutorialType).DA(modifier);
         }
 
-        public string CurrentProvinceStoryId
+        public string EA
         {
             get { return ProvinceStoryState.CurrentProvinceId; }
         }
@@ -269,7 +265,7 @@ namespace GameLogicSupport.Tutorials
         /// Tutorials that are not current never see operations, so their progress only advances
         /// while they are current.
         /// </summary>
-        public void TrackOperation(GameStateOperation operation, OperationResult result, List<GameStateEvent> resultEvents)
+        public void NA(DNF operation, OperationResult result, List<GNF> resultEvents)
         {
             if (CurrentTutorialType == TutorialType.None)
             {
@@ -277,7 +273,7 @@ namespace GameLogicSupport.Tutorials
             }
 
             var tutorialState = GetTutorialState(CurrentTutorialType);
-            tutorialState.TrackOperation(operation, result, resultEvents);
+            tutorialState.NA(operation, result, resultEvents);
         }
     }
 }
