@@ -1,21 +1,21 @@
 using System;
-using GameLogicSupport;
+using GameLogic.Tutorials;
 using GameLogicSupport.Json;
 
-namespace GameLogic
+namespace A
 {
     /// <summary>
     /// Timer for a batch of TotalAmount equal units that finish one after another from StartTime.
-    /// Reset must be called with the game data before any time-based member is read.
+    /// OA must be called with the game data before any time-based member is read.
     /// </summary>
-    public sealed class GameTimer : GameTimerBase
+    public sealed class YNF : TNF
     {
         /// <summary>
-        /// A StartTime of zero marks the timer as inactive; Active and Stop rely on this value.
+        /// A StartTime of zero marks the timer as inactive; Active and PA rely on this value.
         /// </summary>
         public static long NotStarted = 0;
 
-        private GameData _data;
+        private HNF _data;
 
         [Json]
         public long StartTime { get; private set; }
@@ -29,11 +29,11 @@ namespace GameLogic
         [Json]
         public int TotalAmount { get; private set; }
 
-        public GameTimer()
+        public YNF()
         {
         }
 
-        public long EndTime { get { return StartTime + FullDuration; } }
+        public long TA { get { return StartTime + FullDuration; } }
 
         public long FullDuration { get { return UnitDuration * TotalAmount; } }
 
@@ -42,7 +42,7 @@ namespace GameLogic
         /// <summary>
         /// Clamped at zero, so a finished timer never reports negative time.
         /// </summary>
-        public long RemainingTime { get { return Math.Max(EndTime - _data.Time, 0); } }
+        public long UA { get { return Math.Max(TA - _data.Time, 0); } }
 
         public int CurrentSkipCost
         {
@@ -52,14 +52,14 @@ namespace GameLogic
                 // while a cost exists. Example: full cost 10, duration 100, remaining 26 gives
                 // (260 + 50) / 100 = 3.
                 return FullSkipCost > 0
-                    ? Math.Max((int)((FullSkipCost * RemainingTime + FullDuration / 2) / FullDuration), 1)
+                    ? Math.Max((int)((FullSkipCost * UA + FullDuration / 2) / FullDuration), 1)
                     : 0;
             }
         }
 
         public bool CanSkip
         {
-            get { return _data.Time < EndTime && _data.Gems >= CurrentSkipCost; }
+            get { return _data.Time < TA && _data.Gems >= CurrentSkipCost; }
         }
 
         /// <summary>
@@ -78,14 +78,14 @@ namespace GameLogic
         /// </summary>
         public int CompletedAmount { get { return Math.Max(0, Math.Min(TotalAmount, (int)((_data.Time - StartTime) / UnitDuration))); } }
 
-        public bool Finished { get { return _data.Time >= EndTime; } }
+        public bool Finished { get { return _data.Time >= TA; } }
 
-        public void Reset(GameData data)
+        public void OA(HNF data)
         {
             _data = data;
         }
 
-        public void Start(long unitDuration, int unitSkipCost, long startTimeOffset = 0)
+        public void XA(long unitDuration, int unitSkipCost, long startTimeOffset = 0)
         {
             TotalAmount = 1;
             // A positive offset delays the start, and CompletedAmount stays zero until then.
@@ -94,14 +94,14 @@ namespace GameLogic
             UnitSkipCost = unitSkipCost;
         }
 
-        public void IncrementTotalAmount()
+        public void LA()
         {
             TotalAmount += 1;
         }
 
-        public void DecrementTotalAmount()
+        public void QA()
         {
-            Assert.True(CanDecrementTotalAmount);
+            XUF.GA(CanDecrementTotalAmount);
             TotalAmount -= 1;
         }
 
@@ -110,26 +110,26 @@ namespace GameLogic
         /// remaining units keep their end times. Example: 3 completed of 5 at 60s each, collecting
         /// 2 gives 3 left with StartTime 120s later.
         /// </summary>
-        public void DecrementTotalAmount(int amount)
+        public void DA(int amount)
         {
-            Assert.True(CompletedAmount >= amount);
+            XUF.GA(CompletedAmount >= amount);
             TotalAmount -= amount;
             StartTime += UnitDuration * amount;
         }
 
-        public void Skip()
+        public void NA()
         {
             // During tutorials with the free-skip modifier no gems are charged.
-            if (!_data.TutorialsState.HasModifier(Tutorials.GameLogicModifier.FreeSkipTimers)) {
+            if (!_data.TutorialsState.JA(GameLogicModifier.FreeSkipTimers)) {
                 // The cost must be read before StartTime moves, since CurrentSkipCost drops to its
                 // minimum once the timer has finished.
-                _data.ChangeGems(-CurrentSkipCost);
+                _data.PF(-CurrentSkipCost);
             }
             // Backdates the start so the whole batch counts as completed right now.
             StartTime = _data.Time - FullDuration;
         }
 
-        public void Stop()
+        public void PA()
         {
             StartTime = 0;
         }

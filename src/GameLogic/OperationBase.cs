@@ -1,14 +1,16 @@
 using System.Collections.Generic;
+using GameLogic;
+using GameLogic.Inbox;
 using GameLogicSupport.Json;
 using JetBrains.Annotations;
 
-namespace GameLogic
+namespace A
 {
     /// <summary>
     /// Base class for every player action sent with a hash and a time. JSON uses the type tag to
     /// choose the concrete class.
     /// </summary>
-    public abstract class OperationBase
+    public abstract class DNF
     {
         /// <summary>
         /// Tag-to-type table for deserialization. Every OperationType that can be sent needs an
@@ -16,28 +18,27 @@ namespace GameLogic
         /// </summary>
         [UsedImplicitly]
         static Dictionary<object, System.Type> _typesByTag = new Dictionary<object, System.Type> {
-            { OperationType.Donate, typeof(DonateOperation) },
-            { OperationType.BuyResource, typeof(BuyResourceOperation) },
+            { OperationType.BuyResource, typeof(FCI) },
             { OperationType.UseRefillItem, typeof(UseRefillItemOperation) },
-            { OperationType.PurchaseProduct, typeof(PurchaseProductOperation) },
+            { OperationType.PurchaseProduct, typeof(ICI) },
 
-            { OperationType.StartPveBattle, typeof(StartPveBattleOperation) },
-            { OperationType.StartTitanBattle, typeof(StartTitanBattleOperation) },
-            { OperationType.RequestOpponent, typeof(RequestOpponentOperation) },
-            { OperationType.StartPvpBattle, typeof(StartPvpBattleOperation) },
-            { OperationType.RematchPvpRaid, typeof(RematchPvpRaidOperation) },
-            { OperationType.FinishBattle, typeof(FinishBattleOperation) },
-            { OperationType.StartQuestBattle, typeof(StartQuestBattleOperation) },
-            { OperationType.UpdateTeams, typeof(UpdateTeamsOperation) },
-            { OperationType.LevelUpHero, typeof(LevelUpHeroOperation) },
-            { OperationType.AscendHero, typeof(AscendHeroOperation) },
-            { OperationType.LevelUpTroop, typeof(LevelUpTroopOperation) },
+            { OperationType.StartPveBattle, typeof(LVF) },
+            { OperationType.StartTitanBattle, typeof(QVF) },
+            { OperationType.RequestOpponent, typeof(NVF) },
+            { OperationType.StartPvpBattle, typeof(ZVF) },
+            { OperationType.RematchPvpRaid, typeof(PVF) },
+            { OperationType.FinishBattle, typeof(VVF) },
+            { OperationType.StartQuestBattle, typeof(DVF) },
+            { OperationType.UpdateTeams, typeof(BVF) },
+            { OperationType.LevelUpHero, typeof(MVF) },
+            { OperationType.AscendHero, typeof(KBF) },
+            { OperationType.LevelUpTroop, typeof(ABF) },
 
-            { OperationType.CreateBuilding, typeof(CreateBuildingOperation) },
-            { OperationType.UpgradeBuilding, typeof(UpgradeBuildingOperation) },
-            { OperationType.SkipBuildingTimer, typeof(SkipBuildingTimerOperation) },
-            { OperationType.CollectResources, typeof(CollectResourcesOperation) },
-            { OperationType.AllianceChatSeen, typeof(AllianceChatSeenOperation) },
+            { OperationType.CreateBuilding, typeof(GZF) },
+            { OperationType.UpgradeBuilding, typeof(YZF) },
+            { OperationType.SkipBuildingTimer, typeof(SZF) },
+            { OperationType.CollectResources, typeof(WZF) },
+            { OperationType.AllianceChatSeen, typeof(XPF) },
 
             { OperationType.StartForgeResearch, typeof(StartForgeResearchOperation) },
             { OperationType.FinishForgeResearch, typeof(FinishForgeResearchOperation) },
@@ -46,12 +47,12 @@ namespace GameLogic
             { OperationType.SkipForgeTimer, typeof(SkipForgeTimerOperation) },
             { OperationType.CancelForgeActivity, typeof(CancelForgeActivityOperation) },
 
-            { OperationType.StartTrainingCampResearch, typeof(StartTrainingCampResearchOperation) },
-            { OperationType.FinishTrainingCampResearch, typeof(FinishTrainingCampResearchOperation) },
-            { OperationType.StartTrainingCampTraining, typeof(StartTrainingCampTrainingOperation) },
-            { OperationType.ChangeTrainingCampTrainingAmount, typeof(ChangeTrainingCampTrainingAmountOperation) },
-            { OperationType.SkipTrainingCampTimer, typeof(SkipTrainingCampTimerOperation) },
-            { OperationType.CancelTrainingCampActivity, typeof(CancelTrainingCampActivityOperation) },
+            { OperationType.StartTrainingCampResearch, typeof(URI) },
+            { OperationType.FinishTrainingCampResearch, typeof(ORI) },
+            { OperationType.StartTrainingCampTraining, typeof(XRI) },
+            { OperationType.ChangeTrainingCampTrainingAmount, typeof(LRI) },
+            { OperationType.SkipTrainingCampTimer, typeof(QRI) },
+            { OperationType.CancelTrainingCampActivity, typeof(DRI) },
 
             { OperationType.UpdateProfileName, typeof(UpdateProfileNameOperation) },
             { OperationType.UpdateProfileAvatar, typeof(UpdateProfileAvatarOperation) },
@@ -67,15 +68,14 @@ namespace GameLogic
             { OperationType.CompleteSimpleTutorial, typeof(CompleteSimpleTutorialOperation) },
 
             { OperationType.PlayFreeLottery, typeof(PlayFreeLotteryOperation) },
-            { OperationType.CollectWatchtowerResources, typeof(CollectWatchtowerResourcesOperation) },
             { OperationType.ResetPromoTimer, typeof(ResetPromoTimerOperation) },
-            { OperationType.ApplyPendingOperations, typeof(ApplyPendingOperations) },
+            { OperationType.ApplyPendingOperations, typeof(ApplyPendingOperationsOperation) },
 
-            { OperationType.ReadMail, typeof(ReadMailOperation) },
-            { OperationType.ApplyMail, typeof(ApplyMailOperation) },
-            { OperationType.DeleteMail, typeof(DeleteMailOperation) },
+            { OperationType.ReadMail, typeof(TFI) },
+            { OperationType.ApplyMail, typeof(UFI) },
+            { OperationType.DeleteMail, typeof(OFI) },
 
-            { OperationType.StartLimitedOffer, typeof(StartLimitedOfferOperation) },
+            { OperationType.StartLimitedOffer, typeof(CCI) },
             { OperationType.MarkRotatingProductsAsSeen, typeof(MarkRotatingProductsAsSeenOperation) },
             { OperationType.ViewVideoAd, typeof(ViewVideoAdOperation) },
 
@@ -83,21 +83,21 @@ namespace GameLogic
             { OperationType.ConcludeQuestLine, typeof(ConcludeQuestLineOperation) },
             { OperationType.RemoveOldQuestLines, typeof(RemoveOldQuestLinesOperation) },
 
-            { OperationType.RelocateBuilding, typeof(RelocateBuildingOperation) },
+            { OperationType.RelocateBuilding, typeof(UZF) },
 
             { OperationType.SkipWantedMissionCooldown, typeof(SkipWantedMissionCooldownOperation) },
-            { OperationType.ConvertToAdvancedBuilding, typeof(ConvertToAdvancedBuildingOperation) },
-            { OperationType.ConvertFromAdvancedBuilding, typeof(ConvertFromAdvancedBuildingOperation) },
+            { OperationType.ConvertToAdvancedBuilding, typeof(OZF) },
+            { OperationType.ConvertFromAdvancedBuilding, typeof(XZF) },
 
-            { OperationType.ChangeHeroFavoriteStatus, typeof(ChangeHeroFavoriteStatusOperation) },
+            { OperationType.ChangeHeroFavoriteStatus, typeof(FBF) },
         };
 
         /// <summary>
         /// Marked Preserve so the field survives stripping, because it is reached only through
         /// serialization.
         /// </summary>
-        [Json, Preserve] public int Hash;
-        [Json, Preserve] public long Time;
+        [Json, PUF] public int Hash;
+        [Json, PUF] public long Time;
 
         /// <summary>
         /// Serialized as the tag that selects a type from _typesByTag.
@@ -105,14 +105,14 @@ namespace GameLogic
         [Json(TypeTag = true)]
         public abstract OperationType OperationType { get; }
 
-        protected OperationBase()
+        protected DNF()
         {
         }
 
         /// <summary>
         /// Static accessor for the hash, usable as a method group where a delegate is expected.
         /// </summary>
-        public static int GetHash(OperationBase operation)
+        public static int JA(DNF operation)
         {
             return operation.Hash;
         }

@@ -176,7 +176,8 @@ namespace A
 			{
 				return OperationResult.AlreadyAtMaxLevel;
 			}
-			if (IA.VA.CA.Level < MA())
+			int strongholdLevelRequired = MA();
+			if (strongholdLevelRequired >= 0 && IA.VA.CA.Level < strongholdLevelRequired)
 			{
 				return OperationResult.NeedsStrongholdUpgrade;
 			}

@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
 using GameLogicSupport.Json;
-using Util;
+using GameLogic;
+using GameLogic.Battle;
 
-namespace GameLogic.Shop
+namespace A
 {
 
 /// <summary>
-/// Lifetime battle, boss and collection statistics, updated from finished operations and progress
-/// events.
+/// Lifetime battle and boss statistics, updated from finished operations.
 /// </summary>
-public sealed class ShopPlayerState : IProgressEventProducer
+public sealed class StatisticsState : ERI
 {
 	// Battles
 	[Json]
@@ -45,34 +45,20 @@ public sealed class ShopPlayerState : IProgressEventProducer
 	[Json(Optional = true)]
 	public StrongestTitanBattle StrongestTitanDefeated { get; private set; }
 
-	/// <summary>
-	/// Only created for a new state; a loaded state takes the saved set.
-	/// </summary>
-	[Json]
-	public HashSet<string> UniqueHeroesCollected { get; private set; }
-
-	public void Init(Game game, bool isNewState)
-	{
-		if(isNewState)
-		{
-			UniqueHeroesCollected = new HashSet<string>();
-		}
-	}
-
-	public void HandleGameProgressEvents(BaseOperation operation, List<GameProgressEvent> gameProgressEvents)
+	public void Update(DNF operation)
 	{
 		switch(operation.OperationType)
 		{
 			case OperationType.FinishBattle:
-				var battleResultOperation = (FinishBattleOperation)operation;
+				var battleResultOperation = (VVF)operation;
 
 				// Combo is tracked for every battle type, not only PvP.
-				HighestCombo = Math.Max(battleResultOperation.Content.MaxCombo, HighestCombo);
-				switch(battleResultOperation.Content.BattleType)
+				HighestCombo = Math.Max(battleResultOperation.AA.CA, HighestCombo);
+				switch(battleResultOperation.AA.BA)
 				{
-					case Battle.BattleType.PvP:
+					case BattleType.PvP:
 
-						if(battleResultOperation.Content.PlayerWon)
+						if(battleResultOperation.AA.Z)
 						{
 							PvpWins++;
 							CurrentPvpWinStreak++;
@@ -87,13 +73,13 @@ public sealed class ShopPlayerState : IProgressEventProducer
 						}
 
 						break;
-					case Battle.BattleType.Titan:
+					case BattleType.Titan:
 
 						// Titan battles are expected to carry this content type; any other type
 						// throws on the cast.
-						var titanBattleResultOperationContent = (TitanBattleResultOperationContent)battleResultOperation.Content;
-						HighestTitanBattleDamage = Math.Max(titanBattleResultOperationContent.DamageDealt, HighestTitanBattleDamage);
-						if(titanBattleResultOperationContent.PlayerScoredFinalStrike)
+						var titanBattleResultOperationContent = (KVF)battleResultOperation.AA;
+						HighestTitanBattleDamage = Math.Max(titanBattleResultOperationContent.PA, HighestTitanBattleDamage);
+						if(titanBattleResultOperationContent.Z)
 						{
 							FinalStrikesAgainstTitan++;
 						}
@@ -104,31 +90,25 @@ public sealed class ShopPlayerState : IProgressEventProducer
 				break;
 			case OperationType.ApplyPendingOperations:
 				var applyPendingOperationsOperation = (ApplyPendingOperationsOperation)operation;
-				foreach(var pendingOperation in applyPendingOperationsOperation.PendingOperations)
+				foreach(var pendingOperation in applyPendingOperationsOperation.Operations)
 				{
 					HandlePendingOperation(pendingOperation);
 				}
 
 				break;
 		}
-
-		// Progress events are handled after the operation itself, whatever its type.
-		foreach(var gameProgressEvent in gameProgressEvents)
-		{
-			HandleGameProgressEvent(gameProgressEvent);
-		}
 	}
 
 	/// <summary>
 	/// Only a defeated titan counts; one that escaped is ignored.
 	/// </summary>
-	private void HandlePendingOperation(PendingOperation pendingOperation)
+	private void HandlePendingOperation(ZNF pendingOperation)
 	{
 		switch(pendingOperation.OperationType)
 		{
 			case PendingOperationType.TitanResult:
-				var titanResultOperation = (TitanResultOperation)pendingOperation;
-				if(!titanResultOperation.TitanEscaped)
+				var titanResultOperation = (HRI)pendingOperation;
+				if(!titanResultOperation.KA)
 				{
 					TitansDefeated++;
 					// The strongest titan is the one with the highest MaxHealth; a tie keeps the
@@ -144,18 +124,6 @@ public sealed class ShopPlayerState : IProgressEventProducer
 					}
 				}
 
-				break;
-		}
-	}
-
-	private void HandleGameProgressEvent(GameProgressEvent gameProgressEvent)
-	{
-		switch(gameProgressEvent.EventType)
-		{
-			case GameProgressEventType.HeroAdded:
-				var addHeroEvent = (AddHeroEvent)gameProgressEvent;
-				// The set ignores duplicates, so a hero id counts once however often it is added.
-				UniqueHeroesCollected.Add(addHeroEvent.Hero.Id);
 				break;
 		}
 	}

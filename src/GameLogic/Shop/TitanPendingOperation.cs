@@ -1,33 +1,33 @@
 using System;
 using System.Collections.Generic;
 using GameLogicSupport.Json;
+using GameLogic;
 using JetBrains.Annotations;
 
-namespace GameLogic.Shop
+namespace A
 {
 
-[SharedData]
-public sealed class TitanResultOperation : PendingOperation
+public sealed class HRI : ZNF
 {
 	[Json] public string EnemyConfigId;
 	[Json] public int Stars;
 	[Json] public int MaxHealth;
 	[Json] public int DamageReceived;
 	// Always is sorted descending
-	[Json] public List<PlayerDamageEntry> TopPlayers;
+	[Json] public List<YRI> TopPlayers;
 	[Json] public int PlayerDamage;
 	[Json] public int Contribution;
 	[Json] public int RewardTier;
 
-	public List<Product> Reward;
+	public List<XCI> I;
 
 	[UsedImplicitly]
-	private TitanResultOperation()
+	private HRI()
 	{
 	}
 
-	[PublicAPI]
-	public TitanResultOperation(string id, string enemyConfigId, int stars, int maxHealth, int damageReceived, List<PlayerDamageEntry> topPlayers, int playerDamage, int contribution, int rewardTier) : base(id)
+	[PUF]
+	public HRI(string id, string enemyConfigId, int stars, int maxHealth, int damageReceived, List<YRI> topPlayers, int playerDamage, int contribution, int rewardTier) : base(id)
 	{
 		EnemyConfigId = enemyConfigId;
 		Stars = stars;
@@ -44,21 +44,18 @@ public sealed class TitanResultOperation : PendingOperation
 	/// <summary>
 	/// A titan counts as escaped unless the damage received reaches its MaxHealth.
 	/// </summary>
-	public bool TitanEscaped => MaxHealth > DamageReceived;
+	public bool KA => MaxHealth > DamageReceived;
 
-	public override void Apply(Game game)
+	public override void Z(HNF a)
 	{
-		if(!TitanEscaped)
-		{
-			game.MissionsState.TrackEvent(new TitanDefeatedMissionEvent(game.Config.Battle.Enemies[EnemyConfigId].Element));
-		}
+		a.MissionsState.WA(this);
 
 		// The reward is looked up by tier whether or not the titan escaped.
-		Reward = game.LoginState.GetTitanReward(RewardTier);
+		I = a.LF.GiveTitanLoot(RewardTier);
 	}
 }
 
-public sealed class TitanBattle
+public sealed class GRI
 {
 	public static int Counter;
 
@@ -88,7 +85,7 @@ public sealed class TitanBattle
 
 	// Always is sorted descending
 	[Json]
-	public List<PlayerDamageEntry> TopPlayers { get; private set; }
+	public List<YRI> TopPlayers { get; private set; }
 
 	[Json]
 	public int PlayerDamage { get; private set; }
@@ -96,11 +93,11 @@ public sealed class TitanBattle
 	[Json]
 	public bool Processed { get; private set; }
 
-	public TitanBattle()
+	public GRI()
 	{
 	}
 
-	public TitanBattle(string id, string enemyConfigId, int level, int stars, int mapPositionIndex, int maxHealth, int damageReceived, long escapeTime, List<PlayerDamageEntry> topPlayers, int playerDamage, bool processed)
+	public GRI(string id, string enemyConfigId, int level, int stars, int mapPositionIndex, int maxHealth, int damageReceived, long escapeTime, List<YRI> topPlayers, int playerDamage, bool processed)
 	{
 		Id = id;
 		EnemyConfigId = enemyConfigId;
@@ -115,13 +112,15 @@ public sealed class TitanBattle
 		Processed = processed;
 	}
 
-	public int RemainingHealth => Math.Max(0, MaxHealth - DamageReceived);
+	public int YA => Math.Max(0, MaxHealth - DamageReceived);
+
+	public int PA => YA;
 
 	/// <summary>
 	/// Adds this player's damage and keeps TopPlayers as at most three entries sorted descending,
 	/// with the player listed at most once.
 	/// </summary>
-	public void AddDamage(int damage, string playerId)
+	public void SA(int damage, string playerId)
 	{
 		// PlayerDamage is the running total that is ranked, not the single hit.
 		DamageReceived += damage;
@@ -135,7 +134,7 @@ public sealed class TitanBattle
 			{
 				if(!inserted)
 				{
-					TopPlayers.Add(new PlayerDamageEntry(playerId, PlayerDamage));
+					TopPlayers.Add(new YRI(playerId, PlayerDamage));
 				}
 
 				break;
@@ -158,7 +157,7 @@ public sealed class TitanBattle
 			// Ties place the newer damage above the earlier entry.
 			if(!inserted && entry.Damage <= PlayerDamage)
 			{
-				TopPlayers.Insert(position, new PlayerDamageEntry(playerId, PlayerDamage));
+				TopPlayers.Insert(position, new YRI(playerId, PlayerDamage));
 				// Skip the entry that has just been moved down
 				position++;
 				inserted = true;
@@ -173,40 +172,39 @@ public sealed class TitanBattle
 	}
 }
 
-[SharedData]
-public sealed class PlayerDamageEntry
+public sealed class YRI
 {
 	[Json] public string PlayerId;
 	[Json] public int Damage;
 
 	[UsedImplicitly]
-	public PlayerDamageEntry()
+	public YRI()
 	{
 	}
 
-	[PublicAPI]
-	public PlayerDamageEntry(string playerId, int damage)
+	[PUF]
+	public YRI(string playerId, int damage)
 	{
 		PlayerId = playerId;
 		Damage = damage;
 	}
 }
 
-public sealed class GetTopPlayersOperationResult
+public sealed class SRI
 {
 	/// <summary>
 	/// Player data may be absent from the serialized result.
 	/// </summary>
-	[Json(Optional = true)] public PlayerData PlayerData;
+	[Json(Optional = true)] public VNF PlayerData;
 	[Json] public int Damage;
 
 	[UsedImplicitly]
-	public GetTopPlayersOperationResult()
+	public SRI()
 	{
 	}
 
-	[PublicAPI]
-	public GetTopPlayersOperationResult(PlayerData playerData, int damage)
+	[PUF]
+	public SRI(VNF playerData, int damage)
 	{
 		PlayerData = playerData;
 		Damage = damage;
@@ -216,69 +214,69 @@ public sealed class GetTopPlayersOperationResult
 /// <summary>
 /// Request to start research with a recipe in a training camp slot.
 /// </summary>
-public sealed class TrainingCampStartResearchOperation : BaseOperation
+public sealed class URI : DNF
 {
 	[Json] public string SlotId;
 	[Json] public string RecipeId;
 
-	public TrainingCampStartResearchOperation()
+	public URI()
 	{
 	}
 
 	public override OperationType OperationType => OperationType.StartTrainingCampResearch;
 }
 
-public sealed class TrainingCampCollectResearchOperation : BaseOperation
+public sealed class ORI : DNF
 {
 	[Json] public string SlotId;
 
-	public TrainingCampCollectResearchOperation()
+	public ORI()
 	{
 	}
 
 	public override OperationType OperationType => OperationType.FinishTrainingCampResearch;
 }
 
-public sealed class TrainingCampStartTrainingOperation : BaseOperation
+public sealed class XRI : DNF
 {
 	[Json] public string SlotId;
 	[Json] public string RecipeId;
 
-	public TrainingCampStartTrainingOperation()
+	public XRI()
 	{
 	}
 
 	public override OperationType OperationType => OperationType.StartTrainingCampTraining;
 }
 
-public sealed class TrainingCampChangeTrainingAmountOperation : BaseOperation
+public sealed class LRI : DNF
 {
 	[Json] public string SlotId;
-	[Json] public TrainingCamp.TrainingAmountChange Change;
+	[Json] public GameLogic.TrainingCamp.TrainingAmountChange Change;
 
-	public TrainingCampChangeTrainingAmountOperation()
+	public LRI()
 	{
 	}
 
 	public override OperationType OperationType => OperationType.ChangeTrainingCampTrainingAmount;
 }
 
-public sealed class TrainingCampSkipTimerOperation : BaseOperation
+public sealed class QRI : DNF
 {
 	[Json] public string SlotId;
 
-	public TrainingCampSkipTimerOperation()
+	public QRI()
 	{
 	}
 
 	public override OperationType OperationType => OperationType.SkipTrainingCampTimer;
 }
 
-public sealed class TrainingCampCancelActivityOperation : BaseOperation
+public sealed class DRI : DNF
 {
 	[Json] public string SlotId;
 
-	public TrainingCampCancelActivityOperation()
+	public DRI()
 	{
 	}
 

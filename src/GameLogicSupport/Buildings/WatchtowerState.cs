@@ -2,15 +2,14 @@ using System;
 using GameLogic;
 using GameLogic.Base;
 using GameLogicSupport.Json;
-using GameLogicSupport.Operations;
 
-namespace GameLogicSupport.Buildings
+namespace A
 {
     /// <summary>
     /// Resources accumulate lazily. The stored amounts are valid as of _lastResourcesUpdatedTime,
     /// and production since then is added when read, up to the capacity.
     /// </summary>
-    public sealed class WatchtowerState : BaseBuildingState, ICollectableBuilding, IResourceProducingBuilding
+    public sealed class LHI : IZF, UHI
     {
         [Json]
         private int _lastFoodGenerated;
@@ -31,14 +30,12 @@ namespace GameLogicSupport.Buildings
         [Json]
         private long _lastResourcesUpdatedTime;
 
-        private WatchtowerConfig _config;
-
-        public WatchtowerState()
+        public LHI()
         {
         }
 
-        public WatchtowerState(BuildingDefinition definition, string slot)
-            : base(definition, slot)
+        public LHI(MPF config, string slot)
+            : base(config, slot)
         {
         }
 
@@ -47,35 +44,30 @@ namespace GameLogicSupport.Buildings
             get { return BuildingType.Watchtower; }
         }
 
-        public int SecondsUntilCollect
+        public int DF
         {
             get
             {
-                long secondsSinceCollection = GameState.Time - _lastResourcesCollectionTime;
+                long secondsSinceCollection = IA.Time - _lastResourcesCollectionTime;
                 // Never negative: once the cooldown has passed this reads 0.
-                return Math.Max(0, (int)(_config.SecondsToCollectFromWatchtower - secondsSinceCollection));
+                return Math.Max(0, (int)(IA.Config.Base.ShowCollectTimeout - secondsSinceCollection));
             }
         }
 
         /// <summary>
         /// Only true when both food and iron have reached capacity.
         /// </summary>
-        public bool IsFull
+        public bool LF
         {
             get
             {
-                bool foodFull = GetGeneratedAmount(ResourceType.Food) >= GetCapacity(ResourceType.Food, Level);
-                bool ironFull = GetGeneratedAmount(ResourceType.Iron) >= GetCapacity(ResourceType.Iron, Level);
+                bool foodFull = JF(ResourceType.Food) >= FF(ResourceType.Food, Level);
+                bool ironFull = JF(ResourceType.Iron) >= FF(ResourceType.Iron, Level);
                 return foodFull && ironFull;
             }
         }
 
-        protected override void InitializeConfig()
-        {
-            _config = GameState.Config.Watchtower;
-        }
-
-        protected override void OnBuilt(long time)
+        protected override void OnConstructionFinished(long time)
         {
             _lastFoodGenerated = 0;
             _lastIronGenerated = 0;
@@ -83,9 +75,14 @@ namespace GameLogicSupport.Buildings
             _lastResourcesCollectionTime = time;
         }
 
-        public int GetCapacity(ResourceType resourceType, int level)
+        public int FF(ResourceType resourceType, int level)
         {
-            return _config.GetProductionCapacity(resourceType, level);
+            if (level < 1 || (resourceType != ResourceType.Food && resourceType != ResourceType.Iron))
+            {
+                return 0;
+            }
+
+            return Config.EA(level);
         }
 
         /// <summary>
@@ -93,96 +90,96 @@ namespace GameLogicSupport.Buildings
         /// 3 outposts at 50 per mille gives 100 * 1150 / 1000 = 115 per hour. Integer division
         /// truncates.
         /// </summary>
-        public int GetProductionPerHour(ResourceType resourceType, int level)
+        public int IF(ResourceType resourceType, int level)
         {
-            int bonusPerMil = GameState.BaseState.OutpostCount * GameState.Config.Base.OutpostContributionPerMil;
-            return _config.GetProductionSpeed(resourceType, level) * (1000 + bonusPerMil) / 1000;
+            if (level < 1 || (resourceType != ResourceType.Food && resourceType != ResourceType.Iron))
+            {
+                return 0;
+            }
+
+            int bonusPerMil = IA.BA.CA * IA.Config.Base.OutpostContributionPerMil;
+            return Config.JA(level) * (1000 + bonusPerMil) / 1000;
         }
 
-        public int GetGeneratedAmount(ResourceType resourceType)
+        public int JF(ResourceType resourceType)
         {
             int alreadyGenerated = resourceType == ResourceType.Food ? _lastFoodGenerated : _lastIronGenerated;
-            int producedSinceUpdate = CalculateProduction(resourceType, GameState.Time - _lastResourcesUpdatedTime);
+            int producedSinceUpdate = CalculateProduction(resourceType, IA.Time - _lastResourcesUpdatedTime);
             // Capped at the level's capacity, so an idle watchtower stops at full.
-            return Math.Min(alreadyGenerated + producedSinceUpdate, GetCapacity(resourceType, Level));
+            return Math.Min(alreadyGenerated + producedSinceUpdate, FF(resourceType, Level));
         }
 
         private int CalculateProduction(ResourceType resourceType, long elapsedSeconds)
         {
             // Multiplies before dividing so that short intervals still count: 1800 s at 115/h
             // gives 57. The cast to int can overflow for extreme elapsed times.
-            return (int)(elapsedSeconds * GetProductionPerHour(resourceType, Level) / 3600L);
+            return (int)(elapsedSeconds * IF(resourceType, Level) / 3600L);
         }
 
-        public int GetCollectableAmount(ResourceType resourceType)
+        public int RF(ResourceType resourceType)
         {
-            int currentAmount = GameState.GetResourceAmount(resourceType);
-            int storageCapacity = GameState.Storage.GetCapacity(resourceType);
-            int generated = GetGeneratedAmount(resourceType);
+            int currentAmount = resourceType == ResourceType.Food ? IA.Food : IA.Iron;
+            int storageCapacity = IA.VA.XA(resourceType);
+            int generated = JF(resourceType);
             // Limited by free storage space. If storage is already over capacity the result is
             // negative.
             return Math.Min(generated, storageCapacity - currentAmount);
         }
 
-        public OperationResult CheckCanCollect()
+        public OperationResult TF()
         {
             // Collecting needs both the cooldown to have passed and something to have been
             // produced.
-            bool cooldownPassed = GameState.Time - _lastResourcesCollectionTime >= _config.SecondsToCollectFromWatchtower;
+            bool cooldownPassed = IA.Time - _lastResourcesCollectionTime >= IA.Config.Base.ShowCollectTimeout;
 
-            if (cooldownPassed && (GetGeneratedAmount(ResourceType.Food) > 0 || GetGeneratedAmount(ResourceType.Iron) > 0))
+            if (cooldownPassed && (JF(ResourceType.Food) > 0 || JF(ResourceType.Iron) > 0))
             {
                 return OperationResult.Ok;
             }
 
-            return OperationResult.WatchtowerNotReady;
+            return OperationResult.InvalidWatchtowerState;
         }
 
-        public override OperationResult Interact(bool skipCollection)
+        public override OperationResult CF(bool skipCollection)
         {
-            // When skipCollection is true, only the base interaction runs and nothing is
-            // collected.
-            base.Interact(skipCollection);
-
+            // When skipCollection is true nothing is collected.
             if (skipCollection)
             {
                 return OperationResult.Ok;
             }
 
-            SharedUtils.AssertEquals(CheckCanCollect(), OperationResult.Ok, "WatchtowerState.cs:92");
+            XUF.SA(TF(), OperationResult.Ok, "WatchtowerState.cs:92");
 
             // The generated amount is read before adding the iron, so only what storage refused is
             // kept.
-            int generated = GetGeneratedAmount(ResourceType.Iron);
-            int collected = GetCollectableAmount(ResourceType.Iron);
-            GameState.AddIron(collected, false);
-            GameState.MissionsState.TrackEvent(new ResourceCollectedEvent(ResourceType.Iron, collected, true));
+            int generated = JF(ResourceType.Iron);
+            int collected = RF(ResourceType.Iron);
+            IA.VF(collected, false);
             _lastIronGenerated = generated - collected;
 
             // Food is read only after iron has been handled; any order of operations here is safe
             // because the update time has not moved yet.
-            generated = GetGeneratedAmount(ResourceType.Food);
-            collected = GetCollectableAmount(ResourceType.Food);
-            GameState.AddFood(collected, false);
-            GameState.MissionsState.TrackEvent(new ResourceCollectedEvent(ResourceType.Food, collected, true));
+            generated = JF(ResourceType.Food);
+            collected = RF(ResourceType.Food);
+            IA.ZF(collected, false);
             _lastFoodGenerated = generated - collected;
 
             // Both times are reset together so the leftovers are not produced again.
-            _lastResourcesCollectionTime = GameState.Time;
-            _lastResourcesUpdatedTime = GameState.Time;
+            _lastResourcesCollectionTime = IA.Time;
+            _lastResourcesUpdatedTime = IA.Time;
 
-            GameState.AddDelayedGameStateOperation(new BuildingUpdatedOperation(Slot, false));
+            IA.XI(new JZF(Slot, false));
 
             // Anything left behind means the storage could not hold it
             if (_lastIronGenerated > 0)
             {
                 // When both storages are full, only the iron result is reported.
-                return OperationResult.IronStorageFull;
+                return OperationResult.OutOfIronStorage;
             }
 
             if (_lastFoodGenerated > 0)
             {
-                return OperationResult.FoodStorageFull;
+                return OperationResult.OutOfFoodStorage;
             }
 
             return OperationResult.Ok;
@@ -192,40 +189,40 @@ namespace GameLogicSupport.Buildings
         /// Brings both resources up to date, then removes amount minus what would have been
         /// produced since sinceTime. The result stays between 0 and the capacity.
         /// </summary>
-        public void RemoveGeneratedResources(ResourceType resourceType, int amount, long sinceTime)
+        public void LI(ResourceType resourceType, int amount, long sinceTime)
         {
-            _lastIronGenerated = GetGeneratedAmount(ResourceType.Iron);
-            _lastFoodGenerated = GetGeneratedAmount(ResourceType.Food);
+            _lastIronGenerated = JF(ResourceType.Iron);
+            _lastFoodGenerated = JF(ResourceType.Food);
 
-            int amountToRemove = Math.Max(0, amount - CalculateProduction(resourceType, GameState.Time - sinceTime));
+            int amountToRemove = Math.Max(0, amount - CalculateProduction(resourceType, IA.Time - sinceTime));
 
             switch (resourceType)
             {
                 case ResourceType.Iron:
-                    _lastIronGenerated = Math.Max(0, Math.Min(_lastIronGenerated - amountToRemove, GetCapacity(ResourceType.Iron, Level)));
+                    _lastIronGenerated = Math.Max(0, Math.Min(_lastIronGenerated - amountToRemove, FF(ResourceType.Iron, Level)));
                     break;
 
                 case ResourceType.Food:
-                    _lastFoodGenerated = Math.Max(0, Math.Min(_lastFoodGenerated - amountToRemove, GetCapacity(ResourceType.Food, Level)));
+                    _lastFoodGenerated = Math.Max(0, Math.Min(_lastFoodGenerated - amountToRemove, FF(ResourceType.Food, Level)));
                     break;
             }
 
-            _lastResourcesUpdatedTime = GameState.Time;
+            _lastResourcesUpdatedTime = IA.Time;
         }
 
         /// <summary>
         /// Saves the current amounts and moves the update time to now, without changing any totals.
         /// </summary>
-        public void UpdateGeneratedResources()
+        public void QF()
         {
-            _lastIronGenerated = GetGeneratedAmount(ResourceType.Iron);
-            _lastFoodGenerated = GetGeneratedAmount(ResourceType.Food);
-            _lastResourcesUpdatedTime = GameState.Time;
+            _lastIronGenerated = JF(ResourceType.Iron);
+            _lastFoodGenerated = JF(ResourceType.Food);
+            _lastResourcesUpdatedTime = IA.Time;
         }
 
-        public override bool CanInteract()
+        public override bool EF()
         {
-            return CheckCanCollect() == OperationResult.Ok;
+            return TF() == OperationResult.Ok;
         }
     }
 }

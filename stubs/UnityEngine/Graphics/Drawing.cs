@@ -115,3 +115,12 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine
+{
+    public partial class GUIUtility
+    {
+        // The system clipboard: kept in memory.
+        public static string systemCopyBuffer { get; set; } = string.Empty;
+    }
+}

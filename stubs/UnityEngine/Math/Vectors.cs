@@ -409,3 +409,11 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine
+{
+    public partial struct Vector2
+    {
+        public float SqrMagnitude() { return x * x + y * y; }
+    }
+}

@@ -40,3 +40,12 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine
+{
+    public partial class WWW
+    {
+        // No download ever succeeds here, so there is never a picture.
+        public Texture2D texture { get { return null; } }
+    }
+}

@@ -1,5 +1,6 @@
-// Stand-in of the UniRate asset (rate-this-app prompt): members the game calls. The player's
-// answers it receives are written to the console; it never opens a store page.
+// Stand-in of the UniRate asset (rate-this-app prompt): members the game calls. It never finds the
+// conditions for a prompt met; a prompt asked for anyway, and the player's answers, are written to
+// the console; it never opens a store page.
 using System;
 using UnityEngine;
 
@@ -32,5 +33,18 @@ public partial class UniRate : MonoBehaviour
     private void UniRateUserWantToRate()
     {
         Console.WriteLine("[UniRate] wants to rate");
+    }
+
+    public event Action OnPromptedForRating;
+
+    public bool ShouldPromptForRating()
+    {
+        return false;
+    }
+
+    public void PromptIfNetworkAvailable()
+    {
+        Console.WriteLine("[UniRate] prompt");
+        OnPromptedForRating?.Invoke();
     }
 }

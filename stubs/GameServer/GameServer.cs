@@ -1,0 +1,515 @@
+// Stand-in of the game server (main service and chat service) for the client's KUF /
+// TcpServerConnection: one loopback port, the protocol line "v47a" (main) or "chat/v10c" (chat)
+// answered "ok", then frames of a 4-byte little-endian length and the game's binary JSON (GTF out,
+// HTF in), each message named by its Frame. Accounts, progress documents and chat members are
+// kept in memory only. With --tls the socket is wrapped in a TLS server with a key made at start;
+// the client's key pin refuses it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using A;
+using Networking.Main;
+using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Crypto.Tls;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.X509;
+using ChatMessages = Networking.Chat;
+using BigInteger = Org.BouncyCastle.Math.BigInteger;
+
+namespace GameServer
+{
+    public sealed class Server : IDisposable
+    {
+        private sealed class Account
+        {
+            public string DeviceId;
+            public string AuthToken;
+            public string PublicId;
+            public string PlayerId;
+            public HNF Progress;
+            public int Version;
+            public int BaseHash;
+        }
+
+        private sealed class Client
+        {
+            public Stream Stream;
+            public Account Account;
+            public bool Chat;
+        }
+
+        private sealed class KeyServer : DefaultTlsServer
+        {
+            private readonly Certificate certificate;
+            private readonly AsymmetricKeyParameter privateKey;
+
+            public KeyServer(Certificate certificate, AsymmetricKeyParameter privateKey)
+            {
+                this.certificate = certificate;
+                this.privateKey = privateKey;
+            }
+
+            protected override int[] GetCipherSuites()
+            {
+                return new[] { CipherSuite.TLS_RSA_WITH_AES_128_GCM_SHA256, CipherSuite.TLS_RSA_WITH_AES_128_CBC_SHA };
+            }
+
+            protected override TlsEncryptionCredentials GetRsaEncryptionCredentials()
+            {
+                return new DefaultTlsEncryptionCredentials(mContext, certificate, privateKey);
+            }
+        }
+
+        public const string MainProtocol = "v47a";
+        public const string ChatProtocol = "chat/v10c";
+        private const int MaxFrameIn = 65536;
+        private const int MaxFrameOut = 131072;
+
+        private readonly object _lock = new object();
+        private readonly DDF _config;
+        private readonly TcpListener _listener;
+        private readonly Dictionary<string, Account> _accounts = new Dictionary<string, Account>();
+        private readonly List<Client> _clients = new List<Client>();
+        private readonly Random _random = new Random();
+        private Certificate _certificate;
+        private AsymmetricKeyParameter _privateKey;
+        private volatile bool _stopped;
+
+        /// <summary>
+        /// The config (with its game logic config) is what registration and login hand out and
+        /// what new progress is made from; without one, registration is refused.
+        /// </summary>
+        public Server(int port, DDF config, bool tls)
+        {
+            _config = config;
+            if (tls)
+            {
+                MakeKey();
+            }
+            _listener = new TcpListener(IPAddress.Loopback, port);
+        }
+
+        public int Port
+        {
+            get { return ((IPEndPoint)_listener.LocalEndpoint).Port; }
+        }
+
+        public void Start()
+        {
+            _listener.Start();
+            new Thread(AcceptLoop) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            _stopped = true;
+            _listener.Stop();
+            lock (_lock)
+            {
+                foreach (Client client in _clients)
+                {
+                    client.Stream.Dispose();
+                }
+                _clients.Clear();
+            }
+        }
+
+        private static long Now
+        {
+            get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+        }
+
+        private void MakeKey()
+        {
+            var keys = new RsaKeyPairGenerator();
+            keys.Init(new KeyGenerationParameters(new SecureRandom(), 2048));
+            AsymmetricCipherKeyPair pair = keys.GenerateKeyPair();
+            var generator = new X509V3CertificateGenerator();
+            var name = new X509Name("CN=game-api.example");
+            generator.SetSerialNumber(BigInteger.One);
+            generator.SetIssuerDN(name);
+            generator.SetSubjectDN(name);
+            generator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+            generator.SetNotAfter(DateTime.UtcNow.AddYears(1));
+            generator.SetPublicKey(pair.Public);
+            var certificate = generator.Generate(new Asn1SignatureFactory("SHA256WITHRSA", pair.Private));
+            _certificate = new Certificate(new[] { X509CertificateStructure.GetInstance(certificate.GetEncoded()) });
+            _privateKey = pair.Private;
+        }
+
+        private void AcceptLoop()
+        {
+            while (!_stopped)
+            {
+                TcpClient tcp;
+                try
+                {
+                    tcp = _listener.AcceptTcpClient();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                new Thread(() => Serve(tcp)) { IsBackground = true }.Start();
+            }
+        }
+
+        private void Serve(TcpClient tcp)
+        {
+            var client = new Client();
+            try
+            {
+                tcp.NoDelay = true;
+                Stream stream = tcp.GetStream();
+                if (_certificate != null)
+                {
+                    var protocol = new TlsServerProtocol(stream, new SecureRandom());
+                    protocol.Accept(new KeyServer(_certificate, _privateKey));
+                    stream = protocol.Stream;
+                }
+                client.Stream = stream;
+                string line = ReadLine(stream);
+                if (line != MainProtocol && line != ChatProtocol)
+                {
+                    WriteLine(stream, "UnsupportedProtocol");
+                    return;
+                }
+                client.Chat = line == ChatProtocol;
+                lock (_lock)
+                {
+                    _clients.Add(client);
+                }
+                WriteLine(stream, "ok");
+                var reader = new BinaryReader(stream);
+                while (!_stopped)
+                {
+                    int length = reader.ReadInt32();
+                    if (length < 0 || length > MaxFrameIn)
+                    {
+                        Console.WriteLine("Invalid frame size " + length);
+                        return;
+                    }
+                    byte[] body = reader.ReadBytes(length);
+                    if (body.Length != length)
+                    {
+                        return;
+                    }
+                    NXF message = new HTF().AA(new BinaryReader(new MemoryStream(body)), length);
+                    lock (_lock)
+                    {
+                        if (client.Chat)
+                        {
+                            HandleChat(client, JOF.UA<ChatMessages.ClientToServerMessage>(message));
+                        }
+                        else
+                        {
+                            HandleMain(client, JOF.UA<ClientToServerMessage>(message));
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                if (!_stopped && !(ex is EndOfStreamException))
+                {
+                    Console.WriteLine("Connection closed: " + (ex is IOException ? ex.Message : ex.ToString()));
+                }
+            }
+            finally
+            {
+                lock (_lock)
+                {
+                    _clients.Remove(client);
+                }
+                tcp.Close();
+            }
+        }
+
+        private static string ReadLine(Stream stream)
+        {
+            var line = new StringBuilder();
+            while (true)
+            {
+                int b = stream.ReadByte();
+                if (b == -1 || b == '\n')
+                {
+                    break;
+                }
+                if (line.Length >= 127)
+                {
+                    throw new IOException("Too long protocol line");
+                }
+                line.Append((char)b);
+            }
+            return line.ToString().TrimEnd('\r');
+        }
+
+        private static void WriteLine(Stream stream, string line)
+        {
+            byte[] bytes = Encoding.ASCII.GetBytes(line + "\n");
+            stream.Write(bytes, 0, bytes.Length);
+            stream.Flush();
+        }
+
+        private static void Send(Client client, object message)
+        {
+            var buffer = new byte[MaxFrameOut + 4];
+            int length = new GTF().Z(buffer, 4, JOF.DA(message, null));
+            buffer[0] = (byte)length;
+            buffer[1] = (byte)(length >> 8);
+            buffer[2] = (byte)(length >> 16);
+            buffer[3] = (byte)(length >> 24);
+            client.Stream.Write(buffer, 0, length + 4);
+            client.Stream.Flush();
+        }
+
+        private string NewId(int bytes)
+        {
+            var data = new byte[bytes];
+            RandomNumberGenerator.Fill(data);
+            return Convert.ToHexString(data).ToLowerInvariant();
+        }
+
+        private Account FindAccount(string deviceId, string authToken)
+        {
+            Account account;
+            if (deviceId == null || !_accounts.TryGetValue(deviceId, out account) || account.AuthToken != authToken)
+            {
+                return null;
+            }
+            return account;
+        }
+
+        private void HandleMain(Client client, ClientToServerMessage message)
+        {
+            Console.WriteLine("main <- " + message.Frame);
+            if (message is PingRequest)
+            {
+                Send(client, new PingResponse());
+                return;
+            }
+            if (message is RegistrationRequest)
+            {
+                // The answer must carry a config and a new progress, both made from the config.
+                if (_config == null || _config.Config == null || _config.Config.Logic == null)
+                {
+                    Send(client, new ErrorResponse("NoConfig", message));
+                    return;
+                }
+                var account = new Account
+                {
+                    DeviceId = NewId(16),
+                    AuthToken = NewId(32),
+                    PublicId = NewId(4),
+                    PlayerId = NewId(12)
+                };
+                account.Progress = new HNF(_config.Config.Logic, Now, UUF.FA(_random.Next()));
+                account.BaseHash = (int)JOF.PA(account.Progress, false, null);
+                _accounts.Add(account.DeviceId, account);
+                client.Account = account;
+                Send(client, new RegistrationResponse(account.DeviceId, account.AuthToken, account.PublicId, _config, Now, account.Progress, account.PlayerId));
+                return;
+            }
+            var login = message as LoginRequest;
+            if (login != null)
+            {
+                Account account = FindAccount(login.DeviceId, login.AuthToken);
+                if (account == null)
+                {
+                    Send(client, new ErrorResponse("InvalidAuthToken", message));
+                    return;
+                }
+                client.Account = account;
+                // The config is sent again only when the client holds another one.
+                Send(client, new LoginResponse(Now, account.PlayerId, _config != null && _config.ConfigId != login.ConfigId ? _config : null));
+                return;
+            }
+            if (client.Account == null)
+            {
+                Send(client, new ErrorResponse("NotLoggedIn", message));
+                return;
+            }
+            Account player = client.Account;
+            if (message is GetProgressRequest)
+            {
+                player.BaseHash = (int)JOF.PA(player.Progress, false, null);
+                Send(client, new GetProgressResponse(player.Version, player.Progress));
+                return;
+            }
+            var update = message as UpdateProgressRequest;
+            if (update != null)
+            {
+                Send(client, Update(player, update));
+                return;
+            }
+            var events = message as ClientEventsRequest;
+            if (events != null)
+            {
+                Console.WriteLine((events.Events != null ? events.Events.Count : 0) + " client events from " + player.PlayerId);
+                Send(client, new ClientEventsResponse());
+                return;
+            }
+            if (message is ConflictDetailsRequest)
+            {
+                return;
+            }
+            Send(client, new ErrorResponse("Unsupported", message));
+        }
+
+        /// <summary>
+        /// The operations are applied in order, each to the progress it was made against: the
+        /// progress is moved to the operation's time and its hash must be the operation's hash.
+        /// The first one that does not fit (or throws) ends the update with the progress as the
+        /// server holds it.
+        /// </summary>
+        private ServerToClientMessage Update(Account player, UpdateProgressRequest update)
+        {
+            if (update.BaseVersion != player.Version || update.BaseHash != player.BaseHash)
+            {
+                return new UpdateProgressConflictResponse(UpdateProgressReason.FastForward, player.Version, player.Progress, Now);
+            }
+            var results = new List<OperationResponse>();
+            foreach (DNF operation in update.Operations ?? new List<DNF>())
+            {
+                string refusal = null;
+                try
+                {
+                    if (operation.Time > player.Progress.Time)
+                    {
+                        player.Progress.WI(operation.Time);
+                    }
+                    if ((int)JOF.PA(player.Progress, false, null) != operation.Hash)
+                    {
+                        refusal = "progress hash differs";
+                    }
+                    else
+                    {
+                        // The client applied it with the same result: any result is kept.
+                        player.Progress.EI(operation);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    refusal = ex.Message;
+                }
+                if (refusal != null)
+                {
+                    Console.WriteLine(operation.OperationType + " not applied: " + refusal);
+                    player.Version += results.Count;
+                    player.BaseHash = (int)JOF.PA(player.Progress, false, null);
+                    return new UpdateProgressConflictResponse(UpdateProgressReason.StateConflict, player.Version, player.Progress, Now);
+                }
+                results.Add(AckResponse.Ack);
+                player.BaseHash = operation.Hash;
+            }
+            player.Version += results.Count;
+            return new UpdateProgressOkResponse(results);
+        }
+
+        private void HandleChat(Client client, ChatMessages.ClientToServerMessage message)
+        {
+            Console.WriteLine("chat <- " + message.Frame);
+            if (message is ChatMessages.PingRequest)
+            {
+                Send(client, new ChatMessages.PingResponse());
+                return;
+            }
+            var login = message as ChatMessages.LoginRequest;
+            if (login != null)
+            {
+                client.Account = FindAccount(login.DeviceId, login.AuthToken);
+                if (client.Account == null)
+                {
+                    Send(client, new ChatMessages.ErrorResponse("InvalidAuthToken"));
+                    return;
+                }
+                Send(client, new ChatMessages.AckResponse(login.Frame));
+                return;
+            }
+            if (client.Account == null)
+            {
+                Send(client, new ChatMessages.ErrorResponse("NotLoggedIn"));
+                return;
+            }
+            if (message is ChatMessages.RefreshAvatarRequest)
+            {
+                Send(client, new ChatMessages.AckResponse(message.Frame));
+                return;
+            }
+            var chat = message as ChatMessages.ClientChatRequest;
+            if (chat != null)
+            {
+                ProfileState profile = client.Account.Progress.ProfileState;
+                var line = new ChatMessages.ServerChatRequest(Now, profile.Name, client.Account.PlayerId, profile.AvatarId, chat.Text, 0, false);
+                // No alliances are kept: an alliance line reaches its sender only.
+                foreach (Client other in _clients.ToArray())
+                {
+                    if (other.Chat && other.Account != null && (!chat.IsAlliance || other == client))
+                    {
+                        try
+                        {
+                            Send(other, line);
+                        }
+                        catch (IOException)
+                        {
+                        }
+                    }
+                }
+                return;
+            }
+            Send(client, new ChatMessages.ErrorResponse("Unsupported"));
+        }
+    }
+
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            int port;
+            if (args.Length < 1 || !int.TryParse(args[0], out port))
+            {
+                Console.Error.WriteLine("usage: GameServer <port> [--tls] [--config <config.json>]");
+                return 2;
+            }
+            bool tls = false;
+            DDF config = null;
+            for (int i = 1; i < args.Length; i++)
+            {
+                if (args[i] == "--tls")
+                {
+                    tls = true;
+                }
+                else if (args[i] == "--config" && i + 1 < args.Length)
+                {
+                    config = JOF.UA<DDF>(new NXF(File.ReadAllText(args[++i]), -2, false, true));
+                }
+                else
+                {
+                    Console.Error.WriteLine("unknown argument " + args[i]);
+                    return 2;
+                }
+            }
+            using (var server = new Server(port, config, tls))
+            {
+                server.Start();
+                Console.WriteLine("Game server on 127.0.0.1:" + server.Port + (tls ? " (TLS)" : "") + (config == null ? ", no config" : ", config " + config.ConfigId));
+                var stop = new ManualResetEvent(false);
+                Console.CancelKeyPress += (sender, e) =>
+                {
+                    e.Cancel = true;
+                    stop.Set();
+                };
+                stop.WaitOne();
+            }
+            return 0;
+        }
+    }
+}

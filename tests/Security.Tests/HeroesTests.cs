@@ -1,0 +1,302 @@
+using System.Collections.Generic;
+using A;
+using GameLogic;
+using GameLogic.Base;
+using GameLogic.Battle;
+using GameLogic.Characters;
+using Support;
+using Xunit;
+
+namespace Security.Tests
+{
+    // Heroes, troops and teams: levelling and ascending pay what the tables ask and change the owned
+    // hero or troop; a step the rules forbid is refused and changes nothing.
+    public class HeroesTests
+    {
+        private static readonly string[] Starters =
+            { "forest_woodsman", "nordic_warrior", "nomad_scout", "cultist_female_poisoner", "oriental_brawler" };
+
+        private static List<int> Repeat(int value, int count)
+        {
+            var list = new List<int>();
+            for (int i = 0; i < count; i++)
+            {
+                list.Add(value);
+            }
+            return list;
+        }
+
+        // Every level costs 100 XP to leave, a sacrificed hero gives 150 XP and 50 food per sacrifice.
+        private static IMF Table(int maxLevel)
+        {
+            return new IMF
+            {
+                MaxLevel = maxLevel, TeamCost = 3,
+                XpToNextLevel = Repeat(100, maxLevel), FoodPerSacrifice = Repeat(50, maxLevel), SacrificeXp = Repeat(150, maxLevel)
+            };
+        }
+
+        private static UCI Rotation()
+        {
+            return new UCI { ProductId = "none", Duration = 3600, LimitPerCycle = 1 };
+        }
+
+        private static XNF Config()
+        {
+            var battle = new DZF
+            {
+                Heroes = new IndexedDictionary<string, WMF>(),
+                CharacterSpecials = new IndexedDictionary<string, JMF>(),
+                Troops = new IndexedDictionary<string, PMF>(),
+                Enemies = new IndexedDictionary<string, RMF>(),
+                StatusEffects = new IndexedDictionary<string, OAI>(),
+                WaveFormations = new IndexedDictionary<string, VBF>(),
+                HeroPowerHealthWeightPerMil = 1000, HeroPowerAttackWeightPerMil = 1000, HeroPowerDefenseWeightPerMil = 1000,
+                HeroPowerBonusPerRarity = new List<int> { 0 },
+                TroopPowerBonusPerStatPerMil = 1000,
+                FastMaxMana = 100
+            };
+            foreach (string id in Starters)
+            {
+                battle.Heroes.Add(id, new WMF
+                {
+                    Id = id, Element = ElementType.Red, Rarity = 1, SpecialId = "strike", ManaSpeed = ManaSpeedType.Fast,
+                    Health = 300, Attack = 60, Defense = 40, HealthPerLevel = 30, AttackPerLevel = 6, DefensePerLevel = 4
+                });
+            }
+            battle.CharacterSpecials.Add("strike", new JMF { Id = "strike", MaxLevel = 5 });
+            battle.Troops.Add("red_troop", new PMF
+            {
+                Id = "red_troop", Element = ElementType.Red, Rarity = 1,
+                Stats = new List<TroopStat> { TroopStat.HealthMultiplier }, BaseValues = new List<int> { 1100 }
+            });
+            battle.JA();
+
+            var stronghold = new MPF
+            {
+                Id = "stronghold", SlotType = BuildingSlotType.Stronghold, MaxLevel = 5,
+                UpgradeCosts = new List<MDF> { new MDF(), new MDF(), new MDF(), new MDF(), new MDF() },
+                UpgradeTimes = Repeat(60, 5), UpgradeSkipCosts = Repeat(0, 5)
+            };
+            var config = new XNF
+            {
+                Battle = battle,
+                Profile = new BJI(),
+                Progression = new ProgressionConfig
+                {
+                    XpLevels = new List<IEI> { new IEI { Level = 1, MaximumTeamCost = 12, HeroRosterCap = 20, ItemsReward = new List<JEI>() } }
+                },
+                Base = new VPF
+                {
+                    InitialFoodAmount = 1000, InitialFoodStorageCapacity = 100000,
+                    InitialIronStorageCapacity = 100000, InitialRecruitStorageCapacity = 100000,
+                    Buildings = new Dictionary<string, MPF> { { "stronghold", stronghold } },
+                    Slots = new Dictionary<string, FZF> { { "stronghold", new FZF { Id = "stronghold", Type = BuildingSlotType.Stronghold } } }
+                },
+                Forge = new DAI { Recipes = new List<NAI>() },
+                TrainingCamp = new PRI { Recipes = new IndexedDictionary<string, ZRI>() },
+                Barracks = new QPF { MaxTroopLevels = new List<DPF> { new DPF { MaxLevels = new List<int> { 3 } } } },
+                Shop = new GCI
+                {
+                    Products = new IndexedDictionary<string, OCI>(),
+                    Slot1Rotation = new List<UCI> { Rotation() }, Slot2Rotation = new List<UCI> { Rotation() }, Slot3Rotation = new List<UCI> { Rotation() },
+                    Lottery = new WCI { FeaturedRotation = new List<UCI> { Rotation() } },
+                    RecurringOffers = new TCI()
+                },
+                CharacterLevelUp = new AMF
+                {
+                    AscensionsByRarity = new List<List<IMF>> { new List<IMF> { Table(10), Table(20) } },
+                    TrainerXpByRarity = new List<int> { 500 }
+                },
+                TroopLevelUp = new KKI
+                {
+                    Rarities = new List<AKI>
+                    {
+                        new AKI { MaxLevel = 10, XpToNextLevel = Repeat(100, 10), FoodPerSacrifice = Repeat(20, 10), SacrificeXp = Repeat(100, 10), StatIncreasePerLevelPerMil = 100 }
+                    }
+                },
+                HeroAscension = new HeroAscensionConfig
+                {
+                    Recipes = new List<HeroAscensionRecipe>
+                    {
+                        new HeroAscensionRecipe
+                        {
+                            Rarity = 1, AscensionLevel = 2,
+                            RedAscensionCost = new KNF { Food = 500 }, GreenAscensionCost = new KNF { Food = 500 }, BlueAscensionCost = new KNF { Food = 500 },
+                            YellowAscensionCost = new KNF { Food = 500 }, PurpleAscensionCost = new KNF { Food = 500 }
+                        }
+                    }
+                }
+            };
+            config.Missions = new HJI
+            {
+                MissionTracks = new IndexedDictionary<string, MissionTrackConfig>(),
+                WantedMissions = new IndexedDictionary<string, YJI>(),
+                SkipsResourceConfig = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 }
+            };
+            config.PveEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 };
+            config.PvpEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 };
+            config.VideoAds = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 };
+            config.Alliance = new GPF { AllianceEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 } };
+            config.Map = new HII { Provinces = new IndexedDictionary<string, YII>() };
+            config.Map.Provinces.Add("province_1", new YII { Id = "province_1", Levels = new List<RII> { new RII() } });
+            config.Map.KA(config);
+            config.HeroAscension.Initialize(config);
+            return config;
+        }
+
+        private static HNF NewGame()
+        {
+            return new HNF(Config(), 1000L, UUF.FA(5));
+        }
+
+        private static string AddHero(HNF game, string heroId)
+        {
+            var before = new HashSet<string>(game.AF.OwnedIdToHeroDefinitions.Keys);
+            game.HeroesState.VA(heroId);
+            foreach (string key in game.AF.OwnedIdToHeroDefinitions.Keys)
+            {
+                if (!before.Contains(key))
+                {
+                    return key;
+                }
+            }
+            return null;
+        }
+
+        private static string AddTroop(HNF game, string troopId)
+        {
+            var before = new HashSet<string>(game.AF.OwnedIdToTroopDefinitions.Keys);
+            game.HeroesState.MA(troopId);
+            foreach (string key in game.AF.OwnedIdToTroopDefinitions.Keys)
+            {
+                if (!before.Contains(key))
+                {
+                    return key;
+                }
+            }
+            return null;
+        }
+
+        private static string StarterId(HNF game, int slot)
+        {
+            return game.AF.Teams[0].TeamMembers[slot].OwnedHeroId;
+        }
+
+        [Fact]
+        public void HeroLevelsUpBySacrificingHeroesAndPaysFood()
+        {
+            HNF game = NewGame();
+            // The five starters fill the first team; two more heroes are added to be sacrificed.
+            string hero = StarterId(game, 0);
+            string first = AddHero(game, "nomad_scout");
+            string second = AddHero(game, "nordic_warrior");
+            int food = game.Food;
+
+            game.EI(new MVF { OwnedHeroIdToLevelUp = hero, OwnedHeroIdsToSacrifice = new List<string> { first, second } });
+
+            // 2 x 150 XP buys three levels of 100; 2 x 50 food is paid.
+            TMF levelled = game.AF.YA(hero);
+            Assert.Equal(4, levelled.Level);
+            Assert.Equal(0, levelled.Xp);
+            Assert.Equal(food - 100, game.Food);
+            Assert.False(game.AF.OwnedIdToHeroDefinitions.ContainsKey(first));
+            Assert.False(game.AF.OwnedIdToHeroDefinitions.ContainsKey(second));
+        }
+
+        [Fact]
+        public void LevelUpWithoutFoodIsRefusedAndSpareXpIsKept()
+        {
+            HNF game = NewGame();
+            string hero = StarterId(game, 0);
+            string sacrifice = AddHero(game, "nomad_scout");
+            int food = game.Food;
+            game.ZF(-food, false);
+            Assert.Equal(OperationResult.NotEnoughFood, game.AF.WA(hero, new List<string> { sacrifice }));
+            Assert.Equal(1, game.AF.YA(hero).Level);
+
+            game.ZF(food, false);
+            game.EI(new MVF { OwnedHeroIdToLevelUp = hero, OwnedHeroIdsToSacrifice = new List<string> { sacrifice } });
+            // 150 XP: one level and 50 XP kept toward the next.
+            Assert.Equal(2, game.AF.YA(hero).Level);
+            Assert.Equal(50, game.AF.YA(hero).Xp);
+        }
+
+        [Fact]
+        public void AscensionNeedsItsCostAndStopsAtTheLastAscension()
+        {
+            HNF game = NewGame();
+            string hero = StarterId(game, 0);
+            // 1000 food at the start; 600 is enough for one ascension of 500 but not for two.
+            game.ZF(-400, false);
+            Assert.Equal(OperationResult.Ok, game.AF.QA(hero));
+            game.EI(new KBF { OwnedHeroIdToAscend = hero });
+
+            TMF ascended = game.AF.YA(hero);
+            Assert.Equal(2, ascended.AscensionLevel);
+            Assert.Equal(2, ascended.SpecialLevel);
+            Assert.Equal(100, game.Food);
+            Assert.Equal(OperationResult.NotEnoughFood, game.AF.QA(StarterId(game, 1)));
+
+            // Ascension 2 is the last one for rarity 1, so a further ascension is refused outright.
+            game.ZF(1000, false);
+            Assert.Throws<CNF>(() => game.AF.QA(hero));
+        }
+
+        [Fact]
+        public void TroopLevelsUpInTheBarracksUpToTheBarracksCap()
+        {
+            HNF game = NewGame();
+            string troop = AddTroop(game, "red_troop");
+            string first = AddTroop(game, "red_troop");
+            string second = AddTroop(game, "red_troop");
+            string third = AddTroop(game, "red_troop");
+            var barracksConfig = new MPF
+            {
+                Id = "barracks", SlotType = BuildingSlotType.Advanced, MaxLevel = 1,
+                UpgradeCosts = new List<MDF> { new MDF() }, UpgradeTimes = Repeat(60, 1), UpgradeSkipCosts = Repeat(0, 1)
+            };
+            var barracks = new NPF(barracksConfig, "barracks");
+            barracks.UA(game, barracksConfig);
+            int food = game.Food;
+
+            Assert.Equal(OperationResult.Ok, barracks.OA(troop, new List<string> { first, second }));
+            barracks.NF(new ABF { OwnedTroopIdToLevelUp = troop, OwnedTroopIdsToSacrifice = new List<string> { first, second } });
+
+            // 2 x 100 XP gives two levels; 2 x 20 food is paid; the barracks caps rarity 1 at level 3.
+            Assert.Equal(3, game.AF.SA(troop).Level);
+            Assert.Equal(food - 40, game.Food);
+            Assert.False(game.AF.OwnedIdToTroopDefinitions.ContainsKey(first));
+            Assert.Equal(OperationResult.BarracksLevelTooLow, barracks.OA(troop, new List<string> { third }));
+        }
+
+        [Fact]
+        public void TeamEditKeepsCostDefenceAndUniqueHeroRules()
+        {
+            HNF game = NewGame();
+            List<QMF> teams = game.AF.Teams;
+            // The starting team holds five heroes of cost 3, above the cap of 12.
+            Assert.Equal(OperationResult.NotEnoughTeamCost, game.AF.GA(teams, 0));
+
+            QMF smaller = QMF.CreateEmpty();
+            for (int i = 0; i < 4; i++)
+            {
+                smaller.TeamMembers[i].OwnedHeroId = StarterId(game, i);
+            }
+            var edit = new List<QMF> { smaller, QMF.CreateEmpty(), QMF.CreateEmpty() };
+            Assert.Equal(OperationResult.EmptyDefense, game.AF.GA(edit, 1));
+
+            game.EI(new BVF { Teams = edit, DefenseTeamId = 0 });
+            Assert.Same(edit, game.AF.Teams);
+            Assert.Equal(0, game.AF.DefenseTeamId);
+            Assert.Equal(12, game.AF.XA(smaller));
+
+            // The same hero twice in one team breaks the rules and is not applied.
+            QMF twice = QMF.CreateEmpty();
+            twice.TeamMembers[0].OwnedHeroId = StarterId(game, 0);
+            twice.TeamMembers[1].OwnedHeroId = StarterId(game, 0);
+            Assert.Throws<CNF>(() => game.EI(new BVF { Teams = new List<QMF> { twice }, DefenseTeamId = 0 }));
+            Assert.Same(edit, game.AF.Teams);
+        }
+    }
+}

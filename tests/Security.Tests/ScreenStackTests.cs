@@ -1,0 +1,139 @@
+using System.Reflection;
+using A;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Security.Tests
+{
+    // The screen stack UXA as the Main scene joins it: a switch replaces the stack, a push layers a
+    // screen over the others, the back button pops and on the last screen quits when pressed twice,
+    // and dialogs open in their frame and close.
+    public class ScreenStackTests
+    {
+        // Builds the Main scene, starts it and switches to the connecting screen CLA, so a test
+        // begins from one screen whatever the start has shown so far.
+        private static UXA Begin(float seconds = 1f / 30f)
+        {
+            HostLoop.Reset();
+            MainScene.RegisterTemplates();
+            HostLoop.Start();
+            MainScene.Make().SetActive(true);
+            HostLoop.RunFrame(1f / 30f);
+            HostLoop.RunFrame(seconds);
+            UXA screens = Object.FindObjectOfType<UXA>();
+            screens.JGF(false);
+            return screens;
+        }
+
+        // Escape, which Unity raises for the Android back button, reaches this handler from Update.
+        private static void Back(UXA screens)
+        {
+            typeof(UXA).GetMethod("HandleBackButton", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(screens, null);
+        }
+
+        [Fact]
+        public void SwitchToReplacesTheStackAndPushLayersOverIt()
+        {
+            try
+            {
+                UXA screens = Begin();
+                XTA connecting = screens.ZHF;
+                Assert.IsType<CLA>(connecting);
+                Assert.Single(screens.OW);
+
+                screens.GSF();
+                XTA first = screens.ZHF;
+                screens.FSF();
+                XTA second = screens.ZHF;
+                Assert.IsType<ARF>(first);
+                Assert.IsType<FEF>(second);
+                Assert.Equal(new[] { connecting, first, second }, screens.OW.ToArray());
+                Assert.Equal(LTA.Z, connecting.Status);
+                Assert.Equal(LTA.KA, second.Status);
+                Assert.False(connecting.XMA.activeSelf);
+                Assert.True(second.XMA.activeSelf);
+
+                screens.JGF(false);
+                Assert.Equal(new[] { connecting }, screens.OW.ToArray());
+                Assert.Equal(LTA.KA, connecting.Status);
+                Assert.Equal(LTA.I, first.Status);
+                Assert.Equal(LTA.I, second.Status);
+                Assert.False(second.XMA.activeSelf);
+            }
+            finally
+            {
+                HostLoop.Reset();
+            }
+        }
+
+        [Fact]
+        public void BackPopsTheTopScreenAndOnTheLastScreenASecondBackWithinThreeSecondsQuits()
+        {
+            try
+            {
+                // The clock runs past the first three seconds, in which no back was pressed yet.
+                UXA screens = Begin(4f);
+                XTA connecting = screens.ZHF;
+                screens.GSF();
+                XTA layered = screens.ZHF;
+
+                Back(screens);
+                Assert.Equal(new[] { connecting }, screens.OW.ToArray());
+                Assert.Equal(LTA.I, layered.Status);
+                Assert.Equal(LTA.KA, connecting.Status);
+                Assert.True(connecting.XMA.activeSelf);
+
+                Back(screens);
+                Assert.False(HostLoop.QuitRequested);
+                Assert.Equal(new[] { connecting }, screens.OW.ToArray());
+
+                Back(screens);
+                Assert.True(HostLoop.QuitRequested);
+            }
+            finally
+            {
+                HostLoop.Reset();
+            }
+        }
+
+        [Fact]
+        public void ADialogOpensInItsFrameAndClosesByBackOrItsButtonButBackLeavesADecisionOpen()
+        {
+            try
+            {
+                UXA screens = Begin();
+                XTA connecting = screens.ZHF;
+
+                screens.WWF("ScreenTest", EQF.RA("dialog.title"), EQF.RA("dialog.message"));
+                PXA dialog = Assert.IsType<PXA>(screens.ZHF);
+                Assert.NotNull(dialog.GetComponentInChildren<ORA>(true));
+                Assert.Equal("DialogSimpleScreenTest", dialog.LA);
+                Assert.Same(screens.transform, dialog.transform.parent);
+                Assert.True(dialog.gameObject.activeSelf);
+                Assert.Equal(LTA.Z, connecting.Status);
+
+                Back(screens);
+                Assert.Equal(new[] { connecting }, screens.OW.ToArray());
+                Assert.Equal(LTA.KA, connecting.Status);
+
+                screens.WWF("ScreenTest", EQF.RA("dialog.title"), EQF.RA("dialog.message"), DialogType.DecisionNeeded);
+                PXA decision = Assert.IsType<PXA>(screens.ZHF);
+                Back(screens);
+                Assert.Same(decision, screens.ZHF);
+                Assert.False(HostLoop.QuitRequested);
+
+                // With no buttons given the dialog gets an OK button, which closes it.
+                XHA ok = Assert.Single(decision.GetComponentInChildren<ORA>(true).WA);
+                ok.LF();
+                Assert.Equal(new[] { connecting }, screens.OW.ToArray());
+                HostLoop.RunFrame(1f / 30f);
+                Assert.True(dialog == null && decision == null);
+            }
+            finally
+            {
+                HostLoop.Reset();
+            }
+        }
+    }
+}

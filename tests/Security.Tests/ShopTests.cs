@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using A;
+using GameLogic;
+using GameLogic.Base;
+using GameLogic.Shop;
+using Support;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+namespace Security.Tests
+{
+    // The shop: a product paid in gems takes its price and gives the goods, a refill costs what is
+    // missing from storage, and a real-money purchase goes to the store, which declines it unpaid.
+    [Collection("HostLoop")]
+    public class ShopTests
+    {
+        // 10 food per gem; food storage holds 2000 and the game starts with 1000 food and 150 gems.
+        private static XNF Config(int gems = 150)
+        {
+            var stronghold = new MPF
+            {
+                Id = "stronghold", SlotType = BuildingSlotType.Stronghold, MaxLevel = 1,
+                UpgradeCosts = new List<MDF> { new MDF() }, UpgradeTimes = new List<int> { 60 }, UpgradeSkipCosts = new List<int> { 0 },
+                BuildingsPerStrongholdLevel = new List<int> { 1 }
+            };
+            var products = new IndexedDictionary<string, OCI>();
+            products.Add("refill_food", new DCI { Id = "refill_food", RefillKind = RefillType.Food });
+            products.Add("refill_food_half", new DCI { Id = "refill_food_half", RefillKind = RefillType.Food, Halfway = true });
+            var baseConfig = new VPF
+            {
+                InitialFoodAmount = 1000, InitialFoodStorageCapacity = 2000,
+                InitialIronStorageCapacity = 2000, InitialRecruitStorageCapacity = 100,
+                Buildings = new Dictionary<string, MPF> { { "stronghold", stronghold } },
+                Slots = new Dictionary<string, FZF> { { "stronghold", new FZF { Id = "stronghold", Type = BuildingSlotType.Stronghold } } }
+            };
+            return TestGame.Config(baseConfig, TestGame.Shop(products), gems);
+        }
+
+        [Fact]
+        public void AGemPurchaseTakesItsPriceAndGivesTheGoods()
+        {
+            var game = new HNF(Config(), 1000L, UUF.FA(9));
+            BEI shop = game.FF;
+
+            // 1000 food are missing: 100 gems, half of that for the halfway refill.
+            Assert.Equal(100, shop.GetGemPrice("refill_food"));
+            Assert.Equal(50, shop.GetGemPrice("refill_food_half"));
+
+            game.EI(new ICI { ProductId = "refill_food" });
+            Assert.Equal(50, game.Gems);
+            Assert.Equal(2000, game.Food);
+
+            // With storage full the refill gives nothing and cannot be bought.
+            Assert.Equal(OperationResult.ItemUnavailable, shop.CanPurchase("refill_food"));
+        }
+
+        [Fact]
+        public void ARefillBeyondTheGemsHeldOrTheStorageIsRefused()
+        {
+            var game = new HNF(Config(), 1000L, UUF.FA(9));
+            Assert.Equal(OperationResult.Ok, game.FF.CanRefillResource(ResourceType.Food, 1000));
+            Assert.Equal(OperationResult.OutOfStorage, game.FF.CanRefillResource(ResourceType.Food, 1001));
+
+            var poor = new HNF(Config(99), 1000L, UUF.FA(9));
+            Assert.Equal(OperationResult.NotEnoughGems, poor.FF.CanPurchase("refill_food"));
+            Assert.Equal(OperationResult.NotEnoughGems, poor.FF.CanRefillResource(ResourceType.Food, 995));
+            Assert.Equal(99, poor.Gems);
+        }
+
+        [Fact]
+        public void AnInAppPurchaseIsDeclinedByTheBillingStandIn()
+        {
+            HostLoop.Reset();
+            SRA store = new GameObject("store").AddComponent<SRA>();
+            int changes = 0;
+            store.YA += () => changes++;
+            ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+            builder.AddProduct("gems_small", UnityEngine.Purchasing.ProductType.Consumable);
+
+            UnityPurchasing.Initialize(store, builder);
+            Assert.True(store.QAF);
+            Assert.NotNull(store.ZAF("gems_small"));
+            Assert.Null(store.ZAF("no_such_product"));
+
+            // The store answers unpaid: no purchase is applied (the store has no account to apply
+            // it to) and the store is free for the next one.
+            store.BAF("gems_small");
+            Assert.False(store.LAF);
+            Assert.Equal(3, changes);
+        }
+    }
+}
