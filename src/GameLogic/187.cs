@@ -4,25 +4,27 @@ using Support;
 using GameLogicSupport.Json;
 
 #pragma warning disable 162
-namespace GameLogic
+namespace A
 {
+    using GameLogic;
+    using Battle = GameLogic.Battle;
     using MissionGoal = GameLogic.Missions.MissionGoal;
 
     /// <summary>
     /// Mission configuration read from JSON; FinalizeConfig must run before any state reads
     /// RareWantedMissions or NonRareWantedMissions, since neither is serialized.
     /// </summary>
-    public sealed class oldtype_MissionsConfig
+    public sealed class HJI
     {
         [Json]
-        [KeyField("id")]
-        public Support.IndexedDictionary<string, oldtype_WantedMissionTrack> MissionTracks;
+        [BUF("id")]
+        public Support.IndexedDictionary<string, MissionTrackConfig> MissionTracks;
         [Json]
-        [KeyField("id")]
-        public Support.IndexedDictionary<string, oldtype_WantedMission> WantedMissions;
+        [BUF("id")]
+        public Support.IndexedDictionary<string, YJI> WantedMissions;
 
         [Json]
-        public List<oldtype_LootTier> WantedMissionLootTiers;
+        public List<YCI> WantedMissionLootTiers;
 
         [Json]
         public int RareWantedMissionCooldownMin;
@@ -39,17 +41,17 @@ namespace GameLogic
         [Json]
         public int WantedPauseDuration;
         [Json]
-        public oldtype_TimedResourceConfig SkipsResourceConfig;
+        public TimedResourceConfig SkipsResourceConfig;
 
-        public Support.IndexedDictionary<string, oldtype_WantedMission> RareWantedMissions;
-        public Support.IndexedDictionary<string, oldtype_WantedMission> NonRareWantedMissions;
+        public Support.IndexedDictionary<string, YJI> RareWantedMissions;
+        public Support.IndexedDictionary<string, YJI> NonRareWantedMissions;
 
         public void FinalizeConfig() 
         {
             // Rebuilt on every call, so FinalizeConfig can run again after WantedMissions changes
             // without leaving stale entries.
-            NonRareWantedMissions = new Support.IndexedDictionary<string, oldtype_WantedMission>();
-            RareWantedMissions = new Support.IndexedDictionary<string, oldtype_WantedMission>();
+            NonRareWantedMissions = new Support.IndexedDictionary<string, YJI>();
+            RareWantedMissions = new Support.IndexedDictionary<string, YJI>();
 
             // Keys keep the order of WantedMissions, so the position of a non-rare mission here is
             // the slot index used by the wanted mission state.
@@ -67,18 +69,18 @@ namespace GameLogic
         }
     }
 
-    public sealed class oldtype_WantedMissionTrack
+    public sealed class MissionTrackConfig
     {
         [Json]
         public string Id;
         [Json]
-        public List<oldtype_MissionDefinition> Missions;
+        public List<MissionDefinition> Missions;
     }
 
-    public sealed class oldtype_WantedMission
+    public sealed class YJI
     {
         [Json]
-        public oldtype_MissionDefinition Mission;
+        public MissionDefinition Mission;
 
         [Json]
         public int CooldownDuration;
@@ -109,10 +111,10 @@ namespace GameLogic
         }
     }
 
-    public sealed class oldtype_MissionDefinition
+    public sealed class MissionDefinition : SJI
     {
         [Json]
-        public string Id;
+        public string Id { get; set; }
 
         [Json]
         public string Icon;
@@ -121,46 +123,51 @@ namespace GameLogic
         public int RequiredStrongholdLevel;
 
         [Json]
-        public MissionGoal Goal;
+        public MissionGoal Goal { get; set; }
         [Json(Optional = true)]
-        public string GoalSubject;
+        public string GoalSubject { get; set; }
         [Json]
         public int GoalAmount;
 
         [Json(Optional = true)]
-        public int FoodReward;
+        public int FoodReward { get; set; }
         [Json(Optional = true)]
-        public int IronReward;
+        public int IronReward { get; set; }
 
         [Json(Optional = true)]
-        public int GemReward;
+        public int GemReward { get; set; }
 
         [Json(Optional = true)]
-        public string RewardItemId;
+        public string RewardItemId { get; set; }
 
         [Json(Optional = true)]
-        public int RewardItemAmount;
+        public int RewardItemAmount { get; set; }
+
+        public List<XCI> OA()
+        {
+            return THA.OA(this);
+        }
     }
 
     /// <summary>
     /// Per-player mission state; Initialize must be called after loading or creation before any
     /// other member is used, because the config is reached through the stored player.
     /// </summary>
-    public sealed class oldtype_MissionsState : oldtype_PlayerState
+    public sealed class MissionsState : WII
     {
-        private Dictionary<string, oldtype_MissionTrack> _missionTracks;
+        private Dictionary<string, MissionTrack> _missionTracks;
 
-        private Support.IndexedDictionary<string, oldtype_WantedMissionState> _wantedMissions;
+        private List<WantedMissionState> _wantedMissions;
 
         [Json]
         private int _rareWantedMissionCooldown;
 
         [Json]
-        private oldtype_ConsumableState _wantedSkips;
+        private TimedResourceState _wantedSkips;
 
-        private oldtype_WantedPlayer _player;
+        private HNF _player;
 
-        private oldtype_MissionsConfig Config
+        private HJI Config
         {
             get
             {
@@ -169,7 +176,7 @@ namespace GameLogic
         }
 
         [Json]
-        public Dictionary<string, oldtype_MissionTrack> MissionTracks
+        public Dictionary<string, MissionTrack> MissionTracks
         {
             get
             {
@@ -182,8 +189,7 @@ namespace GameLogic
         }
 
         [Json]
-        [KeyField("id")]
-        public Support.IndexedDictionary<string, oldtype_WantedMissionState> WantedMissions
+        public List<WantedMissionState> WantedMissions
         {
             get
             {
@@ -195,7 +201,7 @@ namespace GameLogic
             }
         }
 
-        public oldtype_IConsumableState WantedSkips
+        public ONF EA
         {
             get
             {
@@ -203,37 +209,38 @@ namespace GameLogic
             }
         }
 
-        public void Initialize(oldtype_WantedPlayer player, bool creation)
+        public void Initialize(HNF player, bool creation)
         {
             _player = player;
 
             var missions = player.Config.Missions;
+            missions.FinalizeConfig();
 
             // On creation, one wanted slot is made per non-rare mission, in config order; rare
             // missions only enter through rotation.
             if (creation)
             {
-                MissionTracks = new Dictionary<string, oldtype_MissionTrack>();
+                MissionTracks = new Dictionary<string, MissionTrack>();
                 foreach (var definitionTrack in missions.MissionTracks.Values)
                 {
-                    oldtype_MissionTrack missionTrack = new oldtype_MissionTrack();
+                    MissionTrack missionTrack = new MissionTrack();
                     missionTrack.Initialize(definitionTrack.Id, player);
                     MissionTracks.Add(definitionTrack.Id, missionTrack);
                 }
 
-                WantedMissions = new Support.IndexedDictionary<string, oldtype_WantedMissionState>();
+                WantedMissions = new List<WantedMissionState>();
                 for (var w = 0; w < missions.NonRareWantedMissions.Count; w++)
                 {
                     var wantedMissionConfig = missions.NonRareWantedMissions.GetAt(w).Value;
 
-                    oldtype_WantedMissionState wantedMission = new oldtype_WantedMissionState();
+                    WantedMissionState wantedMission = new WantedMissionState();
                     wantedMission.Initialize(w, wantedMissionConfig.Id, player);
-                    WantedMissions.Add(wantedMissionConfig.Id, wantedMission);
+                    WantedMissions.Add(wantedMission);
                 }
                 
                 _rareWantedMissionCooldown = missions.RareWantedMissionInitialCooldown;
 
-                _wantedSkips = new oldtype_ConsumableState();
+                _wantedSkips = new TimedResourceState();
             }
             else
             {
@@ -242,7 +249,7 @@ namespace GameLogic
                     mt.Initialize(_player);
                 }
 
-                foreach (var wm in WantedMissions.Values)
+                foreach (var wm in WantedMissions)
                 {
                     wm.Initialize(_player);
                 }
@@ -257,22 +264,22 @@ namespace GameLogic
         {
             // Bounds are passed straight to the player's random source; whether the max is
             // inclusive depends on that source.
-            return _player.Random.Range(Config.RareWantedMissionCooldownMin, Config.RareWantedMissionCooldownMax);
+            return _player.Random.EA(Config.RareWantedMissionCooldownMin, Config.RareWantedMissionCooldownMax);
         }
 
         /// <summary>
         /// Counts only track missions that are completed and waiting for collection, not every
         /// active one.
         /// </summary>
-        public int ActiveMissionCount
+        public int AA
         {
             get
             {
                 var count = 0;
-                foreach (oldtype_MissionTrack missionTrackState in MissionTracks.Values)
+                foreach (MissionTrack missionTrackState in MissionTracks.Values)
                 {
-                    oldtype_Mission activeMission = missionTrackState.ActiveMission;
-                    if (activeMission != null && activeMission.Completed)
+                    Mission activeMission = missionTrackState.ActiveMission;
+                    if (activeMission != null && activeMission.IA)
                     {
                         count++;
                     }
@@ -281,13 +288,13 @@ namespace GameLogic
             }
         }
 
-        public IList<oldtype_IMissionInfo> GetMissions()
+        public IList<TII> FA()
         {
-            List<oldtype_IMissionInfo> missionsInfo = new List<oldtype_IMissionInfo>();
+            List<TII> missionsInfo = new List<TII>();
 
-            foreach (oldtype_MissionTrack missionTrackState in MissionTracks.Values)
+            foreach (MissionTrack missionTrackState in MissionTracks.Values)
             {
-                oldtype_Mission activeMission = missionTrackState.ActiveMission;
+                Mission activeMission = missionTrackState.ActiveMission;
                 if (activeMission != null)
                 {
                     missionsInfo.Add(activeMission);
@@ -297,11 +304,11 @@ namespace GameLogic
             return missionsInfo;
         }
 
-        public IList<oldtype_IWantedMissionInfo> GetWantedMissions()
+        public IList<UII> IA()
         {
-            List<oldtype_IWantedMissionInfo> missionsInfo = new List<oldtype_IWantedMissionInfo>();
+            List<UII> missionsInfo = new List<UII>();
 
-            foreach (oldtype_IWantedMissionInfo wantedMissionState in WantedMissions.Values)
+            foreach (UII wantedMissionState in WantedMissions)
             {
                 missionsInfo.Add(wantedMissionState);
             }
@@ -309,11 +316,11 @@ namespace GameLogic
             return missionsInfo;
         }
 
-        public OperationResult CanCollectReward(string trackId)
+        public OperationResult JA(string trackId)
         {
-            oldtype_MissionTrack mt = Fabric.GetValue(trackId, MissionTracks);
-            oldtype_Mission am = mt.ActiveMission;
-            var completed = am != null && am.Completed;
+            MissionTrack mt = XUF.IA(trackId, MissionTracks);
+            Mission am = mt.ActiveMission;
+            var completed = am != null && am.IA;
             if (!completed)
             {
                 return OperationResult.ItemUnavailable;
@@ -322,8 +329,8 @@ namespace GameLogic
             var mission = am.Definition;
             // Resource rewards that would exceed storage block collection outright instead of
             // being clipped; gem and item rewards are not checked.
-            if (_player.Food + mission.FoodReward > _player.VillageState.MaxFood ||
-                _player.Iron + mission.IronReward > _player.VillageState.MaxIron)
+            if (_player.Food + mission.FoodReward > _player.VA.XA(ResourceType.Food) ||
+                _player.Iron + mission.IronReward > _player.VA.XA(ResourceType.Iron))
             {
                 return OperationResult.OutOfStorage;
             }
@@ -331,32 +338,32 @@ namespace GameLogic
             return OperationResult.Ok;
         }
 
-        public void CollectReward(oldtype_SMissionRequest request)
+        public void CollectReward(CollectMissionRewardsOperation request)
         {
             string trackId = request.TrackId;
 
-            Fabric.Assert(CanCollectReward(trackId), OperationResult.Ok, "MissionsState.cs:128");
+            XUF.GA(JA(trackId) == OperationResult.Ok, "MissionsState.cs:128");
 
-            oldtype_MissionTrack mt = Fabric.GetValue(trackId, MissionTracks);
+            MissionTrack mt = XUF.IA(trackId, MissionTracks);
 
             // MoveNext runs after the rewards are granted, so the definition read here is still
             // the one just completed.
-            oldtype_MissionDefinition mission = mt.ActiveMission.Definition;
-            _player.AddFood(mission.FoodReward, false);
-            _player.AddIron(mission.IronReward, false);
-            _player.AddGems(mission.GemReward);
+            MissionDefinition mission = mt.ActiveMission.Definition;
+            _player.ZF(mission.FoodReward, false);
+            _player.VF(mission.IronReward, false);
+            _player.PF(mission.GemReward);
             if (!string.IsNullOrEmpty(mission.RewardItemId))
             {
-                _player.AddItem(mission.RewardItemId, mission.RewardItemAmount);
+                _player.JI(mission.RewardItemId, mission.RewardItemAmount);
             }
             mt.MoveNext();
 
-            _player.RegisterProgressEvent(new oldtype_SMissionEvent());
+            _player.XI(new XII(mission.OA()));
         }
 
-        public void PauseTitanMissions()
+        public void YA()
         {
-            foreach (oldtype_WantedMissionState wantedMission in WantedMissions.Values)
+            foreach (WantedMissionState wantedMission in WantedMissions)
             {
                 if (wantedMission.WantedMissionDefinition.Mission.Goal == MissionGoal.KillTitans)
                 {
@@ -365,22 +372,22 @@ namespace GameLogic
             }
         }
 
-        public void CollectWantedMissionReward(oldtype_SWantedMissionRequest request)
+        public void CollectWantedMissionReward(CollectWantedMissionRewardsOperation request)
         {
-            WantedMissions[request.Id].CollectReward();
+            GetWanted(request.MissionId).CollectReward();
 
             OnWantedMissionCompleted();
 
-            _player.RegisterProgressEvent(new oldtype_SMissionEvent());
+            _player.XI(new MissionsUpdatedEvent());
         }
 
-        public void SkipMissionCooldown(oldtype_SSkipWantedMissionCooldownRequest request)
+        public void SkipMissionCooldown(SkipWantedMissionCooldownOperation request)
         {
-            Fabric.Assert(_wantedSkips.GetCurrent() >= 1, "MissionsState.cs:162");
+            XUF.GA(_wantedSkips.AA() >= 1, "MissionsState.cs:162");
             
             // The asserted minimum of one is consumed by passing -1.
-            _wantedSkips.Consume(-1);
-            WantedMissions[request.Id].SkipCooldown();
+            _wantedSkips.ChangeAmount(-1);
+            GetWanted(request.MissionId).SkipCooldown();
 
             OnWantedMissionCompleted();
         }
@@ -389,7 +396,7 @@ namespace GameLogic
         /// MissionTracks is null until Initialize has run, so progress events before that are
         /// ignored.
         /// </summary>
-        public void Update(oldtype_SGameProgressEvent progressEvent)
+        public void WA(object progressEvent)
         {
             if (MissionTracks == null)
             {
@@ -398,62 +405,87 @@ namespace GameLogic
 
             bool registeredProgress = false;
 
-            // A new building can satisfy a stronghold level requirement, so tracks with no active
-            // mission try to start their next one first.
-            if (progressEvent is oldtype_SVillageBuiltEvent)
-            {
-                foreach (var t in MissionTracks.Values)
-                {
-                    if (t.ActiveMission == null)
-                    {
-                        registeredProgress |= t.Initialize(_player);
-                    }
-                }
-            }
-
             foreach (var t in MissionTracks.Values)
             {
-                oldtype_Mission am = t.ActiveMission;
+                Mission am = t.ActiveMission;
                 if (am != null)
                 {
-                    var completedPre = am.Completed;
+                    var completedPre = am.IA;
                     am.Update(progressEvent);
                     // Progress is reported only on the transition from incomplete to complete, so
                     // repeated events on a finished mission raise no extra event.
-                    registeredProgress |= !completedPre && am.Completed;
+                    registeredProgress |= !completedPre && am.IA;
                 }
             }
 
-            foreach (var t in WantedMissions.Values)
+            foreach (var t in WantedMissions)
             {
-                oldtype_Mission activeMission = t.ActiveMission;
+                Mission activeMission = t.ActiveMission;
                 // A paused wanted mission ignores progress until its pause timer has finished.
                 if (activeMission != null && t.MissionPausedTimer.Finished)
                 {
-                    var completedPre = activeMission.Completed;
+                    var completedPre = activeMission.IA;
                     activeMission.Update(progressEvent);
-                    registeredProgress |= !completedPre && activeMission.Completed;
+                    registeredProgress |= !completedPre && activeMission.IA;
                 }
             }
 
             if (registeredProgress)
             {
-                _player.RegisterProgressEvent(new oldtype_SMissionEvent());
+                _player.XI(new MissionsUpdatedEvent());
             }
         }
 
-        public void OnWantedMissionCompleted()
+        /// <summary>
+        /// Runs with the time: building goals are read again, tracks waiting for a stronghold level
+        /// start their mission, and wanted slots whose cooldown is over rotate.
+        /// </summary>
+        public void Update()
         {
-            // Completing or skipping a wanted mission resets the skip resource before slots are
-            // rotated.
-            _wantedSkips.Reset();
+            var changed = false;
+            foreach (var t in MissionTracks.Values)
+            {
+                if (t.ActiveMission == null)
+                {
+                    changed |= t.Initialize(_player);
+                }
+                else if (!t.ActiveMission.IA)
+                {
+                    t.ActiveMission.CheckGoal();
+                    changed |= t.ActiveMission.IA;
+                }
+            }
 
+            changed |= OnWantedMissionCompleted();
+            _wantedSkips.Update();
+
+            if (changed)
+            {
+                _player.XI(new MissionsUpdatedEvent());
+            }
+        }
+
+        private WantedMissionState GetWanted(string missionId)
+        {
+            foreach (var wanted in WantedMissions)
+            {
+                if (wanted.Id == missionId)
+                {
+                    return wanted;
+                }
+            }
+            throw new KeyNotFoundException(missionId);
+        }
+
+        public bool OnWantedMissionCompleted()
+        {
+            var rotated = false;
             // Each wanted slot is refreshed only once its cooldown has been set and has run out;
             // slots that are still running, or were never put on cooldown, keep their current
             // mission.
             for (var wmi = 0; wmi < WantedMissions.Count; wmi++)
             {
-                oldtype_WantedMissionState wanted = WantedMissions.GetAt(wmi).Value;
+                WantedMissionState wanted = WantedMissions[wmi];
                 if (!wanted.CooldownTimer.Active || !wanted.CooldownTimer.Finished)
                 {
                     continue;
@@ -479,11 +511,11 @@ namespace GameLogic
                     //Fetch non-duplicated rare missions
                     List<string> rareMissions = new List<string>();
                     // Rare missions already occupying a slot are excluded so the same key never
-                    // appears twice in the dictionary; if every rare one is in use, the slot falls
+                    // appears twice in the slots; if every rare one is in use, the slot falls
                     // back to its non-rare default.
                     foreach (var mId in Config.RareWantedMissions.Keys)
                     {
-                        if (!WantedMissions.ContainsKey(mId))
+                        if (!WantedMissions.Exists(w => w.Id == mId))
                         {
                             rareMissions.Add(mId);
                         }
@@ -491,21 +523,21 @@ namespace GameLogic
 
                     if (rareMissions.Count > 0)
                     {
-                        int pick = _player.Random.Range(rareMissions.Count);
+                        int pick = _player.Random.EA(rareMissions.Count);
                         newMissionId = rareMissions[pick];
                     }
                 }
 
                 // Change the mission definition, taking care of:
                 // - preserving the index of the new mission
-                // - setting the new Id to the appropriate ChangeKey
                 // - Initializing its subsystems from its respective definitions
 
-                WantedMissions.ChangeKey(wanted.Id, newMissionId);
                 // Re-initializing with the slot index keeps the index tied to the position in the
-                // dictionary, which CollectReward later uses to look up the cooldown duration.
+                // list, which CollectReward later uses to look up the cooldown duration.
                 wanted.Initialize(wmi, newMissionId, _player);
+                rotated = true;
             }
+            return rotated;
         }
     }
 
@@ -513,19 +545,19 @@ namespace GameLogic
     /// One linear chain of missions; Index moves forward only and ActiveMission becomes null once
     /// it passes the last definition.
     /// </summary>
-    public sealed class oldtype_MissionTrack
+    public sealed class MissionTrack
     {
-        private oldtype_WantedPlayer _player;
+        private HNF _player;
 
         private string _id;
         private int _index;
-        private oldtype_Mission _activeMission;
+        private Mission _activeMission;
 
         /// <summary>
         /// The Mission Track holds a reference to the current active mission.
         /// </summary>
         [Json(Optional = true)]
-        public oldtype_Mission ActiveMission
+        public Mission ActiveMission
         {
             get
             {
@@ -567,7 +599,7 @@ namespace GameLogic
             }
         }
 
-        public bool Initialize(string missionId, oldtype_WantedPlayer player)
+        public bool Initialize(string missionId, HNF player)
         {
             Id = missionId;
             return Initialize(player);
@@ -577,11 +609,11 @@ namespace GameLogic
         /// Returns true only when a new mission object is created; a stronghold level below the
         /// requirement leaves ActiveMission unchanged and returns false.
         /// </summary>
-        public bool Initialize(oldtype_WantedPlayer player)
+        public bool Initialize(HNF player)
         {
             _player = player;
 
-            List<oldtype_MissionDefinition> missions = player.Config.Missions.MissionTracks[Id].Missions;
+            List<MissionDefinition> missions = player.Config.Missions.MissionTracks[Id].Missions;
 
             if (Index >= missions.Count)
             {
@@ -589,9 +621,9 @@ namespace GameLogic
                 return false;
             }
 
-            oldtype_MissionDefinition definition = missions[Index];
+            MissionDefinition definition = missions[Index];
 
-            if (player.VillageState.Stronghold.Level < definition.RequiredStrongholdLevel)
+            if (player.VA.CA.Level < definition.RequiredStrongholdLevel)
             {
                 return false;
             }
@@ -599,7 +631,7 @@ namespace GameLogic
             var newMission = ActiveMission == null;
             if (newMission)
             {
-                ActiveMission = new oldtype_Mission();
+                ActiveMission = new Mission();
             }
             ActiveMission.Initialize(player, Id, definition);
             return newMission;
@@ -618,15 +650,15 @@ namespace GameLogic
         }
     }
 
-    public sealed class oldtype_WantedMissionState : oldtype_IWantedMissionInfo
+    public sealed class WantedMissionState : UII
     {
-        private oldtype_WantedPlayer _player;
+        private HNF _player;
 
         private string _id;
         private int _index;
-        private oldtype_Timer _cooldownTimer;
-        private oldtype_Timer _missionPausedTimer;
-        private oldtype_Mission _activeMission;
+        private YNF _cooldownTimer;
+        private YNF _missionPausedTimer;
+        private Mission _activeMission;
 
         [Json]
         public string Id
@@ -655,7 +687,7 @@ namespace GameLogic
         }
 
         [Json]
-        public oldtype_Timer CooldownTimer
+        public YNF CooldownTimer
         {
             get
             {
@@ -668,7 +700,7 @@ namespace GameLogic
         }
 
         [Json]
-        public oldtype_Timer MissionPausedTimer
+        public YNF MissionPausedTimer
         {
             get
             {
@@ -681,7 +713,7 @@ namespace GameLogic
         }
 
         [Json(Optional = true)]
-        public oldtype_Mission ActiveMission
+        public Mission ActiveMission
         {
             get
             {
@@ -696,7 +728,7 @@ namespace GameLogic
         /// <summary>
         /// Interface Delegate for Cooldown Timer
         /// </summary>
-        public IGameTimer Timer
+        public TNF JA
         {
             get
             {
@@ -707,7 +739,7 @@ namespace GameLogic
         /// <summary>
         /// Interface Delegate for MissionPausedTimer
         /// </summary>
-        public IGameTimer MissionPausedTime
+        public TNF EA
         {
             get
             {
@@ -718,7 +750,7 @@ namespace GameLogic
         /// <summary>
         /// Interface Delegate for Active Mission
         /// </summary>
-        public oldtype_IMissionInfo Mission
+        public TII CA
         {
             get
             {
@@ -726,7 +758,7 @@ namespace GameLogic
             }
         }
 
-        public oldtype_WantedMission WantedMissionDefinition
+        public YJI WantedMissionDefinition
         {
             get
             {
@@ -734,25 +766,25 @@ namespace GameLogic
             }
         }
 
-        public void Initialize(int index, string id, oldtype_WantedPlayer player)
+        public void Initialize(int index, string id, HNF player)
         {
             Index = index;
             Id = id;
 
-            CooldownTimer = new oldtype_Timer();
-            MissionPausedTimer = new oldtype_Timer();
+            CooldownTimer = new YNF();
+            MissionPausedTimer = new YNF();
             Initialize(player);
         }
 
         /// <summary>
         /// The wanted mission is only defined after the cooldown is over
         /// </summary>
-        public void Initialize(oldtype_WantedPlayer player)
+        public void Initialize(HNF player)
         {
             _player = player;
 
-            CooldownTimer.Initialize(player);
-            MissionPausedTimer.Initialize(player);
+            CooldownTimer.OA(player);
+            MissionPausedTimer.OA(player);
 
             // Restart the wanted mission, if available
             if (!CooldownTimer.Finished)
@@ -762,7 +794,7 @@ namespace GameLogic
 
             if (ActiveMission == null)
             {
-                ActiveMission = new oldtype_Mission();
+                ActiveMission = new Mission();
             }
             // An existing mission object is reused, so its saved count survives loading.
             ActiveMission.Initialize(player, Id, WantedMissionDefinition.Mission);
@@ -770,45 +802,45 @@ namespace GameLogic
 
         public void CollectReward()
         {
-            Fabric.Assert(ActiveMission != null && ActiveMission.Completed, "MissionsState.cs:328");
+            XUF.GA(ActiveMission != null && ActiveMission.IA, "MissionsState.cs:328");
 
-            _player.RegisterProgressEvent(new oldtype_SLootGrantedEvent(_player.LootTiers.GenerateLoot(WantedMissionDefinition.LootTier)));
+            _player.XI(new XII(_player.LF.GiveWantedMissionLoot(WantedMissionDefinition.LootTier)));
             ActiveMission = null;
 
             int index = Index;
             // The cooldown comes from the non-rare mission at this slot's index, even when the
             // slot currently holds a rare mission.
             int cooldownDuration = _player.Config.Missions.NonRareWantedMissions.GetAt(index).Value.CooldownDuration;
-            CooldownTimer.Set(cooldownDuration, _player.Config.Missions.SkipCooldownFullCost, 0L);
+            CooldownTimer.XA(cooldownDuration, _player.Config.Missions.SkipCooldownFullCost, 0L);
         }
 
         public void SkipCooldown()
         {
-            Fabric.Assert(CooldownTimer.CanSkip, "MissionsState.cs:339");
+            XUF.GA(CooldownTimer.CanSkip, "MissionsState.cs:339");
 
-            CooldownTimer.Skip();
+            CooldownTimer.NA();
         }
 
         public void PauseMission()
         {
             // Pause uses a cost of zero for the timer's second argument, the value CollectReward
             // uses as the skip cost.
-            MissionPausedTimer.Set(_player.Config.Missions.WantedPauseDuration, 0, 0L);
+            MissionPausedTimer.XA(_player.Config.Missions.WantedPauseDuration, 0, 0L);
 
-            _player.RegisterProgressEvent(new oldtype_SMissionEvent());
+            _player.XI(new MissionsUpdatedEvent());
         }
     }
 
-    public sealed class oldtype_Mission : oldtype_IMissionInfo
+    public sealed class Mission : TII
     {
-        private oldtype_WantedPlayer _player;
+        private HNF _player;
 
         
         [Json]
         private int _currentAmount;
 
         private string _trackId;
-        private oldtype_MissionDefinition _definition;
+        private MissionDefinition _definition;
 
         public string TrackId
         {
@@ -822,7 +854,7 @@ namespace GameLogic
             }
         }
 
-        public oldtype_MissionDefinition Definition
+        public MissionDefinition Definition
         {
             get
             {
@@ -834,7 +866,9 @@ namespace GameLogic
             }
         }
 
-        public void Initialize(oldtype_WantedPlayer player, string trackId, oldtype_MissionDefinition definition)
+        SJI TII.Definition => Definition;
+
+        public void Initialize(HNF player, string trackId, MissionDefinition definition)
         {
             TrackId = trackId;
             _player = player;
@@ -844,17 +878,17 @@ namespace GameLogic
         }
 
         /// <summary>
-        /// Capped at Total for display; Completed compares the raw count, which may be higher.
+        /// Capped at FA for display; IA compares the raw count, which may be higher.
         /// </summary>
-        public int Amount
+        public int AA
         {
             get
             {
-                return Math.Min(_currentAmount, Total);
+                return Math.Min(_currentAmount, FA);
             }
         }
 
-        public int Total
+        public int FA
         {
             get
             {
@@ -862,15 +896,15 @@ namespace GameLogic
             }
         }
 
-        public bool Completed
+        public bool IA
         {
             get
             {
-                return _currentAmount >= Total;
+                return _currentAmount >= FA;
             }
         }
 
-        public int TotalRewards
+        public int JA
         {
             get
             {
@@ -880,14 +914,14 @@ namespace GameLogic
             }
         }
 
-        private void CheckGoal()
+        public void CheckGoal()
         {
             switch (Definition.Goal)
             {
                 case MissionGoal.ConstructBuildings:
                     {
                         int currentAmount = 0;
-                        foreach (var requirement in _player.VillageState.GetBuildings(Definition.GoalSubject, true))
+                        foreach (var requirement in _player.VA.QA(Definition.GoalSubject, true))
                         {
                             if (requirement.Level > 0)
                             {
@@ -903,7 +937,7 @@ namespace GameLogic
                 case MissionGoal.UpgradeBuilding:
                     {
                         int currentAmount = _currentAmount;
-                        foreach (var reqBuilding in _player.VillageState.GetBuildings(Definition.GoalSubject, true))
+                        foreach (var reqBuilding in _player.VA.QA(Definition.GoalSubject, true))
                         {
                             currentAmount = Math.Max(currentAmount, reqBuilding.Level);
                         }
@@ -916,7 +950,7 @@ namespace GameLogic
                         int currentAmount = _currentAmount;
                         foreach (var reqHero in _player.HeroesState.OwnedIdToHeroDefinitions.Values)
                         {
-                            var reqHero_def = Fabric.GetValue(reqHero.HeroDefinition.Id, _player.Config.Battle.Heroes);
+                            var reqHero_def = XUF.IA(reqHero.HeroDefinition.Id, _player.Config.Battle.Heroes);
                             if (reqHero_def.IsTrainer)
                             {
                                 continue;
@@ -932,7 +966,7 @@ namespace GameLogic
                         int currentAmount = _currentAmount;
                         foreach (var reqHero in _player.HeroesState.OwnedIdToHeroDefinitions.Values)
                         {
-                            var reqHero_def = Fabric.GetValue(reqHero.HeroDefinition.Id, _player.Config.Battle.Heroes);
+                            var reqHero_def = XUF.IA(reqHero.HeroDefinition.Id, _player.Config.Battle.Heroes);
                             if (reqHero_def.IsTrainer)
                             {
                                 continue;
@@ -946,31 +980,21 @@ namespace GameLogic
             }
         }
 
-        public void Update(oldtype_SGameProgressEvent progressEvent)
+        public void Update(object progressEvent)
         {
-            var ev_VeryGeneric_0 = progressEvent as oldtype_SBattleProgressEvent;
-            var ev_VeryGeneric_1 = progressEvent as oldtype_SBattleProgressHeroesEvent;
-            var ev_VeryGeneric_2 = progressEvent as oldtype_SBattleProgressVillageEvent;
-            var ev_VeryGeneric_3 = progressEvent as oldtype_SUpgradeEnemyKillProgress;
+            var ev_VeryGeneric_0 = progressEvent as MII;
+            var ev_VeryGeneric_1 = progressEvent as CJI;
+            var ev_VeryGeneric_2 = progressEvent as AJI;
+            var ev_VeryGeneric_3 = progressEvent as HRI;
 
 
             switch (Definition.Goal)
             {
-                case MissionGoal.ConstructBuildings:
-                case MissionGoal.UpgradeBuilding:
-                    {
-                        if (progressEvent is oldtype_SVillageBuiltEvent)
-                        {
-                            CheckGoal();
-                        }
-                        break;
-                    }
-                case MissionGoal.CollectResource:
                 case MissionGoal.AccumulateResource:
                 case MissionGoal.SpendResource:
                     {
-                        oldtype_SResourceEvent resourceEvent = progressEvent as oldtype_SResourceEvent;
-                        if (resourceEvent == null || resourceEvent.Resource.ToString() != Definition.GoalSubject)
+                        ResourceMissionEvent resourceEvent = progressEvent as ResourceMissionEvent;
+                        if (resourceEvent == null || resourceEvent.Type.ToString() != Definition.GoalSubject)
                         {
                             break;
                         }
@@ -978,14 +1002,6 @@ namespace GameLogic
                         int amount = resourceEvent.Amount;
                         switch (Definition.Goal)
                         {
-                            case MissionGoal.CollectResource:
-                                // Collection counts only amounts flagged as coming from
-                                // accumulation.
-                                if (resourceEvent.IsFromAccumulation)
-                                {
-                                    _currentAmount += amount;
-                                }
-                                break;
                             case MissionGoal.AccumulateResource:
                                 _currentAmount += Math.Max(0, amount);
                                 break;
@@ -999,34 +1015,26 @@ namespace GameLogic
                     }
                 case MissionGoal.TrainHeroes:
                     {
-                        if (progressEvent is oldtype_STrainHeroesEvent)
+                        if (progressEvent is NII)
                         {
-                            _currentAmount += progressEvent.Amount;
+                            _currentAmount += ((NII)progressEvent).I;
                         }
                         break;
                     }
                 case MissionGoal.LevelUpHero:
                 case MissionGoal.AscendHero:
                     {
-                        if (progressEvent is oldtype_SLevelUpHeroEvent)
+                        if (progressEvent is PII)
                         {
                             CheckGoal();
                         }
                         break;
                     }
-                case MissionGoal.CraftBattleItems:
-                    {
-                        if (progressEvent is oldtype_SCraftBattleItemEvent)
-                        {
-                            _currentAmount += progressEvent.Amount;
-                        }
-                        break;
-                    }
                 case MissionGoal.UseBattleItems:
                     {
-                        if (progressEvent is oldtype_SUseBattleItemEvent)
+                        if (progressEvent is VII)
                         {
-                            _currentAmount += progressEvent.Amount;
+                            _currentAmount += ((VII)progressEvent).I;
                         }
                         break;
                     }
@@ -1034,23 +1042,22 @@ namespace GameLogic
                     {
                         if (ev_VeryGeneric_0 != null)
                         {
-                            _currentAmount += ev_VeryGeneric_0.ItemCollectedProgress;
+                            _currentAmount += ev_VeryGeneric_0.Z;
                         }
                         if (ev_VeryGeneric_1 != null)
                         {
-                            _currentAmount += ev_VeryGeneric_1.ItemCollectedProgress;
+                            _currentAmount += ev_VeryGeneric_1.Z;
                         }
                         break;
                     }
                 case MissionGoal.PlayPveBattles:
                     {
-                        if (progressEvent is oldtype_SBattleStartedEvent)
+                        if (progressEvent is BII)
                         {
                             _currentAmount++;
                         }
-                        // A cancelled battle also adds one, so a started and then cancelled battle
-                        // counts twice.
-                        if (progressEvent is oldtype_SBattleCancelledEvent)
+                        // A quest battle started also adds one.
+                        if (progressEvent is EJI)
                         {
                             _currentAmount++;
                         }
@@ -1062,7 +1069,7 @@ namespace GameLogic
                     {
                         if (ev_VeryGeneric_0 != null)
                         {
-                            if (ev_VeryGeneric_0.Victory)
+                            if (ev_VeryGeneric_0.I)
                             {
                                 _currentAmount++;
                             }
@@ -1076,7 +1083,7 @@ namespace GameLogic
 
                         if (ev_VeryGeneric_1 != null)
                         {
-                            if (ev_VeryGeneric_1.Victory)
+                            if (ev_VeryGeneric_1.I)
                             {
                                 _currentAmount++;
                             }
@@ -1093,11 +1100,11 @@ namespace GameLogic
                         Dictionary<GameLogic.Battle.ElementType, int> battleKills;
                         if (ev_VeryGeneric_0 != null)
                         {
-                            battleKills = ev_VeryGeneric_0.EnemiesKilled;
+                            battleKills = ev_VeryGeneric_0.KA;
                         }
                         else if (ev_VeryGeneric_1 != null)
                         {
-                            battleKills = ev_VeryGeneric_1.EnemiesKilled;
+                            battleKills = ev_VeryGeneric_1.KA;
                         }
                         else
                         {
@@ -1129,22 +1136,15 @@ namespace GameLogic
 
                         if (ev_VeryGeneric_0 != null)
                         {
-                            battleKills = ev_VeryGeneric_0.EnemiesKilled;
+                            battleKills = ev_VeryGeneric_0.KA;
                         }
                         if (ev_VeryGeneric_1 != null)
                         {
-                            battleKills = ev_VeryGeneric_1.EnemiesKilled;
+                            battleKills = ev_VeryGeneric_1.KA;
                         }
                         if (ev_VeryGeneric_2 != null)
                         {
-                            battleKills = ev_VeryGeneric_2.EnemiesKilled;
-                        }
-                        if (ev_VeryGeneric_3 != null)
-                        {
-                            // An enemy-kill upgrade event counts as exactly one kill of its
-                            // element type.
-                            battleKills = new Dictionary<Battle.ElementType, int>();
-                            battleKills.Add(ev_VeryGeneric_3.ElementType, 1);
+                            battleKills = ev_VeryGeneric_2.Z;
                         }
 
                         if (battleKills != null)
@@ -1164,7 +1164,7 @@ namespace GameLogic
                     }
                 case MissionGoal.PlayPvpBattles:
                     {
-                        if (progressEvent is oldtype_SPvpBattleStartedEvent)
+                        if (progressEvent is KJI)
                         {
                             _currentAmount++;
                         }
@@ -1175,7 +1175,7 @@ namespace GameLogic
                     {
                         if (ev_VeryGeneric_2 != null)
                         {
-                            if (ev_VeryGeneric_2.Victory)
+                            if (ev_VeryGeneric_2.I)
                             {
                                 _currentAmount++;
                             }
@@ -1190,7 +1190,7 @@ namespace GameLogic
                     {
                         if (ev_VeryGeneric_2 != null)
                         {
-                            foreach (var enemyKills in ev_VeryGeneric_2.EnemiesKilled.Values)
+                            foreach (var enemyKills in ev_VeryGeneric_2.Z.Values)
                             {
                                 _currentAmount += enemyKills;
                             }
@@ -1199,7 +1199,7 @@ namespace GameLogic
                     }
                 case MissionGoal.PlayTitanBattles:
                     {
-                        if (progressEvent is oldtype_SSpawnTitanEvent)
+                        if (progressEvent is FJI)
                         {
                             _currentAmount++;
                         }
@@ -1207,7 +1207,7 @@ namespace GameLogic
                     }
                 case MissionGoal.KillTitans:
                     {
-                        if (progressEvent is oldtype_SUpgradeEnemyKillProgress)
+                        if (ev_VeryGeneric_3 != null && !ev_VeryGeneric_3.KA)
                         {
                             _currentAmount++;
                         }
@@ -1215,10 +1215,10 @@ namespace GameLogic
                     }
                 case MissionGoal.UseSummons:
                     {
-                        oldtype_USAbilityEvent e = progressEvent as oldtype_USAbilityEvent;
+                        RJI e = progressEvent as RJI;
                         if (e != null)
                         {
-                            _currentAmount += e.Amount;
+                            _currentAmount += e.I;
                         }
                         break;
                     }

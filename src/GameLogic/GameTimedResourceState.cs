@@ -1,9 +1,8 @@
 using System;
-using Client;
-using GameLogicSupport;
+using GameLogic;
 using GameLogicSupport.Json;
 
-namespace GameLogic
+namespace A
 {
     /// <summary>
     /// Refill rate for a timed resource. It must be positive, because the value is used as a
@@ -18,14 +17,14 @@ namespace GameLogic
     /// Resource that refills by one unit every ProductionSecondsPerUnit up to Maximum. Only the
     /// amount and time of the last update are stored, and the current amount is derived from them.
     /// </summary>
-    public sealed class GameTimedResourceState : TimedResourceBase
+    public sealed class TimedResourceState : ONF
     {
         TimedResourceType _resourceType;
-        GameData _data;
+        HNF _data;
         [Json] int _lastUpdateAmount;
         [Json] long _lastUpdateTime;
 
-        public GameTimedResourceState()
+        public TimedResourceState()
         {
         }
 
@@ -34,13 +33,13 @@ namespace GameLogic
         /// <summary>
         /// The cap depends on the resource type. Unknown types get zero, so they are always full.
         /// </summary>
-        public int Maximum
+        public int FA
         {
             get
             {
                 switch (_resourceType) {
                     case TimedResourceType.PveEnergy:
-                        return _data.Base.Energy.MaximumPveEnergy;
+                        return _data.ProgressionState.CurrentLevel.MaximumPveEnergy;
                     case TimedResourceType.PvpEnergy:
                         return _data.Config.Base.MaxPvpEnergy;
                     case TimedResourceType.AllianceEnergy:
@@ -55,17 +54,17 @@ namespace GameLogic
             }
         }
 
-        public bool IsFull { get { return UpdateAmount() >= Maximum; } }
+        public bool IA { get { return AA() >= FA; } }
 
         /// <summary>
         /// Seconds until the next unit, or zero when full. Example: last update 1000 with 2 units,
         /// 60s per unit, now 1130: amount is 4, so the next unit is due at 1000 + 3 * 60 = 1180,
         /// which gives 50.
         /// </summary>
-        public long RemainingTimeNPCApproach()
+        public long JA()
         {
-            int amount = UpdateAmount();
-            if (amount >= Maximum) {
+            int amount = AA();
+            if (amount >= FA) {
                 return 0;
             }
 
@@ -77,37 +76,37 @@ namespace GameLogic
         /// Seconds until full: time to the next unit plus one full period for each unit still
         /// missing after it.
         /// </summary>
-        public long RemainingTimeDetailed()
+        public long EA()
         {
-            return RemainingTimeNPCApproach() + (Maximum - UpdateAmount() - 1) * Config.ProductionSecondsPerUnit;
+            return JA() + (FA - AA() - 1) * Config.ProductionSecondsPerUnit;
         }
 
         /// <summary>
         /// With fillUp, the resource is topped up to Maximum, so Config and data must already be
         /// assigned.
         /// </summary>
-        public void Reset(TimedResourceType resourceType, GameData data, TimedResourceConfig config, bool fillUp)
+        public void Initialize(TimedResourceType resourceType, HNF data, TimedResourceConfig config, bool fillUp)
         {
             _resourceType = resourceType;
             _data = data;
             Config = config;
 
             if (fillUp) {
-                ChangeAmount(Maximum);
+                ChangeAmount(FA);
             }
         }
 
         //this function returns the amount of current resource
-        public int UpdateAmount()
+        public int AA()
         {
             // Partial periods are dropped, and the result is capped at Maximum.
             int elapsedUnits = (int)((_data.Time - _lastUpdateTime) / Config.ProductionSecondsPerUnit);
-            return Math.Min(_lastUpdateAmount + elapsedUnits, Maximum);
+            return Math.Min(_lastUpdateAmount + elapsedUnits, FA);
         }
 
         public void ChangeAmount(int delta)
         {
-            int oldAmount = UpdateAmount();
+            int oldAmount = AA();
 
             int unitDuration = Config.ProductionSecondsPerUnit;
             int lastAmount = _lastUpdateAmount;
@@ -115,10 +114,10 @@ namespace GameLogic
             long remainingSeconds = Math.Max(0, approximateNextProductionTime - _data.Time);
 
             // Only the upper bound is clamped. A negative result is caught by the assert below.
-            int newAmount = Math.Min(oldAmount + delta, Maximum);
+            int newAmount = Math.Min(oldAmount + delta, FA);
 
             // special case when the old amount is already at its maximum, or the new amount will be
-            if (lastAmount == Maximum || newAmount == Maximum) {
+            if (oldAmount == FA || newAmount == FA) {
                 _lastUpdateTime = _data.Time;
             } else {
                 // Example: 60s per unit with 20s left gives an update time 40s in the past, so the
@@ -127,17 +126,17 @@ namespace GameLogic
             }
             _lastUpdateAmount = newAmount;
 
-            Assert.True(_lastUpdateAmount >= 0, _resourceType);
-            InformGameModelOfChange(_lastUpdateAmount - oldAmount, _lastUpdateAmount);
+            XUF.GA(_lastUpdateAmount >= 0, _resourceType.ToString());
+            RaiseChanged(_lastUpdateAmount - oldAmount, _lastUpdateAmount);
         }
 
         /// <summary>
         /// Stores the units produced so far and moves the update time forward by whole periods
         /// only, so the partial progress is kept.
         /// </summary>
-        public void SyncAmount()
+        public void Update()
         {
-            int amount = UpdateAmount();
+            int amount = AA();
             if (amount == _lastUpdateAmount) {
                 return;
             }
@@ -145,27 +144,27 @@ namespace GameLogic
             int oldAmount = _lastUpdateAmount;
             _lastUpdateTime += (amount - _lastUpdateAmount) * Config.ProductionSecondsPerUnit;
             _lastUpdateAmount = amount;
-            InformGameModelOfChange(amount - oldAmount, amount);
+            RaiseChanged(amount - oldAmount, amount);
         }
 
         /// <summary>
         /// Resource types not listed here raise no event.
         /// </summary>
-        void InformGameModelOfChange(int delta, int amount)
+        void RaiseChanged(int delta, int amount)
         {
             switch (_resourceType) {
                 case TimedResourceType.PveEnergy:
-                    _data.RaiseProgressEvent(new PveEnergyChangedEvent(delta, amount));
+                    _data.XI(new ResourceChangedEvent(GameProgressEventType.PveEnergyChanged, delta, amount));
                     break;
                 case TimedResourceType.PvpEnergy:
-                    _data.RaiseProgressEvent(new PvpEnergyChangedEvent(delta, amount));
+                    _data.XI(new ResourceChangedEvent(GameProgressEventType.PvpEnergyChanged, delta, amount));
                     break;
                 case TimedResourceType.AllianceEnergy:
-                    _data.RaiseProgressEvent(new AllianceEnergyChangedEvent(delta, amount));
+                    _data.XI(new VDF(delta, amount));
                     break;
                 case TimedResourceType.VideoAds:
                     // The event only reports whether any ad view is available.
-                    _data.RaiseProgressEvent(new VideoAdsChangedEvent(amount > 0));
+                    _data.XI(new CPF(amount > 0));
                     break;
             }
         }

@@ -4,6 +4,7 @@ using GameLogic;
 using GameLogic.Base;
 using GameLogic.Battle;
 using GameLogic.Characters;
+using GameLogic.Forge;
 using Support;
 using Xunit;
 
@@ -297,6 +298,112 @@ namespace Security.Tests
             twice.TeamMembers[1].OwnedHeroId = StarterId(game, 0);
             Assert.Throws<CNF>(() => game.EI(new BVF { Teams = new List<QMF> { twice }, DefenseTeamId = 0 }));
             Assert.Same(edit, game.AF.Teams);
+        }
+
+        // The whole-game config with a free stronghold and a free building of that id for the
+        // advanced slot (it starts at level 1 and builds to 2), 60 s a level.
+        private static XNF BuildingConfig(string buildingId)
+        {
+            var baseConfig = new VPF
+            {
+                InitialFoodAmount = 1000, InitialFoodStorageCapacity = 5000, InitialIronStorageCapacity = 100, InitialRecruitStorageCapacity = 100,
+                Buildings = new Dictionary<string, MPF>(),
+                Slots = new Dictionary<string, FZF>
+                {
+                    { "stronghold", new FZF { Id = "stronghold", Type = BuildingSlotType.Stronghold } },
+                    { "advanced", new FZF { Id = "advanced", Type = BuildingSlotType.Advanced } }
+                }
+            };
+            baseConfig.Buildings.Add("stronghold", new MPF
+            {
+                Id = "stronghold", SlotType = BuildingSlotType.Stronghold, MaxLevel = 1,
+                UpgradeCosts = new List<MDF> { new MDF() }, UpgradeTimes = Repeat(60, 1), UpgradeSkipCosts = Repeat(0, 1)
+            });
+            baseConfig.Buildings.Add(buildingId, new MPF
+            {
+                Id = buildingId, SlotType = BuildingSlotType.Advanced, MaxLevel = 2,
+                UpgradeCosts = new List<MDF> { new MDF(), new MDF() }, UpgradeTimes = Repeat(60, 2), UpgradeSkipCosts = Repeat(0, 2)
+            });
+            return TestGame.Config(baseConfig, TestGame.Shop(new IndexedDictionary<string, OCI>()), 0);
+        }
+
+        // A game whose advanced slot holds the finished building.
+        private static HNF GameWith(XNF config, string buildingId)
+        {
+            var game = new HNF(config, 1000L, UUF.FA(5));
+            game.WI(1060L);
+            game.EI(new GZF { ConfigId = buildingId, Slot = "advanced" });
+            game.WI(1120L);
+            return game;
+        }
+
+        [Fact]
+        public void TheForgeCraftsAResearchedRecipeAndPaysForIt()
+        {
+            XNF config = BuildingConfig("forge");
+            config.Inventory.Items.Add("sword", new ItemCraftingItemConfig { Id = "sword" });
+            config.Forge.Recipes.Add(new NAI
+            {
+                ItemId = "sword", BuildingLevel = 1, ResearchCost = new MDF { Food = 100 }, ResearchTime = 60,
+                CraftingCost = new KNF { Food = 200 }, CraftingTime = 120
+            });
+            config.Forge.Initialize(config);
+            HNF game = GameWith(config, "forge");
+            var forge = (MAI)game.VA.WA("advanced", true);
+            int food = game.Food;
+
+            // Crafting needs the recipe researched first.
+            Assert.Equal(OperationResult.InvalidForgeRecipeState, forge.SF("sword"));
+            game.EI(new StartForgeResearchOperation { SlotId = "advanced", ItemId = "sword" });
+            game.WI(1180L);
+            game.EI(new FinishForgeResearchOperation { SlotId = "advanced" });
+            game.EI(new StartForgeCraftingOperation { SlotId = "advanced", ItemId = "sword" });
+            Assert.Equal(food - 300, game.Food);
+
+            // The item is ready when the crafting time is over, and goes to the inventory.
+            game.WI(1299L);
+            Assert.Equal(OperationResult.InvalidForgeState, forge.TF());
+            game.WI(1300L);
+            game.EI(new WZF { Slot = "advanced" });
+            Assert.Equal(1, game.InventoryState.Z("sword"));
+            Assert.Equal(ForgeAction.Idle, forge.Action);
+        }
+
+        [Fact]
+        public void TheTrainingCampTrainsAHeroOfItsElementAndPaysForIt()
+        {
+            XNF config = BuildingConfig("trainingCamp");
+            foreach (WMF hero in config.Battle.Heroes.Values)
+            {
+                hero.Rarity = 1;
+            }
+            config.TrainingCamp.Recipes.Add("red", new ZRI
+            {
+                Id = "red", Element = ElementType.Red, RarityWeights = new List<int> { 1, 0, 0, 0, 0 }, BuildingLevel = 1,
+                ResearchCost = new MDF(), ResearchTime = 60, TrainingCost = new KNF { Food = 200 }, TrainingTime = 120
+            });
+            config.TrainingCamp.Initialize(config);
+            HNF game = GameWith(config, "trainingCamp");
+            game.EI(new URI { SlotId = "advanced", RecipeId = "red" });
+            game.WI(1180L);
+            game.EI(new ORI { SlotId = "advanced" });
+            int food = game.Food;
+            var before = new HashSet<string>(game.AF.OwnedIdToHeroDefinitions.Keys);
+
+            game.EI(new XRI { SlotId = "advanced", RecipeId = "red" });
+            Assert.Equal(food - 200, game.Food);
+            game.WI(1300L);
+            game.EI(new WZF { Slot = "advanced" });
+
+            // One hero more, drawn from the recipe's element and rarity.
+            Assert.Equal(before.Count + 1, game.AF.OwnedIdToHeroDefinitions.Count);
+            foreach (string key in game.AF.OwnedIdToHeroDefinitions.Keys)
+            {
+                if (!before.Contains(key))
+                {
+                    Assert.Contains(game.AF.YA(key).Id, Starters);
+                }
+            }
         }
     }
 }

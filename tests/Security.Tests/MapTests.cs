@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using A;
+using GameLogic.Base;
 using GameLogic.Map;
 using Support;
 using Xunit;
@@ -44,6 +45,39 @@ namespace Security.Tests
             Assert.Equal(new List<int> { 1, 3 }, map.JA("plate"));
             Assert.Null(map.JA("nothing"));
             Assert.Throws<CNF>(() => map.FA("west"));
+        }
+
+        [Fact]
+        public void ALockedLevelStaysLockedUntilTheLevelBeforeIsWon()
+        {
+            var stronghold = new MPF
+            {
+                Id = "stronghold", SlotType = BuildingSlotType.Stronghold, MaxLevel = 1,
+                UpgradeCosts = new List<MDF> { new MDF() }, UpgradeTimes = new List<int> { 60 }, UpgradeSkipCosts = new List<int> { 0 }
+            };
+            var baseConfig = new VPF
+            {
+                InitialFoodStorageCapacity = 100, InitialIronStorageCapacity = 100, InitialRecruitStorageCapacity = 100,
+                Buildings = new Dictionary<string, MPF> { { "stronghold", stronghold } },
+                Slots = new Dictionary<string, FZF> { { "stronghold", new FZF { Id = "stronghold", Type = BuildingSlotType.Stronghold } } }
+            };
+            XNF config = TestGame.Config(baseConfig, TestGame.Shop(new IndexedDictionary<string, OCI>()), 0);
+            config.Map = new HII { Provinces = new IndexedDictionary<string, YII>() };
+            config.Map.Provinces.Add("north", Province("north", 3, "plate"));
+            config.Map.KA(config);
+            var game = new HNF(config, 1000L, UUF.FA(3));
+            var third = new LevelId("north", 2);
+
+            // A battle on a locked level is refused; winning a level that is not the current one
+            // unlocks nothing.
+            Assert.False(game.BA.IA(third));
+            Assert.Throws<CNF>(() => game.EI(new LVF { LevelId = third, TeamId = 0 }));
+            game.QI(new LevelId("north", 1));
+            Assert.False(game.BA.IA(new LevelId("north", 1)));
+
+            game.QI(new LevelId("north", 0));
+            Assert.True(game.BA.IA(new LevelId("north", 1)));
+            Assert.False(game.BA.IA(third));
         }
     }
 }

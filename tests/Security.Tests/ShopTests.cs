@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using A;
 using GameLogic;
 using GameLogic.Base;
+using GameLogic.Battle;
 using GameLogic.Shop;
 using Support;
 using UnityEngine;
@@ -27,6 +28,11 @@ namespace Security.Tests
             var products = new IndexedDictionary<string, OCI>();
             products.Add("refill_food", new DCI { Id = "refill_food", RefillKind = RefillType.Food });
             products.Add("refill_food_half", new DCI { Id = "refill_food_half", RefillKind = RefillType.Food, Halfway = true });
+            products.Add("troop_summon", new BCI
+            {
+                Id = "troop_summon", GemPrice = 30, Amount = 1, Element = ElementType.Red,
+                HeroProbabilityPerMil = 0, HeroRarityWeights = new List<int>(), TroopRarityWeights = new List<int> { 1 }
+            });
             var baseConfig = new VPF
             {
                 InitialFoodAmount = 1000, InitialFoodStorageCapacity = 2000,
@@ -88,6 +94,38 @@ namespace Security.Tests
             store.BAF("gems_small");
             Assert.False(store.LAF);
             Assert.Equal(3, changes);
+        }
+
+        [Fact]
+        public void ASummonTakesItsPriceAndGivesADrawnTroop()
+        {
+            var game = new HNF(Config(), 1000L, UUF.FA(9));
+            int troops = game.AF.OwnedIdToTroopDefinitions.Count;
+
+            game.EI(new ICI { ProductId = "troop_summon" });
+
+            // The only red troop of rarity 1 is the draw.
+            Assert.Equal(120, game.Gems);
+            Assert.Equal(troops + 1, game.AF.OwnedIdToTroopDefinitions.Count);
+            foreach (VMF troop in game.AF.OwnedIdToTroopDefinitions.Values)
+            {
+                Assert.Equal("red_troop", troop.TroopDefinition.Id);
+            }
+        }
+
+        [Fact]
+        public void ARefillItemIsSpentAndFillsTheEnergy()
+        {
+            XNF config = Config();
+            config.Inventory.Items.Add("pve_refill", new KII { Id = "pve_refill", TypeOfRefill = RefillType.PveEnergy });
+            var game = new HNF(config, 1000L, UUF.FA(9));
+            game.JI("pve_refill", 1);
+            game.MF(-game.CF.AA());
+
+            game.EI(new UseRefillItemOperation { ItemId = "pve_refill" });
+            Assert.Equal(game.CF.FA, game.CF.AA());
+            Assert.Equal(0, game.InventoryState.Z("pve_refill"));
+            Assert.Throws<CNF>(() => game.EI(new UseRefillItemOperation { ItemId = "pve_refill" }));
         }
     }
 }

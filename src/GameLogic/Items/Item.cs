@@ -1,5 +1,5 @@
+using A;
 using GameLogicSupport.Json;
-using Support;
 
 namespace GameLogic.Items
 {
@@ -7,13 +7,13 @@ namespace GameLogic.Items
     /// One stack in a player's stock. Only Id and Amount are saved; Config is looked up again
     /// through Initialize after loading.
     /// </summary>
-    public sealed class Item : IItem
+    public sealed class Item : LFI
     {
         public Item()
         {
         }
 
-        public Item(ItemConfig config, int amount)
+        public Item(NFI config, int amount)
         {
             Id = config.Id;
             Config = config;
@@ -26,14 +26,14 @@ namespace GameLogic.Items
         [Json]
         public int Amount { get; set; }
 
-        public ItemConfig Config { get; private set; }
+        public NFI Config { get; private set; }
 
         /// <summary>
         /// Must run after loading, before Config is used; it fails if the id is no longer defined.
         /// </summary>
-        public void Initialize(Inventory inventory)
+        public void Initialize(DFI inventory)
         {
-            Config = Utility.Get(Id, inventory.Items);
+            Config = XUF.IA(Id, inventory.Items);
         }
     }
 }

@@ -3,17 +3,17 @@ using GameLogic.Battle;
 using GameLogic.Characters;
 using GameLogic.Characters.StatusEffects;
 using GameLogic.Shop;
-using GameLogicSupport;
+using GameLogic.Items;
 using GameLogicSupport.Json;
 using JetBrains.Annotations;
 
-namespace GameLogic.Items
+namespace A
 {
     /// <summary>
     /// Base type for item definitions. The JSON type tag (ItemType) picks the concrete class
     /// through _typesByTag, so a new item type needs an entry there.
     /// </summary>
-    public abstract class ItemConfig
+    public abstract class NFI
     {
         /// <summary>
         /// Read through reflection by the JSON layer, which is why it looks unused.
@@ -23,9 +23,9 @@ namespace GameLogic.Items
         {
             {ItemType.HeroCrafting, typeof(HeroCraftingItemConfig)},
             {ItemType.ItemCrafting, typeof(ItemCraftingItemConfig)},
-            {ItemType.Battle, typeof(BattleItemConfig)},
+            {ItemType.Battle, typeof(BFI)},
             {ItemType.LotteryToken, typeof(LotteryItemConfig)},
-            {ItemType.Refill, typeof(RefillItemConfig)}
+            {ItemType.Refill, typeof(KII)}
         };
 
         [Json]
@@ -42,12 +42,10 @@ namespace GameLogic.Items
 
         [Json(TypeTag = true)]
         public abstract ItemType ItemType { get; }
-
-        public abstract void Validate(Config config);
     }
 
     [UsedImplicitly]
-    public sealed class HeroCraftingItemConfig : ItemConfig
+    public sealed class HeroCraftingItemConfig : NFI
     {
         [Json]
         public int FirstProvince;
@@ -67,21 +65,10 @@ namespace GameLogic.Items
         {
             get { return ItemType.HeroCrafting; }
         }
-
-        /// <summary>
-        /// Only the id prefix is checked; FirstProvince and Rarity are not range-checked here.
-        /// </summary>
-        public override void Validate(Config config)
-        {
-            if (!Id.StartsWith("hero"))
-            {
-                throw new ConfigurationException("Hero crafting item id " + Id + " should start with 'hero'");
-            }
-        }
     }
 
     [UsedImplicitly]
-    public sealed class ItemCraftingItemConfig : ItemConfig
+    public sealed class ItemCraftingItemConfig : NFI
     {
         [Json]
         public int FirstProvince;
@@ -97,19 +84,9 @@ namespace GameLogic.Items
         {
             get { return ItemType.ItemCrafting; }
         }
-
-        public override void Validate(Config config)
-        {
-            // Rarity must still be 1 to 4, because ProvinceConfiguration uses Rarity - 1 as a
-            // bucket index.
-            if (!Id.StartsWith("item"))
-            {
-                throw new ConfigurationException("Item crafting item id " + Id + " should start with 'item'");
-            }
-        }
     }
 
-    public sealed class BattleItemConfig : ItemConfig
+    public sealed class BFI : NFI
     {
         public static int ReviveEffectId;
 
@@ -157,40 +134,22 @@ namespace GameLogic.Items
         /// <summary>
         /// StatusEffects is a required field, so it is expected to be non-null here.
         /// </summary>
-        public bool HasStatusEffects => StatusEffects.Count > 0;
+        public bool AA => StatusEffects.Count > 0;
 
-        public bool UsesBattle => BuffToRemove != BuffType.Unspecified || HasStatusEffects;
-
-        public override void Validate(Config config)
-        {
-            if (!Id.StartsWith("battle"))
-            {
-                throw new ConfigurationException("Battle item id " + Id + " should start with 'battle'");
-            }
-
-            // Every listed status effect must exist in the battle config, so lookups in battle
-            // cannot miss.
-            foreach (var status in StatusEffects)
-            {
-                if (!config.Battle.StatusEffects.ContainsKey(status))
-                {
-                    throw new ConfigurationException("Unknown statusEffectId " + status + " for item " + Id);
-                }
-            }
-        }
+        public bool FA => BuffToRemove != BuffType.None || AA;
 
         /// <summary>
         /// Wraps another key mapper: "health" and "mana" are handled here and every other key goes
         /// to previous.
         /// </summary>
-        public System.Func<string, string> GetDescriptionKeyMapping(System.Func<string, string> previous)
+        public System.Func<string, string> IA(System.Func<string, string> previous)
         {
             return key =>
             {
                 switch (key)
                 {
                     case "health": return HealthPoints.ToString();
-                    case "mana": return TextUtility.FormatPercent(System.Math.Abs(ManaRestoredPerMil));
+                    case "mana": return (System.Math.Abs(ManaRestoredPerMil) / 10).ToString("D") + "%";
                 }
 
                 return previous(key);
@@ -199,57 +158,27 @@ namespace GameLogic.Items
     }
 
     [UsedImplicitly]
-    public sealed class LotteryItemConfig : ItemConfig
+    public sealed class LotteryItemConfig : NFI
     {
         public override ItemType ItemType
         {
             get { return ItemType.LotteryToken; }
         }
-
-        public override void Validate(Config config)
-        {
-            if (!Id.StartsWith("lottery"))
-            {
-                throw new ConfigurationException("Lottery token item id " + Id + " should start with 'lottery'");
-            }
-        }
     }
 
     [UsedImplicitly]
-    public sealed class RefillItemConfig : ItemConfig
+    public sealed class KII : NFI
     {
         [Json]
         public RefillType TypeOfRefill;
 
-        public RefillItemConfig()
+        public KII()
         {
         }
 
         public override ItemType ItemType
         {
             get { return ItemType.Refill; }
-        }
-
-        /// <summary>
-        /// Only the three energy refill types are accepted; ItemsInventory.UseRefillItem handles
-        /// exactly these three.
-        /// </summary>
-        public override void Validate(Config config)
-        {
-            if (!Id.StartsWith("refill"))
-            {
-                throw new ConfigurationException("Refill item id " + Id + " should start with 'refill'");
-            }
-
-            switch (TypeOfRefill)
-            {
-                case RefillType.PveEnergy:
-                case RefillType.PvpEnergy:
-                case RefillType.AllianceEnergy:
-                    return;
-                default:
-                    throw new ConfigurationException("Unsupported refill item type: " + TypeOfRefill);
-            }
         }
     }
 }

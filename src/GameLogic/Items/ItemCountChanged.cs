@@ -1,4 +1,4 @@
-using GameLogic.GameProgress;
+using A;
 
 namespace GameLogic.Items
 {
@@ -6,18 +6,18 @@ namespace GameLogic.Items
     /// Progress event for a stock change; Delta is signed, for example -1 when a refill item is
     /// used.
     /// </summary>
-    public sealed class ItemCountChanged : OnProgress
+    public sealed class ItemCountChanged : GNF
     {
-        public readonly IItem Item;
+        public readonly LFI Item;
         public readonly int Delta;
 
-        public ItemCountChanged(IItem item, int delta)
+        public ItemCountChanged(LFI item, int delta)
         {
             Item = item;
             Delta = delta;
         }
 
-        public override GameProgressEventType EventType
+        public override GameProgressEventType VA
         {
             get { return GameProgressEventType.ItemCountChanged; }
         }

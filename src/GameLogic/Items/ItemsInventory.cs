@@ -1,21 +1,20 @@
 using System.Collections.Generic;
+using GameLogic.Items;
 using GameLogic.Shop;
-using GameLogic.UserSystem;
 using GameLogicSupport.Json;
-using Support;
 
-namespace GameLogic.Items
+namespace A
 {
     /// <summary>
     /// Represents user's inventory of all possible items
     /// </summary>
-    public sealed class ItemsInventory : UserPart
+    public sealed class InventoryState : QFI
     {
         [Json]
         private Dictionary<string, Item> _inventory;
-        private User _user;
+        private HNF _user;
 
-        public ItemsInventory()
+        public InventoryState()
         {
         }
 
@@ -23,7 +22,7 @@ namespace GameLogic.Items
         /// For an existing user the saved dictionary must already be loaded, otherwise the loop
         /// fails on null.
         /// </summary>
-        public void Initialize(User user, bool newUser)
+        public void Initialize(HNF user, bool newUser)
         {
             _user = user;
             if (newUser)
@@ -37,7 +36,7 @@ namespace GameLogic.Items
             }
         }
 
-        public int GetCount(string id)
+        public int Z(string id)
         {
             Item item;
             return _inventory.TryGetValue(id, out item) ? item.Amount : 0;
@@ -47,7 +46,7 @@ namespace GameLogic.Items
         /// A negative amount removes items. Going below zero fails the check; reaching exactly 0
         /// drops the entry, so stored amounts are always at least 1.
         /// </summary>
-        public void Add(string id, int amount)
+        public void IA(string id, int amount)
         {
             Item item;
             if (_inventory.TryGetValue(id, out item))
@@ -62,19 +61,19 @@ namespace GameLogic.Items
                 _inventory.Add(id, item);
             }
 
-            Utility.Check(item.Amount >= 0, id);
+            XUF.GA(item.Amount >= 0, id);
             if (item.Amount < 1)
             {
                 _inventory.Remove(id);
             }
 
             // Raised even when the entry was just removed, and reports the requested delta.
-            _user.RaiseUserProgress(new ItemCountChanged(item, amount));
+            _user.XI(new ItemCountChanged(item, amount));
         }
 
-        public List<IItem> GetItems(ItemType itemType)
+        public List<LFI> AA(ItemType itemType)
         {
-            var listItems = new List<IItem>();
+            var listItems = new List<LFI>();
             foreach (var item in _inventory.Values)
             {
                 if (item.Config.ItemType == itemType)
@@ -95,12 +94,12 @@ namespace GameLogic.Items
         /// <summary>
         /// Returns the first owned refill item of that type, or null if the player holds none.
         /// </summary>
-        public RefillItemConfig GetRefillItemConfig(RefillType refillType)
+        public KII KA(RefillType refillType)
         {
-            var refillItems = GetItems(ItemType.Refill);
+            var refillItems = AA(ItemType.Refill);
             foreach (var item in refillItems)
             {
-                var config = (RefillItemConfig) item.Config;
+                var config = (KII) item.Config;
                 if (config.TypeOfRefill == refillType)
                 {
                     return config;
@@ -114,37 +113,37 @@ namespace GameLogic.Items
         /// Spends one refill item and refills the matching energy by its used amount, which
         /// restores it to full.
         /// </summary>
-        public void UseRefillItem(UseRefillItemCommand command)
+        public void UseRefillItem(UseRefillItemOperation command)
         {
             var id = command.ItemId;
-            Utility.Check(id);
+            XUF.TA(id);
 
-            var config = (RefillItemConfig) Utility.Get(id, _user.Config.Inventory.Items);
-            Utility.Check(config);
+            var config = (KII) XUF.IA(id, _user.Config.Inventory.Items);
+            XUF.UA(config);
 
-            var item = Utility.Get(id, _inventory);
+            var item = XUF.IA(id, _inventory);
             // The item must be owned with a positive amount before it is spent.
-            Utility.Check(item.Amount > 0);
+            XUF.GA(item.Amount > 0);
 
             // Add already raises an ItemCountChanged event, so together with the event below, one
             // use raises two events.
-            Add(id, -1);
+            IA(id, -1);
             switch (config.TypeOfRefill)
             {
                 case RefillType.PveEnergy:
-                    _user.RefillPveEnergy(_user.PveEnergy.UsedAmount);
+                    _user.MF(_user.CF.FA - _user.CF.AA());
                     break;
                 case RefillType.PvpEnergy:
-                    _user.RefillPvpEnergy(_user.PvpEnergy.UsedAmount);
+                    _user.KI(_user.RF.FA - _user.RF.AA());
                     break;
                 case RefillType.AllianceEnergy:
-                    _user.RefillAllianceEnergy(_user.AllianceEnergy.UsedAmount);
+                    _user.AI(_user.HF.FA - _user.HF.AA());
                     break;
                 default:
-                    throw new ConfigurationException("Unsupported item refill type: " + config.TypeOfRefill);
+                    throw new CNF("Unsupported item refill type: " + config.TypeOfRefill);
             }
 
-            _user.RaiseUserProgress(new ItemCountChanged(item, -1));
+            _user.XI(new ItemCountChanged(item, -1));
         }
     }
 }

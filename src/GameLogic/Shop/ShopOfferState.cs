@@ -1,49 +1,48 @@
 using System;
 using System.Collections.Generic;
 using GameLogicSupport.Json;
-using Util;
 
-namespace GameLogic.Shop
+namespace A
 {
 
 /// <summary>
 /// Picks one offer per fixed cycle from the shuffled list, counting cycles from a configured
 /// reference date.
 /// </summary>
-public sealed class ShopOfferState
+public sealed class FRI
 {
 	[Json] private int _index;
-	[Json] public YetAnotherTimer Timer;
+	[Json] public YNF Timer;
 	[Json(Optional = true)] public bool CurrentOfferPurchased;
 
 
 
-	private Game Game;
-	private RecurringOffersConfig Config;
-	private List<OfferConfig> Offers;
+	private HNF Game;
+	private TCI Config;
+	private List<MCI> Offers;
 
-	public bool IsActive => !Timer.Finished && !CurrentOfferPurchased;
-	public string ActiveOfferId => Timer.Finished || CurrentOfferPurchased ? string.Empty : Offers[Math.Min(_index, Offers.Count - 1)].Id;
+	public bool AA => !Timer.Finished && !CurrentOfferPurchased;
+	public string FA => Timer.Finished || CurrentOfferPurchased ? string.Empty : Offers[Math.Min(_index, Offers.Count - 1)].Id;
 
 
 
-	public void Init(Game baseGame, List<OfferConfig> shuffledOffers, bool isNew)
+	public void IA(HNF baseGame, List<MCI> shuffledOffers, bool isNew)
 	{
 		if(isNew)
 		{
-			Timer = new YetAnotherTimer();
+			Timer = new YNF();
 		}
 
 		Game = baseGame;
 		Config = Game.Config.Shop.RecurringOffers;
 		Offers = shuffledOffers;
-		Timer.ApplyGameReference(Game);
+		Timer.OA(Game);
 	}
 
-	public void Update()
+	public void JA()
 	{
-		// Nothing rotates before login finishes or while the current offer is still running.
-		if(!Game.LoginState.LoginFinished || !Timer.Finished)
+		// Nothing rotates while the current offer is still running, or when no offer is configured.
+		if(!Timer.Finished || Offers.Count == 0)
 		{
 			return;
 		}
@@ -58,16 +57,8 @@ public sealed class ShopOfferState
 		
 		// The timer counts from the start of the cycle, so it may already be finished if the
 		// position is past Duration.
-		Timer.Set(Config.Duration, startTimeOffset: -positionInCurrentCycle);
+		Timer.XA(Config.Duration, 0, -positionInCurrentCycle);
 		CurrentOfferPurchased = false;
-		
-		// Past Duration the cycle is in its gap, and no offer is announced.
-		if(positionInCurrentCycle >= Config.Duration)
-		{
-			return;
-		}
-		
-		Game.TriggerPendingOp(new ShopOfferPendingOperation(ActiveOfferId, Config.Duration - positionInCurrentCycle));
 	}
 }
 

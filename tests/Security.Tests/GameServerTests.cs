@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using A;
+using GameLogic;
+using GameLogic.Base;
+using Networking.Main;
+using Org.BouncyCastle.Crypto.Tls;
+using Support;
+using Xunit;
+using ChatMessages = Networking.Chat;
+
+namespace Security.Tests
+{
+    // The game server stand-in driven through the client's own transport (plain branch, protocol
+    // line v47a): registration, login, a progress update applied in order, error answers, chat;
+    // and with TLS, the client's key pin refusing the stand-in's key.
+    public class GameServerTests
+    {
+        private static List<int> Repeat(int value, int count)
+        {
+            var list = new List<int>();
+            for (int i = 0; i < count; i++)
+            {
+                list.Add(value);
+            }
+            return list;
+        }
+
+        // A stronghold and a mine that costs 100 food to build.
+        private static DDF Config()
+        {
+            var stronghold = new MPF
+            {
+                Id = "stronghold", SlotType = BuildingSlotType.Stronghold, MaxLevel = 1, UpgradeCosts = new List<MDF> { new MDF() },
+                UpgradeTimes = Repeat(60, 1), UpgradeSkipCosts = Repeat(0, 1), BuildingsPerStrongholdLevel = Repeat(1, 1)
+            };
+            var mine = new MPF
+            {
+                Id = "mine", SlotType = BuildingSlotType.SmallA, MaxLevel = 1, UpgradeCosts = new List<MDF> { new MDF { Food = 100 } },
+                UpgradeTimes = Repeat(600, 1), UpgradeSkipCosts = Repeat(5, 1), BuildingsPerStrongholdLevel = Repeat(1, 1),
+                ProductionType = ResourceType.Iron, ProductionSpeeds = Repeat(3600, 1), ProductionCapacities = Repeat(1000, 1)
+            };
+            var baseConfig = new VPF
+            {
+                InitialFoodAmount = 1000, InitialFoodStorageCapacity = 5000, InitialIronStorageCapacity = 400, InitialRecruitStorageCapacity = 100,
+                Buildings = new Dictionary<string, MPF> { { "stronghold", stronghold }, { "mine", mine } },
+                Slots = new Dictionary<string, FZF>
+                {
+                    { "stronghold", new FZF { Id = "stronghold", Type = BuildingSlotType.Stronghold } },
+                    { "a1", new FZF { Id = "a1", Type = BuildingSlotType.SmallA } }
+                }
+            };
+            XNF logic = TestGame.Config(baseConfig, TestGame.Shop(new IndexedDictionary<string, OCI>()), 0);
+            return new DDF(new LDF { Logic = logic, ChatServer = new QDF { Host = "127.0.0.1", Port = 1 }, CommanderNames = new List<ZDF>() }, 7);
+        }
+
+        // The answers are kept as the game's JSON tree and mapped to messages by the test: the
+        // config above lacks sections the mapper requires, so a registration answer is read as
+        // the tree.
+        private static TcpServerConnection<NXF, ClientToServerMessage> Connect(GameServer.Server server, TlsAuthentication pin = null)
+        {
+            return new TcpServerConnection<NXF, ClientToServerMessage>(false, "127.0.0.1", server.Port,
+                new UTF<ClientToServerMessage>(new GTF()), new WTF(), 65536, 131072, pin,
+                new DebugProtocolCheckBinding(GameServer.Server.MainProtocol));
+        }
+
+        private static T Ask<T>(TcpServerConnection<NXF, ClientToServerMessage> connection, ClientToServerMessage request)
+            where T : ServerToClientMessage
+        {
+            return Assert.IsType<T>(JOF.UA<ServerToClientMessage>(AskTree(connection, request)));
+        }
+
+        private static NXF AskTree(TcpServerConnection<NXF, ClientToServerMessage> connection, ClientToServerMessage request)
+        {
+            connection.Send(request, true);
+            DateTime end = DateTime.UtcNow.AddSeconds(20);
+            while (true)
+            {
+                NXF answer = connection.ReceiveFramesSynchronously();
+                if (answer != null)
+                {
+                    return answer;
+                }
+                Assert.False(connection.Closed, "connection closed: " + connection.Error);
+                Assert.True(DateTime.UtcNow < end, "no answer to " + request.Frame);
+                Thread.Sleep(10);
+            }
+        }
+
+        private static RegistrationRequest Registration()
+        {
+            return new RegistrationRequest("en", null, false, "vendor-1", "test", "test", "1.5.2", "378", null);
+        }
+
+        private static LoginRequest Login(string deviceId, string authToken)
+        {
+            return new LoginRequest("en", null, false, deviceId, authToken, 7, "test", "test", "1.5.2", "378", true);
+        }
+
+        [Fact]
+        public void ARegisteredPlayerLogsInAndItsOperationsAreAppliedToTheProgressTheServerKeeps()
+        {
+            DDF config = Config();
+            using (var server = new GameServer.Server(0, config, false))
+            {
+                server.Start();
+                var first = Connect(server);
+                NXF registration = AskTree(first, Registration());
+                first.Close();
+                Assert.Equal("RegistrationResponse", registration.WF("frame").HA);
+                Assert.False(string.IsNullOrEmpty(registration.WF("authToken").HA));
+
+                var second = Connect(server);
+                var login = Ask<LoginResponse>(second, Login(registration.WF("deviceId").HA, registration.WF("authToken").HA));
+                Assert.Equal(registration.WF("playerId").HA, login.PlayerId);
+                // The client holds config 7 already.
+                Assert.Null(login.Config);
+
+                // As the client does: the base is the progress received, the operation is stamped
+                // with the time and hash of the progress it is applied to.
+                HNF game = JOF.UA<HNF>(registration.WF("progress"));
+                int baseHash = (int)JOF.PA(game, false, null);
+                game.GI(config.Config.Logic, false);
+                game.WI(game.Time + 100L);
+                var build = new GZF { ConfigId = "mine", Slot = "a1", Time = game.Time, Hash = (int)JOF.PA(game, false, null) };
+                var ok = Ask<UpdateProgressOkResponse>(second, new UpdateProgressRequest(0, baseHash, new List<DNF> { build }));
+                Assert.Equal(new List<OperationResponse> { AckResponse.Ack }, ok.Results);
+
+                var progress = Ask<GetProgressResponse>(second, new GetProgressRequest());
+                Assert.Equal(1, progress.Version);
+                Assert.Equal(900, progress.Progress.Food);
+
+                // The progress received is the new base; an operation made against another
+                // progress is not applied, and the answer carries the server's progress.
+                var stale = new XPF { LastChatSeenTime = 5L, Time = game.Time, Hash = build.Hash };
+                var conflict = Ask<UpdateProgressConflictResponse>(second, new UpdateProgressRequest(1, (int)JOF.PA(progress.Progress, false, null), new List<DNF> { stale }));
+                Assert.Equal(UpdateProgressReason.StateConflict, conflict.Reason);
+                Assert.Equal(1, conflict.Version);
+                Assert.Equal(0L, conflict.Progress.LastAllianceChatSeenTime);
+                second.Close();
+            }
+        }
+
+        [Fact]
+        public void AWrongTokenOrARequestBeforeLoginGetsAnErrorResponse()
+        {
+            using (var server = new GameServer.Server(0, Config(), false))
+            {
+                server.Start();
+                var connection = Connect(server);
+                NXF registration = AskTree(connection, Registration());
+                connection.Close();
+
+                connection = Connect(server);
+                var error = Ask<ErrorResponse>(connection, new GetProgressRequest());
+                Assert.Equal("NotLoggedIn", error.Code);
+                error = Ask<ErrorResponse>(connection, Login(registration.WF("deviceId").HA, registration.WF("authToken").HA + "x"));
+                Assert.Equal("InvalidAuthToken", error.Code);
+                Assert.Equal("LoginRequest", error.RequestFrame);
+                connection.Close();
+            }
+        }
+
+        [Fact]
+        public void ChatTakesTheMainAccountAndSendsALineToTheRoom()
+        {
+            using (var server = new GameServer.Server(0, Config(), false))
+            {
+                server.Start();
+                var main = Connect(server);
+                NXF registration = AskTree(main, Registration());
+                main.Close();
+                var chat = new TcpServerConnection<ChatMessages.ServerToClientMessage, ChatMessages.ClientToServerMessage>(false, "127.0.0.1", server.Port,
+                    new UTF<ChatMessages.ClientToServerMessage>(new GTF()), new TTF<ChatMessages.ServerToClientMessage>(new HTF()), 4096, 65536, null,
+                    new DebugProtocolCheckBinding(GameServer.Server.ChatProtocol));
+                chat.Send(new ChatMessages.LoginRequest { DeviceId = registration.WF("deviceId").HA, AuthToken = registration.WF("authToken").HA, Language = "en" }, true);
+                chat.Send(new ChatMessages.ClientChatRequest { Text = "hello" }, false);
+                var answers = new List<ChatMessages.ServerToClientMessage>();
+                DateTime end = DateTime.UtcNow.AddSeconds(20);
+                while (answers.Count < 2 && DateTime.UtcNow < end && !chat.Closed)
+                {
+                    ChatMessages.ServerToClientMessage answer = chat.ReceiveFramesSynchronously();
+                    if (answer != null)
+                    {
+                        answers.Add(answer);
+                    }
+                    Thread.Sleep(10);
+                }
+                chat.Close();
+                Assert.Equal(2, answers.Count);
+                Assert.Equal(ChatMessages.LoginRequest.FrameId, Assert.IsType<ChatMessages.AckResponse>(answers[0]).Ref);
+                var line = Assert.IsType<ChatMessages.ServerChatRequest>(answers[1]);
+                Assert.Equal("hello", line.Text);
+                Assert.Equal(registration.WF("playerId").HA, line.PlayerId);
+            }
+        }
+
+        [Fact]
+        public void WithTlsTheClientsKeyPinRefusesTheServer()
+        {
+            using (var server = new GameServer.Server(0, Config(), true))
+            {
+                server.Start();
+                var connection = Connect(server, new TlsCertificateValidator());
+                DateTime end = DateTime.UtcNow.AddSeconds(20);
+                while (!connection.Closed && DateTime.UtcNow < end)
+                {
+                    connection.ReceiveFrames();
+                    Thread.Sleep(10);
+                }
+                Assert.Equal(TcpServerConnectionState.TlsNegotiation, connection.State);
+                Assert.Equal(90, Assert.IsType<TlsFatalAlert>(connection.Error).AlertDescription);
+            }
+        }
+    }
+}
