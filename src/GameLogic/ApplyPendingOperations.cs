@@ -1,15 +1,15 @@
 using System.Collections.Generic;
-using GameLogicSupport;
+using GameLogic;
 using GameLogicSupport.Json;
 using JetBrains.Annotations;
 
-namespace GameLogic
+namespace A
 {
     /// <summary>
     /// Client operation that confirms which pending operations were applied. Only their ids are
     /// serialized.
     /// </summary>
-    public sealed class ApplyPendingOperations : OperationBase
+    public sealed class ApplyPendingOperationsOperation : DNF
     {
         [Json] public List<string> OperationIds;
 
@@ -17,30 +17,30 @@ namespace GameLogic
         /// Not serialized, so it stays null on an instance rebuilt from JSON and is set only by the
         /// list constructor.
         /// </summary>
-        public List<PendingOperation> PendingOperations;
+        public List<ZNF> Operations;
 
         [UsedImplicitly]
-        public ApplyPendingOperations()
+        public ApplyPendingOperationsOperation()
         {
         }
 
         /// <summary>
         /// Keeps the ids in the same order as the given list.
         /// </summary>
-        public ApplyPendingOperations(List<PendingOperation> pendingOperations)
+        public ApplyPendingOperationsOperation(List<ZNF> pendingOperations)
         {
             OperationIds = new List<string>(pendingOperations.Count);
-            foreach (PendingOperation operation in pendingOperations) {
+            foreach (ZNF operation in pendingOperations) {
                 OperationIds.Add(operation.Id);
             }
-            PendingOperations = pendingOperations;
+            Operations = pendingOperations;
         }
 
         public override OperationType OperationType => OperationType.ApplyPendingOperations;
 
         public override string ToString()
         {
-            return string.Format("{0}({1})", base.ToString(), StringUtils.ToString(OperationIds));
+            return string.Format("{0}({1})", base.ToString(), string.Join(", ", OperationIds));
         }
     }
 }
