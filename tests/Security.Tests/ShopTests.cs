@@ -3,6 +3,7 @@ using A;
 using GameLogic;
 using GameLogic.Base;
 using GameLogic.Battle;
+using GameLogic.Characters;
 using GameLogic.Shop;
 using Support;
 using UnityEngine;
@@ -126,6 +127,74 @@ namespace Security.Tests
             Assert.Equal(game.CF.FA, game.CF.AA());
             Assert.Equal(0, game.InventoryState.Z("pve_refill"));
             Assert.Throws<CNF>(() => game.EI(new UseRefillItemOperation { ItemId = "pve_refill" }));
+        }
+
+        // A summon of 20 draws with troop rarity odds 1:3:0: the same seed draws the same troops in
+        // the same order, and no troop of the rarity weighted 0 comes out.
+        [Fact]
+        public void ALotteryDrawFollowsItsOddsFromTheSeed()
+        {
+            List<string> Draw()
+            {
+                XNF config = Config();
+                // Two troops a tier: the last troop drawn sits out the next pick from its tier.
+                foreach (string id in new[] { "red_common", "red_rare", "red_rare_2", "red_epic", "red_epic_2" })
+                {
+                    int rarity = id.StartsWith("red_common") ? 1 : id.StartsWith("red_rare") ? 2 : 3;
+                    config.Battle.Troops.Add(id, new PMF { Id = id, Element = ElementType.Red, Rarity = rarity, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
+                }
+                config.Shop.Products.Add("troop_summon_20", new BCI
+                {
+                    Id = "troop_summon_20", GemPrice = 100, Amount = 20, Element = ElementType.Red,
+                    HeroProbabilityPerMil = 0, HeroRarityWeights = new List<int>(), TroopRarityWeights = new List<int> { 1, 3, 0 }
+                });
+                var game = new HNF(config, 1000L, UUF.FA(21));
+                var before = new HashSet<string>(game.AF.OwnedIdToTroopDefinitions.Keys);
+                game.EI(new ICI { ProductId = "troop_summon_20" });
+                Assert.Equal(50, game.Gems);
+                var drawn = new List<string>();
+                foreach (KeyValuePair<string, VMF> troop in game.AF.OwnedIdToTroopDefinitions)
+                {
+                    if (!before.Contains(troop.Key))
+                    {
+                        drawn.Add(troop.Value.TroopDefinition.Id);
+                    }
+                }
+                return drawn;
+            }
+
+            List<string> first = Draw();
+            Assert.Equal(20, first.Count);
+            Assert.Equal(first, Draw());
+            Assert.DoesNotContain(first, id => id.StartsWith("red_epic"));
+            Assert.Contains(first, id => id == "red_troop" || id == "red_common");
+            Assert.Contains(first, id => id.StartsWith("red_rare"));
+        }
+
+        // A limited offer shown at level 1 runs for its hour and is gone after it; it is never shown
+        // again.
+        [Fact]
+        public void ALimitedOfferExpiresAfterItsTime()
+        {
+            XNF config = Config();
+            config.Shop.LimitedOffersEnabled = true;
+            config.Shop.Products.Add("xp_offer", new MCI
+            {
+                Id = "xp_offer", OfferType = LimitedOfferType.TriggeredOnXp, Contents = new List<XCI>(), Duration = 3600, PlayerLevelToTrigger = 1
+            });
+            var game = new HNF(config, 1000L, UUF.FA(9));
+            BEI shop = game.FF;
+            Assert.True(shop.CanShowLimitedOffer("xp_offer"));
+
+            game.EI(new CCI { ProductId = "xp_offer" });
+            game.WI(4599L);
+            Assert.True(shop.HasActiveOffer);
+            Assert.Equal("xp_offer", shop.ActiveOfferProductId);
+
+            game.WI(4600L);
+            Assert.False(shop.HasActiveOffer);
+            Assert.False(shop.CanShowLimitedOffer("xp_offer"));
+            Assert.Throws<CNF>(() => game.EI(new CCI { ProductId = "xp_offer" }));
         }
     }
 }
