@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Reflection;
 using A;
 using UnityEngine;
@@ -219,6 +220,11 @@ namespace Host
                 Component component = pending.Dequeue();
                 Wire(component, 0, new HashSet<Type> { component.GetType() }, services, registry, pending, scene);
             }
+
+            // The configuration's logic translations are a text asset of the game (Resources).
+            object configuration = typeof(OWA).GetField("AA", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene.GetComponentInChildren<OWA>(true));
+            typeof(ClientConfiguration).GetField("IA", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(configuration, new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "LogicTranslations.json"))));
 
             // The HUD starts hidden: it shows itself when given a layout mode.
             scene.GetComponentInChildren<HZA>(true).gameObject.SetActive(false);

@@ -135,8 +135,18 @@ namespace Security.Tests
             {
                 Products = products, FoodPerGem = 10, IronPerGem = 10,
                 Slot1Rotation = new List<UCI> { Rotation() }, Slot2Rotation = new List<UCI> { Rotation() }, Slot3Rotation = new List<UCI> { Rotation() },
-                Lottery = new WCI { FeaturedRotation = new List<UCI> { Rotation() } },
-                RecurringOffers = new TCI()
+                Lottery = new WCI { FeaturedRotation = new List<UCI> { Rotation() }, HeroLotteryProductId = "", TroopLotteryProductId = "", MagicLotteryProductId = "" },
+                RecurringOffers = new TCI(), HeroGemValues = new List<int>(), TroopGemValues = new List<int>()
+            };
+        }
+
+        private static YCI Loot()
+        {
+            return new YCI
+            {
+                CraftingRarityWeights = new List<int>(), AscensionRarityWeights = new List<int>(), BattleItemRarityWeights = new List<int>(),
+                GemRewardWeights = new List<int>(), TokenRewardWeights = new List<int>(), RefillItemWeights = new List<int>(),
+                TrainerHeroReward = new WeightedDrawConfig { Weights = new List<int>() }
             };
         }
 
@@ -151,23 +161,25 @@ namespace Security.Tests
                 StatusEffects = new IndexedDictionary<string, OAI>(),
                 WaveFormations = new IndexedDictionary<string, VBF>(),
                 HeroPowerBonusPerRarity = new List<int> { 0 },
-                FastMaxMana = 100
+                FastMaxMana = 100,
+                Backgrounds = new List<string>(), PvpBackgroundId = "", TitanBackgroundId = "", PvpRerollCosts = new List<MDF>()
             };
             // The five heroes a new game starts with.
             foreach (string id in new[] { "forest_woodsman", "nordic_warrior", "nomad_scout", "cultist_female_poisoner", "oriental_brawler" })
             {
-                battle.Heroes.Add(id, new WMF { Id = id, Element = ElementType.Red, ManaSpeed = ManaSpeedType.Fast });
+                battle.Heroes.Add(id, new WMF { Id = id, Element = ElementType.Red, ManaSpeed = ManaSpeedType.Fast, SpecialId = "" });
             }
             battle.Troops.Add("red_troop", new PMF { Id = "red_troop", Element = ElementType.Red, Rarity = 1, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
             battle.JA();
             var province = new YII
             {
-                Id = "p1", Levels = new List<RII> { new RII() },
+                Id = "p1", Levels = new List<RII> { new RII { CommonFormationIds = new List<string>(), BossFormationId = "", CommonEnemyIds = new List<string>(), BossEnemyDefinitions = new List<HMF>() } },
                 CraftingRewardsByRarity = new List<List<SII>>(), AscensionRewardsByRarity = new List<List<SII>>()
             };
             var map = new HII { Provinces = new IndexedDictionary<string, YII>() };
             map.Provinces.Add("p1", province);
             baseConfig.MaxPvpEnergy = 5;
+            baseConfig.VideoAdsLoot = Loot();
             var config = new XNF
             {
                 InitialGemAmount = gems,
@@ -194,9 +206,12 @@ namespace Security.Tests
                 VideoAds = new TimedResourceConfig { ProductionSecondsPerUnit = 600 },
                 Alliance = new GPF { MaxAllianceEnergy = 10, AllianceEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 600 }, TitanLootTiers = new List<YCI>() },
                 CharacterLevelUp = new AMF { AscensionsByRarity = new List<List<IMF>>(), TrainerXpByRarity = new List<int>() },
-                TroopLevelUp = new KKI { Rarities = new List<AKI> { new AKI() } },
+                TroopLevelUp = new KKI { Rarities = new List<AKI> { new AKI { XpToNextLevel = new List<int>(), FoodPerSacrifice = new List<int>(), SacrificeXp = new List<int>() } } },
                 HeroAscension = new HeroAscensionConfig { Recipes = new List<HeroAscensionRecipe>() },
-                Events = new FNF { Definitions = new List<INF>() }
+                Events = new FNF { Definitions = new List<INF>() },
+                Quests = new GEI { QuestLines = new IndexedDictionary<string, YEI>(), LootTiers = new List<YCI>() },
+                Facebook = new JNF(),
+                Chat = new XNF.ChatSettings()
             };
             config.HeroAscension.Initialize(config);
             map.KA(config);

@@ -28,7 +28,7 @@ namespace Security.Tests
         }
 
         // A stronghold and a mine that costs 100 food to build.
-        private static DDF Config()
+        internal static DDF Config()
         {
             var stronghold = new MPF
             {

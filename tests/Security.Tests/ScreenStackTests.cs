@@ -1,6 +1,10 @@
+using System.Collections.Generic;
 using System.Reflection;
 using A;
+using GameLogic.Base;
 using Host;
+using Networking.Main;
+using Support;
 using UnityEngine;
 using Xunit;
 
@@ -132,6 +136,78 @@ namespace Security.Tests
             }
             finally
             {
+                HostLoop.Reset();
+            }
+        }
+
+        // Registration as the network hands it to KUF (its private handler, called by reflection)
+        // logs a player past the onboarding in with the given config; the client art the config
+        // names is given first.
+        internal static UXA LogIn(DDF config)
+        {
+            UXA screens = Begin();
+            KUF connection = Object.FindObjectOfType<KUF>();
+            // The base art the client keeps for each building and slot of the config.
+            DSA art = Resources.Load<DSA>("Configuration/BaseConfig");
+            foreach (string id in config.Config.Logic.Base.Buildings.Keys)
+            {
+                art.I[id] = new DSA.BuildingClientData { Id = id, LevelSprites = new List<Sprite>(), Decorations = new List<DSA.LSA>() };
+            }
+            foreach (string id in config.Config.Logic.Base.Slots.Keys)
+            {
+                art.Z[id] = new DSA.BuildingSlotClientData { Id = id };
+            }
+            // The avatar art the HUD shows the player with.
+            ITA avatars = ScriptableObject.CreateInstance<ITA>();
+            avatars.I = new ITA.AvatarIdToClientData();
+            avatars.I["avatar"] = new ITA.AvatarClientData("avatar") { Image = new Sprite() };
+            HostLoop.RegisterResource("Configuration/ProfileConfig", avatars);
+            // A player past the onboarding, whose tutorial would otherwise take the screens.
+            var progress = new HNF(config.Config.Logic, 1000L, UUF.FA(1));
+            progress.TutorialsState.OnboardingTutorialState.QA();
+            var response = new RegistrationResponse("device", "token", "public", config, 1000L, progress, "player");
+            typeof(KUF).GetMethod("OnRegistration", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(connection, new object[] { response, 0L, 0 });
+            HostLoop.RunFrame(1f / 30f);
+            return screens;
+        }
+
+        // Drops what the registration saved (credentials and config), so no later start logs in.
+        internal static void Forget()
+        {
+            foreach (string key in new[] { "DeviceId", "AuthToken", "DevicePublicId", "config" })
+            {
+                PlayerPrefs.DeleteKey(key);
+            }
+            PlayerPrefs.Save();
+        }
+
+        // Logged in, the HUD wires its buttons when it shows, and a tap on its quests button opens
+        // the quests screen FEF. The HUD's XHA buttons (an abstract type the scene cannot make) are
+        // filled here.
+        [Fact]
+        public void AfterRegistrationTheHudQuestsButtonOpensTheQuestsScreen()
+        {
+            try
+            {
+                UXA screens = LogIn(GameServerTests.Config());
+
+                HZA hud = screens.MHF;
+                foreach (string name in new[] { "IKA", "RKA", "UKA", "ZKA" })
+                {
+                    var button = new GameObject(name);
+                    button.AddComponent<RectTransform>();
+                    button.transform.SetParent(hud.transform, false);
+                    typeof(HZA).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(hud, button.AddComponent<CGA>());
+                }
+                hud.gameObject.SetActive(true);
+
+                var quests = (CGA)typeof(HZA).GetField("CKA", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(hud);
+                quests.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+                Assert.IsType<FEF>(screens.ZHF);
+            }
+            finally
+            {
+                ScreenStackTests.Forget();
                 HostLoop.Reset();
             }
         }
