@@ -289,6 +289,7 @@ namespace A
 			inputEnabled = false;
 			HidePointer();
 			yield return new WaitForSeconds(stepDuration);
+			screen.EndBattle();
 		}
 
 		/// <summary>

@@ -165,6 +165,7 @@ namespace Security.Tests
                 screens.IYF(new LevelId("p1", 0), 0);
                 HostLoop.RunFrame(1f / 30f);
                 Assert.Same(screen, screens.ZHF);
+                FillButtons((OAF)typeof(UXA).GetField("QW", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screens));
 
                 // Each move is the one the engine offers, made as the board reports a finished swap;
                 // the frames play the board's routines out.
@@ -180,10 +181,11 @@ namespace Security.Tests
                 }
                 Assert.True(controller.State.ME());
                 Assert.Contains(controller.State.Heroes, hero => hero.GF);
-                // Nothing in the program calls EndBattle once the board has played the battle's
-                // end, so the test does.
-                FillButtons((OAF)typeof(UXA).GetField("QW", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screens));
-                screen.EndBattle();
+                // The board's end routine ends the battle, which opens the results screen.
+                for (int frame = 0; frame < 40; frame++)
+                {
+                    HostLoop.RunFrame(0.25f);
+                }
                 Assert.IsType<OAF>(screens.ZHF);
             }
             finally
