@@ -229,7 +229,36 @@ namespace Host
             // The HUD starts hidden: it shows itself when given a layout mode.
             scene.GetComponentInChildren<HZA>(true).gameObject.SetActive(false);
 
+            // The Base screen's map scrolls by the scroller DCF on its view, and a building's hex
+            // button is drawn, and hit, by the mesh image CHA; its level shows in a canvas group.
+            KPA map = scene.GetComponentInChildren<KPA>(true);
+            foreach (Type part in new[] { typeof(DCF), typeof(JCF) })
+            {
+                Wire(Field<RectTransform>(map, "Z").gameObject.AddComponent(part), 0, new HashSet<Type> { part }, services, registry, pending, scene);
+            }
+            ONA view = Field<ONA>(map, "I");
+            Field<SGA>(view, "_hexButton").gameObject.AddComponent<CHA>();
+            Field<GameObject>(view, "_levelRoot").AddComponent<CanvasGroup>();
+            // The building view and the parts it adds are prefabs, kept inactive: a copy is shown
+            // once it is set up.
+            foreach (Component prefab in new Component[] { view, Field<JPA>(view, "_tooltipPrefab"), Field<SZA>(view, "_progressLabelPrefab"), Field<AYA>(view, "_statusIconPrefab") })
+            {
+                prefab.gameObject.SetActive(false);
+            }
+            // The view's mesh and the fog over the base's locked sections are drawn with blank
+            // materials.
+            typeof(JCF).GetField("I", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Field<RectTransform>(map, "Z").GetComponent<JCF>(), new Material((Shader)null));
+            foreach (string name in new[] { "_blackMaterial", "_gaussMaterial" })
+            {
+                typeof(XNA).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Field<XNA>(map, "JA"), new Material((Shader)null));
+            }
+
             return scene;
+        }
+
+        private static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
         }
 
         private static Component AddService(GameObject scene, Type type, Dictionary<Type, Component> services, ReferenceRegistry registry)
@@ -254,7 +283,8 @@ namespace Host
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    Type fieldType = field.FieldType;
+                    // A tap button (the abstract XHA) is the program's button CGA.
+                    Type fieldType = field.FieldType == typeof(XHA) ? typeof(CGA) : field.FieldType;
                     bool asset = typeof(ScriptableObject).IsAssignableFrom(fieldType);
                     bool plain = fieldType == typeof(GameObject);
                     if (!(asset || plain || typeof(Component).IsAssignableFrom(fieldType)) || fieldType.IsAbstract)

@@ -157,6 +157,8 @@ namespace Security.Tests
             {
                 art.Z[id] = new DSA.BuildingSlotClientData { Id = id };
             }
+            // The base as one section, open from the start.
+            art.AA["base"] = new DSA.BaseSectionData { Id = "base", FogPoints = new List<Vector3>(), ExtrudedFogPoints = new List<Vector3>() };
             // The avatar art the HUD shows the player with.
             ITA avatars = ScriptableObject.CreateInstance<ITA>();
             avatars.I = new ITA.AvatarIdToClientData();
@@ -204,6 +206,38 @@ namespace Security.Tests
                 var quests = (CGA)typeof(HZA).GetField("CKA", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(hud);
                 quests.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
                 Assert.IsType<FEF>(screens.ZHF);
+            }
+            finally
+            {
+                ScreenStackTests.Forget();
+                HostLoop.Reset();
+            }
+        }
+
+        // Logged in, the program switches to the Base screen WNA, which makes a view for each slot
+        // of the base and shows it in the status of the building the state holds there.
+        [Fact]
+        public void AfterRegistrationTheBaseScreenShowsThePlayersBuildings()
+        {
+            try
+            {
+                UXA screens = LogIn(GameServerTests.Config());
+                // The player's base offers advanced buildings, which a popup tells of first.
+                PXA popup = Assert.IsType<PXA>(screens.ZHF);
+                Assert.Equal("DialogSimpleAdvancedBuildingsTutorial", popup.LA);
+                Assert.Single(popup.GetComponentInChildren<ORA>(true).WA).LF();
+
+                WNA baseScreen = Assert.IsType<WNA>(screens.ZHF);
+                Assert.True(baseScreen.XMA.activeSelf);
+                // The state holds the stronghold at level 0, under construction, and the slot a1
+                // free; each slot has a view in the status its building gives.
+                KPA map = baseScreen.XMA.GetComponent<KPA>();
+                FieldInfo status = typeof(ONA).GetField("_status", BindingFlags.Instance | BindingFlags.NonPublic);
+                Assert.Equal(0, baseScreen.OBF("stronghold").Level);
+                Assert.Null(baseScreen.OBF("a1"));
+                Assert.Equal(ONA.BuildingStatus.Building, status.GetValue(map.AF("stronghold")));
+                Assert.Equal(ONA.BuildingStatus.FreeSlot, status.GetValue(map.AF("a1")));
+                Assert.True(map.AF("stronghold").gameObject.activeSelf);
             }
             finally
             {
