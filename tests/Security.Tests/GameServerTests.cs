@@ -212,6 +212,8 @@ namespace Security.Tests
                 Assert.Equal(TcpServerConnectionState.TlsNegotiation, connection.State);
                 Assert.Equal(90, Assert.IsType<TlsFatalAlert>(connection.Error).AlertDescription);
             }
+            // An empty chain is refused the same way.
+            Assert.Throws<TlsFatalAlert>(() => new TlsCertificateValidator().NotifyServerCertificate(new Certificate(new Org.BouncyCastle.Asn1.X509.X509CertificateStructure[0])));
         }
     }
 }

@@ -6,63 +6,16 @@ using System.Text;
 using System.Threading;
 using A;
 using Networking.Main;
-using Org.BouncyCastle.Asn1.X509;
-using Org.BouncyCastle.Crypto;
-using Org.BouncyCastle.Crypto.Generators;
-using Org.BouncyCastle.Crypto.Operators;
 using Org.BouncyCastle.Crypto.Tls;
-using Org.BouncyCastle.Math;
-using Org.BouncyCastle.Security;
-using Org.BouncyCastle.X509;
 using Xunit;
 
 namespace Security.Tests
 {
-    // The server connection's transport: the pinned server key, the protocol line, frames of a
+    // The server connection's transport: the protocol line, frames of a
     // 4-byte little-endian length and the game's binary JSON, and the router the messages go
     // through.
     public class NetworkingTests
     {
-        private sealed class KeyServer : DefaultTlsServer
-        {
-            private readonly Certificate certificate;
-            private readonly AsymmetricKeyParameter privateKey;
-
-            public KeyServer(Certificate certificate, AsymmetricKeyParameter privateKey)
-            {
-                this.certificate = certificate;
-                this.privateKey = privateKey;
-            }
-
-            protected override int[] GetCipherSuites()
-            {
-                return new[] { CipherSuite.TLS_RSA_WITH_AES_128_GCM_SHA256, CipherSuite.TLS_RSA_WITH_AES_128_CBC_SHA };
-            }
-
-            protected override TlsEncryptionCredentials GetRsaEncryptionCredentials()
-            {
-                return new DefaultTlsEncryptionCredentials(mContext, certificate, privateKey);
-            }
-        }
-
-        private static Certificate NewCertificate(out AsymmetricKeyParameter privateKey)
-        {
-            var keys = new RsaKeyPairGenerator();
-            keys.Init(new KeyGenerationParameters(new SecureRandom(), 2048));
-            AsymmetricCipherKeyPair pair = keys.GenerateKeyPair();
-            var generator = new X509V3CertificateGenerator();
-            var name = new X509Name("CN=game-api.example");
-            generator.SetSerialNumber(BigInteger.One);
-            generator.SetIssuerDN(name);
-            generator.SetSubjectDN(name);
-            generator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
-            generator.SetNotAfter(DateTime.UtcNow.AddDays(1));
-            generator.SetPublicKey(pair.Public);
-            var certificate = generator.Generate(new Asn1SignatureFactory("SHA256WITHRSA", pair.Private));
-            privateKey = pair.Private;
-            return new Certificate(new[] { X509CertificateStructure.GetInstance(certificate.GetEncoded()) });
-        }
-
         private static TcpServerConnection<ServerToClientMessage, ClientToServerMessage> Connect(int port, int maxFrameIn, TlsAuthentication pin, string protocol)
         {
             return new TcpServerConnection<ServerToClientMessage, ClientToServerMessage>(false, "127.0.0.1", port,
@@ -107,41 +60,6 @@ namespace Security.Tests
             var frame = new byte[length + 4];
             Array.Copy(buffer, frame, frame.Length);
             return frame;
-        }
-
-        [Fact]
-        public void TheServerKeyPinRefusesAnyOtherKeyDuringTheTlsHandshake()
-        {
-            AsymmetricKeyParameter privateKey;
-            Certificate certificate = NewCertificate(out privateKey);
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var server = new Thread(() =>
-            {
-                using (TcpClient client = listener.AcceptTcpClient())
-                {
-                    try
-                    {
-                        new TlsServerProtocol(client.GetStream(), new SecureRandom()).Accept(new KeyServer(certificate, privateKey));
-                    }
-                    catch (Exception)
-                    {
-                        // The client ends the handshake with an alert.
-                    }
-                }
-            });
-            server.Start();
-
-            var connection = Connect(((IPEndPoint)listener.LocalEndpoint).Port, 65536, new TlsCertificateValidator(), "v47a");
-            WaitClosed(connection);
-            server.Join();
-            listener.Stop();
-
-            Assert.Equal(TcpServerConnectionState.TlsNegotiation, connection.State);
-            var alert = Assert.IsType<TlsFatalAlert>(connection.Error);
-            Assert.Equal(90, alert.AlertDescription);
-            // An empty chain is refused the same way.
-            Assert.Throws<TlsFatalAlert>(() => new TlsCertificateValidator().NotifyServerCertificate(new Certificate(new X509CertificateStructure[0])));
         }
 
         [Fact]
