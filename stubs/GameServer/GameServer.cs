@@ -1,8 +1,8 @@
 // Stand-in of the game server (main service and chat service) for the client's KUF /
 // TcpServerConnection: one loopback port, the protocol line "v47a" (main) or "chat/v10c" (chat)
 // answered "ok", then frames of a 4-byte little-endian length and the game's binary JSON (GTF out,
-// HTF in), each message named by its Frame. Accounts, progress documents and chat members are
-// kept in memory only. With --tls the socket is wrapped in a TLS server with a key made at start;
+// HTF in), each message named by its Frame. Accounts, progress documents, alliances and chat
+// members are kept in memory only. With --tls the socket is wrapped in a TLS server with a key made at start;
 // the client's key pin refuses it.
 using System;
 using System.Collections.Generic;
@@ -13,6 +13,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using A;
+using GameLogic.Alliance;
 using Networking.Main;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
@@ -37,6 +38,14 @@ namespace GameServer
             public HNF Progress;
             public int Version;
             public int BaseHash;
+            public Alliance Alliance;
+            public AllianceRank Rank;
+        }
+
+        private sealed class Alliance
+        {
+            public YPF Data;
+            public readonly List<Account> Members = new List<Account>();
         }
 
         private sealed class Client
@@ -78,6 +87,8 @@ namespace GameServer
         private readonly TcpListener _listener;
         private readonly Dictionary<string, Account> _accounts = new Dictionary<string, Account>();
         private readonly List<Client> _clients = new List<Client>();
+        private readonly Dictionary<int, Alliance> _alliances = new Dictionary<int, Alliance>();
+        private int _lastAllianceId;
         private readonly Random _random = new Random();
         private Certificate _certificate;
         private AsymmetricKeyParameter _privateKey;
@@ -330,6 +341,10 @@ namespace GameServer
                 client.Account = account;
                 // The config is sent again only when the client holds another one.
                 Send(client, new LoginResponse(Now, account.PlayerId, _config != null && _config.ConfigId != login.ConfigId ? _config : null));
+                if (account.Alliance != null)
+                {
+                    Send(client, new UpdateAllianceDataNotification(View(account.Alliance, account)));
+                }
                 return;
             }
             if (client.Account == null)
@@ -361,7 +376,199 @@ namespace GameServer
             {
                 return;
             }
+            var leaderboard = message as GetLeaderboardRequest;
+            if (leaderboard != null)
+            {
+                // No friends are kept: a friends board holds the player alone.
+                var ranked = new List<Account>(leaderboard.FriendsOnly ? new[] { player } : _accounts.Values);
+                ranked.Sort((a, b) => Trophies(b).CompareTo(Trophies(a)));
+                var top = new List<SPF>();
+                for (int i = 0; i < ranked.Count && i < 100; i++)
+                {
+                    top.Add(Member(ranked[i]));
+                }
+                Send(client, new LeaderboardResponse(top, ranked.IndexOf(player) + 1, leaderboard.FriendsOnly));
+                return;
+            }
+            if (HandleAlliance(client, player, message))
+            {
+                return;
+            }
             Send(client, new ErrorResponse("Unsupported", message));
+        }
+
+        // A player who has not played PvP yet holds -1 trophies, which counts as none.
+        private static int Trophies(Account account)
+        {
+            return Math.Max(0, account.Progress.Trophies);
+        }
+
+        private static SPF Member(Account account)
+        {
+            return new SPF
+            {
+                Id = account.PlayerId, Name = account.Progress.ProfileState.Name, AvatarId = account.Progress.ProfileState.AvatarId,
+                XpLevel = account.Progress.DA.XpLevel, Trophies = account.Progress.Trophies, Rank = account.Rank
+            };
+        }
+
+        /// <summary>
+        /// The alliance as the given member sees it: with that member's rank and the count and
+        /// trophies of its members now.
+        /// </summary>
+        private static YPF View(Alliance alliance, Account viewer)
+        {
+            YPF view = alliance.Data.I();
+            view.MembersCount = alliance.Members.Count;
+            view.Trophies = 0;
+            foreach (Account member in alliance.Members)
+            {
+                view.Trophies += Trophies(member);
+            }
+            view.Rank = viewer != null && viewer.Alliance == alliance ? viewer.Rank : AllianceRank.Member;
+            return view;
+        }
+
+        private List<YPF> Alliances(Func<Alliance, bool> filter, Account viewer)
+        {
+            var list = new List<YPF>();
+            foreach (Alliance alliance in _alliances.Values)
+            {
+                if (filter(alliance))
+                {
+                    list.Add(View(alliance, viewer));
+                }
+            }
+            list.Sort((a, b) => b.Trophies.CompareTo(a.Trophies));
+            return list;
+        }
+
+        /// <summary>
+        /// Tells the other members of a join or leave as an alliance event, with the alliance as
+        /// each of them sees it now.
+        /// </summary>
+        private void Notify(Alliance alliance, Account source, string type)
+        {
+            var events = new List<UPF> { new UPF(Now, type, Member(source)) };
+            foreach (Client other in _clients.ToArray())
+            {
+                if (!other.Chat && other.Account != null && other.Account != source && other.Account.Alliance == alliance)
+                {
+                    try
+                    {
+                        Send(other, new UpdateAllianceEventsNotification(events));
+                        Send(other, new UpdateAllianceDataNotification(View(alliance, other.Account)));
+                    }
+                    catch (IOException)
+                    {
+                    }
+                }
+            }
+        }
+
+        private bool HandleAlliance(Client client, Account player, ClientToServerMessage message)
+        {
+            if (message is GetRecommendedAlliancesRequest)
+            {
+                // Open alliances the player may join by trophies.
+                Send(client, new GetAlliancesResponse(Alliances(a => a != player.Alliance && a.Data.Type == AllianceType.Open && a.Data.TrophyRequirement <= Trophies(player), player)));
+                return true;
+            }
+            if (message is GetTopAlliancesRequest)
+            {
+                Send(client, new GetAlliancesResponse(Alliances(a => true, player)));
+                return true;
+            }
+            var search = message as SearchAlliancesRequest;
+            if (search != null)
+            {
+                string text = search.SearchString ?? "";
+                Send(client, new GetAlliancesResponse(Alliances(a => a.Data.Name.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0, player)));
+                return true;
+            }
+            var members = message as GetAllianceMembersRequest;
+            if (members != null)
+            {
+                Alliance alliance;
+                var list = new List<SPF>();
+                if (_alliances.TryGetValue(members.AllianceId, out alliance))
+                {
+                    list = alliance.Members.ConvertAll(Member);
+                }
+                Send(client, new GetAllianceMembersResponse(members.AllianceId, list));
+                return true;
+            }
+            var create = message as CreateAllianceRequest;
+            var join = message as JoinAllianceRequest;
+            if ((create != null || join != null) && player.Alliance != null)
+            {
+                Send(client, new ErrorResponse(AcceptJoinAllianceRequest.AlreadyInAllianceError, message));
+                return true;
+            }
+            if (create != null)
+            {
+                var alliance = new Alliance
+                {
+                    Data = new YPF
+                    {
+                        Id = ++_lastAllianceId, Name = create.Name, Description = create.Description, SymbolId = create.SymbolId,
+                        LeaderName = player.Progress.ProfileState.Name, TrophyRequirement = create.RequiredTrophiesToJoin, Type = create.Type,
+                        CanAttackTitan = true
+                    }
+                };
+                _alliances.Add(alliance.Data.Id, alliance);
+                player.Alliance = alliance;
+                player.Rank = AllianceRank.Leader;
+                alliance.Members.Add(player);
+                Send(client, new CreateAllianceResponse(View(alliance, player)));
+                return true;
+            }
+            if (join != null)
+            {
+                Alliance alliance;
+                if (!_alliances.TryGetValue(join.AllianceId, out alliance))
+                {
+                    Send(client, new ErrorResponse("NoSuchAlliance", message));
+                    return true;
+                }
+                if (alliance.Data.Type != AllianceType.Open || alliance.Data.TrophyRequirement > Trophies(player))
+                {
+                    Send(client, new ErrorResponse("CannotJoin", message));
+                    return true;
+                }
+                player.Alliance = alliance;
+                player.Rank = AllianceRank.Member;
+                alliance.Members.Add(player);
+                Send(client, new UpdateAllianceResponse(View(alliance, player)));
+                Notify(alliance, player, "join");
+                return true;
+            }
+            if (message is LeaveAllianceRequest)
+            {
+                Alliance alliance = player.Alliance;
+                if (alliance == null)
+                {
+                    Send(client, new ErrorResponse("NotInAlliance", message));
+                    return true;
+                }
+                alliance.Members.Remove(player);
+                player.Alliance = null;
+                player.Rank = AllianceRank.Member;
+                if (alliance.Members.Count == 0)
+                {
+                    _alliances.Remove(alliance.Data.Id);
+                }
+                else if (alliance.Members.TrueForAll(m => m.Rank != AllianceRank.Leader))
+                {
+                    // A leader who leaves hands the alliance to the member who joined first.
+                    alliance.Members[0].Rank = AllianceRank.Leader;
+                    alliance.Data.LeaderName = alliance.Members[0].Progress.ProfileState.Name;
+                }
+                Send(client, new UpdateAllianceDataNotification(null));
+                Notify(alliance, player, "leave");
+                return true;
+            }
+            return false;
         }
 
         /// <summary>
@@ -449,10 +656,10 @@ namespace GameServer
             {
                 ProfileState profile = client.Account.Progress.ProfileState;
                 var line = new ChatMessages.ServerChatRequest(Now, profile.Name, client.Account.PlayerId, profile.AvatarId, chat.Text, 0, false);
-                // No alliances are kept: an alliance line reaches its sender only.
+                // An alliance line reaches the members of the sender's alliance only.
                 foreach (Client other in _clients.ToArray())
                 {
-                    if (other.Chat && other.Account != null && (!chat.IsAlliance || other == client))
+                    if (other.Chat && other.Account != null && (!chat.IsAlliance || (other.Account.Alliance != null && other.Account.Alliance == client.Account.Alliance)))
                     {
                         try
                         {

@@ -1,13 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
 using A;
 using GameLogic.Alliance;
+using Host;
+using Networking.Main;
+using Support;
+using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Security.Tests
 {
-    // WPF holds the alliance rank rules the alliance service checks before promoting, demoting and
-    // editing.
+    // The alliance service TQA over the client's own link to the game server stand-in, and WPF, the
+    // alliance rank rules the service checks before promoting, demoting and editing.
     public class AllianceTests
     {
+        private static readonly FieldInfo Pin = typeof(KUF).GetField("_tlsAuthentication", BindingFlags.Static | BindingFlags.NonPublic);
+        private static readonly object Pinned = Pin.GetValue(null);
+
+        internal static void RunUntil(Func<bool> done)
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(20);
+            while (!done())
+            {
+                Assert.True(DateTime.UtcNow < end, "timed out");
+                HostLoop.RunFrame(1f / 30f);
+                Thread.Sleep(10);
+            }
+        }
+
+        // The client logs in with a new account of the stand-in on this machine, without the pin,
+        // which refuses the stand-in's key.
+        internal static KUF LogIn(GameServer.Server server)
+        {
+            NXF account = GameServerTests.AskTree(GameServerTests.Connect(server), GameServerTests.Registration());
+            ScreenStackTests.LogIn(GameServerTests.Config());
+            KUF connection = Object.FindObjectOfType<KUF>();
+            Pin.SetValue(null, null);
+            typeof(KUF).GetMethod("SaveCredentials", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(connection,
+                new object[] { account.WF("deviceId").HA, account.WF("authToken").HA, account.WF("publicId").HA });
+            typeof(KUF).GetField("_mainServerUrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(connection, "empires://127.0.0.1:" + server.Port + "/");
+            RunUntil(() => connection.FEJ);
+            return connection;
+        }
+
+        internal static void LogOut()
+        {
+            Pin.SetValue(null, Pinned);
+            ScreenStackTests.Forget();
+            HostLoop.Reset();
+        }
+
+        // Logged in, the player finds an open alliance another player founded, joins it, is refused
+        // a second join, and leaves; the current alliance follows the server's answers.
+        [Fact]
+        public void APlayerJoinsAnOpenAllianceAndLeavesIt()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                server.Start();
+                try
+                {
+                    var founder = GameServerTests.Connect(server);
+                    GameServerTests.AskTree(founder, GameServerTests.Registration());
+                    GameServerTests.Ask<CreateAllianceResponse>(founder, new CreateAllianceRequest { Name = "Wolves", Description = "", SymbolId = "wolf" });
+                    LogIn(server);
+
+                    TQA alliances = Object.FindObjectOfType<TQA>();
+                    List<YPF> recommended = null;
+                    alliances.KPF(list => recommended = list);
+                    RunUntil(() => recommended != null);
+                    YPF wolves = Assert.Single(recommended);
+                    Assert.False(alliances.JZF);
+
+                    YPF joined = null;
+                    alliances.EPF(wolves, alliance => joined = alliance, error => Assert.Fail(error));
+                    RunUntil(() => joined != null);
+                    Assert.Same(joined, alliances.CurrentAlliance);
+                    Assert.Equal(wolves.Id, joined.Id);
+                    Assert.Equal(AllianceRank.Member, joined.Rank);
+                    Assert.Equal(2, joined.MembersCount);
+                    // The change refetched the members.
+                    List<SPF> members = null;
+                    alliances.UZF(list => members = list);
+                    RunUntil(() => members != null);
+                    Assert.Equal(2, members.Count);
+
+                    string refused = null;
+                    alliances.EPF(wolves, alliance => Assert.Fail("joined twice"), error => refused = error);
+                    RunUntil(() => refused != null);
+                    Assert.Equal(AcceptJoinAllianceRequest.AlreadyInAllianceError, refused);
+                    Assert.Same(joined, alliances.CurrentAlliance);
+
+                    bool? changed = null;
+                    alliances.MN += change => changed = change;
+                    alliances.YPF();
+                    RunUntil(() => changed != null);
+                    Assert.True(changed.Value);
+                    Assert.False(alliances.JZF);
+                    founder.Close();
+                }
+                finally
+                {
+                    LogOut();
+                }
+            }
+        }
+
         [Fact]
         public void RanksStepUpAndDownWithinTheLadder()
         {

@@ -58,20 +58,20 @@ namespace Security.Tests
         // The answers are kept as the game's JSON tree and mapped to messages by the test: the
         // config above lacks sections the mapper requires, so a registration answer is read as
         // the tree.
-        private static TcpServerConnection<NXF, ClientToServerMessage> Connect(GameServer.Server server, TlsAuthentication pin = null)
+        internal static TcpServerConnection<NXF, ClientToServerMessage> Connect(GameServer.Server server, TlsAuthentication pin = null)
         {
             return new TcpServerConnection<NXF, ClientToServerMessage>(false, "127.0.0.1", server.Port,
                 new UTF<ClientToServerMessage>(new GTF()), new WTF(), 65536, 131072, pin,
                 new DebugProtocolCheckBinding(GameServer.Server.MainProtocol));
         }
 
-        private static T Ask<T>(TcpServerConnection<NXF, ClientToServerMessage> connection, ClientToServerMessage request)
+        internal static T Ask<T>(TcpServerConnection<NXF, ClientToServerMessage> connection, ClientToServerMessage request)
             where T : ServerToClientMessage
         {
             return Assert.IsType<T>(JOF.UA<ServerToClientMessage>(AskTree(connection, request)));
         }
 
-        private static NXF AskTree(TcpServerConnection<NXF, ClientToServerMessage> connection, ClientToServerMessage request)
+        internal static NXF AskTree(TcpServerConnection<NXF, ClientToServerMessage> connection, ClientToServerMessage request)
         {
             connection.Send(request, true);
             DateTime end = DateTime.UtcNow.AddSeconds(20);
@@ -88,7 +88,7 @@ namespace Security.Tests
             }
         }
 
-        private static RegistrationRequest Registration()
+        internal static RegistrationRequest Registration()
         {
             return new RegistrationRequest("en", null, false, "vendor-1", "test", "test", "1.5.2", "378", null);
         }
