@@ -655,11 +655,12 @@ namespace GameServer
             if (chat != null)
             {
                 ProfileState profile = client.Account.Progress.ProfileState;
-                var line = new ChatMessages.ServerChatRequest(Now, profile.Name, client.Account.PlayerId, profile.AvatarId, chat.Text, 0, false);
+                Alliance alliance = chat.IsAlliance ? client.Account.Alliance : null;
+                var line = new ChatMessages.ServerChatRequest(Now, profile.Name, client.Account.PlayerId, profile.AvatarId, chat.Text, alliance != null ? alliance.Data.Id : 0, false);
                 // An alliance line reaches the members of the sender's alliance only.
                 foreach (Client other in _clients.ToArray())
                 {
-                    if (other.Chat && other.Account != null && (!chat.IsAlliance || (other.Account.Alliance != null && other.Account.Alliance == client.Account.Alliance)))
+                    if (other.Chat && other.Account != null && (!chat.IsAlliance || (alliance != null && other.Account.Alliance == alliance)))
                     {
                         try
                         {

@@ -36,7 +36,10 @@ namespace Security.Tests
         internal static KUF LogIn(GameServer.Server server)
         {
             NXF account = GameServerTests.AskTree(GameServerTests.Connect(server), GameServerTests.Registration());
-            ScreenStackTests.LogIn(GameServerTests.Config());
+            // The client's config points its chat service at the stand-in too.
+            DDF config = GameServerTests.Config();
+            config.Config.ChatServer.Port = server.Port;
+            ScreenStackTests.LogIn(config);
             KUF connection = Object.FindObjectOfType<KUF>();
             Pin.SetValue(null, null);
             typeof(KUF).GetMethod("SaveCredentials", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(connection,
@@ -101,6 +104,51 @@ namespace Security.Tests
                     Assert.True(changed.Value);
                     Assert.False(alliances.JZF);
                     founder.Close();
+                }
+                finally
+                {
+                    LogOut();
+                }
+            }
+        }
+
+        // A player who founds an alliance reads in its chat channel that another player joined,
+        // and its own alliance line; a global line goes to the global channel.
+        [Fact]
+        public void TheAllianceChatCarriesTheMembersEventsAndLines()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                server.Start();
+                try
+                {
+                    KUF connection = LogIn(server);
+                    RunUntil(() => connection.NJJ);
+                    TQA alliances = Object.FindObjectOfType<TQA>();
+                    YPF founded = null;
+                    alliances.JPF("Wolves", "", "wolf", 0, AllianceType.Open, alliance => founded = alliance, error => Assert.Fail(error));
+                    RunUntil(() => founded != null);
+                    Assert.Equal(AllianceRank.Leader, founded.Rank);
+
+                    var other = GameServerTests.Connect(server);
+                    GameServerTests.AskTree(other, GameServerTests.Registration());
+                    GameServerTests.Ask<UpdateAllianceResponse>(other, new JoinAllianceRequest { AllianceId = founded.Id });
+                    UFF chat = Object.FindObjectOfType<UFF>();
+                    RunUntil(() => chat.QYA.Count == 1);
+                    Assert.Equal(ChatMessageType.System, chat.QYA[0].Z);
+                    Assert.Equal("alliance.chat.join", chat.QYA[0].EA.I);
+                    // The event told of the join, and the alliance data of the new count.
+                    RunUntil(() => alliances.CurrentAlliance.MembersCount == 2);
+
+                    chat.YOI("hello");
+                    RunUntil(() => chat.QYA.Count == 2);
+                    Assert.Equal(ChatMessageType.User, chat.QYA[1].Z);
+                    Assert.Equal(connection.PlayerId, chat.QYA[1].AA);
+                    chat.GOI("hi");
+                    RunUntil(() => chat.LYA.Count == 1);
+                    Assert.Equal(ChatChannel.Global, chat.LYA[0].I);
+                    Assert.Equal(2, chat.QYA.Count);
+                    other.Close();
                 }
                 finally
                 {
