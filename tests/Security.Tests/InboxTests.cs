@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using A;
+using GameLogic;
 using GameLogic.Inbox;
+using GameLogic.Shop;
 using Xunit;
 
 namespace Security.Tests
@@ -26,6 +29,25 @@ namespace Security.Tests
             inbox.JA(new OFI { MailId = "m2" });
             Assert.Single(inbox.KA());
             Assert.Equal(0, inbox.Z);
+        }
+
+        // A gift mail arrives as a pending operation; applying it gives its gifts once, and the flag
+        // saved with the state keeps a reloaded state from giving them again.
+        [Fact]
+        public void AGiftMailGivesItsGiftsOnce()
+        {
+            XNF config = GameServerTests.Config().Config.Logic;
+            var game = new HNF(config, 1000L, UUF.FA(1));
+            int gems = game.Gems;
+            new IncomingMailOperation("p1", new RFI("gift", 1000L, "Gift", "Body", new List<XCI> { new XCI { Type = EntityType.Gem, Amount = 50 } })).Z(game);
+            Assert.Equal(OperationResult.Ok, game.EI(new UFI { MailId = "gift" }));
+            Assert.Equal(gems + 50, game.Gems);
+
+            HNF loaded = JOF.UA<HNF>(new NXF(JOF.DA(game, null).BF(false), -2, false, false));
+            loaded.GI(config, false);
+            Assert.True(Assert.Single(loaded.YF.KA()).Applied);
+            Assert.Throws<CNF>(() => loaded.EI(new UFI { MailId = "gift" }));
+            Assert.Equal(gems + 50, loaded.Gems);
         }
     }
 }
