@@ -226,8 +226,26 @@ namespace Host
             typeof(ClientConfiguration).GetField("IA", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(configuration, new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "LogicTranslations.json"))));
 
-            // The HUD starts hidden: it shows itself when given a layout mode.
-            scene.GetComponentInChildren<HZA>(true).gameObject.SetActive(false);
+            // The HUD starts hidden: it shows itself when given a layout mode, which the Base
+            // screen gives.
+            HZA hud = scene.GetComponentInChildren<HZA>(true);
+            hud.gameObject.SetActive(false);
+            scene.GetComponentInChildren<WNA>(true).SW = HZA.LayoutMode.Base;
+            // Its event countdown and Facebook button each sit in a holder, which it shows and hides.
+            foreach (string name in new[] { "LKA", "QKA" })
+            {
+                Field<Component>(hud, name).transform.SetParent(Part(hud.gameObject, name + "Holder").transform, false);
+            }
+
+            // The HUD's wanted-missions panel holds a tab for each wanted mission goal it shows:
+            // titans, PvP enemies and PvE enemies.
+            ZYA wanted = Field<ZYA>(hud, "NM");
+            foreach (string goal in new[] { "KillTitans", "KillPvpEnemies", "KillPveEnemies" })
+            {
+                QYA tab = Part(wanted.gameObject, goal).AddComponent<QYA>();
+                Wire(tab, 0, new HashSet<Type> { typeof(QYA) }, services, registry, pending, scene);
+                Field<List<QYA>>(wanted, "Header").Add(tab);
+            }
 
             // The Base screen's map scrolls by the scroller DCF on its view, and a building's hex
             // button is drawn, and hit, by the mesh image CHA; its level shows in a canvas group.
@@ -283,6 +301,15 @@ namespace Host
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized;
+                    // A serialized list is never null in a loaded scene: an empty one at least.
+                    if (serialized && field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>) &&
+                        !field.IsDefined(typeof(SXF), false) && field.GetValue(target) == null)
+                    {
+                        field.SetValue(target, Activator.CreateInstance(field.FieldType));
+                        continue;
+                    }
+
                     // A tap button (the abstract XHA) is the program's button CGA.
                     Type fieldType = field.FieldType == typeof(XHA) ? typeof(CGA) : field.FieldType;
                     bool asset = typeof(ScriptableObject).IsAssignableFrom(fieldType);
@@ -301,8 +328,7 @@ namespace Host
                         continue;
                     }
 
-                    bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
-                    if (!serialized || field.IsNotSerialized || depth >= Depth || path.Contains(fieldType) ||
+                    if (!serialized || depth >= Depth || path.Contains(fieldType) ||
                         (Object)field.GetValue(target) != null)
                     {
                         continue;

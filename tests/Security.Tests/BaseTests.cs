@@ -4,6 +4,7 @@ using GameLogic;
 using GameLogic.Base;
 using GameLogic.Battle;
 using GameLogic.Characters;
+using GameLogic.Missions;
 using Support;
 using Xunit;
 
@@ -213,6 +214,11 @@ namespace Security.Tests
                 Facebook = new JNF(),
                 Chat = new XNF.ChatSettings()
             };
+            // One wanted mission for each goal the HUD's wanted panel shows.
+            foreach (MissionGoal goal in new[] { MissionGoal.KillTitans, MissionGoal.KillPvpEnemies, MissionGoal.KillPveEnemies })
+            {
+                config.Missions.WantedMissions.Add(goal.ToString(), new YJI { Mission = new MissionDefinition { Id = goal.ToString(), Icon = "", Goal = goal, GoalAmount = 10 } });
+            }
             config.HeroAscension.Initialize(config);
             map.KA(config);
             return config;

@@ -159,10 +159,10 @@ namespace Security.Tests
             }
             // The base as one section, open from the start.
             art.AA["base"] = new DSA.BaseSectionData { Id = "base", FogPoints = new List<Vector3>(), ExtrudedFogPoints = new List<Vector3>() };
-            // The avatar art the HUD shows the player with.
+            // The avatar art the HUD shows the player with (a new player's profile_icon_02).
             ITA avatars = ScriptableObject.CreateInstance<ITA>();
             avatars.I = new ITA.AvatarIdToClientData();
-            avatars.I["avatar"] = new ITA.AvatarClientData("avatar") { Image = new Sprite() };
+            avatars.I["profile_icon_02"] = new ITA.AvatarClientData("profile_icon_02") { Image = new Sprite() };
             HostLoop.RegisterResource("Configuration/ProfileConfig", avatars);
             // A player past the onboarding, whose tutorial would otherwise take the screens.
             var progress = new HNF(config.Config.Logic, 1000L, UUF.FA(1));
@@ -183,9 +183,8 @@ namespace Security.Tests
             PlayerPrefs.Save();
         }
 
-        // Logged in, the HUD wires its buttons when it shows, and a tap on its quests button opens
-        // the quests screen FEF. The HUD's XHA buttons (an abstract type the scene cannot make) are
-        // filled here.
+        // Logged in, the switch to the Base screen shows the HUD, which wires its buttons when it
+        // shows, and a tap on its quests button opens the quests screen FEF.
         [Fact]
         public void AfterRegistrationTheHudQuestsButtonOpensTheQuestsScreen()
         {
@@ -194,14 +193,7 @@ namespace Security.Tests
                 UXA screens = LogIn(GameServerTests.Config());
 
                 HZA hud = screens.MHF;
-                foreach (string name in new[] { "IKA", "RKA", "UKA", "ZKA" })
-                {
-                    var button = new GameObject(name);
-                    button.AddComponent<RectTransform>();
-                    button.transform.SetParent(hud.transform, false);
-                    typeof(HZA).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(hud, button.AddComponent<CGA>());
-                }
-                hud.gameObject.SetActive(true);
+                Assert.True(hud.gameObject.activeSelf);
 
                 var quests = (CGA)typeof(HZA).GetField("CKA", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(hud);
                 quests.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
