@@ -80,6 +80,51 @@ namespace Host
             Part(Part(iconButton, "Indicator"), "IndicatorLabel").AddComponent<TDF>();
             HostLoop.RegisterResource(iconButton.name, iconButton);
 
+            var selector = Part(templates, "TextArrowSelectorTemplate");
+            Part(Part(selector, "Value"), "Text").AddComponent<AYA>();
+            Part(selector, "DecreaseButton").AddComponent<CGA>();
+            Part(selector, "IncreaseButton").AddComponent<CGA>();
+            HostLoop.RegisterResource(selector.name, selector);
+
+            var input = Part(templates, "InputFieldTemplate");
+            GameObject inputText = Part(Part(Part(input, "Mask"), "Resizer"), "Text");
+            inputText.AddComponent<AYA>();
+            inputText.AddComponent<GQF>();
+            Part(input, "PlaceholderText").AddComponent<AYA>();
+            Part(input, "CharacterLimit").AddComponent<AYA>();
+            Part(input, "Button").AddComponent<CGA>();
+            UnityEngine.UI.InputField field = Part(input, "InputField").AddComponent<UnityEngine.UI.InputField>();
+            field.placeholder = Part(field.gameObject, "Placeholder").AddComponent<UnityEngine.UI.Text>();
+            field.textComponent = Part(field.gameObject, "Text").AddComponent<UnityEngine.UI.Text>();
+            HostLoop.RegisterResource(input.name, input);
+
+            var count = Part(templates, "ResourceCountTemplate");
+            Part(count, "Image").AddComponent<UnityEngine.UI.Image>();
+            Part(count, "Count").AddComponent<AYA>();
+            HostLoop.RegisterResource(count.name, count);
+
+            var activity = Part(templates, "ActivityLayoutTemplate");
+            GameObject titleBar = Part(activity, "TitleBar");
+            Part(titleBar, "Title").AddComponent<TDF>();
+            foreach (string name in new[] { "TitleBar", "DecorationGlow", "GreyLineAbove", "GreyLineUnder" })
+            {
+                Part(titleBar, name);
+            }
+            Part(titleBar, "CloseButton").AddComponent<BGA>();
+            Part(titleBar, "BackButton").AddComponent<BGA>();
+            foreach (string name in new[] { "StoneTextureBottom", "StoneTextureTop", "MaskedContents", "Contents" })
+            {
+                Part(activity, name);
+            }
+            Part(activity, "Background").AddComponent<BHA>();
+            GameObject resources = Part(activity, "Resources");
+            foreach (string name in new[] { "Left", "Middle", "Right" })
+            {
+                Part(resources, name);
+            }
+            Part(resources, "ShopButton").AddComponent<BGA>();
+            HostLoop.RegisterResource(activity.name, activity);
+
             var fonts = Part(templates, "FontManager");
             fonts.tag = "FontManager";
             YDF fontManager = fonts.AddComponent<YDF>();
@@ -269,6 +314,45 @@ namespace Host
             foreach (string name in new[] { "_blackMaterial", "_gaussMaterial" })
             {
                 typeof(XNA).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Field<XNA>(map, "JA"), new Material((Shader)null));
+            }
+
+            // The alliance view's parts that act when shown sit in their panel: the join/create
+            // tab bar (KA) in the panel without an alliance (AA); the chat preview (ZA), the titan
+            // panel (GF) and the members/titans/browse tab bar (WF) in the alliance's (FA). The
+            // chat preview is a button too; the titan panel's titan card and countdown are wired
+            // below the depth followed above. Each tab bar holds a tab button (an image) for each
+            // of its tabs.
+            IDA alliance = scene.GetComponentInChildren<IDA>(true);
+            foreach (var part in new[] { ("KA", "AA"), ("ZA", "FA"), ("GF", "FA"), ("WF", "FA") })
+            {
+                Field<Component>(alliance, part.Item1).transform.SetParent(Field<LRA>(alliance, part.Item2).transform, false);
+            }
+            TDA titans = Field<TDA>(alliance, "GF");
+            foreach (Component part in new Component[] { Field<TZA>(alliance, "ZA").gameObject.AddComponent<CGA>(), Field<ADA>(titans, "AA"), Field<DSF>(titans, "FA") })
+            {
+                Wire(part, 0, new HashSet<Type> { part.GetType() }, services, registry, pending, scene);
+            }
+            foreach (var bar in new[] { ("KA", 2), ("WF", 3) })
+            {
+                LYF tabs = Field<LYF>(alliance, bar.Item1);
+                var buttons = new OYF[bar.Item2];
+                for (int i = 0; i < buttons.Length; i++)
+                {
+                    GameObject button = Part(tabs.gameObject, "Tab" + i);
+                    button.AddComponent<UnityEngine.UI.Image>();
+                    buttons[i] = button.AddComponent<OYF>();
+                    Wire(buttons[i], 0, new HashSet<Type> { typeof(OYF) }, services, registry, pending, scene);
+                }
+                typeof(LYF).GetField("I", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tabs, buttons);
+            }
+            // The row templates of its lists are a symbol (SA), an alliance card (LA) and, in its
+            // members list and in the alliance dialog's, a member row.
+            SDA inspect = Field<SDA>(scene.GetComponentInChildren<UXA>(true), "XO");
+            foreach (var row in new[] { (Field<RectTransform>(alliance, "SA"), typeof(MQA)), (Field<RectTransform>(alliance, "LA"), typeof(BQA)),
+                (Field<RectTransform>(Field<QQA>(alliance, "HF"), "XP"), typeof(XQA)), (Field<RectTransform>(Field<QQA>(inspect, "VZ"), "XP"), typeof(XQA)) })
+            {
+                Component template = row.Item1.gameObject.AddComponent(row.Item2);
+                Wire(template, 0, new HashSet<Type> { row.Item2 }, services, registry, pending, scene);
             }
 
             return scene;

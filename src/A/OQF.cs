@@ -60,8 +60,9 @@ namespace A
                 UA.Add(new XQF<T, V>(item.Key, item.Value));
             }
 
+            // Views are made by the first KF (the owner calls it each frame, or scrolls with ZA or
+            // DA), not here: the bind callbacks read the list from the field the owner keeps it in.
             Layout();
-            KF();
         }
 
         /// <summary>

@@ -380,8 +380,7 @@ namespace GameServer
             if (leaderboard != null)
             {
                 // No friends are kept: a friends board holds the player alone.
-                var ranked = new List<Account>(leaderboard.FriendsOnly ? new[] { player } : _accounts.Values);
-                ranked.Sort((a, b) => Trophies(b).CompareTo(Trophies(a)));
+                List<Account> ranked = leaderboard.FriendsOnly ? new List<Account> { player } : Ranking();
                 var top = new List<SPF>();
                 for (int i = 0; i < ranked.Count && i < 100; i++)
                 {
@@ -401,6 +400,34 @@ namespace GameServer
         private static int Trophies(Account account)
         {
             return Math.Max(0, account.Progress.Trophies);
+        }
+
+        /// <summary>
+        /// All players, most trophies first.
+        /// </summary>
+        private List<Account> Ranking()
+        {
+            var ranked = new List<Account>(_accounts.Values);
+            ranked.Sort((a, b) => Trophies(b).CompareTo(Trophies(a)));
+            return ranked;
+        }
+
+        /// <summary>
+        /// A player's profile as others see it: its place in the ranking, its alliance with its
+        /// rank there, and its defence team.
+        /// </summary>
+        private MNF Info(Account account)
+        {
+            HeroesState heroes = account.Progress.HeroesState;
+            Alliance alliance = account.Alliance;
+            return new MNF
+            {
+                Id = account.PlayerId, Name = account.Progress.ProfileState.Name, AvatarId = account.Progress.ProfileState.AvatarId,
+                XpLevel = account.Progress.DA.XpLevel, Trophies = account.Progress.Trophies, DefenseTeamPower = heroes.DefenseTeamPower,
+                RankingPosition = Ranking().IndexOf(account) + 1,
+                AllianceMembership = alliance != null ? new OPF(alliance.Data.Id, alliance.Data.Name, alliance.Data.SymbolId, account.Rank) : null,
+                Team = heroes.GetTeamDefinitions(heroes.DefenseTeamId)
+            };
         }
 
         private static SPF Member(Account account)
@@ -566,6 +593,20 @@ namespace GameServer
                 }
                 Send(client, new UpdateAllianceDataNotification(null));
                 Notify(alliance, player, "leave");
+                return true;
+            }
+            var info = message as GetPlayerInfoRequest;
+            if (info != null)
+            {
+                Account other = null;
+                foreach (Account account in _accounts.Values)
+                {
+                    if (account.PlayerId == info.PlayerId)
+                    {
+                        other = account;
+                    }
+                }
+                Send(client, other != null ? (ServerToClientMessage)new GetPlayerInfoResponse(Info(other)) : new ErrorResponse("NoSuchPlayer", message));
                 return true;
             }
             return false;

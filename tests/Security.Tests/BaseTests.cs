@@ -205,7 +205,7 @@ namespace Security.Tests
                 PveEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 600 },
                 PvpEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 600 },
                 VideoAds = new TimedResourceConfig { ProductionSecondsPerUnit = 600 },
-                Alliance = new GPF { MaxAllianceEnergy = 10, AllianceEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 600 }, TitanLootTiers = new List<YCI>() },
+                Alliance = new GPF { MaxMembers = 50, MaxAllianceEnergy = 10, AllianceEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 600 }, TitanLootTiers = new List<YCI>() },
                 CharacterLevelUp = new AMF { AscensionsByRarity = new List<List<IMF>>(), TrainerXpByRarity = new List<int>() },
                 TroopLevelUp = new KKI { Rarities = new List<AKI> { new AKI { XpToNextLevel = new List<int>(), FoodPerSacrifice = new List<int>(), SacrificeXp = new List<int>() } } },
                 HeroAscension = new HeroAscensionConfig { Recipes = new List<HeroAscensionRecipe>() },
