@@ -355,6 +355,22 @@ namespace Host
                 Wire(template, 0, new HashSet<Type> { row.Item2 }, services, registry, pending, scene);
             }
 
+            // The inbox view's tab bar holds a tab button for its mails and one for its social
+            // links; its list's row template is a mail row.
+            var inbox = scene.GetComponentInChildren<UI.Elements.InboxMessages>(true);
+            LYF inboxTabs = Field<LYF>(inbox, "m_TabbedNavigationController");
+            var inboxButtons = new OYF[2];
+            for (int i = 0; i < inboxButtons.Length; i++)
+            {
+                GameObject button = Part(inboxTabs.gameObject, "Tab" + i);
+                button.AddComponent<UnityEngine.UI.Image>();
+                inboxButtons[i] = button.AddComponent<OYF>();
+                Wire(inboxButtons[i], 0, new HashSet<Type> { typeof(OYF) }, services, registry, pending, scene);
+            }
+            typeof(LYF).GetField("I", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(inboxTabs, inboxButtons);
+            var mailRow = Field<RectTransform>(inbox, "m_RowClassName").gameObject.AddComponent<GameLogic.Inbox.InboxMessageCell>();
+            Wire(mailRow, 0, new HashSet<Type> { mailRow.GetType() }, services, registry, pending, scene);
+
             return scene;
         }
 
