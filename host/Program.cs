@@ -334,16 +334,7 @@ namespace Host
             }
             foreach (var bar in new[] { ("KA", 2), ("WF", 3) })
             {
-                LYF tabs = Field<LYF>(alliance, bar.Item1);
-                var buttons = new OYF[bar.Item2];
-                for (int i = 0; i < buttons.Length; i++)
-                {
-                    GameObject button = Part(tabs.gameObject, "Tab" + i);
-                    button.AddComponent<UnityEngine.UI.Image>();
-                    buttons[i] = button.AddComponent<OYF>();
-                    Wire(buttons[i], 0, new HashSet<Type> { typeof(OYF) }, services, registry, pending, scene);
-                }
-                typeof(LYF).GetField("I", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tabs, buttons);
+                Tabs(Field<LYF>(alliance, bar.Item1), bar.Item2, services, registry, pending, scene);
             }
             // The row templates of its lists are a symbol (SA), an alliance card (LA) and, in its
             // members list and in the alliance dialog's, a member row.
@@ -358,20 +349,25 @@ namespace Host
             // The inbox view's tab bar holds a tab button for its mails and one for its social
             // links; its list's row template is a mail row.
             var inbox = scene.GetComponentInChildren<UI.Elements.InboxMessages>(true);
-            LYF inboxTabs = Field<LYF>(inbox, "m_TabbedNavigationController");
-            var inboxButtons = new OYF[2];
-            for (int i = 0; i < inboxButtons.Length; i++)
-            {
-                GameObject button = Part(inboxTabs.gameObject, "Tab" + i);
-                button.AddComponent<UnityEngine.UI.Image>();
-                inboxButtons[i] = button.AddComponent<OYF>();
-                Wire(inboxButtons[i], 0, new HashSet<Type> { typeof(OYF) }, services, registry, pending, scene);
-            }
-            typeof(LYF).GetField("I", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(inboxTabs, inboxButtons);
+            Tabs(Field<LYF>(inbox, "m_TabbedNavigationController"), 2, services, registry, pending, scene);
             var mailRow = Field<RectTransform>(inbox, "m_RowClassName").gameObject.AddComponent<GameLogic.Inbox.InboxMessageCell>();
             Wire(mailRow, 0, new HashSet<Type> { mailRow.GetType() }, services, registry, pending, scene);
 
             return scene;
+        }
+
+        // A tab bar holds a tab button (an image) for each of its tabs.
+        private static void Tabs(LYF bar, int count, Dictionary<Type, Component> services, ReferenceRegistry registry, Queue<Component> pending, GameObject scene)
+        {
+            var buttons = new OYF[count];
+            for (int i = 0; i < count; i++)
+            {
+                GameObject button = Part(bar.gameObject, "Tab" + i);
+                button.AddComponent<UnityEngine.UI.Image>();
+                buttons[i] = button.AddComponent<OYF>();
+                Wire(buttons[i], 0, new HashSet<Type> { typeof(OYF) }, services, registry, pending, scene);
+            }
+            typeof(LYF).GetField("I", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bar, buttons);
         }
 
         private static T Field<T>(object target, string name)
