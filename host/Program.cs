@@ -353,6 +353,37 @@ namespace Host
             var mailRow = Field<RectTransform>(inbox, "m_RowClassName").gameObject.AddComponent<GameLogic.Inbox.InboxMessageCell>();
             Wire(mailRow, 0, new HashSet<Type> { mailRow.GetType() }, services, registry, pending, scene);
 
+            // Titans: a titan's health bar is the program's bar CYA (on the alliance screen's
+            // titan card, in the titan info dialog and in the titan battle overview), whose fill
+            // holds its flash and its two trails; the top-damage panels hold three rows each.
+            UXA ui = scene.GetComponentInChildren<UXA>(true);
+            var titanInfo = Field<TitanInfoItem>(Field<VSF>(ui, "VW"), "IG");
+            foreach (var bar in new (object, string)[] { (Field<ADA>(titans, "AA"), "KA"), (titanInfo, "CA"), (Field<KWF>(Field<MSF>(ui, "BW"), "IG"), "_healthSlider") })
+            {
+                FieldInfo field = bar.Item1.GetType().GetField(bar.Item2, BindingFlags.Instance | BindingFlags.NonPublic);
+                var slider = (Component)field.GetValue(bar.Item1);
+                CYA health = Part(slider.transform.parent.gameObject, bar.Item2).AddComponent<CYA>();
+                GameObject fill = Part(Part(health.gameObject, "FillArea"), "Fill");
+                Part(fill, "Flash").AddComponent<UnityEngine.UI.Image>();
+                Part(fill, "IncreaseTrail");
+                Part(fill, "DecreaseTrail");
+                health.fillRect = fill.GetComponent<RectTransform>();
+                Object.DestroyImmediate(slider.gameObject);
+                field.SetValue(bar.Item1, health);
+            }
+            foreach (NDA top in new[] { Field<NDA>(Field<ADA>(titans, "AA"), "GA"), Field<NDA>(titanInfo, "XA") })
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    UDailyLeaderItem row = Part(top.gameObject, "Row" + i).AddComponent<UDailyLeaderItem>();
+                    Wire(row, 0, new HashSet<Type> { typeof(UDailyLeaderItem) }, services, registry, pending, scene);
+                    Field<List<UDailyLeaderItem>>(top, "items").Add(row);
+                }
+            }
+            // The hint overlay the titan info dialog shows on first view draws its mask with a
+            // blank material.
+            typeof(NWF).GetField("DDA", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scene.GetComponentInChildren<NWF>(true), new Material((Shader)null));
+
             return scene;
         }
 

@@ -13,12 +13,12 @@ namespace Security.Tests
     // with the client logged in to the game server stand-in.
     public class AllianceScreenTests
     {
-        private static T Field<T>(object target, string name)
+        internal static T Field<T>(object target, string name)
         {
             return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
         }
 
-        private static string Text(AYA label)
+        internal static string Text(AYA label)
         {
             TDF text = label.GetComponentInChildren<TDF>(true);
             return text != null ? text.SI : null;

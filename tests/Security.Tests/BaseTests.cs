@@ -171,6 +171,8 @@ namespace Security.Tests
                 battle.Heroes.Add(id, new WMF { Id = id, Element = ElementType.Red, ManaSpeed = ManaSpeedType.Fast, SpecialId = "" });
             }
             battle.Troops.Add("red_troop", new PMF { Id = "red_troop", Element = ElementType.Red, Rarity = 1, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
+            // The titan an alliance hunts.
+            battle.Enemies.Add("titan", new RMF { Id = "titan", Type = EnemyType.Titan, Element = ElementType.Red });
             battle.JA();
             var province = new YII
             {

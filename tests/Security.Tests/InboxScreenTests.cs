@@ -10,6 +10,7 @@ using UI.Elements;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static Security.Tests.AllianceScreenTests;
 using Object = UnityEngine.Object;
 
 namespace Security.Tests
@@ -18,17 +19,6 @@ namespace Security.Tests
     // logged in.
     public class InboxScreenTests
     {
-        private static T Field<T>(object target, string name)
-        {
-            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static string Text(AYA label)
-        {
-            TDF text = label.GetComponentInChildren<TDF>(true);
-            return text != null ? text.SI : null;
-        }
-
         private static void Tap(XHA button)
         {
             ((CGA)button).OnPointerClick(new PointerEventData(null));

@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.Reflection;
+using A;
+using GameLogic.Alliance;
+using Host;
+using Networking.Main;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using static Security.Tests.AllianceScreenTests;
+using Object = UnityEngine.Object;
+
+namespace Security.Tests
+{
+    // The titan info dialog VSF, opened as the program opens it, for the titan of the alliance the
+    // client founded on the game server stand-in.
+    public class TitanScreenTests
+    {
+        // A tap, then the two frames in which the buttons take no other tap.
+        private static void Tap(Button button)
+        {
+            button.OnPointerClick(new PointerEventData(null));
+            HostLoop.RunFrame(1f / 30f);
+            HostLoop.RunFrame(1f / 30f);
+        }
+
+        // The alliance data brings a titan the player has hit for 300 of its 1000 health; the
+        // alliance screen's titan card opens its info, which shows the health left and the player
+        // as the top damage dealer, named as the server's members list names them.
+        [Fact]
+        public void TheAllianceTitanCardOpensTheTitanInfoWithItsHealthAndTopPlayer()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                server.Start();
+                try
+                {
+                    KUF connection = AllianceTests.LogIn(server);
+                    // The art the client keeps for the alliance's symbol and the titan's model.
+                    XSA art = ScriptableObject.CreateInstance<XSA>();
+                    art.I = new XSA.SymbolIdToClientData();
+                    art.I["wolf"] = new XSA.SymbolClientData("wolf") { Image = new Sprite() };
+                    HostLoop.RegisterResource("Configuration/AllianceConfig", art);
+                    HostLoop.RegisterResource("Characters/titan", new GameObject("titan").AddComponent<RectTransform>());
+
+                    UXA screens = Object.FindObjectOfType<UXA>();
+                    screens.OSF();
+                    IDA view = Assert.IsType<BLA>(screens.ZHF).XMA.GetComponent<IDA>();
+
+                    TQA alliances = Object.FindObjectOfType<TQA>();
+                    YPF founded = null;
+                    alliances.JPF("Wolves", "", "wolf", 0, AllianceType.Open, alliance => founded = alliance, error => Assert.Fail(error));
+                    AllianceTests.RunUntil(() => founded != null);
+                    // The stand-in makes no titans: the alliance data with one comes through the
+                    // client's own handler of the server's notification.
+                    YPF hunting = founded.I();
+                    long now = Object.FindObjectOfType<ALA>().RXF.Time;
+                    hunting.TitanState = new GRI("t1", "titan", 1, 2, 0, 1000, 300, now + 3600, new List<YRI> { new YRI(connection.PlayerId, 300) }, 300, false);
+                    typeof(TQA).GetMethod("OnAllianceDataNotification", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(alliances, new object[] { new UpdateAllianceDataNotification(hunting) });
+
+                    Tap(Field<Button>(Field<LYF>(view, "WF").IA(TabType.AllianceTitans), "SF"));
+                    ADA card = Field<ADA>(Field<TDA>(view, "GF"), "AA");
+                    Tap(Field<Button>(Field<ZHA>(card, "CA"), "button"));
+                    TitanInfoItem info = Field<TitanInfoItem>(Assert.IsType<VSF>(screens.ZHF), "IG");
+                    Assert.Equal("700 / 1000", Text(Field<AYA>(info, "JA")));
+                    UDailyLeaderItem first = Field<List<UDailyLeaderItem>>(Field<NDA>(info, "XA"), "items")[0];
+                    AllianceTests.RunUntil(() => Text(Field<AYA>(first, "nameLabel")) == "1. Guest");
+                    Assert.Equal("300", Text(Field<AYA>(first, "damageLabel")));
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
+        }
+    }
+}
