@@ -384,6 +384,35 @@ namespace Host
             // blank material.
             typeof(NWF).GetField("DDA", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scene.GetComponentInChildren<NWF>(true), new Material((Shader)null));
 
+            // Raids: the food and iron labels of the raids view (EGF) and the loot and trophy
+            // labels of the raid opponent view (MHF) each sit in a button that shows the
+            // resource's tooltip.
+            EGF raids = scene.GetComponentInChildren<EGF>(true);
+            MHF opponent = scene.GetComponentInChildren<MHF>(true);
+            foreach (var label in new (Component, string)[] { (raids, "HA"), (raids, "GA"), (opponent, "SA"), (opponent, "WA"), (opponent, "TA") })
+            {
+                GameObject holder = Part(label.Item1.gameObject, label.Item2 + "Button");
+                Field<Component>(label.Item1, label.Item2).transform.SetParent(holder.transform, false);
+                Wire(holder.AddComponent<CGA>(), 0, new HashSet<Type> { typeof(CGA) }, services, registry, pending, scene);
+            }
+            // The opponent view's team picker (HGF) pages through the teams in a swipe view
+            // (EGA, below the depth followed above) and holds, for each of the player's three
+            // teams, a page, a selection marker and a group of hero slots. The groups are left
+            // without slots: a hero slot (AGA) is built from the hero portrait template, which
+            // is not made here.
+            HGF picker = Field<HGF>(opponent, "OA");
+            Wire(Field<EGA>(picker, "I"), 0, new HashSet<Type> { typeof(EGA) }, services, registry, pending, scene);
+            Type group = typeof(HGF).GetNestedType("HeroesOnlyTeam", BindingFlags.NonPublic);
+            for (int team = 0; team < 3; team++)
+            {
+                GameObject page = Part(picker.gameObject, "Team" + team);
+                Field<List<RectTransform>>(Field<EGA>(picker, "I"), "KA").Add(page.GetComponent<RectTransform>());
+                Field<List<GameObject>>(picker, "KA").Add(Part(page, "Selected"));
+                object heroes = Activator.CreateInstance(group);
+                group.GetField("Heroes").SetValue(heroes, new List<AGA>());
+                Field<System.Collections.IList>(picker, "Z").Add(heroes);
+            }
+
             return scene;
         }
 

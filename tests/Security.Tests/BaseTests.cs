@@ -163,7 +163,9 @@ namespace Security.Tests
                 WaveFormations = new IndexedDictionary<string, VBF>(),
                 HeroPowerBonusPerRarity = new List<int> { 0 },
                 FastMaxMana = 100,
-                Backgrounds = new List<string>(), PvpBackgroundId = "", TitanBackgroundId = "", PvpRerollCosts = new List<MDF>()
+                Backgrounds = new List<string>(), PvpBackgroundId = "", TitanBackgroundId = "",
+                // A raid opponent reroll costs 10 food at stronghold level 1.
+                PvpRerollCosts = new List<MDF> { new MDF { Food = 10 } }
             };
             // The five heroes a new game starts with.
             foreach (string id in new[] { "forest_woodsman", "nordic_warrior", "nomad_scout", "cultist_female_poisoner", "oriental_brawler" })

@@ -27,7 +27,7 @@ namespace Security.Tests
             return list;
         }
 
-        // A stronghold and a mine that costs 100 food to build.
+        // A stronghold, a mine that costs 100 food to build and a watchtower.
         internal static DDF Config()
         {
             var stronghold = new MPF
@@ -41,14 +41,20 @@ namespace Security.Tests
                 UpgradeTimes = Repeat(600, 1), UpgradeSkipCosts = Repeat(5, 1), BuildingsPerStrongholdLevel = Repeat(1, 1),
                 ProductionType = ResourceType.Iron, ProductionSpeeds = Repeat(3600, 1), ProductionCapacities = Repeat(1000, 1)
             };
+            var watchtower = new MPF
+            {
+                Id = "watchtower", SlotType = BuildingSlotType.Watchtower, MaxLevel = 1, UpgradeCosts = new List<MDF> { new MDF() },
+                UpgradeTimes = Repeat(60, 1), UpgradeSkipCosts = Repeat(0, 1), BuildingsPerStrongholdLevel = Repeat(1, 1)
+            };
             var baseConfig = new VPF
             {
                 InitialFoodAmount = 1000, InitialFoodStorageCapacity = 5000, InitialIronStorageCapacity = 400, InitialRecruitStorageCapacity = 100,
-                Buildings = new Dictionary<string, MPF> { { "stronghold", stronghold }, { "mine", mine } },
+                Buildings = new Dictionary<string, MPF> { { "stronghold", stronghold }, { "mine", mine }, { "watchtower", watchtower } },
                 Slots = new Dictionary<string, FZF>
                 {
                     { "stronghold", new FZF { Id = "stronghold", Type = BuildingSlotType.Stronghold } },
-                    { "a1", new FZF { Id = "a1", Type = BuildingSlotType.SmallA } }
+                    { "a1", new FZF { Id = "a1", Type = BuildingSlotType.SmallA } },
+                    { "watchtower", new FZF { Id = "watchtower", Type = BuildingSlotType.Watchtower } }
                 }
             };
             XNF logic = TestGame.Config(baseConfig, TestGame.Shop(new IndexedDictionary<string, OCI>()), 0);

@@ -147,11 +147,12 @@ namespace Security.Tests
         {
             UXA screens = Begin();
             KUF connection = Object.FindObjectOfType<KUF>();
-            // The base art the client keeps for each building and slot of the config.
+            // The base art the client keeps for each building (a sprite for its level) and slot of
+            // the config.
             DSA art = Resources.Load<DSA>("Configuration/BaseConfig");
             foreach (string id in config.Config.Logic.Base.Buildings.Keys)
             {
-                art.I[id] = new DSA.BuildingClientData { Id = id, LevelSprites = new List<Sprite>(), Decorations = new List<DSA.LSA>() };
+                art.I[id] = new DSA.BuildingClientData { Id = id, LevelSprites = new List<Sprite> { new Sprite() }, Decorations = new List<DSA.LSA>() };
             }
             foreach (string id in config.Config.Logic.Base.Slots.Keys)
             {
