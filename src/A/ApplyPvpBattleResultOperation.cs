@@ -28,10 +28,12 @@ namespace A
         public override PendingOperationType OperationType => PendingOperationType.ApplyPvpBattleResult;
 
         /// <summary>
-        /// Only a present result is recorded; the trophy count itself is not applied here.
+        /// The player's trophies become the count the server sent; only a present result is
+        /// recorded.
         /// </summary>
         public override void Z(HNF a)
         {
+            a.II(Trophies - a.Trophies);
             if (Result != null)
             {
                 a.XF.PA(Result);

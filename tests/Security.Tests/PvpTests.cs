@@ -1,12 +1,35 @@
+using System.Collections.Generic;
 using A;
+using GameLogic;
 using Xunit;
 
 namespace Security.Tests
 {
     // PvpState keeps the last 20 PvP results: new defenses are handed out once, and a lost defense
-    // can be revenged until it has been.
+    // can be revenged until it has been. A result the server sends sets the trophies and the loot.
     public class PvpTests
     {
+        // A won attack and then a lost defense arrive as pending operations of the server, applied
+        // by the game state: the trophies become the count each one carries, the loot is added,
+        // and both join the history, the defense as a new one.
+        [Fact]
+        public void PvpResultsFromTheServerSetTheTrophiesAndTheLoot()
+        {
+            XNF config = GameServerTests.Config().Config.Logic;
+            var game = new HNF(config, 1000L, UUF.FA(1));
+            // The stronghold is built after a minute; then the watchtower.
+            game.WI(1060L);
+            game.EI(new GZF { ConfigId = "watchtower", Slot = "watchtower" });
+            int food = game.Food;
+            var attack = new QEI("p1", 25, new DEI(1000L, new VNF("enemy", "enemy", "avatar", 3, 100, 50), 25, 30, 0, false, false));
+            var defense = new QEI("p2", 13, new DEI(1000L, new VNF("other", "other", "avatar", 3, 100, 50), -12, 0, 0, true, false));
+            Assert.Equal(OperationResult.Ok, game.EI(new ApplyPendingOperationsOperation { OperationIds = new List<string> { "p1", "p2" }, Operations = new List<ZNF> { attack, defense } }));
+            Assert.Equal(13, game.Trophies);
+            Assert.Equal(food + 30, game.Food);
+            Assert.Equal(2, game.QF.KA().Count);
+            Assert.Same(defense.Result, Assert.Single(game.QF.AA()).Value);
+        }
+
         private static DEI Defense(string attacker, int trophies)
         {
             return new DEI(1000, new VNF(attacker, attacker, "avatar", 3, 100, 50), trophies, 0, 0, true, false);
