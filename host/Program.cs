@@ -413,6 +413,14 @@ namespace Host
                 Field<System.Collections.IList>(picker, "Z").Add(heroes);
             }
 
+            // The dialog frame PXA is its own view: the root of a dialog's content and the row of
+            // its buttons show with it.
+            PXA frame = Field<PXA>(scene.GetComponentInChildren<UXA>(true), "VU");
+            foreach (string name in new[] { "contentRoot", "buttonRow" })
+            {
+                Field<RectTransform>(frame, name).gameObject.SetActive(true);
+            }
+
             return scene;
         }
 

@@ -376,6 +376,14 @@ namespace GameServer
             {
                 return;
             }
+            var name = message as CheckPlayerNameRequest;
+            if (name != null)
+            {
+                // A name of 3 to 24 characters is accepted as sent.
+                string length = name.Name.Length < 3 ? CheckPlayerNameResponse.ErrorTooShort : name.Name.Length > 24 ? CheckPlayerNameResponse.ErrorTooLong : null;
+                Send(client, new CheckPlayerNameResponse(name.Name, length));
+                return;
+            }
             var leaderboard = message as GetLeaderboardRequest;
             if (leaderboard != null)
             {
@@ -613,10 +621,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The operations are applied in order, each to the progress it was made against: the
-        /// progress is moved to the operation's time and its hash must be the operation's hash.
-        /// The first one that does not fit (or throws) ends the update with the progress as the
-        /// server holds it.
+        /// The operations are applied in order, each to a copy of the progress moved to the
+        /// operation's time; the copy's hash must then be the operation's hash, which the client
+        /// takes from its progress after the operation. The first one that does not fit (or
+        /// throws) ends the update with the progress as the server holds it.
         /// </summary>
         private ServerToClientMessage Update(Account player, UpdateProgressRequest update)
         {
@@ -628,20 +636,19 @@ namespace GameServer
             foreach (DNF operation in update.Operations ?? new List<DNF>())
             {
                 string refusal = null;
+                HNF next = JOF.UA<HNF>(new NXF(JOF.DA(player.Progress, null).BF(false), -2, false, false));
                 try
                 {
-                    if (operation.Time > player.Progress.Time)
+                    next.GI(_config.Config.Logic, false);
+                    if (operation.Time > next.Time)
                     {
-                        player.Progress.WI(operation.Time);
+                        next.WI(operation.Time);
                     }
-                    if ((int)JOF.PA(player.Progress, false, null) != operation.Hash)
+                    // The client applied it with the same result: any result is kept.
+                    next.EI(operation);
+                    if ((int)JOF.PA(next, false, null) != operation.Hash)
                     {
                         refusal = "progress hash differs";
-                    }
-                    else
-                    {
-                        // The client applied it with the same result: any result is kept.
-                        player.Progress.EI(operation);
                     }
                 }
                 catch (Exception ex)
@@ -655,6 +662,7 @@ namespace GameServer
                     player.BaseHash = (int)JOF.PA(player.Progress, false, null);
                     return new UpdateProgressConflictResponse(UpdateProgressReason.StateConflict, player.Version, player.Progress, Now);
                 }
+                player.Progress = next;
                 results.Add(AckResponse.Ack);
                 player.BaseHash = operation.Hash;
             }

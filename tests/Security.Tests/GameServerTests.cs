@@ -124,12 +124,15 @@ namespace Security.Tests
                 Assert.Null(login.Config);
 
                 // As the client does: the base is the progress received, the operation is stamped
-                // with the time and hash of the progress it is applied to.
+                // with the time and hash of the progress after it.
                 HNF game = JOF.UA<HNF>(registration.WF("progress"));
                 int baseHash = (int)JOF.PA(game, false, null);
                 game.GI(config.Config.Logic, false);
                 game.WI(game.Time + 100L);
-                var build = new GZF { ConfigId = "mine", Slot = "a1", Time = game.Time, Hash = (int)JOF.PA(game, false, null) };
+                var build = new GZF { ConfigId = "mine", Slot = "a1" };
+                game.EI(build);
+                build.Time = game.Time;
+                build.Hash = (int)JOF.PA(game, false, null);
                 var ok = Ask<UpdateProgressOkResponse>(second, new UpdateProgressRequest(0, baseHash, new List<DNF> { build }));
                 Assert.Equal(new List<OperationResponse> { AckResponse.Ack }, ok.Results);
 

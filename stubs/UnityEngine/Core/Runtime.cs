@@ -69,7 +69,8 @@ namespace UnityEngine
             s_unscaledTime = 0f;
             s_unscaledDeltaTime = 0f;
             s_realtime = 0f;
-            s_frameCount = 0;
+            // The frame count keeps counting: the game's static fields, which keep frame numbers,
+            // outlive a reset.
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
         }
