@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
@@ -39,7 +40,7 @@ namespace Security.Tests
             // The client's config points its chat service at the stand-in too.
             DDF config = GameServerTests.Config();
             config.Config.ChatServer.Port = server.Port;
-            ScreenStackTests.LogIn(config);
+            ScreenStackTests.LogIn(config, PastOnboarding(server, account, config));
             KUF connection = Object.FindObjectOfType<KUF>();
             Pin.SetValue(null, null);
             typeof(KUF).GetMethod("SaveCredentials", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(connection,
@@ -47,6 +48,24 @@ namespace Security.Tests
             typeof(KUF).GetField("_mainServerUrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(connection, "empires://127.0.0.1:" + server.Port + "/");
             RunUntil(() => connection.FEJ);
             return connection;
+        }
+
+        // The account's progress on the stand-in is set past the onboarding, as the client's is
+        // (whose tutorial would otherwise take the screens), so the client starts from the same
+        // progress as the stand-in and its operations apply there.
+        private static HNF PastOnboarding(GameServer.Server server, NXF account, DDF config)
+        {
+            var copies = new HNF[2];
+            for (int i = 0; i < copies.Length; i++)
+            {
+                copies[i] = JOF.UA<HNF>(account.WF("progress"));
+                copies[i].GI(config.Config.Logic, false);
+                copies[i].TutorialsState.OnboardingTutorialState.QA();
+            }
+            object held = ((IDictionary)typeof(GameServer.Server).GetField("_accounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server))[account.WF("deviceId").HA];
+            held.GetType().GetField("Progress").SetValue(held, copies[0]);
+            held.GetType().GetField("BaseHash").SetValue(held, (int)JOF.PA(copies[0], false, null));
+            return copies[1];
         }
 
         internal static void LogOut()

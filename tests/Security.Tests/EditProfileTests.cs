@@ -1,9 +1,13 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using A;
+using Networking.Main;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Security.Tests.AllianceScreenTests;
 using Object = UnityEngine.Object;
 
 namespace Security.Tests
@@ -12,14 +16,9 @@ namespace Security.Tests
     // to the game server stand-in.
     public class EditProfileTests
     {
-        private static T Field<T>(object target, string name)
-        {
-            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
         // The screen's name dialog KIF starts with the player's name; a new name, once the server
         // has checked it, can be confirmed, and the player's state holds it and has used the free
-        // rename; the screen, shown again, holds the new name.
+        // rename; the screen, shown again, holds the new name, and so does the server's progress.
         [Fact]
         public void ARenameConfirmedInTheEditProfileNameDialogUsesTheFreeRename()
         {
@@ -50,6 +49,16 @@ namespace Security.Tests
                     Assert.Equal("Wolfgang", Field<DFF>(Field<MFF>(screen, "IG"), "Z").AF);
                     Assert.Equal("Wolfgang", account.RXF.QA.Name);
                     Assert.Equal(0, account.RXF.QA.FreeRenames);
+
+                    // The rename reaches the server, whose progress holds it once acknowledged.
+                    var queued = (IEnumerable<DNF>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(account, null);
+                    AllianceTests.RunUntil(() => !queued.Any());
+                    var raw = GameServerTests.Connect(server);
+                    GameServerTests.Ask<LoginResponse>(raw, GameServerTests.Login(PlayerPrefs.GetString("DeviceId"), PlayerPrefs.GetString("AuthToken")));
+                    ProfileState held = GameServerTests.Ask<GetProgressResponse>(raw, new GetProgressRequest()).Progress.ProfileState;
+                    raw.Close();
+                    Assert.Equal("Wolfgang", held.Name);
+                    Assert.Equal(0, held.FreeRenames);
                 }
                 finally
                 {

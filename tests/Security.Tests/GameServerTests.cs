@@ -99,7 +99,7 @@ namespace Security.Tests
             return new RegistrationRequest("en", null, false, "vendor-1", "test", "test", "1.5.2", "378", null);
         }
 
-        private static LoginRequest Login(string deviceId, string authToken)
+        internal static LoginRequest Login(string deviceId, string authToken)
         {
             return new LoginRequest("en", null, false, deviceId, authToken, 7, "test", "test", "1.5.2", "378", true);
         }

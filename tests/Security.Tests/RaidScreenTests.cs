@@ -24,14 +24,15 @@ namespace Security.Tests
             button.OnPointerClick(new PointerEventData(null));
         }
 
-        // Another player registers and the client logs in; the player builds a watchtower and
-        // finishes it at once (it costs nothing to build or skip in the test config), then the
-        // HUD's raids button opens the raids screen.
+        // Another player registers and the client logs in; the player finishes the stronghold and
+        // builds a watchtower, finishing it at once (it costs nothing to build or skip in the test
+        // config), then the HUD's raids button opens the raids screen.
         private static UXA LogInAndOpenRaids(GameServer.Server server)
         {
             GameServerTests.AskTree(GameServerTests.Connect(server), GameServerTests.Registration());
             AllianceTests.LogIn(server);
             ALA game = Object.FindObjectOfType<ALA>();
+            game.VLF(game.RXF.VA.CA);
             game.PLF("watchtower", "watchtower");
             game.VLF(game.RXF.VA.WA("watchtower", true));
             Tap(Field<CGA>(Object.FindObjectOfType<HZA>(), "YKA"));

@@ -143,7 +143,7 @@ namespace Security.Tests
         // Registration as the network hands it to KUF (its private handler, called by reflection)
         // logs a player past the onboarding in with the given config; the client art the config
         // names is given first.
-        internal static UXA LogIn(DDF config)
+        internal static UXA LogIn(DDF config, HNF progress = null)
         {
             UXA screens = Begin();
             KUF connection = Object.FindObjectOfType<KUF>();
@@ -166,8 +166,11 @@ namespace Security.Tests
             avatars.I["profile_icon_02"] = new ITA.AvatarClientData("profile_icon_02") { Image = new Sprite() };
             HostLoop.RegisterResource("Configuration/ProfileConfig", avatars);
             // A player past the onboarding, whose tutorial would otherwise take the screens.
-            var progress = new HNF(config.Config.Logic, 1000L, UUF.FA(1));
-            progress.TutorialsState.OnboardingTutorialState.QA();
+            if (progress == null)
+            {
+                progress = new HNF(config.Config.Logic, 1000L, UUF.FA(1));
+                progress.TutorialsState.OnboardingTutorialState.QA();
+            }
             var response = new RegistrationResponse("device", "token", "public", config, 1000L, progress, "player");
             typeof(KUF).GetMethod("OnRegistration", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(connection, new object[] { response, 0L, 0 });
             HostLoop.RunFrame(1f / 30f);
