@@ -103,6 +103,45 @@ namespace Host
             Part(count, "Count").AddComponent<AYA>();
             HostLoop.RegisterResource(count.name, count);
 
+            // A hero card (AGA) and a troop card (GYA) find their parts by these paths.
+            var hero = Part(templates, "HeroPortraitTemplate");
+            hero.AddComponent<UnityEngine.UI.LayoutElement>();
+            GameObject mask = Part(hero, "ImageMask");
+            Part(mask, "Image").AddComponent<UnityEngine.UI.Image>();
+            Part(mask, "BackgroundTop").AddComponent<UnityEngine.UI.Image>();
+            GameObject levels = Part(Part(hero, "Level"), "LevelsGroup");
+            Part(levels, "LevelText").AddComponent<AYA>();
+            Part(levels, "LevelNumber").AddComponent<AYA>();
+            GameObject stats = Part(hero, "Stats");
+            Part(Part(stats, "Power"), "StyledText").AddComponent<AYA>();
+            Part(stats, "PowerText").AddComponent<AYA>();
+            Part(hero, "Stars").AddComponent<UnityEngine.UI.Image>().sprite = new Sprite();
+            Part(hero, "ExtraIcon").AddComponent<UnityEngine.UI.Image>();
+            Part(Part(hero, "AscensionBarBackground"), "AscensionBar").AddComponent<AHA>();
+            Part(Part(hero, "CharacterEquipped"), "Text").AddComponent<AYA>();
+            Part(Part(hero, "Teams"), "Text").AddComponent<AYA>();
+            Part(hero, "InfoButton").AddComponent<CGA>();
+            Part(hero, "CloseButton").AddComponent<CGA>();
+            Part(hero, "Name").AddComponent<AYA>();
+            Part(hero, "Frame").AddComponent<UnityEngine.UI.Image>();
+            foreach (string name in new[] { "Highlight", "CharacterNotSelected", "BackgroundBottom", "Empty", "UnknownOverlay" })
+            {
+                Part(hero, name);
+            }
+            HostLoop.RegisterResource(hero.name, hero);
+
+            var troop = Part(templates, "TroopPortraitTemplate");
+            Part(Part(Part(troop, "Fill"), "TroopFormation"), "Troop1").AddComponent<UnityEngine.UI.Image>();
+            Part(Part(troop, "LevelGroup"), "LevelNumber").AddComponent<AYA>();
+            Part(troop, "InfoButton").AddComponent<CGA>();
+            Part(troop, "Stars").AddComponent<UnityEngine.UI.Image>().sprite = new Sprite();
+            Part(troop, "Element").AddComponent<UnityEngine.UI.Image>();
+            Part(troop, "Frame").AddComponent<UnityEngine.UI.Image>();
+            Part(Part(troop, "Teams"), "Text").AddComponent<AYA>();
+            Part(troop, "Highlight");
+            Part(troop, "CharacterEquipped");
+            HostLoop.RegisterResource(troop.name, troop);
+
             var activity = Part(templates, "ActivityLayoutTemplate");
             GameObject titleBar = Part(activity, "TitleBar");
             Part(titleBar, "Title").AddComponent<TDF>();
@@ -397,9 +436,7 @@ namespace Host
             }
             // The opponent view's team picker (HGF) pages through the teams in a swipe view
             // (EGA, below the depth followed above) and holds, for each of the player's three
-            // teams, a page, a selection marker and a group of hero slots. The groups are left
-            // without slots: a hero slot (AGA) is built from the hero portrait template, which
-            // is not made here.
+            // teams, a page, a selection marker and a group of hero slots (left empty here).
             HGF picker = Field<HGF>(opponent, "OA");
             Wire(Field<EGA>(picker, "I"), 0, new HashSet<Type> { typeof(EGA) }, services, registry, pending, scene);
             Type group = typeof(HGF).GetNestedType("HeroesOnlyTeam", BindingFlags.NonPublic);
@@ -419,6 +456,22 @@ namespace Host
             foreach (string name in new[] { "contentRoot", "buttonRow" })
             {
                 Field<RectTransform>(frame, name).gameObject.SetActive(true);
+            }
+
+            // Another player's profile (QHF): the power (AA) and team cost (FA) labels of its
+            // defence team each sit in a button that explains the number; the parts shown with a
+            // team hold its five hero cards (Z, in QA) and five troop cards (KA, in DA).
+            QHF profile = scene.GetComponentInChildren<QHF>(true);
+            foreach (string name in new[] { "AA", "FA" })
+            {
+                GameObject holder = Part(profile.gameObject, name + "Button");
+                Field<Component>(profile, name).transform.SetParent(holder.transform, false);
+                Wire(holder.AddComponent<CGA>(), 0, new HashSet<Type> { typeof(CGA) }, services, registry, pending, scene);
+            }
+            for (int i = 0; i < 5; i++)
+            {
+                Field<List<AGA>>(profile, "Z").Add(Part(Field<GameObject>(profile, "QA"), "Hero" + i).AddComponent<AGA>());
+                Field<List<GYA>>(profile, "KA").Add(Part(Field<GameObject>(profile, "DA"), "Troop" + i).AddComponent<GYA>());
             }
 
             return scene;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using A;
 using Host;
@@ -82,7 +83,7 @@ namespace Security.Tests
         }
 
         // The profile of another player, opened by its id, shows what the server answers: the
-        // name of a new player, its level, place in the ranking and its alliance.
+        // name of a new player, its level, place in the ranking, its alliance and its defence team.
         [Fact]
         public void AnotherPlayersProfileShowsTheirNameAndAlliance()
         {
@@ -100,6 +101,13 @@ namespace Security.Tests
                     Assert.Equal("1", Text(Field<AYA>(view, "IA")));
                     Assert.NotEqual("-", Text(Field<AYA>(view, "RA")));
                     Assert.True(Field<GameObject>(view, "UA").activeSelf);
+
+                    // The profile has loaded and shows the player's defence team: the five heroes
+                    // a new game starts with, each costing 2 of the 12 its level allows.
+                    Assert.True(Field<GameObject>(view, "LA").activeSelf);
+                    Assert.False(Field<GameObject>(view, "XA").activeSelf);
+                    Assert.Equal(5, Field<List<AGA>>(view, "Z").FindAll(card => card.gameObject.activeSelf && card.CJF != null).Count);
+                    Assert.Equal("10/12", Text(Field<AYA>(view, "FA")));
                 }
                 finally
                 {

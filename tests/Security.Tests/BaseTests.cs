@@ -170,7 +170,7 @@ namespace Security.Tests
             // The five heroes a new game starts with.
             foreach (string id in new[] { "forest_woodsman", "nordic_warrior", "nomad_scout", "cultist_female_poisoner", "oriental_brawler" })
             {
-                battle.Heroes.Add(id, new WMF { Id = id, Element = ElementType.Red, ManaSpeed = ManaSpeedType.Fast, SpecialId = "" });
+                battle.Heroes.Add(id, new WMF { Id = id, Element = ElementType.Red, Rarity = 1, ManaSpeed = ManaSpeedType.Fast, SpecialId = "" });
             }
             battle.Troops.Add("red_troop", new PMF { Id = "red_troop", Element = ElementType.Red, Rarity = 1, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
             // The titan an alliance hunts.
@@ -210,7 +210,12 @@ namespace Security.Tests
                 PvpEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 600 },
                 VideoAds = new TimedResourceConfig { ProductionSecondsPerUnit = 600 },
                 Alliance = new GPF { MaxMembers = 50, MaxAllianceEnergy = 10, AllianceEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 600 }, TitanLootTiers = new List<YCI>() },
-                CharacterLevelUp = new AMF { AscensionsByRarity = new List<List<IMF>>(), TrainerXpByRarity = new List<int>() },
+                // Rarity 1 has one ascension level; a hero there costs 2 in a team.
+                CharacterLevelUp = new AMF
+                {
+                    AscensionsByRarity = new List<List<IMF>> { new List<IMF> { new IMF { MaxLevel = 1, TeamCost = 2, XpToNextLevel = new List<int>(), FoodPerSacrifice = new List<int>(), SacrificeXp = new List<int>() } } },
+                    TrainerXpByRarity = new List<int>()
+                },
                 TroopLevelUp = new KKI { Rarities = new List<AKI> { new AKI { XpToNextLevel = new List<int>(), FoodPerSacrifice = new List<int>(), SacrificeXp = new List<int>() } } },
                 HeroAscension = new HeroAscensionConfig { Recipes = new List<HeroAscensionRecipe>() },
                 Events = new FNF { Definitions = new List<INF>() },
