@@ -474,6 +474,37 @@ namespace Host
                 Field<List<GYA>>(profile, "KA").Add(Part(Field<GameObject>(profile, "DA"), "Troop" + i).AddComponent<GYA>());
             }
 
+            // Chat: the chat view's tab bar holds a tab button for the global and one for the
+            // alliance channel; its list scrolls its content and its row template is a chat row.
+            // The chat previews (the HUD's and the alliance view's) fade their latest-message view
+            // in by a canvas group.
+            QFF chat = Field<QFF>(Field<RFF>(ui, "CU"), "IG");
+            Tabs(Field<LYF>(chat, "tabs"), 2, services, registry, pending, scene);
+            Field<UnityEngine.UI.ScrollRect>(chat, "scroll").content = Field<RectTransform>(chat, "content");
+            SFF chatRow = Field<RectTransform>(chat, "rowTemplate").gameObject.AddComponent<SFF>();
+            Wire(chatRow, 0, new HashSet<Type> { typeof(SFF) }, services, registry, pending, scene);
+            foreach (TZA preview in new[] { Field<TZA>(hud, "OKA"), Field<TZA>(alliance, "ZA") })
+            {
+                Field<GameObject>(preview, "_LATESTMSGVIEW").AddComponent<CanvasGroup>();
+            }
+            // A chat row's background (FHA) is built from the background template, which holds the
+            // background's root and its shadow, and from the prefab of its style in the UI styles.
+            GameObject background = Part(prefabs, "BackgroundImageTemplate");
+            Part(background, "Background");
+            Part(background, "Shadow").AddComponent<UnityEngine.UI.Image>();
+            HostLoop.RegisterResource(background.name, background);
+            foreach (object style in Field<System.Collections.IDictionary>(Resources.Load<XYA>("UiStyles"), "_backgroundStyles").Values)
+            {
+                style.GetType().GetField("Prefab").SetValue(style, Part(prefabs, "BackgroundStyle").GetComponent<RectTransform>());
+            }
+
+            // The leaderboards view holds a page for each of its tabs, in the order of TabType
+            // from TopPlayers: the top players and the top alliances.
+            EHF leaderboards = Field<EHF>(ui, "VT");
+            GameObject board = Field<GameObject>(leaderboards, "view");
+            typeof(EHF).GetField("tabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(leaderboards,
+                new[] { Part(board, "TopPlayers"), Part(board, "TopAlliances") });
+
             return scene;
         }
 

@@ -48,7 +48,8 @@ namespace A
 		}
 
 		/// <summary>
-		/// Shows the page of the chosen tab, counted from TopPlayers, and hides the others.
+		/// Shows the view with the page of the chosen tab, counted from TopPlayers, and hides the
+		/// others.
 		/// </summary>
 		public override void GMA()
 		{
@@ -57,6 +58,12 @@ namespace A
 			{
 				this.tabs[i].SetActive(i == index);
 			}
+			this.view.SetActive(true);
+		}
+
+		public override void QMA()
+		{
+			this.view.SetActive(false);
 		}
 	}
 }

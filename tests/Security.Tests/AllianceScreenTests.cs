@@ -25,7 +25,7 @@ namespace Security.Tests
             return text != null ? text.SI : null;
         }
 
-        private static void Tap(CGA button)
+        internal static void Tap(CGA button)
         {
             button.OnPointerClick(new PointerEventData(null));
         }

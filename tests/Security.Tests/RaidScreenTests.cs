@@ -19,11 +19,6 @@ namespace Security.Tests
             return Text((AYA)typeof(NGA).GetField("CY", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(widget));
         }
 
-        private static void Tap(CGA button)
-        {
-            button.OnPointerClick(new PointerEventData(null));
-        }
-
         // Another player registers and the client logs in; the player finishes the stronghold and
         // builds a watchtower, finishing it at once (it costs nothing to build or skip in the test
         // config), then the HUD's raids button opens the raids screen.
