@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using A;
 using GameLogic.Alliance;
+using GameLogic.Battle;
 using Host;
 using Networking.Main;
 using UnityEngine;
@@ -25,9 +26,32 @@ namespace Security.Tests
             HostLoop.RunFrame(1f / 30f);
         }
 
-        // The alliance data brings a titan the player has hit for 300 of its 1000 health; the
-        // alliance screen's titan card opens its info, which shows the health left and the player
-        // as the top damage dealer, named as the server's members list names them.
+        // The client founds the alliance Wolves, whose data then brings a titan the player has hit
+        // for 300 of its 1000 health; the art the client keeps for the alliance's symbol and the
+        // titan's model.
+        private static void AllianceWithTitan(GameServer.Server server)
+        {
+            KUF connection = AllianceTests.LogIn(server);
+            XSA art = ScriptableObject.CreateInstance<XSA>();
+            art.I = new XSA.SymbolIdToClientData();
+            art.I["wolf"] = new XSA.SymbolClientData("wolf") { Image = new Sprite() };
+            HostLoop.RegisterResource("Configuration/AllianceConfig", art);
+            HostLoop.RegisterResource("Characters/titan", new GameObject("titan").AddComponent<RectTransform>());
+
+            TQA alliances = Object.FindObjectOfType<TQA>();
+            YPF founded = null;
+            alliances.JPF("Wolves", "", "wolf", 0, AllianceType.Open, alliance => founded = alliance, error => Assert.Fail(error));
+            AllianceTests.RunUntil(() => founded != null);
+            // The stand-in makes no titans: the alliance data with one comes through the client's
+            // own handler of the server's notification.
+            YPF hunting = founded.I();
+            long now = Object.FindObjectOfType<ALA>().RXF.Time;
+            hunting.TitanState = new GRI("t1", "titan", 1, 2, 0, 1000, 300, now + 3600, new List<YRI> { new YRI(connection.PlayerId, 300) }, 300, false);
+            typeof(TQA).GetMethod("OnAllianceDataNotification", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(alliances, new object[] { new UpdateAllianceDataNotification(hunting) });
+        }
+
+        // The alliance screen's titan card opens its info, which shows the health left and the
+        // player as the top damage dealer, named as the server's members list names them.
         [Fact]
         public void TheAllianceTitanCardOpensTheTitanInfoWithItsHealthAndTopPlayer()
         {
@@ -36,28 +60,10 @@ namespace Security.Tests
                 server.Start();
                 try
                 {
-                    KUF connection = AllianceTests.LogIn(server);
-                    // The art the client keeps for the alliance's symbol and the titan's model.
-                    XSA art = ScriptableObject.CreateInstance<XSA>();
-                    art.I = new XSA.SymbolIdToClientData();
-                    art.I["wolf"] = new XSA.SymbolClientData("wolf") { Image = new Sprite() };
-                    HostLoop.RegisterResource("Configuration/AllianceConfig", art);
-                    HostLoop.RegisterResource("Characters/titan", new GameObject("titan").AddComponent<RectTransform>());
-
+                    AllianceWithTitan(server);
                     UXA screens = Object.FindObjectOfType<UXA>();
                     screens.OSF();
                     IDA view = Assert.IsType<BLA>(screens.ZHF).XMA.GetComponent<IDA>();
-
-                    TQA alliances = Object.FindObjectOfType<TQA>();
-                    YPF founded = null;
-                    alliances.JPF("Wolves", "", "wolf", 0, AllianceType.Open, alliance => founded = alliance, error => Assert.Fail(error));
-                    AllianceTests.RunUntil(() => founded != null);
-                    // The stand-in makes no titans: the alliance data with one comes through the
-                    // client's own handler of the server's notification.
-                    YPF hunting = founded.I();
-                    long now = Object.FindObjectOfType<ALA>().RXF.Time;
-                    hunting.TitanState = new GRI("t1", "titan", 1, 2, 0, 1000, 300, now + 3600, new List<YRI> { new YRI(connection.PlayerId, 300) }, 300, false);
-                    typeof(TQA).GetMethod("OnAllianceDataNotification", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(alliances, new object[] { new UpdateAllianceDataNotification(hunting) });
 
                     Tap(Field<Button>(Field<LYF>(view, "WF").IA(TabType.AllianceTitans), "SF"));
                     ADA card = Field<ADA>(Field<TDA>(view, "GF"), "AA");
@@ -67,6 +73,36 @@ namespace Security.Tests
                     UDailyLeaderItem first = Field<List<UDailyLeaderItem>>(Field<NDA>(info, "XA"), "items")[0];
                     AllianceTests.RunUntil(() => Text(Field<AYA>(first, "nameLabel")) == "1. Guest");
                     Assert.Equal("300", Text(Field<AYA>(first, "damageLabel")));
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
+        }
+
+        // A titan battle in which the player dealt 300 ends, as the battle screen ends it, in the
+        // titan results: the health left, the damage dealt and the player as the top damage
+        // dealer, named as the server's members list names them.
+        [Fact]
+        public void ATitanBattleEndsInTheTitanResultsWithTheDamageDealtAndTopPlayer()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                server.Start();
+                try
+                {
+                    AllianceWithTitan(server);
+                    UXA screens = Object.FindObjectOfType<UXA>();
+                    screens.FYF(new KVF(null, false, new Dictionary<ElementType, int>(), false, 3, 0, 100, 4, "t1", 300));
+                    KWF view = Field<KWF>(Assert.IsType<MSF>(screens.ZHF), "IG");
+                    // A translated text holds its key and its argument, each label its own.
+                    EQF top = Field<AYA>(view, "_topDamageText").GetComponentInChildren<TDF>(true).GI;
+                    AllianceTests.RunUntil(() => top.KA == "Guest");
+                    Assert.Equal("titanresults.mostdamage", top.I);
+                    EQF dealt = Field<AYA>(view, "_damageDealtText").GetComponentInChildren<TDF>(true).GI;
+                    Assert.Equal(("titanresults.damagedealt", (int?)300), (dealt.I, dealt.AA));
+                    Assert.Equal("700 / 1000", Text(Field<AYA>(view, "_healthText")));
                 }
                 finally
                 {
