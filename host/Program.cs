@@ -505,6 +505,19 @@ namespace Host
             typeof(EHF).GetField("tabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(leaderboards,
                 new[] { Part(board, "TopPlayers"), Part(board, "TopAlliances") });
 
+            // The raid opponent view (MHF) holds a hero slot for each of the five heroes of the
+            // opponent's team; the PvP results view (BAF) fades its food and iron icons in by a
+            // canvas group.
+            for (int i = 0; i < 5; i++)
+            {
+                Field<List<AGA>>(opponent, "JA").Add(Part(opponent.gameObject, "OpponentHero" + i).AddComponent<AGA>());
+            }
+            BAF pvpResults = scene.GetComponentInChildren<BAF>(true);
+            foreach (string name in new[] { "MI", "KJ" })
+            {
+                Field<YGA>(pvpResults, name).gameObject.AddComponent<CanvasGroup>();
+            }
+
             return scene;
         }
 

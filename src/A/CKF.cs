@@ -289,6 +289,9 @@ namespace A
 			inputEnabled = false;
 			HidePointer();
 			yield return new WaitForSeconds(stepDuration);
+			// A PvP battle's result goes to the game state (and the server) here; the other
+			// battles hand theirs over in EndBattle.
+			screen.SubmitPvpResult();
 			screen.EndBattle();
 		}
 

@@ -40,6 +40,8 @@ namespace GameServer
             public int BaseHash;
             public Alliance Alliance;
             public AllianceRank Rank;
+            // Sent and not yet applied by the client, by id.
+            public readonly Dictionary<string, ZNF> Pending = new Dictionary<string, ZNF>();
         }
 
         private sealed class Alliance
@@ -362,7 +364,12 @@ namespace GameServer
             var update = message as UpdateProgressRequest;
             if (update != null)
             {
-                Send(client, Update(player, update));
+                var pending = new List<ZNF>();
+                Send(client, Update(player, update, pending));
+                if (pending.Count > 0)
+                {
+                    Send(client, new PendingOperationsNotification(pending));
+                }
                 return;
             }
             var events = message as ClientEventsRequest;
@@ -621,12 +628,48 @@ namespace GameServer
         }
 
         /// <summary>
+        /// Another player, picked at random, as an opponent: its profile and defence team, a
+        /// tenth of its food and iron as loot. Trophies at stake: 10 for a win and 10 for a
+        /// defeat, each moved by a tenth of the trophies the opponent holds over the player (or
+        /// under), at least 1. None when there is no other player.
+        /// </summary>
+        private HBF Opponent(Account player)
+        {
+            var others = new List<Account>(_accounts.Values);
+            others.Remove(player);
+            if (others.Count == 0)
+            {
+                return null;
+            }
+            Account other = others[_random.Next(others.Count)];
+            MNF info = Info(other);
+            int gap = (Trophies(other) - Trophies(player)) / 10;
+            return new HBF(info.Id, info.Name, info.AvatarId, info.XpLevel, Trophies(other), info.RankingPosition, info.DefenseTeamPower, info.Team,
+                Math.Max(1, 10 + gap), Math.Max(1, 10 - gap), other.Progress.Food / 10, other.Progress.Iron / 10, info.AllianceMembership);
+        }
+
+        /// <summary>
+        /// The attacker's result of a PvP battle: a win takes the opponent's trophies on a win and
+        /// its loot, a defeat loses its trophies on a defeat, no more than the player holds.
+        /// </summary>
+        private QEI Result(HNF attacker, HBF opponent, bool won)
+        {
+            int trophies = Math.Max(0, attacker.Trophies);
+            int delta = won ? opponent.TrophiesOnWin : -Math.Min(opponent.TrophiesOnDefeat, trophies);
+            var enemy = new VNF(opponent.Id, opponent.Name, opponent.AvatarId, opponent.XpLevel, opponent.Trophies, opponent.DefenseTeamPower);
+            return new QEI(NewId(8), trophies + delta,
+                new DEI(Now, enemy, delta, won ? opponent.FoodLoot : 0, won ? opponent.IronLoot : 0, false, false));
+        }
+
+        /// <summary>
         /// The operations are applied in order, each to a copy of the progress moved to the
         /// operation's time; the copy's hash must then be the operation's hash, which the client
         /// takes from its progress after the operation. The first one that does not fit (or
-        /// throws) ends the update with the progress as the server holds it.
+        /// throws) ends the update with the progress as the server holds it. A request for an
+        /// opponent is answered with one; a finished PvP battle adds its result to the pending
+        /// operations sent after the answer.
         /// </summary>
-        private ServerToClientMessage Update(Account player, UpdateProgressRequest update)
+        private ServerToClientMessage Update(Account player, UpdateProgressRequest update, List<ZNF> pending)
         {
             if (update.BaseVersion != player.Version || update.BaseHash != player.BaseHash)
             {
@@ -636,7 +679,11 @@ namespace GameServer
             foreach (DNF operation in update.Operations ?? new List<DNF>())
             {
                 string refusal = null;
+                OperationResponse result = AckResponse.Ack;
+                QEI pvpResult = null;
                 HNF next = JOF.UA<HNF>(new NXF(JOF.DA(player.Progress, null).BF(false), -2, false, false));
+                var apply = operation as ApplyPendingOperationsOperation;
+                var finish = operation as VVF;
                 try
                 {
                     next.GI(_config.Config.Logic, false);
@@ -644,8 +691,39 @@ namespace GameServer
                     {
                         next.WI(operation.Time);
                     }
+                    if (apply != null)
+                    {
+                        // Only the ids come: the operations are the ones sent.
+                        apply.Operations = apply.OperationIds.ConvertAll(id => player.Pending[id]);
+                    }
+                    // The battle's result is not sent: the state replays it from the actions.
+                    RBF pvp = null;
+                    if (finish != null)
+                    {
+                        finish.KA = _config.Config.Logic;
+                        pvp = next.XF.BattleData as RBF;
+                    }
                     // The client applied it with the same result: any result is kept.
                     next.EI(operation);
+                    var request = operation as NVF;
+                    if (request != null)
+                    {
+                        // Kept where the client keeps the opponent it is answered, for the battle.
+                        HBF opponent = Opponent(player);
+                        if (request.OutpostId != null)
+                        {
+                            next.XF.HA(request.OutpostId, opponent);
+                        }
+                        else
+                        {
+                            next.XF.RaidOpponent = opponent;
+                        }
+                        result = new OpponentDataResponse(opponent);
+                    }
+                    if (pvp != null)
+                    {
+                        pvpResult = Result(next, pvp.OpponentData, ((MZF)finish.AA).Z);
+                    }
                     if ((int)JOF.PA(next, false, null) != operation.Hash)
                     {
                         refusal = "progress hash differs";
@@ -663,8 +741,17 @@ namespace GameServer
                     return new UpdateProgressConflictResponse(UpdateProgressReason.StateConflict, player.Version, player.Progress, Now);
                 }
                 player.Progress = next;
-                results.Add(AckResponse.Ack);
+                results.Add(result);
                 player.BaseHash = operation.Hash;
+                if (apply != null)
+                {
+                    apply.OperationIds.ForEach(id => player.Pending.Remove(id));
+                }
+                if (pvpResult != null)
+                {
+                    player.Pending.Add(pvpResult.Id, pvpResult);
+                    pending.Add(pvpResult);
+                }
             }
             player.Version += results.Count;
             return new UpdateProgressOkResponse(results);

@@ -34,11 +34,11 @@ namespace Security.Tests
 
         // The client logs in with a new account of the stand-in on this machine, without the pin,
         // which refuses the stand-in's key.
-        internal static KUF LogIn(GameServer.Server server)
+        internal static KUF LogIn(GameServer.Server server, DDF config = null)
         {
             NXF account = GameServerTests.AskTree(GameServerTests.Connect(server), GameServerTests.Registration());
             // The client's config points its chat service at the stand-in too.
-            DDF config = GameServerTests.Config();
+            config = config ?? GameServerTests.Config();
             config.Config.ChatServer.Port = server.Port;
             ScreenStackTests.LogIn(config, PastOnboarding(server, account, config));
             KUF connection = Object.FindObjectOfType<KUF>();

@@ -18,7 +18,7 @@ namespace Security.Tests
         // The results screen's buttons are of the abstract type XHA, which the scene cannot make:
         // each empty one gets a CGA; a reward's count row gets its image, a bar its fill, and missing
         // art is blank.
-        private static void FillButtons(Component root)
+        internal static void FillButtons(Component root)
         {
             foreach (IFF reward in root.GetComponentsInChildren<IFF>(true))
             {
@@ -78,107 +78,125 @@ namespace Security.Tests
             }
         }
 
+        // The starting heroes with stats and a special, a troop of each element, and the first
+        // level: one wave of one weak enemy, with the province's loot.
+        internal static DDF Config()
+        {
+            DDF config = GameServerTests.Config();
+            DZF battle = config.Config.Logic.Battle;
+            battle.CharacterSpecials.Add("strike", new JMF
+            {
+                Id = "strike", MaxLevel = 5, HealthEffect = HealthEffectType.Damage, TypeOfTarget = TargetType.Single,
+                SideAffected = SideAffectedType.Enemies, TargetElement = ElementType.All, MultiplierPerMil = 1000, StatusEffects = new List<string>()
+            });
+            foreach (WMF hero in battle.Heroes.Values)
+            {
+                hero.SpecialId = "strike";
+                hero.Rarity = 1;
+                hero.Health = 300;
+                hero.Attack = 60;
+                hero.Defense = 40;
+                hero.AccuracyPerMil = 1000;
+            }
+            battle.DamageAttackMultiplierPerMil = 1000;
+            battle.DamageDefenseMultiplierPerMil = 500;
+            battle.DamageDivisorForTroopsPerMil = 1000;
+            battle.FinalVariableDamageMultiplierPerMil = 100;
+            battle.MinimumDamage = 1;
+            battle.Enemies.Add("rat", new RMF
+            {
+                Id = "rat", Element = ElementType.Green, Type = EnemyType.Normal, Rarity = 1, SizeInColumns = 1, TurnsToAttackPerMil = 2000,
+                ManaSpeed = ManaSpeedType.Slow, Health = 1, Attack = 1, Defense = 1, AccuracyPerMil = 1000
+            });
+            foreach (ElementType element in new[] { ElementType.Green, ElementType.Blue, ElementType.Yellow, ElementType.Purple })
+            {
+                string id = element.ToString().ToLower() + "_troop";
+                battle.Troops.Add(id, new PMF { Id = id, Element = element, Rarity = 1, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
+            }
+            battle.WaveFormations.Add("one", new VBF { Id = "one", EnemyPositions = new List<BBF> { new BBF { SizeInColumns = 1, LeftPositionPerMil = 1000, BottomPositionPerMil = 1000 } } });
+            battle.JA();
+            YII province = config.Config.Logic.Map.Provinces["p1"];
+            province.CraftingRewardsByRarity.Add(new List<SII> { new SII { Id = "cloth", Weight = 1 } });
+            province.CraftingRarityWeights = new List<int> { 1 };
+            province.AscensionRewardsByRarity.Add(new List<SII> { new SII { Id = "feather", Weight = 1 } });
+            province.AscensionRarityWeights = new List<int> { 1 };
+            province.RewardHeroes = new List<SII>();
+            province.HeroRewardWeights = new List<int> { 1 };
+            province.TroopRewardWeights = new List<int> { 1 };
+            province.TrainerHeroReward = new YII.HeroDraws { Weights = new List<int>() };
+            config.Config.Logic.Inventory.Items.Add("cloth", new ItemCraftingItemConfig { Id = "cloth", Rarity = 1 });
+            config.Config.Logic.Inventory.Items.Add("feather", new HeroCraftingItemConfig { Id = "feather", Rarity = 1 });
+            RII level = province.Levels[0];
+            level.NumberOfWaves = 1;
+            level.BossFormationId = "one";
+            level.BossEnemyDefinitions.Add(new HMF { Id = "rat", Level = 1 });
+            level.BattlegroundId = "field";
+            return config;
+        }
+
+        // The level's background art, the reward items' art, the board's art and the heroes'
+        // places, which the scene's plain assets lack.
+        internal static RBA Board(UXA screens)
+        {
+            var backgrounds = (VSA.BackgroundIdToData)typeof(VSA).GetField("backgrounds", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(Resources.Load<VSA>("Configuration/BattleConfig"));
+            backgrounds["field"] = new PSA { I = new List<Sprite>(), Z = new Sprite() };
+            var items = Resources.Load<InventoryClientConfiguration>("Configuration/InventoryConfig");
+            foreach (string id in new[] { "cloth", "feather" })
+            {
+                items.I[id] = new InventoryClientConfiguration.ItemClientData(id) { Image = new Sprite() };
+            }
+            var screen = (RBA)typeof(UXA).GetField("XW", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screens);
+            CKF board = (CKF)typeof(RBA).GetField("BattleView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
+            var sprites = new List<Sprite>();
+            foreach (object element in System.Enum.GetValues(typeof(ElementType)))
+            {
+                sprites.Add(new Sprite());
+            }
+            var anchors = new List<RectTransform>();
+            for (int i = 0; i < 5; i++)
+            {
+                var anchor = new GameObject("Hero" + i);
+                anchors.Add(anchor.AddComponent<RectTransform>());
+                anchor.transform.SetParent(board.transform, false);
+            }
+            typeof(CKF).GetField("elementSprites", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(board, sprites);
+            typeof(CKF).GetField("heroAnchors", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(board, anchors);
+            typeof(CKF).GetField("tileMaterial", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(board, new Material((Shader)null));
+            return screen;
+        }
+
+        // Each move is the one the engine offers, made as the board reports a finished swap;
+        // the frames play the board's routines out.
+        internal static EVF Play(RBA screen, int moves = 20)
+        {
+            var controller = (EVF)typeof(RBA).GetField("battleController", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
+            for (int move = 0; move < moves && !controller.State.ME(); move++)
+            {
+                Assert.True(screen.GetMovedElements(out NUF from, out NUF to));
+                screen.FinishedUpdatingUI(from, to);
+                for (int frame = 0; frame < 40; frame++)
+                {
+                    HostLoop.RunFrame(0.25f);
+                }
+            }
+            return controller;
+        }
+
         [Fact]
         public void APveBattleWonOnTheBattleScreenOpensTheResultsScreen()
         {
             try
             {
-                // The starting heroes with stats and a special, a troop of each element, and the first
-                // level: one wave of one weak enemy, with the province's loot.
-                DDF config = GameServerTests.Config();
-                DZF battle = config.Config.Logic.Battle;
-                battle.CharacterSpecials.Add("strike", new JMF
-                {
-                    Id = "strike", MaxLevel = 5, HealthEffect = HealthEffectType.Damage, TypeOfTarget = TargetType.Single,
-                    SideAffected = SideAffectedType.Enemies, TargetElement = ElementType.All, MultiplierPerMil = 1000, StatusEffects = new List<string>()
-                });
-                foreach (WMF hero in battle.Heroes.Values)
-                {
-                    hero.SpecialId = "strike";
-                    hero.Rarity = 1;
-                    hero.Health = 300;
-                    hero.Attack = 60;
-                    hero.Defense = 40;
-                    hero.AccuracyPerMil = 1000;
-                }
-                battle.DamageAttackMultiplierPerMil = 1000;
-                battle.DamageDefenseMultiplierPerMil = 500;
-                battle.DamageDivisorForTroopsPerMil = 1000;
-                battle.FinalVariableDamageMultiplierPerMil = 100;
-                battle.MinimumDamage = 1;
-                battle.Enemies.Add("rat", new RMF
-                {
-                    Id = "rat", Element = ElementType.Green, Type = EnemyType.Normal, Rarity = 1, SizeInColumns = 1, TurnsToAttackPerMil = 2000,
-                    ManaSpeed = ManaSpeedType.Slow, Health = 1, Attack = 1, Defense = 1, AccuracyPerMil = 1000
-                });
-                foreach (ElementType element in new[] { ElementType.Green, ElementType.Blue, ElementType.Yellow, ElementType.Purple })
-                {
-                    string id = element.ToString().ToLower() + "_troop";
-                    battle.Troops.Add(id, new PMF { Id = id, Element = element, Rarity = 1, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
-                }
-                battle.WaveFormations.Add("one", new VBF { Id = "one", EnemyPositions = new List<BBF> { new BBF { SizeInColumns = 1, LeftPositionPerMil = 1000, BottomPositionPerMil = 1000 } } });
-                battle.JA();
-                YII province = config.Config.Logic.Map.Provinces["p1"];
-                province.CraftingRewardsByRarity.Add(new List<SII> { new SII { Id = "cloth", Weight = 1 } });
-                province.CraftingRarityWeights = new List<int> { 1 };
-                province.AscensionRewardsByRarity.Add(new List<SII> { new SII { Id = "feather", Weight = 1 } });
-                province.AscensionRarityWeights = new List<int> { 1 };
-                province.RewardHeroes = new List<SII>();
-                province.HeroRewardWeights = new List<int> { 1 };
-                province.TroopRewardWeights = new List<int> { 1 };
-                province.TrainerHeroReward = new YII.HeroDraws { Weights = new List<int>() };
-                config.Config.Logic.Inventory.Items.Add("cloth", new ItemCraftingItemConfig { Id = "cloth", Rarity = 1 });
-                config.Config.Logic.Inventory.Items.Add("feather", new HeroCraftingItemConfig { Id = "feather", Rarity = 1 });
-                RII level = province.Levels[0];
-                level.NumberOfWaves = 1;
-                level.BossFormationId = "one";
-                level.BossEnemyDefinitions.Add(new HMF { Id = "rat", Level = 1 });
-                level.BattlegroundId = "field";
+                DDF config = Config();
                 UXA screens = ScreenStackTests.LogIn(config);
-                // The level's background art, the reward items' art, the board's art and the heroes'
-                // places, which the scene's plain assets lack.
-                var backgrounds = (VSA.BackgroundIdToData)typeof(VSA).GetField("backgrounds", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .GetValue(Resources.Load<VSA>("Configuration/BattleConfig"));
-                backgrounds["field"] = new PSA { I = new List<Sprite>(), Z = new Sprite() };
-                var items = Resources.Load<InventoryClientConfiguration>("Configuration/InventoryConfig");
-                foreach (string id in new[] { "cloth", "feather" })
-                {
-                    items.I[id] = new InventoryClientConfiguration.ItemClientData(id) { Image = new Sprite() };
-                }
-                var screen = (RBA)typeof(UXA).GetField("XW", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screens);
-                CKF board = (CKF)typeof(RBA).GetField("BattleView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
-                var sprites = new List<Sprite>();
-                foreach (object element in System.Enum.GetValues(typeof(ElementType)))
-                {
-                    sprites.Add(new Sprite());
-                }
-                var anchors = new List<RectTransform>();
-                for (int i = 0; i < 5; i++)
-                {
-                    var anchor = new GameObject("Hero" + i);
-                    anchors.Add(anchor.AddComponent<RectTransform>());
-                    anchor.transform.SetParent(board.transform, false);
-                }
-                typeof(CKF).GetField("elementSprites", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(board, sprites);
-                typeof(CKF).GetField("heroAnchors", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(board, anchors);
-                typeof(CKF).GetField("tileMaterial", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(board, new Material((Shader)null));
+                RBA screen = Board(screens);
                 screens.IYF(new LevelId("p1", 0), 0);
                 HostLoop.RunFrame(1f / 30f);
                 Assert.Same(screen, screens.ZHF);
                 FillButtons((OAF)typeof(UXA).GetField("QW", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screens));
 
-                // Each move is the one the engine offers, made as the board reports a finished swap;
-                // the frames play the board's routines out.
-                var controller = (EVF)typeof(RBA).GetField("battleController", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
-                for (int move = 0; move < 20 && !controller.State.ME(); move++)
-                {
-                    Assert.True(screen.GetMovedElements(out NUF from, out NUF to));
-                    screen.FinishedUpdatingUI(from, to);
-                    for (int frame = 0; frame < 40; frame++)
-                    {
-                        HostLoop.RunFrame(0.25f);
-                    }
-                }
+                EVF controller = Play(screen);
                 Assert.True(controller.State.ME());
                 Assert.Contains(controller.State.Heroes, hero => hero.GF);
                 // The board's end routine ends the battle, which opens the results screen.
