@@ -144,6 +144,29 @@ namespace A
             return null;
         }
 
+        /// <summary>
+        /// Searches the children of the GameObject recursively
+        /// and returns the component of the first one with the given name
+        /// </summary>
+        public static TComponent FindDeep<TComponent>(GameObject a, string b) where TComponent : Component
+        {
+            Transform aTransform = a.transform;
+            for (int i = 0; i < aTransform.childCount; i++)
+            {
+                Transform child = aTransform.GetChild(i);
+                if (child.name == b)
+                {
+                    return child.GetComponent<TComponent>();
+                }
+
+                TComponent component = FindDeep<TComponent>(child.gameObject, b);
+                if (component != null)
+                    return component;
+            }
+
+            return null;
+        }
+
         public static IEnumerable<TItem> HA<TItem>(this IEnumerable<TItem> items)
         {
             var rnd = new Random();

@@ -174,6 +174,11 @@ namespace A {
     }
   }
 
+  public class RegistryException : Exception {
+    public RegistryException(string message) : base(message) {
+    }
+  }
+
   /// <summary>
   /// entries maps each type to its entry. An entry may be a placeholder, created when something
   /// depends on a type nobody has registered yet. pending holds entries waiting to be published.
