@@ -3,6 +3,9 @@ using Core;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
+using FlashTarget = A.BYA;
+using ScaleTarget = A.MYA;
+using WaitForDuration = A.OLA;
 
 /// <summary>
 /// Test-scene driver that feeds hero and enemy targets to child animations, or previews the upgrade
@@ -231,7 +234,7 @@ public class AnimationTester : MonoBehaviour
     private void DestroyFlyingItem( GameObject flyingItem, AnimationRoot flyingAnimation, GameObject flyingSource )
     {
         // Both clones are destroyed once the flight animation's duration has elapsed.
-        this.ExecuteDelayed( flyingAnimation.Duration,
+        A.MXF.I( this, flyingAnimation.Duration,
                              () =>
                              {
                                  Destroy( flyingItem );

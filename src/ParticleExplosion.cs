@@ -94,7 +94,7 @@ public class ParticleExplosion : AnimationElement
 
             if (_properties != null)
             {
-                GradientDefinitions.InitMaterial(_properties.TintGradient, _material);
+                FSA.InitMaterial(_properties.TintGradient, _material);
             }
 
             if (_particleSprite)

@@ -27,7 +27,7 @@ public class ParticleStream : AnimationElement
     [SerializeField, UsedImplicitly, Range(0, 360)] private float _spreadAngle;
 
     [SerializeField, UsedImplicitly] private RectTransform _target;
-    [GCA("This is used only when no target is set!")]
+    [InspectorComment("This is used only when no target is set!")]
     [SerializeField, UsedImplicitly] private float _travelDistance;
 
     [SerializeField, UsedImplicitly, Range(0, 1)]
@@ -104,7 +104,7 @@ public class ParticleStream : AnimationElement
 
             if (_properties != null)
             {
-                GradientDefinitions.InitMaterial(_properties.TintGradient, _material);
+                FSA.InitMaterial(_properties.TintGradient, _material);
             }
 
             if (_particleSprite)

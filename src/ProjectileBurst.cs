@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using JetBrains.Annotations;
 using UnityEngine;
 using AnimationSupport;
+using A;
 
 /// <summary>
 /// Each particle is one quad whose corners start at the origin; the "Custom/Projectile Burst"
@@ -87,7 +88,7 @@ public class ProjectileBurst : AnimationElement
 
 			if (_properties != null)
 			{
-				TintGradients.Apply(_properties.TintGradient, _material);
+				FSA.InitMaterial(_properties.TintGradient, _material);
 			}
 
 			if (_particleSprite != null)
@@ -150,7 +151,7 @@ public class ProjectileBurst : AnimationElement
 		AngleJitters.Clear();
 		LateralOffsets.Clear();
 
-		var quad = SpriteQuads.GetQuad(_particleSprite);
+		var quad = NLF.AA(_particleSprite);
 
 		for (var i = 0; i < _particleCount; ++i)
 		{
@@ -175,12 +176,12 @@ public class ProjectileBurst : AnimationElement
 			{
 				// Offsets the quad's indices by 4 per particle, since each particle adds exactly 4
 				// vertices.
-				Indices.Add(i * 4 + quad.Indices[j]);
+				Indices.Add(i * 4 + quad.FA[j]);
 			}
 
 			for (var j = 0; j < 4; ++j)
 			{
-				UVs.Add(quad.UVs[j]);
+				UVs.Add(quad.AA[j]);
 			}
 
 			var angle = (Random.value - 0.5f) * 0f;

@@ -6,7 +6,7 @@ using AnimationSupport;
 /// Adapts an Image to the animation target interfaces. Only the main colour is applied.
 /// </summary>
 [RequireComponent(typeof(Image))]
-public class TargetImage : MonoBehaviour, AnimationTarget, ColorTarget
+public class TargetImage : MonoBehaviour, A.MYA, A.BYA
 {
 	private Image _target;
 	private RectTransform _rectTransform;
