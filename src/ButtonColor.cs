@@ -15,4 +15,10 @@ public enum ButtonColor
   Dark_Teal,
   Green,
   Magenta,
+  Gray,
+  PlayButton,
+  DailyBonus,
+  DisabledWhite,
+  DisabledGray,
+  BrightBlue,
 }

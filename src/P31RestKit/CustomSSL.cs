@@ -1,4 +1,5 @@
 using System;
+using A;
 
 namespace P31RestKit
 {

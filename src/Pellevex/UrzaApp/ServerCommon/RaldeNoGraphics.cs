@@ -1,4 +1,3 @@
-using Pellevex.Ui.Button;
 using UnityEngine;
 
 namespace Pellevex.UrzaApp.ServerCommon
