@@ -74,7 +74,7 @@ namespace A
 
       if (transitionTime < transitionDuration)
       {
-        float delta = (float)AFN.PV.RV;
+        float delta = (float)TimeProvider.Instance.DeltaTime;
         // Each step is capped at 0.1 s so a long frame cannot skip most of the transition.
         transitionTime += Mathf.Min(delta, 0.1f);
         float t = BV.Evaluate(transitionTime / transitionDuration);
@@ -103,7 +103,7 @@ namespace A
         // Progress is read before zoomTime advances, so the first frame of a zoom starts exactly
         // at its start distance.
         float progress = zoomTime / NV;
-        zoomTime += (float)AFN.PV.RV;
+        zoomTime += (float)TimeProvider.Instance.DeltaTime;
         return Mathf.Lerp(baseDistance, FV, closeUp ? progress : 1f - progress);
       }
       // NV must be above zero; with NV of 0 the zoom jumps straight to its end distance.

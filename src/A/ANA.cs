@@ -66,7 +66,7 @@ namespace A
 
             // Downward drag is mapped to 0 to 1 before the curve is applied. 230 units down gives
             // 0.5; upward drags clamp to 0, and anything past 460 clamps to 1.
-            float value = MathUtils.RemapClamped(diff.y, 0f, -460f, 0f, 1f);
+            float value = BXF.I(diff.y, 0f, -460f, 0f, 1f);
             float realPos = yAxisCurve.Evaluate(value);
             _pos = realPos;
             UpdateUi(realPos);
@@ -86,7 +86,7 @@ namespace A
             // The threshold applies to the curve output, not to the raw drag distance.
             if (_pos > 0.9f)
                 {
-                DOTweenExtensions.Delay(this, 0.2f, onSuccessTransitionOver);
+                MonoBehaviourMx.Delay(this, 0.2f, onSuccessTransitionOver);
                 }
             }
 
@@ -97,7 +97,7 @@ namespace A
                 {
                 // Eases back at floatingCoefficient per second: from 1 at the default of 6, that
                 // takes about 1/6 s. This also runs during the delay after a successful swipe.
-                _pos = Mathf.MoveTowards(_pos, 0, (float)UnityTimerController.Instance.UnscaledDeltaTime * floatingCoefficient);
+                _pos = Mathf.MoveTowards(_pos, 0, (float)TimeProvider.Instance.DeltaTime * floatingCoefficient);
                 UpdateUi(_pos);
                 }
             }
@@ -112,7 +112,7 @@ namespace A
 
         private void onSuccessTransitionOver()
             {
-            GenericUtils.invokeIfNotNull(_tapAction);
+            BOF.I(_tapAction);
             }
         }
     }

@@ -24,13 +24,13 @@ namespace A
         private void setLoadedTexture(Texture2D texture)
             {
             _texture = texture;
-            GenericUtils.invokeIfNotNull(TextureLoaded, texture);
+            BOF.I(TextureLoaded, texture);
             }
 
         private void setLoadingFailed()
             {
             _failed = true;
-            GenericUtils.invokeIfNotNull(LoadingFailed);
+            BOF.I(LoadingFailed);
             }
 
         /// <summary>
@@ -178,7 +178,7 @@ namespace A
                 }
             catch (Exception ex)
                 {
-                if (GlobalConstants.mIsInDebugMode)
+                if (LogHelper.DebugLoggingEnabled)
                     {
                     Debug.LogWarning("Texture pixels cannot be read: " + ex);
                     }
@@ -200,7 +200,7 @@ namespace A
                 }
             else if (_failed)
                 {
-                GenericUtils.invokeIfNotNull(onFailed);
+                BOF.I(onFailed);
                 }
             else
                 {

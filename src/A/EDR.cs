@@ -66,7 +66,7 @@ namespace A
             bool flag = false;
             // A root that is not an object gives null here, and the first lookup then throws
             // inside the try block.
-            Dictionary<string, object> dictionary = UW.IR(json, ref flag) as Dictionary<string, object>;
+            Dictionary<string, object> dictionary = SignalR.Json.Decode(json, ref flag) as Dictionary<string, object>;
 
             if (!flag)
                 return false;

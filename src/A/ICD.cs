@@ -41,7 +41,7 @@ namespace A
       }
       else
       {
-        FFN.I(timeout);
+        BOF.I(timeout);
       }
     }
 
@@ -52,28 +52,28 @@ namespace A
         // Only a finished ad counts as success; skipped and failed ads both run the failure
         // callback.
         case ShowResult.Finished:
-          if (PRD.VN)
+          if (LogHelper.DebugLoggingEnabled)
           {
             Debug.Log("The ad was successfully shown.");
           }
 
-          FFN.I(SuccessCommand);
+          BOF.I(SuccessCommand);
           break;
         case ShowResult.Skipped:
-          if (PRD.VN)
+          if (LogHelper.DebugLoggingEnabled)
           {
             Debug.Log("The ad was skipped before reaching the end.");
           }
 
-          FFN.I(FailureCommand);
+          BOF.I(FailureCommand);
           break;
         case ShowResult.Failed:
-          if (PRD.VN)
+          if (LogHelper.DebugLoggingEnabled)
           {
             Debug.LogError("The ad failed to be shown.");
           }
 
-          FFN.I(FailureCommand);
+          BOF.I(FailureCommand);
           break;
       }
     }
@@ -82,7 +82,7 @@ namespace A
     {
       Advertisement.DebugLevel dl;
 
-      if (PRD.VN)
+      if (LogHelper.DebugLoggingEnabled)
       {
         dl = Advertisement.DebugLevel.Debug;
       }

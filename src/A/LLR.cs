@@ -18,7 +18,7 @@ namespace A
         [UsedImplicitlyAttribute]
         private void Update()
             {
-            double time = UnityTimerController.Instance.RealtimeSinceStartup;
+            double time = TimeProvider.Instance.TimeSec;
 
             float scale = 1f + (float)(scaleAmplitude * Math.Sin(time * scaleFrequency));
             transform.localScale = Vector3.one * scale;

@@ -28,7 +28,7 @@ namespace A
         public void Stop()
         {
             // Skipped while the application quits, when the source may already be destroyed.
-            if (ApplicationState.Quitting)  { return; }
+            if (QXA.Quitting)  { return; }
             
             Mixer.Stop();
         }

@@ -23,7 +23,7 @@ namespace A {
             string eventName = "New User";
             Dictionary<string, object> parameters = new Dictionary<string, object>();
             parameters.Add(category.ToString(), step);
-            ERO.RO(eventName, parameters);
+            global::Fabric.Answers.Answers.LogCustom(eventName, parameters);
         }
 
         public static void Disable() {

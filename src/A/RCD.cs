@@ -53,7 +53,7 @@ namespace A
     protected override void OnPopulateMesh(VertexHelper vh)
     {
       var rect = this.GetPixelAdjustedRect();
-      var currentTime = TDN.WD.YD;
+      var currentTime = TimeProvider.Instance.TimeSec;
 
       // The scale swings around 0.75 by ±distortion. For example, distortion 0.25 gives a range of
       // 0.5 to 1.0.

@@ -11,9 +11,9 @@ namespace A
         /// </summary>
         public LocalSignType Sign = LocalSignType.Z;
 
-        public void Apply(YUO a)
+        public void Apply(GJD a)
         {
-            GetComponent<SpriteRenderer>().sprite = a.ZO(Sign);
+            GetComponent<SpriteRenderer>().sprite = a.VD(Sign);
         }
     }
 }
