@@ -313,7 +313,7 @@ namespace A
         public void II(int amount)
         {
             Trophies += amount;
-            _events.Add(new EPF(amount, Trophies));
+            _events.Add(new EPF(Trophies, amount));
             _statisticsState.UpdateHighestTrophies(Trophies);
         }
 
@@ -456,6 +456,9 @@ namespace A
                 case OperationType.StartTitanBattle:
                     _battlingLogic.SA((QVF)operation);
                     return OperationResult.Ok;
+                case OperationType.RematchPvpRaid:
+                    _battlingLogic.GA();
+                    return OperationResult.Ok;
                 case OperationType.RequestOpponent:
                     _battlingLogic.WA((NVF)operation);
                     return OperationResult.Ok;
@@ -478,6 +481,10 @@ namespace A
                     return OperationResult.Ok;
                 case OperationType.LevelUpTroop:
                     _baseState.UF((ABF)operation);
+                    return OperationResult.Ok;
+                case OperationType.ChangeHeroFavoriteStatus:
+                    var favorite = (FBF)operation;
+                    _heroesState.SetFavorite(favorite.OwnedHeroId, favorite.ChangeValue);
                     return OperationResult.Ok;
                 case OperationType.CreateBuilding:
                     _baseState.FF((GZF)operation);

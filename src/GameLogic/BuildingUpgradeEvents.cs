@@ -1,52 +1,54 @@
-namespace GameLogic
+using GameLogic;
+
+namespace A
 {
 	/// <summary>
 	/// Raised when an upgrade timer starts, identifying the building by slot.
 	/// </summary>
-	public sealed class BuildingUpgradeStartedEvent : GameProgressEventState
+	public sealed class CZF : GNF
 	{
-		public readonly string Slot;
+		public readonly string IA;
 
-		public BuildingUpgradeStartedEvent(string slot)
+		public CZF(string slot)
 		{
-			Slot = slot;
+			IA = slot;
 		}
 
-		public override GameProgressEventType EventType { get { return GameProgressEventType.BuildingUpgradeStarted; } }
+		public override GameProgressEventType VA { get { return GameProgressEventType.BuildingUpgradeStarted; } }
 	}
 
 	/// <summary>
-	/// Raised when an upgrade completes; Level is the level after the increment.
+	/// Raised when an upgrade completes; EA is the level after the increment.
 	/// </summary>
-	public sealed class BuildingUpgradeFinishedEvent : GameProgressEventState
+	public sealed class EZF : GNF
 	{
-		public readonly string Slot;
-		public readonly int Level;
+		public readonly string IA;
+		public readonly int EA;
 
-		public BuildingUpgradeFinishedEvent(string slot, int level)
+		public EZF(string slot, int level)
 		{
-			Slot = slot;
-			Level = level;
+			IA = slot;
+			EA = level;
 		}
 
-		public override GameProgressEventType EventType { get { return GameProgressEventType.BuildingUpgradeFinished; } }
+		public override GameProgressEventType VA { get { return GameProgressEventType.BuildingUpgradeFinished; } }
 	}
 
 	/// <summary>
-	/// Tells listeners a building changed; ForceVisualRefresh asks for a redraw even without a
+	/// Tells listeners a building changed; JA asks for a redraw even without a
 	/// level change.
 	/// </summary>
-	public sealed class BuildingUpdatedEvent : GameProgressEventState
+	public sealed class JZF : GNF
 	{
-		public readonly string Slot;
-		public readonly bool ForceVisualRefresh;
+		public readonly string IA;
+		public readonly bool JA;
 
-		public BuildingUpdatedEvent(string slot, bool forceVisualRefresh = false)
+		public JZF(string slot, bool forceVisualRefresh = false)
 		{
-			Slot = slot;
-			ForceVisualRefresh = forceVisualRefresh;
+			IA = slot;
+			JA = forceVisualRefresh;
 		}
 
-		public override GameProgressEventType EventType { get { return GameProgressEventType.BuildingUpdated; } }
+		public override GameProgressEventType VA { get { return GameProgressEventType.BuildingUpdated; } }
 	}
 }

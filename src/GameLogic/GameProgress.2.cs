@@ -1,59 +1,60 @@
 using System.Collections.Generic;
 using GameLogicSupport.Json;
+using GameLogic;
 
-namespace GameLogic
+namespace A
 {
     /// <summary>
     /// Trophy change event carrying the new total and the delta.
     /// </summary>
-    public sealed class GameTrophiesState : GameProgressEvent
+    public sealed class EPF : GNF
     {
         public readonly int Amount;
         public readonly int Delta;
 
-        public GameTrophiesState(int amount, int delta)
+        public EPF(int amount, int delta)
         {
             Delta = delta;
             Amount = amount;
         }
 
-        public override GameProgressEventType Type { get { return GameProgressEventType.TrophiesChanged; } }
+        public override GameProgressEventType VA { get { return GameProgressEventType.TrophiesChanged; } }
     }
 
     /// <summary>
-    /// Rewarded is true when at least one video ad view is available.
+    /// KA is true when at least one video ad view is available.
     /// </summary>
-    public sealed class VideoAdsChangedEvent : GameProgressEvent
+    public sealed class CPF : GNF
     {
-        public readonly bool Rewarded;
+        public readonly bool KA;
 
-        public VideoAdsChangedEvent(bool rewarded)
+        public CPF(bool rewarded)
         {
-            Rewarded = rewarded;
+            KA = rewarded;
         }
 
-        public override GameProgressEventType Type { get { return GameProgressEventType.VideoAdsChanged; } }
+        public override GameProgressEventType VA { get { return GameProgressEventType.VideoAdsChanged; } }
     }
 
     /// <summary>
     /// Lists the currencies granted for watching a video ad.
     /// </summary>
-    public sealed class VideoAdsRewardsReceivedEvent : GameProgressEvent
+    public sealed class RPF : GNF
     {
-        public List<GameCurrency> Rewards;
+        public List<XCI> AA;
 
-        public VideoAdsRewardsReceivedEvent(List<GameCurrency> rewards)
+        public RPF(List<XCI> rewards)
         {
-            Rewards = rewards;
+            AA = rewards;
         }
 
-        public override GameProgressEventType Type { get { return GameProgressEventType.VideoAdsRewardsReceived; } }
+        public override GameProgressEventType VA { get { return GameProgressEventType.VideoAdsRewardsReceived; } }
     }
 
     /// <summary>
     /// XP change event carrying the new XP value.
     /// </summary>
-    public sealed class GameXpState : GameProgressEvent
+    public sealed class GameXpState : GNF
     {
         public readonly int Xp;
 
@@ -62,6 +63,6 @@ namespace GameLogic
             Xp = xp;
         }
 
-        public override GameProgressEventType Type { get { return GameProgressEventType.XpChanged; } }
+        public override GameProgressEventType VA { get { return GameProgressEventType.XpChanged; } }
     }
 }

@@ -1,30 +1,32 @@
-namespace GameLogic
+using GameLogic;
+
+namespace A
 {
     /// <summary>
     /// Progress event raised when the gem balance changes, carrying both the delta and the
     /// resulting amount.
     /// </summary>
-    public sealed class GemsChangedEvent : GameResourceChangedEventBase
+    public sealed class SNF : ANF
     {
-        public GemsChangedEvent(int amountDelta, int newAmount)
+        public SNF(int amountDelta, int newAmount)
             : base(amountDelta, newAmount)
         {
         }
 
-        public override GameProgressEventType Type { get { return GameProgressEventType.GemsChanged; } }
+        public override GameProgressEventType VA { get { return GameProgressEventType.GemsChanged; } }
     }
 
     /// <summary>
     /// Progress event raised when the iron amount changes, carrying both the delta and the
     /// resulting amount.
     /// </summary>
-    public sealed class IronChangedEvent : GameResourceChangedEventBase
+    public sealed class UNF : ANF
     {
-        public IronChangedEvent(int amountDelta, int newAmount)
+        public UNF(int amountDelta, int newAmount)
             : base(amountDelta, newAmount)
         {
         }
 
-        public override GameProgressEventType Type { get { return GameProgressEventType.IronChanged; } }
+        public override GameProgressEventType VA { get { return GameProgressEventType.IronChanged; } }
     }
 }

@@ -90,6 +90,8 @@ namespace A
             { OperationType.ConvertFromAdvancedBuilding, typeof(XZF) },
 
             { OperationType.ChangeHeroFavoriteStatus, typeof(FBF) },
+            { OperationType.Donate, typeof(DonateOperation) },
+            { OperationType.CollectWatchtowerResources, typeof(GameLogicSupport.Operations.CollectWatchtowerResourcesOperation) },
         };
 
         /// <summary>

@@ -1,15 +1,17 @@
 using System.Collections.Generic;
+using GameLogic;
+using GameLogic.Inbox;
 using GameLogicSupport.Json;
 using JetBrains.Annotations;
 
-namespace GameLogic
+namespace A
 {
     /// <summary>
     /// Operation stored for the player and later applied to the game data, for example mail,
     /// rewards or battle results.
     /// </summary>
-    [CloneImmutable]
-    public abstract class PendingOperation
+    [QUF]
+    public abstract class ZNF
     {
         /// <summary>
         /// Maps each type tag to a concrete class so JSON can rebuild the right subclass. A new
@@ -18,12 +20,12 @@ namespace GameLogic
         [UsedImplicitly] static Dictionary<object, System.Type> _typesByTag = new Dictionary<object, System.Type> {
             { PendingOperationType.IncomingMail, typeof(IncomingMailOperation) },
             { PendingOperationType.FacebookReward, typeof(FacebookRewardOperation) },
-            { PendingOperationType.TitanResult, typeof(TitanResultOperation) },
+            { PendingOperationType.TitanResult, typeof(HRI) },
             { PendingOperationType.ShowPopup, typeof(ShowPopupOperation) },
             { PendingOperationType.ApplyCost, typeof(ApplyCostOperation) },
             { PendingOperationType.MarkAsReturningUser, typeof(MarkAsReturningUserOperation) },
-            { PendingOperationType.ApplyPvpBattleResult, typeof(ApplyPvpBattleResultOperation) },
-            { PendingOperationType.AllianceLeft, typeof(AllianceLeftOperation) },
+            { PendingOperationType.ApplyPvpBattleResult, typeof(QEI) },
+            { PendingOperationType.AllianceLeft, typeof(LPF) },
         };
 
         [Json] public string Id;
@@ -34,18 +36,18 @@ namespace GameLogic
         [Json(TypeTag = true)]
         public abstract PendingOperationType OperationType { get; }
 
-        public abstract void Apply(GameData data);
+        public abstract void Z(HNF data);
 
         /// <summary>
         /// Parameterless constructor used by deserialization.
         /// </summary>
         [UsedImplicitly]
-        protected PendingOperation()
+        protected ZNF()
         {
         }
 
-        [Preserve]
-        protected PendingOperation(string id)
+        [PUF]
+        protected ZNF(string id)
         {
             Id = id;
         }
@@ -59,8 +61,8 @@ namespace GameLogic
     /// <summary>
     /// Only tells the client to show a popup by key, so applying it leaves the game data unchanged.
     /// </summary>
-    [CloneImmutable]
-    public sealed class ShowPopupOperation : PendingOperation
+    [QUF]
+    public sealed class ShowPopupOperation : ZNF
     {
         [Json] public string Key;
         /// <summary>
@@ -73,14 +75,14 @@ namespace GameLogic
         {
         }
 
-        [Preserve]
+        [PUF]
         public ShowPopupOperation(string id, string key)
             : base(id)
         {
             Key = key;
         }
 
-        [Preserve]
+        [PUF]
         public ShowPopupOperation(string id, string key, string param)
             : base(id)
         {
@@ -88,7 +90,7 @@ namespace GameLogic
             Params = new List<string> { param };
         }
 
-        [Preserve]
+        [PUF]
         public ShowPopupOperation(string id, string key, string param1, string param2)
             : base(id)
         {
@@ -98,7 +100,7 @@ namespace GameLogic
 
         public override PendingOperationType OperationType { get { return PendingOperationType.ShowPopup; } }
 
-        public override void Apply(GameData data)
+        public override void Z(HNF data)
         {
         }
     }
@@ -106,18 +108,18 @@ namespace GameLogic
     /// <summary>
     /// Applies a stored cost to the game data when the operation is processed.
     /// </summary>
-    [CloneImmutable]
-    public sealed class ApplyCostOperation : PendingOperation
+    [QUF]
+    public sealed class ApplyCostOperation : ZNF
     {
-        [Json] public GameCost Cost;
+        [Json] public KNF Cost;
 
         [UsedImplicitly]
         public ApplyCostOperation()
         {
         }
 
-        [Preserve]
-        public ApplyCostOperation(string id, GameCost cost)
+        [PUF]
+        public ApplyCostOperation(string id, KNF cost)
             : base(id)
         {
             Cost = cost;
@@ -125,9 +127,9 @@ namespace GameLogic
 
         public override PendingOperationType OperationType { get { return PendingOperationType.ApplyCost; } }
 
-        public override void Apply(GameData data)
+        public override void Z(HNF data)
         {
-            Cost.Apply(data);
+            Cost.FA(data);
         }
     }
 }

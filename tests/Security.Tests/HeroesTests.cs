@@ -205,6 +205,18 @@ namespace Security.Tests
             Assert.False(game.AF.OwnedIdToHeroDefinitions.ContainsKey(second));
         }
 
+        // The hero screen's favourite mark is an operation of the game state.
+        [Fact]
+        public void AHeroIsMarkedAndUnmarkedAsFavourite()
+        {
+            HNF game = NewGame();
+            string hero = StarterId(game, 0);
+            Assert.Equal(OperationResult.Ok, game.EI(new FBF { OwnedHeroId = hero, ChangeValue = true }));
+            Assert.True(game.AF.HA(hero));
+            game.EI(new FBF { OwnedHeroId = hero, ChangeValue = false });
+            Assert.False(game.AF.HA(hero));
+        }
+
         [Fact]
         public void LevelUpWithoutFoodIsRefusedAndSpareXpIsKept()
         {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using A;
+using GameLogic;
 using Networking.Main;
 using Xunit;
 
@@ -56,6 +57,24 @@ namespace Security.Tests
             track.XA(ChatSeen(1, 2), State(1));
 
             Assert.ThrowsAny<System.Exception>(() => track.QA(new List<OperationResponse> { AckResponse.Ack, AckResponse.Ack }));
+        }
+
+        // The server's pending operations are read back by their type tag: a pending cost is
+        // spent, a popup changes nothing. The player's operations are read back by their tag too.
+        [Fact]
+        public void PendingOperationsAndOperationsAreReadBackByTheirTag()
+        {
+            var game = new HNF(GameServerTests.Config().Config.Logic, 1000L, UUF.FA(1));
+            int gems = game.Gems;
+            var sent = new PendingOperationsNotification(new List<ZNF> { new ShowPopupOperation("p1", "welcome", "Ann"), new ApplyCostOperation("p2", new KNF { Gems = 5 }) });
+            var read = JOF.UA<PendingOperationsNotification>(new NXF(JOF.DA(sent, null).BF(false), -2, false, false));
+            Assert.Equal("Ann", Assert.IsType<ShowPopupOperation>(read.Operations[0]).Params[0]);
+            Assert.Equal(OperationResult.Ok, game.EI(new ApplyPendingOperationsOperation { OperationIds = new List<string> { "p1", "p2" }, Operations = read.Operations }));
+            Assert.Equal(gems - 5, game.Gems);
+            foreach (DNF operation in new DNF[] { new DonateOperation { Gems = 5 }, new GameLogicSupport.Operations.CollectWatchtowerResourcesOperation() })
+            {
+                Assert.IsType(operation.GetType(), JOF.UA<DNF>(new NXF(JOF.DA(operation, null).BF(false), -2, false, false)));
+            }
         }
     }
 }

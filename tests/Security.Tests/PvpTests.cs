@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using A;
 using GameLogic;
+using GameLogic.Battle;
 using Xunit;
 
 namespace Security.Tests
@@ -28,6 +29,22 @@ namespace Security.Tests
             Assert.Equal(food + 30, game.Food);
             Assert.Equal(2, game.QF.KA().Count);
             Assert.Same(defense.Result, Assert.Single(game.QF.AA()).Value);
+        }
+
+        // A lost raid keeps its opponent, and the results screen's rematch makes it the raid
+        // opponent again.
+        [Fact]
+        public void ALostRaidCanBeRematched()
+        {
+            var game = new HNF(GameServerTests.Config().Config.Logic, 1000L, UUF.FA(1));
+            var opponent = new HBF();
+            game.XF.RaidOpponent = opponent;
+            Assert.Equal(OperationResult.Ok, game.EI(new ZVF { TeamId = 0 }));
+            var lost = new MZF(null, false, 0, 0, 0, false, new Dictionary<ElementType, int>(), 1, 0, 100, opponent, 0);
+            Assert.Equal(OperationResult.BattleDefeat, game.EI(new VVF { AA = lost }));
+            Assert.Null(game.XF.RaidOpponent);
+            Assert.Equal(OperationResult.Ok, game.EI(new PVF()));
+            Assert.Same(opponent, game.XF.RaidOpponent);
         }
 
         private static DEI Defense(string attacker, int trophies)

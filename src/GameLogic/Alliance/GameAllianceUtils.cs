@@ -30,7 +30,7 @@ namespace GameLogic.Alliance
                 case AllianceRank.Member:
                     return AllianceRank.Elder;
                 default:
-                    throw new GameLogicException("Unknown alliance rank " + rank);
+                    throw new A.CNF("Unknown alliance rank " + rank);
             }
         }
 
@@ -66,7 +66,7 @@ namespace GameLogic.Alliance
                 case AllianceRank.Member:
                     return AllianceRank.None;
                 default:
-                    throw new GameLogicException("Unknown alliance rank " + rank);
+                    throw new A.CNF("Unknown alliance rank " + rank);
             }
         }
 
@@ -75,7 +75,7 @@ namespace GameLogic.Alliance
             return inviterRank == AllianceRank.Leader || inviterRank == AllianceRank.Coleader;
         }
 
-        [Preserve]
+        [A.PUF]
         public static bool CanLeave(AllianceRank inviterRank)
         {
             return inviterRank != AllianceRank.Member;

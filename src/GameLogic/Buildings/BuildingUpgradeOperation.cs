@@ -1,19 +1,20 @@
 using GameLogicSupport.Json;
+using GameLogic;
 
-namespace GameLogic.Buildings
+namespace A
 {
 	/// <summary>
 	/// Saved request to place a building of ConfigId in Slot; the empty constructor is for
 	/// deserialization.
 	/// </summary>
-	public sealed class CreateBuildingOperation : OperationState
+	public sealed class GZF : DNF
 	{
 		[Json]
 		public string ConfigId;
 		[Json]
 		public string Slot;
 
-		public CreateBuildingOperation()
+		public GZF()
 		{
 			
 		}
@@ -24,12 +25,12 @@ namespace GameLogic.Buildings
 	/// <summary>
 	/// Saved request to upgrade the building in Slot.
 	/// </summary>
-	public sealed class UpgradeBuildingOperation : OperationState
+	public sealed class YZF : DNF
 	{
 		[Json]
 		public string Slot;
 
-		public UpgradeBuildingOperation()
+		public YZF()
 		{
 			
 		}
@@ -40,12 +41,12 @@ namespace GameLogic.Buildings
 	/// <summary>
 	/// Saved request to finish the running timer of the building in Slot.
 	/// </summary>
-	public sealed class SkipBuildingTimerOperation : OperationState
+	public sealed class SZF : DNF
 	{
 		[Json]
 		public string Slot;
 
-		public SkipBuildingTimerOperation()
+		public SZF()
 		{
 			
 		}
@@ -56,12 +57,12 @@ namespace GameLogic.Buildings
 	/// <summary>
 	/// Saved request to collect production from the building in Slot.
 	/// </summary>
-	public sealed class CollectResourcesOperation : OperationState
+	public sealed class WZF : DNF
 	{
 		[Json]
 		public string Slot;
 
-		public CollectResourcesOperation()
+		public WZF()
 		{
 			
 		}
@@ -72,7 +73,7 @@ namespace GameLogic.Buildings
 	/// <summary>
 	/// Records that a video ad was watched; carries no data.
 	/// </summary>
-	public sealed class ViewVideoAdOperation : OperationState
+	public sealed class ViewVideoAdOperation : DNF
 	{
 		public ViewVideoAdOperation()
 		{
@@ -85,14 +86,14 @@ namespace GameLogic.Buildings
 	/// <summary>
 	/// Saved request to move a building between two slots.
 	/// </summary>
-	public sealed class RelocateBuildingOperation : OperationState
+	public sealed class UZF : DNF
 	{
 		[Json]
 		public string SourceSlot;
 		[Json]
 		public string TargetSlot;
 
-		public RelocateBuildingOperation()
+		public UZF()
 		{
 			
 		}
@@ -103,14 +104,14 @@ namespace GameLogic.Buildings
 	/// <summary>
 	/// Saved request to convert the building in Slot into the advanced building AdvancedBuildingId.
 	/// </summary>
-	public sealed class ConvertToAdvancedBuildingOperation : OperationState
+	public sealed class OZF : DNF
 	{
 		[Json]
 		public string Slot;
 		[Json]
 		public string AdvancedBuildingId;
 
-		public ConvertToAdvancedBuildingOperation()
+		public OZF()
 		{
 			
 		}
@@ -121,12 +122,12 @@ namespace GameLogic.Buildings
 	/// <summary>
 	/// Saved request to turn the advanced building in Slot back into a basic one.
 	/// </summary>
-	public sealed class ConvertFromAdvancedBuildingOperation : OperationState
+	public sealed class XZF : DNF
 	{
 		[Json]
 		public string Slot;
 
-		public ConvertFromAdvancedBuildingOperation()
+		public XZF()
 		{
 			
 		}

@@ -1,11 +1,13 @@
-namespace GameLogic.GameProgress
+using GameLogic;
+
+namespace A
 {
     /// <summary>
     /// Progress event with no data; it only signals that missions changed.
     /// </summary>
-    public sealed class OnMissionsUpdated : OnProgress
+    public sealed class MissionsUpdatedEvent : GNF
     {
-        public override GameProgressEventType EventType
+        public override GameProgressEventType VA
         {
             get { return GameProgressEventType.MissionsUpdated; }
         }

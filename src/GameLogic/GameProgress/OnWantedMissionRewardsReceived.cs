@@ -3,7 +3,7 @@ using GameLogic.Missions;
 
 namespace GameLogic.GameProgress
 {
-    public sealed class OnWantedMissionRewardsReceived : OnProgress
+    public sealed class OnWantedMissionRewardsReceived : A.GNF
     {
         public List<Reward> Rewards;
 
@@ -12,7 +12,7 @@ namespace GameLogic.GameProgress
             Rewards = rewards;
         }
 
-        public override GameProgressEventType EventType
+        public override GameProgressEventType VA
         {
             get { return GameProgressEventType.WantedMissionRewardsReceived; }
         }

@@ -1,10 +1,14 @@
+using GameLogicSupport.Json;
+
 namespace GameLogic.Inbox
 {
     /// <summary>
-    /// Operation tag for applying a mail to the user; it carries no data of its own.
+    /// Operation tag for applying a mail to the user; it carries only the mail's id.
     /// </summary>
-    public sealed class ApplyMail : Operation
+    public sealed class UFI : A.DNF
     {
+        [Json] public string MailId;
+
         public override OperationType OperationType
         {
             get { return OperationType.ApplyMail; }

@@ -1,12 +1,15 @@
+using GameLogicSupport.Json;
 using JetBrains.Annotations;
 
 namespace GameLogic.Inbox
 {
     /// <summary>
-    /// Operation tag for deleting a mail; it carries no data of its own.
+    /// Operation tag for deleting a mail; it carries only the mail's id.
     /// </summary>
-    public sealed class DeleteMail : Operation
+    public sealed class OFI : A.DNF
     {
+        [Json] public string MailId;
+
         public override OperationType OperationType
         {
             get { return OperationType.DeleteMail; }

@@ -1,10 +1,14 @@
+using GameLogicSupport.Json;
+
 namespace GameLogic.Inbox
 {
     /// <summary>
-    /// Operation tag for reading a mail; it carries no data of its own.
+    /// Operation tag for reading a mail; it carries only the mail's id.
     /// </summary>
-    public sealed class ReadMail : Operation
+    public sealed class TFI : A.DNF
     {
+        [Json] public string MailId;
+
         public override OperationType OperationType
         {
             get { return OperationType.ReadMail; }

@@ -1,11 +1,12 @@
 using GameLogicSupport.Json;
+using GameLogic;
 
-namespace GameLogic.Items
+namespace A
 {
     /// <summary>
     /// Client command naming which refill item to spend.
     /// </summary>
-    public sealed class UseRefillItemCommand : UpdateInventoryCommand
+    public sealed class UseRefillItemOperation : DNF
     {
         [Json]
         public string ItemId;

@@ -1,19 +1,20 @@
 using System.Collections.Generic;
 using GameLogicSupport.Json;
+using GameLogic;
 
-namespace GameLogic.Shop
+namespace A
 {
 
 /// <summary>
 /// Records a store transaction with the product and time it applies to.
 /// </summary>
-public sealed class ShopPendingOperation
+public sealed class IRI
 {
 	[Json] public string TransactionId;
 	[Json] public string ProductId;
 	[Json] public long Time;
 
-	public ShopPendingOperation()
+	public IRI()
 	{
 	}
 }
@@ -21,18 +22,18 @@ public sealed class ShopPendingOperation
 /// <summary>
 /// Progress event reporting a shop package and the rewards it granted.
 /// </summary>
-public sealed class ShopPendingEvent : GameProgressEvent
+public sealed class JRI : GNF
 {
-	public string OfferId;
-	public List<Product> Reward;
+	public string DA;
+	public List<XCI> AA;
 
-	public ShopPendingEvent(string offerId, List<Product> reward) : base()
+	public JRI(string offerId, List<XCI> reward) : base()
 	{
-		OfferId = offerId;
-		Reward = reward;
+		DA = offerId;
+		AA = reward;
 	}
 
-	public override GameProgressEventType EventType => GameProgressEventType.ShopPackageReceived;
+	public override GameProgressEventType VA => GameProgressEventType.ShopPackageReceived;
 }
 
 }
