@@ -4,28 +4,28 @@ using GameLogic.Battle;
 using GameLogicSupport.Json;
 using JetBrains.Annotations;
 
-namespace GameLogic
+namespace A
 {
     /// <summary>
     /// Base of the saved player actions; the tag map picks the concrete class when loading.
     /// </summary>
-    public abstract class BattleActionState
+    public abstract class QZF
     {
         [UsedImplicitly]
         static readonly Dictionary<object, Type> _typesByTag = new Dictionary<object, Type>
         {
-            {BattleActionType.SwitchElements, typeof(SwitchElementsAction)},
-            {BattleActionType.UseHeroSpecial, typeof(UseHeroSpecialAction)},
-            {BattleActionType.UseItem, typeof(UseItemAction)},
-            {BattleActionType.ReviveHeroes, typeof(ReviveHeroesAction)},
-            {BattleActionType.DebugWin, typeof(DebugWinAction)},
-            {BattleActionType.TriggerSpecialElement, typeof(TriggerSpecialElementAction)}
+            {BattleActionType.SwitchElements, typeof(OBF)},
+            {BattleActionType.UseHeroSpecial, typeof(PBF)},
+            {BattleActionType.UseItem, typeof(ZBF)},
+            {BattleActionType.ReviveHeroes, typeof(WBF)},
+            {BattleActionType.DebugWin, typeof(HVF)},
+            {BattleActionType.TriggerSpecialElement, typeof(QBF)}
         };
 
         [Json(TypeTag = true)]
         public abstract BattleActionType ActionType { get; }
 
-        protected BattleActionState()
+        protected QZF()
         {
         }
     }

@@ -7,24 +7,24 @@ using GameLogicSupport.Json;
 using JetBrains.Annotations;
 using Support;
 
-namespace GameLogic
+namespace A
 {
     /// <summary>
     /// The team's heroes and troops as saved with a battle.
     /// </summary>
-    public sealed class NamedDefinitions
+    public sealed class NZF
     {
         [Json]
-        public List<HeroState> HeroDefinitions;
+        public List<TMF> HeroDefinitions;
 
         [Json]
-        public List<TroopState> TroopDefinitions;
+        public List<ZMF> TroopDefinitions;
 
-        public NamedDefinitions()
+        public NZF()
         {
         }
 
-        public NamedDefinitions(List<HeroState> heroDefinitions, List<TroopState> troopDefinitions)
+        public NZF(List<TMF> heroDefinitions, List<ZMF> troopDefinitions)
         {
             HeroDefinitions = heroDefinitions;
             TroopDefinitions = troopDefinitions;
@@ -34,49 +34,49 @@ namespace GameLogic
     /// <summary>
     /// Saved battle; the tag map picks the concrete class from BattleType.
     /// </summary>
-    public abstract class BattleState
+    public abstract class PZF
     {
         [UsedImplicitly]
         static readonly Dictionary<object, Type> _typesByTag = new Dictionary<object, Type>
         {
-            {BattleType.PvE, typeof (PveBattleState)},
-            {BattleType.PvP, typeof (PvpBattleState)},
-            {BattleType.Titan, typeof (TitanBattleState)},
-            {BattleType.Quest, typeof (QuestBattleState)},
+            {BattleType.PvE, typeof (IBF)},
+            {BattleType.PvP, typeof (RBF)},
+            {BattleType.Titan, typeof (XBF)},
+            {BattleType.Quest, typeof (YBF)},
         };
 
         /// <summary>
         /// The saved random state and config hash let a battle be rebuilt from its saved state.
         /// </summary>
         [Json]
-        public UnityRandom Random;
+        public UUF Random;
 
         [Json]
         public int ConfigHash;
 
         [Json]
-        public NamedDefinitions OwnTeam;
+        public NZF OwnTeam;
 
         /// <summary>
         /// Not marked Json, so the action log and round counter are not saved with this state.
         /// </summary>
-        public List<BattleActionState> Actions = new List<BattleActionState>();
+        public List<QZF> I = new List<QZF>();
 
-        public int PlayedActionsInCurrentRound;
+        public int Z;
 
-        protected BattleState()
+        protected PZF()
         {
         }
 
-        protected BattleState(UnityRandom random, int configHash, NamedDefinitions ownTeam)
+        protected PZF(UUF random, int configHash, NZF ownTeam)
         {
             Random = random;
             ConfigHash = configHash;
             OwnTeam = ownTeam;
         }
         
-        public abstract LevelId LevelId { get; }
-        public abstract BattleResultForAttackerLog BattleResultForAttackerLog { get; }
+        public abstract LevelId CA { get; }
+        public abstract VZF RA { get; }
 
         [Json(TypeTag = true)]
         public abstract BattleType BattleType { get; }

@@ -130,6 +130,19 @@ namespace Security.Tests
             return new UCI { ProductId = "none", Duration = 3600, LimitPerCycle = 1 };
         }
 
+        // A troop whose four stats stay at the no-troop value.
+        internal static PMF Troop(string id, ElementType element, int rarity = 1)
+        {
+            return new PMF
+            {
+                Id = id, Element = element, Rarity = rarity,
+                FirstTroopStat = TroopStat.HealthMultiplier, FirstBaseStatValuePerMil = 1000, FirstMaxStatValuePerMil = 1000,
+                SecondTroopStat = TroopStat.AttackMultiplier, SecondBaseStatValuePerMil = 1000, SecondMaxStatValuePerMil = 1000,
+                ThirdTroopStat = TroopStat.DefenseMultiplier, ThirdBaseStatValuePerMil = 1000, ThirdMaxStatValuePerMil = 1000,
+                FourthTroopStat = TroopStat.ManaBonus, FourthBaseStatValuePerMil = 1000, FourthMaxStatValuePerMil = 1000
+            };
+        }
+
         internal static GCI Shop(IndexedDictionary<string, OCI> products)
         {
             return new GCI
@@ -172,7 +185,7 @@ namespace Security.Tests
             {
                 battle.Heroes.Add(id, new WMF { Id = id, Element = ElementType.Red, Rarity = 1, ManaSpeed = ManaSpeedType.Fast, SpecialId = "" });
             }
-            battle.Troops.Add("red_troop", new PMF { Id = "red_troop", Element = ElementType.Red, Rarity = 1, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
+            battle.Troops.Add("red_troop", Troop("red_troop", ElementType.Red));
             // The titan an alliance hunts.
             battle.Enemies.Add("titan", new RMF { Id = "titan", Type = EnemyType.Titan, Element = ElementType.Red });
             battle.JA();
@@ -216,7 +229,7 @@ namespace Security.Tests
                     AscensionsByRarity = new List<List<IMF>> { new List<IMF> { new IMF { MaxLevel = 1, TeamCost = 2, XpToNextLevel = new List<int>(), FoodPerSacrifice = new List<int>(), SacrificeXp = new List<int>() } } },
                     TrainerXpByRarity = new List<int>()
                 },
-                TroopLevelUp = new KKI { Rarities = new List<AKI> { new AKI { XpToNextLevel = new List<int>(), FoodPerSacrifice = new List<int>(), SacrificeXp = new List<int>() } } },
+                TroopLevelUp = new KKI { LevelUpParametersPerRarity = new List<AKI> { new AKI { MaxLevel = 1 } } },
                 HeroAscension = new HeroAscensionConfig { Recipes = new List<HeroAscensionRecipe>() },
                 Events = new FNF { Definitions = new List<INF>() },
                 Quests = new GEI { QuestLines = new IndexedDictionary<string, YEI>(), LootTiers = new List<YCI>() },

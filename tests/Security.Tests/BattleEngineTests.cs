@@ -64,7 +64,7 @@ namespace Security.Tests
                     Id = id, Element = element, ManaSpeed = ManaSpeedType.Fast, Rarity = 1, SpecialId = "fire",
                     Health = 300, Attack = 60, Defense = 40, AccuracyPerMil = 1000, CriticalChancePerMil = 50
                 });
-                battle.Troops.Add(id + "_troop", new PMF { Id = id + "_troop", Element = element, Rarity = 1, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
+                battle.Troops.Add(id + "_troop", TestGame.Troop(id + "_troop", element));
             }
             battle.Enemies.Add("titan", new RMF
             {
@@ -83,7 +83,7 @@ namespace Security.Tests
                 Battle = battle,
                 Inventory = inventory,
                 CharacterLevelUp = new AMF(),
-                TroopLevelUp = new KKI { Rarities = new List<AKI> { new AKI { MaxLevel = 10, StatIncreasePerLevelPerMil = 100 } } }
+                TroopLevelUp = new KKI { LevelUpParametersPerRarity = new List<AKI> { new AKI { MaxLevel = 10 } } }
             };
         }
 

@@ -111,7 +111,7 @@ namespace Security.Tests
             foreach (ElementType element in new[] { ElementType.Green, ElementType.Blue, ElementType.Yellow, ElementType.Purple })
             {
                 string id = element.ToString().ToLower() + "_troop";
-                battle.Troops.Add(id, new PMF { Id = id, Element = element, Rarity = 1, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
+                battle.Troops.Add(id, TestGame.Troop(id, element));
             }
             battle.WaveFormations.Add("one", new VBF { Id = "one", EnemyPositions = new List<BBF> { new BBF { SizeInColumns = 1, LeftPositionPerMil = 1000, BottomPositionPerMil = 1000 } } });
             battle.JA();

@@ -66,11 +66,7 @@ namespace Security.Tests
                 });
             }
             battle.CharacterSpecials.Add("strike", new JMF { Id = "strike", MaxLevel = 5 });
-            battle.Troops.Add("red_troop", new PMF
-            {
-                Id = "red_troop", Element = ElementType.Red, Rarity = 1,
-                Stats = new List<TroopStat> { TroopStat.HealthMultiplier }, BaseValues = new List<int> { 1100 }
-            });
+            battle.Troops.Add("red_troop", TestGame.Troop("red_troop", ElementType.Red));
             battle.JA();
 
             var stronghold = new MPF
@@ -111,9 +107,9 @@ namespace Security.Tests
                 },
                 TroopLevelUp = new KKI
                 {
-                    Rarities = new List<AKI>
+                    LevelUpParametersPerRarity = new List<AKI>
                     {
-                        new AKI { MaxLevel = 10, XpToNextLevel = Repeat(100, 10), FoodPerSacrifice = Repeat(20, 10), SacrificeXp = Repeat(100, 10), StatIncreasePerLevelPerMil = 100 }
+                        new AKI { MaxLevel = 10, BaseXpToLevelUp = 100, BaseFoodCost = 20, BaseSacrificeXp = 100 }
                     }
                 },
                 HeroAscension = new HeroAscensionConfig

@@ -141,7 +141,7 @@ namespace Security.Tests
                 foreach (string id in new[] { "red_common", "red_rare", "red_rare_2", "red_epic", "red_epic_2" })
                 {
                     int rarity = id.StartsWith("red_common") ? 1 : id.StartsWith("red_rare") ? 2 : 3;
-                    config.Battle.Troops.Add(id, new PMF { Id = id, Element = ElementType.Red, Rarity = rarity, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
+                    config.Battle.Troops.Add(id, TestGame.Troop(id, ElementType.Red, rarity));
                 }
                 config.Shop.Products.Add("troop_summon_20", new BCI
                 {

@@ -1,22 +1,21 @@
-namespace Characters.Events
+namespace A
 {
-    using Characters.Troops;
     using GameLogic;
 
     /// <summary>
     /// Game progress event raised when a troop leaves the player's inventory. It carries the
     /// removed state.
     /// </summary>
-    public sealed class TroopRemovedGEF : GameEvent
+    public sealed class FKI : GNF
     {
-        public readonly TroopState Troop;
+        public readonly ZMF Troop;
 
-        public TroopRemovedGEF(TroopState troop)
+        public FKI(ZMF troop)
         {
             this.Troop = troop;
         }
 
-        public override GameProgressEventType Type
+        public override GameProgressEventType VA
         {
             get
             {

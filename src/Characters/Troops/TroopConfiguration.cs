@@ -1,16 +1,17 @@
-namespace Characters.Troops
+namespace A
 {
     using GameLogic;
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogicSupport.Json;
     using Support;
+    using UnityEngine;
 
     /// <summary>
     /// Static stat layout of one troop type, loaded from JSON. Each of the four stats has a base
     /// and a max value in per-mil, and every level-up adds exactly 10 per-mil to one of them.
     /// </summary>
-    public sealed class TroopConfiguration
+    public sealed class PMF
     {
         [Json]
         public string Id;
@@ -47,7 +48,7 @@ namespace Characters.Troops
         /// Checks the config against its rarity table. Each stat's gain divided by 10 is the number
         /// of levels it receives, and those counts must add up to MaxLevel - 1.
         /// </summary>
-        public void AssertSelf(TroopLevelConfiguration troopLevelConfig)
+        public void AssertSelf(KKI troopLevelConfig)
         {
             // Integer division, so a gain that is not a multiple of 10 is quietly truncated and
             // the sum check below can fail.
@@ -57,18 +58,18 @@ namespace Characters.Troops
             int fourthStatBoost = (this.FourthMaxStatValuePerMil - this.FourthBaseStatValuePerMil) / 10;
 
             int levelBoostSum = firstBossBoost + secondStatBoost + thirdStatBoost + fourthStatBoost;
-            int maxLevel = troopLevelConfig.Get(this.Rarity).MaxLevel;
+            int maxLevel = troopLevelConfig.I(this.Rarity).MaxLevel;
             // For example, with MaxLevel 31 the four counts must sum to 30, such as 12 + 10 + 8 +
             // 0.
             Debug.Assert(levelBoostSum == maxLevel - 1, "Troop Id:" + this.Id);
 
             // Runs the full simulation to the last level, bypassing the shortcut, so the simulated
             // result is compared against the stored max values.
-            TroopStatsSet statsFinal = GetStatValueAtLevel(maxLevel, troopLevelConfig, true);
-            Debug.Assert(this.FirstMaxStatValuePerMil == statsFinal.GetValueByStatPerMil(this.FirstTroopStat), "Troop Id:" + this.Id);
-            Debug.Assert(this.SecondMaxStatValuePerMil == statsFinal.GetValueByStatPerMil(this.SecondTroopStat), "Troop Id:" + this.Id);
-            Debug.Assert(this.ThirdMaxStatValuePerMil == statsFinal.GetValueByStatPerMil(this.ThirdTroopStat), "Troop Id:" + this.Id);
-            Debug.Assert(this.FourthMaxStatValuePerMil == statsFinal.GetValueByStatPerMil(this.FourthTroopStat), "Troop Id:" + this.Id);
+            MMF statsFinal = KA(maxLevel, troopLevelConfig, true);
+            Debug.Assert(this.FirstMaxStatValuePerMil == statsFinal.JA(this.FirstTroopStat), "Troop Id:" + this.Id);
+            Debug.Assert(this.SecondMaxStatValuePerMil == statsFinal.JA(this.SecondTroopStat), "Troop Id:" + this.Id);
+            Debug.Assert(this.ThirdMaxStatValuePerMil == statsFinal.JA(this.ThirdTroopStat), "Troop Id:" + this.Id);
+            Debug.Assert(this.FourthMaxStatValuePerMil == statsFinal.JA(this.FourthTroopStat), "Troop Id:" + this.Id);
         }
 
         /// <summary>
@@ -76,14 +77,14 @@ namespace Characters.Troops
         /// proportion to each stat's total gain, so all stats reach their max at the same final
         /// level.
         /// </summary>
-        public TroopStatsSet GetStatValueAtLevel(int level, TroopLevelConfiguration troopLevelConfig, bool allowExtendedInterpolation = false)
+        public MMF KA(int level, KKI troopLevelConfig, bool allowExtendedInterpolation = false)
         {
-            int maxLevel = troopLevelConfig.Get(this.Rarity).MaxLevel;
+            int maxLevel = troopLevelConfig.I(this.Rarity).MaxLevel;
             // Shortcut that returns the stored max values directly. AssertSelf passes true so that
             // it can check the simulation against these values.
             if (!allowExtendedInterpolation && level == maxLevel)
             {
-                return new TroopStatsSet(new IndexedDictionary<TroopStat, int>
+                return new MMF(new IndexedDictionary<TroopStat, int>
                 {
                     { this.FirstTroopStat, this.FirstMaxStatValuePerMil },
                     { this.SecondTroopStat, this.SecondMaxStatValuePerMil },
@@ -158,7 +159,7 @@ namespace Characters.Troops
                 progressValues[leastBoost] += 10;
             }
 
-            return new TroopStatsSet(new IndexedDictionary<TroopStat, int>
+            return new MMF(new IndexedDictionary<TroopStat, int>
             {
                 { this.FirstTroopStat, progressValues[0] },
                 { this.SecondTroopStat, progressValues[1] },
@@ -170,7 +171,7 @@ namespace Characters.Troops
         /// <summary>
         /// Every stat except CriticalIncrement counts as a battle stat.
         /// </summary>
-        public static bool IsBattleStat(TroopStat troopStat)
+        public static bool AA(TroopStat troopStat)
         {
             return troopStat != TroopStat.CriticalIncrement;
         }
@@ -179,9 +180,9 @@ namespace Characters.Troops
         /// Default per-mil value for a stat the troop does not list. Battle stats default to 1000,
         /// which is 1.0×, and None or CriticalIncrement default to 0.
         /// </summary>
-        public static int GetBaseValue(TroopStat troopStat)
+        public static int FA(TroopStat troopStat)
         {
-            if (troopStat == TroopStat.None || !TroopConfiguration.IsBattleStat(troopStat))
+            if (troopStat == TroopStat.None || !PMF.AA(troopStat))
             {
                 return 0;
             }

@@ -1,29 +1,28 @@
-namespace Characters.Troops
+namespace A
 {
     using GameLogic;
     using GameLogic.Battle;
     using GameLogic.Characters;
-    using Characters.Battle;
     using Support;
 
     /// <summary>
     /// Joins a troop's static configuration with the player's saved state. Stats are worked out
     /// once in the constructor.
     /// </summary>
-    public sealed class TroopInformation
+    public sealed class BMF
     {
-        private TroopConfiguration abilities;
-        private TroopState inventoryTroopState;
-        private TroopStatsSet stats;
+        private PMF abilities;
+        private ZMF inventoryTroopState;
+        private MMF stats;
 
-        public TroopInformation(TroopConfiguration configuration, TroopState inventoryState, TroopLevelConfiguration troopLevelConfig)
+        public BMF(PMF configuration, ZMF inventoryState, KKI troopLevelConfig)
         {
             this.abilities = configuration;
             this.inventoryTroopState = inventoryState;
             // Stats are captured here, so later changes to inventoryState.Level are not reflected
             // until a new instance is built. Level must be at least 1 and at most the rarity's
             // MaxLevel.
-            this.stats = this.abilities.GetStatValueAtLevel(this.inventoryTroopState.Level, troopLevelConfig);
+            this.stats = this.abilities.KA(this.inventoryTroopState.Level, troopLevelConfig);
         }
 
         public string Id
@@ -52,11 +51,11 @@ namespace Characters.Troops
 
         /// <summary>
         /// Per-mil value, so 1000 means 1.0×. Stats the troop does not list fall back to
-        /// TroopConfiguration.GetBaseValue.
+        /// PMF.FA.
         /// </summary>
-        public int GetStatByPerMil(TroopStat troopStat)
+        public int JA(TroopStat troopStat)
         {
-            return this.stats.GetValueByStatPerMil(troopStat);
+            return this.stats.JA(troopStat);
         }
     }
 }

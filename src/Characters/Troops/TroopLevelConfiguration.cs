@@ -1,20 +1,18 @@
-namespace Characters.Troops
+namespace A
 {
     using GameLogic;
-    using GameLogic.Cards;
     using GameLogicSupport.Json;
     using System.Collections.Generic;
-    using Characters.Battle;
 
     /// <summary>
     /// Per-rarity level-up tables, indexed by rarity starting at 1.
     /// </summary>
-    public sealed class TroopLevelConfiguration
+    public sealed class KKI
     {
         [Json]
-        public List<TroopLevelConfigurationPerRarity> LevelUpParametersPerRarity;
+        public List<AKI> LevelUpParametersPerRarity;
 
-        public TroopLevelConfigurationPerRarity Get(int rarity)
+        public AKI I(int rarity)
         {
             // Rarity 1 maps to list index 0. A rarity of 0 or a rarity above the list count
             // throws.
@@ -25,7 +23,7 @@ namespace Characters.Troops
     /// <summary>
     /// Linear cost and reward curves for one rarity. Each value is Base + Increment × (level - 1).
     /// </summary>
-    public sealed class TroopLevelConfigurationPerRarity
+    public sealed class AKI
     {
         [Json]
         public int MaxLevel;
@@ -46,7 +44,7 @@ namespace Characters.Troops
         /// Except the last level, otherwise return 0
         /// </summary>
         /// <param name="level">starting with 1</param>
-        public int GetXpCost(int level)
+        public int I(int level)
         {
             // Nothing can be gained beyond MaxLevel, so the cost there is 0.
             if (level >= this.MaxLevel)
@@ -64,9 +62,9 @@ namespace Characters.Troops
         /// To upgrade from level to level+1.
         /// </summary>
         /// <param name="level">starting with 1</param>
-        public int GetFoodCost(int level)
+        public int Z(int level)
         {
-            // Unlike GetXpCost, this has no cap at MaxLevel, so callers must stop at the last
+            // Unlike I, this has no cap at MaxLevel, so callers must stop at the last
             // level themselves.
             return this.BaseFoodCost + this.FoodCostIncrementPerLevel * (level - 1);
         }
@@ -75,7 +73,7 @@ namespace Characters.Troops
         /// Sacrifice this troop for xp.
         /// </summary>
         /// <param name="level">starting with 1 </param>
-        public int GetSacrificeXp(int level)
+        public int KA(int level)
         {
             // For example, Base 50 and PerLevel 10 at level 4 gives 80 XP.
             return this.BaseSacrificeXp + this.SacrificeXpPerLevel * (level - 1);

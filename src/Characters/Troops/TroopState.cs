@@ -1,15 +1,14 @@
-namespace Characters.Troops
+namespace A
 {
-    using Characters;
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogicSupport.Json;
 
     /// <summary>
-    /// A player's owned troop as saved to JSON. Id matches TroopConfiguration.Id, and Level starts
+    /// A player's owned troop as saved to JSON. Id matches PMF.Id, and Level starts
     /// at 1.
     /// </summary>
-    public sealed class TroopState
+    public sealed class ZMF
     {
         [Json]
         public string Id;

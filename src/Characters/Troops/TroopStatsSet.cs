@@ -1,4 +1,4 @@
-namespace Characters.Troops
+namespace A
 {
     using GameLogic;
     using GameLogic.Battle;
@@ -9,21 +9,21 @@ namespace Characters.Troops
     /// <summary>
     /// Per-mil values keyed by stat, in the order the four configured stats were given.
     /// </summary>
-    public sealed class TroopStatsSet
+    public sealed class MMF
     {
         private readonly IndexedDictionary<TroopStat, int> stats;
 
-        public TroopStatsSet(IndexedDictionary<TroopStat, int> stats)
+        public MMF(IndexedDictionary<TroopStat, int> stats)
         {
             this.stats = stats;
         }
 
-        public KeyValuePair<TroopStat, int> GetAt(int i)
+        public KeyValuePair<TroopStat, int> Z(int i)
         {
             return this.stats.GetAt(i);
         }
 
-        public int GetValueByStatPerMil(TroopStat troopStat)
+        public int JA(TroopStat troopStat)
         {
             // Stats missing from the set fall back to the default base, so no lookup ever fails.
             if (this.stats.ContainsKey(troopStat))
@@ -31,14 +31,14 @@ namespace Characters.Troops
                 return this.stats[troopStat];
             }
 
-            return TroopConfiguration.GetBaseValue(troopStat);
+            return PMF.FA(troopStat);
         }
 
         /// <summary>
         /// Counts the levels gained above base at 10 per-mil per level, then scales the total by a
         /// per-mil bonus. For example, 30 levels with a bonus of 500 gives 15.
         /// </summary>
-        public int GetTroopLevel(TroopsLevelMillimilsInfo info)
+        public int KA(DZF info)
         {
             int level = 0;
             foreach (TroopStat stat in this.stats.Keys)
@@ -48,7 +48,7 @@ namespace Characters.Troops
                     continue;
                 }
 
-                level += (this.stats[stat] - TroopConfiguration.GetBaseValue(stat)) / 10;
+                level += (this.stats[stat] - PMF.FA(stat)) / 10;
             }
 
             return level * info.TroopPowerBonusPerStatPerMil / 1000;

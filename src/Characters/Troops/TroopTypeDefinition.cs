@@ -1,5 +1,6 @@
 namespace Characters.Troops
 {
+    using A;
     using GameLogicSupport.Json;
 
     /// <summary>
@@ -10,6 +11,6 @@ namespace Characters.Troops
         [Json]
         public string Key;
         [Json]
-        public TroopState TroopDefinition;
+        public ZMF TroopDefinition;
     }
 }
