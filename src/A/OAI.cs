@@ -1,75 +1,95 @@
-using System;
+using System.Collections.Generic;
+using Characters.Battle.StatusEffectInstances;
+using Characters.Battle.StatusEffects;
 using GameLogic.Battle;
 using GameLogic.Characters.StatusEffects;
 using GameLogicSupport.Json;
+using JetBrains.Annotations;
 
-namespace A
-{
+namespace A {
+  public abstract class OAI {
+    public static readonly int I = XUF.Z(typeof(StatusEffectType));
+
     /// <summary>
-    /// Status effect config. The main value is per mil and grows by ValuePerLevelPerMil for
-    /// every level above 1; effects that count hits add ValuePerHitPerMil per hit, up to
-    /// MaxNumberOfHits.
+    /// Maps each StatusEffectType tag to the concrete definition class for polymorphic JSON. A new
+    /// effect type needs an entry here as well as a case in Z.
     /// </summary>
-    public sealed class OAI
-    {
-        /// <summary>
-        /// Number of status effect types; a unit keeps one effect per type.
-        /// </summary>
-        public static readonly int I = Enum.GetValues(typeof(StatusEffectType)).Length;
+    [UsedImplicitly]
+    static readonly Dictionary<object, System.Type> _typesByTag = new Dictionary<object, System.Type> {
+      { StatusEffectType.Poison, typeof(PoisonStatusEffect) },
+      { StatusEffectType.Bleeding, typeof(BleedStatusEffect) },
+      { StatusEffectType.Burn, typeof(BurnStatusEffect) },
+      { StatusEffectType.AttackModifier, typeof(AttackModifierStatusEffect) },
+      { StatusEffectType.FixedHealthRecovery, typeof(FixedHealthRecoveryStatusEffect) },
+      { StatusEffectType.DodgeModifier, typeof(DodgeModifierStatusEffect) },
+      { StatusEffectType.AccuracyModifier, typeof(AccuracyModifierStatusEffect) },
+      { StatusEffectType.DefenseModifier, typeof(DefenseModifierStatusEffect) },
+      { StatusEffectType.Paralyze, typeof(ParalyzeStatusEffect) },
+      { StatusEffectType.SoulConnection, typeof(SoulConnectionStatusEffect) },
+      { StatusEffectType.DamageDeflection, typeof(DamageDeflectionStatusEffect) },
+      { StatusEffectType.Gamble, typeof(GambleStatusEffect) },
+      { StatusEffectType.Berserk, typeof(BerserkStatusEffect) },
+      { StatusEffectType.ManaFreeze, typeof(ManaFreezeStatusEffect) },
+      { StatusEffectType.CrushedDefense, typeof(CrushedDefenseStatusEffect) },
+      { StatusEffectType.CritModifier, typeof(CritModifierStatusEffect) },
+      { StatusEffectType.ManaGenerationModifier, typeof(ManaGenerationModifierStatusEffect) },
+      { StatusEffectType.ElementBarrier, typeof(ElementBarrierStatusEffect) },
+      { StatusEffectType.SpecialSkillDefenseModifier, typeof(SpecialSkillDefenseModifierStatusEffect) }
+    };
 
-        [Json] public string Id;
-        [Json] public StatusEffectType StatusEffect;
-        [Json(Optional = true)] public BuffType Buff;
-        [Json(Optional = true)] public ElementType TargetElement = ElementType.All;
-        [Json(Optional = true)] public int ValuePerMil;
-        [Json(Optional = true)] public int ValuePerLevelPerMil;
-        [Json(Optional = true)] public int SecondValuePerMil;
-        [Json(Optional = true)] public int ValuePerHitPerMil;
-        [Json(Optional = true)] public int MaxNumberOfHits;
-        [Json(Optional = true)] public ElementType StrongAgainst;
+    [Json] public string Id;
+    [Json] public BuffType Buff;
+    [Json(TypeTag = true)] public abstract StatusEffectType StatusEffect { get; }
+    [Json] public ElementType TargetElement;
 
-        /// <summary>
-        /// Builds the effect a unit carries. amount is the source of damage over time: the
-        /// caster's attack for specials, the item's health points for items.
-        /// </summary>
-        public XAI Z(int level, int amount, int turnsDuration)
-        {
-            switch (StatusEffect)
-            {
-                case StatusEffectType.AttackModifier:
-                    return new CKI(this, level, turnsDuration);
-                case StatusEffectType.Gamble:
-                    return new FAI(this, level, turnsDuration);
-                case StatusEffectType.Berserk:
-                    return new HKI(this, level, turnsDuration);
-                case StatusEffectType.DefenseModifier:
-                    return new NKI(this, level, turnsDuration);
-                case StatusEffectType.SoulConnection:
-                    return new WAI(this, level, turnsDuration);
-                case StatusEffectType.CrushedDefense:
-                    return new XKI(this, level, turnsDuration);
-                case StatusEffectType.ElementBarrier:
-                    return new BKI(this, level, turnsDuration);
-                case StatusEffectType.SpecialSkillDefenseModifier:
-                    return new UAI(this, level, turnsDuration);
-                case StatusEffectType.AccuracyModifier:
-                    return new JKI(this, level, turnsDuration);
-                case StatusEffectType.DodgeModifier:
-                    return new ZKI(this, level, turnsDuration);
-                case StatusEffectType.CritModifier:
-                    return new UKI(this, level, turnsDuration);
-                case StatusEffectType.ManaGenerationModifier:
-                    return new CAI(this, level, turnsDuration);
-                case StatusEffectType.DamageDeflection:
-                    return new QKI(this, level, turnsDuration);
-                default:
-                    return new XAI(this, level, amount, turnsDuration);
-            }
-        }
-
-        public int EA(int level)
-        {
-            return ValuePerMil + ValuePerLevelPerMil * (level - 1);
-        }
+    /// <summary>
+    /// Builds the runtime effect that matches this definition's type. The amount is only used by
+    /// Poison and Burn. Any type that has no case here returns null.
+    /// </summary>
+    public XAI Z(int level, int amount, int turnsDuration) {
+      switch (StatusEffect) {
+        case StatusEffectType.Poison:
+          return new DamageOverTimeEffect((PoisonStatusEffect)this, level, amount, turnsDuration);
+        case StatusEffectType.Bleeding:
+          return new BleedSEI((BleedStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.Burn:
+          return new BurnSEI((BurnStatusEffect)this, level, amount, turnsDuration);
+        case StatusEffectType.AttackModifier:
+          return new CKI((AttackModifierStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.FixedHealthRecovery:
+          return new FixedHealthRecoverySEI((FixedHealthRecoveryStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.DodgeModifier:
+          return new ZKI((DodgeModifierStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.AccuracyModifier:
+          return new JKI((AccuracyModifierStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.DefenseModifier:
+          return new NKI((DefenseModifierStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.Paralyze:
+          return new ParalyzeSEI((ParalyzeStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.SoulConnection:
+          return new WAI((SoulConnectionStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.DamageDeflection:
+          return new QKI((DamageDeflectionStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.Gamble:
+          return new FAI((GambleStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.Berserk:
+          return new HKI((BerserkStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.ManaFreeze:
+          return new ManaFreezeSEI((ManaFreezeStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.CrushedDefense:
+          return new XKI((CrushedDefenseStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.CritModifier:
+          return new UKI((CritModifierStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.ManaGenerationModifier:
+          return new CAI((ManaGenerationModifierStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.ElementBarrier:
+          return new BKI((ElementBarrierStatusEffect)this, level, turnsDuration);
+        case StatusEffectType.SpecialSkillDefenseModifier:
+          return new UAI((SpecialSkillDefenseModifierStatusEffect)this, level,
+            turnsDuration);
+        default:
+          return null;
+      }
     }
+  }
 }

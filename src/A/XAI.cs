@@ -1,99 +1,56 @@
-using GameLogic.Characters;
 using GameLogic.Characters.StatusEffects;
 
-namespace A
-{
-    /// <summary>
-    /// A status effect on a unit for a number of turns. Poison, bleeding and burn deal their
-    /// damage and health recovery heals at every turn end; other types only change the unit's
-    /// stats while they last.
-    /// </summary>
-    public class XAI
-    {
-        protected readonly OAI definition;
-        private readonly int amountPerTurn;
+namespace A {
+  public abstract class XAI {
+    protected readonly OAI definition;
+    int _turnsDuration;
+    int _turnsLeft;
+    int _level;
 
-        public XAI(OAI definition, int level, int amount, int turnsDuration)
-        {
-            this.definition = definition;
-            Level = level;
-            TurnsLeft = turnsDuration;
-            // Damage over time is fixed once from its source; for example 200 attack at 300 per
-            // mil gives 60 a turn.
-            amountPerTurn = amount * definition.EA(level) / 1000;
-        }
-
-        protected XAI(OAI definition, int level, int turnsDuration)
-            : this(definition, level, 0, turnsDuration)
-        {
-        }
-
-        public int Level { get; private set; }
-
-        public int TurnsLeft { get; private set; }
-
-        public StatusEffectType HF
-        {
-            get { return definition.StatusEffect; }
-        }
-
-        public BuffType RF
-        {
-            get { return definition.Buff; }
-        }
-
-        public string CF
-        {
-            get { return definition.Id; }
-        }
-
-        /// <summary>
-        /// Runs the effect at a turn end and uses up one of its turns. Returns the health change it
-        /// made, or null.
-        /// </summary>
-        public TBF GF(int step, RVF target)
-        {
-            TurnsLeft--;
-            switch (HF)
-            {
-                case StatusEffectType.Poison:
-                case StatusEffectType.Bleeding:
-                case StatusEffectType.Burn:
-                    target.FF(amountPerTurn, true, false);
-                    return new TBF(step, target, HealthEffectType.Damage, amountPerTurn, 0, true) { TA = CF };
-                case StatusEffectType.FixedHealthRecovery:
-                    int healed = target.NF(definition.EA(Level));
-                    return new TBF(step, target, HealthEffectType.Heal, healed, 0, true) { TA = CF };
-                default:
-                    return null;
-            }
-        }
-
-        /// <summary>
-        /// Values for the effect's description text.
-        /// </summary>
-        public virtual string UA(string key)
-        {
-            switch (key)
-            {
-                case "turns":
-                    return TurnsLeft.ToString("D");
-                case "damage":
-                    return (amountPerTurn * TurnsLeft).ToString("D");
-                case "damageperturn":
-                    return amountPerTurn.ToString("D");
-                case "hpperturn":
-                    return definition.EA(Level).ToString("D");
-                case "value":
-                    return (definition.EA(Level) / 10).ToString("D") + "%";
-                default:
-                    return key;
-            }
-        }
-
-        public override string ToString()
-        {
-            return CF + " (" + TurnsLeft + ")";
-        }
+    protected XAI(OAI def, int level, int turnsDuration) {
+      definition = def;
+      _turnsDuration = turnsDuration;
+      _turnsLeft = _turnsDuration;
+      _level = level;
     }
+
+    public string CF => definition.Id;
+
+    public BuffType RF => definition.Buff;
+
+    public StatusEffectType HF => definition.StatusEffect;
+
+    protected int TurnsDuration => _turnsDuration;
+
+    public int TurnsLeft => _turnsLeft;
+
+    protected int Level => _level;
+
+    protected virtual TBF TriggerAction(int currentTurn, RVF gen) => null;
+
+    /// <summary>
+    /// The remaining turn count is decremented before TriggerAction runs, so an effect on its last turn
+    /// reports 0 turns left while it triggers.
+    /// </summary>
+    public TBF GF(int currentTurn, RVF gen) {
+      _turnsLeft--;
+
+      return TriggerAction(currentTurn, gen);
+    }
+
+    public virtual string UA(string key) {
+      switch (key) {
+        case "turnsleft":
+          return _turnsLeft.ToString();
+        case "turns":
+          return _turnsDuration.ToString();
+        default:
+          // Keys this effect does not know resolve to an empty string, so subclasses fall back to
+          // this method for unknown keys.
+          return string.Empty;
+      }
+    }
+
+    public override string ToString() => $"{CF} (Turns: {_turnsLeft})";
+  }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using A;
+using Characters.Battle.StatusEffects;
 using GameLogic.Battle;
 using GameLogic.Characters;
 using GameLogic.Characters.StatusEffects;
@@ -41,7 +42,7 @@ namespace Security.Tests
                 ConsumedManaPerMissedSpecialPerMil = 500,
                 MonstersSpecialStrengthMultiplierPerMil = 1000
             };
-            battle.StatusEffects.Add("burn", new OAI { Id = "burn", StatusEffect = StatusEffectType.Burn, Buff = BuffType.Debuff, ValuePerMil = 500 });
+            battle.StatusEffects.Add("burn", new BurnStatusEffect { Id = "burn", Buff = BuffType.Debuff, TargetElement = ElementType.All, DamageMultiplierPerMil = 500 });
             battle.CharacterSpecials.Add("fire", new JMF
             {
                 Id = "fire",
@@ -232,6 +233,26 @@ namespace Security.Tests
             recorder.CA(from, to);
             Assert.False(titan.LF(StatusEffectType.Burn));
             Assert.Contains(view.Expired, removed => removed.I == titan && removed.Z == StatusEffectType.Burn);
+        }
+
+        // The config names each status effect by its type tag; the type picks its own fields and rule.
+        [Fact]
+        public void StatusEffectsReadFromTheConfigFollowTheRulesOfTheirType()
+        {
+            OAI Read(OAI effect) => JOF.UA<OAI>(new NXF(JOF.DA(effect, null).BF(false), -2, false, false));
+            OAI gamble = Read(new GambleStatusEffect { Id = "gamble", AccuracyMultiplierPerMil = 500, AttackMultiplierPerMil = 1500, AttackMultiplierPerLevelPerMil = 100 });
+            OAI bleed = Read(new BleedStatusEffect { Id = "bleed", DamagePerTurn = 20, DamageIncrementPerLevel = 5 });
+
+            // Gamble's attack grows with the level, its accuracy does not.
+            FAI gambling = Assert.IsType<FAI>(gamble.Z(2, 0, 3));
+            Assert.Equal(1600, gambling.LA);
+            Assert.Equal(500, gambling.JF);
+            Assert.Equal("+60%", gambling.UA("attack"));
+            // Bleeding deals a flat amount a turn, whatever the caster's attack.
+            XAI bleeding = bleed.Z(3, 1000, 2);
+            Assert.Equal(StatusEffectType.Bleeding, bleeding.HF);
+            Assert.Equal("30", bleeding.UA("damageperturn"));
+            Assert.Equal("60", bleeding.UA("total"));
         }
 
         [Fact]

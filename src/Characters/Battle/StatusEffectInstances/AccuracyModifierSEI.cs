@@ -1,25 +1,23 @@
-namespace Characters.Battle.StatusEffectInstances
+namespace A
 {
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
-    using GameLogic.Expressions.Values;
     using Support;
     using Characters.Battle.StatusEffects;
 
     /// <summary>
     /// Runtime accuracy buff. The value scales linearly with effect level.
     /// </summary>
-    public sealed class AccuracyModifierSEI : TimeBasedStatusEffectInstance
+    public sealed class JKI : XAI
     {
-        public AccuracyModifierSEI(AccuracyModifierStatusEffect definition, int level, int turnsDuration)
+        public JKI(AccuracyModifierStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
 
         }
 
-        public int AccuracyIncrementPerMil
+        public int XA
         {
             get
             {
@@ -33,14 +31,14 @@ namespace Characters.Battle.StatusEffectInstances
         /// Fills the "accuracy" placeholder in descriptions. Other keys are passed to the base
         /// class.
         /// </summary>
-        public override string GetValue(string parameter)
+        public override string UA(string parameter)
         {
             if (parameter == "accuracy")
             {
-                return FormatUtils.ConvertMillimilsToPercentageString(AccuracyIncrementPerMil);
+                return FormatUtils.ConvertMillimilsToPercentageString(XA);
             }
 
-            return base.GetValue(parameter);
+            return base.UA(parameter);
         }
     }
 }

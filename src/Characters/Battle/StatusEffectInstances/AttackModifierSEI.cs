@@ -1,25 +1,23 @@
-namespace Characters.Battle.StatusEffectInstances
+namespace A
 {
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
-    using GameLogic.Expressions.Values;
     using Support;
     using Characters.Battle.StatusEffects;
 
     /// <summary>
     /// Runtime attack multiplier that scales linearly with effect level.
     /// </summary>
-    public sealed class AttackModifierSEI : TimeBasedStatusEffectInstance
+    public sealed class CKI : XAI
     {
-        public AttackModifierSEI(AttackModifierStatusEffect definition, int level, int turnsDuration)
+        public CKI(AttackModifierStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
 
         }
 
-        public int AttackMultiplierPerMil
+        public int LA
         {
             get
             {
@@ -29,15 +27,15 @@ namespace Characters.Battle.StatusEffectInstances
             }
         }
 
-        public override string GetValue(string parameter)
+        public override string UA(string parameter)
         {
             if (parameter == "attack")
             {
                 // Shown as a multiplier percentage, unlike the additive accuracy and crit values.
-                return FormatUtils.ConvertMultiplierToPercentageString(AttackMultiplierPerMil);
+                return FormatUtils.ConvertMultiplierToPercentageString(LA);
             }
 
-            return base.GetValue(parameter);
+            return base.UA(parameter);
         }
     }
 }

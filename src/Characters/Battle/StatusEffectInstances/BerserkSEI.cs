@@ -1,27 +1,25 @@
-namespace Characters.Battle.StatusEffectInstances
+namespace A
 {
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
-    using GameLogic.Expressions.Values;
     using System;
     using Characters.Battle.StatusEffects;
 
     /// <summary>
-    /// Runtime berserk. hitCount is public and is bumped elsewhere, and only the first
+    /// Runtime berserk. I is public and is bumped elsewhere, and only the first
     /// MaxNumberOfHits hits count.
     /// </summary>
-    public sealed class BerserkSEI : TimeBasedStatusEffectInstance
+    public sealed class HKI : XAI
     {
-        public int hitCount;
+        public int I;
 
-        public BerserkSEI(BerserkStatusEffect definition, int level, int turnsDuration)
+        public HKI(BerserkStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
         }
 
-        public int AttackMultiplierPerMil
+        public int LA
         {
             get
             {
@@ -29,7 +27,7 @@ namespace Characters.Battle.StatusEffectInstances
                 // The level factor multiplies the base and the hit bonus together. For example,
                 // base 1000, +100 per hit, 3 hits and level 2 at +100 gives 1300 × 1100 / 1000 =
                 // 1430.
-                return (definition.AttackMultiplierPerMil + definition.AttackMultiplierIncrementPerHitPerMil * Math.Min(definition.MaxNumberOfHits, this.hitCount)) * (1000 + definition.AttackMultiplierPerLevelPerMil * (this.Level - 1)) / 1000;
+                return (definition.AttackMultiplierPerMil + definition.AttackMultiplierIncrementPerHitPerMil * Math.Min(definition.MaxNumberOfHits, this.I)) * (1000 + definition.AttackMultiplierPerLevelPerMil * (this.Level - 1)) / 1000;
             }
         }
 
@@ -43,16 +41,16 @@ namespace Characters.Battle.StatusEffectInstances
             }
         }
 
-        public override string GetValue(string parameter)
+        public override string UA(string parameter)
         {
             switch (parameter)
             {
                 case "attack":
-                    return FormatUtils.ConvertMultiplierToPercentageString(this.AttackMultiplierPerMil);
+                    return FormatUtils.ConvertMultiplierToPercentageString(this.LA);
                 case "change":
                     return FormatUtils.ConvertMillimilsToSignedPercentageString(this.AttackMultiplierPerActionPerMil);
                 default:
-                    return base.GetValue(parameter);
+                    return base.UA(parameter);
             }
         }
     }

@@ -1,16 +1,15 @@
 namespace Characters.Battle.StatusEffectInstances
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
-    using GameLogic.Expressions.Values;
     using Characters.Battle.StatusEffects;
 
     /// <summary>
     /// Runtime bleed that deals a fixed amount of damage every turn.
     /// </summary>
-    public sealed class BleedSEI : TimeBasedStatusEffectInstance
+    public sealed class BleedSEI : XAI
     {
         public BleedSEI(BleedStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
@@ -31,16 +30,16 @@ namespace Characters.Battle.StatusEffectInstances
         /// Applies the damage first and then reports the same nominal amount. The report does not
         /// reflect any mitigation the target applies.
         /// </summary>
-        protected override HealthEffectTrigger TriggerAction(int triggerTurnIndex, CharacterRuntime targetCharacter)
+        protected override TBF TriggerAction(int triggerTurnIndex, RVF targetCharacter)
         {
-            targetCharacter.TakeHealthPlayMitigation(this.DamagePerTurn, false, false);
-            return new HealthEffectTrigger(triggerTurnIndex, targetCharacter, HealthEffectType.Damage, this.DamagePerTurn, 0, false)
+            targetCharacter.FF(this.DamagePerTurn, false, false);
+            return new TBF(triggerTurnIndex, targetCharacter, HealthEffectType.Damage, this.DamagePerTurn, 0, false)
             {
-                SourceSEID = this.StatusEffectId,
+                TA = this.CF,
             };
         }
 
-        public override string GetValue(string parameter)
+        public override string UA(string parameter)
         {
             switch (parameter)
             {
@@ -50,7 +49,7 @@ namespace Characters.Battle.StatusEffectInstances
                 case "damageperturn":
                     return this.DamagePerTurn.ToString("D");
                 default:
-                    return base.GetValue(parameter);
+                    return base.UA(parameter);
             }
         }
     }

@@ -1,17 +1,16 @@
 namespace Characters.Battle.StatusEffectInstances
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
-    using GameLogic.Expressions.Values;
     using Characters.Battle.StatusEffects;
 
     /// <summary>
     /// Runtime burn. Damage is fixed at creation, so later changes to the source stat do not affect
     /// it.
     /// </summary>
-    public sealed class BurnSEI : TimeBasedStatusEffectInstance
+    public sealed class BurnSEI : XAI
     {
         private readonly int damagePerTurn;
 
@@ -35,10 +34,10 @@ namespace Characters.Battle.StatusEffectInstances
         /// <summary>
         /// Deals the stored damage and reports the nominal amount, not the amount after mitigation.
         /// </summary>
-        protected override HealthEffectTrigger TriggerAction(int triggerTurnIndex, CharacterRuntime targetCharacter)
+        protected override TBF TriggerAction(int triggerTurnIndex, RVF targetCharacter)
         {
-            targetCharacter.TakeHealthPlayMitigation(this.damagePerTurn, false, false);
-            return new HealthEffectTrigger(
+            targetCharacter.FF(this.damagePerTurn, false, false);
+            return new TBF(
                 triggerTurnIndex,
                 targetCharacter,
                 HealthEffectType.Damage,
@@ -46,11 +45,11 @@ namespace Characters.Battle.StatusEffectInstances
                 0,
                 false)
             {
-                SourceSEID = this.StatusEffectId,
+                TA = this.CF,
             };
         }
 
-        public override string GetValue(string parameter)
+        public override string UA(string parameter)
         {
             switch (parameter)
             {
@@ -60,7 +59,7 @@ namespace Characters.Battle.StatusEffectInstances
                 case "damageperturn":
                     return this.damagePerTurn.ToString("D");
                 default:
-                    return base.GetValue(parameter);
+                    return base.UA(parameter);
             }
         }
     }

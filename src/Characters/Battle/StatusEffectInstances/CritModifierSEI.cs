@@ -1,24 +1,22 @@
-namespace Characters.Battle.StatusEffectInstances
+namespace A
 {
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
-    using GameLogic.Expressions.Values;
     using Support;
     using Characters.Battle.StatusEffects;
 
     /// <summary>
     /// Runtime crit buff that scales linearly with level.
     /// </summary>
-    public sealed class CritModifierSEI : TimeBasedStatusEffectInstance
+    public sealed class UKI : XAI
     {
-        public CritModifierSEI(CritModifierStatusEffect definition, int level, int turnsDuration)
+        public UKI(CritModifierStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
         }
 
-        public int CritIncrementPerMil
+        public int PA
         {
             get
             {
@@ -28,15 +26,15 @@ namespace Characters.Battle.StatusEffectInstances
             }
         }
 
-        public override string GetValue(string parameter)
+        public override string UA(string parameter)
         {
             switch (parameter)
             {
                 case "crit":
                     // Shown as a plain percentage, not as a multiplier.
-                    return FormatUtils.ConvertMillimilsToPercentageString(this.CritIncrementPerMil);
+                    return FormatUtils.ConvertMillimilsToPercentageString(this.PA);
                 default:
-                    return base.GetValue(parameter);
+                    return base.UA(parameter);
             }
         }
     }

@@ -1,33 +1,31 @@
-namespace Characters.Battle.StatusEffectInstances
+namespace A
 {
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
-    using GameLogic.Expressions.Values;
     using System;
     using Characters.Battle.StatusEffects;
 
     /// <summary>
-    /// Runtime crushed defense. hitCount is updated elsewhere, and only the first MaxNumberOfHits
+    /// Runtime crushed defense. I is updated elsewhere, and only the first MaxNumberOfHits
     /// hits count.
     /// </summary>
-    public sealed class CrushedDefenseSEI : TimeBasedStatusEffectInstance
+    public sealed class XKI : XAI
     {
-        public int hitCount;
+        public int I;
 
-        public CrushedDefenseSEI(CrushedDefenseStatusEffect definition, int level, int turnsDuration)
+        public XKI(CrushedDefenseStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
         }
 
-        public int DefenseMultiplierPerMil
+        public int ZA
         {
             get
             {
                 CrushedDefenseStatusEffect definition = (CrushedDefenseStatusEffect)this.definition;
                 // For example, 800 + 0 + (-50 × 3 hits) gives 650, which is 0.65× defense.
-                return definition.DefenseMultiplierPerMil + definition.DefenseMultiplierPerLevelPerMil * (this.Level - 1) + this.DecreasePerMil * Math.Min(definition.MaxNumberOfHits, this.hitCount);
+                return definition.DefenseMultiplierPerMil + definition.DefenseMultiplierPerLevelPerMil * (this.Level - 1) + this.DecreasePerMil * Math.Min(definition.MaxNumberOfHits, this.I);
             }
         }
 
@@ -49,7 +47,7 @@ namespace Characters.Battle.StatusEffectInstances
             }
         }
 
-        public override string GetValue(string parameter)
+        public override string UA(string parameter)
         {
             switch (parameter)
             {
@@ -60,7 +58,7 @@ namespace Characters.Battle.StatusEffectInstances
                 case "change":
                     return FormatUtils.ConvertMillimilsToSignedPercentageString(this.DecreasePerMil);
                 default:
-                    return base.GetValue(parameter);
+                    return base.UA(parameter);
             }
         }
     }

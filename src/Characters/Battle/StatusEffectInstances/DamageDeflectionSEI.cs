@@ -1,24 +1,22 @@
-namespace Characters.Battle.StatusEffectInstances
+namespace A
 {
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
-    using GameLogic.Expressions.Values;
     using Characters.Battle.StatusEffects;
 
     /// <summary>
     /// Runtime deflection that scales linearly with level.
     /// </summary>
-    public sealed class DamageDeflectionSEI : TimeBasedStatusEffectInstance
+    public sealed class QKI : XAI
     {
-        public DamageDeflectionSEI(DamageDeflectionStatusEffect definition, int level, int turnsDuration)
+        public QKI(DamageDeflectionStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
 
         }
 
-        public int DeflectionPerMil
+        public int MA
         {
             get
             {
@@ -28,15 +26,15 @@ namespace Characters.Battle.StatusEffectInstances
             }
         }
 
-        public override string GetValue(string parameter)
+        public override string UA(string parameter)
         {
             if (parameter == "deflection")
             {
                 // Shown with a sign, unlike the other percentage fields.
-                return FormatUtils.ConvertMillimilsToSignedPercentageString(this.DeflectionPerMil);
+                return FormatUtils.ConvertMillimilsToSignedPercentageString(this.MA);
             }
 
-            return base.GetValue(parameter);
+            return base.UA(parameter);
         }
     }
 }

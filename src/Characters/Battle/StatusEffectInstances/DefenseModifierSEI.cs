@@ -1,25 +1,23 @@
-namespace Characters.Battle.StatusEffectInstances
+namespace A
 {
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
-    using GameLogic.Expressions.Values;
     using Support;
     using Characters.Battle.StatusEffects;
 
     /// <summary>
     /// Runtime defense multiplier that scales linearly with level.
     /// </summary>
-    public sealed class DefenseModifierSEI : TimeBasedStatusEffectInstance
+    public sealed class NKI : XAI
     {
-        public DefenseModifierSEI(DefenseModifierStatusEffect definition, int level, int turnsDuration)
+        public NKI(DefenseModifierStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
 
         }
 
-        public int DefenseMultiplierPerMil
+        public int KF
         {
             get
             {
@@ -29,15 +27,15 @@ namespace Characters.Battle.StatusEffectInstances
             }
         }
 
-        public override string GetValue(string parameter)
+        public override string UA(string parameter)
         {
             if (parameter == "defense")
             {
                 // Fills the "defense" placeholder. Other keys are passed to the base class.
-                return FormatUtils.ConvertMultiplierToPercentageString(this.DefenseMultiplierPerMil);
+                return FormatUtils.ConvertMultiplierToPercentageString(this.KF);
             }
 
-            return base.GetValue(parameter);
+            return base.UA(parameter);
         }
     }
 }

@@ -1,24 +1,22 @@
-namespace Characters.Battle.StatusEffectInstances
+namespace A
 {
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
-    using GameLogic.Expressions.Values;
     using Support;
     using Characters.Battle.StatusEffects;
 
     /// <summary>
     /// Runtime dodge buff that scales linearly with level.
     /// </summary>
-    public sealed class DodgeModifierSEI : TimeBasedStatusEffectInstance
+    public sealed class ZKI : XAI
     {
-        public DodgeModifierSEI(DodgeModifierStatusEffect definition, int level, int turnsDuration)
+        public ZKI(DodgeModifierStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
         }
 
-        public int DodgeIncrementPerMil
+        public int AF
         {
             get
             {
@@ -28,15 +26,15 @@ namespace Characters.Battle.StatusEffectInstances
             }
         }
 
-        public override string GetValue(string parameter)
+        public override string UA(string parameter)
         {
             if (parameter == "dodge")
             {
                 // Shown as a plain percentage, not as a multiplier.
-                return FormatUtils.ConvertMillimilsToPercentageString(this.DodgeIncrementPerMil);
+                return FormatUtils.ConvertMillimilsToPercentageString(this.AF);
             }
 
-            return base.GetValue(parameter);
+            return base.UA(parameter);
         }
     }
 }

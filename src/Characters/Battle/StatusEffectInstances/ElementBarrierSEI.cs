@@ -1,24 +1,22 @@
-namespace Characters.Battle.StatusEffectInstances
+namespace A
 {
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
-    using GameLogic.Expressions.Values;
     using System;
     using Characters.Battle.StatusEffects;
 
     /// <summary>
     /// Runtime element barrier. The element is read from the definition and does not change.
     /// </summary>
-    public sealed class ElementBarrierSEI : TimeBasedStatusEffectInstance
+    public sealed class BKI : XAI
     {
-        public ElementBarrierSEI(ElementBarrierStatusEffect definition, int level, int turnsDuration)
+        public BKI(ElementBarrierStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
         }
 
-        public ElementType ElementType
+        public ElementType FF
         {
             get
             {
@@ -27,7 +25,7 @@ namespace Characters.Battle.StatusEffectInstances
             }
         }
 
-        public int DefenseMultiplierPerMil
+        public int KF
         {
             get
             {
@@ -37,18 +35,18 @@ namespace Characters.Battle.StatusEffectInstances
             }
         }
 
-        public override string GetValue(string parameter)
+        public override string UA(string parameter)
         {
             switch (parameter)
             {
                 case "defense":
-                    return FormatUtils.ConvertMultiplierToPercentageString(this.DefenseMultiplierPerMil);
+                    return FormatUtils.ConvertMultiplierToPercentageString(this.KF);
                 case "element":
                     // Returns a localization key built from the lowercased enum name, not display
                     // text, so renaming an element also changes its key.
-                    return "element." + this.ElementType.ToString().ToLower();
+                    return "element." + this.FF.ToString().ToLower();
                 default:
-                    return base.GetValue(parameter);
+                    return base.UA(parameter);
             }
         }
     }

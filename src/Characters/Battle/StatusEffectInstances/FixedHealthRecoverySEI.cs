@@ -1,16 +1,15 @@
 namespace Characters.Battle.StatusEffectInstances
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
-    using GameLogic.Expressions.Values;
     using Characters.Battle.StatusEffects;
 
     /// <summary>
     /// Runtime heal over time that restores a fixed amount each turn.
     /// </summary>
-    public sealed class FixedHealthRecoverySEI : TimeBasedStatusEffectInstance
+    public sealed class FixedHealthRecoverySEI : XAI
     {
         public FixedHealthRecoverySEI(FixedHealthRecoveryStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
@@ -27,18 +26,18 @@ namespace Characters.Battle.StatusEffectInstances
             }
         }
 
-        protected override HealthEffectTrigger TriggerAction(int triggerTurnIndex, CharacterRuntime targetCharacter)
+        protected override TBF TriggerAction(int triggerTurnIndex, RVF targetCharacter)
         {
             // The target returns the amount it actually received, and that amount is what gets
             // reported, unlike damage effects, which report the nominal value.
-            int healthPoints = targetCharacter.TakeHealthPlayHandleRecoveryEffect(this.HealthPoints);
-            return new HealthEffectTrigger(triggerTurnIndex, targetCharacter, HealthEffectType.Heal, healthPoints, 0, false)
+            int healthPoints = targetCharacter.NF(this.HealthPoints);
+            return new TBF(triggerTurnIndex, targetCharacter, HealthEffectType.Heal, healthPoints, 0, false)
             {
-                SourceSEID = this.StatusEffectId,
+                TA = this.CF,
             };
         }
 
-        public override string GetValue(string parameter)
+        public override string UA(string parameter)
         {
             switch (parameter)
             {
@@ -48,7 +47,7 @@ namespace Characters.Battle.StatusEffectInstances
                 case "hpperturn":
                     return this.HealthPoints.ToString("D");
                 default:
-                    return base.GetValue(parameter);
+                    return base.UA(parameter);
             }
         }
     }

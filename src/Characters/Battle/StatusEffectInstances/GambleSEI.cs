@@ -1,24 +1,22 @@
-namespace Characters.Battle.StatusEffectInstances
+namespace A
 {
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
-    using GameLogic.Expressions.Values;
     using Support;
     using Characters.Battle.StatusEffects;
 
     /// <summary>
     /// Runtime gamble. The accuracy multiplier is fixed and ignores level.
     /// </summary>
-    public sealed class GambleSEI : TimeBasedStatusEffectInstance
+    public sealed class FAI : XAI
     {
-        public GambleSEI(GambleStatusEffect definition, int level, int turnsDuration)
+        public FAI(GambleStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
         }
 
-        public int AccuracyMultiplierPerMil
+        public int JF
         {
             get
             {
@@ -27,7 +25,7 @@ namespace Characters.Battle.StatusEffectInstances
             }
         }
 
-        public int AttackMultiplierPerMil
+        public int LA
         {
             get
             {
@@ -37,18 +35,18 @@ namespace Characters.Battle.StatusEffectInstances
             }
         }
 
-        public override string GetValue(string parameter)
+        public override string UA(string parameter)
         {
             switch (parameter)
             {
                 case "attack":
-                    return FormatUtils.ConvertMultiplierToPercentageString(this.AttackMultiplierPerMil);
+                    return FormatUtils.ConvertMultiplierToPercentageString(this.LA);
                 case "accuracy":
                     // Accuracy is shown as a multiplier here, unlike AccuracyModifier, which shows
                     // a plain percentage.
-                    return FormatUtils.ConvertMultiplierToPercentageString(this.AccuracyMultiplierPerMil);
+                    return FormatUtils.ConvertMultiplierToPercentageString(this.JF);
                 default:
-                    return base.GetValue(parameter);
+                    return base.UA(parameter);
             }
         }
     }

@@ -1,24 +1,22 @@
-namespace Characters.Battle.StatusEffectInstances
+namespace A
 {
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
-    using GameLogic.Expressions.Values;
     using Support;
     using Characters.Battle.StatusEffects;
 
     /// <summary>
     /// Runtime mana generation multiplier that scales linearly with level.
     /// </summary>
-    public sealed class ManaGenerationModifierSEI : TimeBasedStatusEffectInstance
+    public sealed class CAI : XAI
     {
-        public ManaGenerationModifierSEI(ManaGenerationModifierStatusEffect definition, int level, int turnsDuration)
+        public CAI(ManaGenerationModifierStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
         }
 
-        public int ManaGenerationMultiplierPerMil
+        public int EF
         {
             get
             {
@@ -28,15 +26,15 @@ namespace Characters.Battle.StatusEffectInstances
             }
         }
 
-        public override string GetValue(string parameter)
+        public override string UA(string parameter)
         {
             if (parameter == "manaregen")
             {
                 // Fills the "manaregen" placeholder.
-                return FormatUtils.ConvertMultiplierToPercentageString(this.ManaGenerationMultiplierPerMil);
+                return FormatUtils.ConvertMultiplierToPercentageString(this.EF);
             }
 
-            return base.GetValue(parameter);
+            return base.UA(parameter);
         }
     }
 }

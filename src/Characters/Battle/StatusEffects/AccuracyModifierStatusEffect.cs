@@ -1,15 +1,15 @@
 namespace Characters.Battle.StatusEffects
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
     using GameLogicSupport.Json;
 
     /// <summary>
     /// Accuracy increase in per-mil, added on top of the stat. The per-level value applies from
     /// level 2 onward.
     /// </summary>
-    public sealed class AccuracyModifierStatusEffect : TimeBasedStatusEffect
+    public sealed class AccuracyModifierStatusEffect : OAI
     {
         [Json]
         public int AccuracyIncrementPerMil;

@@ -1,15 +1,15 @@
 namespace Characters.Battle.StatusEffects
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
     using GameLogicSupport.Json;
 
     /// <summary>
     /// Attack multiplier in per-mil, where 1000 means unchanged. The per-level increment applies
     /// from level 2 onward.
     /// </summary>
-    public sealed class AttackModifierStatusEffect : TimeBasedStatusEffect
+    public sealed class AttackModifierStatusEffect : OAI
     {
         [Json]
         public int AttackMultiplierPerMil;

@@ -1,16 +1,16 @@
 namespace Characters.Battle.StatusEffects
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
     using GameLogicSupport.Json;
 
     /// <summary>
     /// Attack multiplier that grows with each counted hit, up to MaxNumberOfHits. The level scales
     /// the whole result as a percentage.
     /// </summary>
-    public sealed class BerserkStatusEffect : TimeBasedStatusEffect
+    public sealed class BerserkStatusEffect : OAI
     {
         [Json]
         public int AttackMultiplierPerMil;

@@ -1,5 +1,6 @@
 namespace Characters.Battle.StatusEffects
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters.StatusEffects;
     using GameLogicSupport.Json;
@@ -7,7 +8,7 @@ namespace Characters.Battle.StatusEffects
     /// <summary>
     /// Flat damage per turn, plus a flat increment per level above 1.
     /// </summary>
-    public sealed class BleedStatusEffect : TimeBasedStatusEffect
+    public sealed class BleedStatusEffect : OAI
     {
         [Json]
         public int DamagePerTurn;

@@ -1,5 +1,6 @@
 namespace Characters.Battle.StatusEffects
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters.StatusEffects;
     using GameLogicSupport.Json;
@@ -7,7 +8,7 @@ namespace Characters.Battle.StatusEffects
     /// <summary>
     /// Damage per turn is a per-mil fraction of a source stat supplied when the effect is applied.
     /// </summary>
-    public sealed class BurnStatusEffect : TimeBasedStatusEffect
+    public sealed class BurnStatusEffect : OAI
     {
         [Json]
         public int DamageMultiplierPerMil;

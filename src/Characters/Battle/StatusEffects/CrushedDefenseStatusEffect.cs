@@ -1,15 +1,15 @@
 namespace Characters.Battle.StatusEffects
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
     using GameLogicSupport.Json;
 
     /// <summary>
     /// Defense multiplier that changes with each counted hit, up to MaxNumberOfHits. Unlike
     /// Berserk, the level bonus is added rather than multiplied.
     /// </summary>
-    public sealed class CrushedDefenseStatusEffect : TimeBasedStatusEffect
+    public sealed class CrushedDefenseStatusEffect : OAI
     {
         [Json]
         public int DefenseMultiplierPerMil;

@@ -1,15 +1,15 @@
 namespace Characters.Battle.StatusEffects
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
     using GameLogicSupport.Json;
 
     /// <summary>
     /// Fraction of incoming damage deflected, in per-mil, with a per-level increment from level 2
     /// onward.
     /// </summary>
-    public sealed class DamageDeflectionStatusEffect : TimeBasedStatusEffect
+    public sealed class DamageDeflectionStatusEffect : OAI
     {
         [Json]
         public int DamageDeflectionPerMil;

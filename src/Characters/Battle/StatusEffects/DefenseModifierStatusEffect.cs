@@ -1,14 +1,14 @@
 namespace Characters.Battle.StatusEffects
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
     using GameLogicSupport.Json;
 
     /// <summary>
     /// Defense multiplier in per-mil, where 1000 means unchanged, with a per-level increment.
     /// </summary>
-    public sealed class DefenseModifierStatusEffect : TimeBasedStatusEffect
+    public sealed class DefenseModifierStatusEffect : OAI
     {
         [Json]
         public int DefenseMultiplierPerMil;

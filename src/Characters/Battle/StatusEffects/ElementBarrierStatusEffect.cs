@@ -1,15 +1,15 @@
 namespace Characters.Battle.StatusEffects
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
     using GameLogicSupport.Json;
 
     /// <summary>
     /// Defense multiplier that applies against one element, StrongAgainst, with a per-level
     /// increment.
     /// </summary>
-    public sealed class ElementBarrierStatusEffect : TimeBasedStatusEffect
+    public sealed class ElementBarrierStatusEffect : OAI
     {
         [Json]
         public int DefenseMultiplierPerMil;

@@ -1,14 +1,14 @@
 namespace Characters.Battle.StatusEffects
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
     using GameLogicSupport.Json;
 
     /// <summary>
     /// Flat healing per turn, plus a flat increment per level above 1.
     /// </summary>
-    public sealed class FixedHealthRecoveryStatusEffect : TimeBasedStatusEffect
+    public sealed class FixedHealthRecoveryStatusEffect : OAI
     {
         [Json]
         public int HealthPoints;

@@ -1,14 +1,14 @@
 namespace Characters.Battle.StatusEffects
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
     using GameLogicSupport.Json;
 
     /// <summary>
     /// Trades accuracy for attack. Only the attack value scales with level.
     /// </summary>
-    public sealed class GambleStatusEffect : TimeBasedStatusEffect
+    public sealed class GambleStatusEffect : OAI
     {
         [Json]
         public int AccuracyMultiplierPerMil;

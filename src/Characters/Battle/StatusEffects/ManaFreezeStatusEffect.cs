@@ -1,13 +1,13 @@
 namespace Characters.Battle.StatusEffects
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
 
     /// <summary>
     /// Carries no data. Its effect depends only on its type.
     /// </summary>
-    public sealed class ManaFreezeStatusEffect : TimeBasedStatusEffect
+    public sealed class ManaFreezeStatusEffect : OAI
     {
         public override StatusEffectType StatusEffect
         {

@@ -1,15 +1,15 @@
 namespace Characters.Battle.StatusEffects
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
     using GameLogicSupport.Json;
 
     /// <summary>
     /// Mana generation multiplier in per-mil, where 1000 means unchanged, with a per-level
     /// increment.
     /// </summary>
-    public sealed class ManaGenerationModifierStatusEffect : TimeBasedStatusEffect
+    public sealed class ManaGenerationModifierStatusEffect : OAI
     {
         [Json]
         public int ManaGenerationMultiplierPerMil;

@@ -1,13 +1,13 @@
 namespace Characters.Battle.StatusEffects
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters.StatusEffects;
-    using GameLogic.Expressions;
 
     /// <summary>
     /// Carries no data. Its effect depends only on its type.
     /// </summary>
-    public sealed class ParalyzeStatusEffect : TimeBasedStatusEffect
+    public sealed class ParalyzeStatusEffect : OAI
     {
         public override StatusEffectType StatusEffect
         {

@@ -1,5 +1,6 @@
 namespace Characters.Battle.StatusEffects
 {
+    using A;
     using GameLogic.Battle;
     using GameLogic.Characters.StatusEffects;
     using GameLogicSupport.Json;
@@ -7,7 +8,7 @@ namespace Characters.Battle.StatusEffects
     /// <summary>
     /// Damage multiplier in per-mil, with a per-level increment from level 2 onward.
     /// </summary>
-    public sealed class PoisonStatusEffect : TimeBasedStatusEffect
+    public sealed class PoisonStatusEffect : OAI
     {
         [Json]
         public int DamageMultiplierPerMil;
