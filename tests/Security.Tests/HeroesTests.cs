@@ -267,6 +267,31 @@ namespace Security.Tests
             Assert.Equal(OperationResult.BarracksLevelTooLow, barracks.OA(troop, new List<string> { third }));
         }
 
+        // Each troop level adds 10 per mil to one stat, picked so that every stat reaches its max
+        // at the last level; the troop's power counts those levels.
+        [Fact]
+        public void TroopLevelsSpreadOverItsStats()
+        {
+            PMF troop = new PMF
+            {
+                Id = "t", Rarity = 1,
+                FirstTroopStat = TroopStat.HealthMultiplier, FirstBaseStatValuePerMil = 1000, FirstMaxStatValuePerMil = 1060,
+                SecondTroopStat = TroopStat.AttackMultiplier, SecondBaseStatValuePerMil = 1000, SecondMaxStatValuePerMil = 1030,
+                ThirdTroopStat = TroopStat.DefenseMultiplier, ThirdBaseStatValuePerMil = 1000, ThirdMaxStatValuePerMil = 1000,
+                FourthTroopStat = TroopStat.CriticalIncrement
+            };
+            KKI levels = new KKI { LevelUpParametersPerRarity = new List<AKI> { new AKI { MaxLevel = 10 } } };
+
+            MMF level4 = troop.KA(4, levels, false);
+            Assert.Equal(1020, level4.JA(TroopStat.HealthMultiplier));
+            Assert.Equal(1010, level4.JA(TroopStat.AttackMultiplier));
+            Assert.Equal(3, level4.KA(new DZF { TroopPowerBonusPerStatPerMil = 1000 }));
+            MMF last = troop.KA(10, levels, true);
+            Assert.Equal(1060, last.JA(TroopStat.HealthMultiplier));
+            Assert.Equal(1030, last.JA(TroopStat.AttackMultiplier));
+            Assert.Equal(1000, last.JA(TroopStat.HealingBonus));
+        }
+
         [Fact]
         public void TeamEditKeepsCostDefenceAndUniqueHeroRules()
         {
