@@ -7,8 +7,9 @@ using Xunit;
 
 namespace Security.Tests
 {
-    // InboxState holds mails by id: a mail delivered twice is kept once, reading lowers the unread
-    // count, and deleting removes it; ids not in the inbox are ignored.
+    // InboxState holds mails by id: a mail delivered twice is kept once (a clash in content is
+    // logged), reading lowers the unread count, and deleting removes it; ids not in the inbox are
+    // ignored.
     public class InboxTests
     {
         [Fact]
@@ -21,6 +22,14 @@ namespace Security.Tests
             inbox.AA(new XFI("m2", 20, "Second", "Body"));
             Assert.Equal(2, inbox.KA().Count);
             Assert.Equal(2, inbox.Z);
+            // The same id with other content keeps the first copy and logs the clash.
+            var errors = new List<string>();
+            UnityEngine.Application.LogCallback log = (text, trace, type) => errors.Add(text);
+            UnityEngine.Application.logMessageReceived += log;
+            inbox.AA(new XFI("m1", 10, "Changed", "Body"));
+            UnityEngine.Application.logMessageReceived -= log;
+            Assert.Equal("Hello", inbox.KA()[0].Title);
+            Assert.Contains("Mail already exists in the inbox but the contents are different", errors);
 
             inbox.FA(new TFI { MailId = "m1" });
             inbox.FA(new TFI { MailId = "missing" });

@@ -3,38 +3,31 @@ using A;
 using GameLogicSupport.Json;
 using JetBrains.Annotations;
 
-namespace GameLogic.Inbox
-{
-    /// <summary>
-    /// A mail carrying gifts. The gifts are given once; the flag is saved, so a reload does not
-    /// give them again.
-    /// </summary>
-    public sealed class RFI : SFI
-    {
-        [Json] private bool _applied;
-        [Json] private List<XCI> _donations;
+namespace GameLogic.Inbox {
+  [JsonPolymorphic]
+  public sealed class RFI : SFI {
+    [Json] bool _applied;
+    [Json] List<XCI> _donations;
+    [UsedImplicitly]
+    public RFI() {}
 
-        [UsedImplicitly]
-        public RFI()
-        {
-        }
-
-        public RFI(string id, long serverTime, string title, string body, List<XCI> donations) : base(id, serverTime, title, body)
-        {
-            _donations = donations;
-        }
-
-        public List<XCI> KA => _donations;
-
-        public override MailType MailType => MailType.Donation;
-
-        public override bool Applied => _applied;
-
-        public override void Apply(HNF state)
-        {
-            XUF.GA(!Applied, "DonationMail.cs:31");
-            state.LF.GiveEntities(_donations);
-            _applied = true;
-        }
+    [PUF]
+    public RFI(string id, long serverTime, string title, string body, List<XCI> donations) : base(id, serverTime, title, body) {
+      _donations = donations;
     }
+
+    public List<XCI> KA => _donations;
+
+    public override MailType MailType => MailType.Donation;
+
+    public override bool Applied => _applied;
+
+    public override void Apply(HNF state) {
+      // Donations can be applied only once. The flag is persisted so that this still holds after a
+      // reload.
+      XUF.GA(!Applied, "DonationMail.cs:31");
+      state.LF.GiveEntities(_donations);
+      _applied = true;
+    }
+  }
 }
