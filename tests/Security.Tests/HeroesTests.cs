@@ -66,11 +66,7 @@ namespace Security.Tests
                 });
             }
             battle.CharacterSpecials.Add("strike", new JMF { Id = "strike", MaxLevel = 5 });
-            battle.Troops.Add("red_troop", new PMF
-            {
-                Id = "red_troop", Element = ElementType.Red, Rarity = 1,
-                Stats = new List<TroopStat> { TroopStat.HealthMultiplier }, BaseValues = new List<int> { 1100 }
-            });
+            battle.Troops.Add("red_troop", TestGame.Troop("red_troop", ElementType.Red));
             battle.JA();
 
             var stronghold = new MPF
@@ -111,9 +107,9 @@ namespace Security.Tests
                 },
                 TroopLevelUp = new KKI
                 {
-                    Rarities = new List<AKI>
+                    LevelUpParametersPerRarity = new List<AKI>
                     {
-                        new AKI { MaxLevel = 10, XpToNextLevel = Repeat(100, 10), FoodPerSacrifice = Repeat(20, 10), SacrificeXp = Repeat(100, 10), StatIncreasePerLevelPerMil = 100 }
+                        new AKI { MaxLevel = 10, BaseXpToLevelUp = 100, BaseFoodCost = 20, BaseSacrificeXp = 100 }
                     }
                 },
                 HeroAscension = new HeroAscensionConfig
@@ -281,6 +277,31 @@ namespace Security.Tests
             Assert.Equal(food - 40, game.Food);
             Assert.False(game.AF.OwnedIdToTroopDefinitions.ContainsKey(first));
             Assert.Equal(OperationResult.BarracksLevelTooLow, barracks.OA(troop, new List<string> { third }));
+        }
+
+        // Each troop level adds 10 per mil to one stat, picked so that every stat reaches its max
+        // at the last level; the troop's power counts those levels.
+        [Fact]
+        public void TroopLevelsSpreadOverItsStats()
+        {
+            PMF troop = new PMF
+            {
+                Id = "t", Rarity = 1,
+                FirstTroopStat = TroopStat.HealthMultiplier, FirstBaseStatValuePerMil = 1000, FirstMaxStatValuePerMil = 1060,
+                SecondTroopStat = TroopStat.AttackMultiplier, SecondBaseStatValuePerMil = 1000, SecondMaxStatValuePerMil = 1030,
+                ThirdTroopStat = TroopStat.DefenseMultiplier, ThirdBaseStatValuePerMil = 1000, ThirdMaxStatValuePerMil = 1000,
+                FourthTroopStat = TroopStat.CriticalIncrement
+            };
+            KKI levels = new KKI { LevelUpParametersPerRarity = new List<AKI> { new AKI { MaxLevel = 10 } } };
+
+            MMF level4 = troop.KA(4, levels, false);
+            Assert.Equal(1020, level4.JA(TroopStat.HealthMultiplier));
+            Assert.Equal(1010, level4.JA(TroopStat.AttackMultiplier));
+            Assert.Equal(3, level4.KA(new DZF { TroopPowerBonusPerStatPerMil = 1000 }));
+            MMF last = troop.KA(10, levels, true);
+            Assert.Equal(1060, last.JA(TroopStat.HealthMultiplier));
+            Assert.Equal(1030, last.JA(TroopStat.AttackMultiplier));
+            Assert.Equal(1000, last.JA(TroopStat.HealingBonus));
         }
 
         [Fact]
