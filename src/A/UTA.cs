@@ -32,7 +32,7 @@ namespace A
 			Logic.Map = Map;
 			Logic.Battle = Battle;
 			Logic.Map.KA(null);
-			Logic.Battle.JA();
+			Logic.Battle.JA(Logic);
 		}
 
 		/// <summary>

@@ -163,23 +163,28 @@ namespace Security.Tests
                 WaveFormations = new IndexedDictionary<string, VBF>(),
                 HeroPowerBonusPerRarity = new List<int> { 0 },
                 FastMaxMana = 100,
-                Backgrounds = new List<string>(), PvpBackgroundId = "", TitanBackgroundId = "",
-                // A raid opponent reroll costs 10 food at stronghold level 1.
-                PvpRerollCosts = new List<MDF> { new MDF { Food = 10 } }
+                Backgrounds = new List<string> { "field" }, PvpBackgroundId = "field", TitanBackgroundId = "field",
+                PvpRerollCosts = new List<MDF>()
             };
-            // The five heroes a new game starts with.
+            // A raid opponent reroll costs 10 food at every stronghold level.
+            for (int level = 0; level < baseConfig.Buildings["stronghold"].MaxLevel; level++)
+            {
+                battle.PvpRerollCosts.Add(new MDF { Food = 10 });
+            }
+            // The five heroes a new game starts with, and their special.
             foreach (string id in new[] { "forest_woodsman", "nordic_warrior", "nomad_scout", "cultist_female_poisoner", "oriental_brawler" })
             {
-                battle.Heroes.Add(id, new WMF { Id = id, Element = ElementType.Red, Rarity = 1, ManaSpeed = ManaSpeedType.Fast, SpecialId = "" });
+                battle.Heroes.Add(id, new WMF { Id = id, Element = ElementType.Red, Rarity = 1, ManaSpeed = ManaSpeedType.Fast, SpecialId = "none" });
             }
+            battle.CharacterSpecials.Add("none", new JMF { Id = "none" });
             battle.Troops.Add("red_troop", new PMF { Id = "red_troop", Element = ElementType.Red, Rarity = 1, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
             // The titan an alliance hunts.
             battle.Enemies.Add("titan", new RMF { Id = "titan", Type = EnemyType.Titan, Element = ElementType.Red });
-            battle.JA();
+            battle.WaveFormations.Add("one", new VBF { Id = "one", EnemyPositions = new List<BBF> { new BBF { SizeInColumns = 1, LeftPositionPerMil = 1000, BottomPositionPerMil = 1000 } } });
             var province = new YII
             {
-                Id = "p1", Levels = new List<RII> { new RII { CommonFormationIds = new List<string>(), BossFormationId = "", CommonEnemyIds = new List<string>(), BossEnemyDefinitions = new List<HMF>() } },
-                CraftingRewardsByRarity = new List<List<SII>>(), AscensionRewardsByRarity = new List<List<SII>>()
+                Id = "p1", Levels = new List<RII> { new RII { CommonFormationIds = new List<string>(), BossFormationId = "one", CommonEnemyIds = new List<string>(), BossEnemyDefinitions = new List<HMF>(), BattlegroundId = "field" } },
+                CraftingRewardsByRarity = new List<List<SII>>(), AscensionRewardsByRarity = new List<List<SII>>(), RewardHeroes = new List<SII>()
             };
             var map = new HII { Provinces = new IndexedDictionary<string, YII>() };
             map.Provinces.Add("p1", province);
@@ -230,6 +235,7 @@ namespace Security.Tests
             }
             config.HeroAscension.Initialize(config);
             map.KA(config);
+            battle.JA(config);
             return config;
         }
     }

@@ -39,7 +39,9 @@ namespace Security.Tests
                 ManaPerTroopHitDecrementPerComboPerMil = 100,
                 MinManaPerTroopHitMultiplierPerMil = 300,
                 ConsumedManaPerMissedSpecialPerMil = 500,
-                MonstersSpecialStrengthMultiplierPerMil = 1000
+                MonstersSpecialStrengthMultiplierPerMil = 1000,
+                Backgrounds = new List<string> { "field" }, PvpBackgroundId = "field", TitanBackgroundId = "field",
+                PvpRerollCosts = new List<MDF> { new MDF() }
             };
             battle.StatusEffects.Add("burn", new OAI { Id = "burn", StatusEffect = StatusEffectType.Burn, Buff = BuffType.Debuff, ValuePerMil = 500 });
             battle.CharacterSpecials.Add("fire", new JMF
@@ -71,20 +73,25 @@ namespace Security.Tests
                 Id = "titan", Element = ElementType.Yellow, Type = EnemyType.Titan, Rarity = 1, SizeInColumns = 5, TurnsToAttackPerMil = 2000,
                 ManaSpeed = ManaSpeedType.Slow, Health = 50000, Attack = 40, Defense = 40, AccuracyPerMil = 1000
             });
-            battle.JA();
             DFI inventory = new DFI { Items = new IndexedDictionary<string, NFI>() };
             inventory.Items.Add("battle_potion", new BFI
             {
                 Id = "battle_potion", SideAffected = SideAffectedType.Heroes, TypeOfTarget = TargetType.Single, HealthEffect = HealthEffectType.Heal,
                 HealthPoints = 100, AmountLimitPerBattle = 2, TargetElement = ElementType.All, StatusEffects = new List<string>()
             });
-            return new XNF
+            XNF config = new XNF
             {
                 Battle = battle,
                 Inventory = inventory,
                 CharacterLevelUp = new AMF(),
-                TroopLevelUp = new KKI { Rarities = new List<AKI> { new AKI { MaxLevel = 10, StatIncreasePerLevelPerMil = 100 } } }
+                TroopLevelUp = new KKI { Rarities = new List<AKI> { new AKI { MaxLevel = 10, StatIncreasePerLevelPerMil = 100 } } },
+                // No map levels, and a stronghold of one level with its one reroll cost.
+                Map = new HII { Provinces = new IndexedDictionary<string, YII>() },
+                Base = new VPF { Buildings = new Dictionary<string, MPF> { { "stronghold", new MPF { Id = "stronghold", MaxLevel = 1 } } } }
             };
+            config.Map.KA(config);
+            battle.JA(config);
+            return config;
         }
 
         private static XBF TitanBattle(int seed)

@@ -113,8 +113,6 @@ namespace Security.Tests
                 string id = element.ToString().ToLower() + "_troop";
                 battle.Troops.Add(id, new PMF { Id = id, Element = element, Rarity = 1, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
             }
-            battle.WaveFormations.Add("one", new VBF { Id = "one", EnemyPositions = new List<BBF> { new BBF { SizeInColumns = 1, LeftPositionPerMil = 1000, BottomPositionPerMil = 1000 } } });
-            battle.JA();
             YII province = config.Config.Logic.Map.Provinces["p1"];
             province.CraftingRewardsByRarity.Add(new List<SII> { new SII { Id = "cloth", Weight = 1 } });
             province.CraftingRarityWeights = new List<int> { 1 };
@@ -128,9 +126,8 @@ namespace Security.Tests
             config.Config.Logic.Inventory.Items.Add("feather", new HeroCraftingItemConfig { Id = "feather", Rarity = 1 });
             RII level = province.Levels[0];
             level.NumberOfWaves = 1;
-            level.BossFormationId = "one";
             level.BossEnemyDefinitions.Add(new HMF { Id = "rat", Level = 1 });
-            level.BattlegroundId = "field";
+            battle.JA(config.Config.Logic);
             return config;
         }
 

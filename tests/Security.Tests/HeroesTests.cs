@@ -55,7 +55,9 @@ namespace Security.Tests
                 HeroPowerHealthWeightPerMil = 1000, HeroPowerAttackWeightPerMil = 1000, HeroPowerDefenseWeightPerMil = 1000,
                 HeroPowerBonusPerRarity = new List<int> { 0 },
                 TroopPowerBonusPerStatPerMil = 1000,
-                FastMaxMana = 100
+                FastMaxMana = 100,
+                Backgrounds = new List<string> { "field" }, PvpBackgroundId = "field", TitanBackgroundId = "field",
+                PvpRerollCosts = new List<MDF> { new MDF(), new MDF(), new MDF(), new MDF(), new MDF() }
             };
             foreach (string id in Starters)
             {
@@ -71,7 +73,7 @@ namespace Security.Tests
                 Id = "red_troop", Element = ElementType.Red, Rarity = 1,
                 Stats = new List<TroopStat> { TroopStat.HealthMultiplier }, BaseValues = new List<int> { 1100 }
             });
-            battle.JA();
+            battle.WaveFormations.Add("one", new VBF { Id = "one", EnemyPositions = new List<BBF>() });
 
             var stronghold = new MPF
             {
@@ -140,8 +142,15 @@ namespace Security.Tests
             config.VideoAds = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 };
             config.Alliance = new GPF { AllianceEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 } };
             config.Map = new HII { Provinces = new IndexedDictionary<string, YII>() };
-            config.Map.Provinces.Add("province_1", new YII { Id = "province_1", Levels = new List<RII> { new RII() } });
+            config.Map.Provinces.Add("province_1", new YII
+            {
+                Id = "province_1", RewardHeroes = new List<SII>(), Levels = new List<RII>
+                {
+                    new RII { CommonEnemyIds = new List<string>(), CommonFormationIds = new List<string>(), BossFormationId = "one", BossEnemyDefinitions = new List<HMF>(), BattlegroundId = "field" }
+                }
+            });
             config.Map.KA(config);
+            battle.JA(config);
             config.HeroAscension.Initialize(config);
             return config;
         }

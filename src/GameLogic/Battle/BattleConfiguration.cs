@@ -106,16 +106,60 @@ namespace A
 
 
 		/// <summary>
-		/// Builds derived data: the enemies' stats and the troop of each element. LevelUp must be
-		/// set before lookups such as CA(TMF).
+		/// Checks cross-references between battle, map and base configs and builds derived data;
+		/// must run before lookups such as CA(TMF), which needs the holder's LevelUp.
 		/// </summary>
-		public void JA()
+		public void JA(XNF holder)
 		{
+			LevelUp = holder.CharacterLevelUp;
+			foreach (WMF hero in Heroes.Values)
+			{
+				XUF.OA(hero.SpecialId, CharacterSpecials, "BattleConfiguration.cs:96");
+			}
+
+			foreach (JMF special in CharacterSpecials.Values)
+			{
+				if (special.I)
+				{
+					foreach (string statusId in special.StatusEffects)
+					{
+						XUF.OA(statusId, StatusEffects, "BattleConfiguration.cs:104");
+					}
+				}
+			}
+
+			foreach (YII province in holder.Map.Provinces.Values)
+			{
+				foreach (SII rewardHero in province.RewardHeroes)
+				{
+					XUF.OA(rewardHero.Id, holder.Battle.Heroes, "BattleConfiguration.cs:116");
+				}
+			}
+
+
+			foreach (RII level in holder.Map.Levels)
+			{
+				XUF.XA(level.CommonEnemyIds, Enemies, "BattleConfiguration.cs:121");
+				XUF.XA(level.CommonFormationIds, WaveFormations, "BattleConfiguration.cs:122");
+				XUF.OA(level.BossFormationId, WaveFormations, "BattleConfiguration.cs:123");
+				XUF.OA(level.BattlegroundId, Backgrounds, "BattleConfiguration.cs:124");
+
+				foreach (HMF bossEnemyDefinition in level.BossEnemyDefinitions)
+				{
+					XUF.OA(bossEnemyDefinition.Id, Enemies, "BattleConfiguration.cs:127");
+				}
+			}
+
 			foreach (RMF enemy in Enemies.Values)
 			{
-				// Enemy stats use the special definitions.
+				// Enemy stats are built after the level checks above and use the special
+				// definitions.
 				enemy.HA(CharacterSpecials);
 			}
+
+
+			XUF.OA(PvpBackgroundId, Backgrounds, "BattleConfiguration.cs:135");
+			XUF.OA(TitanBackgroundId, Backgrounds, "BattleConfiguration.cs:136");
 
 			Z = new Dictionary<ElementType, string>(Troops.Count);
 			foreach (PMF definition in Troops.Values)
@@ -128,6 +172,10 @@ namespace A
 				}
 				Z.Add(definition.Element, definition.Id);
 			}
+
+			MPF strongholdBuilding = XUF.IA("stronghold", holder.Base.Buildings);
+			// One reroll cost is required per stronghold level.
+			XUF.SA(PvpRerollCosts.Count, strongholdBuilding.MaxLevel, "BattleConfiguration.cs:147");
 		}
 
 		/// <summary>
@@ -272,5 +320,19 @@ namespace A
 			return CA(health, attack, defense, heroState.SpecialLevel, hero.Rarity);
 		}
 
+		/// <summary>
+		/// Asserts each hero's element counters the strong-attack element of its special.
+		/// </summary>
+		public void HardcodedFixForElements()
+		{
+			foreach (WMF hero in Heroes.Values)
+			{
+				JMF special = CharacterSpecials[hero.SpecialId];
+				if (special.StrongAttackElement != ElementType.None && special.StrongAttackElement != ElementType.All)
+				{
+					XUF.GA(SVF.Z(hero.Element, special.StrongAttackElement), "BattleConfiguration.cs:270");
+				}
+			}
+		}
 	}
 }

@@ -26,6 +26,17 @@ namespace A
         }
 
         /// <summary>
+        /// Throws on the first item whose own validation fails; Items must not be null.
+        /// </summary>
+        public void Validate(XNF config)
+        {
+            foreach (var item in Items.Values)
+            {
+                item.Validate(config);
+            }
+        }
+
+        /// <summary>
         /// A rarity of 0 means any rarity. Results keep the order of Items, so callers see the same
         /// list every time.
         /// </summary>

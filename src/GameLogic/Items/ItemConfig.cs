@@ -42,6 +42,8 @@ namespace A
 
         [Json(TypeTag = true)]
         public abstract ItemType ItemType { get; }
+
+        public abstract void Validate(XNF config);
     }
 
     [UsedImplicitly]
@@ -65,6 +67,17 @@ namespace A
         {
             get { return ItemType.HeroCrafting; }
         }
+
+        /// <summary>
+        /// Only the id prefix is checked; FirstProvince and Rarity are not range-checked here.
+        /// </summary>
+        public override void Validate(XNF config)
+        {
+            if (!Id.StartsWith("hero"))
+            {
+                throw new CNF("Hero crafting item id " + Id + " should start with 'hero'");
+            }
+        }
     }
 
     [UsedImplicitly]
@@ -83,6 +96,16 @@ namespace A
         public override ItemType ItemType
         {
             get { return ItemType.ItemCrafting; }
+        }
+
+        public override void Validate(XNF config)
+        {
+            // Rarity must still be 1 to 4, because ProvinceConfiguration uses Rarity - 1 as a
+            // bucket index.
+            if (!Id.StartsWith("item"))
+            {
+                throw new CNF("Item crafting item id " + Id + " should start with 'item'");
+            }
         }
     }
 
@@ -138,6 +161,24 @@ namespace A
 
         public bool FA => BuffToRemove != BuffType.None || AA;
 
+        public override void Validate(XNF config)
+        {
+            if (!Id.StartsWith("battle"))
+            {
+                throw new CNF("Battle item id " + Id + " should start with 'battle'");
+            }
+
+            // Every listed status effect must exist in the battle config, so lookups in battle
+            // cannot miss.
+            foreach (var status in StatusEffects)
+            {
+                if (!config.Battle.StatusEffects.ContainsKey(status))
+                {
+                    throw new CNF("Unknown statusEffectId " + status + " for item " + Id);
+                }
+            }
+        }
+
         /// <summary>
         /// Wraps another key mapper: "health" and "mana" are handled here and every other key goes
         /// to previous.
@@ -164,6 +205,14 @@ namespace A
         {
             get { return ItemType.LotteryToken; }
         }
+
+        public override void Validate(XNF config)
+        {
+            if (!Id.StartsWith("lottery"))
+            {
+                throw new CNF("Lottery token item id " + Id + " should start with 'lottery'");
+            }
+        }
     }
 
     [UsedImplicitly]
@@ -179,6 +228,28 @@ namespace A
         public override ItemType ItemType
         {
             get { return ItemType.Refill; }
+        }
+
+        /// <summary>
+        /// Only the three energy refill types are accepted; InventoryState.UseRefillItem handles
+        /// exactly these three.
+        /// </summary>
+        public override void Validate(XNF config)
+        {
+            if (!Id.StartsWith("refill"))
+            {
+                throw new CNF("Refill item id " + Id + " should start with 'refill'");
+            }
+
+            switch (TypeOfRefill)
+            {
+                case RefillType.PveEnergy:
+                case RefillType.PvpEnergy:
+                case RefillType.AllianceEnergy:
+                    return;
+                default:
+                    throw new CNF("Unsupported refill item type: " + TypeOfRefill);
+            }
         }
     }
 }
