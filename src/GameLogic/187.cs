@@ -985,11 +985,12 @@ namespace A
             var ev_VeryGeneric_0 = progressEvent as MII;
             var ev_VeryGeneric_1 = progressEvent as CJI;
             var ev_VeryGeneric_2 = progressEvent as AJI;
-            var ev_VeryGeneric_3 = progressEvent as HRI;
+            var ev_VeryGeneric_3 = progressEvent as TitanDefeatedMissionEvent;
 
 
             switch (Definition.Goal)
             {
+                case MissionGoal.CollectResource:
                 case MissionGoal.AccumulateResource:
                 case MissionGoal.SpendResource:
                     {
@@ -1002,6 +1003,14 @@ namespace A
                         int amount = resourceEvent.Amount;
                         switch (Definition.Goal)
                         {
+                            case MissionGoal.CollectResource:
+                                // Collection counts only amounts flagged as coming from
+                                // accumulation.
+                                if (resourceEvent.IsFromAccumulation)
+                                {
+                                    _currentAmount += amount;
+                                }
+                                break;
                             case MissionGoal.AccumulateResource:
                                 _currentAmount += Math.Max(0, amount);
                                 break;
@@ -1027,6 +1036,14 @@ namespace A
                         if (progressEvent is PII)
                         {
                             CheckGoal();
+                        }
+                        break;
+                    }
+                case MissionGoal.CraftBattleItems:
+                    {
+                        if (progressEvent is ForgeItemsCrafted)
+                        {
+                            _currentAmount += ((ForgeItemsCrafted)progressEvent).Amount;
                         }
                         break;
                     }
@@ -1146,6 +1163,12 @@ namespace A
                         {
                             battleKills = ev_VeryGeneric_2.Z;
                         }
+                        if (ev_VeryGeneric_3 != null)
+                        {
+                            // A defeated titan counts as exactly one kill of its element type.
+                            battleKills = new Dictionary<Battle.ElementType, int>();
+                            battleKills.Add(ev_VeryGeneric_3.ElementType, 1);
+                        }
 
                         if (battleKills != null)
                         {
@@ -1207,7 +1230,7 @@ namespace A
                     }
                 case MissionGoal.KillTitans:
                     {
-                        if (ev_VeryGeneric_3 != null && !ev_VeryGeneric_3.KA)
+                        if (ev_VeryGeneric_3 != null)
                         {
                             _currentAmount++;
                         }

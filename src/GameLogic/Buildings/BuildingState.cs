@@ -362,15 +362,16 @@ namespace A
 				switch (resourceType)
 				{
 					case ResourceType.Food:
-						IA.ZF(amountToCollect, false);
+						IA.ZF(amountToCollect, true);
 						break;
 					case ResourceType.Iron:
-						IA.VF(amountToCollect, false);
+						IA.VF(amountToCollect, true);
 						break;
 					case ResourceType.Recruits:
-						IA.BF(amountToCollect, false);
+						IA.BF(amountToCollect, true);
 						break;
 				}
+				IA.MissionsState.WA(new ResourceMissionEvent(resourceType, amountToCollect, true));
 				// Whatever did not fit in storage is kept by moving the collection time back by
 				// the seconds it took to produce.
 				_lastCollectionTime = IA.Time - GetCollectionTimeOffset(generatedAmount - amountToCollect);

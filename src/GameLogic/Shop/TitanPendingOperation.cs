@@ -48,7 +48,10 @@ public sealed class HRI : ZNF
 
 	public override void Z(HNF a)
 	{
-		a.MissionsState.WA(this);
+		if(!KA)
+		{
+			a.MissionsState.WA(new TitanDefeatedMissionEvent(a.Config.Battle.Enemies[EnemyConfigId].Element));
+		}
 
 		// The reward is looked up by tier whether or not the titan escaped.
 		I = a.LF.GiveTitanLoot(RewardTier);

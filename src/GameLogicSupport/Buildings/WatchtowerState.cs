@@ -154,14 +154,16 @@ namespace A
             // kept.
             int generated = JF(ResourceType.Iron);
             int collected = RF(ResourceType.Iron);
-            IA.VF(collected, false);
+            IA.VF(collected, true);
+            IA.MissionsState.WA(new ResourceMissionEvent(ResourceType.Iron, collected, true));
             _lastIronGenerated = generated - collected;
 
             // Food is read only after iron has been handled; any order of operations here is safe
             // because the update time has not moved yet.
             generated = JF(ResourceType.Food);
             collected = RF(ResourceType.Food);
-            IA.ZF(collected, false);
+            IA.ZF(collected, true);
+            IA.MissionsState.WA(new ResourceMissionEvent(ResourceType.Food, collected, true));
             _lastFoodGenerated = generated - collected;
 
             // Both times are reset together so the leftovers are not produced again.
