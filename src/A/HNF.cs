@@ -172,6 +172,7 @@ namespace A
             _shop.Init(this, isNew);
             _profileState.Initialize(this, isNew);
             _progressionState.Initialize(this, isNew);
+            _statisticsState.Init(this, isNew);
             _heroesState.Initialize(this, isNew);
             _forges.JA(this, _baseState, isNew);
             _trainingCamps.JA(this, _baseState, isNew);
@@ -387,7 +388,7 @@ namespace A
         {
             var result = ApplyOperation(operation);
             _tutorialsState.NA(operation, result, _events);
-            _statisticsState.Update(operation);
+            _statisticsState.Update(operation, _events);
             return result;
         }
 

@@ -34,9 +34,10 @@ namespace Security.Tests
         {
             var statistics = new StatisticsState();
             var noKills = new Dictionary<GameLogic.Battle.ElementType, int>();
+            var noEvents = new List<GNF>();
 
-            statistics.Update(new VVF { AA = new KVF(null, false, noKills, false, 3, 0, 100, 4, "titan_1", 900) });
-            statistics.Update(new VVF { AA = new KVF(null, true, noKills, false, 2, 50, 100, 2, "titan_1", 300) });
+            statistics.Update(new VVF { AA = new KVF(null, false, noKills, false, 3, 0, 100, 4, "titan_1", 900) }, noEvents);
+            statistics.Update(new VVF { AA = new KVF(null, true, noKills, false, 2, 50, 100, 2, "titan_1", 300) }, noEvents);
             Assert.Equal(900, statistics.HighestTitanBattleDamage);
             Assert.Equal(4, statistics.HighestCombo);
             Assert.Equal(1, statistics.FinalStrikesAgainstTitan);
@@ -47,7 +48,7 @@ namespace Security.Tests
                 new HRI("1", "titan_big", 3, 9000, 100, new List<YRI>(), 100, 1, 0),
                 new HRI("2", "titan_small", 1, 1000, 1000, new List<YRI>(), 500, 50, 1),
                 new HRI("3", "titan_mid", 2, 5000, 5000, new List<YRI>(), 500, 10, 1)
-            }));
+            }), noEvents);
             Assert.Equal(2, statistics.TitansDefeated);
             Assert.Equal("titan_mid", statistics.StrongestTitanDefeated.EnemyId);
             Assert.Equal(2, statistics.StrongestTitanDefeated.Stars);

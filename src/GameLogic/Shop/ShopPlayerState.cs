@@ -8,7 +8,8 @@ namespace A
 {
 
 /// <summary>
-/// Lifetime battle and boss statistics, updated from finished operations.
+/// Lifetime battle, boss and collection statistics, updated from finished operations and progress
+/// events.
 /// </summary>
 public sealed class StatisticsState : ERI
 {
@@ -45,7 +46,21 @@ public sealed class StatisticsState : ERI
 	[Json(Optional = true)]
 	public StrongestTitanBattle StrongestTitanDefeated { get; private set; }
 
-	public void Update(DNF operation)
+	/// <summary>
+	/// Only created for a new state; a loaded state takes the saved set.
+	/// </summary>
+	[Json]
+	public HashSet<string> UniqueHeroesCollected { get; private set; }
+
+	public void Init(HNF game, bool isNewState)
+	{
+		if(isNewState)
+		{
+			UniqueHeroesCollected = new HashSet<string>();
+		}
+	}
+
+	public void Update(DNF operation, List<GNF> gameProgressEvents)
 	{
 		switch(operation.OperationType)
 		{
@@ -97,6 +112,12 @@ public sealed class StatisticsState : ERI
 
 				break;
 		}
+
+		// Progress events are handled after the operation itself, whatever its type.
+		foreach(var gameProgressEvent in gameProgressEvents)
+		{
+			HandleGameProgressEvent(gameProgressEvent);
+		}
 	}
 
 	/// <summary>
@@ -124,6 +145,18 @@ public sealed class StatisticsState : ERI
 					}
 				}
 
+				break;
+		}
+	}
+
+	private void HandleGameProgressEvent(GNF gameProgressEvent)
+	{
+		switch(gameProgressEvent.VA)
+		{
+			case GameProgressEventType.HeroAdded:
+				var addHeroEvent = (GMF)gameProgressEvent;
+				// The set ignores duplicates, so a hero id counts once however often it is added.
+				UniqueHeroesCollected.Add(addHeroEvent.HA.Id);
 				break;
 		}
 	}
