@@ -36,7 +36,7 @@ public class FacebookConnectDialog : ORA
     }
   }
 
-  public bool AllowsPopups
+  public override bool HMA
   {
     get { return true; }
   }
