@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using A;
 using GameLogic.Items;
+using GameLogic.Shop;
+using Support;
 using UnityEngine;
 using Xunit;
 
@@ -61,6 +64,34 @@ namespace Security.Tests
 
             Assert.Throws<CNF>(() => progression.Validate(new XNF { Inventory = inventory }));
             Assert.ThrowsAny<System.Exception>(() => Load<ProgressionConfig>("{\"xpLevels\":[{\"level\":1}]}"));
+        }
+
+        [Fact]
+        public void ConfigWithWrongItemsOrBattleReferencesIsRefused()
+        {
+            XNF config = TestGame.Config(new VPF { Buildings = new Dictionary<string, MPF> { { "stronghold", new MPF { Id = "stronghold", MaxLevel = 1 } } } },
+                TestGame.Shop(new IndexedDictionary<string, OCI>()), 0);
+            config.Inventory = Load<DFI>(Inventory);
+            config.Inventory.Validate(config);
+
+            // Item ids carry their type's prefix, battle items name known status effects, refills
+            // refill an energy.
+            foreach (NFI item in new NFI[]
+            {
+                new HeroCraftingItemConfig { Id = "item_feather" },
+                new BFI { Id = "battle_potion", StatusEffects = new List<string> { "burn" } },
+                new KII { Id = "refill_food", TypeOfRefill = RefillType.Food }
+            })
+            {
+                Assert.Throws<CNF>(() => item.Validate(config));
+            }
+
+            // A level's boss formation must exist, and there is one reroll cost per stronghold level.
+            config.Map.Levels[0].BossFormationId = "none";
+            Assert.Throws<CNF>(() => config.Battle.JA(config));
+            config.Map.Levels[0].BossFormationId = "one";
+            config.Battle.PvpRerollCosts.Add(new MDF());
+            Assert.Throws<CNF>(() => config.Battle.JA(config));
         }
 
         [Fact]

@@ -58,15 +58,20 @@ namespace Security.Tests
         {
             var red = NewMission(MissionGoal.KillPveEnemies, 10, "Red");
             var all = NewMission(MissionGoal.KillPveEnemies, 10, "All");
+            var anyRed = NewMission(MissionGoal.KillEnemies, 10, "Red");
             var kills = new Dictionary<ElementType, int> { { ElementType.Red, 3 }, { ElementType.Blue, 4 } };
 
-            red.Update(new MII(true, 0, kills));
-            all.Update(new MII(true, 0, kills));
-            // PvP kills are not PvE kills.
-            red.Update(new AJI(true, kills));
+            foreach (object battle in new object[] { new MII(true, 0, kills), new AJI(true, kills), new TitanDefeatedMissionEvent(ElementType.Red) })
+            {
+                red.Update(battle);
+                all.Update(battle);
+                anyRed.Update(battle);
+            }
 
+            // PvP kills are not PvE kills; a defeated titan is one kill of its element.
             Assert.Equal(3, red.AA);
             Assert.Equal(7, all.AA);
+            Assert.Equal(7, anyRed.AA);
         }
 
         [Fact]
@@ -74,15 +79,19 @@ namespace Security.Tests
         {
             var gather = NewMission(MissionGoal.AccumulateResource, 100, "Food");
             var spend = NewMission(MissionGoal.SpendResource, 100, "Food");
+            var collect = NewMission(MissionGoal.CollectResource, 100, "Food");
 
-            foreach (var change in new[] { new ResourceMissionEvent(GameLogic.ResourceType.Food, 40), new ResourceMissionEvent(GameLogic.ResourceType.Food, -30), new ResourceMissionEvent(GameLogic.ResourceType.Iron, -50) })
+            foreach (var change in new[] { new ResourceMissionEvent(GameLogic.ResourceType.Food, 40), new ResourceMissionEvent(GameLogic.ResourceType.Food, -30), new ResourceMissionEvent(GameLogic.ResourceType.Iron, -50), new ResourceMissionEvent(GameLogic.ResourceType.Food, 25, true) })
             {
                 gather.Update(change);
                 spend.Update(change);
+                collect.Update(change);
             }
 
-            Assert.Equal(40, gather.AA);
+            // Only food collected from a building counts as collected.
+            Assert.Equal(65, gather.AA);
             Assert.Equal(30, spend.AA);
+            Assert.Equal(25, collect.AA);
         }
     }
 }
