@@ -114,16 +114,16 @@ namespace Security.Tests
                 battle.Troops.Add(id, new PMF { Id = id, Element = element, Rarity = 1, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
             }
             YII province = config.Config.Logic.Map.Provinces["p1"];
-            province.CraftingRewardsByRarity.Add(new List<SII> { new SII { Id = "cloth", Weight = 1 } });
+            province.CraftingRewardsByRarity.Add(new List<SII> { new SII { Id = "item_cloth", Weight = 1 } });
             province.CraftingRarityWeights = new List<int> { 1 };
-            province.AscensionRewardsByRarity.Add(new List<SII> { new SII { Id = "feather", Weight = 1 } });
+            province.AscensionRewardsByRarity.Add(new List<SII> { new SII { Id = "hero_feather", Weight = 1 } });
             province.AscensionRarityWeights = new List<int> { 1 };
             province.RewardHeroes = new List<SII>();
             province.HeroRewardWeights = new List<int> { 1 };
             province.TroopRewardWeights = new List<int> { 1 };
             province.TrainerHeroReward = new YII.HeroDraws { Weights = new List<int>() };
-            config.Config.Logic.Inventory.Items.Add("cloth", new ItemCraftingItemConfig { Id = "cloth", Rarity = 1 });
-            config.Config.Logic.Inventory.Items.Add("feather", new HeroCraftingItemConfig { Id = "feather", Rarity = 1 });
+            config.Config.Logic.Inventory.Items.Add("item_cloth", new ItemCraftingItemConfig { Id = "item_cloth", Rarity = 1 });
+            config.Config.Logic.Inventory.Items.Add("hero_feather", new HeroCraftingItemConfig { Id = "hero_feather", Rarity = 1 });
             RII level = province.Levels[0];
             level.NumberOfWaves = 1;
             level.BossEnemyDefinitions.Add(new HMF { Id = "rat", Level = 1 });
@@ -139,7 +139,7 @@ namespace Security.Tests
                 .GetValue(Resources.Load<VSA>("Configuration/BattleConfig"));
             backgrounds["field"] = new PSA { I = new List<Sprite>(), Z = new Sprite() };
             var items = Resources.Load<InventoryClientConfiguration>("Configuration/InventoryConfig");
-            foreach (string id in new[] { "cloth", "feather" })
+            foreach (string id in new[] { "item_cloth", "hero_feather" })
             {
                 items.I[id] = new InventoryClientConfiguration.ItemClientData(id) { Image = new Sprite() };
             }

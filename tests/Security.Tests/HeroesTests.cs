@@ -350,10 +350,10 @@ namespace Security.Tests
         public void TheForgeCraftsAResearchedRecipeAndPaysForIt()
         {
             XNF config = BuildingConfig("forge");
-            config.Inventory.Items.Add("sword", new ItemCraftingItemConfig { Id = "sword" });
+            config.Inventory.Items.Add("item_sword", new ItemCraftingItemConfig { Id = "item_sword" });
             config.Forge.Recipes.Add(new NAI
             {
-                ItemId = "sword", BuildingLevel = 1, ResearchCost = new MDF { Food = 100 }, ResearchTime = 60,
+                ItemId = "item_sword", BuildingLevel = 1, ResearchCost = new MDF { Food = 100 }, ResearchTime = 60,
                 CraftingCost = new KNF { Food = 200 }, CraftingTime = 120
             });
             config.Forge.Initialize(config);
@@ -362,11 +362,11 @@ namespace Security.Tests
             int food = game.Food;
 
             // Crafting needs the recipe researched first.
-            Assert.Equal(OperationResult.InvalidForgeRecipeState, forge.SF("sword"));
-            game.EI(new StartForgeResearchOperation { SlotId = "advanced", ItemId = "sword" });
+            Assert.Equal(OperationResult.InvalidForgeRecipeState, forge.SF("item_sword"));
+            game.EI(new StartForgeResearchOperation { SlotId = "advanced", ItemId = "item_sword" });
             game.WI(1180L);
             game.EI(new FinishForgeResearchOperation { SlotId = "advanced" });
-            game.EI(new StartForgeCraftingOperation { SlotId = "advanced", ItemId = "sword" });
+            game.EI(new StartForgeCraftingOperation { SlotId = "advanced", ItemId = "item_sword" });
             Assert.Equal(food - 300, game.Food);
 
             // The item is ready when the crafting time is over, and goes to the inventory.
@@ -374,7 +374,7 @@ namespace Security.Tests
             Assert.Equal(OperationResult.InvalidForgeState, forge.TF());
             game.WI(1300L);
             game.EI(new WZF { Slot = "advanced" });
-            Assert.Equal(1, game.InventoryState.Z("sword"));
+            Assert.Equal(1, game.InventoryState.Z("item_sword"));
             Assert.Equal(ForgeAction.Idle, forge.Action);
         }
 

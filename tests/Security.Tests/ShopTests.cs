@@ -118,15 +118,15 @@ namespace Security.Tests
         public void ARefillItemIsSpentAndFillsTheEnergy()
         {
             XNF config = Config();
-            config.Inventory.Items.Add("pve_refill", new KII { Id = "pve_refill", TypeOfRefill = RefillType.PveEnergy });
+            config.Inventory.Items.Add("refill_pve", new KII { Id = "refill_pve", TypeOfRefill = RefillType.PveEnergy });
             var game = new HNF(config, 1000L, UUF.FA(9));
-            game.JI("pve_refill", 1);
+            game.JI("refill_pve", 1);
             game.MF(-game.CF.AA());
 
-            game.EI(new UseRefillItemOperation { ItemId = "pve_refill" });
+            game.EI(new UseRefillItemOperation { ItemId = "refill_pve" });
             Assert.Equal(game.CF.FA, game.CF.AA());
-            Assert.Equal(0, game.InventoryState.Z("pve_refill"));
-            Assert.Throws<CNF>(() => game.EI(new UseRefillItemOperation { ItemId = "pve_refill" }));
+            Assert.Equal(0, game.InventoryState.Z("refill_pve"));
+            Assert.Throws<CNF>(() => game.EI(new UseRefillItemOperation { ItemId = "refill_pve" }));
         }
 
         // A summon of 20 draws with troop rarity odds 1:3:0: the same seed draws the same troops in
