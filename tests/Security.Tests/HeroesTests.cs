@@ -55,7 +55,9 @@ namespace Security.Tests
                 HeroPowerHealthWeightPerMil = 1000, HeroPowerAttackWeightPerMil = 1000, HeroPowerDefenseWeightPerMil = 1000,
                 HeroPowerBonusPerRarity = new List<int> { 0 },
                 TroopPowerBonusPerStatPerMil = 1000,
-                FastMaxMana = 100
+                FastMaxMana = 100,
+                Backgrounds = new List<string> { "field" }, PvpBackgroundId = "field", TitanBackgroundId = "field",
+                PvpRerollCosts = new List<MDF> { new MDF(), new MDF(), new MDF(), new MDF(), new MDF() }
             };
             foreach (string id in Starters)
             {
@@ -67,7 +69,7 @@ namespace Security.Tests
             }
             battle.CharacterSpecials.Add("strike", new JMF { Id = "strike", MaxLevel = 5 });
             battle.Troops.Add("red_troop", TestGame.Troop("red_troop", ElementType.Red));
-            battle.JA();
+            battle.WaveFormations.Add("one", new VBF { Id = "one", EnemyPositions = new List<BBF>() });
 
             var stronghold = new MPF
             {
@@ -136,8 +138,15 @@ namespace Security.Tests
             config.VideoAds = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 };
             config.Alliance = new GPF { AllianceEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 } };
             config.Map = new HII { Provinces = new IndexedDictionary<string, YII>() };
-            config.Map.Provinces.Add("province_1", new YII { Id = "province_1", Levels = new List<RII> { new RII() } });
+            config.Map.Provinces.Add("province_1", new YII
+            {
+                Id = "province_1", RewardHeroes = new List<SII>(), Levels = new List<RII>
+                {
+                    new RII { CommonEnemyIds = new List<string>(), CommonFormationIds = new List<string>(), BossFormationId = "one", BossEnemyDefinitions = new List<HMF>(), BattlegroundId = "field" }
+                }
+            });
             config.Map.KA(config);
+            battle.JA(config);
             config.HeroAscension.Initialize(config);
             return config;
         }
@@ -374,10 +383,10 @@ namespace Security.Tests
         public void TheForgeCraftsAResearchedRecipeAndPaysForIt()
         {
             XNF config = BuildingConfig("forge");
-            config.Inventory.Items.Add("sword", new ItemCraftingItemConfig { Id = "sword" });
+            config.Inventory.Items.Add("item_sword", new ItemCraftingItemConfig { Id = "item_sword" });
             config.Forge.Recipes.Add(new NAI
             {
-                ItemId = "sword", BuildingLevel = 1, ResearchCost = new MDF { Food = 100 }, ResearchTime = 60,
+                ItemId = "item_sword", BuildingLevel = 1, ResearchCost = new MDF { Food = 100 }, ResearchTime = 60,
                 CraftingCost = new KNF { Food = 200 }, CraftingTime = 120
             });
             config.Forge.Initialize(config);
@@ -386,11 +395,11 @@ namespace Security.Tests
             int food = game.Food;
 
             // Crafting needs the recipe researched first.
-            Assert.Equal(OperationResult.InvalidForgeRecipeState, forge.SF("sword"));
-            game.EI(new StartForgeResearchOperation { SlotId = "advanced", ItemId = "sword" });
+            Assert.Equal(OperationResult.InvalidForgeRecipeState, forge.SF("item_sword"));
+            game.EI(new StartForgeResearchOperation { SlotId = "advanced", ItemId = "item_sword" });
             game.WI(1180L);
             game.EI(new FinishForgeResearchOperation { SlotId = "advanced" });
-            game.EI(new StartForgeCraftingOperation { SlotId = "advanced", ItemId = "sword" });
+            game.EI(new StartForgeCraftingOperation { SlotId = "advanced", ItemId = "item_sword" });
             Assert.Equal(food - 300, game.Food);
 
             // The item is ready when the crafting time is over, and goes to the inventory.
@@ -398,7 +407,7 @@ namespace Security.Tests
             Assert.Equal(OperationResult.InvalidForgeState, forge.TF());
             game.WI(1300L);
             game.EI(new WZF { Slot = "advanced" });
-            Assert.Equal(1, game.InventoryState.Z("sword"));
+            Assert.Equal(1, game.InventoryState.Z("item_sword"));
             Assert.Equal(ForgeAction.Idle, forge.Action);
         }
 
