@@ -261,7 +261,7 @@ namespace A
 
             var oldRecruits = Recruits;
             Recruits = Math.Min(Recruits + amount, _baseState.XA(ResourceType.Recruits));
-            _events.Add(new ResourceChangedEvent(GameProgressEventType.RecruitsChanged, Recruits - oldRecruits, Recruits));
+            _events.Add(new RecruitsChangedEvent(Recruits - oldRecruits, Recruits));
             if (!silently)
             {
                 _missionsState.WA(new ResourceMissionEvent(ResourceType.Recruits, Recruits - oldRecruits));

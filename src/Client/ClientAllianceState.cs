@@ -3,16 +3,15 @@ using System.Collections.Generic;
 using GameLogic;
 using GameLogic.Alliance;
 using GameLogic.Battle;
-using GameLogic.Config;
 using GameLogicSupport.Json;
 using JetBrains.Annotations;
 
-namespace Client
+namespace A
 {
     /// <summary>
     /// Alliance settings from the game config. Energy has its own cap and refill rate.
     /// </summary>
-    public sealed class AllianceConfig
+    public sealed class GPF
     {
         [Json] public bool Enabled;
         [Json] public int PlayerLevelRequirement;
@@ -27,13 +26,13 @@ namespace Client
 
         [Json] public int CreateCostGems;
 
-        [Json] public List<AllianceTitanLootTier> TitanLootTiers;
+        [Json] public List<YCI> TitanLootTiers;
     }
 
     /// <summary>
     /// Summary of the player's own alliance, including the player's rank in it.
     /// </summary>
-    public sealed class PlayerAllianceData
+    public sealed class YPF
     {
         [Json] public int Id;
         [Json] public string Name;
@@ -47,14 +46,14 @@ namespace Client
         [Json] public int TrophyRequirement;
         [Json] public AllianceRank Rank;
         [Json] public AllianceType Type;
-        [Json(Optional = true)] public AllianceTitanState TitanState;
+        [Json(Optional = true)] public GRI TitanState;
         [Json] public bool CanAttackTitan;
 
-        public PlayerAllianceData()
+        public YPF()
         {
         }
 
-        public PlayerAllianceData(int id, string name, string description, string symbolId, AllianceRank rank, string leaderName, int score, int trophies, int titanScore, int membersCount, int trophyRequirement, AllianceType type, AllianceTitanState titanState, bool canAttackTitan)
+        public YPF(int id, string name, string description, string symbolId, AllianceRank rank, string leaderName, int score, int trophies, int titanScore, int membersCount, int trophyRequirement, AllianceType type, GRI titanState, bool canAttackTitan)
         {
             Id = id;
             Name = name;
@@ -75,9 +74,9 @@ namespace Client
         /// <summary>
         /// Shallow copy: TitanState is shared with the original, not cloned.
         /// </summary>
-        public PlayerAllianceData Clone()
+        public YPF I()
         {
-            return new PlayerAllianceData(Id, Name, Description, SymbolId, Rank, LeaderName, Score, Trophies, TitanScore, MembersCount, TrophyRequirement, Type, TitanState, CanAttackTitan);
+            return new YPF(Id, Name, Description, SymbolId, Rank, LeaderName, Score, Trophies, TitanScore, MembersCount, TrophyRequirement, Type, TitanState, CanAttackTitan);
         }
     }
 
@@ -85,17 +84,17 @@ namespace Client
     /// Alliance member record. Its XP level is always set to zero, and the lastActiveTime argument
     /// is not stored.
     /// </summary>
-    public sealed class AllianceMemberData : ClientPlayerData
+    public sealed class SPF : VNF
     {
         [Json] public AllianceRank Rank;
 
         [UsedImplicitly]
-        public AllianceMemberData()
+        public SPF()
         {
         }
 
-        [Preserve]
-        public AllianceMemberData(string id, string name, string avatarId, int trophies, int defenseTeamPower, AllianceRank rank, long lastActiveTime)
+        [PUF]
+        public SPF(string id, string name, string avatarId, int trophies, int defenseTeamPower, AllianceRank rank, long lastActiveTime)
             : base(id, name, avatarId, 0, trophies, defenseTeamPower)
         {
             Rank = rank;

@@ -3,12 +3,12 @@ using GameLogic.Alliance;
 using GameLogicSupport.Json;
 using JetBrains.Annotations;
 
-namespace Client
+namespace A
 {
     /// <summary>
     /// Public profile of another player as the client sees it.
     /// </summary>
-    public class ClientPlayerData
+    public class VNF
     {
         [Json] public string Id;
         /// <summary>
@@ -20,11 +20,11 @@ namespace Client
         [Json(Optional = true)] public int Trophies;
         [Json(Optional = true)] public int DefenseTeamPower;
 
-        public ClientPlayerData()
+        public VNF()
         {
         }
 
-        public ClientPlayerData(string id, string name, string avatarId, int xpLevel, int trophies, int defenseTeamPower)
+        public VNF(string id, string name, string avatarId, int xpLevel, int trophies, int defenseTeamPower)
         {
             Id = id;
             Name = name;
@@ -35,29 +35,29 @@ namespace Client
         }
 
         /// <summary>
-        /// Copies only the base fields, so it returns a plain ClientPlayerData even when called on
+        /// Copies only the base fields, so it returns a plain VNF even when called on
         /// a subclass.
         /// </summary>
-        public ClientPlayerData Clone()
+        public VNF Clone()
         {
-            return new ClientPlayerData(Id,  Name,  AvatarId,  XpLevel,  Trophies,  DefenseTeamPower);
+            return new VNF(Id,  Name,  AvatarId,  XpLevel,  Trophies,  DefenseTeamPower);
         }
     }
 
     /// <summary>
     /// Friend entry. The alliance membership is optional and may be null.
     /// </summary>
-    public sealed class FriendData : ClientPlayerData
+    public sealed class FriendData : VNF
     {
-        [Json(Optional = true)] public AllianceMembership AllianceMembership;
+        [Json(Optional = true)] public OPF AllianceMembership;
 
         [UsedImplicitly]
         public FriendData()
         {
         }
 
-        [Preserve]
-        public FriendData(string id, string name, string avatarId, int xpLevel, int trophies, int defenseTeamPower, AllianceMembership allianceMembership)
+        [PUF]
+        public FriendData(string id, string name, string avatarId, int xpLevel, int trophies, int defenseTeamPower, OPF allianceMembership)
             : base(id, name, avatarId, xpLevel, trophies, defenseTeamPower)
         {
             AllianceMembership = allianceMembership;
@@ -68,18 +68,18 @@ namespace Client
     /// Opponent record. The optional fields may be missing from older payloads and then default to
     /// null or zero.
     /// </summary>
-    public sealed class ClientEnemyData : ClientPlayerData
+    public sealed class MNF : VNF
     {
         [Json] public int RankingPosition;
-        [Json(Optional = true)] public GameLogic.Troops.Team Team;
+        [Json(Optional = true)] public NZF Team;
         [Json(Optional = true)] public long LastActiveTime;
-        [Json(Optional = true)] public AllianceMembership AllianceMembership;
+        [Json(Optional = true)] public OPF AllianceMembership;
 
-        public ClientEnemyData()
+        public MNF()
         {
         }
 
-        public ClientEnemyData(string id, string name, string avatarId, int xpLevel, int trophies, int defenseTeamPower, AllianceMembership allianceMembership, int rankingPosition, GameLogic.Troops.Team team, long lastActiveTime)
+        public MNF(string id, string name, string avatarId, int xpLevel, int trophies, int defenseTeamPower, OPF allianceMembership, int rankingPosition, NZF team, long lastActiveTime)
             : base(id, name, avatarId, xpLevel, trophies, defenseTeamPower)
         {
             RankingPosition = rankingPosition;

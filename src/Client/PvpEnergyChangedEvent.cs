@@ -1,20 +1,19 @@
 using GameLogic;
-using GameLogic.Config;
 using GameLogicSupport;
 using GameLogicSupport.Json;
 
-namespace Client
+namespace A
 {
     /// <summary>
     /// Raised when PvP energy changes, carrying the delta and the new energy.
     /// </summary>
-    public sealed class PvpEnergyChangedEvent : GameResourceChangedEventBase
+    public sealed class PvpEnergyChangedEvent : ANF
     {
         public PvpEnergyChangedEvent(int amountDelta, int newEnergy)
             : base(amountDelta, newEnergy)
         {
         }
 
-        public override GameProgressEventType Type { get { return GameProgressEventType.PvpEnergyChanged; } }
+        public override GameProgressEventType VA { get { return GameProgressEventType.PvpEnergyChanged; } }
     }
 }

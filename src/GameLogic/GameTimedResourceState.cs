@@ -154,10 +154,10 @@ namespace A
         {
             switch (_resourceType) {
                 case TimedResourceType.PveEnergy:
-                    _data.XI(new ResourceChangedEvent(GameProgressEventType.PveEnergyChanged, delta, amount));
+                    _data.XI(new PveEnergyChangedEvent(delta, amount));
                     break;
                 case TimedResourceType.PvpEnergy:
-                    _data.XI(new ResourceChangedEvent(GameProgressEventType.PvpEnergyChanged, delta, amount));
+                    _data.XI(new PvpEnergyChangedEvent(delta, amount));
                     break;
                 case TimedResourceType.AllianceEnergy:
                     _data.XI(new VDF(delta, amount));
