@@ -1,18 +1,17 @@
 using System;
 using System.Collections.Generic;
 using GameLogic;
-using GameLogic.Offers;
 using GameLogic.Tutorials;
 using GameLogicSupport.Json;
 using JetBrains.Annotations;
 
-namespace GameLogicSupport.Tutorials
+namespace A
 {
     /// <summary>
     /// Story state for one province at a time. Started is derived from CurrentProvinceId, and
     /// Completed is never set here, so it stays false.
     /// </summary>
-    public sealed class ProvinceStoryState : BaseTutorialState
+    public sealed class ProvinceStoryFlow : AHI
     {
         [Json]
         public HashSet<string> CompletedProvinceIdStories;
@@ -20,7 +19,7 @@ namespace GameLogicSupport.Tutorials
         [Json]
         public string CurrentProvinceId;
 
-        public ProvinceStoryState()
+        public ProvinceStoryFlow()
         {
             CompletedProvinceIdStories = new HashSet<string>();
             // An empty id means no story is running; Started depends on this.
@@ -34,19 +33,19 @@ namespace GameLogicSupport.Tutorials
 
         public bool Completed { get; private set; }
 
-        public bool IsActive
+        public bool XA
         {
             get { return !Started; }
         }
 
-        public bool CanBeStarted(string provinceId)
+        public bool CA(string provinceId)
         {
             // A province story can start only when none is running and this province's story has
             // not been finished.
             return !Started && !CompletedProvinceIdStories.Contains(provinceId);
         }
 
-        public void Start(string provinceId)
+        public void SA(string provinceId)
         {
             CurrentProvinceId = provinceId;
         }
@@ -54,27 +53,27 @@ namespace GameLogicSupport.Tutorials
         /// <summary>
         /// Records the current province as done and clears it, so Started becomes false again.
         /// </summary>
-        public void Complete()
+        public void QA()
         {
             CompletedProvinceIdStories.Add(CurrentProvinceId);
             CurrentProvinceId = String.Empty;
         }
 
-        public bool AddGameLogicModifiers(GameLogicModifier modifier)
+        public bool DA(GameLogicModifier modifier)
         {
             return false;
         }
 
-        public void TrackOperation(GameStateOperation operation, OperationResult result, List<GameStateEvent> resultEvents)
+        public void NA(DNF operation, OperationResult result, List<GNF> resultEvents)
         {
             // nothing to track, for now
         }
 
         /// <summary>
-        /// Does nothing: starting goes through Start(provinceId), because Started is derived from
+        /// Does nothing: starting goes through SA(provinceId), because Started is derived from
         /// the province id.
         /// </summary>
-        public void Start()
+        public void LA()
         {
         }
     }
