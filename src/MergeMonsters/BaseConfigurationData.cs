@@ -5,30 +5,30 @@ using System.Linq;
 using GameLogic.Base;
 using UnityEngine;
 
-namespace MergeMonsters
+namespace A
 {
-	public sealed class BaseConfigurationData : ScriptableObject {
+	public sealed class DSA : ScriptableObject {
 		[Serializable]
 		[SuppressMessage("ReSharper", "SpecifyArgumentName")]
-		public class BuildingIdToClientData : ClientDataDictionary<string, BuildingClientData> {
-			public BuildingIdToClientData() : base(new StringComparer()) { }
+		public class BuildingIdToClientData : RXF<string, BuildingClientData> {
+			public BuildingIdToClientData() : base(new CWA()) { }
 		}
 
 		[Serializable]
 		[SuppressMessage("ReSharper", "SpecifyArgumentName")]
-		public class BuildingSlotIdToClientData : ClientDataDictionary<string, BuildingSlotClientData> {
-			public BuildingSlotIdToClientData() : base(new StringComparer()) { }
+		public class BuildingSlotIdToClientData : RXF<string, BuildingSlotClientData> {
+			public BuildingSlotIdToClientData() : base(new CWA()) { }
 		}
 
 		[Serializable]
 		[SuppressMessage("ReSharper", "SpecifyArgumentName")]
-		public class BaseSectionIdToData : ClientDataDictionary<string, BaseSectionData> {
-			public BaseSectionIdToData() : base(new StringComparer()) { }
+		public class BaseSectionIdToData : RXF<string, BaseSectionData> {
+			public BaseSectionIdToData() : base(new CWA()) { }
 		}
 
 		[Serializable]
 		[SuppressMessage("ReSharper", "SpecifyArgumentName")]
-		public class LittlePersonStateToData : ClientDataDictionary<LittlePersonState, LittlePersonStateData> {
+		public class LittlePersonStateToData : RXF<LittlePersonState, LittlePersonStateData> {
 			public LittlePersonStateToData() : base(new LittlePersonStateComparer()) { }
 		}
 
@@ -51,7 +51,7 @@ namespace MergeMonsters
 			/// Levels below the second threshold use sprite 0, and levels past the last threshold
 			/// use the final sprite. With thresholds {1,5,10}, level 7 gives index 1.
 			/// </summary>
-			public Sprite GetSprite(int level) {
+			public Sprite I(int level) {
 				var count = LevelsForSprites.Length;
 				
 				for (int i = 0; i < count; i++) {
@@ -63,11 +63,11 @@ namespace MergeMonsters
 				return Sprites[Sprites.Length - 1];
 			}
 
-			public List<BuildingAnimation> GetExtraAnimations(int level) {
+			public List<LSA> Z(int level) {
 				// The index follows the same threshold rule as GetSprite, so animations line up
 				// with the shown sprite.
 				var indexLocationForLevels = GetIndexForLevel(level);
-				var realAnimations         = new List<BuildingAnimation>();
+				var realAnimations         = new List<LSA>();
 
 				foreach (var anim in ExtraAnimations) {
 					// Animations below their minimum building level are left out entirely rather
@@ -82,10 +82,10 @@ namespace MergeMonsters
 					var indexPositions = Math.Min(indexLocationForLevels, anim.Positions.Length - 1);
 
 					realAnimations.Add(
-							new BuildingAnimation {
-								Prefab   = anim.Prefab,
-								Scale    = (Vector3) anim.LocalScales[indexScales],
-								Position = anim.Positions[indexPositions]
+							new LSA {
+								I = anim.Prefab,
+								Z = (Vector3) anim.LocalScales[indexScales],
+								KA = anim.Positions[indexPositions]
 							}
 					);
 				}
@@ -116,10 +116,10 @@ namespace MergeMonsters
 			public Vector2[]     Positions;
 		}
 
-		public sealed class BuildingAnimation {
-			public RectTransform Prefab;
-			public Vector3       Scale;
-			public Vector2       Position;
+		public sealed class LSA {
+			public RectTransform I;
+			public Vector3       Z;
+			public Vector2       KA;
 		}
 
 		[Serializable]
@@ -166,19 +166,19 @@ namespace MergeMonsters
 			public List<Sprite> Frames;
 		}
 
-		[ConfigurationDataProperty("Id")] public BuildingIdToClientData           IdToClientData;
-		[ConfigurationDataProperty("Id")]
-		public BuildingSlotIdToClientData       IdToSlotClientData;
-		[ConfigurationDataProperty("Id")] public BaseSectionIdToData              SectionIdToSectionData;
-		[ConfigurationDataProperty("State")] public LittlePersonStateToData       State;
+		[JXF("Id")] public BuildingIdToClientData           I;
+		[JXF("Id")]
+		public BuildingSlotIdToClientData       Z;
+		[JXF("Id")] public BaseSectionIdToData              AA;
+		[JXF("State")] public LittlePersonStateToData       FA;
 
 		[SerializeField] private List<SlotTypesData> slotTypeData = new List<SlotTypesData>();
 		
-		public void PrepareClientData(StaticConfigurationManager staticConfig) {
+		public void IA(VPF staticConfig) {
 			
 		}
 
-		public Sprite GetSlotTypeSprite(BuildingSlotType buildingSlotType) {
+		public Sprite JA(BuildingSlotType buildingSlotType) {
 			// The first entry matching the slot type wins; an unmatched type returns a null
 			// sprite.
 			var found = slotTypeData.FirstOrDefault(it => it.Type == buildingSlotType);

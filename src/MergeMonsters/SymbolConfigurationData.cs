@@ -3,13 +3,13 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using UnityEngine;
 
-namespace MergeMonsters
+namespace A
 {
-	public sealed class SymbolConfigurationData : ScriptableObject {
+	public sealed class XSA : ScriptableObject {
 		[Serializable]
 		[SuppressMessage("ReSharper", "SpecifyArgumentName")]
-		public class SymbolIdToClientData : ClientDataDictionary<string, SymbolClientData> {
-			public SymbolIdToClientData() : base(new StringComparer()) { }
+		public class SymbolIdToClientData : RXF<string, SymbolClientData> {
+			public SymbolIdToClientData() : base(new CWA()) { }
 		}
 
 		[Serializable]
@@ -26,21 +26,21 @@ namespace MergeMonsters
 			/// A missing image falls back to the shared null sprite, so callers never receive null
 			/// from here.
 			/// </summary>
-			public Sprite Get() {
-				return Image == null ? SpriteUtil.GetNullSprite() : Image;
+			public Sprite I() {
+				return Image == null ? HHA.AA() : Image;
 			}
 		}
 
-		[ConfigurationDataProperty("Id")] public SymbolIdToClientData IdToClientData;
+		[JXF("Id")] public SymbolIdToClientData I;
 
-		public Sprite FindSpriteById(string symbolId) {
+		public Sprite Z(string symbolId) {
 			// An unknown id is reported as an asset error and then answered with the first entry's
 			// sprite. This throws if the table is empty.
-			if (IdToClientData.TryGetValue(symbolId, out var data)) {
-				return data.Get();
+			if (I.TryGetValue(symbolId, out var data)) {
+				return data.I();
 			}
-			DebugUtil.AssetError($"Alliance symbol not recognized: {symbolId}");
-			return IdToClientData.Values.First().Get();
+			Debug.LogError($"Alliance symbol not recognized: {symbolId}");
+			return I.Values.First().I();
 		}
 	}
 }

@@ -152,14 +152,14 @@ namespace Security.Tests
             DSA art = Resources.Load<DSA>("Configuration/BaseConfig");
             foreach (string id in config.Config.Logic.Base.Buildings.Keys)
             {
-                art.I[id] = new DSA.BuildingClientData { Id = id, LevelSprites = new List<Sprite> { new Sprite() }, Decorations = new List<DSA.LSA>() };
+                art.I[id] = new DSA.BuildingClientData(id) { LevelsForSprites = new[] { 1 }, Sprites = new[] { new Sprite() }, ExtraAnimations = new DSA.BuildingAnimationData[0] };
             }
             foreach (string id in config.Config.Logic.Base.Slots.Keys)
             {
-                art.Z[id] = new DSA.BuildingSlotClientData { Id = id };
+                art.Z[id] = new DSA.BuildingSlotClientData(id);
             }
             // The base as one section, open from the start.
-            art.AA["base"] = new DSA.BaseSectionData { Id = "base", FogPoints = new List<Vector3>(), ExtrudedFogPoints = new List<Vector3>() };
+            art.AA["base"] = new DSA.BaseSectionData("base", 0) { FogPoints = new List<Vector3>(), ExtrudedFogPoints = new List<Vector3>() };
             // The avatar art the HUD shows the player with (a new player's profile_icon_02).
             ITA avatars = ScriptableObject.CreateInstance<ITA>();
             avatars.I = new ITA.AvatarIdToClientData();
