@@ -507,7 +507,7 @@ namespace A
 			if (levelId != null)
 			{
 				XUF.GA(_game.BA.IA(levelId), "BattlingLogic.cs:145");
-				XUF.GA(_config.Map.IA(levelId).IsCampaignPvE, "BattlingLogic.cs:146");
+				XUF.GA(_config.Map.IA(levelId).KA, "BattlingLogic.cs:146");
 			}
 			HBF hbf;
 			if (levelId == null)

@@ -178,10 +178,15 @@ namespace Security.Tests
             battle.JA();
             var province = new YII
             {
-                Id = "p1", Levels = new List<RII> { new RII { CommonFormationIds = new List<string>(), BossFormationId = "", CommonEnemyIds = new List<string>(), BossEnemyDefinitions = new List<HMF>() } },
-                CraftingRewardsByRarity = new List<List<SII>>(), AscensionRewardsByRarity = new List<List<SII>>()
+                Id = "p1", CraftingRarityWeights = new List<int> { 0, 0, 0, 0 }, AscensionRarityWeights = new List<int> { 0, 0, 0, 0 },
+                HeroRewardWeights = new List<int>(), RewardHeroes = new List<SII>(), TrainerHeroReward = new WeightedDrawConfig { Weights = new List<int>() },
+                TroopRewardWeights = new List<int>(), IncreasedProbabilityItems = new List<SII>()
             };
-            var map = new HII { Provinces = new IndexedDictionary<string, YII>() };
+            var map = new HII
+            {
+                Provinces = new IndexedDictionary<string, YII>(),
+                Levels = new List<RII> { new RII { ProvinceId = "p1", CommonFormationIds = new List<string>(), BossFormationId = "", CommonEnemyIds = new List<string>(), BossEnemyDefinitions = new List<HMF>(), BattlegroundId = "" } }
+            };
             map.Provinces.Add("p1", province);
             baseConfig.MaxPvpEnergy = 5;
             baseConfig.VideoAdsLoot = Loot();

@@ -116,17 +116,17 @@ namespace Security.Tests
             battle.WaveFormations.Add("one", new VBF { Id = "one", EnemyPositions = new List<BBF> { new BBF { SizeInColumns = 1, LeftPositionPerMil = 1000, BottomPositionPerMil = 1000 } } });
             battle.JA();
             YII province = config.Config.Logic.Map.Provinces["p1"];
-            province.CraftingRewardsByRarity.Add(new List<SII> { new SII { Id = "cloth", Weight = 1 } });
-            province.CraftingRarityWeights = new List<int> { 1 };
-            province.AscensionRewardsByRarity.Add(new List<SII> { new SII { Id = "feather", Weight = 1 } });
-            province.AscensionRarityWeights = new List<int> { 1 };
+            province.CraftingRarityWeights = new List<int> { 1, 0, 0, 0 };
+            province.AscensionRarityWeights = new List<int> { 1, 0, 0, 0 };
             province.RewardHeroes = new List<SII>();
             province.HeroRewardWeights = new List<int> { 1 };
             province.TroopRewardWeights = new List<int> { 1 };
-            province.TrainerHeroReward = new YII.HeroDraws { Weights = new List<int>() };
-            config.Config.Logic.Inventory.Items.Add("cloth", new ItemCraftingItemConfig { Id = "cloth", Rarity = 1 });
-            config.Config.Logic.Inventory.Items.Add("feather", new HeroCraftingItemConfig { Id = "feather", Rarity = 1 });
-            RII level = province.Levels[0];
+            province.TrainerHeroReward = new WeightedDrawConfig { Weights = new List<int>() };
+            // The province's battles give the items from the first province on.
+            config.Config.Logic.Inventory.Items.Add("cloth", new ItemCraftingItemConfig { Id = "cloth", Rarity = 1, FirstProvince = 1, ProvinceRewardWeight = 1 });
+            config.Config.Logic.Inventory.Items.Add("feather", new HeroCraftingItemConfig { Id = "feather", Rarity = 1, FirstProvince = 1, ProvinceRewardWeight = 1 });
+            config.Config.Logic.Map.KA(config.Config.Logic);
+            RII level = config.Config.Logic.Map.Levels[0];
             level.NumberOfWaves = 1;
             level.BossFormationId = "one";
             level.BossEnemyDefinitions.Add(new HMF { Id = "rat", Level = 1 });

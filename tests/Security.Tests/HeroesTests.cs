@@ -139,9 +139,13 @@ namespace Security.Tests
             config.PvpEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 };
             config.VideoAds = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 };
             config.Alliance = new GPF { AllianceEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 } };
-            config.Map = new HII { Provinces = new IndexedDictionary<string, YII>() };
-            config.Map.Provinces.Add("province_1", new YII { Id = "province_1", Levels = new List<RII> { new RII() } });
-            config.Map.KA(config);
+            config.Map = new HII { Provinces = new IndexedDictionary<string, YII>(), Levels = new List<RII> { new RII { ProvinceId = "province_1" } } };
+            config.Map.Provinces.Add("province_1", new YII
+            {
+                Id = "province_1", CraftingRarityWeights = new List<int> { 0, 0, 0, 0 }, AscensionRarityWeights = new List<int> { 0, 0, 0, 0 },
+                IncreasedProbabilityItems = new List<SII>()
+            });
+            config.Map.KA();
             config.HeroAscension.Initialize(config);
             return config;
         }

@@ -7,7 +7,7 @@ namespace GameLogic.GameProgress
     /// Raised once when the current level is completed and the player moves on.
     /// </summary>
     [PublicAPI]
-    public sealed class OnLevelCompleted : OnProgress
+    public sealed class OnLevelCompleted : A.GNF
     {
         public readonly LevelId LevelId;
 
@@ -16,7 +16,7 @@ namespace GameLogic.GameProgress
             LevelId = levelId;
         }
 
-        public override GameProgressEventType EventType
+        public override GameProgressEventType VA
         {
             get { return GameProgressEventType.LevelCompleted; }
         }

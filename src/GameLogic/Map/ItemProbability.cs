@@ -1,11 +1,11 @@
 using GameLogicSupport.Json;
 
-namespace GameLogic.Map
+namespace A
 {
     /// <summary>
     /// One entry in a weighted draw; Weight is relative to the other entries in the same list.
     /// </summary>
-    public sealed class ItemProbability
+    public sealed class SII
     {
         [Json]
         public string Id;
@@ -13,7 +13,7 @@ namespace GameLogic.Map
         [Json]
         public int Weight;
 
-        public ItemProbability()
+        public SII()
         {
         }
     }

@@ -1,13 +1,14 @@
 using System.Collections.Generic;
+using GameLogic.Map;
 using GameLogicSupport.Json;
 
-namespace GameLogic.Map
+namespace A
 {
     /// <summary>
-    /// One map level. LevelId and Number are not in the JSON; MapConfiguration.Validate fills them
+    /// One map level. I and Z are not in the JSON; HII.KA fills them
     /// in.
     /// </summary>
-    public sealed class LevelConfiguration
+    public sealed class RII
     {
         [Json]
         public string ProvinceId;
@@ -34,7 +35,7 @@ namespace GameLogic.Map
         public List<string> CommonFormationIds;
 
         [Json]
-        public List<EnemyDefinition> BossEnemyDefinitions;
+        public List<HMF> BossEnemyDefinitions;
 
         [Json]
         public string BossFormationId;
@@ -57,12 +58,12 @@ namespace GameLogic.Map
         [Json]
         public int OutpostTeamPower;
 
-        public LevelId LevelId;
-        public int Number;
+        public LevelId I;
+        public int Z;
 
         /// <summary>
         /// A level counts as an outpost only when its team power is positive.
         /// </summary>
-        public bool IsOutpost => OutpostTeamPower > 0;
+        public bool KA => OutpostTeamPower > 0;
     }
 }

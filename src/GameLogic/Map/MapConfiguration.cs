@@ -1,37 +1,38 @@
 using System.Collections.Generic;
+using GameLogic.Map;
 using GameLogicSupport.Json;
 using Support;
 
-namespace GameLogic.Map
+namespace A
 {
-    public sealed class MapConfiguration
+    public sealed class HII
     {
         [Json]
-        [JsonKey("id")]
-        public IndexedDictionary<string, ProvinceConfiguration> Provinces;
+        [BUF("id")]
+        public IndexedDictionary<string, YII> Provinces;
 
         [Json]
-        public List<LevelConfiguration> Levels;
+        public List<RII> Levels;
 
-        public Dictionary<LevelId, LevelConfiguration> LevelById;
+        public Dictionary<LevelId, RII> LevelById;
         private Dictionary<string, List<int>> _rewardedItems;
 
-        public MapConfiguration()
+        public HII()
         {
         }
 
         /// <summary>
-        /// Must run before LevelById, Level or GetItemInfo are used. The Levels order sets both
-        /// Number and each level's index within its province.
+        /// Must run before LevelById, IA or JA are used. The Levels order sets both
+        /// Z and each level's index within its province.
         /// </summary>
-        public void Validate(Config config = null)
+        public void KA(XNF config = null)
         {
             var order = 0;
             var province = string.Empty;
             for (var i = 0; i < Levels.Count; i++)
             {
                 var level = Levels[i];
-                level.Number = i;
+                level.Z = i;
                 // The index restarts whenever the province changes. Levels of one province must be
                 // contiguous, because a province that shows up again would repeat indexes and the
                 // later entry would overwrite the earlier one in LevelById.
@@ -41,14 +42,14 @@ namespace GameLogic.Map
                     province = level.ProvinceId;
                 }
 
-                level.LevelId = new LevelId(level.ProvinceId, order);
+                level.I = new LevelId(level.ProvinceId, order);
                 order++;
             }
 
-            LevelById = new Dictionary<LevelId, LevelConfiguration>();
+            LevelById = new Dictionary<LevelId, RII>();
             foreach (var level in Levels)
             {
-                LevelById[level.LevelId] = level;
+                LevelById[level.I] = level;
             }
 
             _rewardedItems = new Dictionary<string, List<int>>();
@@ -70,20 +71,20 @@ namespace GameLogic.Map
             }
         }
 
-        public ProvinceConfiguration Get(string provinceId)
+        public YII FA(string provinceId)
         {
-            return Utility.Get(provinceId, Provinces);
+            return XUF.IA(provinceId, Provinces);
         }
 
-        public LevelConfiguration Level(LevelId levelId)
+        public RII IA(LevelId levelId)
         {
-            return Utility.Get(levelId, LevelById);
+            return XUF.IA(levelId, LevelById);
         }
 
         /// <summary>
         /// Returns the 1-based numbers of the provinces that boost this item, or null if none do.
         /// </summary>
-        public List<int> GetItemInfo(string key)
+        public List<int> JA(string key)
         {
             List<int> listItems;
             return _rewardedItems.TryGetValue(key, out listItems) ? listItems : null;

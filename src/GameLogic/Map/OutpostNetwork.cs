@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using GameLogic.GameProgress;
-using GameLogic.UserSystem;
+using GameLogic.Map;
 using GameLogicSupport.Json;
 using Support;
 
-namespace GameLogic.Map
+namespace A
 {
     /// <summary>
     /// Represents progress through levels on the map.
@@ -12,15 +12,15 @@ namespace GameLogic.Map
     /// <remarks>
     /// Sequential completion of levels in order is enforced.
     /// </remarks>
-    public sealed class OutpostNetwork : UserProgressPart
+    public sealed class MapState : EII
     {
         /// <summary>
         /// Tracks the next level to play and which outpost levels the player holds.
         /// </summary>
-        private MapConfiguration _map;
-        private User _user;
+        private HII _map;
+        private HNF _user;
 
-        public OutpostNetwork()
+        public MapState()
         {
         }
 
@@ -30,7 +30,7 @@ namespace GameLogic.Map
         [Json]
         public HashSet<LevelId> OwnedOutposts { get; private set; }
 
-        public int OutpostsAmount
+        public int CA
         {
             get { return OwnedOutposts.Count; }
         }
@@ -39,13 +39,13 @@ namespace GameLogic.Map
         /// Also repairs saved state when the map config has changed: it moves CurrentLevelId on if
         /// its province has run out, and drops outposts that are no longer valid.
         /// </summary>
-        public void Initialize(User user, bool newUser)
+        public void Initialize(HNF user, bool newUser)
         {
             _user = user;
             _map = user.Config.Map;
             if (newUser)
             {
-                CurrentLevelId = _map.Levels[0].LevelId;
+                CurrentLevelId = _map.Levels[0].I;
                 OwnedOutposts = new HashSet<LevelId>();
             }
 
@@ -54,7 +54,7 @@ namespace GameLogic.Map
             var provinceLevelsCount = 0;
             foreach (var level in _map.Levels)
             {
-                if (level.LevelId.ProvinceId == CurrentLevelId.ProvinceId)
+                if (level.I.ProvinceId == CurrentLevelId.ProvinceId)
                 {
                     provinceLevelsCount++;
                 }
@@ -86,7 +86,7 @@ namespace GameLogic.Map
             var outpostsToRemove = new List<LevelId>();
             foreach (var outpostId in OwnedOutposts)
             {
-                if (!_map.LevelById.ContainsKey(outpostId) || !_map.Level(outpostId).IsOutpost)
+                if (!_map.LevelById.ContainsKey(outpostId) || !_map.IA(outpostId).KA)
                 {
                     outpostsToRemove.Add(outpostId);
                 }
@@ -102,7 +102,7 @@ namespace GameLogic.Map
         /// Tells whether levelId is already behind the player. An after-last target is never
         /// behind; if the player is past the end, every real level is.
         /// </summary>
-        public bool IsAfterLevel(LevelId levelId)
+        public bool FA(LevelId levelId)
         {
             if (levelId.IsAfterLast)
             {
@@ -114,19 +114,19 @@ namespace GameLogic.Map
                 return true;
             }
 
-            return _map.Level(levelId).Number < _map.Level(CurrentLevelId).Number;
+            return _map.IA(levelId).Z < _map.IA(CurrentLevelId).Z;
         }
 
-        public bool IsAfterOrCurrent(LevelId levelId)
+        public bool IA(LevelId levelId)
         {
-            return levelId == CurrentLevelId || IsAfterLevel(levelId);
+            return levelId == CurrentLevelId || FA(levelId);
         }
 
         /// <summary>
         /// A province is available if it comes at or before the current province in dictionary
         /// order.
         /// </summary>
-        public bool IsAvailable(string provinceId)
+        public bool JA(string provinceId)
         {
             foreach (var province in _map.Provinces.Values)
             {
@@ -144,10 +144,10 @@ namespace GameLogic.Map
             return false;
         }
 
-        public void AddOutpost(LevelId levelId)
+        public void OutpostTaken(LevelId levelId)
         {
             OwnedOutposts.Add(levelId);
-            OnLevelCompleted(levelId);
+            LevelCompleted(levelId);
         }
 
         public void RemoveOutpost(LevelId levelId)
@@ -159,18 +159,18 @@ namespace GameLogic.Map
         /// Completing anything other than the current level does nothing. After the last map level,
         /// the player moves to an after-last id in that level's province.
         /// </summary>
-        public void OnLevelCompleted(LevelId levelId)
+        public void LevelCompleted(LevelId levelId)
         {
             if (levelId == CurrentLevelId)
             {
                 var levels = _map.Levels;
-                var nextLevelIndex = _map.Level(CurrentLevelId).Number + 1;
+                var nextLevelIndex = _map.IA(CurrentLevelId).Z + 1;
                 var nextLevelId = nextLevelIndex < levels.Count
-                    ? levels[nextLevelIndex].LevelId
+                    ? levels[nextLevelIndex].I
                     : LevelId.CreateAfterLast(levelId.ProvinceId);
                 CurrentLevelId = nextLevelId;
 
-                _user.RaiseUserProgress(new OnLevelCompleted(levelId));
+                _user.XI(new OnLevelCompleted(levelId));
             }
         }
 
@@ -181,14 +181,14 @@ namespace GameLogic.Map
         {
             while (!CurrentLevelId.IsAfterLast)
             {
-                OnLevelCompleted(CurrentLevelId);
+                LevelCompleted(CurrentLevelId);
             }
         }
 
         /// <summary>
         /// Only owned outposts count as completed here.
         /// </summary>
-        public bool IsLevelCompleted(LevelId levelId)
+        public bool EA(LevelId levelId)
         {
             return OwnedOutposts.Contains(levelId);
         }

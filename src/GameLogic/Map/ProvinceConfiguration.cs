@@ -3,13 +3,13 @@ using GameLogic.Items;
 using GameLogicSupport.Json;
 using Support;
 
-namespace GameLogic.Map
+namespace A
 {
     /// <summary>
     /// Reward tables for one province. The weight lists are indexed by rarity 1 to 4 and must hold
     /// at least 4 entries.
     /// </summary>
-    public sealed class ProvinceConfiguration
+    public sealed class YII
     {
         [Json]
         public string Id;
@@ -33,24 +33,24 @@ namespace GameLogic.Map
         public bool AttackHeroesWithHigherHealth;
 
         [Json]
-        public List<ItemProbability> RewardHeroes;
+        public List<SII> RewardHeroes;
 
         [Json]
-        public TrainerHeroReward TrainerHeroReward;
+        public WeightedDrawConfig TrainerHeroReward;
 
         [Json]
         public List<int> TroopRewardWeights;
 
         [Json]
-        public List<ItemProbability> IncreasedProbabilityItems;
+        public List<SII> IncreasedProbabilityItems;
 
-        public List<string> ItemCraftingIds;
-        public List<string> HeroCraftingIds;
+        public List<string> I;
+        public List<string> Z;
 
-        private List<List<ItemProbability>> _itemCraftingProbabilitiesByRarity;
-        private List<List<ItemProbability>> _ascensionProbabilitiesByRarity;
+        private List<List<SII>> _itemCraftingProbabilitiesByRarity;
+        private List<List<SII>> _ascensionProbabilitiesByRarity;
 
-        public ProvinceConfiguration()
+        public YII()
         {
         }
 
@@ -65,30 +65,30 @@ namespace GameLogic.Map
                 heroWeightSum += pair;
             }
 
-            Utility.Check(heroWeightSum > 0);
+            XUF.GA(heroWeightSum > 0);
         }
 
         /// <summary>
         /// Builds the item pools for each rarity for this province. With a null config it does
         /// nothing and the pools stay null.
         /// </summary>
-        public void Initialize(int provinceNumber, Config config, Dictionary<string, List<int>> rewardedItemsMap)
+        public void Initialize(int provinceNumber, XNF config, Dictionary<string, List<int>> rewardedItemsMap)
         {
             if (config == null)
             {
                 return;
             }
 
-            HeroCraftingIds = new List<string>();
-            ItemCraftingIds = new List<string>();
-            _itemCraftingProbabilitiesByRarity = new List<List<ItemProbability>>();
-            _ascensionProbabilitiesByRarity = new List<List<ItemProbability>>();
+            Z = new List<string>();
+            I = new List<string>();
+            _itemCraftingProbabilitiesByRarity = new List<List<SII>>();
+            _ascensionProbabilitiesByRarity = new List<List<SII>>();
 
             // Four buckets, one per rarity 1 to 4; an item with any other rarity throws.
             for (var j = 0; j < 4; j++)
             {
-                _itemCraftingProbabilitiesByRarity.Add(new List<ItemProbability>());
-                _ascensionProbabilitiesByRarity.Add(new List<ItemProbability>());
+                _itemCraftingProbabilitiesByRarity.Add(new List<SII>());
+                _ascensionProbabilitiesByRarity.Add(new List<SII>());
             }
 
             foreach (var item in config.Inventory.Items.Values)
@@ -126,10 +126,10 @@ namespace GameLogic.Map
                         // never offered.
                         if (heroItem.FirstProvince > 0 && heroItem.FirstProvince <= provinceNumber)
                         {
-                            HeroCraftingIds.Add(item.Id);
+                            Z.Add(item.Id);
                             var itemWeight = heroItem.ProvinceRewardWeight * increasedProbabilityWeight / 1000;
                             _ascensionProbabilitiesByRarity[heroItem.Rarity - 1]
-                                .Add(new ItemProbability {Id = item.Id, Weight = itemWeight});
+                                .Add(new SII {Id = item.Id, Weight = itemWeight});
                         }
 
                         break;
@@ -138,10 +138,10 @@ namespace GameLogic.Map
                         var craftingItem = (ItemCraftingItemConfig) item;
                         if (craftingItem.FirstProvince > 0 && craftingItem.FirstProvince <= provinceNumber)
                         {
-                            ItemCraftingIds.Add(item.Id);
+                            I.Add(item.Id);
                             var itemWeight = craftingItem.ProvinceRewardWeight * increasedProbabilityWeight / 1000;
                             _itemCraftingProbabilitiesByRarity[craftingItem.Rarity - 1]
-                                .Add(new ItemProbability {Id = item.Id, Weight = itemWeight});
+                                .Add(new SII {Id = item.Id, Weight = itemWeight});
                         }
 
                         break;
@@ -152,10 +152,10 @@ namespace GameLogic.Map
             // lands on an empty pool.
             for (var j = 0; j < 4; j++)
             {
-                Utility.Check(CraftingRarityWeights[j] == 0 || _itemCraftingProbabilitiesByRarity[j].Count > 0,
+                XUF.GA(CraftingRarityWeights[j] == 0 || _itemCraftingProbabilitiesByRarity[j].Count > 0,
                     "Province " + provinceNumber + " has crafting reward rarity " +
                     (j + 1) + " set but no items available");
-                Utility.Check(AscensionRarityWeights[j] == 0 || _ascensionProbabilitiesByRarity[j].Count > 0,
+                XUF.GA(AscensionRarityWeights[j] == 0 || _ascensionProbabilitiesByRarity[j].Count > 0,
                     "Province " + provinceNumber + " has ascension reward rarity " +
                     (j + 1) + " set but no items available");
             }
@@ -164,12 +164,12 @@ namespace GameLogic.Map
         /// <summary>
         /// Rarity is 1-based, from 1 to 4.
         /// </summary>
-        public List<ItemProbability> ItemCraftingProbabilities(int rarity)
+        public List<SII> JA(int rarity)
         {
             return _itemCraftingProbabilitiesByRarity[rarity - 1];
         }
 
-        public List<ItemProbability> AscensionProbabilities(int rarity)
+        public List<SII> EA(int rarity)
         {
             return _ascensionProbabilitiesByRarity[rarity - 1];
         }
