@@ -87,7 +87,7 @@ namespace Security.Tests
                 CharacterLevelUp = new AMF(),
                 TroopLevelUp = new KKI { LevelUpParametersPerRarity = new List<AKI> { new AKI { MaxLevel = 10 } } },
                 // No map levels, and a stronghold of one level with its one reroll cost.
-                Map = new HII { Provinces = new IndexedDictionary<string, YII>() },
+                Map = new HII { Provinces = new IndexedDictionary<string, YII>(), Levels = new List<RII>() },
                 Base = new VPF { Buildings = new Dictionary<string, MPF> { { "stronghold", new MPF { Id = "stronghold", MaxLevel = 1 } } } }
             };
             config.Map.KA(config);

@@ -114,17 +114,17 @@ namespace Security.Tests
                 battle.Troops.Add(id, TestGame.Troop(id, element));
             }
             YII province = config.Config.Logic.Map.Provinces["p1"];
-            province.CraftingRewardsByRarity.Add(new List<SII> { new SII { Id = "item_cloth", Weight = 1 } });
-            province.CraftingRarityWeights = new List<int> { 1 };
-            province.AscensionRewardsByRarity.Add(new List<SII> { new SII { Id = "hero_feather", Weight = 1 } });
-            province.AscensionRarityWeights = new List<int> { 1 };
+            province.CraftingRarityWeights = new List<int> { 1, 0, 0, 0 };
+            province.AscensionRarityWeights = new List<int> { 1, 0, 0, 0 };
             province.RewardHeroes = new List<SII>();
             province.HeroRewardWeights = new List<int> { 1 };
             province.TroopRewardWeights = new List<int> { 1 };
-            province.TrainerHeroReward = new YII.HeroDraws { Weights = new List<int>() };
-            config.Config.Logic.Inventory.Items.Add("item_cloth", new ItemCraftingItemConfig { Id = "item_cloth", Rarity = 1 });
-            config.Config.Logic.Inventory.Items.Add("hero_feather", new HeroCraftingItemConfig { Id = "hero_feather", Rarity = 1 });
-            RII level = province.Levels[0];
+            province.TrainerHeroReward = new WeightedDrawConfig { Weights = new List<int>() };
+            // The province's battles give the items from the first province on.
+            config.Config.Logic.Inventory.Items.Add("item_cloth", new ItemCraftingItemConfig { Id = "item_cloth", Rarity = 1, FirstProvince = 1, ProvinceRewardWeight = 1 });
+            config.Config.Logic.Inventory.Items.Add("hero_feather", new HeroCraftingItemConfig { Id = "hero_feather", Rarity = 1, FirstProvince = 1, ProvinceRewardWeight = 1 });
+            config.Config.Logic.Map.KA(config.Config.Logic);
+            RII level = config.Config.Logic.Map.Levels[0];
             level.NumberOfWaves = 1;
             level.BossEnemyDefinitions.Add(new HMF { Id = "rat", Level = 1 });
             battle.JA(config.Config.Logic);

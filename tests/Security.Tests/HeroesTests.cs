@@ -137,15 +137,13 @@ namespace Security.Tests
             config.PvpEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 };
             config.VideoAds = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 };
             config.Alliance = new GPF { AllianceEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 } };
-            config.Map = new HII { Provinces = new IndexedDictionary<string, YII>() };
+            config.Map = new HII { Provinces = new IndexedDictionary<string, YII>(), Levels = new List<RII> { new RII { ProvinceId = "province_1", CommonEnemyIds = new List<string>(), CommonFormationIds = new List<string>(), BossFormationId = "one", BossEnemyDefinitions = new List<HMF>(), BattlegroundId = "field" } } };
             config.Map.Provinces.Add("province_1", new YII
             {
-                Id = "province_1", RewardHeroes = new List<SII>(), Levels = new List<RII>
-                {
-                    new RII { CommonEnemyIds = new List<string>(), CommonFormationIds = new List<string>(), BossFormationId = "one", BossEnemyDefinitions = new List<HMF>(), BattlegroundId = "field" }
-                }
+                Id = "province_1", CraftingRarityWeights = new List<int> { 0, 0, 0, 0 }, AscensionRarityWeights = new List<int> { 0, 0, 0, 0 },
+                RewardHeroes = new List<SII>(), IncreasedProbabilityItems = new List<SII>()
             });
-            config.Map.KA(config);
+            config.Map.KA();
             battle.JA(config);
             config.HeroAscension.Initialize(config);
             return config;
