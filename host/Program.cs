@@ -498,12 +498,23 @@ namespace Host
                 style.GetType().GetField("Prefab").SetValue(style, Part(prefabs, "BackgroundStyle").GetComponent<RectTransform>());
             }
 
-            // The leaderboards view holds a page for each of its tabs, in the order of TabType
-            // from TopPlayers: the top players and the top alliances.
-            EHF leaderboards = Field<EHF>(ui, "VT");
-            GameObject board = Field<GameObject>(leaderboards, "view");
-            typeof(EHF).GetField("tabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(leaderboards,
-                new[] { Part(board, "TopPlayers"), Part(board, "TopAlliances") });
+            // The leaderboards view's tab bar holds a tab button for the top players and one for
+            // the top alliances. Each tab's page holds its list (the scroll, its content and the
+            // row template: a top player row, or an alliance card ZQA) and its loading mark.
+            var board = Field<UI.TabPopup.LeaderboardView>(Field<EHF>(ui, "VT"), "_view");
+            Tabs(Field<LYF>(board, "_tabs"), 2, services, registry, pending, scene);
+            foreach (var page in new[] { ("_player", "_playerScrollRect", "_playersLoading", typeof(UI.TabPopup.PlayerLeaderBoardCell)),
+                ("_alliance", "_alliancesScrollRect", "_alliancesLoading", typeof(ZQA)) })
+            {
+                Transform holder = Field<GameObject>(board, page.Item1 + "CellPrefab").transform;
+                foreach (string part in new[] { page.Item2, page.Item1 + "ContentTransform", page.Item1 + "CategoryTransform", page.Item3 })
+                {
+                    object value = Field<object>(board, part);
+                    (value is GameObject ? ((GameObject)value).transform : ((Component)value).transform).SetParent(holder, false);
+                }
+                Component row = Field<RectTransform>(board, page.Item1 + "CategoryTransform").gameObject.AddComponent(page.Item4);
+                Wire(row, 0, new HashSet<Type> { page.Item4 }, services, registry, pending, scene);
+            }
 
             // The raid opponent view (MHF) holds a hero slot for each of the five heroes of the
             // opponent's team; the PvP results view (BAF) fades its food and iron icons in by a

@@ -450,7 +450,8 @@ namespace GameServer
             return new SPF
             {
                 Id = account.PlayerId, Name = account.Progress.ProfileState.Name, AvatarId = account.Progress.ProfileState.AvatarId,
-                XpLevel = account.Progress.DA.XpLevel, Trophies = account.Progress.Trophies, Rank = account.Rank
+                XpLevel = account.Progress.DA.XpLevel, Trophies = account.Progress.Trophies, Rank = account.Rank,
+                AllianceMembership = account.Alliance != null ? new OPF(account.Alliance.Data.Id, account.Alliance.Data.Name, account.Alliance.Data.SymbolId, account.Rank) : null
             };
         }
 

@@ -32,7 +32,7 @@ namespace Security.Tests
 
         // Another player founds the open alliance Wolves, then the client logs in; the alliance
         // art the client keeps holds its symbol.
-        private static string FoundWolvesAndLogIn(GameServer.Server server)
+        internal static string FoundWolvesAndLogIn(GameServer.Server server)
         {
             var founder = GameServerTests.Connect(server);
             string founderId = GameServerTests.AskTree(founder, GameServerTests.Registration()).WF("playerId").HA;

@@ -1,6 +1,7 @@
 using A;
 using GameLogic.Alliance;
 using Host;
+using UI.TabPopup;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -11,29 +12,35 @@ using Object = UnityEngine.Object;
 namespace Security.Tests
 {
     // The leaderboards screen EHF, opened as the program opens it, with the client logged in to
-    // the game server stand-in: it shows the page of the tab it was opened on.
+    // the game server stand-in: it asks the server for the board of its tab and lists it.
     public class LeaderboardScreenTests
     {
-        // The HUD's leaderboards button opens the screen on the top players page; closing it
-        // hides its view.
+        // Another player founds Wolves; the HUD's leaderboards button opens the top players as the
+        // server ranks them: that player first (the list shows the rows in sight), the client
+        // second. A tap on that player's avatar opens the player's profile.
         [Fact]
-        public void TheHudOpensTheLeaderboardsOnTheTopPlayersPage()
+        public void TheHudOpensTheTopPlayersAndARowOpensThePlayersProfile()
         {
             using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
             {
                 server.Start();
                 try
                 {
-                    AllianceTests.LogIn(server);
+                    FoundWolvesAndLogIn(server);
+                    UXA screens = Object.FindObjectOfType<UXA>();
                     Tap(Field<CGA>(Object.FindObjectOfType<HZA>(), "MKA"));
-                    EHF leaderboards = Assert.IsType<EHF>(Object.FindObjectOfType<UXA>().ZHF);
-                    GameObject[] pages = Field<GameObject[]>(leaderboards, "tabs");
-                    Assert.True(leaderboards.XMA.activeSelf);
-                    Assert.True(pages[0].activeSelf);
-                    Assert.False(pages[1].activeSelf);
+                    LeaderboardView view = Assert.IsType<EHF>(screens.ZHF).XMA.GetComponent<LeaderboardView>();
+                    RectTransform list = Field<RectTransform>(view, "_playerContentTransform");
+                    AllianceTests.RunUntil(() => list.GetComponentInChildren<PlayerLeaderBoardCell>() != null);
+                    Assert.True(Field<GameObject>(view, "_playerCellPrefab").activeSelf);
+                    Assert.Equal("2", Text(Field<AYA>(view, "_playerRanking")));
+                    PlayerLeaderBoardCell founder = list.GetComponentInChildren<PlayerLeaderBoardCell>();
+                    Assert.Equal("1", Text(Field<AYA>(founder, "_ranking")));
+                    Assert.Equal("Wolves", Text(Field<AYA>(founder, "_allianceName")));
 
-                    Object.FindObjectOfType<UXA>().YWF();
-                    Assert.False(leaderboards.XMA.activeSelf);
+                    Tap(Field<CGA>(founder, "_avatarButton"));
+                    QHF profile = Assert.IsType<OHF>(screens.ZHF).XMA.GetComponent<QHF>();
+                    AllianceTests.RunUntil(() => Text(Field<AYA>(profile, "GA")) == "Wolves");
                 }
                 finally
                 {
@@ -43,9 +50,9 @@ namespace Security.Tests
         }
 
         // The client founds an alliance; the alliance screen's leaderboards button opens the
-        // screen on the top alliances page.
+        // screen on the top alliances page, which lists the alliances the server ranks.
         [Fact]
-        public void TheAllianceScreenOpensTheLeaderboardsOnTheTopAlliancesPage()
+        public void TheAllianceScreenOpensTheLeaderboardsOnTheTopAlliances()
         {
             using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
             {
@@ -63,14 +70,15 @@ namespace Security.Tests
 
                     UXA screens = Object.FindObjectOfType<UXA>();
                     screens.OSF();
-                    IDA view = screens.ZHF.XMA.GetComponent<IDA>();
-                    AllianceTests.RunUntil(() => Text(Field<AYA>(view, "BA")) == "Wolves");
-                    Field<Button>(Field<ZHA>(view, "RF"), "button").OnPointerClick(new PointerEventData(null));
-                    EHF leaderboards = Assert.IsType<EHF>(screens.ZHF);
-                    GameObject[] pages = Field<GameObject[]>(leaderboards, "tabs");
-                    Assert.True(leaderboards.XMA.activeSelf);
-                    Assert.False(pages[0].activeSelf);
-                    Assert.True(pages[1].activeSelf);
+                    IDA alliance = screens.ZHF.XMA.GetComponent<IDA>();
+                    AllianceTests.RunUntil(() => Text(Field<AYA>(alliance, "BA")) == "Wolves");
+                    Field<Button>(Field<ZHA>(alliance, "RF"), "button").OnPointerClick(new PointerEventData(null));
+                    LeaderboardView view = Assert.IsType<EHF>(screens.ZHF).XMA.GetComponent<LeaderboardView>();
+                    RectTransform list = Field<RectTransform>(view, "_allianceContentTransform");
+                    AllianceTests.RunUntil(() => list.GetComponentInChildren<ZQA>() != null);
+                    Assert.True(Field<GameObject>(view, "_allianceCellPrefab").activeSelf);
+                    Assert.False(Field<GameObject>(view, "_playerCellPrefab").activeSelf);
+                    Assert.Equal("Wolves", Text(Field<AYA>(Assert.Single(list.GetComponentsInChildren<ZQA>()), "GP")));
                 }
                 finally
                 {

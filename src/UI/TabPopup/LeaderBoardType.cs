@@ -1,56 +1,54 @@
 using JetBrains.Annotations;
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using Networking.Main;
-using GameLogic;
 using GameLogic.Alliance;
-using UI.Common.Tabs;
+using UI.TabPopup;
 
-namespace UI.TabPopup
+namespace A
 {
-	public sealed class LeaderBoardType : BasePopupType
+	public sealed class EHF : XTA
 	{
 		[SerializeField]
 		[UsedImplicitly]
 		private LeaderboardView _view;
 
-		[Inject]
-		private IPlayerDataManager _player;
+		[SXF]
+		private ALA _player;
 
-		[Inject]
-		private IAssetManager _assets;
+		[SXF]
+		private OWA _assets;
 
-		[Inject]
-		private IServerService _serverService;
+		[SXF]
+		private ILA _serverService;
 
-		[Inject]
-		private IAllianceService _allianceService;
+		[SXF]
+		private TQA _allianceService;
 
-		[Inject]
-		private IGlobalPlayerData _globalPlayerData;
+		[SXF]
+		private KUF _globalPlayerData;
 
 		private GetAlliancesResponse _topAlliancesCache;
 
 		private TabType _tabType;
 
-		public override string Name { get { return "Leaderboard"; } }
+		public override string LA { get { return "Leaderboard"; } }
 
-		public override GameObject UiSuperParent { get { return _view.gameObject; } }
+		public override GameObject XMA { get { return _view.gameObject; } }
 
-		public override bool IsFullScreen { get { return true; } }
+		public override bool LMA { get { return true; } }
 
-		public IPlayer Player { get { return _player.Player; } }
+		public WNF Player { get { return _player.RXF; } }
 
-		public IAssetManager Assets { get { return _assets; } }
+		public OWA Assets { get { return _assets; } }
 
-		public bool HasAlliance { get { return _allianceService.HasAlliance; } }
+		public bool HasAlliance { get { return _allianceService.JZF; } }
 
 		/// <summary>
 		/// Called before Setup; clears the alliance cache so each opening of the popup fetches a
 		/// fresh list, while the top-players cache lives on the server service and survives.
 		/// </summary>
-		public void Initialize(TabType tabType)
+		public void ECF(TabType tabType)
 		{
 			_tabType = tabType;
 			_topAlliancesCache = null;
@@ -60,9 +58,9 @@ namespace UI.TabPopup
 		/// Caches are replayed after the view is shown, so switching back to this popup shows
 		/// earlier results without a new request.
 		/// </summary>
-		public override void Setup()
+		public override void GMA()
 		{
-			SetInstance(ref _view);
+			NHF(ref _view);
 
 			_view.Init(this, _tabType);
 
@@ -89,14 +87,14 @@ namespace UI.TabPopup
 				if (_serverService.TopPlayersCache == null)
 				{
 					_view.SetPlayersLoading(true);
-					Async.Execute(this, RequestTopPlayers);
+					this.I(RequestTopPlayers);
 				}
 				break;
 			case TabType.TopAlliances:
 				if (_topAlliancesCache == null)
 				{
 					_view.SetAlliancesLoading(true);
-					Async.Execute(this, RequestTopAlliances);
+					this.I(RequestTopAlliances);
 				}
 				break;
 			}
@@ -108,18 +106,18 @@ namespace UI.TabPopup
 		/// </summary>
 		private void OnServerError(string error)
 		{
-			if (Status == PopupStatus.Enabled)
-				_uiManager.ShowServerError(error);
+			if (Status == LTA.KA)
+				WW.PSF(error);
 		}
 
 		public void OnLevelRequirementInfoClicked()
 		{
-			var requiredLevel = _assets.Balance.Alliance.PlayerLevelRequirement;
-			var msg = new ContentTerm("alliance.info.level_requirement", requiredLevel);
-			_uiManager.ShowStaticMessage(msg);
+			var requiredLevel = _assets.PA.Alliance.PlayerLevelRequirement;
+			var msg = new EQF("alliance.info.level_requirement", requiredLevel);
+			WW.MTF(msg);
 		}
 
-		public override void Teardown()
+		public override void QMA()
 		{
 			_view.gameObject.SetActive(false);
 		}
@@ -137,26 +135,26 @@ namespace UI.TabPopup
 
 		public void OnCloseLeaderboardClicked()
 		{
-			_uiManager.CloseTopPopup(null);
+			WW.YWF(null);
 		}
 
 		public void OnPlayerClicked(string playerId)
 		{
-			_uiManager.ShowPlayerInfo(playerId, false);
+			WW.PGF(playerId, false);
 		}
 
-		public void OnTrophyInfoClicked(AllianceLeaderboardInfo info, RectTransform rectTransform)
+		public void OnTrophyInfoClicked(YPF info, RectTransform rectTransform)
 		{
-			_uiManager.ShowTooltip(ContentTerm.FromKey("alliance.score.title"), ContentTerm.Format("alliance.score.description", info.Trophies, info.TitanScore), rectTransform, 0, TextAnchor.MiddleCenter, TooltipView.VerticalPosition.Auto, null);
+			WW.QHF(EQF.RA("alliance.score.title"), EQF.JA("alliance.score.description", info.Trophies, info.TitanScore), rectTransform, 0, TextAnchor.MiddleCenter, GGA.VerticalPosition.Auto, null);
 		}
 
-		public void OnAllianceClicked(AllianceLeaderboardInfo info)
+		public void OnAllianceClicked(YPF info)
 		{
 			System.Action onJoinClickAction = null;
 			System.Action onRequestJoinClickAction = null;
 
 			// Banner is clickable when alliance can be joined
-			bool canJoin = info.TrophyRequirement <= Mathf.Max(0, Player.Trophies) && info.MembersCount < _assets.Balance.Alliance.MaxMembers;
+			bool canJoin = info.TrophyRequirement <= Mathf.Max(0, Player.Trophies) && info.MembersCount < _assets.PA.Alliance.MaxMembers;
 			if (canJoin)
 			{
 				// Types other than Open and InviteOnly leave both actions null, so the info popup
@@ -172,43 +170,43 @@ namespace UI.TabPopup
 				}
 			}
 
-			_uiManager.ShowAllianceInfo(info, onJoinClickAction, onRequestJoinClickAction);
+			WW.VTF(info, onJoinClickAction, onRequestJoinClickAction);
 		}
 
-		private void OnJoinClicked(AllianceLeaderboardInfo info)
+		private void OnJoinClicked(YPF info)
 		{
 			// The spinner hides the alliance list until the join finishes; both the success and
 			// failure callbacks clear it.
 			_view.SetAlliancesLoading(true);
-			_allianceService.JoinAlliance(info, OnAllianceJoined, OnJoinFailed);
+			_allianceService.EPF(info, OnAllianceJoined, OnJoinFailed);
 		}
 
-		private void OnRequestJoinClicked(AllianceLeaderboardInfo info)
+		private void OnRequestJoinClicked(YPF info)
 		{
-			_uiManager.ShowRequestJoinAlliance(info, message =>
-				_allianceService.RequestJoinAlliance(info.Id, message, () => _uiManager.CreateNotification(ContentTerm.FromKey("alliance.requestjoin.sent"), 0, false), _uiManager.ShowErrorNotification));
+			WW.FUF(info, message =>
+				_allianceService.CPF(info.Id, message, () => WW.NSF(EQF.RA("alliance.requestjoin.sent"), 0, false), WW.ZSF));
 		}
 
 		private void RequestTopPlayers()
 		{
-			_serverService.GetTopPlayers(SetTopPlayers, OnServerError, false);
+			_serverService.EDF(SetTopPlayers, OnServerError, false);
 		}
 
 		private void RequestTopAlliances()
 		{
-			_allianceService.GetAllianceList(SetTopAlliances);
+			_allianceService.QZF(SetTopAlliances);
 		}
 
-		private void OnAllianceJoined(AllianceLeaderboardInfo info)
+		private void OnAllianceJoined(YPF info)
 		{
 			_view.SetAlliancesLoading(false);
-			_uiManager.ShowAllianceMessage(AllianceInfoType.Joined, info.Name);
+			WW.BTF(AllianceInfoType.Joined, info.Name);
 		}
 
 		private void OnJoinFailed(string error)
 		{
 			_view.SetAlliancesLoading(false);
-			_uiManager.ShowStaticMessage(error.ToErrorTerm());
+			WW.MTF(JQF.DI(error));
 		}
 	}
 }

@@ -1,20 +1,20 @@
 using UnityEngine;
 
-namespace UI.TabPopup
+namespace A
 {
 	/// <summary>
 	/// Row data for one top-player cell; Membership is null when the player is in no alliance.
 	/// </summary>
-	public class LeaderboardModel
+	public class HHF
 	{
-		public PlayerSummary Info;
+		public VNF Z;
 
-		public AllianceMembership Membership;
+		public OPF Membership;
 
-		public Sprite Avatar;
+		public Sprite AA;
 
-		public int Ranking;
+		public int FA;
 
-		public System.Action<string> AvatarClickCallback;
+		public System.Action<string> IA;
 	}
 }

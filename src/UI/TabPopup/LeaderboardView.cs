@@ -1,7 +1,7 @@
 using JetBrains.Annotations;
 using System.Collections;
+using A;
 using GameLogic;
-using UI.Common;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,15 +15,15 @@ namespace UI.TabPopup
 	{
 		[SerializeField]
 		[UsedImplicitly]
-		private TabGroup _tabs;
+		private LYF _tabs;
 
 		[SerializeField]
 		[UsedImplicitly]
-		private CloseButton _closeButton;
+		private XHA _closeButton;
 
 		[SerializeField]
 		[UsedImplicitly]
-		private ResourceLabel _trophies;
+		private NGA _trophies;
 
 		[UsedImplicitly]
 		[SerializeField]
@@ -63,11 +63,11 @@ namespace UI.TabPopup
 
 		[SerializeField]
 		[UsedImplicitly]
-		private LocalizedRichTextLabel _playerRanking;
+		private AYA _playerRanking;
 
 		[SerializeField]
 		[UsedImplicitly]
-		private LocalizedRichTextLabel _playerName; 
+		private AYA _playerName; 
 
         #endregion
 
@@ -97,37 +97,37 @@ namespace UI.TabPopup
 
 		#endregion
 
-		private LeaderBoardType _leaderboard;
+		private EHF _leaderboard;
 		
-		private CategoryList<AllianceLeaderboardInfoModel, AllianceLeaderBoardCell> _alliances;
-		private CategoryList<LeaderboardModel, PlayerLeaderBoardCell> _players;
+		private OQF<VQA, ZQA> _alliances;
+		private OQF<HHF, PlayerLeaderBoardCell> _players;
 
 		/// <summary>
 		/// Sorts by descending score, so index 0 is the highest-scoring alliance; ties keep no
 		/// guaranteed order because List.Sort is not stable.
 		/// </summary>
-		private static System.Comparison<AllianceLeaderboardInfo> AllianceRanksComparison = (a, b) => b.Score.CompareTo(a.Score);
+		private static System.Comparison<YPF> AllianceRanksComparison = (a, b) => b.Score.CompareTo(a.Score);
 
 		/// <summary>
 		/// Init selects the tab and also calls the handler directly, so the first tab's data is
 		/// requested even if Select raises no event.
 		/// </summary>
-		public void Init(LeaderBoardType leaderboard, TabType tabType)
+		public void Init(EHF leaderboard, TabType tabType)
 		{
 			_leaderboard = leaderboard;
 
 			// Player Data
-			_playerRanking.SetText("-");
-			_playerName.SetText(_leaderboard.Player.Profile.Name);
-			_trophies.SetValue(ResourceType.Trophies, Mathf.Max(0, _leaderboard.Player.Trophies), false, false);
+			_playerRanking.KI("-");
+			_playerName.KI(_leaderboard.Player.QA.Name);
+			_trophies.NFF(ResourceType.Trophies, Mathf.Max(0, _leaderboard.Player.Trophies), false, false);
 
-			_tabs.SetTabs(new System.Collections.Generic.List<TabType>
+			_tabs.AA(new System.Collections.Generic.List<TabType>
 			{
 				TabType.TopPlayers,
 				TabType.TopAlliances
 			});
 
-			_tabs.Select(tabType);
+			_tabs.FA(tabType);
 			onTabSelect(tabType);
 		}
 
@@ -147,26 +147,26 @@ namespace UI.TabPopup
 		/// Ranking starts at 1 in the order the server sent the entries; the list is not re-sorted
 		/// here.
 		/// </summary>
-		public void SetPlayers(System.Collections.Generic.IEnumerable<BorderedPlayerBanner> top20, int myRanking)
+		public void SetPlayers(System.Collections.Generic.IEnumerable<SPF> top20, int myRanking)
 		{
-			var models = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, LeaderboardModel>>();
+			var models = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, HHF>>();
 
 			int i = 1;
 			foreach (var info in top20)
 			{
-				var sprite = _leaderboard.Assets.AvatarIcons.Get(info.AvatarId);
+				var sprite = _leaderboard.Assets.AF.KA(info.AvatarId);
 
-				var model = new LeaderboardModel { Info = info, Membership = info.AllianceMembership, Avatar = sprite, Ranking = i++, AvatarClickCallback = _leaderboard.OnPlayerClicked };
-				models.Add(new System.Collections.Generic.KeyValuePair<string, LeaderboardModel>(info.Id, model));
+				var model = new HHF { Z = info, Membership = info.AllianceMembership, AA = sprite, FA = i++, IA = _leaderboard.OnPlayerClicked };
+				models.Add(new System.Collections.Generic.KeyValuePair<string, HHF>(info.Id, model));
 			}
-			_players = new CategoryList<LeaderboardModel, PlayerLeaderBoardCell>(dictionary: models,
-			                                                                     scrollObject: _playerCategoryTransform,
-			                                                                     scrollRect: _playerScrollRect,
-			                                                                     prefabParent: _playerContentTransform,
-			                                                                     getNewInstance: true,
-			                                                                     refreshAction: null);
+			_players = new OQF<HHF, PlayerLeaderBoardCell>(items: models,
+			                                               template: _playerCategoryTransform,
+			                                               scroll: _playerScrollRect,
+			                                               content: _playerContentTransform,
+			                                               isWrappingItems: true,
+			                                               onBind: null);
 			// A ranking of 0 or less means the player is unranked and shows as a dash.
-			_playerRanking.SetText(myRanking > 0 ? myRanking.ToString("D") : "-");
+			_playerRanking.KI(myRanking > 0 ? myRanking.ToString("D") : "-");
 
 			SetPlayersLoading(false);
 		}
@@ -175,32 +175,32 @@ namespace UI.TabPopup
 		/// Sorts the passed list in place, so the cached response in the popup ends up sorted as
 		/// well.
 		/// </summary>
-		public void SetAlliances(System.Collections.Generic.List<AllianceLeaderboardInfo> leaderboard)
+		public void SetAlliances(System.Collections.Generic.List<YPF> leaderboard)
 		{
 			leaderboard.Sort(AllianceRanksComparison);
 			// TopRank is the index after sorting plus one, for example the third-highest score
 			// gets rank 3.
-			var convert = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(leaderboard, (x, idx) => new AllianceLeaderboardInfoModel
+			var convert = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(leaderboard, (x, idx) => new VQA
 			{ 
-				Info = x, 
-				TopRank = idx + 1,
-				Icon = _leaderboard.Assets.AllianceIcons.Get(x.SymbolId), 
-				MaxMemberCount = _leaderboard.Assets.Balance.Alliance.MaxMembers
+				Z = x, 
+				I = idx + 1,
+				KA = _leaderboard.Assets.CF.Z(x.SymbolId), 
+				AA = _leaderboard.Assets.PA.Alliance.MaxMembers
 			}));
 
-			var models = System.Linq.Enumerable.Select(convert, x => new System.Collections.Generic.KeyValuePair<string, AllianceLeaderboardInfoModel>(x.Info.Id.ToString("D"), x));
+			var models = System.Linq.Enumerable.Select(convert, x => new System.Collections.Generic.KeyValuePair<string, VQA>(x.Z.Id.ToString("D"), x));
 
-			_alliances = new CategoryList<AllianceLeaderboardInfoModel, AllianceLeaderBoardCell>(dictionary: models,
-			                                                                                     scrollObject: _allianceCategoryTransform,
-			                                                                                     scrollRect: _alliancesScrollRect,
-			                                                                                     prefabParent: _allianceContentTransform,
-			                                                                                     getNewInstance: true,
-			                                                                                     refreshAction: (i =>
-			                                                                                     {
-				var entry = _alliances.CategoryList[i];
-				entry.Cell.ClickAction = () => _leaderboard.OnAllianceClicked(entry.Value.Info);
+			_alliances = new OQF<VQA, ZQA>(items: models,
+			                               template: _allianceCategoryTransform,
+			                               scroll: _alliancesScrollRect,
+			                               content: _allianceContentTransform,
+			                               isWrappingItems: true,
+			                               onBind: (i =>
+			                               {
+				var entry = _alliances.UA[i];
+				entry.FA.SVF = () => _leaderboard.OnAllianceClicked(entry.Z.Z);
 			})
-			                                                                                    );
+			                               );
 
 			SetAlliancesLoading(false);
 		}
@@ -211,10 +211,10 @@ namespace UI.TabPopup
 		private void Update()
 		{
 			if (_alliances != null)
-				_alliances.RefreshVisibility();
+				_alliances.KF();
 
 			if (_players != null)
-				_players.RefreshVisibility();
+				_players.KF();
 		}
 
 		[UsedImplicitly]
@@ -222,14 +222,14 @@ namespace UI.TabPopup
 		{
 			// Assigned on every enable because the popup reference is only set after Init; an
 			// enable before Init would dereference null.
-			_closeButton.OnClicked = _leaderboard.OnCloseLeaderboardClicked;
-			_tabs.OnTabSelected += onTabSelect;
+			_closeButton.LF = _leaderboard.OnCloseLeaderboardClicked;
+			_tabs.Z += onTabSelect;
 		}
 
 		[UsedImplicitly]
 		private void OnDisable()
 		{
-			_tabs.OnTabSelected -= onTabSelect;
+			_tabs.Z -= onTabSelect;
 		}
 
 		private void onTabSelect(TabType id)
@@ -250,7 +250,7 @@ namespace UI.TabPopup
 				{
                     _leaderboard.OnLevelRequirementInfoClicked();
 
-					Async.Execute(this, () => _tabs.Select(TabType.TopPlayers));
+					this.I(() => _tabs.FA(TabType.TopPlayers));
 					return;
 				}else
 				{

@@ -1,20 +1,20 @@
 using JetBrains.Annotations;
+using A;
 using GameLogic;
-using UI.Common;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace UI.TabPopup
 {
-	public sealed class PlayerLeaderBoardCell : MonoBehaviour, ICategoryCell<LeaderboardModel>
+	public sealed class PlayerLeaderBoardCell : MonoBehaviour, LQF<HHF>
 	{
 		[SerializeField]
 		[UsedImplicitly]
-		private IconButton _avatarButton;
+		private XHA _avatarButton;
 
 		[SerializeField]
 		[UsedImplicitly]
-		private NumberLabel _ranking;
+		private AYA _ranking;
 
 		[SerializeField]
 		[UsedImplicitly]
@@ -22,15 +22,15 @@ namespace UI.TabPopup
 
 		[SerializeField]
 		[UsedImplicitly]
-		private LocalizedRichTextLabel _level;
+		private AYA _level;
 
 		[SerializeField]
 		[UsedImplicitly]
-		private LocalizedRichTextLabel _name; 
+		private AYA _name; 
 
 		[UsedImplicitly]
 		[SerializeField]
-		private ResourceLabel _trophies;
+		private NGA _trophies;
 
 		[SerializeField]
 		[UsedImplicitly]
@@ -38,7 +38,7 @@ namespace UI.TabPopup
 
 		[SerializeField]
 		[UsedImplicitly]
-		private LocalizedRichTextLabel _allianceName;
+		private AYA _allianceName;
 
 		[SerializeField]
 		[UsedImplicitly]
@@ -65,45 +65,45 @@ namespace UI.TabPopup
 		/// <summary>
 		/// Must stay equal to CellSize, because the list sizes every row with this value.
 		/// </summary>
-		int ICategoryCell<LeaderboardModel>.GetSize(LeaderboardModel model)
+		int LQF<HHF>.FKF(HHF model)
 		{
 			return 140;
 		}
 
-		public void Setup(LeaderboardModel model)
+		public void IKF(HHF model)
 		{
-			var info = model.Info;
+			var info = model.Z;
 			// The player id is captured when the cell is bound; a reused cell gets new values on
 			// the next Setup.
-			_avatarButton.OnSelectActions = () => ActionUtils.SafeInvoke(model.AvatarClickCallback, info.Id);
+			_avatarButton.LF = () => BOF.I(model.IA, info.Id);
 
-			int ranking = model.Ranking;
-			_ranking.SetText(ranking > 0 ? ranking.ToString("D") : "-");
+			int ranking = model.FA;
+			_ranking.KI(ranking > 0 ? ranking.ToString("D") : "-");
 			// Ranks 1 to 3 get medal sprites; the icon is hidden for every other rank, so the
 			// third sprite only shows for rank 3.
 			_rankingIcon.sprite = ranking == 1 ? _first : (ranking == 2 ? _second : _third);
 			_rankingIcon.gameObject.SetActive(ranking > 0 && ranking < 4);
 
-			_level.SetText(info.XpLevel.ToString("D"));
-			_name.SetText(info.Name);
+			_level.KI(info.XpLevel.ToString("D"));
+			_name.KI(info.Name);
 
 			if (model.Membership != null)
 			{
-				_allianceName.SetText(model.Membership.Name);
+				_allianceName.KI(model.Membership.Name);
 				_allianceName.gameObject.SetActive(true);
 			}
 			else
 				_allianceName.gameObject.SetActive(false);
 
-			_avatar.sprite = model.Avatar;
-			_trophies.SetValue(ResourceType.Trophies, info.Trophies, false, false);
+			_avatar.sprite = model.AA;
+			_trophies.NFF(ResourceType.Trophies, info.Trophies, false, false);
 		}
 
-		public void SetScale(float scale)
+		public void JKF(float scale)
 		{
 		}
 
-		public void Recycle()
+		public void EKF()
 		{
 		}
 	}
