@@ -516,6 +516,15 @@ namespace Host
                 Wire(row, 0, new HashSet<Type> { page.Item4 }, services, registry, pending, scene);
             }
 
+            // The hero roster's list makes its rows from two prefabs: a hero row is a hero card
+            // (AGA) with its cell view (JJF); an empty slot has the cell view alone.
+            var roster = Field<UI.Elements.TabContentIaps>(Field<IJF>(ui, "ET"), "view");
+            Wire(Field<RectTransform>(roster, "m_HeroRowPrefab").gameObject.AddComponent<AGA>(), 0, new HashSet<Type> { typeof(AGA) }, services, registry, pending, scene);
+            foreach (string prefab in new[] { "m_HeroRowPrefab", "m_EmptySlotPrefab" })
+            {
+                Field<RectTransform>(roster, prefab).gameObject.AddComponent<JJF>();
+            }
+
             // The raid opponent view (MHF) holds a hero slot for each of the five heroes of the
             // opponent's team; the PvP results view (BAF) fades its food and iron icons in by a
             // canvas group.

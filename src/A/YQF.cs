@@ -66,6 +66,8 @@ namespace A
                 {
                     RectTransform made = UnityEngine.Object.Instantiate(cell.Z.Prefab, content);
                     made.gameObject.SetActive(true);
+                    // The cell is named after its key: a cell's callbacks report the key by its name.
+                    made.name = cell.I;
                     cell.AA = made;
                     cell.KA = made.GetComponent<V>();
                     cell.KA.WA(cell.Z);

@@ -1,32 +1,32 @@
 using Networking.Main;
 using UnityEngine.UI;
 
-namespace ClonesWars
+namespace A
 {
-    public sealed class AccountOverviewView : BaseBehaviour
+    public sealed class XRA : TLF
     {
-        public TextLabel GemsLabel;
-        public TextLabel StrongholdLevelLabel;
-        public TextLabel XpLevelLabel;
-        public TextLabel TrophiesLabel;
-        public TextLabel NameLabel;
+        public AYA GemsLabel;
+        public AYA StrongholdLevelLabel;
+        public AYA XpLevelLabel;
+        public AYA TrophiesLabel;
+        public AYA NameLabel;
         public Image AvatarImage;
-        [Inject]
-        private GameAssets assets;
+        [SXF]
+        private OWA assets;
 
         /// <summary>
         /// Initialises first so injected assets are ready before the avatar lookup.
         /// </summary>
-        public void Show(AccountOverview overview)
+        public void CFF(AccountOverview overview)
         {
-            EnsureInitialized();
+            KHJ();
             // "D" prints whole numbers with no group separators.
-            GemsLabel.SetText(overview.Gems.ToString("D"));
-            StrongholdLevelLabel.SetText(overview.StrongholdLevel.ToString("D"));
-            XpLevelLabel.SetText(overview.XpLevel.ToString("D"));
-            TrophiesLabel.SetText(overview.Trophies.ToString("D"));
-            NameLabel.SetText(overview.Name);
-            AvatarImage.sprite = assets.Avatars.GetSprite(overview.AvatarId);
+            GemsLabel.KI(overview.Gems.ToString("D"));
+            StrongholdLevelLabel.KI(overview.StrongholdLevel.ToString("D"));
+            XpLevelLabel.KI(overview.XpLevel.ToString("D"));
+            TrophiesLabel.KI(overview.Trophies.ToString("D"));
+            NameLabel.KI(overview.Name);
+            AvatarImage.sprite = assets.AF.KA(overview.AvatarId);
         }
     }
 }

@@ -3,19 +3,19 @@ using UnityEngine;
 using UnityEngine.UI;
 using DarkTonic.MasterAudio;
 
-namespace MergeMonsters
+namespace A
 {
     /// <summary>
     /// This example renders a star shape using a texture. This example shows how you can modify the vertex
     /// data using the Graphic.OnPopulateMesh() function to create your own mesh and send it to the canvas.
     /// </summary>
-    public sealed class UssStaticRenderer : Graphic {
+    public sealed class USA : Graphic {
         [SerializeField] [UsedImplicitly] private Sprite _sprite;
         public Sprite Sprite => _sprite;
 
         [UsedImplicitly] [SerializeField] private float _rotationRange;
 
-        public string ParabolaUISound;
+        public string FA;
 
         [SerializeField] [UsedImplicitly] private Vector2 _radii;
 
@@ -48,7 +48,7 @@ namespace MergeMonsters
         /// </summary>
         [UsedImplicitly] [SerializeField] private int _numStars = 20;
 
-        public float TotalDuration = 1f;
+        public float AA = 1f;
 
         [Range(0f, 5f)] [UsedImplicitly] [SerializeField] private float _initialScale = 1f;
 
@@ -73,7 +73,7 @@ namespace MergeMonsters
             base.SetMaterialDirty();
         }
 
-        public void SetParticleTarget(Transform target) {
+        public void NA(Transform target) {
             _particleTarget = target;
         }
 
@@ -93,13 +93,13 @@ namespace MergeMonsters
             }
             // Progress through one flight, as a fraction of TotalDuration; the shader reads this
             // each frame. With TotalDuration 1 and _timer 0.5 it sends 0.5.
-            float normalizedTime = _timer / TotalDuration;
+            float normalizedTime = _timer / AA;
             materialForRendering.SetFloat("_SimulationTime", normalizedTime);
             
             // The stop check runs before the timer advances, so one more frame of time is added
             // after the last set value. The simulation ends once the last particle, spawned up to
             // _duration late, has had a full TotalDuration to fly.
-            if (_timer > _duration + TotalDuration) {
+            if (_timer > _duration + AA) {
                 DisableSimulation();
             }
             // Unscaled time keeps the effect running while the game's time scale is paused or
@@ -109,13 +109,13 @@ namespace MergeMonsters
             _totalTime    += delta;
             _timeToSpawn  += delta;
             // Handle our sounds
-            if (_timer >= TotalDuration && _timer <= TotalDuration + _duration) {
+            if (_timer >= AA && _timer <= AA + _duration) {
                 if (_timeToSpawn >= _timePerStar) {
                     _timeToSpawn = 0;
 
-                    if (IsPlayEffectSounds && !string.IsNullOrEmpty(ParabolaUISound)) {
+                    if (IsPlayEffectSounds && !string.IsNullOrEmpty(FA)) {
                         // dynamic sounds
-                        MasterAudio.PlaySoundAndForget(ParabolaUISound);
+                        MasterAudio.PlaySoundAndForget(FA);
                     }
                 }
             }
@@ -143,7 +143,7 @@ namespace MergeMonsters
         /// <param name="duration"> how long we should run this animation</param>
         /// <param name="number"> how many stars we're rendering (capped at total number of stars in the texture</param>
         /// <param name="scalingFactor"> how initially big the stars should be.</param>
-        public void Animate(float duration, int number = 0, float scalingFactor = 1f, bool shouldForceEntireDuration = false, bool shouldUseParent = false) {
+        public void ZA(float duration, int number = 0, float scalingFactor = 1f, bool shouldForceEntireDuration = false, bool shouldUseParent = false) {
             // Marks vertices and material dirty so OnPopulateMesh rebuilds the quads with the new
             // count and duration.
             SetAllDirty();
@@ -157,8 +157,8 @@ namespace MergeMonsters
 
             // The spawn interval is spread over the shorter of duration and TotalDuration. With
             // TotalDuration 1, duration 3 and 20 particles, _timePerStar is 0.05.
-            if (duration > TotalDuration) {
-                _timePerStar = TotalDuration / numParticles;
+            if (duration > AA) {
+                _timePerStar = AA / numParticles;
             } else {
                 _timePerStar = duration / numParticles;
             }
@@ -178,7 +178,7 @@ namespace MergeMonsters
 
             // The shader gets the spawn span in units of TotalDuration. For example, _duration 2
             // with TotalDuration 1 sends 2.
-            var totalSimulationTime = _duration / TotalDuration;
+            var totalSimulationTime = _duration / AA;
             materialForRendering.SetFloat("_TotalDuration", totalSimulationTime);
 
             _timer = 0;
@@ -215,9 +215,9 @@ namespace MergeMonsters
             materialForRendering.SetFloat("_StartScale", _initialScale);
 
             // Get the preset/caches UV's for the texture
-            var sliceOutput = UIHUtility.Slice(_sprite);
-            var uvArray     = sliceOutput.UVs;
-            var trisArray   = sliceOutput.Triangles;
+            var sliceOutput = NLF.AA(_sprite);
+            var uvArray     = sliceOutput.AA;
+            var trisArray   = sliceOutput.FA;
 
             vh.Clear();
 
@@ -228,8 +228,8 @@ namespace MergeMonsters
 
                 // When spawning is shorter than one flight, the delays are compressed to fit. For
                 // example, _duration 0.5 with TotalDuration 1 halves every delay.
-                if (_duration > 0 && _duration < TotalDuration) {
-                    baseTime *= _duration / TotalDuration;
+                if (_duration > 0 && _duration < AA) {
+                    baseTime *= _duration / AA;
                 }
                 
                 // Calculate the xRange and yRange from the center that we should be generating 

@@ -1,103 +1,102 @@
-using Tactera;
 using System;
 using System.Collections.Generic;
 
 using UnityEngine;
 
-namespace Tactera
+namespace A
 {
 	/// <summary>
 	/// Class representing setup data for a hero roster modal hero element, together with the roster's layout sizes.
 	/// </summary>
-	public sealed class HeroRosterElementData : SetupEventArgs
+	public sealed class EJF : TQF
 	{
 		/// <summary>
-		/// <see cref="Tactera.PlayerOwnedHero"/> hero object encapsulating information about the hero to
+		/// <see cref="TMF"/> hero object encapsulating information about the hero to
 		/// display in this roster modal element.
 		/// </summary>
-		public PlayerOwnedHero HeroData;
+		public TMF I;
 
 		/// <summary>
 		/// List of integers representing the team slots which this hero is slotted into.
 		/// </summary>
-		public List<int> TeamSlots;
+		public List<int> Z;
 
 		/// <summary>
 		/// Callback to invoke when the hero element is clicked. The callback is invoked with the element's object name as a parameter.
 		/// </summary>
-		public Action<string> OnClick;
+		public Action<string> KA;
 
 		/// <summary>
 		/// Callback to invoke when the hero element's active toggle changes. The callback is invoked with the element's object name as a parameter.
 		/// </summary>
-		public Action<string> OnToggleActive;
+		public Action<string> AA;
 
 		/// <summary>
 		/// Whether the active toggle is visible.
 		/// </summary>
-		public bool ShowActiveToggle;
+		public bool GA;
 
 		/// <summary>
 		/// Whether the multi slot UI is visible.
 		/// </summary>
-		public bool ShowMultiSlots;
+		public bool CA;
 
 		/// <summary>
 		/// Whether the slotted heroes UI is visible.
 		/// </summary>
-		public bool ShowSlottedHeroesUi;
+		public bool EA;
 
-		public bool ShowUnlockLock;
+		public bool HA;
 
-		public bool IsHighlighted;
+		public bool IA;
 
 		private RectTransform prefab;
 
 		/// <summary>
 		/// Whether this hero is active.
 		/// </summary>
-		public bool IsActive = true;
+		public bool FA = true;
 
 		/// <summary>
 		/// Fixed layout sizes in pixels for the grid built from this data. They are the same for
 		/// every element.
 		/// </summary>
-		public int CellWidth
+		public int NA
 		{
 			get { return 206; }
 		}
 
-		public int CellHeight
+		public int PA
 		{
 			get { return 466; }
 		}
 
-		public int TopPadding
+		public int ZA
 		{
 			get { return 5; }
 		}
 
-		public int RowHeaderHeight
+		public int VA
 		{
 			get { return 46; }
 		}
 
-		public int SidePadding
+		public int BA
 		{
 			get { return 5; }
 		}
 
-		public int BottomPadding
+		public int MA
 		{
 			get { return 5; }
 		}
 
-		public int CellOffset
+		public int KF
 		{
 			get { return 46; }
 		}
 
-		public int RowSpacing
+		public int AF
 		{
 			get { return 20; }
 		}

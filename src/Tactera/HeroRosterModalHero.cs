@@ -1,74 +1,73 @@
-using Tactera;
 using UnityEngine;
 
-namespace Tactera
+namespace A
 {
 	/// <summary>
 	/// Behaviour representing a single hero in the hero roster modal. The hero to display is
-	/// set using <see cref="Tactera.HeroRosterModalHero.Setup"/>.
+	/// set using <see cref="JJF.WA"/>.
 	/// </summary>
-	public sealed class HeroRosterModalHero : MonoBehaviour, ISetupEvent<HeroRosterElementData>
+	public sealed class JJF : MonoBehaviour, WQF<EJF>
 	{
-		private HeroRosterElementData setup;
-		private HeroRosterElement elementView;
+		private EJF setup;
+		private AGA elementView;
 
-		public HeroRosterElement ElementView
+		public AGA LA
 		{
 			get { return elementView; }
 		}
 
 
 
-		public void Setup(HeroRosterElementData data)
+		public void WA(EJF data)
 		{
 			setup = data;
 
 			// The view is looked up on every Setup. If it is missing, the data is stored but no
 			// callbacks are wired.
-			elementView = GetComponent<HeroRosterElement>();
+			elementView = GetComponent<AGA>();
 
 			if(elementView != null)
 			{
-				elementView.Hero = data.HeroData;
-				if(data.TeamSlots != null)
+				elementView.CJF = data.I;
+				if(data.Z != null)
 				{
-					elementView.SetTeamSlots(data.TeamSlots);
+					elementView.OJF(data.Z);
 				}
 			}
 
-			SetupCallbacks();
+			UA();
 		}
 
 
 
-		public void SetupCallbacks()
+		public void UA()
 		{
 			if (elementView == null)
 			{
 				return;
 			}
 
-			elementView.SelectedDelegate = OnSelected;
-			elementView.ActiveDelegate = OnActiveToggled;
+			elementView.LF = OnSelected;
+			elementView.TC = OnActiveToggled;
 
-			elementView.ShowActiveToggle = setup.ShowActiveToggle;
-			elementView.ShowMultiSlots = setup.ShowMultiSlots;
-			elementView.IsActive = setup.IsActive;
-			elementView.ShowUnlockLock = setup.ShowUnlockLock;
-			elementView.IsHighlighted = setup.IsHighlighted;
-			elementView.ShowSlottedHeroesUi = setup.ShowSlottedHeroesUi;
+			elementView.SJF = setup.GA;
+			elementView.TJF = setup.CA;
+			elementView.GJF = setup.FA;
+			elementView.WJF = setup.HA;
+			elementView.RJF = setup.IA;
+			elementView.YJF = setup.EA;
 		}
 
 		private void OnSelected()
 		{
 			// Callbacks receive this GameObject's name rather than the hero, so the name has to
 			// identify the element to whoever set the callback.
-			ActionUtils.Invoke<string>(setup.OnClick, name);
+			BOF.I(setup.KA, name);
 		}
 
 		private void OnActiveToggled()
 		{
-			ActionUtils.Invoke<string>(setup.OnToggleActive, name);
+			BOF.I(setup.AA, name);
 		}
 	}
 }

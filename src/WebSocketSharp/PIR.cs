@@ -20,7 +20,7 @@ namespace WebSocketSharp
     public bool   UseExtensions    { get; private set; }
 
     public PIR(WebSocket net, Opcode opcode, byte[] data)
-      : this(net, opcode, data, true)
+      : this(net, opcode, data, 0, data == null ? 0UL : (ulong)data.Length, true, true)
     {
     }
 
