@@ -87,6 +87,8 @@ namespace A
     public sealed class SPF : VNF
     {
         [Json] public AllianceRank Rank;
+        // On a leaderboard: the alliance the player is in.
+        [Json(Optional = true)] public OPF AllianceMembership;
 
         [UsedImplicitly]
         public SPF()
