@@ -538,6 +538,15 @@ namespace Host
                 Field<YGA>(pvpResults, name).gameObject.AddComponent<CanvasGroup>();
             }
 
+            // The battle view holds a hero card (a tap button) for each of the five heroes of a team.
+            CKF battle = Field<CKF>(Field<GameUI.View.Battle.RBA>(ui, "XW"), "BattleView");
+            for (int i = 0; i < 5; i++)
+            {
+                CGA card = Part(battle.gameObject, "Hero" + i).AddComponent<CGA>();
+                Wire(card, 0, new HashSet<Type> { typeof(CGA) }, services, registry, pending, scene);
+                Field<List<XHA>>(battle, "heroAnchors").Add(card);
+            }
+
             return scene;
         }
 

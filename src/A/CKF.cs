@@ -35,7 +35,7 @@ namespace A
 		[UsedImplicitly, SerializeField] private ZKF enemyPrefab;
 		[UsedImplicitly, SerializeField] private ZKF bossPrefab;
 		[UsedImplicitly, SerializeField] private RectTransform enemiesParent;
-		[UsedImplicitly, SerializeField] private List<RectTransform> heroAnchors;
+		[UsedImplicitly, SerializeField] private List<XHA> heroAnchors;
 		[UsedImplicitly, SerializeField] private RectTransform itemButton;
 		[UsedImplicitly, SerializeField] private RectTransform elementBar;
 		[UsedImplicitly, SerializeField] private RectTransform pointer;
@@ -72,6 +72,12 @@ namespace A
 		public void ECF(RBA battle)
 		{
 			screen = battle;
+			// A tap on a hero's card casts that hero's special.
+			for (int i = 0; i < heroAnchors.Count; i++)
+			{
+				int hero = i;
+				heroAnchors[i].LF = () => SelectHero(hero);
+			}
 		}
 
 		/// <summary>
@@ -336,7 +342,7 @@ namespace A
 		/// </summary>
 		public void DYI(int heroIndex, Action done)
 		{
-			PointAt(heroAnchors[heroIndex]);
+			PointAt(heroAnchors[heroIndex].ZFF);
 			pointedHero = heroIndex;
 			onPointedHero = done;
 		}
@@ -421,6 +427,20 @@ namespace A
 			}
 			inputEnabled = false;
 			screen.SelectElement(id);
+		}
+
+		/// <summary>
+		/// Only a living hero whose special is ready casts; the board waits for the cast to play.
+		/// </summary>
+		public void SelectHero(int heroIndex)
+		{
+			if (!UserInputEnabled || heroIndex >= screen.Heroes.Count || !screen.Heroes[heroIndex].YF)
+			{
+				return;
+			}
+			HidePointer();
+			inputEnabled = false;
+			screen.SelectHero(heroIndex);
 		}
 
 		private void SetCell(NUF position, YVF element)

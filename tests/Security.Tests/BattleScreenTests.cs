@@ -131,8 +131,8 @@ namespace Security.Tests
             return config;
         }
 
-        // The level's background art, the reward items' art, the board's art and the heroes'
-        // places, which the scene's plain assets lack.
+        // The level's background art, the reward items' art and the board's art, which the
+        // scene's plain assets lack.
         internal static RBA Board(UXA screens)
         {
             var backgrounds = (VSA.BackgroundIdToData)typeof(VSA).GetField("backgrounds", BindingFlags.Instance | BindingFlags.NonPublic)
@@ -150,15 +150,7 @@ namespace Security.Tests
             {
                 sprites.Add(new Sprite());
             }
-            var anchors = new List<RectTransform>();
-            for (int i = 0; i < 5; i++)
-            {
-                var anchor = new GameObject("Hero" + i);
-                anchors.Add(anchor.AddComponent<RectTransform>());
-                anchor.transform.SetParent(board.transform, false);
-            }
             typeof(CKF).GetField("elementSprites", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(board, sprites);
-            typeof(CKF).GetField("heroAnchors", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(board, anchors);
             typeof(CKF).GetField("tileMaterial", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(board, new Material((Shader)null));
             return screen;
         }
@@ -178,6 +170,34 @@ namespace Security.Tests
                 }
             }
             return controller;
+        }
+
+        // With the heroes' specials ready from the start, a tap on the second hero's card casts
+        // that hero's strike, which kills the level's only enemy.
+        [Fact]
+        public void ATapOnAHeroCardCastsThatHerosSpecial()
+        {
+            try
+            {
+                DDF config = Config();
+                config.Config.Logic.Battle.FastMaxMana = 0;
+                UXA screens = ScreenStackTests.LogIn(config);
+                RBA screen = Board(screens);
+                screens.IYF(new LevelId("p1", 0), 0);
+                CKF board = AllianceScreenTests.Field<CKF>(screen, "BattleView");
+                AllianceTests.RunUntil(() => board.UserInputEnabled);
+                var controller = AllianceScreenTests.Field<EVF>(screen, "battleController");
+
+                AllianceScreenTests.Tap((CGA)AllianceScreenTests.Field<List<XHA>>(board, "heroAnchors")[1]);
+                PBF cast = Assert.IsType<PBF>(Assert.Single(AllianceScreenTests.Field<PZF>(controller, "_battleData").I));
+                Assert.Equal(1, cast.HeroIndex);
+                Assert.True(controller.State.ME());
+            }
+            finally
+            {
+                ScreenStackTests.Forget();
+                HostLoop.Reset();
+            }
         }
 
         [Fact]

@@ -416,7 +416,7 @@ namespace GameUI.View.Battle
 			if (IsGameMaster)
 				return;
 
-			battleController.WA(heroIndex);
+			battleController.TA(Heroes[heroIndex], -1);
 		}
 
 		public void SelectEnemy(RVF enemyIndex, int damage)
