@@ -114,6 +114,9 @@ namespace A
             profileScreen = owner;
             account = playerAccount;
             config = gameConfig;
+            KA.LF = profileScreen.JXI;
+            FA.LF = ShowAvatarPicker;
+            GA.LF = HideAvatarPicker;
             UpdateLevel();
             CF();
             RF();

@@ -16,11 +16,12 @@ namespace Security.Tests
     // to the game server stand-in.
     public class EditProfileTests
     {
-        // The screen's name dialog KIF starts with the player's name; a new name, once the server
-        // has checked it, can be confirmed, and the player's state holds it and has used the free
-        // rename; the screen, shown again, holds the new name, and so does the server's progress.
+        // The screen's name button opens its name dialog KIF, which starts with the player's name;
+        // a new name, once the server has checked it, can be confirmed, and the player's state
+        // holds it and has used the free rename; the screen, shown again, holds the new name, and
+        // so does the server's progress. The screen's avatar picker sets another avatar.
         [Fact]
-        public void ARenameConfirmedInTheEditProfileNameDialogUsesTheFreeRename()
+        public void TheProfileButtonsRenameThePlayerAndPickAnAvatar()
         {
             using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
             {
@@ -32,8 +33,8 @@ namespace Security.Tests
                     UXA screens = Object.FindObjectOfType<UXA>();
                     Field<CGA>(screens.MHF, "IKA").OnPointerClick(new PointerEventData(null));
                     PFF screen = Assert.IsType<PFF>(screens.ZHF);
-                    // The screen's name button (wired in the scene) opens the name dialog.
-                    screen.JXI();
+                    MFF view = Field<MFF>(screen, "IG");
+                    Field<CGA>(view, "KA").OnPointerClick(new PointerEventData(null));
                     KIF dialog = Assert.IsType<PXA>(screens.ZHF).GetComponentInChildren<KIF>();
                     DFF input = Field<DFF>(dialog, "ESA");
                     Assert.Equal("Guest", input.AF);
@@ -46,7 +47,7 @@ namespace Security.Tests
                     AllianceTests.RunUntil(() => confirm.VFF);
                     confirm.GetComponentInChildren<Button>().OnPointerClick(new PointerEventData(null));
                     Assert.Same(screen, screens.ZHF);
-                    Assert.Equal("Wolfgang", Field<DFF>(Field<MFF>(screen, "IG"), "Z").AF);
+                    Assert.Equal("Wolfgang", Field<DFF>(view, "Z").AF);
                     Assert.Equal("Wolfgang", account.RXF.QA.Name);
                     Assert.Equal(0, account.RXF.QA.FreeRenames);
 
@@ -59,6 +60,18 @@ namespace Security.Tests
                     raw.Close();
                     Assert.Equal("Wolfgang", held.Name);
                     Assert.Equal(0, held.FreeRenames);
+
+                    // The avatar button opens the picker, a button for each avatar the client
+                    // keeps; one taps to that avatar, and the picker's close button hides it.
+                    Object.FindObjectOfType<OWA>().AF.I["profile_icon_05"] = new ITA.AvatarClientData("profile_icon_05") { Image = new Sprite() };
+                    Field<CGA>(view, "FA").OnPointerClick(new PointerEventData(null));
+                    AllianceTests.RunUntil(() => Field<GameObject>(view, "CA").activeSelf);
+                    NFF pick = Field<RectTransform>(view, "RA").GetComponentsInChildren<NFF>().Last();
+                    pick.GetComponentInChildren<Button>().OnPointerClick(new PointerEventData(null));
+                    Assert.Equal("profile_icon_05", account.RXF.QA.AvatarId);
+                    HostLoop.RunFrame(1f / 30f);
+                    Field<CGA>(view, "GA").OnPointerClick(new PointerEventData(null));
+                    AllianceTests.RunUntil(() => !Field<GameObject>(view, "CA").activeSelf);
                 }
                 finally
                 {
