@@ -519,11 +519,11 @@
             /// </summary>
             private void OpenChat()
             {
-                // With no notifications the chat opens on ChatChannel.None. Otherwise it opens on
+                // With no notifications the chat opens on the global channel. Otherwise it opens on
                 // the channel stored in the last notification.
                 this.navigation.WSF(
                     this.notifications.XYA.Count == 0
-                        ? ChatChannel.None
+                        ? ChatChannel.Global
                         : (ChatChannel)this.notifications.XYA.Last<OFF>().I);
             }
 

@@ -38,7 +38,8 @@ namespace A
         }
 
         /// <summary>
-        /// Binds the panel to the chat screen and shows the tab.
+        /// Binds the panel to the chat screen and shows the tab; the screen loads the tab's channel
+        /// once it is shown, so only the player's taps on a tab reach it.
         /// </summary>
         public void AF(RFF a, TabType tab)
         {
@@ -46,12 +47,13 @@ namespace A
             if (!tabsReady)
             {
                 tabs.AA(new List<TabType> { TabType.ChatGlobal, TabType.ChatAlliance });
-                tabs.Z += OnTabChanged;
                 sendButton.LF = Send;
                 closeButton.LF = a.ZNF;
                 tabsReady = true;
             }
+            tabs.Z -= OnTabChanged;
             tabs.FA(tab);
+            tabs.Z += OnTabChanged;
         }
 
         /// <summary>

@@ -78,6 +78,28 @@ namespace Security.Tests
             }
         }
 
+        // Before any line has come, the HUD's chat button opens the screen on the global tab; the
+        // chat guidelines, which a player sees on the first visit, open over it.
+        [Fact]
+        public void BeforeAnyLineTheChatOpensOnTheGlobalTabUnderItsGuidelines()
+        {
+            try
+            {
+                UXA screens = ScreenStackTests.LogIn(GameServerTests.Config());
+                JRF.IF = false;
+                Tap(Field<CGA>(screens.MHF, "UKA"));
+                XTA[] stack = screens.OW.ToArray();
+                Assert.NotNull(Assert.IsType<PXA>(stack[stack.Length - 1]).GetComponentInChildren<TFF>(true));
+                RFF screen = Assert.IsType<RFF>(stack[stack.Length - 2]);
+                Assert.Equal(TabType.ChatGlobal, Field<LYF>(Field<QFF>(screen, "IG"), "tabs").CurrentTab);
+            }
+            finally
+            {
+                ScreenStackTests.Forget();
+                HostLoop.Reset();
+            }
+        }
+
         // The alliance screen's chat preview opens the screen on the alliance tab: a line sent
         // there shows in its list and not in the global tab's.
         [Fact]
