@@ -86,9 +86,9 @@ namespace A
 			NHF(ref IG);
 			this.onFinished = onFinished;
 			stepId = step.Id;
-			// Only Default steps set up the view; for other types, only the callback and the id
-			// are stored.
-			if (step.Type == TutorialStepType.Default)
+			// Story steps and plain (Default) steps set up the view; for other types, only the
+			// callback and the id are stored.
+			if (step.Type == TutorialStepType.Default || step.Type == TutorialStepType.Story)
 			{
 				IG.ECF(this, storyService, step, gameSession.RXF.PA, immediate);
 			}

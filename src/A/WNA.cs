@@ -1167,7 +1167,8 @@ namespace A
                     WW.BSF(WW.MHF.MAI, new Action(HideHintsAndCompleteStep), ArrowPosition.None, A.EQF.RA(JQF.PJ(tutorialId)), TextAnchor.MiddleCenter, false, true);
                     return;
                 case "open_notifications_dialog":
-                    _tutorialManager.EIJ(true);
+                    WW.QSF(true);
+                    _tutorialManager.EIJ();
                     return;
                 case "missions_open_menu":
                     WW.BSF(WW.MHF.ZAI, new Action(HideHintsAndCompleteStep), ArrowPosition.Up, null, TextAnchor.MiddleCenter, true, true);

@@ -142,8 +142,8 @@ namespace Security.Tests
 
         // Registration as the network hands it to KUF (its private handler, called by reflection)
         // logs a player past the onboarding in with the given config; the client art the config
-        // names is given first.
-        internal static UXA LogIn(DDF config, HNF progress = null)
+        // names, and the onboarding's steps and story art where given, are given first.
+        internal static UXA LogIn(DDF config, HNF progress = null, List<TutorialStep> onboarding = null)
         {
             UXA screens = Begin();
             KUF connection = Object.FindObjectOfType<KUF>();
@@ -165,6 +165,15 @@ namespace Security.Tests
             avatars.I = new ITA.AvatarIdToClientData();
             avatars.I["profile_icon_02"] = new ITA.AvatarClientData("profile_icon_02") { Image = new Sprite() };
             HostLoop.RegisterResource("Configuration/ProfileConfig", avatars);
+            if (onboarding != null)
+            {
+                OTA tutorials = ScriptableObject.CreateInstance<OTA>();
+                tutorials.FC = onboarding;
+                HostLoop.RegisterResource("Configuration/TutorialConfig", tutorials);
+                // The story art: a background, and no one speaking.
+                HostLoop.RegisterResource("Configuration/StoryBackgrounds/Waterfalls", ScriptableObject.CreateInstance<RTA>());
+                HostLoop.RegisterResource("Configuration/StoryCharacters/Nobody", ScriptableObject.CreateInstance<HTA>());
+            }
             // A player past the onboarding, whose tutorial would otherwise take the screens.
             if (progress == null)
             {

@@ -1,12 +1,18 @@
+using System.Collections.Generic;
 using A;
 using GameLogic;
+using GameLogic.Battle;
+using GameLogic.Characters;
 using GameLogic.Tutorials;
+using Support;
+using UnityEngine;
 using Xunit;
+using static Security.Tests.AllianceScreenTests;
 
 namespace Security.Tests
 {
-    // TutorialsState runs one tutorial flow at a time: it starts it, keeps its checkpoints and ends
-    // it once, raising one completion event.
+    // The onboarding as a new player meets it; TutorialsState runs one tutorial flow at a time: it
+    // starts it, keeps its checkpoints and ends it once, raising one completion event.
     public class TutorialTests
     {
         private static TutorialsState NewTutorials(HNF state)
@@ -14,6 +20,65 @@ namespace Security.Tests
             var tutorials = new TutorialsState();
             tutorials.Initialize(state, true);
             return tutorials;
+        }
+
+        // A new player's onboarding opens on its first step, a story dialog; the dialog's continue
+        // button moves the onboarding on to its next step, which opens the Base screen. There the
+        // onboarding's notifications step opens the notifications opt-in, whose accept button turns
+        // notifications on and moves the onboarding on.
+        [Fact]
+        public void TheOnboardingStoryContinuesToTheBaseAndTheNotificationsOptIn()
+        {
+            try
+            {
+                DDF config = GameServerTests.Config();
+                // What the onboarding gives at its start: the first training and forge recipes,
+                // the archer's ascension cost and three heroes.
+                XNF logic = config.Config.Logic;
+                logic.TrainingCamp.Recipes.Add("t1", new ZRI { Id = "t1", RarityWeights = new List<int> { 1, 0, 0, 0, 0 }, ResearchCost = new MDF(), TrainingCost = new KNF() });
+                logic.Forge.Recipes.Add(new NAI { ItemId = "f1", ResearchCost = new MDF(), CraftingCost = new KNF() });
+                foreach (string id in new[] { "nomad_female_archer", "nordic_female_scout", "cultist_thief", "oriental_warrior" })
+                {
+                    logic.Battle.Heroes.Add(id, new WMF { Id = id, Element = ElementType.Red, Rarity = 1, ManaSpeed = ManaSpeedType.Fast, SpecialId = "none" });
+                }
+                logic.HeroAscension.Recipes.Add(new HeroAscensionRecipe
+                {
+                    Rarity = 1, AscensionLevel = 2, RedAscensionCost = new KNF(), GreenAscensionCost = new KNF(), BlueAscensionCost = new KNF(),
+                    YellowAscensionCost = new KNF(), PurpleAscensionCost = new KNF()
+                });
+                logic.HeroAscension.Initialize(logic);
+                logic.Battle.JA(logic);
+                var onboarding = new List<TutorialStep>
+                {
+                    new TutorialStep { Id = "dialog_1_1", Type = TutorialStepType.Story, IsCheckpoint = true },
+                    new TutorialStep { Id = "open_notifications_dialog", Type = TutorialStepType.Base },
+                    new TutorialStep { Id = "notifications_dialog", Type = TutorialStepType.Base },
+                    new TutorialStep { Id = "base_1", Type = TutorialStepType.Base }
+                };
+                JRF.DA = false;
+                UXA screens = ScreenStackTests.LogIn(config, new HNF(config.Config.Logic, 1000L, UUF.FA(1)), onboarding);
+                AllianceTests.RunUntil(() => screens.ZHF is VWF);
+                ATF story = Field<ATF>(screens.ZHF, "IG");
+                // A tap within 0.3 seconds of the dialog showing is taken as meant for the one before.
+                for (int frame = 0; frame < 15; frame++)
+                {
+                    HostLoop.RunFrame(1f / 30f);
+                }
+                // The opt-in shows a walking mage, art the client keeps.
+                HostLoop.RegisterResource("Characters/dragon_walking_mage", new GameObject("mage").AddComponent<RectTransform>());
+                Tap(Field<CGA>(story, "BNA"));
+                AllianceTests.RunUntil(() => screens.ZHF is UGA);
+                Assert.Equal("notifications_dialog", Object.FindObjectOfType<CTF>().PFJ.Id);
+                Field<ZHA>(Field<OGA>(screens.ZHF, "IG"), "FA").GetComponentInChildren<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+                AllianceTests.RunUntil(() => screens.ZHF is WNA);
+                Assert.True(JRF.DA);
+                Assert.Equal("base_1", Object.FindObjectOfType<CTF>().PFJ.Id);
+            }
+            finally
+            {
+                ScreenStackTests.Forget();
+                HostLoop.Reset();
+            }
         }
 
         [Fact]
