@@ -196,6 +196,8 @@ namespace Host
             HostLoop.RegisterResource("Configuration/BattleConfig", Asset<VSA>());
             HostLoop.RegisterResource("Configuration/BaseConfig", Asset<DSA>());
             HostLoop.RegisterResource("Configuration/InventoryConfig", Asset<InventoryClientConfiguration>());
+            HostLoop.RegisterResource("Configuration/MapConfig", Asset<MapClientConfiguration>());
+            HostLoop.RegisterResource("Configuration/TutorialConfig", Asset<OTA>());
         }
 
         private static T Asset<T>() where T : ScriptableObject
@@ -270,6 +272,8 @@ namespace Host
         {
             var scene = new GameObject(Name);
             scene.SetActive(false);
+            // The root is the UI's main canvas, which the code finds by its tag.
+            scene.tag = "MainCanvas";
             var registry = scene.AddComponent<ReferenceRegistry>();
 
             // Prefabs (dialogs and their contents, which the code instantiates) are assets, not
@@ -537,6 +541,23 @@ namespace Host
             {
                 Field<YGA>(pvpResults, name).gameObject.AddComponent<CanvasGroup>();
             }
+
+            // The world map's view (TCF) scrolls by the scroller DCF and draws the fog over the
+            // provinces by JCF, with blank materials.
+            TCF world = Field<TCF>(Field<ICF>(ui, "DW"), "IG");
+            foreach (Type part in new[] { typeof(DCF), typeof(JCF) })
+            {
+                Wire(Field<RectTransform>(world, "AA").gameObject.AddComponent(part), 0, new HashSet<Type> { part }, services, registry, pending, scene);
+            }
+            typeof(JCF).GetField("I", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Field<RectTransform>(world, "AA").GetComponent<JCF>(), new Material((Shader)null));
+            foreach (string name in new[] { "GA", "YA" })
+            {
+                typeof(TCF).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(world, new Material((Shader)null));
+            }
+
+            // The outpost screen's start button sits in its view.
+            SHF outpost = Field<SHF>(ui, "ZT");
+            Field<Component>(outpost, "start").transform.SetParent(Field<LRA>(outpost, "view").transform, false);
 
             // The battle view holds a hero card (a tap button) for each of the five heroes of a team.
             CKF battle = Field<CKF>(Field<GameUI.View.Battle.RBA>(ui, "XW"), "BattleView");

@@ -5,13 +5,18 @@ using UnityEngine;
 namespace A
 {
 	/// <summary>
-	/// Shows a level: ECF sets the level before the screen opens.
+	/// Shows an outpost level: ECF sets the level before the screen opens. Its start button looks
+	/// for an opponent at the outpost on the raid opponent screen.
 	/// </summary>
 	public sealed class SHF : XTA
 	{
 		[SerializeField]
 		[UsedImplicitly]
-		private GameObject view;
+		private LRA view;
+
+		[SerializeField]
+		[UsedImplicitly]
+		private XHA start;
 
 		private LevelId level;
 
@@ -27,7 +32,7 @@ namespace A
 		{
 			get
 			{
-				return view;
+				return view.gameObject;
 			}
 		}
 
@@ -42,6 +47,28 @@ namespace A
 		public void ECF(LevelId level)
 		{
 			this.level = level;
+		}
+
+		public override void GMA()
+		{
+			view.TF = ZNF;
+			start.LF = RTI;
+			view.gameObject.SetActive(true);
+		}
+
+		public override void QMA()
+		{
+			view.gameObject.SetActive(false);
+		}
+
+		public void RTI()
+		{
+			WW.QGF(level);
+		}
+
+		public void ZNF()
+		{
+			WW.YWF(null);
 		}
 	}
 }

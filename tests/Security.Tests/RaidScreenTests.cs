@@ -27,14 +27,60 @@ namespace Security.Tests
         // config), then the HUD's raids button opens the raids screen.
         private static UXA LogInAndOpenRaids(GameServer.Server server, DDF config = null)
         {
+            LogInWithWatchtower(server, config);
+            Tap(Field<CGA>(Object.FindObjectOfType<HZA>(), "YKA"));
+            return Object.FindObjectOfType<UXA>();
+        }
+
+        private static ALA LogInWithWatchtower(GameServer.Server server, DDF config = null)
+        {
             GameServerTests.AskTree(GameServerTests.Connect(server), GameServerTests.Registration());
             AllianceTests.LogIn(server, config);
             ALA game = Object.FindObjectOfType<ALA>();
             game.VLF(game.RXF.VA.CA);
             game.PLF("watchtower", "watchtower");
             game.VLF(game.RXF.VA.WA("watchtower", true));
-            Tap(Field<CGA>(Object.FindObjectOfType<HZA>(), "YKA"));
-            return Object.FindObjectOfType<UXA>();
+            return game;
+        }
+
+        // With a watchtower, an outpost level on the map (past its first-outpost story) opens the
+        // outpost screen, whose start button opens the raid opponent screen for the outpost; it
+        // shows the opponent the server finds there, and its attack button starts the battle.
+        [Fact]
+        public void AnOutpostsStartButtonFindsAnOpponentThereToAttack()
+        {
+            DDF config = PvpConfig();
+            config.Config.Logic.Map.Levels[0].OutpostTeamPower = 1;
+            using (var server = new GameServer.Server(0, config, false))
+            {
+                server.Start();
+                try
+                {
+                    ALA game = LogInWithWatchtower(server, config);
+                    game.ELF(GameLogic.Tutorials.SimpleTutorialType.FirstOutpost);
+                    UXA screens = Object.FindObjectOfType<UXA>();
+                    // The map art the client keeps: the province's outline.
+                    var map = Resources.Load<MapClientConfiguration>("Configuration/MapConfig");
+                    map.I.AddRange(new[] { new Vector2(0, 0), new Vector2(100, 0), new Vector2(0, 100) });
+                    map.FA["p1"] = new ProvinceData("p1") { Points = new List<int> { 0, 1, 2 }, LevelPath = new List<Vector2>() };
+                    Tap(Field<CGA>(screens.MHF, "HKA"));
+                    AllianceTests.RunUntil(() => screens.ZHF is ICF);
+                    ((ICF)screens.ZHF).GDI(game.RXF.BA.CurrentLevelId);
+                    Tap((CGA)Field<XHA>(Assert.IsType<SHF>(screens.ZHF), "start"));
+                    MHF view = Assert.IsType<ZHF>(screens.ZHF).XMA.GetComponent<MHF>();
+                    AllianceTests.RunUntil(() => !Field<GameObject>(view, "ZA").activeSelf);
+                    Assert.Equal("Guest", Text(Field<AYA>(Field<IAF>(view, "RA"), "nameLabel")));
+
+                    RBA battle = BattleScreenTests.Board(screens);
+                    Field<ZHA>(view, "Z").LF();
+                    AllianceTests.RunUntil(() => screens.ZHF == battle);
+                    Assert.Equal(BattleType.PvP, battle.Type);
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
         }
 
         // The raids screen shows the player's level, trophies (none yet: -1 shows as 0), the
