@@ -198,6 +198,7 @@ namespace Host
             HostLoop.RegisterResource("Configuration/InventoryConfig", Asset<InventoryClientConfiguration>());
             HostLoop.RegisterResource("Configuration/MapConfig", Asset<MapClientConfiguration>());
             HostLoop.RegisterResource("Configuration/TutorialConfig", Asset<OTA>());
+            HostLoop.RegisterResource("UiAnimations", Asset<UYA>());
         }
 
         private static T Asset<T>() where T : ScriptableObject
@@ -273,6 +274,7 @@ namespace Host
             var scene = new GameObject(Name);
             scene.SetActive(false);
             // The root is the UI's main canvas, which the code finds by its tag.
+            scene.AddComponent<RectTransform>();
             scene.tag = "MainCanvas";
             var registry = scene.AddComponent<ReferenceRegistry>();
 

@@ -5,6 +5,7 @@ using GameLogic.Battle;
 using GameLogic.Characters;
 using GameLogic.Map;
 using GameUI.View.Battle;
+using Support;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -192,6 +193,54 @@ namespace Security.Tests
                 PBF cast = Assert.IsType<PBF>(Assert.Single(AllianceScreenTests.Field<PZF>(controller, "_battleData").I));
                 Assert.Equal(1, cast.HeroIndex);
                 Assert.True(controller.State.ME());
+            }
+            finally
+            {
+                ScreenStackTests.Forget();
+                HostLoop.Reset();
+            }
+        }
+
+        // The map art the client keeps: the first province's outline.
+        internal static void MapArt()
+        {
+            var map = Resources.Load<MapClientConfiguration>("Configuration/MapConfig");
+            map.I.AddRange(new[] { new Vector2(0, 0), new Vector2(100, 0), new Vector2(0, 100) });
+            map.FA["p1"] = new ProvinceData("p1") { Points = new List<int> { 0, 1, 2 }, LevelPath = new List<Vector2>() };
+        }
+
+        // With the rating prompt's asset set to ask from the first use, a won battle's results
+        // screen goes on to the map, which asks for a rating: the rate-us screen opens over it.
+        [Fact]
+        public void AWonBattleGoesOnToTheMapWhichAsksForARatingWhenItIsDue()
+        {
+            try
+            {
+                DDF config = Config();
+                config.Config.Logic.Battle.FastMaxMana = 0;
+                // A player past the onboarding, which showed the first province's story.
+                var progress = new HNF(config.Config.Logic, 1000L, UUF.FA(1));
+                progress.TutorialsState.OnboardingTutorialState.QA();
+                progress.TutorialsState.ProvinceStoryState.CompletedProvinceIdStories.Add("p1");
+                UXA screens = ScreenStackTests.LogIn(config, progress);
+                RBA screen = Board(screens);
+                MapArt();
+                // The rate-us screen shows a walking statue, art the client keeps.
+                HostLoop.RegisterResource("Characters/titan_statue_walking", new GameObject("statue").AddComponent<RectTransform>());
+                UniRate.Instance.UsesUntilPrompt = 1;
+                UniRate.Instance.DaysUntilPrompt = 0;
+                var results = AllianceScreenTests.Field<OAF>(screens, "QW");
+                FillButtons(results);
+                screens.IYF(new LevelId("p1", 0), 0);
+                CKF board = AllianceScreenTests.Field<CKF>(screen, "BattleView");
+                AllianceTests.RunUntil(() => board.UserInputEnabled);
+                AllianceScreenTests.Tap((CGA)AllianceScreenTests.Field<List<XHA>>(board, "heroAnchors")[0]);
+                AllianceTests.RunUntil(() => screens.ZHF == results);
+
+                AllianceScreenTests.Tap((CGA)AllianceScreenTests.Field<XHA>(AllianceScreenTests.Field<NAF>(results, "IG"), "RA"));
+                XTA[] stack = screens.OW.ToArray();
+                Assert.IsType<LGA>(stack[stack.Length - 1]);
+                Assert.IsType<ICF>(stack[stack.Length - 2]);
             }
             finally
             {

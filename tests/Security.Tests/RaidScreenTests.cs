@@ -59,10 +59,7 @@ namespace Security.Tests
                     ALA game = LogInWithWatchtower(server, config);
                     game.ELF(GameLogic.Tutorials.SimpleTutorialType.FirstOutpost);
                     UXA screens = Object.FindObjectOfType<UXA>();
-                    // The map art the client keeps: the province's outline.
-                    var map = Resources.Load<MapClientConfiguration>("Configuration/MapConfig");
-                    map.I.AddRange(new[] { new Vector2(0, 0), new Vector2(100, 0), new Vector2(0, 100) });
-                    map.FA["p1"] = new ProvinceData("p1") { Points = new List<int> { 0, 1, 2 }, LevelPath = new List<Vector2>() };
+                    BattleScreenTests.MapArt();
                     Tap(Field<CGA>(screens.MHF, "HKA"));
                     AllianceTests.RunUntil(() => screens.ZHF is ICF);
                     ((ICF)screens.ZHF).GDI(game.RXF.BA.CurrentLevelId);
