@@ -399,11 +399,13 @@ namespace Host
             Wire(mailRow, 0, new HashSet<Type> { mailRow.GetType() }, services, registry, pending, scene);
 
             // Titans: a titan's health bar is the program's bar CYA (on the alliance screen's
-            // titan card, in the titan info dialog and in the titan battle overview), whose fill
-            // holds its flash and its two trails; the top-damage panels hold three rows each.
+            // titan card, in the titan info dialog, in the titan battle overview and in the hunt
+            // results), whose fill holds its flash and its two trails; the top-damage panels hold
+            // three rows each.
             UXA ui = scene.GetComponentInChildren<UXA>(true);
             var titanInfo = Field<TitanInfoItem>(Field<VSF>(ui, "VW"), "IG");
-            foreach (var bar in new (object, string)[] { (Field<ADA>(titans, "AA"), "KA"), (titanInfo, "CA"), (Field<KWF>(Field<MSF>(ui, "BW"), "IG"), "_healthSlider") })
+            foreach (var bar in new (object, string)[] { (Field<ADA>(titans, "AA"), "KA"), (titanInfo, "CA"), (Field<KWF>(Field<MSF>(ui, "BW"), "IG"), "_healthSlider"),
+                (Field<TitanHuntResultsItem>(Field<NSF>(ui, "YU"), "IG"), "GA") })
             {
                 FieldInfo field = bar.Item1.GetType().GetField(bar.Item2, BindingFlags.Instance | BindingFlags.NonPublic);
                 var slider = (Component)field.GetValue(bar.Item1);
@@ -556,6 +558,13 @@ namespace Host
             {
                 typeof(TCF).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(world, new Material((Shader)null));
             }
+
+            // The defence results' list (FHF) scrolls its content and its row template is a defence
+            // row (AGF).
+            FHF defences = Field<FHF>(Field<AHF>(ui, "BT"), "IG");
+            Field<UnityEngine.UI.ScrollRect>(defences, "FA").content = Field<RectTransform>(defences, "KA");
+            AGF defence = Field<RectTransform>(defences, "AA").gameObject.AddComponent<AGF>();
+            Wire(defence, 0, new HashSet<Type> { typeof(AGF) }, services, registry, pending, scene);
 
             // The outpost screen's start button sits in its view.
             SHF outpost = Field<SHF>(ui, "ZT");

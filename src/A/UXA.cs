@@ -253,6 +253,7 @@ namespace A
             game.HQ += OnRewardsGranted;
             game.GQ += OnProductPurchased;
             game.XQ += OnMysticVisionCompleted;
+            game.LQ += OnPendingOperationApplied;
         }
 
         /// <summary>
@@ -2201,6 +2202,18 @@ namespace A
                 EQF message = new EQF("common.rewardgiven");
                 manager.JTF("mysticvision.completed", vision.AA, null, message, true, true);
             });
+        }
+
+        /// <summary>
+        /// A titan hunt's result and a PvP defence's result come from the server as pending
+        /// operations; their screens are held back through KGF like the reward dialogs.
+        /// </summary>
+        private void OnPendingOperationApplied(ZNF operation)
+        {
+            if (operation.OperationType == PendingOperationType.TitanResult)
+                KGF(delegate { WYF((HRI)operation); });
+            else if (operation.OperationType == PendingOperationType.ApplyPvpBattleResult)
+                KGF(delegate { ZYF(); });
         }
 
         private void ShowTitan(GRI titan)

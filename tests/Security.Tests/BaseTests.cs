@@ -154,7 +154,7 @@ namespace Security.Tests
             };
         }
 
-        private static YCI Loot()
+        internal static YCI Loot()
         {
             return new YCI
             {

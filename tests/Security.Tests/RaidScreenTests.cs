@@ -80,6 +80,70 @@ namespace Security.Tests
             }
         }
 
+        // A raid on the player's base (with its watchtower) and the alliance's titan hunt end
+        // while the player is on the Base screen: the server sends their results as pending operations, which the client applies,
+        // and the hunt's results and the defence results open over the screen; collecting the
+        // hunt's rewards closes them.
+        [Fact]
+        public void DefenceAndHuntResultsTheServerSendsOpenTheirScreens()
+        {
+            DDF config = GameServerTests.Config();
+            // The hunt's reward tier: no gem, no refill.
+            YCI tier = TestGame.Loot();
+            tier.GemRewardWeights.Add(1);
+            tier.RefillItemWeights.Add(1);
+            config.Config.Logic.Alliance.TitanLootTiers.Add(tier);
+            using (var server = new GameServer.Server(0, config, false))
+            {
+                server.Start();
+                try
+                {
+                    ALA game = LogInWithWatchtower(server, config);
+                    KUF connection = Object.FindObjectOfType<KUF>();
+                    UXA screens = Object.FindObjectOfType<UXA>();
+                    // The watchtower's hint dialog is closed.
+                    Assert.Single(Assert.IsType<PXA>(screens.ZHF).GetComponentInChildren<ORA>(true).WA).LF();
+                    Assert.IsType<WNA>(screens.ZHF);
+                    var raider = new VNF("raider", "Raider", "profile_icon_02", 1, 10, 100);
+                    var results = new List<ZNF>
+                    {
+                        new QEI("defence", 0, new DEI(game.RXF.Time, raider, 0, -10, 0, true, false)),
+                        new HRI("hunt", "titan", 1, 1000, 1000, new List<YRI> { new YRI(connection.PlayerId, 1000) }, 1000, 100, 0)
+                    };
+                    // The titan's art, which the client keeps.
+                    HostLoop.RegisterResource("Characters/titan", new GameObject("titan").AddComponent<RectTransform>());
+                    // The server holds them for the player, and sends them as the network hands them in.
+                    foreach (object account in ((System.Collections.IDictionary)typeof(GameServer.Server).GetField("_accounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server)).Values)
+                    {
+                        if ((string)account.GetType().GetField("PlayerId").GetValue(account) == connection.PlayerId)
+                        {
+                            results.ForEach(result => ((Dictionary<string, ZNF>)account.GetType().GetField("Pending").GetValue(account)).Add(result.Id, result));
+                        }
+                    }
+                    Field<MessageRouter<ServerToClientMessage>>(connection, "_mainRouter").Dispatch(new PendingOperationsNotification(results));
+                    // One screen at a time: the defence results first, the hunt's when they close.
+                    // Each screen's button takes taps a second after it shows.
+                    AHF defence = Assert.IsType<AHF>(screens.ZHF);
+                    for (int frame = 0; frame < 5; frame++)
+                    {
+                        HostLoop.RunFrame(0.25f);
+                    }
+                    Tap((CGA)Field<XHA>(defence.XMA.GetComponent<FHF>(), "EA"));
+                    NSF hunt = Assert.IsType<NSF>(screens.ZHF);
+                    for (int frame = 0; frame < 5; frame++)
+                    {
+                        HostLoop.RunFrame(0.25f);
+                    }
+                    Tap((CGA)Field<XHA>(hunt.XMA.GetComponent<TitanHuntResultsItem>(), "Z"));
+                    Assert.IsType<WNA>(screens.ZHF);
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
+        }
+
         // The raids screen shows the player's level, trophies (none yet: -1 shows as 0), the
         // watchtower's empty stores, and the player's place in the board the server ranked.
         [Fact]
