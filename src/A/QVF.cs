@@ -43,6 +43,7 @@ namespace A
 			}
 		}
 		
+		[Json]
 		public GRI Z;
 	}
 }

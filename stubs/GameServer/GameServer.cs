@@ -1,9 +1,10 @@
 // Stand-in of the game server (main service and chat service) for the client's KUF /
 // TcpServerConnection: one loopback port, the protocol line "v47a" (main) or "chat/v10c" (chat)
 // answered "ok", then frames of a 4-byte little-endian length and the game's binary JSON (GTF out,
-// HTF in), each message named by its Frame. Accounts, progress documents, alliances and chat
-// members are kept in memory only. With --tls the socket is wrapped in a TLS server with a key made at start;
-// the client's key pin refuses it.
+// HTF in), each message named by its Frame. Accounts, progress documents, running quest lines,
+// alliances (members, join requests, titans) and chat members are kept in memory only; mails come
+// from a file. With --tls the socket is wrapped in a TLS server with a key made at start; the
+// client's key pin refuses it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +15,10 @@ using System.Text;
 using System.Threading;
 using A;
 using GameLogic.Alliance;
+using GameLogic.Battle;
+using GameLogic.Inbox;
+using GameLogic.Quests;
+using GameLogicSupport.Json;
 using Networking.Main;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
@@ -42,12 +47,42 @@ namespace GameServer
             public AllianceRank Rank;
             // Sent and not yet applied by the client, by id.
             public readonly Dictionary<string, ZNF> Pending = new Dictionary<string, ZNF>();
+            // The quest lines running for the player, the seasonal lines it was given and the
+            // mails of the file it was sent (by their place in the file).
+            public readonly List<WEI> Quests = new List<WEI>();
+            public readonly HashSet<string> SeasonalLines = new HashSet<string>();
+            public readonly HashSet<int> Mails = new HashSet<int>();
         }
 
         private sealed class Alliance
         {
             public YPF Data;
             public readonly List<Account> Members = new List<Account>();
+            public readonly List<Account> Requests = new List<Account>();
+            public Titan Titan;
+        }
+
+        // An alliance's titan: the damage each member dealt it, by player id.
+        private sealed class Titan
+        {
+            public string Id;
+            public string EnemyId;
+            public int MaxHealth;
+            public long EscapeTime;
+            public bool Processed;
+            public readonly Dictionary<string, int> Damage = new Dictionary<string, int>();
+        }
+
+        /// <summary>
+        /// A mail of the mail file: to a player (its id or name; every player when left out), with
+        /// gifts or none.
+        /// </summary>
+        public sealed class Mail
+        {
+            [Json(Optional = true)] public string To;
+            [Json] public string Title;
+            [Json] public string Body;
+            [Json(Optional = true)] public List<XCI> Gifts;
         }
 
         private sealed class Client
@@ -91,6 +126,9 @@ namespace GameServer
         private readonly List<Client> _clients = new List<Client>();
         private readonly Dictionary<int, Alliance> _alliances = new Dictionary<int, Alliance>();
         private int _lastAllianceId;
+        private int _lastQuestId;
+        private int _lastTitanId;
+        private List<Mail> _mails = new List<Mail>();
         private readonly Random _random = new Random();
         private Certificate _certificate;
         private AsymmetricKeyParameter _privateKey;
@@ -98,11 +136,16 @@ namespace GameServer
 
         /// <summary>
         /// The config (with its game logic config) is what registration and login hand out and
-        /// what new progress is made from; without one, registration is refused.
+        /// what new progress is made from; without one, registration is refused. The mail file, a
+        /// JSON list of mails, is read once here.
         /// </summary>
-        public Server(int port, DDF config, bool tls)
+        public Server(int port, DDF config, bool tls, string mailFile = null)
         {
             _config = config;
+            if (mailFile != null)
+            {
+                _mails = JOF.UA<List<Mail>>(new NXF(File.ReadAllText(mailFile), -2, false, true));
+            }
             if (tls)
             {
                 MakeKey();
@@ -347,6 +390,8 @@ namespace GameServer
                 {
                     Send(client, new UpdateAllianceDataNotification(View(account.Alliance, account)));
                 }
+                DeliverMail(account);
+                SendPending(client, account);
                 return;
             }
             if (client.Account == null)
@@ -359,17 +404,25 @@ namespace GameServer
             {
                 player.BaseHash = (int)JOF.PA(player.Progress, false, null);
                 Send(client, new GetProgressResponse(player.Version, player.Progress));
+                SendPending(client, player);
                 return;
             }
             var update = message as UpdateProgressRequest;
             if (update != null)
             {
-                var pending = new List<ZNF>();
-                Send(client, Update(player, update, pending));
-                if (pending.Count > 0)
+                var after = new List<Action>();
+                ServerToClientMessage answer = Update(player, update, after);
+                Send(client, answer);
+                after.ForEach(action => action());
+                if (answer is UpdateProgressConflictResponse)
                 {
-                    Send(client, new PendingOperationsNotification(pending));
+                    SendPending(client, player);
                 }
+                return;
+            }
+            if (message is GetActiveQuestsRequest)
+            {
+                Send(client, new GetActiveQuestsResponse(ActiveQuests(player)));
                 return;
             }
             var events = message as ClientEventsRequest;
@@ -386,9 +439,25 @@ namespace GameServer
             var name = message as CheckPlayerNameRequest;
             if (name != null)
             {
-                // A name of 3 to 24 characters is accepted as sent.
-                string length = name.Name.Length < 3 ? CheckPlayerNameResponse.ErrorTooShort : name.Name.Length > 24 ? CheckPlayerNameResponse.ErrorTooLong : null;
-                Send(client, new CheckPlayerNameResponse(name.Name, length));
+                // A name of 3 to 24 characters that no other player holds (in any case) is
+                // accepted as sent.
+                string error = name.Name.Length < 3 ? CheckPlayerNameResponse.ErrorTooShort : name.Name.Length > 24 ? CheckPlayerNameResponse.ErrorTooLong : null;
+                foreach (Account other in _accounts.Values)
+                {
+                    if (other != player && string.Equals(other.Progress.ProfileState.Name, name.Name, StringComparison.OrdinalIgnoreCase))
+                    {
+                        error = "taken";
+                    }
+                }
+                Send(client, new CheckPlayerNameResponse(name.Name, error));
+                return;
+            }
+            var report = message as ReportPlayerRequest;
+            if (report != null)
+            {
+                // A report is logged for whoever runs the stand-in.
+                Console.WriteLine("report from " + player.PlayerId + ": player " + report.PlayerId + ", message of " + report.MessageTime + (report.ChatRoom != null ? " in " + report.ChatRoom : "") + (report.AllianceId != 0 ? " in alliance " + report.AllianceId : ""));
+                Send(client, new ReportPlayerResponse());
                 return;
             }
             var leaderboard = message as GetLeaderboardRequest;
@@ -454,12 +523,135 @@ namespace GameServer
             };
         }
 
-        /// <summary>
-        /// The alliance as the given member sees it: with that member's rank and the count and
-        /// trophies of its members now.
-        /// </summary>
-        private static YPF View(Alliance alliance, Account viewer)
+        private Account Find(string playerId)
         {
+            foreach (Account account in _accounts.Values)
+            {
+                if (account.PlayerId == playerId)
+                {
+                    return account;
+                }
+            }
+            return null;
+        }
+
+        // Sends a message to each main link of the player, if it is online.
+        private void Tell(Account account, ServerToClientMessage message)
+        {
+            foreach (Client other in _clients.ToArray())
+            {
+                if (!other.Chat && other.Account == account)
+                {
+                    try
+                    {
+                        Send(other, message);
+                    }
+                    catch (IOException)
+                    {
+                    }
+                }
+            }
+        }
+
+        // A pending operation is kept for the player until its client applies it, and sent to it
+        // now if it is online.
+        private void Deliver(Account account, ZNF operation)
+        {
+            account.Pending.Add(operation.Id, operation);
+            Tell(account, new PendingOperationsNotification(new List<ZNF> { operation }));
+        }
+
+        // The pending operations again, once the client's progress was replaced by the server's
+        // (login, full progress, conflict): what it applied before is gone with it.
+        private static void SendPending(Client client, Account player)
+        {
+            if (player.Pending.Count > 0)
+            {
+                Send(client, new PendingOperationsNotification(new List<ZNF>(player.Pending.Values)));
+            }
+        }
+
+        /// <summary>
+        /// The mails of the file for the player (by its id or name, or for every player) that it
+        /// was not sent yet, each kept as an IncomingMail pending operation: a gift mail when it
+        /// has gifts, else a text mail.
+        /// </summary>
+        private void DeliverMail(Account player)
+        {
+            for (int i = 0; i < _mails.Count; i++)
+            {
+                Mail mail = _mails[i];
+                if ((mail.To == null || mail.To == player.PlayerId || mail.To == player.Progress.ProfileState.Name) && player.Mails.Add(i))
+                {
+                    SFI letter = mail.Gifts != null && mail.Gifts.Count > 0 ? new RFI("mail" + i, Now, mail.Title, mail.Body, mail.Gifts) : (SFI)new XFI("mail" + i, Now, mail.Title, mail.Body);
+                    var operation = new IncomingMailOperation(NewId(8), letter);
+                    player.Pending.Add(operation.Id, operation);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The quest lines running for the player, each under its id (by which the player's state
+        /// keeps its progress in it) until it expires: every seasonal line of the config, once and
+        /// on no map position, and recurring lines up to the config's count, each of a rarity
+        /// drawn by the config's chances (rare, uncommon, else common) on a free map position. A
+        /// line runs for its duration from when it is handed out. None while quests are disabled.
+        /// </summary>
+        private List<WEI> ActiveQuests(Account player)
+        {
+            GEI config = _config.Config.Logic.Quests;
+            player.Quests.RemoveAll(quest => quest.ExpirationTime <= Now);
+            if (!config.Enabled)
+            {
+                return new List<WEI>();
+            }
+            var recurring = new List<YEI>();
+            int running = 0;
+            foreach (YEI line in config.QuestLines.Values)
+            {
+                bool runs = player.Quests.Exists(quest => quest.QuestLineId == line.Id);
+                if (line.Type >= QuestLineType.SeasonalEasy)
+                {
+                    if (player.SeasonalLines.Add(line.Id))
+                    {
+                        player.Quests.Add(new WEI(++_lastQuestId, line.Id, Now + line.Duration, -1));
+                    }
+                }
+                else if (line.Type != QuestLineType.BuiltIn)
+                {
+                    running += runs ? 1 : 0;
+                    if (!runs)
+                    {
+                        recurring.Add(line);
+                    }
+                }
+            }
+            for (; running < config.SimultaneousRecurringQuestsCount && recurring.Count > 0; running++)
+            {
+                int roll = _random.Next(1000);
+                QuestLineType type = roll < config.RareQuestProbabilityPerMil ? QuestLineType.RecurringRare
+                    : roll < config.RareQuestProbabilityPerMil + config.UncommonQuestProbabilityPerMil ? QuestLineType.RecurringUncommon : QuestLineType.RecurringCommon;
+                List<YEI> lines = recurring.FindAll(line => line.Type == type);
+                lines = lines.Count > 0 ? lines : recurring;
+                YEI picked = lines[_random.Next(lines.Count)];
+                recurring.Remove(picked);
+                int position = 0;
+                while (player.Quests.Exists(quest => quest.MapPositionIndex == position))
+                {
+                    position++;
+                }
+                player.Quests.Add(new WEI(++_lastQuestId, picked.Id, Now + picked.Duration, position < config.MapPositionsCount ? position : -1));
+            }
+            return new List<WEI>(player.Quests);
+        }
+
+        /// <summary>
+        /// The alliance as the given member sees it: with that member's rank, the count and
+        /// trophies of its members now, and its titan with the member's damage.
+        /// </summary>
+        private YPF View(Alliance alliance, Account viewer)
+        {
+            UpdateTitan(alliance);
             YPF view = alliance.Data.I();
             view.MembersCount = alliance.Members.Count;
             view.Trophies = 0;
@@ -468,6 +660,7 @@ namespace GameServer
                 view.Trophies += Trophies(member);
             }
             view.Rank = viewer != null && viewer.Alliance == alliance ? viewer.Rank : AllianceRank.Member;
+            view.TitanState = TitanView(alliance.Titan, viewer);
             return view;
         }
 
@@ -485,27 +678,59 @@ namespace GameServer
             return list;
         }
 
-        /// <summary>
-        /// Tells the other members of a join or leave as an alliance event, with the alliance as
-        /// each of them sees it now.
-        /// </summary>
-        private void Notify(Alliance alliance, Account source, string type)
+        private UPF Event(string type, Account source, Account target = null, string parameter = null)
         {
-            var events = new List<UPF> { new UPF(Now, type, Member(source)) };
-            foreach (Client other in _clients.ToArray())
+            return new UPF(Now, type, source != null ? Member(source) : null, target != null ? Member(target) : null, parameter != null ? new List<string> { parameter } : null);
+        }
+
+        /// <summary>
+        /// Tells the members (but the one given) of an alliance event, if any, and sends each the
+        /// alliance as it sees it now.
+        /// </summary>
+        private void Notify(Alliance alliance, Account except, UPF change)
+        {
+            foreach (Account member in alliance.Members.ToArray())
             {
-                if (!other.Chat && other.Account != null && other.Account != source && other.Account.Alliance == alliance)
+                if (member != except)
                 {
-                    try
+                    if (change != null)
                     {
-                        Send(other, new UpdateAllianceEventsNotification(events));
-                        Send(other, new UpdateAllianceDataNotification(View(alliance, other.Account)));
+                        Tell(member, new UpdateAllianceEventsNotification(new List<UPF> { change }));
                     }
-                    catch (IOException)
-                    {
-                    }
+                    Tell(member, new UpdateAllianceDataNotification(View(alliance, member)));
                 }
             }
+        }
+
+        private void AddMember(Alliance alliance, Account player, AllianceRank rank)
+        {
+            alliance.Requests.Remove(player);
+            player.Alliance = alliance;
+            player.Rank = rank;
+            alliance.Members.Add(player);
+        }
+
+        /// <summary>
+        /// A member leaves (or is put out): a leader hands the alliance to the member who joined
+        /// first, the last one closes it. The player is told it is in no alliance and gets the
+        /// AllianceLeft pending operation.
+        /// </summary>
+        private void RemoveMember(Alliance alliance, Account player)
+        {
+            alliance.Members.Remove(player);
+            player.Alliance = null;
+            player.Rank = AllianceRank.Member;
+            if (alliance.Members.Count == 0)
+            {
+                _alliances.Remove(alliance.Data.Id);
+            }
+            else if (alliance.Members.TrueForAll(m => m.Rank != AllianceRank.Leader))
+            {
+                alliance.Members[0].Rank = AllianceRank.Leader;
+                alliance.Data.LeaderName = alliance.Members[0].Progress.ProfileState.Name;
+            }
+            Tell(player, new UpdateAllianceDataNotification(null));
+            Deliver(player, new LPF(NewId(8)));
         }
 
         private bool HandleAlliance(Client client, Account player, ClientToServerMessage message)
@@ -540,9 +765,23 @@ namespace GameServer
                 Send(client, new GetAllianceMembersResponse(members.AllianceId, list));
                 return true;
             }
+            var damage = message as GetTitanTopDamageListRequest;
+            if (damage != null)
+            {
+                // Every member who hit the alliance's titan, most damage first.
+                Titan titan = player.Alliance != null ? player.Alliance.Titan : null;
+                var list = new List<SRI>();
+                if (titan != null && titan.Id == damage.TitanId)
+                {
+                    list = Ranked(titan).ConvertAll(entry => new SRI(Member(Find(entry.Key)), entry.Value));
+                }
+                Send(client, new GetTitanTopDamageListResponse(damage.TitanId, list));
+                return true;
+            }
             var create = message as CreateAllianceRequest;
             var join = message as JoinAllianceRequest;
-            if ((create != null || join != null) && player.Alliance != null)
+            var ask = message as RequestJoinAllianceRequest;
+            if ((create != null || join != null || ask != null) && player.Alliance != null)
             {
                 Send(client, new ErrorResponse(AcceptJoinAllianceRequest.AlreadyInAllianceError, message));
                 return true;
@@ -558,82 +797,273 @@ namespace GameServer
                         CanAttackTitan = true
                     }
                 };
+                NewTitan(alliance);
                 _alliances.Add(alliance.Data.Id, alliance);
-                player.Alliance = alliance;
-                player.Rank = AllianceRank.Leader;
-                alliance.Members.Add(player);
+                AddMember(alliance, player, AllianceRank.Leader);
                 Send(client, new CreateAllianceResponse(View(alliance, player)));
                 return true;
             }
-            if (join != null)
+            if (join != null || ask != null)
             {
+                // An open alliance is joined, one for invitation only is asked: its members hear
+                // of the request. Either needs the trophies the alliance asks and room in it.
                 Alliance alliance;
-                if (!_alliances.TryGetValue(join.AllianceId, out alliance))
+                if (!_alliances.TryGetValue(join != null ? join.AllianceId : ask.AllianceId, out alliance))
                 {
                     Send(client, new ErrorResponse("NoSuchAlliance", message));
                     return true;
                 }
-                if (alliance.Data.Type != AllianceType.Open || alliance.Data.TrophyRequirement > Trophies(player))
+                if ((alliance.Data.Type == AllianceType.Open) != (join != null) || alliance.Data.TrophyRequirement > Trophies(player)
+                    || alliance.Members.Count >= _config.Config.Logic.Alliance.MaxMembers)
                 {
                     Send(client, new ErrorResponse("CannotJoin", message));
                     return true;
                 }
-                player.Alliance = alliance;
-                player.Rank = AllianceRank.Member;
-                alliance.Members.Add(player);
-                Send(client, new UpdateAllianceResponse(View(alliance, player)));
-                Notify(alliance, player, "join");
-                return true;
-            }
-            if (message is LeaveAllianceRequest)
-            {
-                Alliance alliance = player.Alliance;
-                if (alliance == null)
+                if (ask != null)
                 {
-                    Send(client, new ErrorResponse("NotInAlliance", message));
+                    if (!alliance.Requests.Contains(player))
+                    {
+                        alliance.Requests.Add(player);
+                    }
+                    Send(client, new AllianceAckResponse());
+                    Notify(alliance, null, Event("joinrequest", player, null, ask.Message));
                     return true;
                 }
-                alliance.Members.Remove(player);
-                player.Alliance = null;
-                player.Rank = AllianceRank.Member;
-                if (alliance.Members.Count == 0)
-                {
-                    _alliances.Remove(alliance.Data.Id);
-                }
-                else if (alliance.Members.TrueForAll(m => m.Rank != AllianceRank.Leader))
-                {
-                    // A leader who leaves hands the alliance to the member who joined first.
-                    alliance.Members[0].Rank = AllianceRank.Leader;
-                    alliance.Data.LeaderName = alliance.Members[0].Progress.ProfileState.Name;
-                }
-                Send(client, new UpdateAllianceDataNotification(null));
-                Notify(alliance, player, "leave");
+                AddMember(alliance, player, AllianceRank.Member);
+                Send(client, new UpdateAllianceResponse(View(alliance, player)));
+                Notify(alliance, player, Event("join", player));
                 return true;
             }
             var info = message as GetPlayerInfoRequest;
             if (info != null)
             {
-                Account other = null;
-                foreach (Account account in _accounts.Values)
-                {
-                    if (account.PlayerId == info.PlayerId)
-                    {
-                        other = account;
-                    }
-                }
+                Account other = Find(info.PlayerId);
                 Send(client, other != null ? (ServerToClientMessage)new GetPlayerInfoResponse(Info(other)) : new ErrorResponse("NoSuchPlayer", message));
                 return true;
             }
-            return false;
+            if (!(message is LeaveAllianceRequest || message is UpdateAllianceRequest || message is PromoteAllianceMemberRequest || message is DemoteAllianceMemberRequest
+                || message is AcceptJoinAllianceRequest || message is RejectJoinAllianceRequest))
+            {
+                return false;
+            }
+            Alliance own = player.Alliance;
+            if (own == null)
+            {
+                Send(client, new ErrorResponse("NotInAlliance", message));
+                return true;
+            }
+            if (message is LeaveAllianceRequest)
+            {
+                RemoveMember(own, player);
+                Notify(own, null, Event("leave", player));
+                return true;
+            }
+            var edit = message as UpdateAllianceRequest;
+            if (edit != null)
+            {
+                // The leader and coleaders may change the alliance's settings.
+                if (!WPF.FA(player.Rank))
+                {
+                    Send(client, new ErrorResponse("NotAllowed", message));
+                    return true;
+                }
+                own.Data.Name = edit.Name;
+                own.Data.Description = edit.Description;
+                own.Data.SymbolId = edit.SymbolId;
+                own.Data.TrophyRequirement = edit.RequiredTrophiesToJoin;
+                own.Data.Type = edit.Type;
+                Send(client, new UpdateAllianceResponse(View(own, player)));
+                Notify(own, player, null);
+                return true;
+            }
+            var promote = message as PromoteAllianceMemberRequest;
+            var demote = message as DemoteAllianceMemberRequest;
+            if (promote != null || demote != null)
+            {
+                // By the game's rank rules, and only from the rank the client saw: a promoted
+                // coleader takes the lead from the leader, who becomes a coleader; a demoted member
+                // is put out of the alliance.
+                Account member = Find(promote != null ? promote.MemberId : demote.MemberId);
+                AllianceRank rank = promote != null ? promote.CurrentRank : demote.CurrentRank;
+                if (member == null || member.Alliance != own || member.Rank != rank || !(promote != null ? WPF.I(player.Rank, rank) : WPF.KA(player.Rank, rank)))
+                {
+                    Send(client, new ErrorResponse("NotAllowed", message));
+                    return true;
+                }
+                string type = promote != null ? "promote" : rank == AllianceRank.Member ? "kick" : "demote";
+                if (promote != null && rank == AllianceRank.Coleader)
+                {
+                    player.Rank = AllianceRank.Coleader;
+                    own.Data.LeaderName = member.Progress.ProfileState.Name;
+                }
+                if (type == "kick")
+                {
+                    RemoveMember(own, member);
+                    Tell(member, new UpdateAllianceEventsNotification(new List<UPF> { Event(type, player, member) }));
+                }
+                member.Rank = promote != null ? WPF.Z(rank) : WPF.AA(rank);
+                Send(client, new AllianceAckResponse());
+                Notify(own, null, Event(type, player, member));
+                return true;
+            }
+            // An elder or above answers a request to join.
+            var accept = message as AcceptJoinAllianceRequest;
+            Account asking = Find(accept != null ? accept.PlayerId : ((RejectJoinAllianceRequest)message).PlayerId);
+            if (player.Rank > AllianceRank.Elder || asking == null || !own.Requests.Remove(asking))
+            {
+                Send(client, new ErrorResponse("NotAllowed", message));
+                return true;
+            }
+            if (accept == null)
+            {
+                Send(client, new AllianceAckResponse());
+                return true;
+            }
+            if (asking.Alliance != null || own.Members.Count >= _config.Config.Logic.Alliance.MaxMembers)
+            {
+                Send(client, new ErrorResponse(asking.Alliance != null ? AcceptJoinAllianceRequest.AlreadyInAllianceError : "CannotJoin", message));
+                return true;
+            }
+            AddMember(own, asking, AllianceRank.Member);
+            Send(client, new UpdateAllianceResponse(View(own, player)));
+            Notify(own, player, Event("join", asking, player));
+            return true;
+        }
+
+        /// <summary>
+        /// A new titan for the alliance: one of the titans of the battle config, at level 1 with one
+        /// star, with the health its config gives at that level, escaping after a number of hours
+        /// drawn between the alliance config's TitanLivesMin and TitanLivesMax. None when the
+        /// battle config has no titan.
+        /// </summary>
+        private void NewTitan(Alliance alliance)
+        {
+            XNF logic = _config.Config.Logic;
+            var titans = new List<RMF>();
+            foreach (RMF enemy in logic.Battle.Enemies.Values)
+            {
+                if (enemy.Type == EnemyType.Titan)
+                {
+                    titans.Add(enemy);
+                }
+            }
+            if (titans.Count == 0)
+            {
+                return;
+            }
+            RMF picked = titans[_random.Next(titans.Count)];
+            alliance.Titan = new Titan
+            {
+                Id = "titan" + ++_lastTitanId, EnemyId = picked.Id, MaxHealth = picked.JA(CharacterStat.Health, 1, 1, logic.CharacterLevelUp),
+                EscapeTime = Now + 3600L * _random.Next(logic.Alliance.TitanLivesMin, logic.Alliance.TitanLivesMax + 1)
+            };
+        }
+
+        // The titan's hunters, most damage first.
+        private static List<KeyValuePair<string, int>> Ranked(Titan titan)
+        {
+            var ranked = new List<KeyValuePair<string, int>>(titan.Damage);
+            ranked.Sort((a, b) => b.Value.CompareTo(a.Value));
+            return ranked;
+        }
+
+        private static int Received(Titan titan)
+        {
+            int received = 0;
+            foreach (int damage in titan.Damage.Values)
+            {
+                received += damage;
+            }
+            return received;
+        }
+
+        // The titan as a member sees it: the three who dealt most and the member's own damage.
+        private static GRI TitanView(Titan titan, Account viewer)
+        {
+            if (titan == null)
+            {
+                return null;
+            }
+            List<KeyValuePair<string, int>> ranked = Ranked(titan);
+            List<YRI> top = ranked.GetRange(0, Math.Min(3, ranked.Count)).ConvertAll(entry => new YRI(entry.Key, entry.Value));
+            int dealt;
+            titan.Damage.TryGetValue(viewer != null ? viewer.PlayerId : "", out dealt);
+            return new GRI(titan.Id, titan.EnemyId, 1, 1, 0, titan.MaxHealth, Received(titan), titan.EscapeTime, top, dealt, titan.Processed);
+        }
+
+        /// <summary>
+        /// A titan past its escape time escapes; after a defeat or an escape, the next titan comes
+        /// once the alliance config's cooldown hours have passed since the escape time, and the
+        /// members hear of it.
+        /// </summary>
+        private void UpdateTitan(Alliance alliance)
+        {
+            Titan titan = alliance.Titan;
+            if (titan != null && !titan.Processed && Now >= titan.EscapeTime)
+            {
+                EndHunt(alliance);
+            }
+            if (titan != null && titan.Processed && Now > titan.EscapeTime + 3600L * _config.Config.Logic.Alliance.TitanCooldownHours)
+            {
+                NewTitan(alliance);
+                Notify(alliance, null, Event("titan_created", null));
+            }
+        }
+
+        /// <summary>
+        /// The end of a hunt: each player who hit the titan gets its TitanResult pending operation
+        /// with the player's damage, its share of the titan's health in percent, and the loot tier
+        /// (0 for an escaped titan, 1 for a defeated one, within the config's tiers). A defeat adds
+        /// the titan's star to the alliance's titan score.
+        /// </summary>
+        private void EndHunt(Alliance alliance)
+        {
+            Titan titan = alliance.Titan;
+            titan.Processed = true;
+            int received = Received(titan);
+            bool defeated = received >= titan.MaxHealth;
+            alliance.Data.TitanScore += defeated ? 1 : 0;
+            List<YRI> top = TitanView(titan, null).TopPlayers;
+            int tier = Math.Min(defeated ? 1 : 0, _config.Config.Logic.Alliance.TitanLootTiers.Count - 1);
+            foreach (KeyValuePair<string, int> hunter in titan.Damage)
+            {
+                Deliver(Find(hunter.Key), new HRI(NewId(8), titan.EnemyId, 1, titan.MaxHealth, received, top, hunter.Value,
+                    hunter.Value * 100 / Math.Max(1, titan.MaxHealth), tier));
+            }
+        }
+
+        /// <summary>
+        /// A titan battle's damage, no more than the health left, counts for the player against the
+        /// titan it fought if that still stands; the alliance's members hear of the hit (with the
+        /// damage) and get the titan as it stands, and a titan brought down ends the hunt.
+        /// </summary>
+        private void Hit(Account player, KVF result)
+        {
+            Alliance alliance = player.Alliance;
+            Titan titan = alliance != null ? alliance.Titan : null;
+            if (titan == null || titan.Processed || titan.Id != result.DA)
+            {
+                return;
+            }
+            int damage = Math.Min(result.PA, titan.MaxHealth - Received(titan));
+            int dealt;
+            titan.Damage.TryGetValue(player.PlayerId, out dealt);
+            titan.Damage[player.PlayerId] = dealt + damage;
+            if (Received(titan) >= titan.MaxHealth)
+            {
+                EndHunt(alliance);
+            }
+            Notify(alliance, null, Event("titan_attacked", player, null, damage.ToString()));
         }
 
         /// <summary>
         /// Another player, picked at random, as an opponent: its profile and defence team, a
         /// tenth of its food and iron as loot. Trophies at stake: 10 for a win and 10 for a
         /// defeat, each moved by a tenth of the trophies the opponent holds over the player (or
-        /// under), at least 1. None when there is no other player.
+        /// under), at least 1. None when there is no other player. A revenge is against the given
+        /// player.
         /// </summary>
-        private HBF Opponent(Account player)
+        private HBF Opponent(Account player, string revengeId)
         {
             var others = new List<Account>(_accounts.Values);
             others.Remove(player);
@@ -641,7 +1071,7 @@ namespace GameServer
             {
                 return null;
             }
-            Account other = others[_random.Next(others.Count)];
+            Account other = revengeId != null ? Find(revengeId) : others[_random.Next(others.Count)];
             MNF info = Info(other);
             int gap = (Trophies(other) - Trophies(player)) / 10;
             return new HBF(info.Id, info.Name, info.AvatarId, info.XpLevel, Trophies(other), info.RankingPosition, info.DefenseTeamPower, info.Team,
@@ -662,14 +1092,32 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The defender's side of a raid, for a defender whose base has the watchtower that keeps
+        /// it: it loses what the attacker won (trophies, no more than it holds, and the loot), or
+        /// gains the trophies the attacker lost. A revenge is marked so that it cannot be revenged
+        /// in turn.
+        /// </summary>
+        private QEI Defence(Account defender, Account attacker, QEI attack, bool revenge)
+        {
+            int trophies = Trophies(defender);
+            int delta = attack.Result.TrophyDelta > 0 ? -Math.Min(attack.Result.TrophyDelta, trophies) : -attack.Result.TrophyDelta;
+            HNF game = attacker.Progress;
+            var enemy = new VNF(attacker.PlayerId, game.ProfileState.Name, game.ProfileState.AvatarId, game.DA.XpLevel, attack.Trophies, game.HeroesState.DefenseTeamPower);
+            return new QEI(NewId(8), trophies + delta, new DEI(Now, enemy, delta, -attack.Result.FoodDelta, -attack.Result.IronDelta, true, revenge));
+        }
+
+        /// <summary>
         /// The operations are applied in order, each to a copy of the progress moved to the
         /// operation's time; the copy's hash must then be the operation's hash, which the client
         /// takes from its progress after the operation. The first one that does not fit (or
         /// throws) ends the update with the progress as the server holds it. A request for an
-        /// opponent is answered with one; a finished PvP battle adds its result to the pending
-        /// operations sent after the answer.
+        /// opponent is answered with one (for a revenge, the attacker of that defence); a titan
+        /// battle starts only against the alliance's titan while it stands. What an applied
+        /// operation brings about is added to the actions run after the answer: a finished PvP
+        /// battle's result for the player and the defence for the defender, a titan battle's
+        /// damage to the titan.
         /// </summary>
-        private ServerToClientMessage Update(Account player, UpdateProgressRequest update, List<ZNF> pending)
+        private ServerToClientMessage Update(Account player, UpdateProgressRequest update, List<Action> after)
         {
             if (update.BaseVersion != player.Version || update.BaseHash != player.BaseHash)
             {
@@ -681,9 +1129,12 @@ namespace GameServer
                 string refusal = null;
                 OperationResponse result = AckResponse.Ack;
                 QEI pvpResult = null;
+                Account defender = null;
+                bool revenge = false;
                 HNF next = JOF.UA<HNF>(new NXF(JOF.DA(player.Progress, null).BF(false), -2, false, false));
                 var apply = operation as ApplyPendingOperationsOperation;
                 var finish = operation as VVF;
+                var titan = operation as QVF;
                 try
                 {
                     next.GI(_config.Config.Logic, false);
@@ -696,12 +1147,20 @@ namespace GameServer
                         // Only the ids come: the operations are the ones sent.
                         apply.Operations = apply.OperationIds.ConvertAll(id => player.Pending[id]);
                     }
+                    if (titan != null)
+                    {
+                        Titan hunted = player.Alliance != null ? player.Alliance.Titan : null;
+                        if (hunted == null || hunted.Processed || Now >= hunted.EscapeTime || titan.TitanId != hunted.Id || titan.Z == null || titan.Z.EnemyConfigId != hunted.EnemyId)
+                        {
+                            throw new InvalidOperationException("no such titan");
+                        }
+                    }
                     // The battle's result is not sent: the state replays it from the actions.
-                    RBF pvp = null;
+                    PZF battle = null;
                     if (finish != null)
                     {
                         finish.KA = _config.Config.Logic;
-                        pvp = next.XF.BattleData as RBF;
+                        battle = next.XF.BattleData;
                     }
                     // The client applied it with the same result: any result is kept.
                     next.EI(operation);
@@ -709,7 +1168,7 @@ namespace GameServer
                     if (request != null)
                     {
                         // Kept where the client keeps the opponent it is answered, for the battle.
-                        HBF opponent = Opponent(player);
+                        HBF opponent = Opponent(player, request.Revenge ? next.QF.KA()[request.RevengeIndex].I.Id : null);
                         if (request.OutpostId != null)
                         {
                             next.XF.HA(request.OutpostId, opponent);
@@ -720,9 +1179,13 @@ namespace GameServer
                         }
                         result = new OpponentDataResponse(opponent);
                     }
+                    var pvp = battle as RBF;
                     if (pvp != null)
                     {
                         pvpResult = Result(next, pvp.OpponentData, ((MZF)finish.AA).Z);
+                        defender = Find(pvp.OpponentData.Id);
+                        // A raid on a player who took a defence from this one is its revenge.
+                        revenge = next.QF.JA(pvp.OpponentData.Id) != null;
                     }
                     if ((int)JOF.PA(next, false, null) != operation.Hash)
                     {
@@ -749,8 +1212,17 @@ namespace GameServer
                 }
                 if (pvpResult != null)
                 {
-                    player.Pending.Add(pvpResult.Id, pvpResult);
-                    pending.Add(pvpResult);
+                    after.Add(() => Deliver(player, pvpResult));
+                    if (defender != null && defender.Progress.VA.DA() != null)
+                    {
+                        QEI defence = Defence(defender, player, pvpResult, revenge);
+                        after.Add(() => Deliver(defender, defence));
+                    }
+                }
+                if (finish != null && finish.AA is KVF)
+                {
+                    var hit = (KVF)finish.AA;
+                    after.Add(() => Hit(player, hit));
                 }
             }
             player.Version += results.Count;
@@ -820,11 +1292,12 @@ namespace GameServer
             int port;
             if (args.Length < 1 || !int.TryParse(args[0], out port))
             {
-                Console.Error.WriteLine("usage: GameServer <port> [--tls] [--config <config.json>]");
+                Console.Error.WriteLine("usage: GameServer <port> [--tls] [--config <config.json>] [--mail <mails.json>]");
                 return 2;
             }
             bool tls = false;
             DDF config = null;
+            string mail = null;
             for (int i = 1; i < args.Length; i++)
             {
                 if (args[i] == "--tls")
@@ -835,13 +1308,17 @@ namespace GameServer
                 {
                     config = JOF.UA<DDF>(new NXF(File.ReadAllText(args[++i]), -2, false, true));
                 }
+                else if (args[i] == "--mail" && i + 1 < args.Length)
+                {
+                    mail = args[++i];
+                }
                 else
                 {
                     Console.Error.WriteLine("unknown argument " + args[i]);
                     return 2;
                 }
             }
-            using (var server = new Server(port, config, tls))
+            using (var server = new Server(port, config, tls, mail))
             {
                 server.Start();
                 Console.WriteLine("Game server on 127.0.0.1:" + server.Port + (tls ? " (TLS)" : "") + (config == null ? ", no config" : ", config " + config.ConfigId));

@@ -41,6 +41,8 @@ namespace Security.Tests
             config = config ?? GameServerTests.Config();
             config.Config.ChatServer.Port = server.Port;
             ScreenStackTests.LogIn(config, PastOnboarding(server, account, config));
+            // The model the client keeps for the titan an alliance hunts.
+            HostLoop.RegisterResource("Characters/titan", new GameObject("titan").AddComponent<RectTransform>());
             KUF connection = Object.FindObjectOfType<KUF>();
             Pin.SetValue(null, null);
             typeof(KUF).GetMethod("SaveCredentials", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(connection,

@@ -1,12 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using A;
 using GameLogic;
 using GameLogic.Base;
+using GameLogic.Quests;
+using Host;
 using Networking.Main;
 using Org.BouncyCastle.Crypto.Tls;
 using Support;
+using UnityEngine;
 using Xunit;
 using ChatMessages = Networking.Chat;
 
@@ -27,7 +32,8 @@ namespace Security.Tests
             return list;
         }
 
-        // A stronghold, a mine that costs 100 food to build and a watchtower.
+        // A stronghold, a mine that costs 100 food to build and a watchtower; an alliance's titan
+        // lives a day.
         internal static DDF Config()
         {
             var stronghold = new MPF
@@ -58,6 +64,7 @@ namespace Security.Tests
                 }
             };
             XNF logic = TestGame.Config(baseConfig, TestGame.Shop(new IndexedDictionary<string, OCI>()), 0);
+            logic.Alliance.TitanLivesMin = logic.Alliance.TitanLivesMax = 24;
             return new DDF(new LDF { Logic = logic, ChatServer = new QDF { Host = "127.0.0.1", Port = 1 }, CommanderNames = new List<ZDF>() }, 7);
         }
 
@@ -202,6 +209,82 @@ namespace Security.Tests
                 var line = Assert.IsType<ChatMessages.ServerChatRequest>(answers[1]);
                 Assert.Equal("hello", line.Text);
                 Assert.Equal(registration.WF("playerId").HA, line.PlayerId);
+            }
+        }
+
+        // Every new player is named Guest: another player asking for that name, in any case, is
+        // told it is taken; a name nobody holds is accepted.
+        [Fact]
+        public void ANameAnotherPlayerHoldsIsRefused()
+        {
+            using (var server = new GameServer.Server(0, Config(), false))
+            {
+                server.Start();
+                AskTree(Connect(server), Registration());
+                var second = Connect(server);
+                AskTree(second, Registration());
+                Assert.Equal("taken", Ask<CheckPlayerNameResponse>(second, new CheckPlayerNameRequest { Name = "guest" }).Error);
+                Assert.Null(Ask<CheckPlayerNameResponse>(second, new CheckPlayerNameRequest { Name = "Wolfgang" }).Error);
+                second.Close();
+            }
+        }
+
+        // Quests enabled from level 0, two of them running at once on three map positions: two
+        // recurring lines and a seasonal one, each running an hour.
+        private static DDF QuestConfig()
+        {
+            DDF config = Config();
+            GEI quests = config.Config.Logic.Quests;
+            quests.Enabled = true;
+            quests.SimultaneousRecurringQuestsCount = 2;
+            quests.MapPositionsCount = 3;
+            foreach (var (id, type) in new[] { ("forest", QuestLineType.RecurringCommon), ("cave", QuestLineType.RecurringRare), ("spring", QuestLineType.SeasonalEasy) })
+            {
+                quests.QuestLines.Add(id, new YEI { Id = id, Type = type, Duration = 3600, LootProvince = "p1", Quests = new List<SEI>() });
+            }
+            return config;
+        }
+
+        // Logged in, the client asks for its running quest lines once its wait of 30 seconds has
+        // passed, and stays connected: the server runs both recurring lines on map positions and
+        // the seasonal line on none. The player starts a line; the operation reaches the server,
+        // whose progress then holds the line, and the line keeps its id, under which the progress
+        // stands, in the next answer.
+        [Fact]
+        public void AClientStaysConnectedThroughTheQuestRequestAndItsOperationsReachTheServer()
+        {
+            using (var server = new GameServer.Server(0, QuestConfig(), false))
+            {
+                server.Start();
+                try
+                {
+                    KUF connection = AllianceTests.LogIn(server, QuestConfig());
+                    ZRF quests = UnityEngine.Object.FindObjectOfType<ZRF>();
+                    for (int second = 0; second < 31; second++)
+                    {
+                        OTF.HA(OTF.JA + 1);
+                        HostLoop.RunFrame(1f / 30f);
+                    }
+                    AllianceTests.RunUntil(() => quests.WZI.Count == 3);
+                    Assert.Equal(new[] { -1, 0, 1 }, quests.WZI.ConvertAll(line => line.MapPositionIndex).OrderBy(index => index));
+                    Assert.Equal(-1, quests.WZI.Find(line => line.QuestLineId == "spring").MapPositionIndex);
+
+                    ALA game = UnityEngine.Object.FindObjectOfType<ALA>();
+                    int started = quests.WZI[0].Id;
+                    game.MXF(new List<int> { started });
+                    var queued = (IEnumerable<DNF>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
+                    AllianceTests.RunUntil(() => !queued.Any());
+                    Assert.True(connection.FEJ);
+                    var raw = Connect(server);
+                    Ask<LoginResponse>(raw, Login(PlayerPrefs.GetString("DeviceId"), PlayerPrefs.GetString("AuthToken")));
+                    Assert.True(Ask<GetProgressResponse>(raw, new GetProgressRequest()).Progress.EF.Z(started));
+                    Assert.Contains(Ask<GetActiveQuestsResponse>(raw, new GetActiveQuestsRequest()).ActiveQuestLines, line => line.Id == started);
+                    raw.Close();
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
             }
         }
 

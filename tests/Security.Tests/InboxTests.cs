@@ -1,8 +1,13 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using A;
 using GameLogic;
 using GameLogic.Inbox;
 using GameLogic.Shop;
+using Networking.Main;
+using UnityEngine;
 using Xunit;
 
 namespace Security.Tests
@@ -48,6 +53,50 @@ namespace Security.Tests
             Assert.True(Assert.Single(loaded.YF.KA()).Applied);
             Assert.Throws<CNF>(() => loaded.EI(new UFI { MailId = "gift" }));
             Assert.Equal(gems + 50, loaded.Gems);
+        }
+
+        // The game server's mail file holds a gift mail for every player and a mail for another:
+        // the client, logged in, lists the first, reads it and claims its gifts, once. The account,
+        // logging in again, is sent no mail: the server holds the mail read and claimed.
+        [Fact]
+        public void AMailOfTheServersMailFileIsDeliveredOnceReadAndClaimed()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "[{\"title\": \"Gift\", \"body\": \"For you\", \"gifts\": [{\"type\": \"Gem\", \"amount\": 50}]},"
+                + " {\"to\": \"Nobody\", \"title\": \"Other\", \"body\": \"Not for you\"}]");
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false, file))
+            {
+                server.Start();
+                try
+                {
+                    AllianceTests.LogIn(server);
+                    ALA game = Object.FindObjectOfType<ALA>();
+                    AllianceTests.RunUntil(() => game.RXF.YF.KA().Count > 0);
+                    SFI mail = Assert.Single(game.RXF.YF.KA());
+                    Assert.Equal("Gift", mail.Title);
+                    int gems = game.RXF.Gems;
+                    game.TQF(mail.Id);
+                    game.UQF(mail.Id);
+                    Assert.Throws<CNF>(() => game.UQF(mail.Id));
+                    Assert.True(mail.Read);
+                    Assert.Equal(gems + 50, game.RXF.Gems);
+
+                    var queued = (IEnumerable<DNF>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
+                    AllianceTests.RunUntil(() => !queued.Any());
+                    var again = GameServerTests.Connect(server);
+                    GameServerTests.Ask<LoginResponse>(again, GameServerTests.Login(PlayerPrefs.GetString("DeviceId"), PlayerPrefs.GetString("AuthToken")));
+                    // The next answer is the progress: no mail came between.
+                    HNF held = GameServerTests.Ask<GetProgressResponse>(again, new GetProgressRequest()).Progress;
+                    again.Close();
+                    Assert.True(Assert.Single(held.YF.KA()).Applied);
+                    Assert.Equal(gems + 50, held.Gems);
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                    File.Delete(file);
+                }
+            }
         }
     }
 }

@@ -22,12 +22,24 @@ namespace Security.Tests
             return Text((AYA)typeof(NGA).GetField("CY", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(widget));
         }
 
-        // Another player registers and the client logs in; the player finishes the stronghold and
+        // Another player registers and builds a watchtower (as the client does: the stronghold is
+        // built after a minute), and the client logs in; the player finishes the stronghold and
         // builds a watchtower, finishing it at once (it costs nothing to build or skip in the test
         // config), then the HUD's raids button opens the raids screen.
-        private static UXA LogInAndOpenRaids(GameServer.Server server, DDF config = null)
+        private static UXA LogInAndOpenRaids(GameServer.Server server, DDF config, out NXF other)
         {
-            GameServerTests.AskTree(GameServerTests.Connect(server), GameServerTests.Registration());
+            var connection = GameServerTests.Connect(server);
+            other = GameServerTests.AskTree(connection, GameServerTests.Registration());
+            HNF progress = JOF.UA<HNF>(other.WF("progress"));
+            int hash = (int)JOF.PA(progress, false, null);
+            progress.GI((config ?? GameServerTests.Config()).Config.Logic, false);
+            progress.WI(progress.Time + 100L);
+            var watchtower = new GZF { ConfigId = "watchtower", Slot = "watchtower" };
+            progress.EI(watchtower);
+            watchtower.Time = progress.Time;
+            watchtower.Hash = (int)JOF.PA(progress, false, null);
+            GameServerTests.Ask<UpdateProgressOkResponse>(connection, new UpdateProgressRequest(0, hash, new List<DNF> { watchtower }));
+            connection.Close();
             AllianceTests.LogIn(server, config);
             ALA game = Object.FindObjectOfType<ALA>();
             game.VLF(game.RXF.VA.CA);
@@ -47,7 +59,7 @@ namespace Security.Tests
                 server.Start();
                 try
                 {
-                    UXA screens = LogInAndOpenRaids(server);
+                    UXA screens = LogInAndOpenRaids(server, null, out _);
                     EGF view = Assert.IsType<IGF>(screens.ZHF).XMA.GetComponent<EGF>();
                     Assert.Equal("1", Text(Field<AYA>(view, "FA")));
                     Assert.Equal("[#!]x[#] 0", Count(Field<NGA>(view, "EA")));
@@ -80,7 +92,7 @@ namespace Security.Tests
                 server.Start();
                 try
                 {
-                    UXA screens = LogInAndOpenRaids(server);
+                    UXA screens = LogInAndOpenRaids(server, null, out _);
                     Tap(Field<CGA>(screens.ZHF.XMA.GetComponent<EGF>(), "KA"));
                     ZHF opponent = Assert.IsType<ZHF>(screens.ZHF);
                     MHF view = opponent.XMA.GetComponent<MHF>();
@@ -127,7 +139,8 @@ namespace Security.Tests
 
         // The player finds the other player as its opponent, with the trophies and loot the server
         // set, attacks, and wins the battle on the battle screen; the results screen then shows the
-        // result the server sends, which sets the player's trophies and adds the loot, once.
+        // result the server sends, which sets the player's trophies and adds the loot, once. The
+        // other player's watchtower keeps the raid as its defence, which it is sent as it logs in.
         [Fact]
         public void AWonRaidTakesTheTrophiesAndTheLootTheServerSends()
         {
@@ -136,7 +149,7 @@ namespace Security.Tests
                 server.Start();
                 try
                 {
-                    UXA screens = LogInAndOpenRaids(server, PvpConfig());
+                    UXA screens = LogInAndOpenRaids(server, PvpConfig(), out NXF other);
                     Tap(Field<CGA>(screens.ZHF.XMA.GetComponent<EGF>(), "KA"));
                     MHF view = screens.ZHF.XMA.GetComponent<MHF>();
                     AllianceTests.RunUntil(() => !Field<GameObject>(view, "ZA").activeSelf);
@@ -193,6 +206,14 @@ namespace Security.Tests
                     }
                     Assert.Equal(10, game.RXF.Trophies);
                     Assert.Equal(food + 100, game.RXF.Food);
+
+                    var defender = GameServerTests.Connect(server);
+                    GameServerTests.Ask<LoginResponse>(defender, GameServerTests.Login(other.WF("deviceId").HA, other.WF("authToken").HA));
+                    // The defence came after the login's answer, before the ping's.
+                    DEI defence = ((QEI)Assert.Single(GameServerTests.Ask<PendingOperationsNotification>(defender, new PingRequest()).Operations)).Result;
+                    defender.Close();
+                    Assert.True(defence.IsDefense);
+                    Assert.Equal((player, -100, 0), (defence.I.Id, defence.FoodDelta, defence.TrophyDelta));
                 }
                 finally
                 {

@@ -3,6 +3,8 @@ using System.Reflection;
 using A;
 using GameLogic.Alliance;
 using GameLogic.Battle;
+using GameLogic.Characters;
+using GameUI.View.Battle;
 using Host;
 using Networking.Main;
 using UnityEngine;
@@ -73,6 +75,81 @@ namespace Security.Tests
                     UDailyLeaderItem first = Field<List<UDailyLeaderItem>>(Field<NDA>(info, "XA"), "items")[0];
                     AllianceTests.RunUntil(() => Text(Field<AYA>(first, "nameLabel")) == "1. Guest");
                     Assert.Equal("300", Text(Field<AYA>(first, "damageLabel")));
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
+        }
+
+        // The battle screen's config, with a titan of 100 health that barely fights back, a titan
+        // battle clock long enough to play, strong heroes, and the loot tier of a hunt's end.
+        private static DDF TitanConfig()
+        {
+            DDF config = BattleScreenTests.Config();
+            DZF battle = config.Config.Logic.Battle;
+            RMF titan = battle.Enemies["titan"];
+            titan.Rarity = 1;
+            titan.SizeInColumns = 5;
+            titan.TurnsToAttackPerMil = 2000;
+            titan.ManaSpeed = ManaSpeedType.Slow;
+            titan.Health = 100;
+            titan.Attack = 1;
+            titan.Defense = 1;
+            titan.AccuracyPerMil = 1000;
+            battle.TitanBattleSecondsLimit = 3600;
+            battle.TitanBackgroundId = "field";
+            foreach (WMF hero in battle.Heroes.Values)
+            {
+                hero.Attack = 1000;
+            }
+            config.Config.Logic.Alliance.TitanLootTiers.Add(new YCI
+            {
+                CraftingRarityWeights = new List<int>(), AscensionRarityWeights = new List<int>(), BattleItemRarityWeights = new List<int>(),
+                GemRewardWeights = new List<int> { 1 }, TokenRewardWeights = new List<int>(), RefillItemWeights = new List<int> { 1 },
+                TrainerHeroReward = new WeightedDrawConfig { Weights = new List<int>() }
+            });
+            return config;
+        }
+
+        // The titan the server gives a new alliance is fought on the battle screen: its end opens
+        // the titan results with the damage dealt, and the server takes that damage off the
+        // titan's health and lists the player as its top hunter; the titan brought down, the
+        // server ends the hunt, whose result the player's state applies.
+        [Fact]
+        public void AFightWithTheAlliancesTitanShowsTheDamageThatTheServerTakesOffItsHealth()
+        {
+            using (var server = new GameServer.Server(0, TitanConfig(), false))
+            {
+                server.Start();
+                try
+                {
+                    KUF connection = AllianceTests.LogIn(server, TitanConfig());
+                    TQA alliances = Object.FindObjectOfType<TQA>();
+                    YPF founded = null;
+                    alliances.JPF("Wolves", "", "wolf", 0, AllianceType.Open, alliance => founded = alliance, error => Assert.Fail(error));
+                    AllianceTests.RunUntil(() => founded != null);
+                    GRI titan = founded.TitanState;
+                    Assert.Equal((100, 0), (titan.MaxHealth, titan.DamageReceived));
+
+                    UXA screens = Object.FindObjectOfType<UXA>();
+                    RBA battle = BattleScreenTests.Board(screens);
+                    screens.EYF(titan.Id, 0);
+                    HostLoop.RunFrame(1f / 30f);
+                    Assert.True(BattleScreenTests.Play(battle).State.ME());
+                    AllianceTests.RunUntil(() => screens.ZHF is MSF);
+                    EQF dealt = Field<AYA>(Field<KWF>(screens.ZHF, "IG"), "_damageDealtText").GetComponentInChildren<TDF>(true).GI;
+                    Assert.Equal(("titanresults.damagedealt", (int?)100), (dealt.I, dealt.AA));
+
+                    ALA game = Object.FindObjectOfType<ALA>();
+                    AllianceTests.RunUntil(() => alliances.DNF.Processed && game.RXF.NA.TitansDefeated == 1);
+                    Assert.Equal(100, alliances.DNF.DamageReceived);
+                    Assert.Equal(connection.PlayerId, Assert.Single(alliances.DNF.TopPlayers).PlayerId);
+                    List<SRI> hunters = null;
+                    alliances.XZF(titan.Id, list => hunters = list, error => Assert.Fail(error));
+                    AllianceTests.RunUntil(() => hunters != null);
+                    Assert.Equal((connection.PlayerId, 100), (Assert.Single(hunters).PlayerData.Id, hunters[0].Damage));
                 }
                 finally
                 {
