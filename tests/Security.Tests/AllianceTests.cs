@@ -178,6 +178,64 @@ namespace Security.Tests
             }
         }
 
+        // Another player asks to join the invitation-only alliance the client founded: the
+        // client's alliance chat holds the request, whose acceptance makes the player a member. The
+        // leader promotes it to elder and demotes it twice, which puts it out; the player's
+        // profile, as the server answers it, follows each step.
+        [Fact]
+        public void TheLeaderAcceptsARequestToJoinThenPromotesAndPutsOutTheMember()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                server.Start();
+                try
+                {
+                    KUF connection = LogIn(server);
+                    TQA alliances = Object.FindObjectOfType<TQA>();
+                    YPF founded = null;
+                    alliances.JPF("Wolves", "", "wolf", 0, AllianceType.InviteOnly, alliance => founded = alliance, error => Assert.Fail(error));
+                    RunUntil(() => founded != null);
+                    var other = GameServerTests.Connect(server);
+                    string asker = GameServerTests.AskTree(other, GameServerTests.Registration()).WF("playerId").HA;
+                    GameServerTests.Ask<AllianceAckResponse>(other, new RequestJoinAllianceRequest { AllianceId = founded.Id, Message = "hi" });
+                    UFF chat = Object.FindObjectOfType<UFF>();
+                    RunUntil(() => chat.QYA.Exists(line => line.Z == ChatMessageType.PendingJoinRequest && line.IA == asker));
+
+                    bool done = false;
+                    alliances.VZF(asker, () => done = true, error => Assert.Fail(error));
+                    RunUntil(() => done);
+                    Assert.Equal(2, alliances.CurrentAlliance.MembersCount);
+                    MNF Profile()
+                    {
+                        MNF info = null;
+                        connection.OEJ<GetPlayerInfoRequest, GetPlayerInfoResponse>(new GetPlayerInfoRequest { PlayerId = asker }, response => info = response.PlayerInfo);
+                        RunUntil(() => info != null);
+                        return info;
+                    }
+                    MNF member = Profile();
+                    Assert.Equal(AllianceRank.Member, member.AllianceMembership.Rank);
+                    done = false;
+                    alliances.PZF(member, () => done = true, error => Assert.Fail(error));
+                    RunUntil(() => done);
+                    member = Profile();
+                    Assert.Equal(AllianceRank.Elder, member.AllianceMembership.Rank);
+                    for (int step = 0; step < 2; step++)
+                    {
+                        done = false;
+                        alliances.DZF(member, () => done = true, error => Assert.Fail(error));
+                        RunUntil(() => done);
+                        member = Profile();
+                    }
+                    Assert.Null(member.AllianceMembership);
+                    other.Close();
+                }
+                finally
+                {
+                    LogOut();
+                }
+            }
+        }
+
         [Fact]
         public void RanksStepUpAndDownWithinTheLadder()
         {
