@@ -29,8 +29,7 @@ namespace Security.Tests
         }
 
         // The client founds the alliance Wolves, whose data then brings a titan the player has hit
-        // for 300 of its 1000 health; the art the client keeps for the alliance's symbol and the
-        // titan's model.
+        // for 300 of its 1000 health; the art the client keeps for the alliance's symbol.
         private static void AllianceWithTitan(GameServer.Server server)
         {
             KUF connection = AllianceTests.LogIn(server);
@@ -38,14 +37,13 @@ namespace Security.Tests
             art.I = new XSA.SymbolIdToClientData();
             art.I["wolf"] = new XSA.SymbolClientData("wolf") { Image = new Sprite() };
             HostLoop.RegisterResource("Configuration/AllianceConfig", art);
-            HostLoop.RegisterResource("Characters/titan", new GameObject("titan").AddComponent<RectTransform>());
 
             TQA alliances = Object.FindObjectOfType<TQA>();
             YPF founded = null;
             alliances.JPF("Wolves", "", "wolf", 0, AllianceType.Open, alliance => founded = alliance, error => Assert.Fail(error));
             AllianceTests.RunUntil(() => founded != null);
-            // The stand-in makes no titans: the alliance data with one comes through the client's
-            // own handler of the server's notification.
+            // The alliance data with a titan already hit comes through the client's own handler of
+            // the server's notification.
             YPF hunting = founded.I();
             long now = Object.FindObjectOfType<ALA>().RXF.Time;
             hunting.TitanState = new GRI("t1", "titan", 1, 2, 0, 1000, 300, now + 3600, new List<YRI> { new YRI(connection.PlayerId, 300) }, 300, false);
