@@ -34,7 +34,9 @@ namespace A
         [VUF]
         private void Init()
         {
+            Map.KA(this);
             Battle.LevelUp = CharacterLevelUp;
+            Battle.JA();
             Forge.Initialize(this);
             TrainingCamp.Initialize(this);
             HeroAscension.Initialize(this);

@@ -815,6 +815,16 @@ namespace GameServer
 
     public static class Program
     {
+        /// <summary>
+        /// Reads a configuration through the game's own JSON reader; without a path, the one that
+        /// ships beside the stand-in (config.json).
+        /// </summary>
+        public static DDF ReadConfig(string path = null)
+        {
+            path = path ?? Path.Combine(AppContext.BaseDirectory, "config.json");
+            return JOF.UA<DDF>(new NXF(File.ReadAllText(path), -2, false, true));
+        }
+
         public static int Main(string[] args)
         {
             int port;
@@ -824,7 +834,7 @@ namespace GameServer
                 return 2;
             }
             bool tls = false;
-            DDF config = null;
+            string configPath = null;
             for (int i = 1; i < args.Length; i++)
             {
                 if (args[i] == "--tls")
@@ -833,7 +843,7 @@ namespace GameServer
                 }
                 else if (args[i] == "--config" && i + 1 < args.Length)
                 {
-                    config = JOF.UA<DDF>(new NXF(File.ReadAllText(args[++i]), -2, false, true));
+                    configPath = args[++i];
                 }
                 else
                 {
@@ -841,10 +851,11 @@ namespace GameServer
                     return 2;
                 }
             }
+            DDF config = ReadConfig(configPath);
             using (var server = new Server(port, config, tls))
             {
                 server.Start();
-                Console.WriteLine("Game server on 127.0.0.1:" + server.Port + (tls ? " (TLS)" : "") + (config == null ? ", no config" : ", config " + config.ConfigId));
+                Console.WriteLine("Game server on 127.0.0.1:" + server.Port + (tls ? " (TLS)" : "") + ", config " + config.ConfigId);
                 var stop = new ManualResetEvent(false);
                 Console.CancelKeyPress += (sender, e) =>
                 {

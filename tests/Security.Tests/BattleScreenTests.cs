@@ -78,59 +78,13 @@ namespace Security.Tests
             }
         }
 
-        // The starting heroes with stats and a special, a troop of each element, and the first
-        // level: one wave of one weak enemy, with the province's loot.
+        // The shipped configuration, whose first level's enemy is too weak to last.
         internal static DDF Config()
         {
             DDF config = GameServerTests.Config();
-            DZF battle = config.Config.Logic.Battle;
-            battle.CharacterSpecials.Add("strike", new JMF
-            {
-                Id = "strike", MaxLevel = 5, HealthEffect = HealthEffectType.Damage, TypeOfTarget = TargetType.Single,
-                SideAffected = SideAffectedType.Enemies, TargetElement = ElementType.All, MultiplierPerMil = 1000, StatusEffects = new List<string>()
-            });
-            foreach (WMF hero in battle.Heroes.Values)
-            {
-                hero.SpecialId = "strike";
-                hero.Rarity = 1;
-                hero.Health = 300;
-                hero.Attack = 60;
-                hero.Defense = 40;
-                hero.AccuracyPerMil = 1000;
-            }
-            battle.DamageAttackMultiplierPerMil = 1000;
-            battle.DamageDefenseMultiplierPerMil = 500;
-            battle.DamageDivisorForTroopsPerMil = 1000;
-            battle.FinalVariableDamageMultiplierPerMil = 100;
-            battle.MinimumDamage = 1;
-            battle.Enemies.Add("rat", new RMF
-            {
-                Id = "rat", Element = ElementType.Green, Type = EnemyType.Normal, Rarity = 1, SizeInColumns = 1, TurnsToAttackPerMil = 2000,
-                ManaSpeed = ManaSpeedType.Slow, Health = 1, Attack = 1, Defense = 1, AccuracyPerMil = 1000
-            });
-            foreach (ElementType element in new[] { ElementType.Green, ElementType.Blue, ElementType.Yellow, ElementType.Purple })
-            {
-                string id = element.ToString().ToLower() + "_troop";
-                battle.Troops.Add(id, new PMF { Id = id, Element = element, Rarity = 1, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
-            }
-            battle.WaveFormations.Add("one", new VBF { Id = "one", EnemyPositions = new List<BBF> { new BBF { SizeInColumns = 1, LeftPositionPerMil = 1000, BottomPositionPerMil = 1000 } } });
-            battle.JA();
-            YII province = config.Config.Logic.Map.Provinces["p1"];
-            province.CraftingRewardsByRarity.Add(new List<SII> { new SII { Id = "cloth", Weight = 1 } });
-            province.CraftingRarityWeights = new List<int> { 1 };
-            province.AscensionRewardsByRarity.Add(new List<SII> { new SII { Id = "feather", Weight = 1 } });
-            province.AscensionRarityWeights = new List<int> { 1 };
-            province.RewardHeroes = new List<SII>();
-            province.HeroRewardWeights = new List<int> { 1 };
-            province.TroopRewardWeights = new List<int> { 1 };
-            province.TrainerHeroReward = new YII.HeroDraws { Weights = new List<int>() };
-            config.Config.Logic.Inventory.Items.Add("cloth", new ItemCraftingItemConfig { Id = "cloth", Rarity = 1 });
-            config.Config.Logic.Inventory.Items.Add("feather", new HeroCraftingItemConfig { Id = "feather", Rarity = 1 });
-            RII level = province.Levels[0];
-            level.NumberOfWaves = 1;
-            level.BossFormationId = "one";
-            level.BossEnemyDefinitions.Add(new HMF { Id = "rat", Level = 1 });
-            level.BattlegroundId = "field";
+            RMF scout = config.Config.Logic.Battle.Enemies["ratman_scout"];
+            scout.Health = 1;
+            scout.HealthPerLevel = 0;
             return config;
         }
 
@@ -140,9 +94,12 @@ namespace Security.Tests
         {
             var backgrounds = (VSA.BackgroundIdToData)typeof(VSA).GetField("backgrounds", BindingFlags.Instance | BindingFlags.NonPublic)
                 .GetValue(Resources.Load<VSA>("Configuration/BattleConfig"));
-            backgrounds["field"] = new PSA { I = new List<Sprite>(), Z = new Sprite() };
+            foreach (string id in new[] { "field", "arena" })
+            {
+                backgrounds[id] = new PSA { I = new List<Sprite>(), Z = new Sprite() };
+            }
             var items = Resources.Load<InventoryClientConfiguration>("Configuration/InventoryConfig");
-            foreach (string id in new[] { "cloth", "feather" })
+            foreach (string id in new[] { "item_cloth", "item_leather", "hero_feather", "hero_tome" })
             {
                 items.I[id] = new InventoryClientConfiguration.ItemClientData(id) { Image = new Sprite() };
             }
@@ -191,7 +148,7 @@ namespace Security.Tests
                 DDF config = Config();
                 UXA screens = ScreenStackTests.LogIn(config);
                 RBA screen = Board(screens);
-                screens.IYF(new LevelId("p1", 0), 0);
+                screens.IYF(new LevelId("province_1", 0), 0);
                 HostLoop.RunFrame(1f / 30f);
                 Assert.Same(screen, screens.ZHF);
                 FillButtons((OAF)typeof(UXA).GetField("QW", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screens));

@@ -17,48 +17,10 @@ namespace Security.Tests
     // and with TLS, the client's key pin refusing the stand-in's key.
     public class GameServerTests
     {
-        private static List<int> Repeat(int value, int count)
-        {
-            var list = new List<int>();
-            for (int i = 0; i < count; i++)
-            {
-                list.Add(value);
-            }
-            return list;
-        }
-
-        // A stronghold, a mine that costs 100 food to build and a watchtower.
+        // The configuration that ships beside the stand-in, read anew for each test.
         internal static DDF Config()
         {
-            var stronghold = new MPF
-            {
-                Id = "stronghold", SlotType = BuildingSlotType.Stronghold, MaxLevel = 1, UpgradeCosts = new List<MDF> { new MDF() },
-                UpgradeTimes = Repeat(60, 1), UpgradeSkipCosts = Repeat(0, 1), BuildingsPerStrongholdLevel = Repeat(1, 1)
-            };
-            var mine = new MPF
-            {
-                Id = "mine", SlotType = BuildingSlotType.SmallA, MaxLevel = 1, UpgradeCosts = new List<MDF> { new MDF { Food = 100 } },
-                UpgradeTimes = Repeat(600, 1), UpgradeSkipCosts = Repeat(5, 1), BuildingsPerStrongholdLevel = Repeat(1, 1),
-                ProductionType = ResourceType.Iron, ProductionSpeeds = Repeat(3600, 1), ProductionCapacities = Repeat(1000, 1)
-            };
-            var watchtower = new MPF
-            {
-                Id = "watchtower", SlotType = BuildingSlotType.Watchtower, MaxLevel = 1, UpgradeCosts = new List<MDF> { new MDF() },
-                UpgradeTimes = Repeat(60, 1), UpgradeSkipCosts = Repeat(0, 1), BuildingsPerStrongholdLevel = Repeat(1, 1)
-            };
-            var baseConfig = new VPF
-            {
-                InitialFoodAmount = 1000, InitialFoodStorageCapacity = 5000, InitialIronStorageCapacity = 400, InitialRecruitStorageCapacity = 100,
-                Buildings = new Dictionary<string, MPF> { { "stronghold", stronghold }, { "mine", mine }, { "watchtower", watchtower } },
-                Slots = new Dictionary<string, FZF>
-                {
-                    { "stronghold", new FZF { Id = "stronghold", Type = BuildingSlotType.Stronghold } },
-                    { "a1", new FZF { Id = "a1", Type = BuildingSlotType.SmallA } },
-                    { "watchtower", new FZF { Id = "watchtower", Type = BuildingSlotType.Watchtower } }
-                }
-            };
-            XNF logic = TestGame.Config(baseConfig, TestGame.Shop(new IndexedDictionary<string, OCI>()), 0);
-            return new DDF(new LDF { Logic = logic, ChatServer = new QDF { Host = "127.0.0.1", Port = 1 }, CommanderNames = new List<ZDF>() }, 7);
+            return GameServer.Program.ReadConfig();
         }
 
         // The answers are kept as the game's JSON tree and mapped to messages by the test: the
@@ -101,7 +63,7 @@ namespace Security.Tests
 
         internal static LoginRequest Login(string deviceId, string authToken)
         {
-            return new LoginRequest("en", null, false, deviceId, authToken, 7, "test", "test", "1.5.2", "378", true);
+            return new LoginRequest("en", null, false, deviceId, authToken, 1, "test", "test", "1.5.2", "378", true);
         }
 
         [Fact]
@@ -120,7 +82,7 @@ namespace Security.Tests
                 var second = Connect(server);
                 var login = Ask<LoginResponse>(second, Login(registration.WF("deviceId").HA, registration.WF("authToken").HA));
                 Assert.Equal(registration.WF("playerId").HA, login.PlayerId);
-                // The client holds config 7 already.
+                // The client holds the shipped config 1 already.
                 Assert.Null(login.Config);
 
                 // As the client does: the base is the progress received, the operation is stamped
@@ -129,7 +91,7 @@ namespace Security.Tests
                 int baseHash = (int)JOF.PA(game, false, null);
                 game.GI(config.Config.Logic, false);
                 game.WI(game.Time + 100L);
-                var build = new GZF { ConfigId = "mine", Slot = "a1" };
+                var build = new GZF { ConfigId = "mine", Slot = "area1_a2" };
                 game.EI(build);
                 build.Time = game.Time;
                 build.Hash = (int)JOF.PA(game, false, null);

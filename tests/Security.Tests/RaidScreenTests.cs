@@ -23,8 +23,8 @@ namespace Security.Tests
         }
 
         // Another player registers and the client logs in; the player finishes the stronghold and
-        // builds a watchtower, finishing it at once (it costs nothing to build or skip in the test
-        // config), then the HUD's raids button opens the raids screen.
+        // builds a watchtower, finishing both at once with gems, then the HUD's raids button opens
+        // the raids screen.
         private static UXA LogInAndOpenRaids(GameServer.Server server, DDF config = null)
         {
             GameServerTests.AskTree(GameServerTests.Connect(server), GameServerTests.Registration());
@@ -103,19 +103,12 @@ namespace Security.Tests
             }
         }
 
-        // The battle config of the battle screen's test, with a raid's formation of five and its
-        // background, a clock long enough to play, and strong heroes whose damage grows each turn.
+        // The battle config of the battle screen's test, with a clock long enough to play, and
+        // strong heroes whose damage grows each turn.
         private static DDF PvpConfig()
         {
             DDF config = BattleScreenTests.Config();
             DZF battle = config.Config.Logic.Battle;
-            var formation = new VBF { Id = "pvp", EnemyPositions = new List<BBF>() };
-            for (int i = 0; i < 5; i++)
-            {
-                formation.EnemyPositions.Add(new BBF { SizeInColumns = 1, LeftPositionPerMil = 200 * i, BottomPositionPerMil = 1000 });
-            }
-            battle.WaveFormations.Add("pvp", formation);
-            battle.PvpBackgroundId = "field";
             battle.PvpBattleSecondsLimit = 3600;
             battle.PvpTieBreakerDamageIncrementPerTurnPerMil = 1000;
             foreach (WMF hero in battle.Heroes.Values)

@@ -218,21 +218,16 @@ namespace Security.Tests
             try
             {
                 UXA screens = LogIn(GameServerTests.Config());
-                // The player's base offers advanced buildings, which a popup tells of first.
-                PXA popup = Assert.IsType<PXA>(screens.ZHF);
-                Assert.Equal("DialogSimpleAdvancedBuildingsTutorial", popup.LA);
-                Assert.Single(popup.GetComponentInChildren<ORA>(true).WA).LF();
-
                 WNA baseScreen = Assert.IsType<WNA>(screens.ZHF);
                 Assert.True(baseScreen.XMA.activeSelf);
-                // The state holds the stronghold at level 0, under construction, and the slot a1
-                // free; each slot has a view in the status its building gives.
+                // The state holds the stronghold at level 0, under construction, and the slot
+                // area1_a1 free; each slot has a view in the status its building gives.
                 KPA map = baseScreen.XMA.GetComponent<KPA>();
                 FieldInfo status = typeof(ONA).GetField("_status", BindingFlags.Instance | BindingFlags.NonPublic);
                 Assert.Equal(0, baseScreen.OBF("stronghold").Level);
-                Assert.Null(baseScreen.OBF("a1"));
+                Assert.Null(baseScreen.OBF("area1_a1"));
                 Assert.Equal(ONA.BuildingStatus.Building, status.GetValue(map.AF("stronghold")));
-                Assert.Equal(ONA.BuildingStatus.FreeSlot, status.GetValue(map.AF("a1")));
+                Assert.Equal(ONA.BuildingStatus.FreeSlot, status.GetValue(map.AF("area1_a1")));
                 Assert.True(map.AF("stronghold").gameObject.activeSelf);
             }
             finally

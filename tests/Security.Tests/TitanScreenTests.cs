@@ -36,7 +36,7 @@ namespace Security.Tests
             art.I = new XSA.SymbolIdToClientData();
             art.I["wolf"] = new XSA.SymbolClientData("wolf") { Image = new Sprite() };
             HostLoop.RegisterResource("Configuration/AllianceConfig", art);
-            HostLoop.RegisterResource("Characters/titan", new GameObject("titan").AddComponent<RectTransform>());
+            HostLoop.RegisterResource("Characters/titan_beholder", new GameObject("titan_beholder").AddComponent<RectTransform>());
 
             TQA alliances = Object.FindObjectOfType<TQA>();
             YPF founded = null;
@@ -46,7 +46,7 @@ namespace Security.Tests
             // own handler of the server's notification.
             YPF hunting = founded.I();
             long now = Object.FindObjectOfType<ALA>().RXF.Time;
-            hunting.TitanState = new GRI("t1", "titan", 1, 2, 0, 1000, 300, now + 3600, new List<YRI> { new YRI(connection.PlayerId, 300) }, 300, false);
+            hunting.TitanState = new GRI("t1", "titan_beholder", 1, 2, 0, 1000, 300, now + 3600, new List<YRI> { new YRI(connection.PlayerId, 300) }, 300, false);
             typeof(TQA).GetMethod("OnAllianceDataNotification", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(alliances, new object[] { new UpdateAllianceDataNotification(hunting) });
         }
 
