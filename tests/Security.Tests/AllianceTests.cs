@@ -42,12 +42,18 @@ namespace Security.Tests
             config.Config.ChatServer.Port = server.Port;
             ScreenStackTests.LogIn(config, PastOnboarding(server, account, config));
             KUF connection = Object.FindObjectOfType<KUF>();
-            Pin.SetValue(null, null);
             typeof(KUF).GetMethod("SaveCredentials", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(connection,
                 new object[] { account.WF("deviceId").HA, account.WF("authToken").HA, account.WF("publicId").HA });
-            typeof(KUF).GetField("_mainServerUrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(connection, "empires://127.0.0.1:" + server.Port + "/");
+            PointAt(connection, server);
             RunUntil(() => connection.FEJ);
             return connection;
+        }
+
+        // The client's connection goes to the stand-in on this machine, without the pin.
+        internal static void PointAt(KUF connection, GameServer.Server server)
+        {
+            Pin.SetValue(null, null);
+            typeof(KUF).GetField("_mainServerUrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(connection, "empires://127.0.0.1:" + server.Port + "/");
         }
 
         // The account's progress on the stand-in is set past the onboarding, as the client's is

@@ -17,88 +17,28 @@ namespace Security.Tests
             ElementType.Red, ElementType.Green, ElementType.Blue, ElementType.Yellow, ElementType.Purple
         };
 
+        // The shipped starting heroes, one of each element in the order above.
+        private static readonly string[] Heroes =
+        {
+            "oriental_brawler", "forest_woodsman", "nordic_warrior", "nomad_scout", "cultist_female_poisoner"
+        };
+
         private static XNF Config()
         {
-            DZF battle = new DZF
-            {
-                Heroes = new IndexedDictionary<string, WMF>(),
-                Troops = new IndexedDictionary<string, PMF>(),
-                CharacterSpecials = new IndexedDictionary<string, JMF>(),
-                Enemies = new IndexedDictionary<string, RMF>(),
-                StatusEffects = new IndexedDictionary<string, OAI>(),
-                WaveFormations = new IndexedDictionary<string, VBF>(),
-                FastMaxMana = 30, AverageMaxMana = 40, SlowMaxMana = 50,
-                DamageAttackMultiplierPerMil = 1000,
-                DamageDefenseMultiplierPerMil = 500,
-                DamageDivisorForTroopsPerMil = 1000,
-                FinalVariableDamageMultiplierPerMil = 100,
-                TroopBaseDamageMultiplierIncrementPerComboPerMil = 100,
-                MinimumDamage = 1,
-                ManaPerTroopAttack = 10,
-                ManaPerTroopReachingEndOfTheField = 5,
-                ManaPerTroopHitDecrementPerComboPerMil = 100,
-                MinManaPerTroopHitMultiplierPerMil = 300,
-                ConsumedManaPerMissedSpecialPerMil = 500,
-                MonstersSpecialStrengthMultiplierPerMil = 1000
-            };
-            battle.StatusEffects.Add("burn", new OAI { Id = "burn", StatusEffect = StatusEffectType.Burn, Buff = BuffType.Debuff, ValuePerMil = 500 });
-            battle.CharacterSpecials.Add("fire", new JMF
-            {
-                Id = "fire",
-                MaxLevel = 5,
-                HealthEffect = HealthEffectType.Damage,
-                TypeOfTarget = TargetType.Single,
-                SideAffected = SideAffectedType.Enemies,
-                TargetElement = ElementType.All,
-                MultiplierPerMil = 2000,
-                StatusEffects = new List<string> { "burn" },
-                StatusEffectsSide = SideAffectedType.Enemies,
-                StatusEffectsTarget = TargetType.Single,
-                StatusEffectTurns = 2
-            });
-            foreach (ElementType element in Elements)
-            {
-                string id = element.ToString().ToLower();
-                battle.Heroes.Add(id, new WMF
-                {
-                    Id = id, Element = element, ManaSpeed = ManaSpeedType.Fast, Rarity = 1, SpecialId = "fire",
-                    Health = 300, Attack = 60, Defense = 40, AccuracyPerMil = 1000, CriticalChancePerMil = 50
-                });
-                battle.Troops.Add(id + "_troop", new PMF { Id = id + "_troop", Element = element, Rarity = 1, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
-            }
-            battle.Enemies.Add("titan", new RMF
-            {
-                Id = "titan", Element = ElementType.Yellow, Type = EnemyType.Titan, Rarity = 1, SizeInColumns = 5, TurnsToAttackPerMil = 2000,
-                ManaSpeed = ManaSpeedType.Slow, Health = 50000, Attack = 40, Defense = 40, AccuracyPerMil = 1000
-            });
-            battle.JA();
-            DFI inventory = new DFI { Items = new IndexedDictionary<string, NFI>() };
-            inventory.Items.Add("battle_potion", new BFI
-            {
-                Id = "battle_potion", SideAffected = SideAffectedType.Heroes, TypeOfTarget = TargetType.Single, HealthEffect = HealthEffectType.Heal,
-                HealthPoints = 100, AmountLimitPerBattle = 2, TargetElement = ElementType.All, StatusEffects = new List<string>()
-            });
-            return new XNF
-            {
-                Battle = battle,
-                Inventory = inventory,
-                CharacterLevelUp = new AMF(),
-                TroopLevelUp = new KKI { Rarities = new List<AKI> { new AKI { MaxLevel = 10, StatIncreasePerLevelPerMil = 100 } } }
-            };
+            return GameServerTests.Config().Config.Logic;
         }
 
         private static XBF TitanBattle(int seed)
         {
             List<TMF> heroes = new List<TMF>();
             List<ZMF> troops = new List<ZMF>();
-            foreach (ElementType element in Elements)
+            for (int i = 0; i < Elements.Length; i++)
             {
-                string id = element.ToString().ToLower();
-                heroes.Add(new TMF { Id = id, Level = 1, AscensionLevel = 1, SpecialLevel = 1 });
-                troops.Add(new ZMF { Id = id + "_troop", Level = 1 });
+                heroes.Add(new TMF { Id = Heroes[i], Level = 1, AscensionLevel = 1, SpecialLevel = 1 });
+                troops.Add(new ZMF { Id = Elements[i].ToString().ToLower() + "_troop", Level = 1 });
             }
-            GRI titan = new GRI("t1", "titan", 1, 1, 0, 50000, 0, 0, new List<YRI>(), 0, false);
-            Dictionary<string, FII> items = new Dictionary<string, FII> { { "battle_potion", new FII { Id = "battle_potion", Amount = 1 } } };
+            GRI titan = new GRI("t1", "titan_beholder", 1, 1, 0, 50000, 0, 0, new List<YRI>(), 0, false);
+            Dictionary<string, FII> items = new Dictionary<string, FII> { { "battle_healing_potion", new FII { Id = "battle_healing_potion", Amount = 1 } } };
             return new XBF(UUF.FA(seed), 0, titan, 0, new NZF(heroes, troops), items);
         }
 
@@ -245,16 +185,16 @@ namespace Security.Tests
             hero.FF(150, true, false);
             int wounded = hero.CurrentHealth;
 
-            recorder.HA("battle_potion", 2, false);
+            recorder.HA("battle_healing_potion", 2, false);
 
             Assert.IsType<ZBF>(Assert.Single(data.I));
             Assert.Equal(wounded + 100, hero.CurrentHealth);
-            Assert.Equal(0, state.Items["battle_potion"].Amount);
+            Assert.Equal(0, state.Items["battle_healing_potion"].Amount);
             // The stock taken into battle is a copy: the saved battle keeps its own count.
-            Assert.Equal(1, data.Items["battle_potion"].Amount);
+            Assert.Equal(1, data.Items["battle_healing_potion"].Amount);
 
-            Assert.Equal(BattleActionResultCode.NotEnoughItems, state.CC(new ZBF("battle_potion", 2, false)));
-            recorder.HA("battle_potion", 2, false);
+            Assert.Equal(BattleActionResultCode.NotEnoughItems, state.CC(new ZBF("battle_healing_potion", 2, false)));
+            recorder.HA("battle_healing_potion", 2, false);
             recorder.HA("battle_unknown", 2, false);
             Assert.Single(data.I);
         }
@@ -263,12 +203,6 @@ namespace Security.Tests
         public void PvpWinPaysTheOpponentsLootAndTrophies()
         {
             XNF config = Config();
-            VBF pvp = new VBF { Id = "pvp", EnemyPositions = new List<BBF>() };
-            for (int i = 0; i < 5; i++)
-            {
-                pvp.EnemyPositions.Add(new BBF { SizeInColumns = 1, LeftPositionPerMil = i * 1000 + 1000, BottomPositionPerMil = 1000 });
-            }
-            config.Battle.WaveFormations.Add("pvp", pvp);
 
             GBF lost = new GBF(new GVF(), PvpBattle(5), config);
             lost.ZI();

@@ -1,66 +1,69 @@
+using System;
+using System.IO;
 using A;
+using GameLogic.Battle;
 using GameLogic.Items;
+using GameLogic.Map;
 using UnityEngine;
 using Xunit;
 
 namespace Security.Tests
 {
-    // The game's configuration comes as JSON from the server: item definitions pick their class
-    // by their itemType tag, levels list their rewards, and the client keeps the last config it got
-    // in PlayerPrefs under a versioned key.
+    // The game's configuration comes as JSON from the server (the one that ships beside the stand-in
+    // here): item definitions pick their class by their itemType tag, levels list their rewards, the
+    // loaded config builds its derived tables, and the client keeps the last config it got in
+    // PlayerPrefs under a versioned key.
     [Collection("HostLoop")]
     public class ConfigurationTests
     {
-        private const string Inventory =
-            "{\"items\":[" +
-            "{\"id\":\"item_plate\",\"itemType\":\"ItemCrafting\",\"rarity\":2,\"firstProvince\":3,\"provinceRewardWeight\":5}," +
-            "{\"id\":\"lottery_token\",\"itemType\":\"LotteryToken\",\"notAllowedAsLoot\":true}]}";
-
-        private const string Levels =
-            "{\"xpLevels\":[" +
-            "{\"level\":1,\"requiredXp\":0,\"maximumPveEnergy\":30,\"maximumTeamCost\":10,\"heroRosterCap\":20,\"gemReward\":0,\"itemsReward\":[]}," +
-            "{\"level\":2,\"requiredXp\":100,\"maximumPveEnergy\":32,\"maximumTeamCost\":12,\"heroRosterCap\":22,\"gemReward\":5," +
-            "\"itemsReward\":[{\"itemId\":\"lottery_token\",\"amount\":1}]}]}";
-
-        private static T Load<T>(string json)
-        {
-            return JOF.UA<T>(new NXF(json, -2, false, false));
-        }
+        private static readonly string Shipped = Path.Combine(AppContext.BaseDirectory, "config.json");
 
         [Fact]
-        public void ConfigurationLoadsFromItsJson()
+        public void ConfigurationLoadsFromItsJsonAndBuildsItsTables()
         {
-            DFI inventory = Load<DFI>(Inventory);
-            ProgressionConfig progression = Load<ProgressionConfig>(Levels);
+            XNF config = GameServerTests.Config().Config.Logic;
 
-            Assert.IsType<ItemCraftingItemConfig>(inventory.Items["item_plate"]);
-            Assert.IsType<LotteryItemConfig>(inventory.Items["lottery_token"]);
-            Assert.Equal(3, inventory.CA("item_plate"));
-            Assert.Equal(0, inventory.CA("lottery_token"));
-            Assert.Equal(22, progression.XpLevels[1].HeroRosterCap);
-            Assert.Equal("lottery_token", progression.XpLevels[1].ItemsReward[0].ItemId);
-            progression.Validate(new XNF { Inventory = inventory });
+            Assert.IsType<ItemCraftingItemConfig>(config.Inventory.Items["item_cloth"]);
+            Assert.IsType<LotteryItemConfig>(config.Inventory.Items["lottery_basic"]);
+            Assert.Equal(1, config.Inventory.CA("item_cloth"));
+            Assert.Equal("battle_healing_potion", config.Progression.XpLevels[1].ItemsReward[0].ItemId);
+            config.Progression.Validate(config);
+            // The troop of each element and the map's levels in map order are built as it loads,
+            // so a new game starts on it with its team's power.
+            Assert.Equal("red_troop", config.Battle.Z[ElementType.Red]);
+            Assert.Equal(5, config.Battle.Z.Count);
+            Assert.Equal(new LevelId("province_2", 0), config.Map.Levels[5].I);
+            Assert.True(new HNF(config, 1000L, UUF.FA(1)).AF.DefenseTeamPower > 0);
         }
 
         [Fact]
         public void LootListsFilterByTypeRarityAndLootFlag()
         {
-            DFI inventory = Load<DFI>(Inventory);
+            DFI inventory = GameServerTests.Config().Config.Logic.Inventory;
 
-            Assert.Single(inventory.EA(ItemType.LotteryToken, 0, false));
-            Assert.Empty(inventory.EA(ItemType.LotteryToken, 0, true));
+            Assert.Single(inventory.EA(ItemType.LotteryToken, 1, false));
+            Assert.Empty(inventory.EA(ItemType.LotteryToken, 1, true));
             Assert.Single(inventory.EA(ItemType.ItemCrafting, 2, true));
-            Assert.Empty(inventory.EA(ItemType.ItemCrafting, 1, true));
+            Assert.Empty(inventory.EA(ItemType.ItemCrafting, 3, true));
         }
 
         [Fact]
         public void MissingMandatoryFieldsAndUnknownRewardItemsAreRefused()
         {
-            DFI inventory = Load<DFI>(Inventory);
-            ProgressionConfig progression = Load<ProgressionConfig>(Levels.Replace("lottery_token", "no_such_item"));
+            XNF config = GameServerTests.Config().Config.Logic;
+            config.Progression.XpLevels[1].ItemsReward[0].ItemId = "no_such_item";
+            Assert.Throws<CNF>(() => config.Progression.Validate(config));
 
-            Assert.Throws<CNF>(() => progression.Validate(new XNF { Inventory = inventory }));
-            Assert.ThrowsAny<System.Exception>(() => Load<ProgressionConfig>("{\"xpLevels\":[{\"level\":1}]}"));
+            string missing = Path.Combine(Path.GetTempPath(), "config-" + Guid.NewGuid() + ".json");
+            File.WriteAllText(missing, File.ReadAllText(Shipped).Replace("\"heroRosterCap\"", "\"rosterCap\""));
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => GameServer.Program.ReadConfig(missing));
+            }
+            finally
+            {
+                File.Delete(missing);
+            }
         }
 
         [Fact]

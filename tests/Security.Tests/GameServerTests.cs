@@ -4,9 +4,11 @@ using System.Threading;
 using A;
 using GameLogic;
 using GameLogic.Base;
+using GameLogic.Tutorials;
+using Host;
 using Networking.Main;
 using Org.BouncyCastle.Crypto.Tls;
-using Support;
+using UnityEngine;
 using Xunit;
 using ChatMessages = Networking.Chat;
 
@@ -110,6 +112,46 @@ namespace Security.Tests
                 Assert.Equal(1, conflict.Version);
                 Assert.Equal(0L, conflict.Progress.LastAllianceChatSeenTime);
                 second.Close();
+            }
+        }
+
+        // The stand-in started without options serves the configuration that ships beside it: the
+        // client, pointed at it (outside a test, a hosts-file setting) and without the key pin,
+        // which refuses the stand-in's key, registers a new account, logs in and starts the game
+        // that configuration makes.
+        [Fact]
+        public void TheClientRegistersWithTheStandInOnTheShippedConfiguration()
+        {
+            DDF config = GameServer.Program.ReadConfig();
+            using (var server = new GameServer.Server(0, config, false))
+            {
+                server.Start();
+                try
+                {
+                    ScreenStackTests.Forget();
+                    HostLoop.Reset();
+                    MainScene.RegisterTemplates();
+                    HostLoop.Start();
+                    ScreenStackTests.Art(config);
+                    GameObject scene = MainScene.Make();
+                    KUF connection = scene.GetComponentInChildren<KUF>(true);
+                    AllianceTests.PointAt(connection, server);
+                    scene.SetActive(true);
+                    ALA game = scene.GetComponentInChildren<ALA>(true);
+                    AllianceTests.RunUntil(() => connection.FEJ && game.LIJ);
+
+                    Assert.Equal(1, scene.GetComponentInChildren<OWA>(true).GA);
+                    Assert.Equal(new[] { "forest_woodsman", "nordic_warrior", "nomad_scout", "cultist_female_poisoner", "oriental_brawler" },
+                        game.RXF.AF.Teams[0].TeamMembers.ConvertAll(member => game.RXF.AF.YA(member.OwnedHeroId).Id));
+                    // The onboarding begins, with what it seeds from the configuration.
+                    Assert.Equal(TutorialType.Onboarding, game.RXF.PA.CurrentTutorialType);
+                    Assert.Equal("dialog_1_1", game.RXF.PA.CurrentTutorialStep);
+                    Assert.True(((HNF)game.RXF).TutorialsState.OnboardingTutorialState.Started);
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
             }
         }
 

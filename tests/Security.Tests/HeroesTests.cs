@@ -17,138 +17,11 @@ namespace Security.Tests
         private static readonly string[] Starters =
             { "forest_woodsman", "nordic_warrior", "nomad_scout", "cultist_female_poisoner", "oriental_brawler" };
 
-        private static List<int> Repeat(int value, int count)
-        {
-            var list = new List<int>();
-            for (int i = 0; i < count; i++)
-            {
-                list.Add(value);
-            }
-            return list;
-        }
-
-        // Every level costs 100 XP to leave, a sacrificed hero gives 150 XP and 50 food per sacrifice.
-        private static IMF Table(int maxLevel)
-        {
-            return new IMF
-            {
-                MaxLevel = maxLevel, TeamCost = 3,
-                XpToNextLevel = Repeat(100, maxLevel), FoodPerSacrifice = Repeat(50, maxLevel), SacrificeXp = Repeat(150, maxLevel)
-            };
-        }
-
-        private static UCI Rotation()
-        {
-            return new UCI { ProductId = "none", Duration = 3600, LimitPerCycle = 1 };
-        }
-
-        private static XNF Config()
-        {
-            var battle = new DZF
-            {
-                Heroes = new IndexedDictionary<string, WMF>(),
-                CharacterSpecials = new IndexedDictionary<string, JMF>(),
-                Troops = new IndexedDictionary<string, PMF>(),
-                Enemies = new IndexedDictionary<string, RMF>(),
-                StatusEffects = new IndexedDictionary<string, OAI>(),
-                WaveFormations = new IndexedDictionary<string, VBF>(),
-                HeroPowerHealthWeightPerMil = 1000, HeroPowerAttackWeightPerMil = 1000, HeroPowerDefenseWeightPerMil = 1000,
-                HeroPowerBonusPerRarity = new List<int> { 0 },
-                TroopPowerBonusPerStatPerMil = 1000,
-                FastMaxMana = 100
-            };
-            foreach (string id in Starters)
-            {
-                battle.Heroes.Add(id, new WMF
-                {
-                    Id = id, Element = ElementType.Red, Rarity = 1, SpecialId = "strike", ManaSpeed = ManaSpeedType.Fast,
-                    Health = 300, Attack = 60, Defense = 40, HealthPerLevel = 30, AttackPerLevel = 6, DefensePerLevel = 4
-                });
-            }
-            battle.CharacterSpecials.Add("strike", new JMF { Id = "strike", MaxLevel = 5 });
-            battle.Troops.Add("red_troop", new PMF
-            {
-                Id = "red_troop", Element = ElementType.Red, Rarity = 1,
-                Stats = new List<TroopStat> { TroopStat.HealthMultiplier }, BaseValues = new List<int> { 1100 }
-            });
-            battle.JA();
-
-            var stronghold = new MPF
-            {
-                Id = "stronghold", SlotType = BuildingSlotType.Stronghold, MaxLevel = 5,
-                UpgradeCosts = new List<MDF> { new MDF(), new MDF(), new MDF(), new MDF(), new MDF() },
-                UpgradeTimes = Repeat(60, 5), UpgradeSkipCosts = Repeat(0, 5)
-            };
-            var config = new XNF
-            {
-                Battle = battle,
-                Profile = new BJI(),
-                Progression = new ProgressionConfig
-                {
-                    XpLevels = new List<IEI> { new IEI { Level = 1, MaximumTeamCost = 12, HeroRosterCap = 20, ItemsReward = new List<JEI>() } }
-                },
-                Base = new VPF
-                {
-                    InitialFoodAmount = 1000, InitialFoodStorageCapacity = 100000,
-                    InitialIronStorageCapacity = 100000, InitialRecruitStorageCapacity = 100000,
-                    Buildings = new Dictionary<string, MPF> { { "stronghold", stronghold } },
-                    Slots = new Dictionary<string, FZF> { { "stronghold", new FZF { Id = "stronghold", Type = BuildingSlotType.Stronghold } } }
-                },
-                Forge = new DAI { Recipes = new List<NAI>() },
-                TrainingCamp = new PRI { Recipes = new IndexedDictionary<string, ZRI>() },
-                Barracks = new QPF { MaxTroopLevels = new List<DPF> { new DPF { MaxLevels = new List<int> { 3 } } } },
-                Shop = new GCI
-                {
-                    Products = new IndexedDictionary<string, OCI>(),
-                    Slot1Rotation = new List<UCI> { Rotation() }, Slot2Rotation = new List<UCI> { Rotation() }, Slot3Rotation = new List<UCI> { Rotation() },
-                    Lottery = new WCI { FeaturedRotation = new List<UCI> { Rotation() } },
-                    RecurringOffers = new TCI()
-                },
-                CharacterLevelUp = new AMF
-                {
-                    AscensionsByRarity = new List<List<IMF>> { new List<IMF> { Table(10), Table(20) } },
-                    TrainerXpByRarity = new List<int> { 500 }
-                },
-                TroopLevelUp = new KKI
-                {
-                    Rarities = new List<AKI>
-                    {
-                        new AKI { MaxLevel = 10, XpToNextLevel = Repeat(100, 10), FoodPerSacrifice = Repeat(20, 10), SacrificeXp = Repeat(100, 10), StatIncreasePerLevelPerMil = 100 }
-                    }
-                },
-                HeroAscension = new HeroAscensionConfig
-                {
-                    Recipes = new List<HeroAscensionRecipe>
-                    {
-                        new HeroAscensionRecipe
-                        {
-                            Rarity = 1, AscensionLevel = 2,
-                            RedAscensionCost = new KNF { Food = 500 }, GreenAscensionCost = new KNF { Food = 500 }, BlueAscensionCost = new KNF { Food = 500 },
-                            YellowAscensionCost = new KNF { Food = 500 }, PurpleAscensionCost = new KNF { Food = 500 }
-                        }
-                    }
-                }
-            };
-            config.Missions = new HJI
-            {
-                MissionTracks = new IndexedDictionary<string, MissionTrackConfig>(),
-                WantedMissions = new IndexedDictionary<string, YJI>(),
-                SkipsResourceConfig = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 }
-            };
-            config.PveEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 };
-            config.PvpEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 };
-            config.VideoAds = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 };
-            config.Alliance = new GPF { AllianceEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 } };
-            config.Map = new HII { Provinces = new IndexedDictionary<string, YII>() };
-            config.Map.Provinces.Add("province_1", new YII { Id = "province_1", Levels = new List<RII> { new RII() } });
-            config.Map.KA(config);
-            config.HeroAscension.Initialize(config);
-            return config;
-        }
-
+        // In the shipped configuration a rarity 1 hero costs 2 in a team, 100 XP a level, 50 food a
+        // sacrifice and gives 150 XP when sacrificed; its ascension to 2, the last, costs 500 food.
         private static HNF NewGame()
         {
-            return new HNF(Config(), 1000L, UUF.FA(5));
+            return new HNF(GameServerTests.Config().Config.Logic, 1000L, UUF.FA(5));
         }
 
         private static string AddHero(HNF game, string heroId)
@@ -264,11 +137,7 @@ namespace Security.Tests
             string first = AddTroop(game, "red_troop");
             string second = AddTroop(game, "red_troop");
             string third = AddTroop(game, "red_troop");
-            var barracksConfig = new MPF
-            {
-                Id = "barracks", SlotType = BuildingSlotType.Advanced, MaxLevel = 1,
-                UpgradeCosts = new List<MDF> { new MDF() }, UpgradeTimes = Repeat(60, 1), UpgradeSkipCosts = Repeat(0, 1)
-            };
+            MPF barracksConfig = game.Config.Base.Buildings["barracks"];
             var barracks = new NPF(barracksConfig, "barracks");
             barracks.UA(game, barracksConfig);
             int food = game.Food;
@@ -288,7 +157,8 @@ namespace Security.Tests
         {
             HNF game = NewGame();
             List<QMF> teams = game.AF.Teams;
-            // The starting team holds five heroes of cost 3, above the cap of 12.
+            // The starting team holds five heroes of cost 2, above a cap of 9.
+            game.Config.Progression.XpLevels[0].MaximumTeamCost = 9;
             Assert.Equal(OperationResult.NotEnoughTeamCost, game.AF.GA(teams, 0));
 
             QMF smaller = QMF.CreateEmpty();
@@ -302,7 +172,7 @@ namespace Security.Tests
             game.EI(new BVF { Teams = edit, DefenseTeamId = 0 });
             Assert.Same(edit, game.AF.Teams);
             Assert.Equal(0, game.AF.DefenseTeamId);
-            Assert.Equal(12, game.AF.XA(smaller));
+            Assert.Equal(8, game.AF.XA(smaller));
 
             // The same hero twice in one team breaks the rules and is not applied.
             QMF twice = QMF.CreateEmpty();
@@ -312,39 +182,12 @@ namespace Security.Tests
             Assert.Same(edit, game.AF.Teams);
         }
 
-        // The whole-game config with a free stronghold and a free building of that id for the
-        // advanced slot (it starts at level 1 and builds to 2), 60 s a level.
-        private static XNF BuildingConfig(string buildingId)
+        // A game whose slot holds the finished building, built at once after the stronghold.
+        private static HNF GameWith(string buildingId, string slot)
         {
-            var baseConfig = new VPF
-            {
-                InitialFoodAmount = 1000, InitialFoodStorageCapacity = 5000, InitialIronStorageCapacity = 100, InitialRecruitStorageCapacity = 100,
-                Buildings = new Dictionary<string, MPF>(),
-                Slots = new Dictionary<string, FZF>
-                {
-                    { "stronghold", new FZF { Id = "stronghold", Type = BuildingSlotType.Stronghold } },
-                    { "advanced", new FZF { Id = "advanced", Type = BuildingSlotType.Advanced } }
-                }
-            };
-            baseConfig.Buildings.Add("stronghold", new MPF
-            {
-                Id = "stronghold", SlotType = BuildingSlotType.Stronghold, MaxLevel = 1,
-                UpgradeCosts = new List<MDF> { new MDF() }, UpgradeTimes = Repeat(60, 1), UpgradeSkipCosts = Repeat(0, 1)
-            });
-            baseConfig.Buildings.Add(buildingId, new MPF
-            {
-                Id = buildingId, SlotType = BuildingSlotType.Advanced, MaxLevel = 2,
-                UpgradeCosts = new List<MDF> { new MDF(), new MDF() }, UpgradeTimes = Repeat(60, 2), UpgradeSkipCosts = Repeat(0, 2)
-            });
-            return TestGame.Config(baseConfig, TestGame.Shop(new IndexedDictionary<string, OCI>()), 0);
-        }
-
-        // A game whose advanced slot holds the finished building.
-        private static HNF GameWith(XNF config, string buildingId)
-        {
-            var game = new HNF(config, 1000L, UUF.FA(5));
+            HNF game = NewGame();
             game.WI(1060L);
-            game.EI(new GZF { ConfigId = buildingId, Slot = "advanced" });
+            game.EI(new GZF { ConfigId = buildingId, Slot = slot });
             game.WI(1120L);
             return game;
         }
@@ -352,60 +195,43 @@ namespace Security.Tests
         [Fact]
         public void TheForgeCraftsAResearchedRecipeAndPaysForIt()
         {
-            XNF config = BuildingConfig("forge");
-            config.Inventory.Items.Add("sword", new ItemCraftingItemConfig { Id = "sword" });
-            config.Forge.Recipes.Add(new NAI
-            {
-                ItemId = "sword", BuildingLevel = 1, ResearchCost = new MDF { Food = 100 }, ResearchTime = 60,
-                CraftingCost = new KNF { Food = 200 }, CraftingTime = 120
-            });
-            config.Forge.Initialize(config);
-            HNF game = GameWith(config, "forge");
-            var forge = (MAI)game.VA.WA("advanced", true);
+            // The forge's first recipe: research for 100 food and 60 s, craft for 200 food and 120 s.
+            HNF game = GameWith("forge", "area1_b1");
+            var forge = (MAI)game.VA.WA("area1_b1", true);
             int food = game.Food;
 
             // Crafting needs the recipe researched first.
-            Assert.Equal(OperationResult.InvalidForgeRecipeState, forge.SF("sword"));
-            game.EI(new StartForgeResearchOperation { SlotId = "advanced", ItemId = "sword" });
+            Assert.Equal(OperationResult.InvalidForgeRecipeState, forge.SF("battle_healing_potion"));
+            game.EI(new StartForgeResearchOperation { SlotId = "area1_b1", ItemId = "battle_healing_potion" });
             game.WI(1180L);
-            game.EI(new FinishForgeResearchOperation { SlotId = "advanced" });
-            game.EI(new StartForgeCraftingOperation { SlotId = "advanced", ItemId = "sword" });
+            game.EI(new FinishForgeResearchOperation { SlotId = "area1_b1" });
+            game.EI(new StartForgeCraftingOperation { SlotId = "area1_b1", ItemId = "battle_healing_potion" });
             Assert.Equal(food - 300, game.Food);
 
             // The item is ready when the crafting time is over, and goes to the inventory.
             game.WI(1299L);
             Assert.Equal(OperationResult.InvalidForgeState, forge.TF());
             game.WI(1300L);
-            game.EI(new WZF { Slot = "advanced" });
-            Assert.Equal(1, game.InventoryState.Z("sword"));
+            game.EI(new WZF { Slot = "area1_b1" });
+            Assert.Equal(1, game.InventoryState.Z("battle_healing_potion"));
             Assert.Equal(ForgeAction.Idle, forge.Action);
         }
 
         [Fact]
         public void TheTrainingCampTrainsAHeroOfItsElementAndPaysForIt()
         {
-            XNF config = BuildingConfig("trainingCamp");
-            foreach (WMF hero in config.Battle.Heroes.Values)
-            {
-                hero.Rarity = 1;
-            }
-            config.TrainingCamp.Recipes.Add("red", new ZRI
-            {
-                Id = "red", Element = ElementType.Red, RarityWeights = new List<int> { 1, 0, 0, 0, 0 }, BuildingLevel = 1,
-                ResearchCost = new MDF(), ResearchTime = 60, TrainingCost = new KNF { Food = 200 }, TrainingTime = 120
-            });
-            config.TrainingCamp.Initialize(config);
-            HNF game = GameWith(config, "trainingCamp");
-            game.EI(new URI { SlotId = "advanced", RecipeId = "red" });
+            // The first recipe trains a hero of rarity 1 of any element for 200 food in 120 s.
+            HNF game = GameWith("trainingCamp", "area1_a1");
+            game.EI(new URI { SlotId = "area1_a1", RecipeId = "novice" });
             game.WI(1180L);
-            game.EI(new ORI { SlotId = "advanced" });
+            game.EI(new ORI { SlotId = "area1_a1" });
             int food = game.Food;
             var before = new HashSet<string>(game.AF.OwnedIdToHeroDefinitions.Keys);
 
-            game.EI(new XRI { SlotId = "advanced", RecipeId = "red" });
+            game.EI(new XRI { SlotId = "area1_a1", RecipeId = "novice" });
             Assert.Equal(food - 200, game.Food);
             game.WI(1300L);
-            game.EI(new WZF { Slot = "advanced" });
+            game.EI(new WZF { Slot = "area1_a1" });
 
             // One hero more, drawn from the recipe's element and rarity.
             Assert.Equal(before.Count + 1, game.AF.OwnedIdToHeroDefinitions.Count);

@@ -14,20 +14,9 @@ namespace Security.Tests
         [Fact]
         public void RenamesUseTheFreeOneThenPayAndAreRefusedWithoutTheCost()
         {
-            var stronghold = new MPF
-            {
-                Id = "stronghold", SlotType = BuildingSlotType.Stronghold, MaxLevel = 1,
-                UpgradeCosts = new List<MDF> { new MDF() }, UpgradeTimes = new List<int> { 60 }, UpgradeSkipCosts = new List<int> { 0 },
-                BuildingsPerStrongholdLevel = new List<int> { 1 }
-            };
-            var baseConfig = new VPF
-            {
-                InitialFoodStorageCapacity = 100, InitialIronStorageCapacity = 100, InitialRecruitStorageCapacity = 100,
-                Buildings = new Dictionary<string, MPF> { { "stronghold", stronghold } },
-                Slots = new Dictionary<string, FZF> { { "stronghold", new FZF { Id = "stronghold", Type = BuildingSlotType.Stronghold } } }
-            };
-            XNF config = TestGame.Config(baseConfig, TestGame.Shop(new IndexedDictionary<string, OCI>()), 70);
-            config.Profile = new BJI { RenameCost = new MDF { Gems = 50 }, FreeRenames = 1, MaxBlockedPlayers = 10 };
+            // The shipped rename costs 50 gems after one free rename.
+            XNF config = GameServerTests.Config().Config.Logic;
+            config.InitialGemAmount = 70;
             var game = new HNF(config, 1000L, UUF.FA(5));
             ProfileState profile = game.ProfileState;
 

@@ -17,31 +17,13 @@ namespace Security.Tests
     [Collection("HostLoop")]
     public class ShopTests
     {
-        // 10 food per gem; food storage holds 2000 and the game starts with 1000 food and 150 gems.
+        // The shipped configuration: 10 food per gem; food storage holds 2000 and the game starts
+        // with 1000 food and, unless the test gives another amount, 150 gems.
         private static XNF Config(int gems = 150)
         {
-            var stronghold = new MPF
-            {
-                Id = "stronghold", SlotType = BuildingSlotType.Stronghold, MaxLevel = 1,
-                UpgradeCosts = new List<MDF> { new MDF() }, UpgradeTimes = new List<int> { 60 }, UpgradeSkipCosts = new List<int> { 0 },
-                BuildingsPerStrongholdLevel = new List<int> { 1 }
-            };
-            var products = new IndexedDictionary<string, OCI>();
-            products.Add("refill_food", new DCI { Id = "refill_food", RefillKind = RefillType.Food });
-            products.Add("refill_food_half", new DCI { Id = "refill_food_half", RefillKind = RefillType.Food, Halfway = true });
-            products.Add("troop_summon", new BCI
-            {
-                Id = "troop_summon", GemPrice = 30, Amount = 1, Element = ElementType.Red,
-                HeroProbabilityPerMil = 0, HeroRarityWeights = new List<int>(), TroopRarityWeights = new List<int> { 1 }
-            });
-            var baseConfig = new VPF
-            {
-                InitialFoodAmount = 1000, InitialFoodStorageCapacity = 2000,
-                InitialIronStorageCapacity = 2000, InitialRecruitStorageCapacity = 100,
-                Buildings = new Dictionary<string, MPF> { { "stronghold", stronghold } },
-                Slots = new Dictionary<string, FZF> { { "stronghold", new FZF { Id = "stronghold", Type = BuildingSlotType.Stronghold } } }
-            };
-            return TestGame.Config(baseConfig, TestGame.Shop(products), gems);
+            XNF config = GameServerTests.Config().Config.Logic;
+            config.InitialGemAmount = gems;
+            return config;
         }
 
         [Fact]
@@ -103,30 +85,28 @@ namespace Security.Tests
             var game = new HNF(Config(), 1000L, UUF.FA(9));
             int troops = game.AF.OwnedIdToTroopDefinitions.Count;
 
-            game.EI(new ICI { ProductId = "troop_summon" });
+            game.EI(new ICI { ProductId = "lottery_troop" });
 
-            // The only red troop of rarity 1 is the draw.
+            // The troop lottery draws one troop of rarity 1 for 30 gems.
             Assert.Equal(120, game.Gems);
             Assert.Equal(troops + 1, game.AF.OwnedIdToTroopDefinitions.Count);
             foreach (VMF troop in game.AF.OwnedIdToTroopDefinitions.Values)
             {
-                Assert.Equal("red_troop", troop.TroopDefinition.Id);
+                Assert.Equal(1, game.Config.Battle.Troops[troop.TroopDefinition.Id].Rarity);
             }
         }
 
         [Fact]
         public void ARefillItemIsSpentAndFillsTheEnergy()
         {
-            XNF config = Config();
-            config.Inventory.Items.Add("pve_refill", new KII { Id = "pve_refill", TypeOfRefill = RefillType.PveEnergy });
-            var game = new HNF(config, 1000L, UUF.FA(9));
-            game.JI("pve_refill", 1);
+            var game = new HNF(Config(), 1000L, UUF.FA(9));
+            game.JI("refill_energy_pve_full", 1);
             game.MF(-game.CF.AA());
 
-            game.EI(new UseRefillItemOperation { ItemId = "pve_refill" });
+            game.EI(new UseRefillItemOperation { ItemId = "refill_energy_pve_full" });
             Assert.Equal(game.CF.FA, game.CF.AA());
-            Assert.Equal(0, game.InventoryState.Z("pve_refill"));
-            Assert.Throws<CNF>(() => game.EI(new UseRefillItemOperation { ItemId = "pve_refill" }));
+            Assert.Equal(0, game.InventoryState.Z("refill_energy_pve_full"));
+            Assert.Throws<CNF>(() => game.EI(new UseRefillItemOperation { ItemId = "refill_energy_pve_full" }));
         }
 
         // A summon of 20 draws with troop rarity odds 1:3:0: the same seed draws the same troops in
