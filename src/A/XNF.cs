@@ -40,6 +40,8 @@ namespace A
             Forge.Initialize(this);
             TrainingCamp.Initialize(this);
             HeroAscension.Initialize(this);
+            Quests.Initialize();
+            Shop.Validate(this);
         }
 
         public sealed class ChatSettings

@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using A;
 using GameLogic;
-using GameLogic.Base;
 using GameLogic.Battle;
 using GameLogic.Characters;
 using GameLogic.Missions;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using A;
 using GameLogic.Battle;
-using GameLogic.Characters;
 using GameLogic.Characters.StatusEffects;
-using Support;
 using Xunit;
 
 namespace Security.Tests

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using A;
 using GameLogic.Battle;
-using GameLogic.Characters;
 using GameLogic.Map;
 using GameUI.View.Battle;
 using UnityEngine;

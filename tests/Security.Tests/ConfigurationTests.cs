@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using A;
 using GameLogic.Battle;
@@ -33,6 +34,9 @@ namespace Security.Tests
             Assert.Equal("red_troop", config.Battle.Z[ElementType.Red]);
             Assert.Equal(5, config.Battle.Z.Count);
             Assert.Equal(new LevelId("province_2", 0), config.Map.Levels[5].I);
+            // Quests name their levels by their line, and a chest weighs its contents by rarity.
+            Assert.Equal(new LevelId("quest_forest", 1), config.Quests.KA(new LevelId("quest_forest", 1)).Level.I);
+            Assert.Equal(new List<int> { 3, 3 }, ((VCI)config.Shop.Products["chest_some_items"]).CachedWeights);
             Assert.True(new HNF(config, 1000L, UUF.FA(1)).AF.DefenseTeamPower > 0);
         }
 

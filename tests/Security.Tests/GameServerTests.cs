@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using A;
-using GameLogic;
 using GameLogic.Base;
 using GameLogic.Tutorials;
 using Host;

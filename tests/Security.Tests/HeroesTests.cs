@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using A;
 using GameLogic;
-using GameLogic.Base;
 using GameLogic.Battle;
 using GameLogic.Characters;
 using GameLogic.Forge;
-using Support;
 using Xunit;
 
 namespace Security.Tests

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using A;
-using GameLogic.Base;
 using GameLogic.Map;
-using Support;
 using Xunit;
 
 namespace Security.Tests

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using A;
-using GameLogic;
 using GameLogic.Base;
 using Support;
 using Xunit;

@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using System.Reflection;
 using A;
-using GameLogic.Battle;
 using GameUI.View.Battle;
 using Networking.Main;
 using UnityEngine;

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using A;
 using GameLogic;
-using GameLogic.Base;
 using GameLogic.Battle;
 using GameLogic.Characters;
 using GameLogic.Shop;
-using Support;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
