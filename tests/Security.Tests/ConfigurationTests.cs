@@ -58,16 +58,8 @@ namespace Security.Tests
             config.Progression.XpLevels[1].ItemsReward[0].ItemId = "no_such_item";
             Assert.Throws<CNF>(() => config.Progression.Validate(config));
 
-            string missing = Path.Combine(Path.GetTempPath(), "config-" + Guid.NewGuid() + ".json");
-            File.WriteAllText(missing, File.ReadAllText(Shipped).Replace("\"heroRosterCap\"", "\"rosterCap\""));
-            try
-            {
-                Assert.ThrowsAny<Exception>(() => GameServer.Program.ReadConfig(missing));
-            }
-            finally
-            {
-                File.Delete(missing);
-            }
+            string missing = File.ReadAllText(Shipped).Replace("\"heroRosterCap\"", "\"rosterCap\"");
+            Assert.ThrowsAny<Exception>(() => JOF.UA<DDF>(new NXF(missing, -2, false, true)));
         }
 
         [Fact]
