@@ -35,8 +35,9 @@ namespace A
         private void Init()
         {
             Map.KA(this);
-            Battle.LevelUp = CharacterLevelUp;
-            Battle.JA();
+            Battle.JA(this);
+            Inventory.Validate(this);
+            Progression.Validate(this);
             Forge.Initialize(this);
             TrainingCamp.Initialize(this);
             HeroAscension.Initialize(this);

@@ -172,6 +172,23 @@ namespace Security.Tests
             Assert.Contains(view.Expired, removed => removed.I == titan && removed.Z == StatusEffectType.Burn);
         }
 
+        // The config names each status effect by its type tag; the type picks its own fields and rule.
+        [Fact]
+        public void StatusEffectsReadFromTheConfigFollowTheRulesOfTheirType()
+        {
+            DZF battle = Config().Battle;
+
+            // The attack modifier grows with the level.
+            CKI rallied = Assert.IsType<CKI>(battle.StatusEffects["attack_up"].Z(2, 0, 3));
+            Assert.Equal(1400, rallied.LA);
+            Assert.Equal("+40%", rallied.UA("attack"));
+            // Regeneration heals a flat amount a turn, whatever the caster's stat.
+            XAI regenerating = battle.StatusEffects["regeneration"].Z(3, 1000, 2);
+            Assert.Equal(StatusEffectType.FixedHealthRecovery, regenerating.HF);
+            Assert.Equal("50", regenerating.UA("hpperturn"));
+            Assert.Equal("100", regenerating.UA("total"));
+        }
+
         [Fact]
         public void BattleItemHealsItsTargetAndIsUsedUp()
         {

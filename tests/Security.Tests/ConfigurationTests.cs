@@ -5,6 +5,7 @@ using A;
 using GameLogic.Battle;
 using GameLogic.Items;
 using GameLogic.Map;
+using GameLogic.Shop;
 using UnityEngine;
 using Xunit;
 
@@ -60,6 +61,33 @@ namespace Security.Tests
 
             string missing = File.ReadAllText(Shipped).Replace("\"heroRosterCap\"", "\"rosterCap\"");
             Assert.ThrowsAny<Exception>(() => JOF.UA<DDF>(new NXF(missing, -2, false, true)));
+        }
+
+        // The checks a configuration runs as it is read: item ids carry their type's prefix, battle
+        // items name known status effects, refills refill an energy, a level's boss formation
+        // exists, and there is one reroll cost per stronghold level.
+        [Fact]
+        public void ConfigWithWrongItemsOrBattleReferencesIsRefused()
+        {
+            string unprefixed = File.ReadAllText(Shipped).Replace("\"hero_tome\"", "\"tome\"");
+            Assert.Throws<CNF>(() => JOF.UA<DDF>(new NXF(unprefixed, -2, false, true)));
+
+            XNF config = GameServerTests.Config().Config.Logic;
+            foreach (NFI item in new NFI[]
+            {
+                new HeroCraftingItemConfig { Id = "item_feather" },
+                new BFI { Id = "battle_potion", StatusEffects = new List<string> { "frost" } },
+                new KII { Id = "refill_food", TypeOfRefill = RefillType.Food }
+            })
+            {
+                Assert.Throws<CNF>(() => item.Validate(config));
+            }
+
+            config.Map.Levels[0].BossFormationId = "none";
+            Assert.Throws<CNF>(() => config.Battle.JA(config));
+            config.Map.Levels[0].BossFormationId = "one";
+            config.Battle.PvpRerollCosts.Add(new MDF());
+            Assert.Throws<CNF>(() => config.Battle.JA(config));
         }
 
         [Fact]

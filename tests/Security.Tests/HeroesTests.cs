@@ -150,6 +150,26 @@ namespace Security.Tests
             Assert.Equal(OperationResult.BarracksLevelTooLow, barracks.OA(troop, new List<string> { third }));
         }
 
+        // Each troop level adds 10 per mil to one stat, picked so that every stat reaches its max
+        // at the last level; the troop's power counts those levels. A shipped troop gains 60 per
+        // mil of health and 30 of attack over its ten levels.
+        [Fact]
+        public void TroopLevelsSpreadOverItsStats()
+        {
+            XNF config = GameServerTests.Config().Config.Logic;
+            PMF troop = config.Battle.Troops["red_troop"];
+            KKI levels = config.TroopLevelUp;
+
+            MMF level4 = troop.KA(4, levels, false);
+            Assert.Equal(1020, level4.JA(TroopStat.HealthMultiplier));
+            Assert.Equal(1010, level4.JA(TroopStat.AttackMultiplier));
+            Assert.Equal(3, level4.KA(config.Battle));
+            MMF last = troop.KA(10, levels, true);
+            Assert.Equal(1060, last.JA(TroopStat.HealthMultiplier));
+            Assert.Equal(1030, last.JA(TroopStat.AttackMultiplier));
+            Assert.Equal(1000, last.JA(TroopStat.HealingBonus));
+        }
+
         [Fact]
         public void TeamEditKeepsCostDefenceAndUniqueHeroRules()
         {
