@@ -81,5 +81,8 @@ namespace A
         STORY_CAMPAIGN_STAGE_LOCKED,
         STORY_CAMPAIGN_STAGE_AVAILABLE_CURRENT,
         STORY_CAMPAIGN_STAGE_AVAILABLE_2,
+        PlayerOutpost,
+        EnemyOutpost,
+        EnemyOutpostReplay,
     }
 }

@@ -1,34 +1,34 @@
+using A;
 using GameLogic.Map;
-using UI.Common;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace UI.TabPopup
 {
-	public sealed class OutpostInfoType : BasePopupType
+	public sealed class OutpostInfoType : XTA
 	{
 		[SerializeField]
 		private OutpostInfoView _view;
 
-		[Inject]
-		private IAssetManager _assets;
+		[SXF]
+		private OWA _assets;
 
-		[Inject]
-		private IPlayerDataManager _player;
+		[SXF]
+		private ALA _player;
 
 		private LevelId _levelId;
 		private bool _hasVisited;
 		private bool _nextButton;
 
-		public override string Name { get { return "Outpost"; } }
+		public override string LA { get { return "Outpost"; } }
 
-		public override UnityEngine.GameObject UiSuperParent { get { return _view.gameObject; } }
+		public override UnityEngine.GameObject XMA { get { return _view.gameObject; } }
 
-		public override bool IsFullScreen { get { return true; } }
+		public override bool LMA { get { return true; } }
 
-		public IPlayer Player { get { return _player.Player; } }
+		public WNF Player { get { return _player.RXF; } }
 
-		public IAssetManager Assets { get { return _assets; } }
+		public OWA Assets { get { return _assets; } }
 
 
 		#region Public Interface
@@ -39,13 +39,13 @@ namespace UI.TabPopup
 		/// </summary>
 		public void Initialize(LevelId id)
 		{
-			SetInstance(ref _view);
+			NHF(ref _view);
 			_levelId = id;
-			_hasVisited = Player.Map.IsLevelVisited(id);
-			_nextButton = LevelId.IsBefore(id, Player.Map.CurrentLevelId);
+			_hasVisited = Player.BA.EA(id);
+			_nextButton = Player.BA.FA(id);
 		}
 
-		public override void Setup()
+		public override void GMA()
 		{
 			_view.Init(this, _hasVisited, _nextButton);
 
@@ -56,13 +56,13 @@ namespace UI.TabPopup
 				_view.SetLoading(true);
 
 				// Try to find an enemy
-				_player.GetOpponent(false, _levelId, OnSuccess);
+				_player.TLF(false, _levelId, OnSuccess);
 			}
 
 			_view.gameObject.SetActive(true);
 		}
 
-		public override void Teardown()
+		public override void QMA()
 		{
 			_view.gameObject.SetActive(false);
 		}
@@ -77,23 +77,23 @@ namespace UI.TabPopup
 
 			// For a visited outpost the button only closes; otherwise it jumps the world map to
 			// this level.
-			_uiManager.QuickWorldMap(_levelId);
+			WW.NYF(_levelId);
 		}
 
 		public void OnClose()
 		{
-			_uiManager.CloseTopPopup(null);
+			WW.YWF(null);
 		}
 
 		#endregion
 
-		private void OnSuccess(BattlePlayback playback)
+		private void OnSuccess(HBF playback)
 		{
 			// A null playback means no opponent was found; the message appears only after this
 			// popup has closed, so it is not stacked under it.
 			if (playback == null)
 			{
-				_uiManager.CloseTopPopup(ShowNoOpponentFound);
+				WW.YWF(ShowNoOpponentFound);
 				return;
 			}
 
@@ -102,7 +102,7 @@ namespace UI.TabPopup
 
 		private void ShowNoOpponentFound()
 		{
-			_uiManager.CreateStaticPopup("NoOpponentFound", ContentTerm.FromKey("raids.noopponent.title"), ContentTerm.FromKey("raids.noopponent.message"), DialogType.Normal);
+			WW.WWF("NoOpponentFound", EQF.RA("raids.noopponent.title"), EQF.RA("raids.noopponent.message"), DialogType.Normal);
 		}
 	}
 }

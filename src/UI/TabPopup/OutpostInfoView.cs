@@ -1,3 +1,4 @@
+using A;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,11 +9,11 @@ namespace UI.TabPopup
 	{
 		[UsedImplicitly]
 		[SerializeField]
-		private CloseButton _closeButton;
+		private XHA _closeButton;
 
 		[UsedImplicitly]
 		[SerializeField]
-		private RedButton _primaryButton;
+		private ZHA _primaryButton;
 
 		[UsedImplicitly]
 		[SerializeField]
@@ -20,7 +21,7 @@ namespace UI.TabPopup
 
         [UsedImplicitly]
         [SerializeField]
-        private LocalizedRichTextLabel _opponentName;
+        private AYA _opponentName;
 
 		[UsedImplicitly]
 		[SerializeField]
@@ -39,8 +40,8 @@ namespace UI.TabPopup
 		[UsedImplicitly]
 		private void OnEnable()
 		{
-			_primaryButton.OnSelectActions = _model.OnActionButtonClicked;
-			_closeButton.OnClicked = _model.OnClose;
+			_primaryButton.LF = _model.OnActionButtonClicked;
+			_closeButton.LF = _model.OnClose;
 		}
 
 		public void Init(OutpostInfoType model, bool hasVisited, bool nextButton)
@@ -48,17 +49,17 @@ namespace UI.TabPopup
 			_model = model;
 			_visitedBadge.SetActive(hasVisited);
 			// Term keys, not display text; they are localized by the button.
-			_primaryButton.SetLabel(hasVisited ? "common.ok" : "common.next");
+			_primaryButton.IIF(EQF.RA(hasVisited ? "common.ok" : "common.next"));
 
 			if (hasVisited)
 			{
-				_opponentName.SetTerm(ContentTerm.FromKey("common.you"));
+				_opponentName.VF(EQF.RA("common.you"));
 				SetLoading(false);
 			}
 
 			// Visited uses the own-outpost icon; otherwise a level before the current one gets the
 			// enemy icon and any other gets the replay icon.
-			_image.sprite = hasVisited ? IconLibrary.GetSprite(IconType.PlayerOutpost) : (nextButton ? IconLibrary.GetSprite(IconType.EnemyOutpost) : IconLibrary.GetSprite(IconType.EnemyOutpostReplay));
+			_image.sprite = hasVisited ? HHA.FA(IconType.PlayerOutpost) : (nextButton ? HHA.FA(IconType.EnemyOutpost) : HHA.FA(IconType.EnemyOutpostReplay));
 
 		}
 
@@ -73,9 +74,9 @@ namespace UI.TabPopup
             _primaryButton.gameObject.SetActive(!value);
 		}
 
-		public void SetOpponent(BattlePlayback playback)
+		public void SetOpponent(HBF playback)
 		{
-			_opponentName.SetText(playback.Name);
+			_opponentName.KI(playback.Name);
 			SetLoading(false);
 		}
 	}
