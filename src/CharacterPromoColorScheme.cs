@@ -13,5 +13,14 @@ public enum CharacterPromoColorScheme
   DARK_RED,
   RED,
   PINK,
-  DARK_BLUE
+  DARK_BLUE,
+  Blu,
+  Mix,
+  Red,
+  Yellow,
+  Green,
+  Purple,
+  White,
+  Pink,
+  Black
 }

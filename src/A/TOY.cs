@@ -5,7 +5,7 @@ namespace A
 {
     public sealed class TOY : MonoBehaviour
     {
-        public YNY I;
+        public Graphic I;
         public Color CO;
         public Color OO;
         public Color YO;
@@ -56,7 +56,7 @@ namespace A
         /// </summary>
         private void TweenColors()
         {
-            RPY.ZO(this, .6f, delegate (float t)
+            this.IA(.6f, delegate (float t)
                 {
                     var tValue = VO.Evaluate(time: t);
                     var c1 = Color.Lerp(a: OO, b: Color.white, t: tValue);

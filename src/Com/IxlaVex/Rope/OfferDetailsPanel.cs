@@ -1,3 +1,4 @@
+using A;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,8 +10,8 @@ namespace Com.IxlaVex.Rope {
 	/// </summary>
 	public sealed class OfferDetailsPanel : Popup {
 		public Image CharacterBackground;
-		public UiStatBar DefenseBar;
-		public UiStatBar AttackBar;
+		public TOY DefenseBar;
+		public TOY AttackBar;
 		public GameObject[] Stars;
 		public LocText Speech;
 		public Image Background;
@@ -53,7 +54,7 @@ namespace Com.IxlaVex.Rope {
 		[UsedImplicitly]
 		void OnEnable() {
 			SetupUi();
-			ButtonToggler.Add(BuyGemsButton);
+			BuyGemsButton.PulsatingStrong();
 		}
 
 		[UsedImplicitly]
@@ -101,8 +102,8 @@ namespace Com.IxlaVex.Rope {
 
 			Speech.Set("characterpromo.speech." + character.LocKey);
 			CharacterBackground.sprite = character.GetBackground(false);
-			DefenseBar.Set(character.DefenseStats, 0, false);
-			AttackBar.Set(character.AttackStats, 0, false);
+			DefenseBar.DO(character.DefenseStats, 0, false);
+			AttackBar.DO(character.AttackStats, 0, false);
 
 			for(int i = 0; i < Stars.Length; i++) {
 				Stars[i].SetActive(i < character.NumStars);
@@ -169,8 +170,8 @@ namespace Com.IxlaVex.Rope {
 		}
 
 		void OnBuyGemsButtonClick() {
-			// Toggled before showing the state, so the button is switched as soon as it is tapped.
-			ButtonToggler.Toggle(BuyGemsButton);
+			// The pulse stops before the state is shown, so the button calms as soon as it is tapped.
+			BuyGemsButton.StopPulsating();
 			Sound.Play(SoundType.Tap);
 			state.Show();
 		}
