@@ -22,5 +22,8 @@ public enum CharacterPromoColorScheme
   Purple,
   White,
   Pink,
-  Black
+  Black,
+  Blue,
+  Brown,
+  Toml
 }

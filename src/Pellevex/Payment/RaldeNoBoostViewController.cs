@@ -152,7 +152,7 @@ namespace Pellevex.Payment
             }
 
             AnalyticsManager.SendEvent(EventCategory.Ads, "BoostRequested");
-            AdsManager.TryToShowRewardedInterstitial(OnBoostActivated, null);
+            A.VOF.SA(OnBoostActivated);
         }
 
         /// <summary>

@@ -1,0 +1,7 @@
+namespace Pellevex.Core
+{
+    public enum EventCategory
+    {
+        Ads
+    }
+}
