@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using A;
 using JetBrains.Annotations;
 using P31.UI.Text;
 using UnityEngine;
@@ -75,7 +76,7 @@ namespace Prime31
 			// doubled value.
 			if (gameObject.activeInHierarchy)
 			{
-				Tweens.Animate(this, 1f, AnimateDoubledAmount);
+				this.IA(1f, AnimateDoubledAmount);
 			}
 			else
 			{
@@ -101,7 +102,7 @@ namespace Prime31
 		private IEnumerator PlayIntro()
 		{
 			RectTransform giftRect = Gift.GetComponent<RectTransform>();
-			yield return Tweens.ScaleTo(this, giftRect, 0.2f, t => Vector3.one * t);
+			yield return this.TweenScale(giftRect, 0.2f, t => Vector3.one * t);
 
 			// Reset after the intro scale so a tap made during the scale-in does not skip the
 			// pulse.
@@ -118,12 +119,12 @@ namespace Prime31
 			while (!OpenRequested);
 
 			Vector3 startScale = giftRect.localScale;
-			yield return Tweens.ScaleTo(this, giftRect, 0.2f, t => Vector3.Lerp(startScale, Vector3.zero, t));
+			yield return this.TweenScale(giftRect, 0.2f, t => Vector3.Lerp(startScale, Vector3.zero, t));
 
 			Menu.Effects.PlayFireworks(0.6f);
 			Gift.SetActive(false);
 			Reward.SetActive(true);
-			yield return Tweens.ScaleTo(this, Reward.GetComponent<RectTransform>(), 0.2f, t => Vector3.one * t);
+			yield return this.TweenScale(Reward.GetComponent<RectTransform>(), 0.2f, t => Vector3.one * t);
 
 			// Collect, gift and skip taps do nothing until this is set.
 			IsReady = true;
@@ -146,7 +147,7 @@ namespace Prime31
 
 			Background.CrossFadeAlpha(0.33f, 1.2f, true);
 			yield return Menu.Effects.FlyCoins(amount, AmountLabel, Background.transform, 1f, 6f, false, false, true);
-			yield return Tweens.ScaleTo(this, Reward.GetComponent<RectTransform>(), 0.2f, t => Vector3.one * (1f - t));
+			yield return this.TweenScale(Reward.GetComponent<RectTransform>(), 0.2f, t => Vector3.one * (1f - t));
 
 			Menu.Close();
 			Popups.ShowPrompt(PopupManager.EventType.Notifications, new LocalizedText("dialog.notifications.message"), "AllowFreeGift", DialogImage.Gift);
@@ -156,7 +157,7 @@ namespace Prime31
 		{
 			Amount = amount;
 			Player = player;
-			Popups = Context.GetInstance<PopupManager>();
+			Popups = ReferenceRegistry.Find<PopupManager>();
 			IsReady = false;
 			IsCollected = false;
 
@@ -164,7 +165,7 @@ namespace Prime31
 			TitleLabel.SetTerm("dailycash.title");
 			// The collect button first offers the ad for a double when one is available, and plain
 			// collect otherwise.
-			CollectLabel.SetTerm(FreeReward.FreeAdsAvailable ? "dailycash.double.button" : "button.collect");
+			CollectLabel.SetTerm(VOF.EA ? "dailycash.double.button" : "button.collect");
 
 			Gift.SetActive(true);
 			Reward.SetActive(false);
@@ -176,9 +177,9 @@ namespace Prime31
 			{
 				// The first tap with an ad available shows the ad; HandleDoubled switches the
 				// label so the next tap collects.
-				if (!IsDoubled && FreeReward.FreeAdsAvailable)
+				if (!IsDoubled && VOF.EA)
 				{
-					FreeReward.GetFreeAd(HandleDoubled, null);
+					VOF.SA(HandleDoubled);
 				}
 				else
 				{

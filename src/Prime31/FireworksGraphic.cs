@@ -29,7 +29,7 @@ namespace Prime31
 
 		protected override void Start()
 		{
-			Audio = Context.GetInstance<AudioManager>();
+			Audio = A.ReferenceRegistry.Find<AudioManager>();
 			RebuildMesh();
 			base.Start();
 		}

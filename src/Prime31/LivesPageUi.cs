@@ -1,3 +1,4 @@
+using A;
 using JetBrains.Annotations;
 using P31.UI.Buttons;
 using P31.UI.Text;
@@ -89,7 +90,7 @@ namespace Prime31
 			{
 				// Listener is attached half a second after the page is enabled, so the free life
 				// button ignores taps during that window.
-				this.DelayedCall(0.5f, ObserveFreeButton);
+				this.I(0.5f, ObserveFreeButton);
 			}
 
 			InfoButton.onClick.AddListener(HandleInfoButtonClicked);
@@ -226,7 +227,7 @@ namespace Prime31
 			// when HasFullLives is true.
 			if (!Lives.HasFullLives())
 			{
-				ShopManager popup = Context.GetInstance<ShopManager>();
+				ShopManager popup = ReferenceRegistry.Find<ShopManager>();
 				popup.OpenSection(CenterButton.ShopSection.Lives);
 			}
 			else

@@ -1,0 +1,7 @@
+namespace Prime31
+{
+	public enum EventCategory
+	{
+		Ads
+	}
+}

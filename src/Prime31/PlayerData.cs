@@ -1,0 +1,8 @@
+namespace Prime31
+{
+	public sealed class PlayerData
+	{
+		public int LifeMax;
+		public int NextLifeCost;
+	}
+}
