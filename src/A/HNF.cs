@@ -172,6 +172,7 @@ namespace A
             _shop.Init(this, isNew);
             _profileState.Initialize(this, isNew);
             _progressionState.Initialize(this, isNew);
+            _statisticsState.Init(this, isNew);
             _heroesState.Initialize(this, isNew);
             _forges.JA(this, _baseState, isNew);
             _trainingCamps.JA(this, _baseState, isNew);
@@ -261,7 +262,7 @@ namespace A
 
             var oldRecruits = Recruits;
             Recruits = Math.Min(Recruits + amount, _baseState.XA(ResourceType.Recruits));
-            _events.Add(new ResourceChangedEvent(GameProgressEventType.RecruitsChanged, Recruits - oldRecruits, Recruits));
+            _events.Add(new RecruitsChangedEvent(Recruits - oldRecruits, Recruits));
             if (!silently)
             {
                 _missionsState.WA(new ResourceMissionEvent(ResourceType.Recruits, Recruits - oldRecruits));
@@ -313,7 +314,7 @@ namespace A
         public void II(int amount)
         {
             Trophies += amount;
-            _events.Add(new EPF(amount, Trophies));
+            _events.Add(new EPF(Trophies, amount));
             _statisticsState.UpdateHighestTrophies(Trophies);
         }
 
@@ -387,7 +388,7 @@ namespace A
         {
             var result = ApplyOperation(operation);
             _tutorialsState.NA(operation, result, _events);
-            _statisticsState.Update(operation);
+            _statisticsState.Update(operation, _events);
             return result;
         }
 
@@ -456,6 +457,9 @@ namespace A
                 case OperationType.StartTitanBattle:
                     _battlingLogic.SA((QVF)operation);
                     return OperationResult.Ok;
+                case OperationType.RematchPvpRaid:
+                    _battlingLogic.GA();
+                    return OperationResult.Ok;
                 case OperationType.RequestOpponent:
                     _battlingLogic.WA((NVF)operation);
                     return OperationResult.Ok;
@@ -478,6 +482,10 @@ namespace A
                     return OperationResult.Ok;
                 case OperationType.LevelUpTroop:
                     _baseState.UF((ABF)operation);
+                    return OperationResult.Ok;
+                case OperationType.ChangeHeroFavoriteStatus:
+                    var favorite = (FBF)operation;
+                    _heroesState.SetFavorite(favorite.OwnedHeroId, favorite.ChangeValue);
                     return OperationResult.Ok;
                 case OperationType.CreateBuilding:
                     _baseState.FF((GZF)operation);

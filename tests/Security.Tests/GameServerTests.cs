@@ -4,13 +4,12 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using A;
-using GameLogic;
 using GameLogic.Base;
 using GameLogic.Quests;
+using GameLogic.Tutorials;
 using Host;
 using Networking.Main;
 using Org.BouncyCastle.Crypto.Tls;
-using Support;
 using UnityEngine;
 using Xunit;
 using ChatMessages = Networking.Chat;
@@ -22,50 +21,10 @@ namespace Security.Tests
     // and with TLS, the client's key pin refusing the stand-in's key.
     public class GameServerTests
     {
-        private static List<int> Repeat(int value, int count)
-        {
-            var list = new List<int>();
-            for (int i = 0; i < count; i++)
-            {
-                list.Add(value);
-            }
-            return list;
-        }
-
-        // A stronghold, a mine that costs 100 food to build and a watchtower; an alliance's titan
-        // lives a day.
+        // The configuration that ships beside the stand-in, read anew for each test.
         internal static DDF Config()
         {
-            var stronghold = new MPF
-            {
-                Id = "stronghold", SlotType = BuildingSlotType.Stronghold, MaxLevel = 1, UpgradeCosts = new List<MDF> { new MDF() },
-                UpgradeTimes = Repeat(60, 1), UpgradeSkipCosts = Repeat(0, 1), BuildingsPerStrongholdLevel = Repeat(1, 1)
-            };
-            var mine = new MPF
-            {
-                Id = "mine", SlotType = BuildingSlotType.SmallA, MaxLevel = 1, UpgradeCosts = new List<MDF> { new MDF { Food = 100 } },
-                UpgradeTimes = Repeat(600, 1), UpgradeSkipCosts = Repeat(5, 1), BuildingsPerStrongholdLevel = Repeat(1, 1),
-                ProductionType = ResourceType.Iron, ProductionSpeeds = Repeat(3600, 1), ProductionCapacities = Repeat(1000, 1)
-            };
-            var watchtower = new MPF
-            {
-                Id = "watchtower", SlotType = BuildingSlotType.Watchtower, MaxLevel = 1, UpgradeCosts = new List<MDF> { new MDF() },
-                UpgradeTimes = Repeat(60, 1), UpgradeSkipCosts = Repeat(0, 1), BuildingsPerStrongholdLevel = Repeat(1, 1)
-            };
-            var baseConfig = new VPF
-            {
-                InitialFoodAmount = 1000, InitialFoodStorageCapacity = 5000, InitialIronStorageCapacity = 400, InitialRecruitStorageCapacity = 100,
-                Buildings = new Dictionary<string, MPF> { { "stronghold", stronghold }, { "mine", mine }, { "watchtower", watchtower } },
-                Slots = new Dictionary<string, FZF>
-                {
-                    { "stronghold", new FZF { Id = "stronghold", Type = BuildingSlotType.Stronghold } },
-                    { "a1", new FZF { Id = "a1", Type = BuildingSlotType.SmallA } },
-                    { "watchtower", new FZF { Id = "watchtower", Type = BuildingSlotType.Watchtower } }
-                }
-            };
-            XNF logic = TestGame.Config(baseConfig, TestGame.Shop(new IndexedDictionary<string, OCI>()), 0);
-            logic.Alliance.TitanLivesMin = logic.Alliance.TitanLivesMax = 24;
-            return new DDF(new LDF { Logic = logic, ChatServer = new QDF { Host = "127.0.0.1", Port = 1 }, CommanderNames = new List<ZDF>() }, 7);
+            return GameServer.Program.ReadConfig();
         }
 
         // The answers are kept as the game's JSON tree and mapped to messages by the test: the
@@ -108,7 +67,7 @@ namespace Security.Tests
 
         internal static LoginRequest Login(string deviceId, string authToken)
         {
-            return new LoginRequest("en", null, false, deviceId, authToken, 7, "test", "test", "1.5.2", "378", true);
+            return new LoginRequest("en", null, false, deviceId, authToken, 1, "test", "test", "1.5.2", "378", true);
         }
 
         [Fact]
@@ -127,7 +86,7 @@ namespace Security.Tests
                 var second = Connect(server);
                 var login = Ask<LoginResponse>(second, Login(registration.WF("deviceId").HA, registration.WF("authToken").HA));
                 Assert.Equal(registration.WF("playerId").HA, login.PlayerId);
-                // The client holds config 7 already.
+                // The client holds the shipped config 1 already.
                 Assert.Null(login.Config);
 
                 // As the client does: the base is the progress received, the operation is stamped
@@ -136,7 +95,7 @@ namespace Security.Tests
                 int baseHash = (int)JOF.PA(game, false, null);
                 game.GI(config.Config.Logic, false);
                 game.WI(game.Time + 100L);
-                var build = new GZF { ConfigId = "mine", Slot = "a1" };
+                var build = new GZF { ConfigId = "mine", Slot = "area1_a2" };
                 game.EI(build);
                 build.Time = game.Time;
                 build.Hash = (int)JOF.PA(game, false, null);
@@ -155,6 +114,46 @@ namespace Security.Tests
                 Assert.Equal(1, conflict.Version);
                 Assert.Equal(0L, conflict.Progress.LastAllianceChatSeenTime);
                 second.Close();
+            }
+        }
+
+        // The stand-in started without options serves the configuration that ships beside it: the
+        // client, pointed at it (outside a test, a hosts-file setting) and without the key pin,
+        // which refuses the stand-in's key, registers a new account, logs in and starts the game
+        // that configuration makes.
+        [Fact]
+        public void TheClientRegistersWithTheStandInOnTheShippedConfiguration()
+        {
+            DDF config = GameServer.Program.ReadConfig();
+            using (var server = new GameServer.Server(0, config, false))
+            {
+                server.Start();
+                try
+                {
+                    ScreenStackTests.Forget();
+                    HostLoop.Reset();
+                    MainScene.RegisterTemplates();
+                    HostLoop.Start();
+                    ScreenStackTests.Art(config);
+                    GameObject scene = MainScene.Make();
+                    KUF connection = scene.GetComponentInChildren<KUF>(true);
+                    AllianceTests.PointAt(connection, server);
+                    scene.SetActive(true);
+                    ALA game = scene.GetComponentInChildren<ALA>(true);
+                    AllianceTests.RunUntil(() => connection.FEJ && game.LIJ);
+
+                    Assert.Equal(1, scene.GetComponentInChildren<OWA>(true).GA);
+                    Assert.Equal(new[] { "forest_woodsman", "nordic_warrior", "nomad_scout", "cultist_female_poisoner", "oriental_brawler" },
+                        game.RXF.AF.Teams[0].TeamMembers.ConvertAll(member => game.RXF.AF.YA(member.OwnedHeroId).Id));
+                    // The onboarding begins, with what it seeds from the configuration.
+                    Assert.Equal(TutorialType.Onboarding, game.RXF.PA.CurrentTutorialType);
+                    Assert.Equal("dialog_1_1", game.RXF.PA.CurrentTutorialStep);
+                    Assert.True(((HNF)game.RXF).TutorialsState.OnboardingTutorialState.Started);
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
             }
         }
 
@@ -229,24 +228,17 @@ namespace Security.Tests
             }
         }
 
-        // Quests enabled from level 0, two of them running at once on three map positions: two
-        // recurring lines and a seasonal one, each running an hour.
+        // The shipped quests, with a seasonal line beside the recurring one.
         private static DDF QuestConfig()
         {
             DDF config = Config();
             GEI quests = config.Config.Logic.Quests;
-            quests.Enabled = true;
-            quests.SimultaneousRecurringQuestsCount = 2;
-            quests.MapPositionsCount = 3;
-            foreach (var (id, type) in new[] { ("forest", QuestLineType.RecurringCommon), ("cave", QuestLineType.RecurringRare), ("spring", QuestLineType.SeasonalEasy) })
-            {
-                quests.QuestLines.Add(id, new YEI { Id = id, Type = type, Duration = 3600, LootProvince = "p1", Quests = new List<SEI>() });
-            }
+            quests.QuestLines.Add("spring", new YEI { Id = "spring", Type = QuestLineType.SeasonalEasy, Duration = 3600, LootProvince = "province_1", Quests = new List<SEI>() });
             return config;
         }
 
         // Logged in, the client asks for its running quest lines once its wait of 30 seconds has
-        // passed, and stays connected: the server runs both recurring lines on map positions and
+        // passed, and stays connected: the server runs the recurring line on a map position and
         // the seasonal line on none. The player starts a line; the operation reaches the server,
         // whose progress then holds the line, and the line keeps its id, under which the progress
         // stands, in the next answer.
@@ -265,8 +257,8 @@ namespace Security.Tests
                         OTF.HA(OTF.JA + 1);
                         HostLoop.RunFrame(1f / 30f);
                     }
-                    AllianceTests.RunUntil(() => quests.WZI.Count == 3);
-                    Assert.Equal(new[] { -1, 0, 1 }, quests.WZI.ConvertAll(line => line.MapPositionIndex).OrderBy(index => index));
+                    AllianceTests.RunUntil(() => quests.WZI.Count == 2);
+                    Assert.Equal(0, quests.WZI.Find(line => line.QuestLineId == "forest").MapPositionIndex);
                     Assert.Equal(-1, quests.WZI.Find(line => line.QuestLineId == "spring").MapPositionIndex);
 
                     ALA game = UnityEngine.Object.FindObjectOfType<ALA>();

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
 using A;
-using GameLogic.Battle;
 using GameUI.View.Battle;
 using Networking.Main;
 using UnityEngine;
@@ -24,8 +23,8 @@ namespace Security.Tests
 
         // Another player registers and builds a watchtower (as the client does: the stronghold is
         // built after a minute), and the client logs in; the player finishes the stronghold and
-        // builds a watchtower, finishing it at once (it costs nothing to build or skip in the test
-        // config), then the HUD's raids button opens the raids screen.
+        // builds a watchtower, finishing both at once with gems, then the HUD's raids button opens
+        // the raids screen.
         private static UXA LogInAndOpenRaids(GameServer.Server server, DDF config, out NXF other)
         {
             var connection = GameServerTests.Connect(server);
@@ -115,19 +114,12 @@ namespace Security.Tests
             }
         }
 
-        // The battle config of the battle screen's test, with a raid's formation of five and its
-        // background, a clock long enough to play, and strong heroes whose damage grows each turn.
+        // The battle config of the battle screen's test, with a clock long enough to play, and
+        // strong heroes whose damage grows each turn.
         private static DDF PvpConfig()
         {
             DDF config = BattleScreenTests.Config();
             DZF battle = config.Config.Logic.Battle;
-            var formation = new VBF { Id = "pvp", EnemyPositions = new List<BBF>() };
-            for (int i = 0; i < 5; i++)
-            {
-                formation.EnemyPositions.Add(new BBF { SizeInColumns = 1, LeftPositionPerMil = 200 * i, BottomPositionPerMil = 1000 });
-            }
-            battle.WaveFormations.Add("pvp", formation);
-            battle.PvpBackgroundId = "field";
             battle.PvpBattleSecondsLimit = 3600;
             battle.PvpTieBreakerDamageIncrementPerTurnPerMil = 1000;
             foreach (WMF hero in battle.Heroes.Values)
@@ -153,11 +145,12 @@ namespace Security.Tests
                     Tap(Field<CGA>(screens.ZHF.XMA.GetComponent<EGF>(), "KA"));
                     MHF view = screens.ZHF.XMA.GetComponent<MHF>();
                     AllianceTests.RunUntil(() => !Field<GameObject>(view, "ZA").activeSelf);
-                    // A new player's name and trophies; a tenth of its 1000 food; 10 trophies each
-                    // way between equals, of which the player, with none, can lose none.
+                    // A new player's name and trophies; a tenth of its food (1000, less 200 for the
+                    // watchtower); 10 trophies each way between equals, of which the player, with
+                    // none, can lose none.
                     Assert.Equal("Guest", Text(Field<AYA>(Field<IAF>(view, "RA"), "nameLabel")));
                     Assert.Equal("[#!]x[#] 0", Count(Field<NGA>(view, "GA")));
-                    Assert.Equal("100", Text(Field<AYA>(view, "SA")));
+                    Assert.Equal("80", Text(Field<AYA>(view, "SA")));
                     Assert.Equal("+10", Text(Field<AYA>(view, "TA")));
                     Assert.Equal("-0", Text(Field<AYA>(view, "UA")));
 
@@ -174,13 +167,13 @@ namespace Security.Tests
                     AllianceTests.RunUntil(() => screens.ZHF == results);
                     AllianceTests.RunUntil(() => game.RXF.Trophies != 0);
                     Assert.Equal(10, game.RXF.Trophies);
-                    Assert.Equal(food + 100, game.RXF.Food);
+                    Assert.Equal(food + 80, game.RXF.Food);
                     // The results screen shows the server's result: a win of 10 trophies and the food.
                     MZF shown = Field<MZF>(results, "battleResult");
                     Assert.False(Field<bool>(results, "isWaitingForResult"));
                     Assert.True(shown.Z);
                     Assert.Equal(10, shown.LA);
-                    Assert.Equal(100, shown.KA);
+                    Assert.Equal(80, shown.KA);
                     DEI result = Assert.Single(((HNF)game.RXF).QF.KA());
                     Assert.Equal("Guest", result.I.Name);
                     Assert.Equal(10, result.TrophyDelta);
@@ -205,7 +198,7 @@ namespace Security.Tests
                         HostLoop.RunFrame(1f / 30f);
                     }
                     Assert.Equal(10, game.RXF.Trophies);
-                    Assert.Equal(food + 100, game.RXF.Food);
+                    Assert.Equal(food + 80, game.RXF.Food);
 
                     var defender = GameServerTests.Connect(server);
                     GameServerTests.Ask<LoginResponse>(defender, GameServerTests.Login(other.WF("deviceId").HA, other.WF("authToken").HA));
@@ -213,7 +206,7 @@ namespace Security.Tests
                     DEI defence = ((QEI)Assert.Single(GameServerTests.Ask<PendingOperationsNotification>(defender, new PingRequest()).Operations)).Result;
                     defender.Close();
                     Assert.True(defence.IsDefense);
-                    Assert.Equal((player, -100, 0), (defence.I.Id, defence.FoodDelta, defence.TrophyDelta));
+                    Assert.Equal((player, -80, 0), (defence.I.Id, defence.FoodDelta, defence.TrophyDelta));
                 }
                 finally
                 {

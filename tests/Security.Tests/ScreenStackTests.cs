@@ -140,6 +140,27 @@ namespace Security.Tests
             }
         }
 
+        // The client art the config names: the base art the client keeps for each building (a
+        // sprite for its level) and slot of the config, the base as one section, open from the
+        // start, and the avatar the HUD shows a new player with (profile_icon_02).
+        internal static void Art(DDF config)
+        {
+            DSA art = Resources.Load<DSA>("Configuration/BaseConfig");
+            foreach (string id in config.Config.Logic.Base.Buildings.Keys)
+            {
+                art.I[id] = new DSA.BuildingClientData(id) { LevelsForSprites = new[] { 1 }, Sprites = new[] { new Sprite() }, ExtraAnimations = new DSA.BuildingAnimationData[0] };
+            }
+            foreach (string id in config.Config.Logic.Base.Slots.Keys)
+            {
+                art.Z[id] = new DSA.BuildingSlotClientData(id);
+            }
+            art.AA["base"] = new DSA.BaseSectionData("base", 0) { FogPoints = new List<Vector3>(), ExtrudedFogPoints = new List<Vector3>() };
+            ITA avatars = ScriptableObject.CreateInstance<ITA>();
+            avatars.I = new ITA.AvatarIdToClientData();
+            avatars.I["profile_icon_02"] = new ITA.AvatarClientData("profile_icon_02") { Image = new Sprite() };
+            HostLoop.RegisterResource("Configuration/ProfileConfig", avatars);
+        }
+
         // Registration as the network hands it to KUF (its private handler, called by reflection)
         // logs a player past the onboarding in with the given config; the client art the config
         // names is given first.
@@ -147,24 +168,7 @@ namespace Security.Tests
         {
             UXA screens = Begin();
             KUF connection = Object.FindObjectOfType<KUF>();
-            // The base art the client keeps for each building (a sprite for its level) and slot of
-            // the config.
-            DSA art = Resources.Load<DSA>("Configuration/BaseConfig");
-            foreach (string id in config.Config.Logic.Base.Buildings.Keys)
-            {
-                art.I[id] = new DSA.BuildingClientData { Id = id, LevelSprites = new List<Sprite> { new Sprite() }, Decorations = new List<DSA.LSA>() };
-            }
-            foreach (string id in config.Config.Logic.Base.Slots.Keys)
-            {
-                art.Z[id] = new DSA.BuildingSlotClientData { Id = id };
-            }
-            // The base as one section, open from the start.
-            art.AA["base"] = new DSA.BaseSectionData { Id = "base", FogPoints = new List<Vector3>(), ExtrudedFogPoints = new List<Vector3>() };
-            // The avatar art the HUD shows the player with (a new player's profile_icon_02).
-            ITA avatars = ScriptableObject.CreateInstance<ITA>();
-            avatars.I = new ITA.AvatarIdToClientData();
-            avatars.I["profile_icon_02"] = new ITA.AvatarClientData("profile_icon_02") { Image = new Sprite() };
-            HostLoop.RegisterResource("Configuration/ProfileConfig", avatars);
+            Art(config);
             // A player past the onboarding, whose tutorial would otherwise take the screens.
             if (progress == null)
             {
@@ -218,21 +222,16 @@ namespace Security.Tests
             try
             {
                 UXA screens = LogIn(GameServerTests.Config());
-                // The player's base offers advanced buildings, which a popup tells of first.
-                PXA popup = Assert.IsType<PXA>(screens.ZHF);
-                Assert.Equal("DialogSimpleAdvancedBuildingsTutorial", popup.LA);
-                Assert.Single(popup.GetComponentInChildren<ORA>(true).WA).LF();
-
                 WNA baseScreen = Assert.IsType<WNA>(screens.ZHF);
                 Assert.True(baseScreen.XMA.activeSelf);
-                // The state holds the stronghold at level 0, under construction, and the slot a1
-                // free; each slot has a view in the status its building gives.
+                // The state holds the stronghold at level 0, under construction, and the slot
+                // area1_a1 free; each slot has a view in the status its building gives.
                 KPA map = baseScreen.XMA.GetComponent<KPA>();
                 FieldInfo status = typeof(ONA).GetField("_status", BindingFlags.Instance | BindingFlags.NonPublic);
                 Assert.Equal(0, baseScreen.OBF("stronghold").Level);
-                Assert.Null(baseScreen.OBF("a1"));
+                Assert.Null(baseScreen.OBF("area1_a1"));
                 Assert.Equal(ONA.BuildingStatus.Building, status.GetValue(map.AF("stronghold")));
-                Assert.Equal(ONA.BuildingStatus.FreeSlot, status.GetValue(map.AF("a1")));
+                Assert.Equal(ONA.BuildingStatus.FreeSlot, status.GetValue(map.AF("area1_a1")));
                 Assert.True(map.AF("stronghold").gameObject.activeSelf);
             }
             finally

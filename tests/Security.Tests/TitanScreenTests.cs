@@ -46,7 +46,7 @@ namespace Security.Tests
             // the server's notification.
             YPF hunting = founded.I();
             long now = Object.FindObjectOfType<ALA>().RXF.Time;
-            hunting.TitanState = new GRI("t1", "titan", 1, 2, 0, 1000, 300, now + 3600, new List<YRI> { new YRI(connection.PlayerId, 300) }, 300, false);
+            hunting.TitanState = new GRI("t1", "titan_beholder", 1, 2, 0, 1000, 300, now + 3600, new List<YRI> { new YRI(connection.PlayerId, 300) }, 300, false);
             typeof(TQA).GetMethod("OnAllianceDataNotification", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(alliances, new object[] { new UpdateAllianceDataNotification(hunting) });
         }
 
@@ -82,32 +82,20 @@ namespace Security.Tests
         }
 
         // The battle screen's config, with a titan of 100 health that barely fights back, a titan
-        // battle clock long enough to play, strong heroes, and the loot tier of a hunt's end.
+        // battle clock long enough to play, and strong heroes.
         private static DDF TitanConfig()
         {
             DDF config = BattleScreenTests.Config();
             DZF battle = config.Config.Logic.Battle;
-            RMF titan = battle.Enemies["titan"];
-            titan.Rarity = 1;
-            titan.SizeInColumns = 5;
-            titan.TurnsToAttackPerMil = 2000;
-            titan.ManaSpeed = ManaSpeedType.Slow;
+            RMF titan = battle.Enemies["titan_beholder"];
             titan.Health = 100;
             titan.Attack = 1;
             titan.Defense = 1;
-            titan.AccuracyPerMil = 1000;
             battle.TitanBattleSecondsLimit = 3600;
-            battle.TitanBackgroundId = "field";
             foreach (WMF hero in battle.Heroes.Values)
             {
                 hero.Attack = 1000;
             }
-            config.Config.Logic.Alliance.TitanLootTiers.Add(new YCI
-            {
-                CraftingRarityWeights = new List<int>(), AscensionRarityWeights = new List<int>(), BattleItemRarityWeights = new List<int>(),
-                GemRewardWeights = new List<int> { 1 }, TokenRewardWeights = new List<int>(), RefillItemWeights = new List<int> { 1 },
-                TrainerHeroReward = new WeightedDrawConfig { Weights = new List<int>() }
-            });
             return config;
         }
 
