@@ -21,4 +21,5 @@ public enum ButtonColor
   DisabledWhite,
   DisabledGray,
   BrightBlue,
+  Grey,
 }

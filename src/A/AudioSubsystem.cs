@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Audio;
 using JetBrains.Annotations;
+using Backtrace.Unity.Model;
 
 namespace A
 {   

@@ -6,9 +6,9 @@ namespace A
 {
     public sealed class BoostDialogPopup : DialogPopup 
     {
-        public LocalizedText Title;
-        public LocalizedText Message;
-        public LocalizedText OkayButtonText;
+        public TDF Title;
+        public TDF Message;
+        public TDF OkayButtonText;
 
         public Button OkayButton, WatchAdsButton, WatchAdsButton2;
 
@@ -58,7 +58,7 @@ namespace A
         {
             if (Boost.Active)
             {
-                Message.SetLocalized("boost.timeleft.label", Boost.RemainingTime.ToTimeRepresentation());
+                Message.VF("boost.timeleft.label", Boost.RemainingTime.ToTimeRepresentation());
                 SetState(BoostState.Active);
             }
             else if (Boost.PendingTime > 0)
@@ -94,15 +94,15 @@ namespace A
             switch (state)
             {
                 case BoostState.Active:
-                    Title.SetLocalized("boost.active.title");
-                    OkayButtonText.SetLocalized("boost.okay.button");
+                    Title.VF("boost.active.title");
+                    OkayButtonText.VF("boost.okay.button");
                     break;
                 case BoostState.InitialDetails:
-                    Title.SetLocalized("boost.title");
-                    OkayButtonText.SetLocalized("boost.activate.button");
+                    Title.VF("boost.title");
+                    OkayButtonText.VF("boost.activate.button");
                     // Duration is divided by 60 for display, in integer division, so 90 shows as
                     // 1.
-                    Message.SetLocalized("boost.message", BoostConfig.Duration / 60);
+                    Message.VF("boost.message", BoostConfig.Duration / 60);
                     break;
                 case BoostState.ActivatedButNotWatchedAd:
                     PopupsAndSlidersOpener.ClosePopup();

@@ -4,5 +4,6 @@ namespace A
     {
         Normal,
         DecisionNeeded,
+        Choice,
     }
 }

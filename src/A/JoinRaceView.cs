@@ -9,7 +9,7 @@ namespace A
     /// </summary>
     public sealed class JoinRaceView : AView
     {
-        public JoinRaceScreen Screen;
+        public KVN Screen;
 
         private GameSystem m_GameSystem;
         private RaceRecordSystem m_RaceRecordSystem;
@@ -62,7 +62,7 @@ namespace A
                 return;
             }
             
-            Screen.Initialize(this, raceStarted, m_RaceRecordSystem.GetErrorDialog(raceStarted.ArenaId));
+            Screen.JV(this, raceStarted, m_RaceRecordSystem.GetErrorDialog(raceStarted.ArenaId));
             Screen.gameObject.SetActive(true);
             
             // The arena id doubles as the scene name, so it must match a scene in the build.
@@ -113,7 +113,7 @@ namespace A
                     m_CameraSystem.ZoomLevel = 1;
                 }
 
-                m_GameSystem.RaceController.MoveSpectatorsToPositions(gridSpacing, Screen.SpectatorRoot);
+                m_GameSystem.RaceController.MoveSpectatorsToPositions(gridSpacing, Screen.HV);
                 m_GameSystem.RaceController.AssignSplinePlayerOffsets(1);
                 
                 // Cleared so the positioning runs once per load.
@@ -164,7 +164,7 @@ namespace A
                 EventTracker.TrackTiming(TimingCategory.Networking, PreciseClock.Instance.Seconds - m_RequestStartTime, "RequestRace", m_RaceRecordSystem.Record.ArenaId);
 
                 GuardedDebug.Log("Arena: " + m_RaceRecordSystem.Record.ArenaId);
-                Screen.BeginRace(m_RaceRecordSystem.Record, m_DataSystem.Config, m_RequestStartTime);
+                Screen.VN(m_RaceRecordSystem.Record, m_DataSystem.Config, m_RequestStartTime);
                 return;
             }
 

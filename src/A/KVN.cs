@@ -15,20 +15,20 @@ namespace A
 	{
 		public Button I;
 		public Button Z;
-		public YAN BV;
+		public TDF BV;
 		public RectTransform VV;
-		public YAN NV;
-		public YAN FV;
+		public TDF NV;
+		public TDF FV;
 		public Image AV;
 		public Image[] YV;
-		public YAN PV;
-		public YAN EV;
+		public TDF PV;
+		public TDF EV;
 		public List<CJV> RV;
 		public RectTransform HV;
 		public float TV = 0.7f;
 
-		private RDV raceController;
-		private LDV soundPlayer;
+		private JoinRaceView raceController;
+		private AudioSubsystem soundPlayer;
 		private float animTime;
 		private float waitTime;
 		private int arenaIndex;
@@ -54,15 +54,15 @@ namespace A
 		/// Resets every per-race field, so the view can be reused for the next race without
 		/// leftovers from the last one.
 		/// </summary>
-		public void JV(RDV controller, DXV match, float record)
+		public void JV(JoinRaceView controller, DXV match, float record)
 		{
 			matchFound = false;
 			raceController = controller;
-			soundPlayer = GNN.BV<LDV>();
+			soundPlayer = SystemManager.GetSystem<AudioSubsystem>();
 			waitTime = 0;
 			animTime = 0;
 			arenaNames = match.VV.IN.Select(GetArenaName).ToList();
-			matchArena = match.NV;
+			matchArena = match.ArenaId;
 			recordTime = record;
 			state = State.Spinning;
 			// Starts the spin at a random arena so consecutive races don't always begin on the
@@ -74,13 +74,13 @@ namespace A
 			ShowCurrentArena();
 			Z.gameObject.SetActive(false);
 			I.gameObject.SetActive(false);
-			BV.IN("waitingforrace.waitingopponents.label");
-			BV.UV = TextAnchor.MiddleLeft;
+			BV.VF("waitingforrace.waitingopponents.label");
+			BV.TF = TextAnchor.MiddleLeft;
 			BV.gameObject.SetActive(true);
 			VV.gameObject.SetActive(true);
-			EV.PN = "--:--.---";
-			NV.IN(YZV.NF(match.VV.AN));
-			FV.IN(YZV.FF(match.VV.NF));
+			EV.SI = "--:--.---";
+			NV.VF(YZV.NF(match.VV.AN));
+			FV.VF(YZV.FF(match.VV.NF));
 			AV.sprite = match.VV.FF;
 			foreach (var image in YV)
 			{
@@ -95,8 +95,8 @@ namespace A
 
 		private void ShowCurrentArena()
 		{
-			PV.IN(YZV.AF(arenaNames[arenaIndex]));
-			soundPlayer.MV(SoundType.ArenaWhoosh);
+			PV.VF(YZV.AF(arenaNames[arenaIndex]));
+			soundPlayer.PlaySfx(SoundType.ArenaWhoosh);
 		}
 
 		[UsedImplicitly]
@@ -125,13 +125,13 @@ namespace A
 				case State.Done:
 					break;
 				case State.Revealing:
-					animTime += (float) AFN.PV.RV;
+					animTime += Time.deltaTime;
 					if (animTime >= TV)
 					{
 						PV.rectTransform.anchoredPosition = new Vector2(0, 0);
 						state = State.Done;
 						// Zero or a negative record means none is set, so the placeholder stays.
-						EV.PN = recordTime > 0 ? YZV.KN(recordTime) : "--:--.---";
+						EV.SI = recordTime > 0 ? YZV.KN(recordTime) : "--:--.---";
 					}
 					else
 					{
@@ -142,8 +142,8 @@ namespace A
 					break;
 
 				case State.Spinning:
-					waitTime += (float) AFN.PV.RV;
-					animTime += (float) AFN.PV.RV;
+					waitTime += Time.deltaTime;
+					animTime += Time.deltaTime;
 					if (animTime < TV)
 					{
 						var x = Mathf.Lerp(-750, 750, GV.Evaluate(animTime / TV));
@@ -161,9 +161,9 @@ namespace A
 							// reveal.
 							if (arenaNames[arenaIndex] != matchArena)
 							{
-								PV.IN(YZV.AF(matchArena));
-								soundPlayer.MV(SoundType.ArenaFound);
-								soundPlayer.MV(SoundType.ArenaWhoosh);
+								PV.VF(YZV.AF(matchArena));
+								soundPlayer.PlaySfx(SoundType.ArenaFound);
+								soundPlayer.PlaySfx(SoundType.ArenaWhoosh);
 								state = State.Revealing;
 							}
 							else
@@ -200,8 +200,8 @@ namespace A
 			var count = Mathf.Min(match.FV.Count, RV.Count);
 			if (count <= 0)
 			{
-				BV.IN("waitingforrace.noopponents.label");
-				BV.UV = TextAnchor.MiddleCenter;
+				BV.VF("waitingforrace.noopponents.label");
+				BV.TF = TextAnchor.MiddleCenter;
 			}
 			else
 			{
@@ -217,9 +217,9 @@ namespace A
 				yield return new WaitForSeconds(UnityEngine.Random.Range(0.05f, 0.15f));
 			}
 
-			// The buttons stay hidden until the race controller reports LH, however long that
-			// takes.
-			while (!raceController.LH)
+			// The buttons stay hidden until the race controller has loaded the arena, however long
+			// that takes.
+			while (raceController.IsLoading)
 			{
 				yield return null;
 			}
@@ -229,8 +229,8 @@ namespace A
 
 			YWV.VV(I);
 			// Seconds from requestTime to now, sent as an analytics event.
-			var delta = AFN.PV.EV - requestTime;
-			WOV.SV("Request Race Timing", new Dictionary<string, object>()
+			var delta = PreciseClock.Instance.Seconds - requestTime;
+			AppAnalytics.ReportEvent("Request Race Timing", new Dictionary<string, object>()
 			{
 				{ "Seconds", delta }
 			});
@@ -243,14 +243,14 @@ namespace A
 
 		private void OnSecondaryClicked()
 		{
-			soundPlayer.MV(SoundType.Tap);
-			raceController.XH(true);
+			soundPlayer.PlaySfx(SoundType.Tap);
+			raceController.CancelRace(true);
 		}
 
 		private void OnPrimaryClicked()
 		{
-			soundPlayer.MV(SoundType.Tap);
-			raceController.VE();
+			soundPlayer.PlaySfx(SoundType.Tap);
+			raceController.HideLoadingScreen();
 		}
 	}
 }

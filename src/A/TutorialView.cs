@@ -74,15 +74,15 @@ namespace A
         {
             m_GameSystem.OpenModalDialog(
                 "SocialOnboard",
-                new LocalizedString("dialog.login.googleplay.title"),
-                new LocalizedString("dialog.login.googleplay.message"),
+                new LocalizedText("dialog.login.googleplay.title"),
+                new LocalizedText("dialog.login.googleplay.message"),
                 DialogImage.GooglePlay,
                 DialogType.Choice,
                 null,
                 new[]
                 {
-                    new ModalDialog.Button(new LocalizedString("button.no"), DeclineSocialOnboard, ButtonColor.Grey),
-                    new ModalDialog.Button(new LocalizedString("button.yes"), m_SocialSystem.SignIn, ButtonColor.Green)
+                    new ModalDialog.Button(new LocalizedText("button.no"), DeclineSocialOnboard, ButtonColor.Grey),
+                    new ModalDialog.Button(new LocalizedText("button.yes"), m_SocialSystem.SignIn, ButtonColor.Green)
                 });
         }
         
@@ -97,12 +97,12 @@ namespace A
             // restores both.
             Time.timeScale = 0;
             
-            m_GameSystem.OpenDialogueView("Welcome", new LocalizedString("speech.welcome"), true, false, OnTutorialStart);
+            m_GameSystem.OpenDialogueView("Welcome", new LocalizedText("speech.welcome"), true, false, OnTutorialStart);
         }
 
         private void ShowTutorialCompletedSpeech()
         {
-            m_GameSystem.OpenDialogueView("TutorialCompleted", new LocalizedString("speech.tutorialcompleted"), true, true, OpenSocialOnboardDialog);
+            m_GameSystem.OpenDialogueView("TutorialCompleted", new LocalizedText("speech.tutorialcompleted"), true, true, OpenSocialOnboardDialog);
             // The race speed is reset after the dialogue opens. The closing speech is not paused
             // the way the welcome speech is.
             m_GameSystem.RaceController.SetSpeed(1f);

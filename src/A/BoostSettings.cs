@@ -1,0 +1,10 @@
+namespace A
+{
+    public sealed class BoostSettings
+    {
+        /// <summary>
+        /// Seconds a boost lasts.
+        /// </summary>
+        public int Duration;
+    }
+}

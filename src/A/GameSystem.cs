@@ -1,0 +1,73 @@
+using System;
+using UnityEngine;
+
+namespace A
+{
+    /// <summary>
+    /// Opens and closes the views, one at a time, and holds the scene parts that the views switch:
+    /// input, race controller and loading screen.
+    /// </summary>
+    public sealed class GameSystem : MonoBehaviour
+    {
+        public Behaviour InputController;
+        public RaceController RaceController;
+        public GameObject LoadingScreen;
+
+        public event Action<AView> ViewOpened;
+
+        public AView ActiveView { get; private set; }
+        public bool HasActiveView => ActiveView != null;
+
+        /// <summary>
+        /// The modal dialog and the dialogue line last opened, with the action to run when the
+        /// line is dismissed.
+        /// </summary>
+        public ModalDialog Dialog { get; private set; }
+        public LocalizedText Dialogue { get; private set; }
+        public Action DialogueClosed { get; private set; }
+
+        public void OpenView(AView view)
+        {
+            CloseView();
+            ActiveView = view;
+            view.Status = AViewStatus.Open;
+            view.OpenAction();
+            ViewOpened?.Invoke(view);
+        }
+
+        public void CloseView()
+        {
+            if (!HasActiveView)
+            {
+                return;
+            }
+
+            var view = ActiveView;
+            ActiveView = null;
+            view.Status = AViewStatus.Closed;
+            view.CloseActionCompleted();
+        }
+
+        public void ReturnToHome()
+        {
+            CloseView();
+        }
+
+        public void SetLoadingScreenVisible(bool visible)
+        {
+            LoadingScreen.SetActive(visible);
+        }
+
+        public void OpenModalDialog(string name, LocalizedText title, LocalizedText message, DialogImage image,
+            DialogType type, Action onClose, params ModalDialog.Button[] buttons)
+        {
+            Dialog = new ModalDialog(name, title, message, image, type, onClose, buttons);
+        }
+
+        public void OpenDialogueView(string name, LocalizedText text, bool withIcon, bool completable, Action onClose)
+        {
+            Dialogue = text;
+            DialogueClosed = onClose;
+        }
+    }
+}

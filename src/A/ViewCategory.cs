@@ -1,0 +1,9 @@
+namespace A
+{
+    public enum ViewCategory
+    {
+        Menu,
+        Overlay,
+        Race,
+    }
+}

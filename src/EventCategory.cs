@@ -1,0 +1,9 @@
+/// <summary>
+/// Analytics event categories.
+/// </summary>
+public enum EventCategory
+{
+  Ads,
+  Gameplay,
+  Shop,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Analytics timing categories.
+/// </summary>
+public enum TimingCategory
+{
+  Networking,
+}
