@@ -1,7 +1,0 @@
-namespace Pellevex.Core
-{
-    public enum EventCategory
-    {
-        Ads
-    }
-}

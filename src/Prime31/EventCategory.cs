@@ -1,7 +1,0 @@
-namespace Prime31
-{
-	public enum EventCategory
-	{
-		Ads
-	}
-}
