@@ -11,5 +11,6 @@ public enum DialogImage
   ART5,
   ART6,
   ART7,
-  Gift
+  Gift,
+  GooglePlay
 }
