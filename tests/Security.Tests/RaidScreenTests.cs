@@ -114,14 +114,16 @@ namespace Security.Tests
             }
         }
 
-        // The battle config of the battle screen's test, with a clock long enough to play, and
-        // strong heroes whose damage grows each turn.
+        // The battle config of the battle screen's test, with a clock long enough to play, strong
+        // heroes whose damage grows each turn, and opponents' heroes that barely hurt (the same
+        // strong heroes otherwise, which at times won).
         private static DDF PvpConfig()
         {
             DDF config = BattleScreenTests.Config();
             DZF battle = config.Config.Logic.Battle;
             battle.PvpBattleSecondsLimit = 3600;
             battle.PvpTieBreakerDamageIncrementPerTurnPerMil = 1000;
+            battle.PvpHeroNormalAttackMultiplierPerMil = battle.PvpHeroSpecialAttackMultiplierPerMil = 1;
             foreach (WMF hero in battle.Heroes.Values)
             {
                 hero.Attack = 1000;
