@@ -10,5 +10,11 @@ public enum DialogImage
   ART3_4,
   ART5,
   ART6,
-  ART7
+  ART7,
+  None,
+  LeaveGame,
+  Cash,
+  Leaf,
+  Tick,
+  Medal
 }

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using P31RestKit;
+using Quanta.Client.Mono;
 using UnityEngine;
+using A;
 using Debug = UnityEngine.Debug;
 
 public class FacebookLoginHelper : MonoBehaviour
@@ -42,7 +44,7 @@ public class FacebookLoginHelper : MonoBehaviour
 	[UsedImplicitly]
 	private void Awake()
 	{
-		this.InvokeInitalization(() => Init(), Dependency.Create<ServerConnector>(v => _serverConnector = v), Dependency.Create<ProgressManager>(v => _progressManager = v));
+		Registry.Add<FacebookLoginHelper>(this, () => Init(), Dependency.Required<ServerConnector>(v => _serverConnector = v), Dependency.Required<ProgressManager>(v => _progressManager = v));
 	}
 
 	private void Init()
@@ -58,7 +60,7 @@ public class FacebookLoginHelper : MonoBehaviour
 			}
 			else
 			{
-				if(OptionsManager.IsDebugMode)
+				if(SBR.CA)
 				{
 					Debug.Log("FLH: initialized, but not logged it");
 				}
@@ -70,7 +72,7 @@ public class FacebookLoginHelper : MonoBehaviour
 
 	private void Reset()
 	{
-		if(OptionsManager.IsDebugMode)
+		if(SBR.CA)
 		{
 			Debug.Log("FLH: reset credentials");
 		}
@@ -87,7 +89,7 @@ public class FacebookLoginHelper : MonoBehaviour
 		_authToken = authToken;
 		CurrentState = State.LoggingIn;
 
-		if(OptionsManager.IsDebugMode)
+		if(SBR.CA)
 		{
 			Debug.Log("FLH: authenticated as " + id + ", checking in");
 		}
@@ -125,7 +127,7 @@ public class FacebookLoginHelper : MonoBehaviour
 			User = new FacebookUser(_id, fullName);
 			Friends = friends;
 
-			if(OptionsManager.IsDebugMode)
+			if(SBR.CA)
 			{
 				Debug.Log("FLH: logged in as " + User + " with " + Friends.AsString());
 			}
@@ -188,17 +190,17 @@ public class FacebookLoginHelper : MonoBehaviour
 
 
 	[NotNull]
-	public NetworkHandler GetUserImage([NotNull] string socialId)
+	public CNA GetUserImage([NotNull] string socialId)
 	{
-		// Only ids with the "fb:" prefix have a picture. Any other id gets NetworkHandler.Null().
+		// Only ids with the "fb:" prefix have a picture. Any other id gets CNA.Null().
 		if(!socialId.StartsWith("fb:"))
 		{
-			return NetworkHandler.Null();
+			return CNA.getFailed();
 		}
 
 		var facebookId = socialId.Substring("fb:".Length);
 
-		return NetworkHandler.Create("fb_" + facebookId, callback => GetFacebookPictureRequest(facebookId, 100, callback));
+		return CNA.load("fb_" + facebookId, callback => GetFacebookPictureRequest(facebookId, 100, callback));
 	}
 
 	private void GetFacebookPictureRequest(string facebookId, int size, Action<Texture2D, bool> callback)
@@ -209,7 +211,7 @@ public class FacebookLoginHelper : MonoBehaviour
 		{
 			if(response != null && response.IsSuccessful)
 			{
-				if(OptionsManager.IsDebugMode)
+				if(SBR.CA)
 				{
 					Debug.Log("User image received for: " + facebookId);
 				}
@@ -218,7 +220,7 @@ public class FacebookLoginHelper : MonoBehaviour
 			}
 			else
 			{
-				if(OptionsManager.IsDebugMode)
+				if(SBR.CA)
 				{
 					Debug.Log("User image for " + facebookId + " resulted in error: " + (response != null ? response.StatusCode.ToString() : "no response"));
 				}
@@ -253,12 +255,12 @@ public class FacebookLoginHelper : MonoBehaviour
 	public void InviteFriends(Action success)
 	{
 		Facebook.Unity.FB.AppRequest(
-			message: "facebook.invite.text1".Loc(),
+			message: ZXR.VA("facebook.invite.text1", null),
 			data: null,
-			title: "facebook.invite.text2".Loc(),
+			title: ZXR.VA("facebook.invite.text2", null),
 			callback: result =>
 			{
-				if(OptionsManager.IsDebugMode)
+				if(SBR.CA)
 				{
 					Debug.Log("AppRequestCallback");
 				}
@@ -271,14 +273,14 @@ public class FacebookLoginHelper : MonoBehaviour
 					// cancel or neither key gives no callback.
 					if(dict.TryGetValue("cancelled", out param))
 					{
-						if(OptionsManager.IsDebugMode)
+						if(SBR.CA)
 						{
 							Debug.Log("Request cancelled");
 						}
 					}
 					else if(dict.TryGetValue("request", out param))
 					{
-						if(OptionsManager.IsDebugMode)
+						if(SBR.CA)
 						{
 							Debug.Log("Request sent");
 						}

@@ -8,5 +8,6 @@ public enum TournamentRoomState
   joining,
   playing,
   finished,
-  error
+  error,
+  NS
 }

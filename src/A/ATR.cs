@@ -5,10 +5,12 @@ using P31;
 using Support;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using P31.Meter.LoadScripts;
+using P31.Meter.AnalyticsEvents;
 
 namespace A
 {
-    public sealed class ATR : DER
+    public sealed partial class ATR : DER
     {
         public KLR VR;
         private TER roomManager;
@@ -51,7 +53,7 @@ namespace A
         
         public override QER LW
         {
-            get { return QER.Z; }
+            get { return QER.Basic; }
         }
 
         public override bool HW
@@ -67,7 +69,7 @@ namespace A
         {
             get
             {
-                PBR tournament = roomManager.SR.BJ();
+                PBR tournament = roomManager.ReceivedInvitationRoomPrefab.BJ();
                 return tournament.VA || player.FA == tournament.I ? settings.NR.SR.AR : 0;
             }
         }
@@ -93,7 +95,7 @@ namespace A
         {
             // Polled every frame while the room is in status NR. IU itself throttles the requests
             // to one check every 15 seconds.
-            if (Status == IER.NR) roomManager.SR.IU(OnPendingResultsRefreshed);
+            if (Status == IER.Creating) roomManager.ReceivedInvitationRoomPrefab.IU(OnPendingResultsRefreshed);
         }
 
         private void OnPendingResultsRefreshed()
@@ -104,17 +106,17 @@ namespace A
         [UsedImplicitly]
         void Start()
         {
-            roomManager = PVA.NR<TER>();
-            player = PVA.NR<OHR>();
-            settings = PVA.NR<SPR>();
-            gameManager = PVA.NR<FTR>();
-            raceSession = PVA.NR<IHR>();
-            facebook = PVA.NR<FacebookLoginHelper>();
-            notifications = PVA.NR<OFR>();
+            roomManager = Registry.Get<TER>();
+            player = Registry.Get<OHR>();
+            settings = Registry.Get<SPR>();
+            gameManager = Registry.Get<FTR>();
+            raceSession = Registry.Get<IHR>();
+            facebook = Registry.Get<FacebookLoginHelper>();
+            notifications = Registry.Get<OFR>();
             notifications.VR += OnNotificationPerformed;
-            PVA.NR<OER>().PR += OnPausedOrResumed;
-            roomManager.SR.BV += OnRefreshingChanged;
-            roomManager.MR.OV += OnSubmittingResultsChanged;
+            Registry.Get<OER>().PR += OnPausedOrResumed;
+            roomManager.ReceivedInvitationRoomPrefab.BV += OnRefreshingChanged;
+            roomManager.LeaderboardActivityPrefab.OV += OnSubmittingResultsChanged;
         }
         
         private void UpdateLoadingIndicator()
@@ -126,13 +128,13 @@ namespace A
         
         public void NU()
         {
-            roomManager.SR.AO(OnRefreshCompleted, null, true);
+            roomManager.ReceivedInvitationRoomPrefab.AO(OnRefreshCompleted, null, true);
         }
         
         public void OJ()
         {
             if (startingRace) return;
-            roomManager.TA();
+            roomManager.ShowReceivedInvitationRoom();
         }
         
         public void GJ()
@@ -141,7 +143,7 @@ namespace A
             // never runs with a shortfall.
             if (CJ > player.YA)
             {
-                roomManager.LV(TTR.ShopSection.Z);
+                roomManager.ShowNotEnoughCurrencyMessage(TTR.ShopSection.Cash);
                 return;
             }
 
@@ -154,20 +156,20 @@ namespace A
         /// </summary>
         public IEnumerator UJ()
         {
-            PBR tournament = roomManager.SR.BJ();
+            PBR tournament = roomManager.ReceivedInvitationRoomPrefab.BJ();
             // Exits without loading, charging or setting startingRace when the tournament's NA
             // flag is false.
             if (!tournament.NA) yield break;
 
             sceneLoading = SceneManager.LoadSceneAsync(tournament.NR.I);
-            DPR currency = roomManager.OR.CC;
-            BBR category = roomManager.GR.KM;
+            DPR currency = roomManager.CharacterSelectionActivityPrefab.Character;
+            BBR category = roomManager.FriendlyTournamentCharacterSelectionActivityPrefab.KM;
             var fee = CJ;
             // The fee is read once into a local variable so the charge, the session value and the
             // analytics all use the same number, even if CJ changes during the load.
             raceSession.TR = fee;
 
-            roomManager.AR.SR(fee);
+            roomManager.CurrencyManager.SR(fee);
             VR.DR.SetActive(true);
             bool loaded = false;
             player.SW(tournament, currency, category, () => loaded = true);
@@ -180,7 +182,7 @@ namespace A
             raceSession.RA();
 
             VR.DR.SetActive(false);
-            roomManager.HA(false);
+            roomManager.ShowLeaderboard(false);
 
             // A fee of zero means a first start. Any positive fee is logged as a rematch from this
             // room.
@@ -216,7 +218,7 @@ namespace A
         
         private void OnPausedOrResumed(OER.PauseLength pauseLength)
         {
-            if (Status != IER.NR) return;
+            if (Status != IER.Creating) return;
             NU();
         }
         

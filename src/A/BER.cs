@@ -1,5 +1,7 @@
 using JetBrains.Annotations;
 using UnityEngine;
+using P31.Meter.LoadScripts;
+using P31.Meter.AnalyticsEvents;
 
 namespace A
 {
@@ -23,9 +25,9 @@ namespace A
 		private TER manager;
 
 		/// <summary>
-		/// Returns whatever definition GetDefinition gives for the current name.
+		/// Returns whatever definition data.NR.DR.AR gives for the current name.
 		/// </summary>
-		public DPR Character => data.Master.Characters.GetDefinition(SelectedCharacterName);
+		public DPR Character => data.NR.DR.AR(SelectedCharacterName);
 
 		private string selectedCharacterName;
 		public string SelectedCharacterName
@@ -34,14 +36,14 @@ namespace A
 			private set { selectedCharacterName = value; }
 		}
 
-		public override string Name => "Character";
-		public override GameObject Content => Behaviour.gameObject;
-		public override bool IncludeInDirectActivitySwitching => true;
-		public override bool IsActive => true;
-		public override bool CloseParentOnAwake => true;
-		public override QER ActivityKind => QER.Basic;
+		public override string BW => "Character";
+		public override GameObject YW => Behaviour.gameObject;
+		public override bool XW => true;
+		public override bool SW => true;
+		public override bool KW => true;
+		public override QER LW => QER.Basic;
 
-		public override void CreateActivity()
+		public override void NC()
 		{
 			// Read from PlayerPrefs on every create, with "Base" as the fallback value. This
 			// overrides the synced value that Start applied.
@@ -51,9 +53,9 @@ namespace A
 			transitionAtEnd = null;
 		}
 		
-		public override void ResumeActivity()
+		public override void AC()
 		{
-			base.ResumeActivity();
+			base.AC();
 			// A non-null transitionAtEnd means a transition was started before the activity left,
 			// so the appearance is reset when it returns.
 			if (transitionAtEnd != null)
@@ -64,7 +66,7 @@ namespace A
 			transitionAtEnd = null;
 		}
 		
-		public override void DestroyActivity()
+		public override void VC()
 		{
 			Behaviour.gameObject.SetActive(false);
 			// Saved when the screen closes, so the next CreateActivity restores this choice.
@@ -74,12 +76,12 @@ namespace A
 		[UsedImplicitly]
 		private void Start()
 		{
-			data = PVA.Get<SPR>();
-			connection = PVA.Get<OHR>();
-			manager = PVA.Get<TER>();
+			data = Registry.Get<SPR>();
+			connection = Registry.Get<OHR>();
+			manager = Registry.Get<TER>();
 			data.CharactersVariableChanged += OnCharactersDesynced;
 			connection.NetworkReconnected += OnCharactersResyncedSuccessfully;
-			PVA.Get<OER>().PauseChanged += OnGamePause;
+			Registry.Get<OER>().PR += OnGamePause;
 
 			// The synced selection wins in Start. Only when it is null does the character fall
 			// back to "Base", which is persisted everywhere.
@@ -102,7 +104,7 @@ namespace A
 
 		public DPR GetMasterCharacter(string name)
 		{
-			return data.Master.Characters.GetDefinition(name);
+			return data.NR.DR.AR(name);
 		}
 
 		public void SetInitialCharacterAppearance()
@@ -131,7 +133,7 @@ namespace A
 
 		private void OnGamePause(OER.PauseLength time)
 		{
-			if (time != OER.PauseLength.NoPause)
+			if (time != OER.PauseLength.Short)
 			{
 				IsDirty = true;
 			}

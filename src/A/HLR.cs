@@ -18,7 +18,7 @@ namespace A
         public Button LeftArrow;
         public GameObject Loader;
 
-        private JWA<PBR, ZLR> m_List;
+        private ChameleonScroll<PBR, ZLR> m_List;
         private JTR m_TournamentJoiner;
         private FTR m_Sound;
         private bool m_IsSetUp = false;
@@ -43,7 +43,7 @@ namespace A
         private void Update()
         {
             if (m_List != null)
-                m_List.XR();
+                m_List.SetContent();
         }
 
         public void Init(JTR arg0, FTR arg1)
@@ -58,7 +58,7 @@ namespace A
 
             if (m_JoinMe >= 0)
             {
-                m_List.PR(m_JoinMe);
+                m_List.Select(m_JoinMe);
                 m_JoinMe = -1;
             }
             
@@ -78,7 +78,7 @@ namespace A
             bool hasDraft = false;
             if (!m_TournamentJoiner.MU() && !m_TournamentJoiner.QU())
             {
-                serverTournaments.Add(new PBR(m_TournamentJoiner.JoiningTournament ? TournamentRoomState.NU : TournamentRoomState.NS, long.MaxValue, "N/A") );
+                serverTournaments.Add(new PBR(m_TournamentJoiner.JoiningTournament ? TournamentRoomState.joining : TournamentRoomState.NS, long.MaxValue, "N/A") );
                 hasDraft = true;
 
             }
@@ -96,13 +96,13 @@ namespace A
             sortedOdds.AddRange(serverTournaments.Select(a => new KeyValuePair<string, PBR>(a.I, a)));
             // With the same count, cells are updated in place even if the rooms differ. Otherwise
             // the list is rebuilt and scrolled back to the start.
-            if (m_List != null && sortedOdds.Count == m_List.IR.Count)
+            if (m_List != null && sortedOdds.Count == m_List.Items.Count)
             {
-                m_List.QR(serverTournaments);
+                m_List.SetData(sortedOdds);
                 return;
             }
             
-            m_List = new JWA<PBR, ZLR>(sortedOdds, ScrollContent, ScrollView, ScrollViewport, true, SetupCell);
+            m_List = new ChameleonScroll<PBR, ZLR>(sortedOdds, ScrollContent, ScrollView, ScrollViewport, true, SetupCell);
             ScrollView.horizontalNormalizedPosition = 0;
         }
 
@@ -124,8 +124,8 @@ namespace A
         {
             int i = cellIndex;
             // Clearing first keeps one handler per arrow if SetupCell runs again for a cell.
-            m_List.IR[i].AR.RightArrow.onClick.RemoveAllListeners();
-            m_List.IR[i].AR.RightArrow.onClick.AddListener(() => OnCellClick(i));
+            m_List.Items[i].content.RightArrow.onClick.RemoveAllListeners();
+            m_List.Items[i].content.RightArrow.onClick.AddListener(() => OnCellClick(i));
         }
 
         private void OnCellClick(int index)
@@ -140,9 +140,9 @@ namespace A
             if (!m_TournamentJoiner.JU)
                     return;
             
-            PBR target  = m_List.IR[index].Z;
-            // Only the cell at m_List.DR acts on a click. Any other cell is scrolled to first.
-            if (m_List.DR == index)
+            PBR target  = m_List.Items[index].data;
+            // Only the cell at m_List.CurrentIndex acts on a click. Any other cell is scrolled to first.
+            if (m_List.CurrentIndex == index)
             {
                 if (target.LR)
                 {
@@ -165,7 +165,7 @@ namespace A
         {
             // Stops every coroutine on this component, not only an earlier snap.
             StopAllCoroutines();
-            StartCoroutine(m_List.BR(index, 0.15f));
+            StartCoroutine(m_List.ScrollTo(index, 0.15f));
         }
 
         public void SetLoaderEnabled(bool x)

@@ -5,6 +5,9 @@ namespace A
     {
         None    ,
         Unknown ,
-        Loading
+        Loading,
+        Creating,
+        Hibernating,
+        Destroying
     }
 }

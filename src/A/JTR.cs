@@ -4,7 +4,10 @@ using System.Linq;
 using JetBrains.Annotations;
 using P31;
 using Support;
+using Backtrace.Unity.Model.JsonData;
 using UnityEngine;
+using P31.Meter.LoadScripts;
+using P31.Meter.AnalyticsEvents;
 
 namespace A
 {
@@ -61,7 +64,7 @@ namespace A
         
         public override QER LW
         {
-            get { return QER.Z; }
+            get { return QER.Basic; }
         }
 
         public bool JoiningTournament
@@ -72,7 +75,7 @@ namespace A
 
         /// <summary>
         /// Falls back to PBR.MR when the selected id is unknown, and schedules player.GC through
-        /// EVA rather than calling it inline.
+        /// MXF rather than calling it inline.
         /// </summary>
         public PBR BJ()
         {
@@ -81,7 +84,7 @@ namespace A
             // called.
             if (tournaments.TryGetValue(selectedTournamentId, out tournament)) return tournament;
 
-            EVA.I(this, () => player.GC());
+            MXF.I(this, () => player.GC());
             return PBR.MR;
         }
 
@@ -97,7 +100,7 @@ namespace A
 
         public override void NC()
         {
-            VR.DR(this, gameManager);
+            VR.Init(this, gameManager);
             AO();
             VR.gameObject.SetActive(true);
 
@@ -105,7 +108,7 @@ namespace A
             // flag then).
             if (viewRefreshPending && loaded)
             {
-                VR.IR(tournaments.Values.ToList());
+                VR.UpdateTournaments(tournaments.Values.ToList());
                 viewRefreshPending = false;
             }
             
@@ -121,17 +124,17 @@ namespace A
         [UsedImplicitlyAttribute]
         private void Start()
         {
-            roomManager = PVA.NR<TER>();
-            gameManager = PVA.NR<FTR>();
-            player = PVA.NR<OHR>();
-            tournamentService = PVA.NR<RSR>();
-            notifications = PVA.NR<OFR>();
+            roomManager = Registry.Get<TER>();
+            gameManager = Registry.Get<FTR>();
+            player = Registry.Get<OHR>();
+            tournamentService = Registry.Get<RSR>();
+            notifications = Registry.Get<OFR>();
             player.RA += OnDataReset;
-            roomManager.WR.OW += OnTournamentStarted;
+            roomManager.BootRestartActivityPrefab.OW += OnTournamentStarted;
             player.AA += ResetTournaments;
             notifications.VR += OnNotificationPerformed;
-            PVA.NR<OER>().PR += OnPausedOrResumed;
-            roomManager.MR.OV += OnSubmittingResultsChanged;
+            Registry.Get<OER>().PR += OnPausedOrResumed;
+            roomManager.LeaderboardActivityPrefab.OV += OnSubmittingResultsChanged;
         }
         
         /// <summary>
@@ -149,12 +152,12 @@ namespace A
         [UsedImplicitlyAttribute]
         private void Update()
         {
-            if (Status == IER.NR) IU(null);
+            if (Status == IER.Creating) IU(null);
         }
 
         public void ZJ()
         {
-            roomManager.DA();
+            roomManager.ShowMainMenu();
         }
 
         public void GU()
@@ -168,7 +171,7 @@ namespace A
         public void HJ(PBR tournament)
         {
             selectedTournamentId = tournament.I;
-            roomManager.PA(false);
+            roomManager.ShowGameOverDialog(false);
         }
         
         public void FJ(bool joining = false)
@@ -178,7 +181,7 @@ namespace A
             hadActiveTournament = MU();
             if (VR.gameObject.activeInHierarchy)
             {
-                VR.IR(tournaments.Values.ToList());
+                VR.UpdateTournaments(tournaments.Values.ToList());
             }
             else
             {
@@ -210,8 +213,8 @@ namespace A
         {
             if (IsFirstRewardMarked(tournament) || !AreRewardsSettled(tournament))
             {
-                var reference = new SXR("dialog.notifications.message.tournaments");
-                notifications.JR(OFR.EventType.Z, reference, "GlobalTournaments", DialogImage.Z);
+                var reference = new LocalizedText("dialog.notifications.message.tournaments");
+                notifications.JR(OFR.EventType.Z, reference, "GlobalTournaments", DialogImage.ART2);
             }
         }
 
@@ -251,21 +254,21 @@ namespace A
                 
                     FJ();
                     // The callback gets false because no new data was fetched.
-                    PAA.I(callback, false);
+                    GVN.I(callback, false);
                     return;
                 }
             }
 
 
-            PAA.I(BV, true);
+            GVN.I(BV, true);
             // The blocking loader is shown only for the first load. Later refreshes signal only
             // through BV.
-            VR.YR(!loaded);
+            VR.SetLoaderEnabled(!loaded);
             tournamentService.LR(CallBack, Failed);
             
             void CallBack(List<PBR> received)
             {
-                PAA.I(BV, false);
+                GVN.I(BV, false);
                 lastRefreshTicks = DateTime.UtcNow.Ticks;
                 
                 // Refreshes when data was never loaded, when the content hash differs, or when
@@ -277,12 +280,12 @@ namespace A
                     // by id, so entries absent from the reply but not expired stay.
                     RemoveExpired();
                     KJ(received);
-                    PAA.I(callback, true);
+                    GVN.I(callback, true);
                 }
                 else
                 {
                     if (SBR.CA) Debug.Log("Same data, nothing to refresh!");
-                    PAA.I(callback, false);
+                    GVN.I(callback, false);
                 }
 
                 // loaded is set after KJ, so the first reply always goes through the refresh
@@ -290,15 +293,15 @@ namespace A
                 if (!loaded)
                 {
                     loaded = true;
-                    VR.YR(false);
+                    VR.SetLoaderEnabled(false);
                 }
             }
 
             void Failed()
             {
-                PAA.I(BV, false);
+                GVN.I(BV, false);
                 Debug.LogWarning("Failed to refresh global tournaments.");
-                PAA.I(failed);
+                GVN.I(failed);
             }
         }
 
@@ -337,20 +340,20 @@ namespace A
 
         private uint ComputeHash(List<PBR> list)
         {
-            GZR hasher = new GZR(GZR.HashType.NR, false, false);
+            JsonHash hasher = new JsonHash(JsonHash.HashType.Object, false, false);
             foreach (var tournament in list)
             {
-                hasher.DR(string.Empty, tournament.AA(false));
+                hasher.Add(string.Empty, tournament.AA(false));
             }
 
-            return hasher.QR();
+            return hasher.GetHash();
         }
 
         public void IU(Action callback)
         {
-            // Skipped while a request is in flight or while roomManager.JA is set. The timer does
-            // not advance then.
-            if (requestingPendingResults || roomManager.JA) return;
+            // Skipped while a request is in flight or while roomManager.AutomaticallySwitchingActivities
+            // is set. The timer does not advance then.
+            if (requestingPendingResults || roomManager.AutomaticallySwitchingActivities) return;
 
             pendingResultsTimer += Time.unscaledDeltaTime;
             // Checks every 15 unscaled seconds. The timer resets even when nothing awaits results.
@@ -362,7 +365,7 @@ namespace A
                 AO(refreshed =>
                 {
                     requestingPendingResults = false;
-                    if (refreshed) PAA.I(callback);
+                    if (refreshed) GVN.I(callback);
                 }, () => requestingPendingResults = false, true);
             }
             pendingResultsTimer = 0;
@@ -384,23 +387,23 @@ namespace A
         {
             if (!reset) return;
             ResetTournaments();
-            PAA.I(BV, false);
+            GVN.I(BV, false);
         }
 
         private void OnTournamentStarted()
         {
-            PAA.I(BV, false);
+            GVN.I(BV, false);
         }
 
         private void OnNotificationPerformed(SGNotificationType notification)
         {
-            if (Status != IER.NR || notification != Support.SGNotificationType.NR) return;
+            if (Status != IER.Creating || notification != Support.SGNotificationType.NR) return;
             AO(null, null, true);
         }
 
         private void OnPausedOrResumed(OER.PauseLength pauseLength)
         {
-            if (Status != IER.NR) return;
+            if (Status != IER.Creating) return;
             AO(null, null, true);
         }
 

@@ -17,16 +17,16 @@ namespace A
         public Button closeButton;
 
         public Button receiveRewardsButton;
-        public LocalizedText pendingRewardsCountT;
+        public ACA pendingRewardsCountT;
 
         // Header
-        public LocalizedText nameT;
+        public ACA nameT;
         public Image avatarImage;
-        public LocalizedText timerT;
-        public LocalizedText rankT;
+        public ACA timerT;
+        public ACA rankT;
 
         // Top participants slots
-        public LocalizedText topParticipantsHintText;
+        public ACA topParticipantsHintText;
         public Color topParticipantsHintColor;
 
         public TornadoTournamentItemView topParticipantViewPrefab;
@@ -76,7 +76,7 @@ namespace A
             // The aspect ratio is mapped linearly from 4:3 (spacing 30) to 16:9 (spacing 150). For
             // example, 3:2 gives (1.5 - 1.333) / 0.444 = 0.375, which is 30 + 0.375 * 120 = 75.
             topParticipantsHorizontalGroup.spacing =
-                (float)Mathf.RoundToInt(MathUtils.Remap((float)Screen.width / Screen.height, 4f / 3f, 16f / 9f, 30f, 150f));
+                (float)Mathf.RoundToInt(Fun.Map((float)Screen.width / Screen.height, 4f / 3f, 16f / 9f, 30f, 150f));
             }
 
         private void SetHeroAvatar(string code)
@@ -95,7 +95,7 @@ namespace A
             {
             bool waitingClaim = _tournamentState.Session.IsWaitingClaim;
             int pendingRewards = _mainScreen.PendingRewardsCount;
-            pendingRewardsCountT.Text = pendingRewards.ToString();
+            pendingRewardsCountT.GA = pendingRewards.ToString();
 
             // With no claim pending, exactly one of close and receive-rewards is shown, chosen by
             // the pending rewards count. While a claim is pending, all four of these buttons are
@@ -139,8 +139,8 @@ namespace A
 
             // At zero the hint shows ended or processing, depending on the session. Otherwise it
             // shows the formatted countdown.
-            var endedText = _tournamentState.Session.GetState().IsEnded ? new LocalizedString("friendlytournaments.ended") : new LocalizedString("tournaments.processing");
-            topParticipantsHintText.SetText(isFinishedState ? endedText : Localization.FromText(Localization.FormatTime(_prevState)));
+            var endedText = _tournamentState.Session.GetState().IsEnded ? new LocalizedText("friendlytournaments.ended") : new LocalizedText("tournaments.processing");
+            topParticipantsHintText.JA(isFinishedState ? endedText : ZXR.BR(ZXR.ZA(_prevState)));
 
             // Button visibility is re-evaluated only on enable and when the countdown reaches
             // zero.
@@ -188,16 +188,16 @@ namespace A
             // values.
             if (!tournamentMO.IsParticipant) return;
 
-            nameT.SetText(Localization.FromName(tournamentMO.Owner.Name));
+            nameT.JA(ZXR.BR(tournamentMO.Owner.Name));
             avatarImage.sprite = _resourcesProvider.resourcesState.Avatars[tournamentMO.OwnAvatar].Sprite;
 
             TournamentResult ownRound = tournamentMO.ParticipantRounds.Find(round => round.IsOwned);
             // A zero time on the own round means no run is recorded, so a placeholder is shown.
-            timerT.Text = ownRound == null || Mathf.Approximately(ownRound.Time, 0) ? "--:--.---" 
-                : Localization.FormatTimeWithMillis(ownRound.Time);
+            timerT.GA = ownRound == null || Mathf.Approximately(ownRound.Time, 0) ? "--:--.---" 
+                : ZXR.XA(ownRound.Time);
             // calcState reads this, so the countdown follows the latest header fill.
             _claimTimeUTC = tournamentMO.ClaimTimeUTC;
-            rankT.Text = Localization.FormatPosition(tournamentMO.OwnPosition);
+            rankT.GA = ZXR.CA(tournamentMO.OwnPosition);
 
             // Prizes are shown only once the tournament has ended.
             FillTopSlots(tournamentMO.ParticipantRounds, tournamentMO.IsEnded);

@@ -1,5 +1,6 @@
 using JetBrains.Annotations;
 using UnityEngine;
+using P31.Meter.LoadScripts;
 
 namespace A
 {
@@ -61,7 +62,7 @@ namespace A
     
     
     
-    public sealed class UTR : DER
+    public sealed partial class UTR : DER
     {
         public XNA VR;
         private OHR player;
@@ -100,7 +101,7 @@ namespace A
 
         public override QER LW
         {
-            get { return QER.Z; }
+            get { return QER.Basic; }
         }
         
         /// <summary>
@@ -134,17 +135,17 @@ namespace A
         public void OJ()
         {
             if (VR.DA) return;
-            roomManager.KV();
+            roomManager.ResumeParent();
         }
         
         [UsedImplicitlyAttribute]
         private void Start()
         {
-            settings = PVA.NR<SPR>();
-            player = PVA.NR<OHR>();
-            roomManager = PVA.NR<TER>();
-            gameManager = PVA.NR<FTR>();
-            raceSession = PVA.NR<IHR>();
+            settings = Registry.Get<SPR>();
+            player = Registry.Get<OHR>();
+            roomManager = Registry.Get<TER>();
+            gameManager = Registry.Get<FTR>();
+            raceSession = Registry.Get<IHR>();
             // The view's PA is subscribed to settings changes so the shown values follow updated
             // settings.
             settings.VR += VR.PA;

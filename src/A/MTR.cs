@@ -1,6 +1,8 @@
 using JetBrains.Annotations;
 using Support;
 using UnityEngine;
+using P31.Meter.LoadScripts;
+using P31.Meter.AnalyticsEvents;
 
 namespace A
 {
@@ -45,7 +47,7 @@ namespace A
 
         public override QER LW
         {
-            get { return QER.Z; }
+            get { return QER.Basic; }
         }
 
         public override void NC()
@@ -64,7 +66,7 @@ namespace A
             // Global tournaments stay hidden below the XA threshold set by SR.I. Neither a refresh
             // nor GM's navigation happens then.
             if (player.XA < limit) return;
-            roomManager.SR.AO(OnGlobalTournamentsRefreshed, null, ignoreTime);
+            roomManager.ReceivedInvitationRoomPrefab.AO(OnGlobalTournamentsRefreshed, null, ignoreTime);
         }
 
         public override void AC()
@@ -80,20 +82,20 @@ namespace A
         [UsedImplicitlyAttribute]
         private void Start()
         {
-            roomManager = PVA.NR<TER>();
-            gameManager = PVA.NR<FTR>();
-            facebook = PVA.NR<FacebookLoginHelper>();
-            settings = PVA.NR<SPR>();
-            player = PVA.NR<OHR>();
-            notifications = PVA.NR<OFR>();
+            roomManager = Registry.Get<TER>();
+            gameManager = Registry.Get<FTR>();
+            facebook = Registry.Get<FacebookLoginHelper>();
+            settings = Registry.Get<SPR>();
+            player = Registry.Get<OHR>();
+            notifications = Registry.Get<OFR>();
             facebook.OnStateChange += FacebookLoginHelper_OnStateChanged;
             notifications.VR += OnNotificationPerformed;
-            PVA.NR<OER>().PR += OnPausedOrResumed;
+            Registry.Get<OER>().PR += OnPausedOrResumed;
         }
 
         public void JM()
         {
-            roomManager.YA();
+            roomManager.ShowCharacterScreen();
         }
 
         public void OM()
@@ -102,12 +104,12 @@ namespace A
             var cost = settings.NR.ZR.I;
             if (facebook.CurrentState == FacebookLoginHelper.State.LoggedIn)
             {
-                roomManager.IA();
+                roomManager.ShowReboundPromo();
             }
             else
             {
-                roomManager.AV("FacebookConnect", new SXR("dialog.friendlytournaments.title"), new SXR("dialog.friendlytournaments.message", cost), DialogImage.AR,
-                    new NLR.LKR(new SXR("facebook.connect.button"), ConnectWithFacebook, ButtonColor.RR));
+                roomManager.ShowDialog("FacebookConnect", new LocalizedText("dialog.friendlytournaments.title"), new LocalizedText("dialog.friendlytournaments.message", cost), DialogImage.ART6,
+                    new NLR.LKR(new LocalizedText("facebook.connect.button"), ConnectWithFacebook, ButtonColor.Purple));
                 WFR.BR(EventCategory.Facebook, "DialogShown");
             }
         }
@@ -116,26 +118,26 @@ namespace A
         {
             var limit = settings.NR.SR.I;
             if (player.XA < limit) return;
-            roomManager.TA();
+            roomManager.ShowReceivedInvitationRoom();
         }
 
         private void FacebookLoginHelper_OnStateChanged()
         {
-            if (Status == IER.NR)
+            if (Status == IER.Creating)
             {
                 // Friend tournaments are refreshed (respecting the cache) and the view is redrawn
                 // right away, since a login state change alters what it shows.
-                roomManager.YR.AO(VR.CA, false);
+                roomManager.ReboundPromoPrefab.AO(VR.CA, false);
                 VR.CA();
             }
             ShowFacebookHint();
             // Continues only when this screen started the connect and is still in status NR, so a
             // login elsewhere does not open friend tournaments.
-            if (!connectRequested || Status != IER.NR) return;
+            if (!connectRequested || Status != IER.Creating) return;
 
             if (facebook.CurrentState == FacebookLoginHelper.State.LoggedIn)
             {
-                roomManager.IA();
+                roomManager.ShowReboundPromo();
                 connectRequested = false;
                 WFR.BR(EventCategory.Facebook, "Connected");
             }
@@ -151,7 +153,7 @@ namespace A
             // afterwards. It also requires UJ, no login, and XA of at least 10.
             if (player.UJ && !player.TC("FriendlyTournaments2") && facebook.CurrentState == FacebookLoginHelper.State.NotLoggedIn && player.XA >= 10)
             {
-                roomManager.VV("FriendlyTournaments2", new SXR("speech.friendlytournaments2"), false, true, DismissMessage);
+                roomManager.ShowMessageDialog("FriendlyTournaments2", new LocalizedText("speech.friendlytournaments2"), false, true, DismissMessage);
             }
         }
         
@@ -159,7 +161,7 @@ namespace A
         {
             if (facebook.CurrentState == FacebookLoginHelper.State.LoggedIn)
             {
-                roomManager.YR.AO(VR.CA, ignoreTime);
+                roomManager.ReboundPromoPrefab.AO(VR.CA, ignoreTime);
             }
         }
 
@@ -177,7 +179,7 @@ namespace A
                 case SGNotificationType.I:
                 case SGNotificationType.Z:
 
-                    if (Status == IER.NR)
+                    if (Status == IER.Creating)
                     {
                         RefreshFriendlyTournaments(true);
                     }
@@ -187,7 +189,7 @@ namespace A
                 case SGNotificationType.NR:
                 case SGNotificationType.RR:
 
-                    if (Status == IER.NR)
+                    if (Status == IER.Creating)
                     {
                         RefreshGlobalTournaments(true);
                     }
@@ -197,7 +199,7 @@ namespace A
 
         private void OnPausedOrResumed(OER.PauseLength pauseLength)
         {
-            if (Status != IER.NR) return;
+            if (Status != IER.Creating) return;
 
             RefreshFriendlyTournaments(false);
             RefreshGlobalTournaments(false);

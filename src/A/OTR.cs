@@ -1,12 +1,13 @@
 using JetBrains.Annotations;
 using UnityEngine;
+using P31.Meter.LoadScripts;
 
 namespace A
 {
     /// <summary>
     /// The leaderboard screen. It only binds its view and forwards the close action.
     /// </summary>
-    public sealed class OTR : DER
+    public sealed partial class OTR : DER
     {
         public ONA VR;
         private TER roomManager;
@@ -41,7 +42,7 @@ namespace A
         
         public override QER LW
         {
-            get { return QER.Z; }
+            get { return QER.Basic; }
         }
 
         public override void NC()
@@ -58,15 +59,15 @@ namespace A
         [UsedImplicitlyAttribute]
         private void Start()
         {
-            roomManager = PVA.NR<TER>();
+            roomManager = Registry.Get<TER>();
         }
         
         /// <summary>
-        /// Leaves through roomManager.KV, the same call the lottery uses for closing.
+        /// Leaves through roomManager.ResumeParent, the same call the lottery uses for closing.
         /// </summary>
         public void LU()
         {
-            roomManager.KV();
+            roomManager.ResumeParent();
         }
     }
 }

@@ -1,5 +1,7 @@
 using JetBrains.Annotations;
 using UnityEngine;
+using P31.Meter.LoadScripts;
+using P31.Meter.AnalyticsEvents;
 
 namespace A
 {
@@ -16,37 +18,37 @@ namespace A
 		[UsedImplicitly]
 		private void Start()
 		{
-			NetworkConnection = PVA.Get<OHR>();
-			NetworkLogInChecker = PVA.Get<RSR>();
+			NetworkConnection = Registry.Get<OHR>();
+			NetworkLogInChecker = Registry.Get<RSR>();
 		}
 		
-		public override string Name => "Boot";
+		public override string BW => "Boot";
 		/// <summary>
 		/// It stays out of direct switching and is never active, so the back key does nothing while
 		/// it is current.
 		/// </summary>
-		public override bool IncludeInDirectActivitySwitching => false;
-		public override bool IsActive => false;
-		public override QER ActivityKind => QER.Completable;
+		public override bool XW => false;
+		public override bool SW => false;
+		public override QER LW => QER.Completable;
 
-		public override void CreateActivity()
+		public override void NC()
 		{
-			this.WaitForCondition(OnConnectionOrLoginCreated);
+			MXF.I(this, OnConnectionOrLoginCreated);
 		}
 
 		/// <summary>
 		/// Pushing on top of boot is not expected, so this only logs a warning and does not change
 		/// visibility.
 		/// </summary>
-		public override void ChangeActiveState(bool active)
+		public override void RC(bool active)
 		{
 			Debug.LogWarning("We shouldn't push an activity on top of the BootActivity");
 		}
 
 		private void OnConnectionOrLoginCreated()
 		{
-			Analytics.CreateEvent(
-				Analytics.Category.Beginning,
+			UER.RR(
+				UER.Category.Beginning,
 				"Boot Completed");
 			NetworkConnection.SetCreated(true);
 		}

@@ -3,6 +3,9 @@ namespace A {
     public enum QER {
         Handshake = 0,
         BadHandshake = 1,
-        GotHandshake = 2
+        GotHandshake = 2,
+        Basic,
+        Completable,
+        Dialog
     }
 }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
 using UnityEngine;
+using P31.Meter.LoadScripts;
+using P31.Meter.AnalyticsEvents;
 
 namespace A
 {
@@ -34,7 +36,7 @@ namespace A
 		public TTR ShopActivityPrefab;
 		public UTR AchievementsActivityPrefab;
 		public UnityEngine.GameObject GenericDialogPrefab;
-		public IRA FriendlyTournamentCharacterSelectionFeature;
+		public DER FriendlyTournamentCharacterSelectionFeature;
 		public MTR MainMenuActivity;
 		public FER ReboundPromoPrefab;
 		public SER CoinPromoPrefab;
@@ -53,7 +55,7 @@ namespace A
 		/// Returns the first entry, counted from the top, that closes its parent on awake. It
 		/// returns null when there is none.
 		/// </summary>
-		public DER GetCurrentDialog() { return Stack.FirstOrDefault(a => a.CloseParentOnAwake); }
+		public DER GetCurrentDialog() { return Stack.FirstOrDefault(a => a.KW); }
 		/// <summary>
 		/// The game can resume with an empty stack, during gameplay, or when the top activity does
 		/// not take part in direct switching or does not keep the game paused.
@@ -65,16 +67,16 @@ namespace A
 				return true;
 			}
 			var d = Stack.Peek();
-			return d.IsGameplay
-			       || !d.IncludeInDirectActivitySwitching
-			       || !d.KeepsGamePaused;
+			return d.FW
+			       || !d.XW
+			       || !d.HW;
 		}
 
 		/// <summary>
 		/// OnAwake runs once registration completes. The connection arrives separately through
 		/// OnConnectionReceived and may come later.
 		/// </summary>
-		[UsedImplicitly] private void Awake() { PVA.Register<TER>(this, OnAwake, BVA.Create<OHR>(OnConnectionReceived)); }
+		[UsedImplicitly] private void Awake() { Registry.Add<TER>(this, OnAwake, Dependency.Required<OHR>(OnConnectionReceived)); }
 
 		[UsedImplicitly] private void Update()
 		{
@@ -83,7 +85,7 @@ namespace A
 			// GetCurrentActivity peeks at the stack, so this line assumes at least one activity is
 			// present. Only the current activity's IsActive decides whether back is handled at
 			// all.
-			if (Input.GetKeyUp(KeyCode.Escape) && GetCurrentActivity().IsActive)
+			if (Input.GetKeyUp(KeyCode.Escape) && GetCurrentActivity().SW)
 			{
 				var currentDialog = GetCurrentActivity() as YER;
 				// Specific screens are matched by reference first. Any other dialog receives the
@@ -92,11 +94,11 @@ namespace A
 				{
 					ShowDialog(
 						"Exit",
-						new StaticString("dialog.exit.title"), // title
-						new StaticString("dialog.exit.message"), // message
+						new LocalizedText("dialog.exit.title"), // title
+						new LocalizedText("dialog.exit.message"), // message
 						DialogImage.LeaveGame,
-						new NLR.LKR(new StaticString("button.cancel"), null, ButtonColor.Grey),
-						new NLR.LKR(new StaticString("button.yes"), Application.Quit, ButtonColor.Red)
+						new NLR.LKR(new LocalizedText("button.cancel"), null, ButtonColor.Gray),
+						new NLR.LKR(new LocalizedText("button.yes"), Application.Quit, ButtonColor.Red)
 					);
 				}
 				else if (GetCurrentActivity() == ReboundPromoPrefab ||
@@ -117,7 +119,7 @@ namespace A
 				}
 				else if (GetCurrentActivity() == AchievementsActivityPrefab)
 				{
-					AchievementsActivityPrefab.HandleBackKey();
+					AchievementsActivityPrefab.OJ();
 				}
 				else if (currentDialog != null) { currentDialog.NotifyPressBackKey(); }
 				else if (Stack.Count > 1)
@@ -153,7 +155,7 @@ namespace A
 		{
 			// Outside the Gameplay scene and outside development builds, a restart goes to the
 			// lottery ticket screen. In every other case it returns to the main menu.
-			if (!connection.IsSceneActive("Gameplay") && !GlobalLogger.IsDevelopment)
+			if (!connection.IsSceneActive("Gameplay") && !SBR.CA)
 				{ SwitchToActivity(LotteryTicketActivityPrefab); }
 			else {ShowMainMenu();}
 
@@ -173,7 +175,7 @@ namespace A
 			{
 				// Called after switching, so the intro plays on an activity that has already been
 				// created.
-				GameOverDialogPrefab.PlayIntro();
+				GameOverDialogPrefab.NU();
 			}
 		}
 
@@ -218,16 +220,16 @@ namespace A
 		/// <summary>
 		/// Open a dialog where the content will be filled in from Localization data.
 		/// </summary>
-		public void ShowDialog(string name, StaticString title, StaticString message, DialogImage image,
+		public void ShowDialog(string name, LocalizedText title, LocalizedText message, DialogImage image,
 			params NLR.LKR[] buttons)
 		{
-			ShowDialog(name, title, message, image, DialogType.Message, null, buttons);
+			ShowDialog(name, title, message, image, DialogType.Normal, null, buttons);
 		}
 		
 		public void ShowDialog(
 			string name,
-			StaticString title,
-			StaticString message,
+			LocalizedText title,
+			LocalizedText message,
 			DialogImage image,
 			DialogType type,
 			Action onClose = null,
@@ -237,7 +239,7 @@ namespace A
 			// be closed.
 			if (buttons.Length == 0)
 			{
-				buttons = new[] {new NLR.LKR(new StaticString("button.ok"), null, ButtonColor.Red)};
+				buttons = new[] {new NLR.LKR(new LocalizedText("button.ok"), null, ButtonColor.Red)};
 			}
 			var dialog = CreateDialog();
 			dialog.Config(name, MainCameraBounds, title, message, image, type, onClose, buttons);
@@ -247,7 +249,7 @@ namespace A
 		/// <summary>
 		/// Dialog that contains a speech bubble and some localized text
 		/// </summary>
-		public void ShowMessageDialog(string name, StaticString message, bool withIcon, bool completable, Action onClose)
+		public void ShowMessageDialog(string name, LocalizedText message, bool withIcon, bool completable, Action onClose)
 		{
 			var dialog = CreateDialog();
 			dialog.OpenMessageDialog(name,
@@ -264,7 +266,7 @@ namespace A
 			var dialog = CreateDialog();
 			// These checks read the current activity before any promo is popped below, so the
 			// result reflects the screen the purchase came from.
-			var isAddFree = GetCurrentActivity().Name == "Shop" || GetCurrentActivity().Name == "Gameplay";
+			var isAddFree = GetCurrentActivity().BW == "Shop" || GetCurrentActivity().BW == "Gameplay";
 			dialog.Config(MainCameraBounds,
 				product,
 				transactionId,
@@ -273,7 +275,7 @@ namespace A
 				session,
 				isAddFree);
 			// A promo screen is popped first, so the purchase dialog stacks on the promo's parent.
-			if (GetCurrentActivity().Name.Contains("Promo"))
+			if (GetCurrentActivity().BW.Contains("Promo"))
 			{
 				ResumeParent();
 			}
@@ -379,14 +381,14 @@ namespace A
 				{
 					previous = Stack.Peek();
 					previous.Status = IER.Destroying;
-					previous.DestroyActivity();
+					previous.VC();
 					Stack.Pop();
 				}
 				LogOperation("Switch", previous, activity);
 				Stack.Push(activity);
 				activity.Status = IER.Creating;
-				activity.CreateActivity();
-				PAA.SafeInvoke(ActivitySwitched, activity);
+				activity.NC();
+				GVN.I(ActivitySwitched, activity);
 			}
 			catch (Exception e)
 			{
@@ -422,13 +424,13 @@ namespace A
 					previous = Stack.Peek();
 					// Hibernation happens before the push, so the new activity is not affected by
 					// it.
-					HibernateActivities(activity.CloseParentOnAwake);
+					HibernateActivities(activity.KW);
 				}
 				LogOperation("Push", previous, activity);
 				Stack.Push(activity);
 				activity.Status = IER.Creating;
-				activity.CreateActivity();
-				PAA.SafeInvoke(ActivitySwitched, activity);
+				activity.NC();
+				GVN.I(ActivitySwitched, activity);
 			}
 			catch (Exception e)
 			{
@@ -445,25 +447,25 @@ namespace A
 		{
 			foreach (var activity in Stack)
 			{
-				activity.ChangeActiveState(!hide);
+				activity.RC(!hide);
 				activity.Status = IER.Hibernating;
 				// The flag is ORed in after this entry is handled, so an activity that closes its
 				// parent stays visible itself and only hides the entries below it.
-				hide |= activity.CloseParentOnAwake;
+				hide |= activity.KW;
 			}
 		}
 
 		private void LogOperation(string operation, DER previous, DER next)
 		{
 			var msg = ActivityToName(next);
-			CustomCrashAnalyticsLog.RecordActivityScreen(msg);
-			GlobalLogger.ToLog(operation + ": " + ActivityToName(previous) + " -> " + msg);
+			WFR.RecordActivityScreen(msg);
+			SBR.YA(operation + ": " + ActivityToName(previous) + " -> " + msg);
 			CrashMe.LeaveBreadcrumb("A.DER", msg);
 		}
 
 		private static string ActivityToName(DER activity)
 		{
-			return activity == null ? "N/A" : activity.Name;
+			return activity == null ? "N/A" : activity.BW;
 		}
 
 		/// <summary>
@@ -474,7 +476,7 @@ namespace A
 		{
 			if (!Stack.Contains(activity))
 			{
-				GlobalLogger.BadCode($"Tried to resume the parent of {activity.Name} but this activity was not in the stack");
+				SBR.XA($"Tried to resume the parent of {activity.BW} but this activity was not in the stack");
 				return;
 			}
 			// Each ResumeParent pops one entry, so this loop ends either at the activity or at an
@@ -485,7 +487,7 @@ namespace A
 			}
 			if (Stack.Count == 0)
 			{
-				GlobalLogger.BadCode($"Tried to resume the parent of {activity.Name} but that activity had no parent!");
+				SBR.XA($"Tried to resume the parent of {activity.BW} but that activity had no parent!");
 				return;
 			}
 			ResumeParent();
@@ -503,7 +505,7 @@ namespace A
 				{
 					previous = Stack.Pop();
 					previous.Status = IER.Destroying;
-					previous.DestroyActivity();
+					previous.VC();
 					// Visibility is recomputed for the remaining entries, starting with hide
 					// false.
 					HibernateActivities(false);
@@ -515,8 +517,8 @@ namespace A
 					// The resumed activity is marked Creating again, the same status a newly
 					// created activity gets.
 					next.Status = IER.Creating;
-					next.ResumeActivity();
-					PAA.SafeInvoke(ActivitySwitched, next);
+					next.AC();
+					GVN.I(ActivitySwitched, next);
 				}
 				LogOperation("Pop", previous, next);
 			}
@@ -548,25 +550,25 @@ namespace A
 		public void ShowNotEnoughCurrencyMessage(TTR.ShopSection shopSection)
 		{
 			var icon = DialogImage.None;
-			StaticString title = null;
-			StaticString message = null;
+			LocalizedText title = null;
+			LocalizedText message = null;
 			// Sections other than Cash and Leaf leave the title and message null and the icon as
 			// None.
 			switch (shopSection)
 			{
 				case TTR.ShopSection.Cash:
-					title = new StaticString("dialog.nocash.title");
+					title = new LocalizedText("dialog.nocash.title");
 					icon = DialogImage.Cash;
-					message = new StaticString("dialog.nocash.message");
+					message = new LocalizedText("dialog.nocash.message");
 					break;
 				case TTR.ShopSection.Leaf:
-					title = new StaticString("dialog.nocoins.title");
+					title = new LocalizedText("dialog.nocoins.title");
 					icon = DialogImage.Leaf;
-					message = new StaticString("dialog.nocoins.message");
+					message = new LocalizedText("dialog.nocoins.message");
 					break;
 			}
-			ShowDialog("NotEnoughCurrency", title, message, icon, DialogType.Message, null,
-				new NLR.LKR(new StaticString("shop.open.button"), () => ShowShop(shopSection), ButtonColor.Red));
+			ShowDialog("NotEnoughCurrency", title, message, icon, DialogType.Normal, null,
+				new NLR.LKR(new LocalizedText("shop.open.button"), () => ShowShop(shopSection), ButtonColor.Red));
 		}
 
 		private void OnConnectionReceived(OHR receivedConnection)

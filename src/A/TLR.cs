@@ -84,14 +84,14 @@ namespace A
 			this.RR.onClick.AddListener(new UnityAction(this.OnInviteClicked));
 			this.UpdatePlayButtons();
 			// Invite is shown only when the current room's Z is set.
-			this.RR.gameObject.SetActive(this.dialogs.YR.BJ().Z);
+			this.RR.gameObject.SetActive(this.dialogs.ReboundPromoPrefab.BJ().Z);
 			this.ER.SetActive(this.config.NR.ZR.VR);
 		}
 
 		private void UpdatePlayButtons()
 		{
-			bool yJ = this.dialogs.YR.YJ;
-			int cJ = this.roomService.CJ;
+			bool yJ = this.dialogs.ReboundPromoPrefab.YJ;
+			int cJ = this.roomService.EntryFee;
 			this.AR.GA = cJ.ToString();
 			// Play shows when CJ is 0 and retry when CJ is above 0; both are hidden when YJ is
 			// set.
@@ -116,7 +116,7 @@ namespace A
 				this.lastSecondsLeft = this.GetSecondsLeft();
 				bool flag = this.lastSecondsLeft == 0;
 				this.GR.color = flag ? this.UR : Color.white;
-				this.GR.JA(flag ? new SXR("friendlytournaments.ended") : ZXR.BR(ZXR.ZA(this.lastSecondsLeft)));
+				this.GR.JA(flag ? new LocalizedText("friendlytournaments.ended") : ZXR.BR(ZXR.ZA(this.lastSecondsLeft)));
 				if (flag)
 				{
 					// When time runs out the buttons are recomputed so play and retry can hide.
@@ -150,7 +150,7 @@ namespace A
 
 		private void Refresh()
 		{
-			PBR room = this.dialogs.YR.BJ();
+			PBR room = this.dialogs.ReboundPromoPrefab.BJ();
 			// A room without NA leaves the view showing the old data.
 			if (!room.NA)
 			{
@@ -161,7 +161,7 @@ namespace A
 			this.JR.GA = room.OwnerName;
 			CNA userImage = this.facebook.GetUserImage(room.AR);
 			// No failure callback, so a failed image keeps the previous texture.
-			userImage.TR(new Action<Texture2D>(this.OnOwnerImageLoaded), null);
+			userImage.attach(new Action<Texture2D>(this.OnOwnerImageLoaded), null);
 			List<GBR> entries = room.UR;
 			List<GBR> source = entries;
 			if (TLR.localPlayerFilter == null)
@@ -170,7 +170,7 @@ namespace A
 			}
 			// Finds the player's entry before ShowEntries edits the list; a missing or zero entry
 			// shows "--:--.---".
-			GBR ownEntry = Enumerable.FirstOrDefault<GBR>(source, TLR.localPlayerFilter);
+			GBR ownEntry = source.Find(TLR.localPlayerFilter);
 			this.MR.GA = (ownEntry == null || Mathf.Approximately(ownEntry.RR, 0f)) ? "--:--.---" : ZXR.XA(ownEntry.RR);
 			this.roomEndTime = room.JR;
 			this.ShowEntries(entries);
@@ -250,7 +250,7 @@ namespace A
 
 		private Sprite GetCarSprite(string carId, bool variant)
 		{
-			return this.config.NR.DR.get_AR(carId).KA(variant);
+			return this.config.NR.DR.AR(carId).KA(variant);
 		}
 
 		private int GetSecondsLeft()
@@ -261,19 +261,19 @@ namespace A
 		private void OnCloseClicked()
 		{
 			this.sounds.BR(SoundType.Tap, null);
-			this.dialogs.IA();
+			this.dialogs.ShowReboundPromo();
 		}
 
 		private void OnPlayClicked()
 		{
 			this.sounds.BR(SoundType.Tap, null);
-			this.roomService.GJ();
+			this.roomService.GenerateRoom();
 		}
 
 		private void OnRetryClicked()
 		{
 			this.sounds.BR(SoundType.Tap, null);
-			this.roomService.GJ();
+			this.roomService.GenerateRoom();
 		}
 
 		private void OnInviteClicked()
@@ -314,7 +314,7 @@ namespace A
 
 		private void OnInviteSent()
 		{
-			this.dialogs.AV("FacebookInvite2", new SXR("facebook.invite.sent"), new SXR("facebook.invite.sent.message"), DialogImage.AR, new NLR.LKR[0]);
+			this.dialogs.ShowDialog("FacebookInvite2", new LocalizedText("facebook.invite.sent"), new LocalizedText("facebook.invite.sent.message"), DialogImage.ART6, new NLR.LKR[0]);
 			WFR.BR(EventCategory.Facebook, "Invite", null, null);
 			NQR.AR("Facebook", "Friendly Tournament Invite", null, null, null);
 		}

@@ -17,27 +17,27 @@ namespace A
 
         /// <summary>
         /// Waits, fades GR, then over 0.4 s moves TC and shrinks PC to 0.715. Over 0.2 s it fades
-        /// and shrinks QC, then calls OV.KV.
+        /// and shrinks QC, then resumes the parent activity.
         /// </summary>
         private IEnumerator Animate()
         {
-            yield return EVA.NR(this, delay);
+            yield return new WaitForSeconds(delay);
 
             GR.CrossFadeAlpha(0f, 0.2f, true);
 
-            yield return IWA.VR(this, 0.4f, delegate(float f)
+            yield return MQF.IA(this, 0.4f, delegate(float f)
             {
                 TC.localPosition = Vector3.Lerp(Vector3.zero, targetOffset, f);
                 PC.localScale = Vector3.Lerp(Vector3.one, Vector3.one * 0.715f, f);
             });
 
-            yield return IWA.VR(this, 0.2f, delegate(float f)
+            yield return MQF.IA(this, 0.2f, delegate(float f)
             {
                 QC.alpha = 1f - f;
                 QC.transform.localScale = Vector3.one * (1f - f);
             });
 
-            OV.KV();
+            Registry.Get<TER>().ResumeParent();
         }
 
         /// <summary>

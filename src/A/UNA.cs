@@ -11,13 +11,13 @@ namespace A
     /// </summary>
     public sealed class UNA : BaseDialog
         {
-        public LocalizedText scoreText;
-        public LocalizedText totalScoreText;
-        public LocalizedText rewardText;
-        public LocalizedText promoText;
+        public ACA scoreText;
+        public ACA totalScoreText;
+        public ACA rewardText;
+        public ACA promoText;
         public GameObject particles;
         public RectTransform promoContentView;
-        public LocalizedText captionText;
+        public ACA captionText;
         public Transform jarsRightContainer;
         public Button claimButton;
         public CanvasGroup canvasGroup;
@@ -31,7 +31,7 @@ namespace A
             // Fades the canvas and score text alpha from 0 to 1 over 0.5 s.
             undim(0, 1, 0.5f);
             createListeners();
-            DOTweenExtensions.Delay(this, onNewDataReady);
+            MXF.I(this, onNewDataReady);
             }
 
         [UsedImplicitlyAttribute]
@@ -58,14 +58,14 @@ namespace A
         public void fillData(int score, int totalScore, int reward, string levelUpText, Action confirmCallback)
             {
             _receivedToJar = reward;
-            rewardText.Text = _receivedToJar.ToString("D");
+            rewardText.GA = _receivedToJar.ToString("D");
             if (_receivedToJar == 0)
                 {
                 particles.SetActive(false);
                 }
 
-            scoreText.Text = score.ToString("D");
-            totalScoreText.Text = totalScore.ToString("D");
+            scoreText.GA = score.ToString("D");
+            totalScoreText.GA = totalScore.ToString("D");
 
             if (string.IsNullOrEmpty(levelUpText))
                 {
@@ -74,7 +74,7 @@ namespace A
             else
                 {
                 // levelUpText is treated as a tier key and passed through GetTierName.
-                promoText.SetText("levelup.tierunlocked.label", new LocalizedString(Localization.GetTierName(levelUpText)));
+                promoText.JA("levelup.tierunlocked.label", new LocalizedText(ZXR.GetTierName(levelUpText)));
                 }
 
             // When there is neither reward nor tier unlock, the content is enlarged 1.5 times.
@@ -85,7 +85,7 @@ namespace A
         private void undim(float from, float to, float duration)
             {
             Color textColor = scoreText.color;
-            TweenUtils.Run(this, duration, value =>
+            MQF.IA(this, duration, value =>
                 {
                 canvasGroup.alpha = Mathf.Lerp(from, to, value);
                 textColor.a = Mathf.Lerp(from, to, value);
@@ -100,8 +100,8 @@ namespace A
 
             // 54 at normal scale, 81 at 1.5.
             int fontSize = Mathf.RoundToInt(54 * scale);
-            totalScoreText.FontSize = fontSize;
-            captionText.FontSize = fontSize;
+            totalScoreText.fontSize = fontSize;
+            captionText.fontSize = fontSize;
             }
 
         private void onClaimClicked()
@@ -118,10 +118,10 @@ namespace A
                 {
                 // Coins fly 1 s after the claim, only for a positive reward, and before the
                 // callback at 2.1 s.
-                DOTweenExtensions.Delay(this, 1, play);
+                MXF.I(this, 1, play);
                 }
 
-            DOTweenExtensions.Delay(this, 2.1f, onTweensReady);
+            MXF.I(this, 2.1f, onTweensReady);
             }
 
         private void onNewDataReady()
@@ -139,7 +139,7 @@ namespace A
             // Effects are stopped before the confirm callback runs.
             effectsController.StopAll();
 
-            GenericUtils.invokeIfNotNull(_confirmCallback);
+            GVN.I(_confirmCallback);
             }
         }
     }

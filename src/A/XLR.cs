@@ -39,10 +39,10 @@ namespace A
         {
             CloseButton.onClick.AddListener(CG);
             // PositionsButton gets its listener only while its Button component is enabled, and
-            // through EVA.I rather than directly.
+            // through MXF.I rather than directly.
             if (PositionsButton.enabled)
             {
-                EVA.I(this, 0.2f, AssignPositionsListener);
+                MXF.I(this, 0.2f, AssignPositionsListener);
             }
             foreach (var tab in m_Tabs)
             {
@@ -64,7 +64,7 @@ namespace A
         public override void MO()
         {
             CG();
-            PAA.I(m_OnCloseCallback);
+            GVN.I(m_OnCloseCallback);
         }
 
         private void AssignPositionsListener()

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using P31.Meter.LoadScripts;
 
 namespace A
 {
@@ -8,7 +9,7 @@ namespace A
 	/// A single dialog activity. One Config or Open method fills `content` and sets the completable
 	/// flag, the name and the back-key flag.
 	/// </summary>
-	public sealed class YER : DER
+	public sealed partial class YER : DER
 	# pragma warning restore 1591
 	{	
 		public GameObject GenericDialogContent;
@@ -37,16 +38,16 @@ namespace A
 		private string activityName;
 		private bool isActive;
 
-		public override string Name => "Dialog" + activityName;
-		public override bool IncludeInDirectActivitySwitching => true;
-		public override bool IsDialog => true;
-		public override bool IsActive => isActive;
+		public override string BW => "Dialog" + activityName;
+		public override bool XW => true;
+		public override bool ZW => true;
+		public override bool SW => isActive;
 		/// <summary>
 		/// A completable dialog reports QER.Completable, and every other dialog reports QER.Dialog.
 		/// </summary>
-		public override QER ActivityKind => completable ? QER.Completable : QER.Dialog;
+		public override QER LW => completable ? QER.Completable : QER.Dialog;
 
-		public override void CreateActivity()
+		public override void NC()
 		{
 			// Assumes a Config or Open call has already set `content`, because CreateActivity
 			// relies on it.
@@ -54,20 +55,20 @@ namespace A
 			content.gameObject.SetActive(true);
 		}
 
-		public override void ChangeActiveState(bool active)
+		public override void RC(bool active)
 		{
 			// The content is hidden whatever the value of `active`, and only ResumeActivity shows
 			// it again.
 			content.gameObject.SetActive(false);
 		}
 
-		public override void ResumeActivity()
+		public override void AC()
 		{
 			content.gameObject.SetActive(true);
-			content.OnResumed();
+			content.DO();
 		}
 		
-		public override void DestroyActivity()
+		public override void VC()
 		{
 			content.Hide();
 			// The content and the dialog object are both destroyed, so a YER instance is never
@@ -78,10 +79,10 @@ namespace A
 
 		public void NotifyPressBackKey()
 		{
-			content.OnKey();
+			content.MO();
 		}
 
-		public void Config(string name, RectTransform bounds, StaticString title, StaticString message, DialogImage image,
+		public void Config(string name, RectTransform bounds, LocalizedText title, LocalizedText message, DialogImage image,
 			DialogType type, Action onClose, params NLR.LKR[] buttons)
 		{
 			var dialog = Instantiate<XLR>(bounds, GenericDialogContent);
@@ -108,10 +109,10 @@ namespace A
 			completable = true;
 			activityName = "Generic" + name;
 			// Only message dialogs react to the back key. Other dialog types ignore it.
-			isActive = type == DialogType.Message;
+			isActive = type == DialogType.Normal;
 		}
 
-		public void OpenMessageDialog(string name, RectTransform bounds, StaticString message, bool withIcon, bool isCompletable,
+		public void OpenMessageDialog(string name, RectTransform bounds, LocalizedText message, bool withIcon, bool isCompletable,
 			Action onClose)
 		{
 			GameObject prefab;
@@ -162,7 +163,7 @@ namespace A
 		public void Config(RectTransform bounds, int level, int reward, Action onClose)
 		{
 			var dialog = Instantiate<UNA>(bounds, LevelUpContent);
-			var master = PVA.Get<SPR>().Master;
+			var master = Registry.Get<SPR>().NR;
 			var maxLevel = master.MaxLevel;
 			string unlock = null;
 			foreach (var levelReward in master.LevelRewards.Values)
@@ -176,7 +177,7 @@ namespace A
 				}
 				unlock = levelReward.Name;
 			}
-			dialog.Config(level, maxLevel, reward, unlock, onClose);
+			dialog.fillData(level, maxLevel, reward, unlock, onClose);
 			completable = true;
 			activityName = "LevelUp";
 			isActive = false;
@@ -194,18 +195,18 @@ namespace A
 		public void Config(RectTransform bounds, GTR ticket, float amount, bool highlight)
 		{
 			var dialog = Instantiate<TNA>(bounds, LotteryTicketContent);
-			dialog.Config(ticket, amount, highlight);
+			dialog.TO(ticket, amount, highlight);
 			completable = true;
 			// The lottery name is localized, unlike the other fixed activity names.
-			activityName = VWA.Translate("_LotteryReward");
+			activityName = ZXR.VA("_LotteryReward", null);
 			isActive = false;
-			dialog.AnimateIn();
+			dialog.AU();
 		}
 		
 		public void OpenMissionsPopup(RectTransform bounds, OHR connection, PFR currencyManager, JBR missions, Action onClose)
 		{
 			var dialog = Instantiate<LNA>(bounds, MissionsContent);
-			dialog.Config(connection, currencyManager, missions, PVA.Get<FTR>(), onClose);
+			dialog.Config(connection, currencyManager, missions, Registry.Get<FTR>(), onClose);
 			completable = true;
 			activityName = "Missions";
 			isActive = true;

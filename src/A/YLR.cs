@@ -72,7 +72,7 @@ namespace A
         /// <summary>
         /// The head is the text being shown. It stays queued until its display ends.
         /// </summary>
-        private Queue<SXR> m_LapProgressQueue = new Queue<SXR>();
+        private Queue<LocalizedText> m_LapProgressQueue = new Queue<LocalizedText>();
 
         [UsedImplicitly]
         private void Awake()
@@ -143,7 +143,7 @@ namespace A
                 // the check above.
                 if (lapsCompleted + 1 == m_LapsCount)
                 {
-                    ShowLapProgress(new SXR("gameplay.overlay.lastlap"));
+                    ShowLapProgress(new LocalizedText("gameplay.overlay.lastlap"));
                 }
             }
             UpdateArrow();
@@ -230,7 +230,7 @@ namespace A
         public void Init(NTR localPlayerState, int lapsCount)
         {
             m_LocalPlayerState = localPlayerState;
-            m_Sound = PVA.NR<FTR>();
+            m_Sound = Registry.Get<FTR>();
             // GameObject.Find only finds an active object named "UiRoot". Without one,
             // GetComponent is called on null and throws.
             m_UiRoot = GameObject.Find("UiRoot").GetComponent<RectTransform>();
@@ -246,8 +246,8 @@ namespace A
             m_LapProgressQueue.Clear();
 
             // The finish button and message counter only apply to these two session types.
-            bool visible = m_LocalPlayerState.RG == SessionType.Z ||
-                           m_LocalPlayerState.RG == SessionType.NR;
+            bool visible = m_LocalPlayerState.RG == SessionType.tournament ||
+                           m_LocalPlayerState.RG == SessionType.pvpFinished;
             FinishCarButton.gameObject.SetActive(visible);
 
             if (visible)
@@ -268,7 +268,7 @@ namespace A
         public void DisplayTimerOverlay(int time)
         {
             GoOverlay.gameObject.SetActive(true);
-            GoOverlay.OA(time.ToString());
+            GoOverlay.GA = time.ToString();
             m_Sound.BR(SoundType.CountdownBeep);
         }
 
@@ -276,10 +276,10 @@ namespace A
         {
             GoOverlay.JA("gameplay.go.label");
             m_Sound.BR(SoundType.CountdownGoBeep);
-            EVA.I(this, 0.5f, HideGoOverlay);
+            MXF.I(this, 0.5f, HideGoOverlay);
         }
 
-        public void ShowLapProgress(SXR text)
+        public void ShowLapProgress(LocalizedText text)
         {
             // A display is only started when the queue was empty. Otherwise the text waits until
             // SetAnimationEnd reaches it.
@@ -299,11 +299,11 @@ namespace A
             LapProgressLabel.JA(m_LapProgressQueue.Peek());
             LapProgressLabel.enabled = true;
             LapProgressLabel.CrossFadeAlpha(1, 0.3f, false);
-            EVA.I(this, 2, SetAnimationEnd);
+            MXF.I(this, 2, SetAnimationEnd);
         }
         private void ResetAnimation()
         {
-            LapProgressLabel.OA(string.Empty);
+            LapProgressLabel.GA = string.Empty;
             LapProgressLabel.CrossFadeAlpha(0, 0, true);
             LapProgressLabel.enabled = false;
         }
@@ -428,17 +428,17 @@ namespace A
             // Uses the bottom-left corner when the target is left of the car, bottom-right
             // otherwise.
             Vector2 refPoint = enemyTargetPosition.x < carPosInScreenSpace.x ? screenPositionX0Y0 : screenPositionX1Y0;
-            if (DVA.OR(carPosInScreenSpace, distanceDirection, refPoint, Vector2.up, out point))
+            if (Fun.LineCast(carPosInScreenSpace, distanceDirection, refPoint, Vector2.up, out point))
             {
                 // A point above the top or below the bottom is recomputed against the top-right
                 // corner with Vector2.left, or the bottom-left corner with Vector2.right.
                 if (point.y > screenPositionX1Y1.y)
                 {
-                    DVA.OR(carPosInScreenSpace, distanceDirection, screenPositionX1Y1, Vector2.left, out point);
+                    Fun.LineCast(carPosInScreenSpace, distanceDirection, screenPositionX1Y1, Vector2.left, out point);
                 }
                 else if (point.y < screenPositionX1Y0.y)
                 {
-                    DVA.OR(carPosInScreenSpace, distanceDirection, screenPositionX0Y0, Vector2.right, out point);
+                    Fun.LineCast(carPosInScreenSpace, distanceDirection, screenPositionX0Y0, Vector2.right, out point);
                 }
             }
             return point;

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using P31.Meter.LoadScripts;
+using P31.Meter.AnalyticsEvents;
 
 namespace A
 {
@@ -28,55 +30,55 @@ namespace A
 		private OFR notifications;
 		private bool startingGame;
 
-		public override string Name => "FriendlyTournamentRoom";
-		public override bool IncludeInDirectActivitySwitching => true;
-		public override bool IsActive => true; // So we can press back
-		public override bool CloseParentOnAwake => true;
-		public override GameObject Content => Prefab.gameObject;
-		public override QER ActivityKind => QER.Basic;
+		public override string BW => "FriendlyTournamentRoom";
+		public override bool XW => true;
+		public override bool SW => true; // So we can press back
+		public override bool KW => true;
+		public override GameObject YW => Prefab.gameObject;
+		public override QER LW => QER.Basic;
 		/// <summary>
 		/// Pausing is kept only until a race start begins.
 		/// </summary>
-		public override bool KeepsGamePaused => !startingGame;
+		public override bool HW => !startingGame;
 		/// <summary>
 		/// A rematch costs the balance rematch cost, and any other room is free.
 		/// </summary>
-		public int EntryFee => manager.ReboundPromoPrefab.GetRoom().IsRematch ? data.Master.Balance.RematchCost : 0;
+		public int EntryFee => manager.ReboundPromoPrefab.BJ().VA ? data.NR.ZR.AR : 0;
 
-		public override void CreateActivity()
+		public override void NC()
 		{
-			Prefab.Config(this, friendlyTournaments, manager, data, connection, facebookLogin);
+			Prefab.OA(this, friendlyTournaments, manager, data, connection, facebookLogin);
 			Prefab.gameObject.SetActive(true);
 			// Reset on every create, so a new room visit allows back again.
 			startingGame = false;
 		}
 
-		public override void DestroyActivity()
+		public override void VC()
 		{
 			Prefab.gameObject.SetActive(false);
 			// Stops a pending StartRace so it does not finish after the room has closed.
 			StopAllCoroutines();
-			Prefab.LoadingOverlay.SetActive(false);
+			Prefab.QR.SetActive(false);
 		}
 		
 		[UsedImplicitly]
 		private void Start()
 		{
-			manager = PVA.Get<TER>();
-			connection = PVA.Get<OHR>();
-			data = PVA.Get<SPR>();
-			friendlyTournaments = PVA.Get<FTR>();
-			session = PVA.Get<IHR>();
-			facebookLogin = PVA.Get<FacebookLoginHelper>();
-			notifications = PVA.Get<OFR>();
-			notifications.SNSyncReceived += OnSNSyncReceived;
-			manager.BootRestartActivityPrefab.Finished += OnFriendlyTournamentManagerClose;
-			PVA.Get<OER>().PauseChanged += OnGamePause;
+			manager = Registry.Get<TER>();
+			connection = Registry.Get<OHR>();
+			data = Registry.Get<SPR>();
+			friendlyTournaments = Registry.Get<FTR>();
+			session = Registry.Get<IHR>();
+			facebookLogin = Registry.Get<FacebookLoginHelper>();
+			notifications = Registry.Get<OFR>();
+			notifications.VR += OnSNSyncReceived;
+			manager.BootRestartActivityPrefab.OW += OnFriendlyTournamentManagerClose;
+			Registry.Get<OER>().PR += OnGamePause;
 		}
 
 		private void OnGenerateRoomSuccess()
 		{
-			manager.ReboundPromoPrefab.LoadRoom(OnCafeShown, true);
+			manager.ReboundPromoPrefab.AO(OnCafeShown, true);
 		}
 		
 		public void HandleBackKey()
@@ -89,7 +91,7 @@ namespace A
 		{
 			// The fee is checked against the cash balance before anything is spent. A shortfall
 			// shows the cash shop prompt.
-			if (EntryFee > connection.CashBalance)
+			if (EntryFee > connection.YA)
 			{
 				manager.ShowNotEnoughCurrencyMessage(TTR.ShopSection.Cash);
 				return;
@@ -99,25 +101,25 @@ namespace A
 
 		public IEnumerator StartRace()
 		{
-			var room = manager.ReboundPromoPrefab.GetRoom();
+			var room = manager.ReboundPromoPrefab.BJ();
 			// A room that is not ready ends the coroutine quietly, without loading or charging.
-			if (!room.IsReady)
+			if (!room.NA)
 			{
 				yield break;
 			}
-			var arena = room.Arena.SceneName;
+			var arena = room.NR.I;
 			// The scene load starts before spending and the race request, so both run in parallel.
 			sceneLoad = SceneManager.LoadSceneAsync(arena);
 			var character = manager.CharacterSelectionActivityPrefab.Character;
-			var opponent = manager.FriendlyTournamentCharacterSelectionActivityPrefab.Opponent;
+			var opponent = manager.FriendlyTournamentCharacterSelectionActivityPrefab.KM;
 			// The fee is captured once so that the stake, the spend and the analytics all use the
 			// same value.
 			var entryFee = EntryFee;
-			session.Stake = entryFee;
-			manager.CurrencyManager.Spend(entryFee);
-			Prefab.LoadingOverlay.SetActive(true);
+			session.TR = entryFee;
+			manager.CurrencyManager.SR(entryFee);
+			Prefab.QR.SetActive(true);
 			var raceReady = false;
-			connection.StartFriendlyRace(room, character, opponent, () => raceReady = true);
+			connection.SW(room, character, opponent, () => raceReady = true);
 			// Set after the race request. Back presses are ignored from here on.
 			startingGame = true;
 
@@ -127,19 +129,19 @@ namespace A
 				yield return null;
 			}
 
-			session.OnGameSceneLoaded();
-			Prefab.LoadingOverlay.SetActive(false);
+			session.RA();
+			Prefab.QR.SetActive(false);
 			manager.ShowLeaderboard(false);
 			
 			// Zero means a first race. Anything above zero is a paid rematch, and the analytics
 			// events differ between the two.
 			if (entryFee == 0)
 			{
-				CustomCrashAnalyticsLog.LogEvent(EventCategory.FriendlyTournaments, "RaceStart"); 
+				WFR.BR(EventCategory.FriendlyTournaments, "RaceStart"); 
 			}
 			else
 			{
-				CustomCrashAnalyticsLog.LogEvent(EventCategory.FriendlyTournaments, "RaceRematch", "RoomView");
+				WFR.BR(EventCategory.FriendlyTournaments, "RaceRematch", "RoomView");
 			}
 
 			var eventName = "Friendly Tournament";
@@ -149,24 +151,24 @@ namespace A
 				{"Arena", arena}
 			};
 			
-			GameCenterHelper.ReportEvent(eventName, parameters);
+			NQR.WR(eventName, parameters);
 		}
 		
 		public void OnCafeShown()
 		{
-			Prefab.UpdateRoom();
-			Prefab.AnimatingOverlay.SetActive(false);
+			Prefab.GA();
+			Prefab.TR.SetActive(false);
 		}
 		
 		public void ShowAnimatingOverlay()
 		{
-			Prefab.AnimatingOverlay.SetActive(true);
+			Prefab.TR.SetActive(true);
 		}
 		
 		private void OnSNSyncReceived(Support.SGNotificationType obj)
 		{
 			// Regenerates only while this room is the current, freshly created activity.
-			if (Status == IER.Creating && obj == Support.SGNotificationType.Load)
+			if (Status == IER.Creating && obj == Support.SGNotificationType.I)
 			{
 				OnGenerateRoomSuccess();
 			}
@@ -174,12 +176,12 @@ namespace A
 
 		private void OnFriendlyTournamentManagerClose()
 		{
-			Prefab.AnimatingOverlay.SetActive(false);
+			Prefab.TR.SetActive(false);
 		}
 
 		private void OnGamePause(OER.PauseLength time)
 		{
-			// Any pause change, including NoPause, reloads the room while it is current.
+			// Any pause change, including Short, reloads the room while it is current.
 			if (Status == IER.Creating)
 			{
 				OnGenerateRoomSuccess();

@@ -10,7 +10,7 @@ namespace A
     /// One tournament room card in the scrolling list. Placeholder data (KR) shows an overlay and
     /// skips countdown updates.
     /// </summary>
-    public sealed class ZLR : MonoBehaviour, GWA<PBR>
+    public sealed class ZLR : MonoBehaviour, LQF<PBR>
     {
         public ACA TournamentName;
 
@@ -57,6 +57,11 @@ namespace A
 
         private int m_Height;
 
+        public int FKF(PBR data)
+        {
+            return Height;
+        }
+
         public int Spacing
         {
             get { return m_Spacing; }
@@ -87,15 +92,15 @@ namespace A
         [UsedImplicitly]
         public void Start()
         {
-            m_TournamentJoiner = PVA.NR<TER>();
+            m_TournamentJoiner = Registry.Get<TER>();
 
-            m_TournamentJoiner.SR.BV += OnTournamentJoiningChanged;
+            m_TournamentJoiner.ReceivedInvitationRoomPrefab.BV += OnTournamentJoiningChanged;
         }
 
         [UsedImplicitly]
         public void OnDestroy()
         {
-            m_TournamentJoiner.SR.BV -= OnTournamentJoiningChanged;
+            m_TournamentJoiner.ReceivedInvitationRoomPrefab.BV -= OnTournamentJoiningChanged;
         }
 
         /// <summary>
@@ -115,15 +120,15 @@ namespace A
                                      !m_IsSpectating);
         }
 
-        public void Init(PBR data)
+        public void IKF(PBR data)
         {
-            m_ServerClockService = PVA.NR<OHR>();
-            m_PresetState = PVA.NR<SPR>();
-            m_TournamentJoiner = PVA.NR<TER>();
+            m_ServerClockService = Registry.Get<OHR>();
+            m_PresetState = Registry.Get<SPR>();
+            m_TournamentJoiner = Registry.Get<TER>();
 
             m_IsUpdatePaused = false;
             PlaceholderOverlay.SetActive(data.KR);
-            bool showFinished = data.DR == TournamentRoomState.NR;
+            bool showFinished = data.DR == TournamentRoomState.finished;
             Finished.SetActive(showFinished);
             RightArrow.interactable = !showFinished;
 
@@ -174,7 +179,7 @@ namespace A
             m_IsTournamentBeingClosed = data.RecentlyClosed;
         }
 
-        public void UpdateScale(float normalizedScale)
+        public void JKF(float normalizedScale)
         {
             // Skips changes under 0.001 so the transform is not touched every call.
             if ((Math.Abs(m_LastScale - normalizedScale) < 0.001f))
@@ -186,7 +191,7 @@ namespace A
             LayoutRect.localScale = Vector3.one*Mathf.Lerp(0.6f, 1, normalizedScale);
         }
 
-        public void PauseUpdates()
+        public void EKF()
         {
             m_IsUpdatePaused = true;
         }
@@ -211,8 +216,8 @@ namespace A
                     StatusText.gameObject.SetActive(true);
                     StatusText.JA(
                         m_IsSpectating
-                            ? new SXR("tournaments.ended.long")
-                            : new SXR("tournaments.processing.long"));
+                            ? new LocalizedText("tournaments.ended.long")
+                            : new LocalizedText("tournaments.processing.long"));
                 }
                 else
                 {

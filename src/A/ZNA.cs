@@ -89,7 +89,7 @@ namespace A
             this.facebook = facebook;
             this.services = services;
 
-            this.services.SR.BV += OnGlobalStateChanged;
+            this.services.ReceivedInvitationRoomPrefab.BV += OnGlobalStateChanged;
 
             initialized = true;
         }
@@ -100,13 +100,13 @@ namespace A
             var unlocked = player.XA >= requiredLevel;
             // While login is in progress, the friendly button stays blocked even if the level is
             // reached.
-            var loggingIn = facebook.CurrentState == FacebookLoginHelper.State.LoadingInfo || facebook.CurrentState == FacebookLoginHelper.State.LoggingIn;
+            var loggingIn = facebook.CurrentState == FacebookLoginHelper.State.Initializing || facebook.CurrentState == FacebookLoginHelper.State.LoggingIn;
 
             this.JR.interactable = unlocked && !loggingIn;
 
             TR.SetActive(loggingIn);
 
-            var activeCount = services.YR.WO();
+            var activeCount = services.ReboundPromoPrefab.WO();
 
             // The count badge shows only when logged in with at least one active tournament.
             this.GR.gameObject.SetActive(facebook.CurrentState == FacebookLoginHelper.State.LoggedIn && activeCount > 0);
@@ -132,7 +132,7 @@ namespace A
             OR.interactable = unlocked;
 
             // A null entry means no own position, so the badge hides.
-            var ownEntry = services.SR.DU();
+            var ownEntry = services.ReceivedInvitationRoomPrefab.DU();
 
             if (ownEntry != null)
             {

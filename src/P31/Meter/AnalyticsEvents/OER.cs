@@ -3,6 +3,7 @@ using System;
 using JetBrains.Annotations;
 
 using UnityEngine;
+using A;
 
 namespace P31.Meter.AnalyticsEvents
 {
@@ -60,18 +61,18 @@ namespace P31.Meter.AnalyticsEvents
 
             // Initialize reads _whiteboard, _brand and _campaigner, so it relies on their
             // receivers having run first.
-            PVA.VR<OER>(this, Initialize, new BVA[]
+            Registry.Add<OER>(this, Initialize, new Dependency[]
             {
-                BVA.VR<RSR>(_Whiteboard_Received),
-                BVA.VR<OHR>(_Config_Received),
-                BVA.VR<TER>(_Platformer_Received),
-                BVA.VR<SPR>(_Brand_Received),
-                BVA.VR<OFR>(_Campaign_Received),
-                BVA.VR<QSR>(_Payer_Received),
-                BVA.VR<GSR>(_AdsDataManager_Received),
-                BVA.VR<MSR>(_Experimenter_Received),
-                BVA.VR<WSR>(_NotifyableManager_Received),
-                BVA.VR<FHR>(_AppsflyerHT_Received)
+                Dependency.Required<RSR>(_Whiteboard_Received),
+                Dependency.Required<OHR>(_Config_Received),
+                Dependency.Required<TER>(_Platformer_Received),
+                Dependency.Required<SPR>(_Brand_Received),
+                Dependency.Required<OFR>(_Campaign_Received),
+                Dependency.Required<QSR>(_Payer_Received),
+                Dependency.Required<GSR>(_AdsDataManager_Received),
+                Dependency.Required<MSR>(_Experimenter_Received),
+                Dependency.Required<WSR>(_NotifyableManager_Received),
+                Dependency.Required<FHR>(_AppsflyerHT_Received)
             });
         }
 
@@ -227,12 +228,12 @@ namespace P31.Meter.AnalyticsEvents
                         WFR.JustRegistered = false;
                     WFR.QR();
                 }
-                _platformer.GA(wasVeryLong);
-                PAA.I(PR, wasVeryLong ? PauseLength.Forever : PauseLength.Long);
+                _platformer.StartReconnect(wasVeryLong);
+                GVN.I(PR, wasVeryLong ? PauseLength.Forever : PauseLength.Long);
             }
             else
             {
-                PAA.I(PR, PauseLength.Short);
+                GVN.I(PR, PauseLength.Short);
             }
 
             _payer.UR();
@@ -248,7 +249,7 @@ namespace P31.Meter.AnalyticsEvents
             GFR.VR();
             _configurator.JV();
             WFR.UR();
-            _platformer.MR.OG();
+            _platformer.LeaderboardActivityPrefab.OG();
             _adsDataManager.WA();
             _notifyableManager.ER();
             _payer.GR();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using A;
 
 namespace P31.Meter.AnalyticsEvents
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using A;
 
 namespace P31.Meter.LoadScripts
 {

@@ -1,0 +1,5 @@
+namespace A
+{
+    public sealed class BBR
+    {    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace A
+{
+    public sealed class EffectsController : MonoBehaviour
+    {
+        public ParticlesController Particles;
+
+        public void StopAll()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace A
+{
+    public enum EventCategory
+    {
+        GlobalTournaments,
+        FriendlyTournaments,
+        Facebook
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace A
+{
+    public sealed class GSR : MonoBehaviour
+    {
+        public void WA()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace A
+{
+    public sealed class LFR : MonoBehaviour
+    {
+        public Sprite OR;
+    }
+}

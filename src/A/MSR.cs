@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace A
+{
+    public sealed class MSR : MonoBehaviour
+    {    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace A
+{
+    public sealed class NWA : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace A
+{
+    public sealed class QSR : MonoBehaviour
+    {
+        public void UR()
+        {
+        }
+
+        public void GR()
+        {
+        }
+
+        public void IR()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace A
+{
+    public sealed class TornadoTournamentDropItemController : MonoBehaviour
+    {
+        public ResourcesProvider.Trail Trail;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace A
+{
+    public sealed class WSR : MonoBehaviour
+    {
+        public void ER()
+        {
+        }
+    }
+}
