@@ -5,7 +5,8 @@ using P31.Meter.LoadScripts;
 namespace A
 {
     /// <summary>
-    /// The race screen and the local player's race state the overlay shows: speed (ZO), moves left (SO), own and rival positions (FO, KO), laps done (HO), spectators (AG).
+    /// The race screen and the local player's race state the overlay shows: speed (ZO), moves left
+    /// (SO), own and rival positions (FO, KO), laps done (HO), spectators (AG).
     /// </summary>
     public sealed class NTR : DER
     {

@@ -11,7 +11,8 @@ namespace A
 
         public static void BR(EventCategory category, string action, string label = null, string value = null)
         {
-            Crashlytics.Log(category + " " + action + (label != null ? " " + label : string.Empty) + (value != null ? " " + value : string.Empty));
+            Crashlytics.Log(category + " " + action + (label != null ? " " + label : string.Empty)
+                + (value != null ? " " + value : string.Empty));
         }
 
         public static void RecordActivityScreen(string screen)

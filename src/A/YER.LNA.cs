@@ -5,7 +5,8 @@ namespace A
     public sealed partial class YER
     {
         /// <summary>
-        /// The missions popup. (The name LNA is also a main-program class, so the racing one stands inside YER.)
+        /// The missions popup.
+        /// (The name LNA is also a main-program class, so the racing one stands inside YER.)
         /// </summary>
         public sealed class LNA : RLR
         {

@@ -3,7 +3,8 @@ namespace A
     public sealed partial class YER
     {
         /// <summary>
-        /// A completed purchase. (The name VRA is also a main-program class, so the racing one stands inside YER.)
+        /// A completed purchase.
+        /// (The name VRA is also a main-program class, so the racing one stands inside YER.)
         /// </summary>
         public sealed class VRA : RLR
         {
