@@ -12,5 +12,11 @@ public enum DialogImage
   ART6,
   ART7,
   Gift,
-  GooglePlay
+  GooglePlay,
+  None,
+  LeaveGame,
+  Cash,
+  Leaf,
+  Tick,
+  Medal
 }
