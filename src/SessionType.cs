@@ -6,4 +6,5 @@ public enum SessionType
   pvp,
   tournament,
   pvpFinished,
+  QuickRace,
 }

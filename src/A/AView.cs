@@ -18,8 +18,13 @@ namespace A
         public virtual bool ClosesOnHomeAction => false;
         public abstract bool RaycastBlocker { get; }
         public abstract ViewCategory Category { get; }
+        public virtual bool RequiresEnergyWhenLaunchingView => false;
 
         public abstract void OpenAction();
+        public virtual void CloseAction()
+        {
+        }
+
         public abstract void CloseActionCompleted();
     }
 }

@@ -14,5 +14,13 @@ namespace A
                 action();
             }
         }
+
+        public static void SafeInvoke<T>(Action<T> action, T value)
+        {
+            if (action != null)
+            {
+                action(value);
+            }
+        }
     }
 }

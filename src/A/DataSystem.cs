@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace A
@@ -9,6 +10,8 @@ namespace A
     {
         public RXV Config = new RXV();
         public PlayerSettings Settings = new PlayerSettings();
+
+        public event Action DataLoaded;
 
         public sealed class PlayerSettings
         {

@@ -7,6 +7,8 @@ namespace A
     /// </summary>
     public abstract class DialogPopup : MonoBehaviour
     {
+        protected static TeamContentProvider TeamContent => Registry.Get<TeamContentProvider>();
+
         /// <summary>
         /// Closes the popup; its close buttons call this.
         /// </summary>

@@ -12,6 +12,11 @@ namespace A
         public Behaviour InputController;
         public RaceController RaceController;
         public GameObject LoadingScreen;
+        public TutorialView TutorialView;
+        public VehicleSelectionView VehicleSelectionView;
+        public RacerSelectionView RacerSelectionView;
+        public JoinRaceView JoinRaceView;
+        public ShopView ShopView;
 
         public event Action<AView> ViewOpened;
 
@@ -25,6 +30,15 @@ namespace A
         public ModalDialog Dialog { get; private set; }
         public LocalizedText Dialogue { get; private set; }
         public Action DialogueClosed { get; private set; }
+
+        /// <summary>
+        /// The energy refill last asked for, and the rank count-up waiting for its taps.
+        /// </summary>
+        public EnergyConfig RefillConfig { get; private set; }
+        public EnergySystem EnergyToRefill { get; private set; }
+        public int SingleTapsRequired { get; private set; }
+        public int RankTapsRequired { get; private set; }
+        public Action CountUpReady { get; private set; }
 
         public void OpenView(AView view)
         {
@@ -45,12 +59,41 @@ namespace A
             var view = ActiveView;
             ActiveView = null;
             view.Status = AViewStatus.Closed;
+            view.CloseAction();
             view.CloseActionCompleted();
         }
 
         public void ReturnToHome()
         {
             CloseView();
+        }
+
+        public void OpenShopView(ShopView.ShopSection section)
+        {
+            OpenView(ShopView);
+            ShopView.OpenShopTab(section);
+        }
+
+        public void OpenRefillEnergyView(EnergyConfig config, EnergySystem energy)
+        {
+            RefillConfig = config;
+            EnergyToRefill = energy;
+        }
+
+        /// <summary>
+        /// The race loading view is the join-race view: it waits for the requested race and loads
+        /// its arena.
+        /// </summary>
+        public void OpenQuickRaceLoadingView()
+        {
+            OpenView(JoinRaceView);
+        }
+
+        public void StartRankCountUp(int singleTapsRequired, int rankTapsRequired, Action onCountUpReady)
+        {
+            SingleTapsRequired = singleTapsRequired;
+            RankTapsRequired = rankTapsRequired;
+            CountUpReady = onCountUpReady;
         }
 
         public void SetLoadingScreenVisible(bool visible)

@@ -7,9 +7,9 @@ namespace A
     public sealed class NewDebitCardShopCell : DialogPopup
     {
         public Button CloseButton, NotAvailableButton, PurchaseButton;
-        public LocalizedText Description;
+        public TDF Description;
         public Image ImageWithStandMan;
-        public LocalizedText PreviousPurchasesLabel;
+        public TDF PreviousPurchasesLabel;
         private string CharacterId;
         private CharactersProvider CharactersProvider;
         private Character _character;
@@ -41,8 +41,8 @@ namespace A
             var cost = CharactersProvider.CardDublicatesCost(CharacterId);
             if (!cost.HasValue)
             {
-                Description.IsActive = true;
-                Description.SetLocalized("characters.notavailable.button");
+                Description.WI = true;
+                Description.VF("characters.notavailable.button");
                 Description.color = Color.red;
                 _state = State.NotAvailable;
             }
@@ -51,7 +51,7 @@ namespace A
                 CardCost = cost.Value;
                 UpdateState();
             }
-            PreviousPurchasesLabel.SetLocalized(new LocalizedString("dialog.buyduplicate.previouspurchases", info.PreviousPurchases));
+            PreviousPurchasesLabel.VF(new EQF("dialog.buyduplicate.previouspurchases", info.PreviousPurchases));
         }
 
         private void UpdateState()
@@ -60,7 +60,7 @@ namespace A
             {
                 return;
             }
-            Description.Text = CardCost.ToHumanRepresentation();
+            Description.SI = CardCost.ToHumanRepresentation();
             // Allowed or Forbidden follows current gems and is re-checked whenever currencies
             // change while enabled.
             if (CharactersProvider.Gems >= CardCost)
@@ -84,7 +84,7 @@ namespace A
             // here.
             if ((CharactersProvider == null))
             {
-                CharactersProvider = Locator.Get<CharactersProvider>();
+                CharactersProvider = Registry.Get<CharactersProvider>();
             }
             CharactersProvider.CurrenciesChanged += OnCurrenciesChanged;
             UpdateState();
@@ -139,7 +139,7 @@ namespace A
 
                 case State.Forbidden:
                     // Too few gems opens the gem shop section instead.
-                    PopupsAndSlidersOpener.BackToShopSection(PopupsManager.ShopSection.FromGems);
+                    PopupsAndSlidersOpener.BackToShopSection(ShopView.ShopSection.Currency);
                     break;
 
                 case State.Allowed:

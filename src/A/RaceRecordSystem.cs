@@ -12,6 +12,11 @@ namespace A
     {
         public readonly Dictionary<string, float> BestTimes = new Dictionary<string, float>();
 
+        /// <summary>
+        /// The player's coins, which pay a tier's entry.
+        /// </summary>
+        public int Coins;
+
         public DXV Record { get; private set; }
         public Action RaceRequested { get; private set; }
         public string ContainerType { get; private set; }
@@ -28,7 +33,8 @@ namespace A
         }
 
         /// <summary>
-        /// Null while a race is active; otherwise the request is kept until the race starts.
+        /// Null while a race is active; otherwise the request is kept until the race starts, where
+        /// the player can pay the tier's entry and has energy.
         /// </summary>
         public RaceRequestStatus TryCommenceRace(Tier tier, Vehicle vehicle, Trail trail, Action onRequested)
         {
@@ -37,8 +43,16 @@ namespace A
                 return null;
             }
 
-            RaceRequested = onRequested;
-            return new RaceRequestStatus();
+            var status = new RaceRequestStatus
+            {
+                HasEnoughFunds = Coins >= tier.NF,
+                HasEnoughEnergy = SystemManager.GetSystem<EnergySystem>().Energy > 0,
+            };
+            if (status.HasEnoughFunds && status.HasEnoughEnergy)
+            {
+                RaceRequested = onRequested;
+            }
+            return status;
         }
 
         public void ResetRecord()

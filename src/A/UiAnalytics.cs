@@ -10,6 +10,7 @@ namespace A
         public enum Category
         {
             Beginning,
+            Gameplay,
         }
 
         public static void RecordUiEvent(Category category, string name)

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace A
+{
+    /// <summary>
+    /// The bottom bar's counters that rewards fly to, and the labels that show amounts spent.
+    /// </summary>
+    public sealed class WorldBottom : MonoBehaviour
+    {
+        public Transform MoneyTransform;
+        public Transform GemsTransform;
+        public Transform AbilitiesTransform;
+        public Transform TimeTransform;
+        public Transform Progress;
+
+        public TDF AppendingMoney;
+        public TDF AppendingGems;
+        public TDF AppendingAbilities;
+        public TDF AppendingXp;
+    }
+}
