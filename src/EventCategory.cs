@@ -4,6 +4,7 @@
 public enum EventCategory
 {
   Ads,
+  FriendlyTournaments,
   Gameplay,
   Shop,
 }

@@ -1,3 +1,4 @@
+using Backtrace.Unity.Model.JsonData;
 using Support;
 using System;
 using System.Collections.Generic;
@@ -54,10 +55,10 @@ namespace A
         }
 
         private ELV screenManager;
-        private LDV dataProvider;
+        private AudioSubsystem dataProvider;
         private QXV accountService;
         private KCV session;
-        private FacebookLoginHelper facebookLoginHelper;
+        private FacebookSocialLoginHelper facebookLoginHelper;
 
         public override void XA() {
             this.FV.TV(this, this.screenManager, this.dataProvider, this.accountService, this.session, this.facebookLoginHelper);
@@ -70,11 +71,11 @@ namespace A
 
         [UsedImplicitly]
         private void Start() {
-            this.screenManager = GNN.BV<ELV>();
-            this.dataProvider = GNN.BV<LDV>();
-            this.accountService = GNN.BV<QXV>();
-            this.session = GNN.BV<KCV>();
-            this.facebookLoginHelper = GNN.BV<FacebookLoginHelper>();
+            this.screenManager = SystemManager.GetSystem<ELV>();
+            this.dataProvider = SystemManager.GetSystem<AudioSubsystem>();
+            this.accountService = SystemManager.GetSystem<QXV>();
+            this.session = SystemManager.GetSystem<KCV>();
+            this.facebookLoginHelper = SystemManager.GetSystem<FacebookSocialLoginHelper>();
         }
 
         /// <summary>
@@ -85,12 +86,12 @@ namespace A
             this.screenManager.MV.QY(true, true);
             this.session.DA(tournamentName, arena.I, this.OnTournamentCreated);
             
-            DTV.MV(EventCategory.FriendlyTournaments, "CreatedTournament", arena.I);
+            EventTracker.TrackEvent(EventCategory.FriendlyTournaments, "CreatedTournament", arena.I, null);
 
             String triggerName = "Create Friendly Tournament";
             Dictionary<string, object> nameValueAttributes = new Dictionary<string, object>();
             nameValueAttributes.Add("Arena", arena);
-            WOV.SV(triggerName, nameValueAttributes);
+            AppAnalytics.ReportEvent(triggerName, nameValueAttributes);
         }
 
         /// <summary>
@@ -162,7 +163,7 @@ namespace A
 
         private string selectedTournamentId;
         private ELV screenManager;
-        private LDV dataProvider;
+        private AudioSubsystem dataProvider;
         private KCV session;
         private SGV tournamentService;
         private bool loaded;
@@ -180,7 +181,7 @@ namespace A
         public YMV IY() {
             YMV result;
             if (!this.tournaments.TryGetValue(this.selectedTournamentId, out result)) {
-                KNN.I(this, this.OnMissingTournament);
+                MXF.I(this, this.OnMissingTournament);
                 return YMV.HV;
             }
             return result;
@@ -212,16 +213,16 @@ namespace A
 
         [UsedImplicitly]
         private void Start() {
-            this.screenManager = GNN.BV<ELV>();
-            this.dataProvider = GNN.BV<LDV>();
-            this.session = GNN.BV<KCV>();
-            this.tournamentService = GNN.BV<SGV>();
-            this.notifications = GNN.BV<KTV>();
+            this.screenManager = SystemManager.GetSystem<ELV>();
+            this.dataProvider = SystemManager.GetSystem<AudioSubsystem>();
+            this.session = SystemManager.GetSystem<KCV>();
+            this.tournamentService = SystemManager.GetSystem<SGV>();
+            this.notifications = SystemManager.GetSystem<KTV>();
             this.session.BN += this.OnSessionChanged;
             this.session.VN += this.ResetTournaments;
             this.notifications.FV += this.OnNotification;
             
-            GNN.BV<BLV>().XV += this.OnPause;
+            SystemManager.GetSystem<BLV>().XV += this.OnPause;
         }
 
         /// <summary>
@@ -287,7 +288,7 @@ namespace A
         private void NotifyIfLeaderChanged(YMV tournament) {
             YMV existing;
             if (this.tournaments.TryGetValue(tournament.I, out existing) && !HasFlaggedLeader(existing) && HasFlaggedLeader(tournament)) {
-                this.notifications.YV(KTV.EventType.Z, new PZV("dialog.notifications.message.tournaments"), "FriendlyTournaments", DialogImage.Z);
+                this.notifications.YV(KTV.EventType.Z, new EQF("dialog.notifications.message.tournaments"), "FriendlyTournaments", DialogImage.ART2);
             }
         }
 
@@ -370,15 +371,15 @@ namespace A
         }
 
         /// <summary>
-        /// Hash over each tournament's VN(false) in enumeration order. The same data in a different
-        /// order can therefore hash differently and only causes an extra refresh.
+        /// Hash over each tournament's VN(false), each under the same empty key, so the order of
+        /// the list does not change it.
         /// </summary>
         private uint ComputeHash(List<YMV> list) {
-            GZV hasher = new GZV(GZV.HashType.BV, false, false);
+            JsonHash hasher = new JsonHash(JsonHash.HashType.Object, false, false);
             foreach (YMV player in list) {
-                hasher.QV(String.Empty, player.VN(false));
+                hasher.Add(String.Empty, player.VN(false));
             }
-            return hasher.SV();
+            return hasher.GetHash();
         }
 
         private void OnMissingTournament() {

@@ -27,27 +27,27 @@ namespace A
 		/// <summary>
 		/// Mandatory reference to the shader label component that shows a percentual text of the promotion content.
 		/// </summary>
-		public ShaderLabel PromoSubtitleLabel;
+		public TDF PromoSubtitleLabel;
 
 		/// <summary>
 		/// Mandatory reference to the shader label component that shows a percentual for the bargain offer in the promo content.
 		/// </summary>
-		public ShaderLabel PromoDiscountLabel;
+		public TDF PromoDiscountLabel;
 
 		/// <summary>
 		/// Mandatory reference to the shader label component that shows a label for the number of coins contained in the promo content.
 		/// </summary>
-		public ShaderLabel PromoValueLabel;
+		public TDF PromoValueLabel;
 
 		/// <summary>
 		/// Mandatory reference to the shader label component that shows a label for the price of the coin promo.
 		/// </summary>
-		public ShaderLabel PromoPriceLabel;
+		public TDF PromoPriceLabel;
 
 		/// <summary>
 		/// Mandatory reference to the shader label component that shows a countdown for the time remaining of the coin promotion.
 		/// </summary>
-		public ShaderLabel TimeRemainingText;
+		public TDF TimeRemainingText;
 
 		/// <summary>
 		/// Mandatory reference to the game object that lights up to better notice the coin promo.
@@ -91,7 +91,7 @@ namespace A
 		void Update()
 		{
 			// The countdown is rewritten every frame.
-			TimeRemainingText.SetTerm("offer.ends.label", StringUtils.MakeTimer(_charactersModel.PromoTimeLeft()));
+			TimeRemainingText.VF("offer.ends.label", YZV.ZN(_charactersModel.PromoTimeLeft()));
 
 			LabelHighlightObject.SetActive(_promoManager.IsHighlighted);
 
@@ -152,11 +152,11 @@ namespace A
 			float discount = GetDiscount(promo, promoCall, out percentage);
 
 			// The bargain multiplier is shown times 100, so a multiplier of 2 reads as 200.
-			PromoSubtitleLabel.SetTerm("coinpromo.subtitle", percentage * 100);
+			PromoSubtitleLabel.VF("coinpromo.subtitle", percentage * 100);
 			// The discount is rounded to tens: 37 becomes 4 and is shown as "40".
-			PromoDiscountLabel.SetTerm("coinpromo.discount.label", (Mathf.RoundToInt(discount / 10f) + "0"));
-			PromoValueLabel.SetTerm("coinpromo.amount.label", StringUtils.MakeBoldCoins(promo.Amount));
-			PromoPriceLabel.SetTerm("coinpromo.price.label", promo.PriceString);
+			PromoDiscountLabel.VF("coinpromo.discount.label", (Mathf.RoundToInt(discount / 10f) + "0"));
+			PromoValueLabel.VF("coinpromo.amount.label", promo.Amount.ToHumanRepresentation());
+			PromoPriceLabel.VF("coinpromo.price.label", promo.PriceString);
 		}
 
 		/// <summary>
@@ -190,7 +190,7 @@ namespace A
 		{
 			// The pulse is stopped on the first tap, and the next enable starts it again.
 			EvTooltipView.MakeNoScaleAnimation(ShowPromoButton);
-			AudioManager.Play(SoundType.Tap);
+			Sounds.Play(SoundType.Tap);
 			ShowPromo();
 		}
 	}

@@ -3,7 +3,7 @@ using System;
 namespace A
 {
 	/// <summary>
-	/// Text of the pre-race screen: tier and arena names are their own text keys.
+	/// Text of the racing screens: tier and arena names are their own text keys.
 	/// </summary>
 	public static class YZV
 	{
@@ -20,6 +20,14 @@ namespace A
 		public static string AF(string arenaId)
 		{
 			return arenaId;
+		}
+
+		/// <summary>
+		/// Hours, minutes and seconds of a countdown, as in "1:05:09".
+		/// </summary>
+		public static string ZN(long seconds)
+		{
+			return TimeSpan.FromSeconds(seconds).ToTimeRepresentation();
 		}
 
 		/// <summary>
