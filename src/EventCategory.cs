@@ -6,4 +6,7 @@ public enum EventCategory
   Ads,
   Gameplay,
   Shop,
+  GlobalTournaments,
+  FriendlyTournaments,
+  Facebook
 }
