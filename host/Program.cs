@@ -197,7 +197,18 @@ namespace Host
             HostLoop.RegisterResource("Configuration/BaseConfig", Asset<DSA>());
             HostLoop.RegisterResource("Configuration/InventoryConfig", Asset<InventoryClientConfiguration>());
             HostLoop.RegisterResource("Configuration/MapConfig", Asset<MapClientConfiguration>());
-            HostLoop.RegisterResource("Configuration/TutorialConfig", Asset<OTA>());
+            // The onboarding: the story's first dialog, then the notifications opt-in on the Base;
+            // the story's art is its one background and its one speaker.
+            OTA tutorials = Asset<OTA>();
+            tutorials.FC = new List<TutorialStep>
+            {
+                new TutorialStep { Id = "dialog_1_1", Type = TutorialStepType.Story, IsCheckpoint = true },
+                new TutorialStep { Id = "open_notifications_dialog", Type = TutorialStepType.Base },
+                new TutorialStep { Id = "notifications_dialog", Type = TutorialStepType.Base }
+            };
+            HostLoop.RegisterResource("Configuration/TutorialConfig", tutorials);
+            HostLoop.RegisterResource("Configuration/StoryBackgrounds/Waterfalls", Asset<RTA>());
+            HostLoop.RegisterResource("Configuration/StoryCharacters/Nobody", Asset<HTA>());
             HostLoop.RegisterResource("UiAnimations", Asset<UYA>());
         }
 

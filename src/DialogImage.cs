@@ -10,5 +10,13 @@ public enum DialogImage
   ART3_4,
   ART5,
   ART6,
-  ART7
+  ART7,
+  Gift,
+  GooglePlay,
+  None,
+  LeaveGame,
+  Cash,
+  Leaf,
+  Tick,
+  Medal
 }

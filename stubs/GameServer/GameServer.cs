@@ -1,9 +1,10 @@
 // Stand-in of the game server (main service and chat service) for the client's KUF /
 // TcpServerConnection: one loopback port, the protocol line "v47a" (main) or "chat/v10c" (chat)
 // answered "ok", then frames of a 4-byte little-endian length and the game's binary JSON (GTF out,
-// HTF in), each message named by its Frame. Accounts, progress documents, alliances and chat
-// members are kept in memory only. With --tls the socket is wrapped in a TLS server with a key made at start;
-// the client's key pin refuses it.
+// HTF in), each message named by its Frame. Accounts, progress documents, the quest lines running
+// for each player, alliances (Alliances.cs) and chat members are kept in memory only; mails come
+// from a file. With --tls the socket is wrapped in a TLS server with a key made at start; the
+// client's key pin refuses it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +15,9 @@ using System.Text;
 using System.Threading;
 using A;
 using GameLogic.Alliance;
+using GameLogic.Inbox;
+using GameLogic.Quests;
+using GameLogicSupport.Json;
 using Networking.Main;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
@@ -27,7 +31,7 @@ using BigInteger = Org.BouncyCastle.Math.BigInteger;
 
 namespace GameServer
 {
-    public sealed class Server : IDisposable
+    public sealed partial class Server : IDisposable
     {
         private sealed class Account
         {
@@ -42,12 +46,23 @@ namespace GameServer
             public AllianceRank Rank;
             // Sent and not yet applied by the client, by id.
             public readonly Dictionary<string, ZNF> Pending = new Dictionary<string, ZNF>();
+            // The quest lines running for the player, the seasonal lines it was given and the
+            // mails of the file it was sent (by their place in the file).
+            public readonly List<WEI> Quests = new List<WEI>();
+            public readonly HashSet<string> SeasonalLines = new HashSet<string>();
+            public readonly HashSet<int> Mails = new HashSet<int>();
         }
 
-        private sealed class Alliance
+        /// <summary>
+        /// A mail of the mail file: to a player (its id or name; every player when left out), with
+        /// gifts or none.
+        /// </summary>
+        public sealed class Mail
         {
-            public YPF Data;
-            public readonly List<Account> Members = new List<Account>();
+            [Json(Optional = true)] public string To;
+            [Json] public string Title;
+            [Json] public string Body;
+            [Json(Optional = true)] public List<XCI> Gifts;
         }
 
         private sealed class Client
@@ -91,6 +106,9 @@ namespace GameServer
         private readonly List<Client> _clients = new List<Client>();
         private readonly Dictionary<int, Alliance> _alliances = new Dictionary<int, Alliance>();
         private int _lastAllianceId;
+        private int _lastQuestId;
+        private int _lastTitanId;
+        private List<Mail> _mails = new List<Mail>();
         private readonly Random _random = new Random();
         private Certificate _certificate;
         private AsymmetricKeyParameter _privateKey;
@@ -98,11 +116,16 @@ namespace GameServer
 
         /// <summary>
         /// The config (with its game logic config) is what registration and login hand out and
-        /// what new progress is made from; without one, registration is refused.
+        /// what new progress is made from; without one, registration is refused. The mail file, a
+        /// JSON list of mails, is read once here.
         /// </summary>
-        public Server(int port, DDF config, bool tls)
+        public Server(int port, DDF config, bool tls, string mailFile = null)
         {
             _config = config;
+            if (mailFile != null)
+            {
+                _mails = JOF.UA<List<Mail>>(new NXF(File.ReadAllText(mailFile), -2, false, true));
+            }
             if (tls)
             {
                 MakeKey();
@@ -340,13 +363,18 @@ namespace GameServer
                     Send(client, new ErrorResponse("InvalidAuthToken", message));
                     return;
                 }
+                // The alliance is seen before the link counts as the player's: what the titan's
+                // hunt brought while the player was away comes with the other pending operations.
+                YPF alliance = account.Alliance != null ? View(account.Alliance, account) : null;
                 client.Account = account;
                 // The config is sent again only when the client holds another one.
                 Send(client, new LoginResponse(Now, account.PlayerId, _config != null && _config.ConfigId != login.ConfigId ? _config : null));
-                if (account.Alliance != null)
+                if (alliance != null)
                 {
-                    Send(client, new UpdateAllianceDataNotification(View(account.Alliance, account)));
+                    Send(client, new UpdateAllianceDataNotification(alliance));
                 }
+                DeliverMail(account);
+                SendPending(client, account);
                 return;
             }
             if (client.Account == null)
@@ -359,17 +387,25 @@ namespace GameServer
             {
                 player.BaseHash = (int)JOF.PA(player.Progress, false, null);
                 Send(client, new GetProgressResponse(player.Version, player.Progress));
+                SendPending(client, player);
                 return;
             }
             var update = message as UpdateProgressRequest;
             if (update != null)
             {
-                var pending = new List<ZNF>();
-                Send(client, Update(player, update, pending));
-                if (pending.Count > 0)
+                var after = new List<Action>();
+                ServerToClientMessage answer = Update(player, update, after);
+                Send(client, answer);
+                if (answer is UpdateProgressConflictResponse)
                 {
-                    Send(client, new PendingOperationsNotification(pending));
+                    SendPending(client, player);
                 }
+                after.ForEach(action => action());
+                return;
+            }
+            if (message is GetActiveQuestsRequest)
+            {
+                Send(client, new GetActiveQuestsResponse(ActiveQuests(player)));
                 return;
             }
             var events = message as ClientEventsRequest;
@@ -386,9 +422,25 @@ namespace GameServer
             var name = message as CheckPlayerNameRequest;
             if (name != null)
             {
-                // A name of 3 to 24 characters is accepted as sent.
-                string length = name.Name.Length < 3 ? CheckPlayerNameResponse.ErrorTooShort : name.Name.Length > 24 ? CheckPlayerNameResponse.ErrorTooLong : null;
-                Send(client, new CheckPlayerNameResponse(name.Name, length));
+                // A name of 3 to 24 characters that no other player holds (in any case) is
+                // accepted as sent.
+                string error = name.Name.Length < 3 ? CheckPlayerNameResponse.ErrorTooShort : name.Name.Length > 24 ? CheckPlayerNameResponse.ErrorTooLong : null;
+                foreach (Account other in _accounts.Values)
+                {
+                    if (other != player && string.Equals(other.Progress.ProfileState.Name, name.Name, StringComparison.OrdinalIgnoreCase))
+                    {
+                        error = "taken";
+                    }
+                }
+                Send(client, new CheckPlayerNameResponse(name.Name, error));
+                return;
+            }
+            var report = message as ReportPlayerRequest;
+            if (report != null)
+            {
+                // A report is logged for whoever runs the stand-in.
+                Console.WriteLine("report from " + player.PlayerId + ": player " + report.PlayerId + ", message of " + report.MessageTime + (report.ChatRoom != null ? " in " + report.ChatRoom : "") + (report.AllianceId != 0 ? " in alliance " + report.AllianceId : ""));
+                Send(client, new ReportPlayerResponse());
                 return;
             }
             var leaderboard = message as GetLeaderboardRequest;
@@ -455,52 +507,28 @@ namespace GameServer
             };
         }
 
-        /// <summary>
-        /// The alliance as the given member sees it: with that member's rank and the count and
-        /// trophies of its members now.
-        /// </summary>
-        private static YPF View(Alliance alliance, Account viewer)
+        private Account Find(string playerId)
         {
-            YPF view = alliance.Data.I();
-            view.MembersCount = alliance.Members.Count;
-            view.Trophies = 0;
-            foreach (Account member in alliance.Members)
+            foreach (Account account in _accounts.Values)
             {
-                view.Trophies += Trophies(member);
-            }
-            view.Rank = viewer != null && viewer.Alliance == alliance ? viewer.Rank : AllianceRank.Member;
-            return view;
-        }
-
-        private List<YPF> Alliances(Func<Alliance, bool> filter, Account viewer)
-        {
-            var list = new List<YPF>();
-            foreach (Alliance alliance in _alliances.Values)
-            {
-                if (filter(alliance))
+                if (account.PlayerId == playerId)
                 {
-                    list.Add(View(alliance, viewer));
+                    return account;
                 }
             }
-            list.Sort((a, b) => b.Trophies.CompareTo(a.Trophies));
-            return list;
+            return null;
         }
 
-        /// <summary>
-        /// Tells the other members of a join or leave as an alliance event, with the alliance as
-        /// each of them sees it now.
-        /// </summary>
-        private void Notify(Alliance alliance, Account source, string type)
+        // Sends a message to each main link of the player, if it is online.
+        private void Tell(Account account, ServerToClientMessage message)
         {
-            var events = new List<UPF> { new UPF(Now, type, Member(source)) };
             foreach (Client other in _clients.ToArray())
             {
-                if (!other.Chat && other.Account != null && other.Account != source && other.Account.Alliance == alliance)
+                if (!other.Chat && other.Account == account)
                 {
                     try
                     {
-                        Send(other, new UpdateAllianceEventsNotification(events));
-                        Send(other, new UpdateAllianceDataNotification(View(alliance, other.Account)));
+                        Send(other, message);
                     }
                     catch (IOException)
                     {
@@ -509,132 +537,106 @@ namespace GameServer
             }
         }
 
-        private bool HandleAlliance(Client client, Account player, ClientToServerMessage message)
+        // A pending operation is kept for the player until its client applies it, and sent to it
+        // now if it is online.
+        private void Deliver(Account account, ZNF operation)
         {
-            if (message is GetRecommendedAlliancesRequest)
+            account.Pending.Add(operation.Id, operation);
+            Tell(account, new PendingOperationsNotification(new List<ZNF> { operation }));
+        }
+
+        // The pending operations again, once the client's progress was replaced by the server's
+        // (login, full progress, conflict): what it applied before is gone with it.
+        private static void SendPending(Client client, Account player)
+        {
+            if (player.Pending.Count > 0)
             {
-                // Open alliances the player may join by trophies.
-                Send(client, new GetAlliancesResponse(Alliances(a => a != player.Alliance && a.Data.Type == AllianceType.Open && a.Data.TrophyRequirement <= Trophies(player), player)));
-                return true;
+                Send(client, new PendingOperationsNotification(new List<ZNF>(player.Pending.Values)));
             }
-            if (message is GetTopAlliancesRequest)
+        }
+
+        /// <summary>
+        /// The mails of the file for the player (by its id or name, or for every player) that it
+        /// was not sent yet, each kept as an IncomingMail pending operation: a gift mail when it
+        /// has gifts, else a text mail.
+        /// </summary>
+        private void DeliverMail(Account player)
+        {
+            for (int i = 0; i < _mails.Count; i++)
             {
-                Send(client, new GetAlliancesResponse(Alliances(a => true, player)));
-                return true;
-            }
-            var search = message as SearchAlliancesRequest;
-            if (search != null)
-            {
-                string text = search.SearchString ?? "";
-                Send(client, new GetAlliancesResponse(Alliances(a => a.Data.Name.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0, player)));
-                return true;
-            }
-            var members = message as GetAllianceMembersRequest;
-            if (members != null)
-            {
-                Alliance alliance;
-                var list = new List<SPF>();
-                if (_alliances.TryGetValue(members.AllianceId, out alliance))
+                Mail mail = _mails[i];
+                if ((mail.To == null || mail.To == player.PlayerId || mail.To == player.Progress.ProfileState.Name) && player.Mails.Add(i))
                 {
-                    list = alliance.Members.ConvertAll(Member);
+                    SFI letter = mail.Gifts != null && mail.Gifts.Count > 0 ? new RFI("mail" + i, Now, mail.Title, mail.Body, mail.Gifts) : (SFI)new XFI("mail" + i, Now, mail.Title, mail.Body);
+                    var operation = new IncomingMailOperation(NewId(8), letter);
+                    player.Pending.Add(operation.Id, operation);
                 }
-                Send(client, new GetAllianceMembersResponse(members.AllianceId, list));
-                return true;
             }
-            var create = message as CreateAllianceRequest;
-            var join = message as JoinAllianceRequest;
-            if ((create != null || join != null) && player.Alliance != null)
+        }
+
+        /// <summary>
+        /// The quest lines running for the player, each under its id (by which the player's state
+        /// keeps its progress in it) until it expires: every seasonal line of the config, once and
+        /// on no map position, and recurring lines up to the config's count, each of a rarity
+        /// drawn by the config's chances (rare, uncommon, else common) on a free map position. A
+        /// line runs for its duration from when it is handed out. None while quests are disabled.
+        /// </summary>
+        private List<WEI> ActiveQuests(Account player)
+        {
+            GEI config = _config.Config.Logic.Quests;
+            player.Quests.RemoveAll(quest => quest.ExpirationTime <= Now);
+            if (!config.Enabled)
             {
-                Send(client, new ErrorResponse(AcceptJoinAllianceRequest.AlreadyInAllianceError, message));
-                return true;
+                return new List<WEI>();
             }
-            if (create != null)
+            var recurring = new List<YEI>();
+            int running = 0;
+            foreach (YEI line in config.QuestLines.Values)
             {
-                var alliance = new Alliance
+                bool runs = player.Quests.Exists(quest => quest.QuestLineId == line.Id);
+                if (line.Type >= QuestLineType.SeasonalEasy)
                 {
-                    Data = new YPF
+                    if (player.SeasonalLines.Add(line.Id))
                     {
-                        Id = ++_lastAllianceId, Name = create.Name, Description = create.Description, SymbolId = create.SymbolId,
-                        LeaderName = player.Progress.ProfileState.Name, TrophyRequirement = create.RequiredTrophiesToJoin, Type = create.Type,
-                        CanAttackTitan = true
-                    }
-                };
-                _alliances.Add(alliance.Data.Id, alliance);
-                player.Alliance = alliance;
-                player.Rank = AllianceRank.Leader;
-                alliance.Members.Add(player);
-                Send(client, new CreateAllianceResponse(View(alliance, player)));
-                return true;
-            }
-            if (join != null)
-            {
-                Alliance alliance;
-                if (!_alliances.TryGetValue(join.AllianceId, out alliance))
-                {
-                    Send(client, new ErrorResponse("NoSuchAlliance", message));
-                    return true;
-                }
-                if (alliance.Data.Type != AllianceType.Open || alliance.Data.TrophyRequirement > Trophies(player))
-                {
-                    Send(client, new ErrorResponse("CannotJoin", message));
-                    return true;
-                }
-                player.Alliance = alliance;
-                player.Rank = AllianceRank.Member;
-                alliance.Members.Add(player);
-                Send(client, new UpdateAllianceResponse(View(alliance, player)));
-                Notify(alliance, player, "join");
-                return true;
-            }
-            if (message is LeaveAllianceRequest)
-            {
-                Alliance alliance = player.Alliance;
-                if (alliance == null)
-                {
-                    Send(client, new ErrorResponse("NotInAlliance", message));
-                    return true;
-                }
-                alliance.Members.Remove(player);
-                player.Alliance = null;
-                player.Rank = AllianceRank.Member;
-                if (alliance.Members.Count == 0)
-                {
-                    _alliances.Remove(alliance.Data.Id);
-                }
-                else if (alliance.Members.TrueForAll(m => m.Rank != AllianceRank.Leader))
-                {
-                    // A leader who leaves hands the alliance to the member who joined first.
-                    alliance.Members[0].Rank = AllianceRank.Leader;
-                    alliance.Data.LeaderName = alliance.Members[0].Progress.ProfileState.Name;
-                }
-                Send(client, new UpdateAllianceDataNotification(null));
-                Notify(alliance, player, "leave");
-                return true;
-            }
-            var info = message as GetPlayerInfoRequest;
-            if (info != null)
-            {
-                Account other = null;
-                foreach (Account account in _accounts.Values)
-                {
-                    if (account.PlayerId == info.PlayerId)
-                    {
-                        other = account;
+                        player.Quests.Add(new WEI(++_lastQuestId, line.Id, Now + line.Duration, -1));
                     }
                 }
-                Send(client, other != null ? (ServerToClientMessage)new GetPlayerInfoResponse(Info(other)) : new ErrorResponse("NoSuchPlayer", message));
-                return true;
+                else if (line.Type != QuestLineType.BuiltIn)
+                {
+                    running += runs ? 1 : 0;
+                    if (!runs)
+                    {
+                        recurring.Add(line);
+                    }
+                }
             }
-            return false;
+            for (; running < config.SimultaneousRecurringQuestsCount && recurring.Count > 0; running++)
+            {
+                int roll = _random.Next(1000);
+                QuestLineType type = roll < config.RareQuestProbabilityPerMil ? QuestLineType.RecurringRare
+                    : roll < config.RareQuestProbabilityPerMil + config.UncommonQuestProbabilityPerMil ? QuestLineType.RecurringUncommon : QuestLineType.RecurringCommon;
+                List<YEI> lines = recurring.FindAll(line => line.Type == type);
+                lines = lines.Count > 0 ? lines : recurring;
+                YEI picked = lines[_random.Next(lines.Count)];
+                recurring.Remove(picked);
+                int position = 0;
+                while (player.Quests.Exists(quest => quest.MapPositionIndex == position))
+                {
+                    position++;
+                }
+                player.Quests.Add(new WEI(++_lastQuestId, picked.Id, Now + picked.Duration, position < config.MapPositionsCount ? position : -1));
+            }
+            return new List<WEI>(player.Quests);
         }
 
         /// <summary>
         /// Another player, picked at random, as an opponent: its profile and defence team, a
         /// tenth of its food and iron as loot. Trophies at stake: 10 for a win and 10 for a
         /// defeat, each moved by a tenth of the trophies the opponent holds over the player (or
-        /// under), at least 1. None when there is no other player.
+        /// under), at least 1. None when there is no other player. A revenge is against the given
+        /// player.
         /// </summary>
-        private HBF Opponent(Account player)
+        private HBF Opponent(Account player, string revengeId)
         {
             var others = new List<Account>(_accounts.Values);
             others.Remove(player);
@@ -642,7 +644,7 @@ namespace GameServer
             {
                 return null;
             }
-            Account other = others[_random.Next(others.Count)];
+            Account other = revengeId != null ? Find(revengeId) : others[_random.Next(others.Count)];
             MNF info = Info(other);
             int gap = (Trophies(other) - Trophies(player)) / 10;
             return new HBF(info.Id, info.Name, info.AvatarId, info.XpLevel, Trophies(other), info.RankingPosition, info.DefenseTeamPower, info.Team,
@@ -663,14 +665,32 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The defender's side of a raid, for a defender whose base has the watchtower that keeps
+        /// it: it loses what the attacker won (trophies, no more than it holds, and the loot), or
+        /// gains the trophies the attacker lost. A revenge is marked so that it cannot be revenged
+        /// in turn.
+        /// </summary>
+        private QEI Defence(Account defender, Account attacker, QEI attack, bool revenge)
+        {
+            int trophies = Trophies(defender);
+            int delta = attack.Result.TrophyDelta > 0 ? -Math.Min(attack.Result.TrophyDelta, trophies) : -attack.Result.TrophyDelta;
+            HNF game = attacker.Progress;
+            var enemy = new VNF(attacker.PlayerId, game.ProfileState.Name, game.ProfileState.AvatarId, game.DA.XpLevel, attack.Trophies, game.HeroesState.DefenseTeamPower);
+            return new QEI(NewId(8), trophies + delta, new DEI(Now, enemy, delta, -attack.Result.FoodDelta, -attack.Result.IronDelta, true, revenge));
+        }
+
+        /// <summary>
         /// The operations are applied in order, each to a copy of the progress moved to the
         /// operation's time; the copy's hash must then be the operation's hash, which the client
         /// takes from its progress after the operation. The first one that does not fit (or
         /// throws) ends the update with the progress as the server holds it. A request for an
-        /// opponent is answered with one; a finished PvP battle adds its result to the pending
-        /// operations sent after the answer.
+        /// opponent is answered with one (for a revenge, the attacker of that defence); a titan
+        /// battle starts only against the alliance's titan while it stands. What an applied
+        /// operation brings about is added to the actions run after the answer: a finished PvP
+        /// battle's result for the player and the defence for the defender, a titan battle's
+        /// damage to the titan.
         /// </summary>
-        private ServerToClientMessage Update(Account player, UpdateProgressRequest update, List<ZNF> pending)
+        private ServerToClientMessage Update(Account player, UpdateProgressRequest update, List<Action> after)
         {
             if (update.BaseVersion != player.Version || update.BaseHash != player.BaseHash)
             {
@@ -682,9 +702,12 @@ namespace GameServer
                 string refusal = null;
                 OperationResponse result = AckResponse.Ack;
                 QEI pvpResult = null;
+                Account defender = null;
+                bool revenge = false;
                 HNF next = JOF.UA<HNF>(new NXF(JOF.DA(player.Progress, null).BF(false), -2, false, false));
                 var apply = operation as ApplyPendingOperationsOperation;
                 var finish = operation as VVF;
+                var titan = operation as QVF;
                 try
                 {
                     next.GI(_config.Config.Logic, false);
@@ -697,12 +720,20 @@ namespace GameServer
                         // Only the ids come: the operations are the ones sent.
                         apply.Operations = apply.OperationIds.ConvertAll(id => player.Pending[id]);
                     }
+                    if (titan != null)
+                    {
+                        Titan hunted = player.Alliance != null ? player.Alliance.Titan : null;
+                        if (hunted == null || hunted.Processed || Now >= hunted.EscapeTime || titan.TitanId != hunted.Id || titan.Z == null || titan.Z.EnemyConfigId != hunted.EnemyId)
+                        {
+                            throw new InvalidOperationException("no such titan");
+                        }
+                    }
                     // The battle's result is not sent: the state replays it from the actions.
-                    RBF pvp = null;
+                    PZF battle = null;
                     if (finish != null)
                     {
                         finish.KA = _config.Config.Logic;
-                        pvp = next.XF.BattleData as RBF;
+                        battle = next.XF.BattleData;
                     }
                     // The client applied it with the same result: any result is kept.
                     next.EI(operation);
@@ -710,7 +741,7 @@ namespace GameServer
                     if (request != null)
                     {
                         // Kept where the client keeps the opponent it is answered, for the battle.
-                        HBF opponent = Opponent(player);
+                        HBF opponent = Opponent(player, request.Revenge ? next.QF.KA()[request.RevengeIndex].I.Id : null);
                         if (request.OutpostId != null)
                         {
                             next.XF.HA(request.OutpostId, opponent);
@@ -721,9 +752,13 @@ namespace GameServer
                         }
                         result = new OpponentDataResponse(opponent);
                     }
+                    var pvp = battle as RBF;
                     if (pvp != null)
                     {
                         pvpResult = Result(next, pvp.OpponentData, ((MZF)finish.AA).Z);
+                        defender = Find(pvp.OpponentData.Id);
+                        // A raid on a player who took a defence from this one is its revenge.
+                        revenge = next.QF.JA(pvp.OpponentData.Id) != null;
                     }
                     if ((int)JOF.PA(next, false, null) != operation.Hash)
                     {
@@ -750,8 +785,17 @@ namespace GameServer
                 }
                 if (pvpResult != null)
                 {
-                    player.Pending.Add(pvpResult.Id, pvpResult);
-                    pending.Add(pvpResult);
+                    after.Add(() => Deliver(player, pvpResult));
+                    if (defender != null && defender.Progress.VA.DA() != null)
+                    {
+                        QEI defence = Defence(defender, player, pvpResult, revenge);
+                        after.Add(() => Deliver(defender, defence));
+                    }
+                }
+                if (finish != null && finish.AA is KVF)
+                {
+                    var hit = (KVF)finish.AA;
+                    after.Add(() => Hit(player, hit));
                 }
             }
             player.Version += results.Count;
@@ -816,16 +860,27 @@ namespace GameServer
 
     public static class Program
     {
+        /// <summary>
+        /// Reads a configuration through the game's own JSON reader; without a path, the one that
+        /// ships beside the stand-in (config.json).
+        /// </summary>
+        public static DDF ReadConfig(string path = null)
+        {
+            path = path ?? Path.Combine(AppContext.BaseDirectory, "config.json");
+            return JOF.UA<DDF>(new NXF(File.ReadAllText(path), -2, false, true));
+        }
+
         public static int Main(string[] args)
         {
             int port;
             if (args.Length < 1 || !int.TryParse(args[0], out port))
             {
-                Console.Error.WriteLine("usage: GameServer <port> [--tls] [--config <config.json>]");
+                Console.Error.WriteLine("usage: GameServer <port> [--tls] [--config <config.json>] [--mail <mails.json>]");
                 return 2;
             }
             bool tls = false;
-            DDF config = null;
+            string configPath = null;
+            string mail = null;
             for (int i = 1; i < args.Length; i++)
             {
                 if (args[i] == "--tls")
@@ -834,7 +889,11 @@ namespace GameServer
                 }
                 else if (args[i] == "--config" && i + 1 < args.Length)
                 {
-                    config = JOF.UA<DDF>(new NXF(File.ReadAllText(args[++i]), -2, false, true));
+                    configPath = args[++i];
+                }
+                else if (args[i] == "--mail" && i + 1 < args.Length)
+                {
+                    mail = args[++i];
                 }
                 else
                 {
@@ -842,10 +901,11 @@ namespace GameServer
                     return 2;
                 }
             }
-            using (var server = new Server(port, config, tls))
+            DDF config = ReadConfig(configPath);
+            using (var server = new Server(port, config, tls, mail))
             {
                 server.Start();
-                Console.WriteLine("Game server on 127.0.0.1:" + server.Port + (tls ? " (TLS)" : "") + (config == null ? ", no config" : ", config " + config.ConfigId));
+                Console.WriteLine("Game server on 127.0.0.1:" + server.Port + (tls ? " (TLS)" : "") + ", config " + config.ConfigId);
                 var stop = new ManualResetEvent(false);
                 Console.CancelKeyPress += (sender, e) =>
                 {

@@ -33,27 +33,35 @@ namespace Security.Tests
         }
 
         // The client logs in with a new account of the stand-in on this machine, without the pin,
-        // which refuses the stand-in's key.
-        internal static KUF LogIn(GameServer.Server server, DDF config = null)
+        // which refuses the stand-in's key; the account starts where the test sets it, if it does.
+        internal static KUF LogIn(GameServer.Server server, DDF config = null, Action<HNF> start = null)
         {
             NXF account = GameServerTests.AskTree(GameServerTests.Connect(server), GameServerTests.Registration());
             // The client's config points its chat service at the stand-in too.
             config = config ?? GameServerTests.Config();
             config.Config.ChatServer.Port = server.Port;
-            ScreenStackTests.LogIn(config, PastOnboarding(server, account, config));
+            ScreenStackTests.LogIn(config, PastOnboarding(server, account, config, start));
+            // The model the client keeps for the titan an alliance hunts.
+            HostLoop.RegisterResource("Characters/titan_beholder", new GameObject("titan_beholder").AddComponent<RectTransform>());
             KUF connection = Object.FindObjectOfType<KUF>();
-            Pin.SetValue(null, null);
             typeof(KUF).GetMethod("SaveCredentials", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(connection,
                 new object[] { account.WF("deviceId").HA, account.WF("authToken").HA, account.WF("publicId").HA });
-            typeof(KUF).GetField("_mainServerUrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(connection, "empires://127.0.0.1:" + server.Port + "/");
+            PointAt(connection, server);
             RunUntil(() => connection.FEJ);
             return connection;
+        }
+
+        // The client's connection goes to the stand-in on this machine, without the pin.
+        internal static void PointAt(KUF connection, GameServer.Server server)
+        {
+            Pin.SetValue(null, null);
+            typeof(KUF).GetField("_mainServerUrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(connection, "empires://127.0.0.1:" + server.Port + "/");
         }
 
         // The account's progress on the stand-in is set past the onboarding, as the client's is
         // (whose tutorial would otherwise take the screens), so the client starts from the same
         // progress as the stand-in and its operations apply there.
-        private static HNF PastOnboarding(GameServer.Server server, NXF account, DDF config)
+        private static HNF PastOnboarding(GameServer.Server server, NXF account, DDF config, Action<HNF> start)
         {
             var copies = new HNF[2];
             for (int i = 0; i < copies.Length; i++)
@@ -61,6 +69,7 @@ namespace Security.Tests
                 copies[i] = JOF.UA<HNF>(account.WF("progress"));
                 copies[i].GI(config.Config.Logic, false);
                 copies[i].TutorialsState.OnboardingTutorialState.QA();
+                start?.Invoke(copies[i]);
             }
             object held = ((IDictionary)typeof(GameServer.Server).GetField("_accounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server))[account.WF("deviceId").HA];
             held.GetType().GetField("Progress").SetValue(held, copies[0]);
@@ -167,6 +176,64 @@ namespace Security.Tests
                     RunUntil(() => chat.LYA.Count == 1);
                     Assert.Equal(ChatChannel.Global, chat.LYA[0].I);
                     Assert.Equal(2, chat.QYA.Count);
+                    other.Close();
+                }
+                finally
+                {
+                    LogOut();
+                }
+            }
+        }
+
+        // Another player asks to join the invitation-only alliance the client founded: the
+        // client's alliance chat holds the request, whose acceptance makes the player a member. The
+        // leader promotes it to elder and demotes it twice, which puts it out; the player's
+        // profile, as the server answers it, follows each step.
+        [Fact]
+        public void TheLeaderAcceptsARequestToJoinThenPromotesAndPutsOutTheMember()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                server.Start();
+                try
+                {
+                    KUF connection = LogIn(server);
+                    TQA alliances = Object.FindObjectOfType<TQA>();
+                    YPF founded = null;
+                    alliances.JPF("Wolves", "", "wolf", 0, AllianceType.InviteOnly, alliance => founded = alliance, error => Assert.Fail(error));
+                    RunUntil(() => founded != null);
+                    var other = GameServerTests.Connect(server);
+                    string asker = GameServerTests.AskTree(other, GameServerTests.Registration()).WF("playerId").HA;
+                    GameServerTests.Ask<AllianceAckResponse>(other, new RequestJoinAllianceRequest { AllianceId = founded.Id, Message = "hi" });
+                    UFF chat = Object.FindObjectOfType<UFF>();
+                    RunUntil(() => chat.QYA.Exists(line => line.Z == ChatMessageType.PendingJoinRequest && line.IA == asker));
+
+                    bool done = false;
+                    alliances.VZF(asker, () => done = true, error => Assert.Fail(error));
+                    RunUntil(() => done);
+                    Assert.Equal(2, alliances.CurrentAlliance.MembersCount);
+                    MNF Profile()
+                    {
+                        MNF info = null;
+                        connection.OEJ<GetPlayerInfoRequest, GetPlayerInfoResponse>(new GetPlayerInfoRequest { PlayerId = asker }, response => info = response.PlayerInfo);
+                        RunUntil(() => info != null);
+                        return info;
+                    }
+                    MNF member = Profile();
+                    Assert.Equal(AllianceRank.Member, member.AllianceMembership.Rank);
+                    done = false;
+                    alliances.PZF(member, () => done = true, error => Assert.Fail(error));
+                    RunUntil(() => done);
+                    member = Profile();
+                    Assert.Equal(AllianceRank.Elder, member.AllianceMembership.Rank);
+                    for (int step = 0; step < 2; step++)
+                    {
+                        done = false;
+                        alliances.DZF(member, () => done = true, error => Assert.Fail(error));
+                        RunUntil(() => done);
+                        member = Profile();
+                    }
+                    Assert.Null(member.AllianceMembership);
                     other.Close();
                 }
                 finally

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using A;
 using GameLogic.Battle;
-using GameLogic.Characters;
 using GameLogic.Map;
 using GameUI.View.Battle;
 using Support;
@@ -59,6 +58,11 @@ namespace Security.Tests
             {
                 foreach (FieldInfo field in part.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
                 {
+                    if (field.FieldType == typeof(YGA) && (Object)field.GetValue(part) != null && ((YGA)field.GetValue(part)).GetComponent<CanvasGroup>() == null)
+                    {
+                        // A reward's icon fades in.
+                        ((YGA)field.GetValue(part)).gameObject.AddComponent<CanvasGroup>();
+                    }
                     if (part is YGA && field.Name == "KE")
                     {
                         // A reward's count row shows its icon's image.
@@ -79,70 +83,24 @@ namespace Security.Tests
             }
         }
 
-        // The starting heroes with stats and a special, a troop of each element, and the first
-        // level: one wave of one weak enemy, with the province's loot.
+        // The shipped configuration, whose first level's enemy is too weak to last.
         internal static DDF Config()
         {
             DDF config = GameServerTests.Config();
-            DZF battle = config.Config.Logic.Battle;
-            battle.CharacterSpecials.Add("strike", new JMF
-            {
-                Id = "strike", MaxLevel = 5, HealthEffect = HealthEffectType.Damage, TypeOfTarget = TargetType.Single,
-                SideAffected = SideAffectedType.Enemies, TargetElement = ElementType.All, MultiplierPerMil = 1000, StatusEffects = new List<string>()
-            });
-            foreach (WMF hero in battle.Heroes.Values)
-            {
-                hero.SpecialId = "strike";
-                hero.Rarity = 1;
-                hero.Health = 300;
-                hero.Attack = 60;
-                hero.Defense = 40;
-                hero.AccuracyPerMil = 1000;
-            }
-            battle.DamageAttackMultiplierPerMil = 1000;
-            battle.DamageDefenseMultiplierPerMil = 500;
-            battle.DamageDivisorForTroopsPerMil = 1000;
-            battle.FinalVariableDamageMultiplierPerMil = 100;
-            battle.MinimumDamage = 1;
-            battle.Enemies.Add("rat", new RMF
-            {
-                Id = "rat", Element = ElementType.Green, Type = EnemyType.Normal, Rarity = 1, SizeInColumns = 1, TurnsToAttackPerMil = 2000,
-                ManaSpeed = ManaSpeedType.Slow, Health = 1, Attack = 1, Defense = 1, AccuracyPerMil = 1000
-            });
-            foreach (ElementType element in new[] { ElementType.Green, ElementType.Blue, ElementType.Yellow, ElementType.Purple })
-            {
-                string id = element.ToString().ToLower() + "_troop";
-                battle.Troops.Add(id, TestGame.Troop(id, element));
-            }
-            YII province = config.Config.Logic.Map.Provinces["p1"];
-            province.CraftingRarityWeights = new List<int> { 1, 0, 0, 0 };
-            province.AscensionRarityWeights = new List<int> { 1, 0, 0, 0 };
-            province.RewardHeroes = new List<SII>();
-            province.HeroRewardWeights = new List<int> { 1 };
-            province.TroopRewardWeights = new List<int> { 1 };
-            province.TrainerHeroReward = new WeightedDrawConfig { Weights = new List<int>() };
-            // The province's battles give the items from the first province on.
-            config.Config.Logic.Inventory.Items.Add("item_cloth", new ItemCraftingItemConfig { Id = "item_cloth", Rarity = 1, FirstProvince = 1, ProvinceRewardWeight = 1 });
-            config.Config.Logic.Inventory.Items.Add("hero_feather", new HeroCraftingItemConfig { Id = "hero_feather", Rarity = 1, FirstProvince = 1, ProvinceRewardWeight = 1 });
-            config.Config.Logic.Map.KA(config.Config.Logic);
-            RII level = config.Config.Logic.Map.Levels[0];
-            level.NumberOfWaves = 1;
-            level.BossEnemyDefinitions.Add(new HMF { Id = "rat", Level = 1 });
-            battle.JA(config.Config.Logic);
+            RMF scout = config.Config.Logic.Battle.Enemies["ratman_scout"];
+            scout.Health = 1;
+            scout.HealthPerLevel = 0;
             return config;
         }
 
-        // The level's background art, the reward items' art and the board's art, which the
-        // scene's plain assets lack.
+        // The level's background art and the board's art, which the scene's plain assets lack.
         internal static RBA Board(UXA screens)
         {
             var backgrounds = (VSA.BackgroundIdToData)typeof(VSA).GetField("backgrounds", BindingFlags.Instance | BindingFlags.NonPublic)
                 .GetValue(Resources.Load<VSA>("Configuration/BattleConfig"));
-            backgrounds["field"] = new PSA { I = new List<Sprite>(), Z = new Sprite() };
-            var items = Resources.Load<InventoryClientConfiguration>("Configuration/InventoryConfig");
-            foreach (string id in new[] { "item_cloth", "hero_feather" })
+            foreach (string id in new[] { "field", "arena", "lair" })
             {
-                items.I[id] = new InventoryClientConfiguration.ItemClientData(id) { Image = new Sprite() };
+                backgrounds[id] = new PSA { I = new List<Sprite>(), Z = new Sprite() };
             }
             var screen = (RBA)typeof(UXA).GetField("XW", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screens);
             CKF board = (CKF)typeof(RBA).GetField("BattleView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
@@ -173,7 +131,7 @@ namespace Security.Tests
             return controller;
         }
 
-        // With the heroes' specials ready from the start, a tap on the second hero's card casts
+        // With the fast heroes' specials ready from the start, a tap on the fifth hero's card casts
         // that hero's strike, which kills the level's only enemy.
         [Fact]
         public void ATapOnAHeroCardCastsThatHerosSpecial()
@@ -184,14 +142,14 @@ namespace Security.Tests
                 config.Config.Logic.Battle.FastMaxMana = 0;
                 UXA screens = ScreenStackTests.LogIn(config);
                 RBA screen = Board(screens);
-                screens.IYF(new LevelId("p1", 0), 0);
+                screens.IYF(new LevelId("province_1", 0), 0);
                 CKF board = AllianceScreenTests.Field<CKF>(screen, "BattleView");
                 AllianceTests.RunUntil(() => board.UserInputEnabled);
                 var controller = AllianceScreenTests.Field<EVF>(screen, "battleController");
 
-                AllianceScreenTests.Tap((CGA)AllianceScreenTests.Field<List<XHA>>(board, "heroAnchors")[1]);
+                AllianceScreenTests.Tap((CGA)AllianceScreenTests.Field<List<XHA>>(board, "heroAnchors")[4]);
                 PBF cast = Assert.IsType<PBF>(Assert.Single(AllianceScreenTests.Field<PZF>(controller, "_battleData").I));
-                Assert.Equal(1, cast.HeroIndex);
+                Assert.Equal(4, cast.HeroIndex);
                 Assert.True(controller.State.ME());
             }
             finally
@@ -201,12 +159,18 @@ namespace Security.Tests
             }
         }
 
-        // The map art the client keeps: the first province's outline.
+        // The map art the client keeps: each province's outline, and the place and model of the
+        // titan that the map's boss entry shows to a player with no alliance.
         internal static void MapArt()
         {
             var map = Resources.Load<MapClientConfiguration>("Configuration/MapConfig");
             map.I.AddRange(new[] { new Vector2(0, 0), new Vector2(100, 0), new Vector2(0, 100) });
-            map.FA["p1"] = new ProvinceData("p1") { Points = new List<int> { 0, 1, 2 }, LevelPath = new List<Vector2>() };
+            map.Z.Add(new Vector2(50, 50));
+            HostLoop.RegisterResource("Characters/titan_beholder", new GameObject("titan_beholder").AddComponent<RectTransform>());
+            foreach (string province in new[] { "province_1", "province_2" })
+            {
+                map.FA[province] = new ProvinceData(province) { Points = new List<int> { 0, 1, 2 }, LevelPath = new List<Vector2>() };
+            }
         }
 
         // With the rating prompt's asset set to ask from the first use, a won battle's results
@@ -221,7 +185,7 @@ namespace Security.Tests
                 // A player past the onboarding, which showed the first province's story.
                 var progress = new HNF(config.Config.Logic, 1000L, UUF.FA(1));
                 progress.TutorialsState.OnboardingTutorialState.QA();
-                progress.TutorialsState.ProvinceStoryState.CompletedProvinceIdStories.Add("p1");
+                progress.TutorialsState.ProvinceStoryState.CompletedProvinceIdStories.Add("province_1");
                 UXA screens = ScreenStackTests.LogIn(config, progress);
                 RBA screen = Board(screens);
                 MapArt();
@@ -231,10 +195,10 @@ namespace Security.Tests
                 UniRate.Instance.DaysUntilPrompt = 0;
                 var results = AllianceScreenTests.Field<OAF>(screens, "QW");
                 FillButtons(results);
-                screens.IYF(new LevelId("p1", 0), 0);
+                screens.IYF(new LevelId("province_1", 0), 0);
                 CKF board = AllianceScreenTests.Field<CKF>(screen, "BattleView");
                 AllianceTests.RunUntil(() => board.UserInputEnabled);
-                AllianceScreenTests.Tap((CGA)AllianceScreenTests.Field<List<XHA>>(board, "heroAnchors")[0]);
+                AllianceScreenTests.Tap((CGA)AllianceScreenTests.Field<List<XHA>>(board, "heroAnchors")[4]);
                 AllianceTests.RunUntil(() => screens.ZHF == results);
 
                 AllianceScreenTests.Tap((CGA)AllianceScreenTests.Field<XHA>(AllianceScreenTests.Field<NAF>(results, "IG"), "RA"));
@@ -257,7 +221,7 @@ namespace Security.Tests
                 DDF config = Config();
                 UXA screens = ScreenStackTests.LogIn(config);
                 RBA screen = Board(screens);
-                screens.IYF(new LevelId("p1", 0), 0);
+                screens.IYF(new LevelId("province_1", 0), 0);
                 HostLoop.RunFrame(1f / 30f);
                 Assert.Same(screen, screens.ZHF);
                 FillButtons((OAF)typeof(UXA).GetField("QW", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screens));

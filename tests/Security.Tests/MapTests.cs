@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using A;
-using GameLogic.Base;
 using GameLogic.GameProgress;
 using GameLogic.Map;
-using Support;
 using Xunit;
 
 namespace Security.Tests
@@ -12,100 +10,67 @@ namespace Security.Tests
     // an item names the provinces whose battles give it more often.
     public class MapTests
     {
-        // A province with its levels at the end of the map's level list; its battles give an item
-        // more often.
-        private static void Province(HII map, string id, int levels, string boostedItem)
-        {
-            map.Provinces.Add(id, new YII
-            {
-                Id = id, CraftingRarityWeights = new List<int> { 1, 0, 0, 0 }, AscensionRarityWeights = new List<int> { 0, 0, 0, 0 },
-                IncreasedProbabilityItems = new List<SII> { new SII { Id = boostedItem, Weight = 2500 } }
-            });
-            for (int i = 0; i < levels; i++)
-            {
-                map.Levels.Add(new RII { ProvinceId = id });
-            }
-        }
-
-        private static HII Map()
-        {
-            return new HII { Provinces = new IndexedDictionary<string, YII>(), Levels = new List<RII>() };
-        }
-
         [Fact]
         public void LevelsAreNumberedInMapOrderAndItemsNameTheirProvinces()
         {
-            var config = new XNF { Inventory = new DFI { Items = new IndexedDictionary<string, NFI>() } };
-            config.Inventory.Items.Add("plate", new ItemCraftingItemConfig { Id = "plate", Rarity = 1, FirstProvince = 1, ProvinceRewardWeight = 40 });
-            config.Inventory.Items.Add("gem", new ItemCraftingItemConfig { Id = "gem", Rarity = 1, FirstProvince = 2, ProvinceRewardWeight = 40 });
-            var map = Map();
-            Province(map, "north", 2, "plate");
-            Province(map, "south", 3, "gem");
-            Province(map, "east", 1, "plate");
-            map.KA(config);
+            // The shipped map: five levels in the first province, two in the second.
+            HII map = GameServerTests.Config().Config.Logic.Map;
 
-            Assert.Equal(6, map.Levels.Count);
-            RII level = map.IA(new LevelId("south", 1));
-            Assert.Same(map.Levels[3], level);
-            Assert.Equal(3, level.Z);
-            Assert.Equal(new LevelId("south", 1), level.I);
-            Assert.Equal(new LevelId("east", 0), map.Levels[5].I);
+            Assert.Equal(7, map.Levels.Count);
+            RII level = map.IA(new LevelId("province_2", 1));
+            Assert.Same(map.Levels[6], level);
+            Assert.Equal(6, level.Z);
+            Assert.Equal(new LevelId("province_2", 1), level.I);
+            Assert.Equal(new LevelId("province_2", 0), map.Levels[5].I);
 
-            Assert.Equal(new List<int> { 1, 3 }, map.JA("plate"));
+            Assert.Equal(new List<int> { 1 }, map.JA("item_cloth"));
             Assert.Null(map.JA("nothing"));
             Assert.Throws<CNF>(() => map.FA("west"));
-            // An item drops from its first province on, 2.5 times as often where it is boosted.
-            Assert.Equal(100, Assert.Single(map.FA("north").JA(1)).Weight);
-            Assert.Equal(new List<int> { 40, 100 }, map.FA("south").JA(1).ConvertAll(item => item.Weight));
+            // An item drops from its first province on (hero_tome from the second), 2.5 times as
+            // often where it is boosted (item_cloth in the first).
+            Assert.Equal(100, Assert.Single(map.FA("province_1").JA(1)).Weight);
+            Assert.Equal(40, Assert.Single(map.FA("province_2").JA(1)).Weight);
+            Assert.Empty(map.FA("province_1").EA(2));
+            Assert.Equal("hero_tome", Assert.Single(map.FA("province_2").EA(2)).Id);
         }
 
         [Fact]
         public void ALockedLevelStaysLockedUntilTheLevelBeforeIsWonAndTheNextProvinceOpensAfterTheLast()
         {
-            var stronghold = new MPF
-            {
-                Id = "stronghold", SlotType = BuildingSlotType.Stronghold, MaxLevel = 1,
-                UpgradeCosts = new List<MDF> { new MDF() }, UpgradeTimes = new List<int> { 60 }, UpgradeSkipCosts = new List<int> { 0 }
-            };
-            var baseConfig = new VPF
-            {
-                InitialFoodStorageCapacity = 100, InitialIronStorageCapacity = 100, InitialRecruitStorageCapacity = 100,
-                Buildings = new Dictionary<string, MPF> { { "stronghold", stronghold } },
-                Slots = new Dictionary<string, FZF> { { "stronghold", new FZF { Id = "stronghold", Type = BuildingSlotType.Stronghold } } }
-            };
-            XNF config = TestGame.Config(baseConfig, TestGame.Shop(new IndexedDictionary<string, OCI>()), 0);
-            config.Map = Map();
-            Province(config.Map, "north", 3, "plate");
-            Province(config.Map, "south", 1, "plate");
-            config.Map.Levels[2].OutpostTeamPower = 100;
-            config.Inventory.Items.Add("plate", new ItemCraftingItemConfig { Id = "plate", Rarity = 1, FirstProvince = 1, ProvinceRewardWeight = 1 });
-            config.Map.KA(config);
+            XNF config = GameServerTests.Config().Config.Logic;
             var game = new HNF(config, 1000L, UUF.FA(3));
-            var third = new LevelId("north", 2);
+            // Past the onboarding, which opens the first province's levels as it plays them.
+            game.TutorialsState.OnboardingTutorialState.QA();
+            var third = new LevelId("province_1", 2);
 
             // A battle on a locked level is refused; winning a level that is not the current one
             // unlocks nothing.
             Assert.False(game.BA.IA(third));
             Assert.Throws<CNF>(() => game.EI(new LVF { LevelId = third, TeamId = 0 }));
-            game.QI(new LevelId("north", 1));
-            Assert.False(game.BA.IA(new LevelId("north", 1)));
+            game.QI(new LevelId("province_1", 1));
+            Assert.False(game.BA.IA(new LevelId("province_1", 1)));
 
-            game.QI(new LevelId("north", 0));
-            Assert.True(game.BA.IA(new LevelId("north", 1)));
+            game.QI(new LevelId("province_1", 0));
+            Assert.True(game.BA.IA(new LevelId("province_1", 1)));
             Assert.False(game.BA.IA(third));
 
-            // The map shows the provinces up to the current one. Taking the last level, an
-            // outpost, holds it and opens the next province.
-            game.QI(new LevelId("north", 1));
-            Assert.True(game.BA.JA("north"));
-            Assert.False(game.BA.JA("south"));
+            // The map shows the provinces up to the current one; winning the last level opens the
+            // next. Taking an outpost, the second province's first level, holds it.
+            for (int i = 1; i < 4; i++)
+            {
+                game.QI(new LevelId("province_1", i));
+            }
+            Assert.True(game.BA.JA("province_1"));
+            Assert.False(game.BA.JA("province_2"));
+            game.QI(new LevelId("province_1", 4));
+            Assert.True(game.BA.JA("province_2"));
+            var outpost = new LevelId("province_2", 0);
+            Assert.Equal(outpost, game.BA.CurrentLevelId);
             game.OI();
-            game.RI(third);
-            Assert.True(game.BA.EA(third));
+            game.RI(outpost);
+            Assert.True(game.BA.EA(outpost));
             Assert.Equal(1, game.BA.CA);
-            Assert.True(game.BA.JA("south"));
-            Assert.Equal(new LevelId("south", 0), game.BA.CurrentLevelId);
-            Assert.Contains(game.OI(), e => e is OnLevelCompleted completed && completed.LevelId == third);
+            Assert.Contains(game.OI(), e => e is OnLevelCompleted completed && completed.LevelId == outpost);
         }
     }
 }

@@ -140,15 +140,12 @@ namespace Security.Tests
             }
         }
 
-        // Registration as the network hands it to KUF (its private handler, called by reflection)
-        // logs a player past the onboarding in with the given config; the client art the config
-        // names, and the onboarding's steps and story art where given, are given first.
-        internal static UXA LogIn(DDF config, HNF progress = null, List<TutorialStep> onboarding = null)
+        // The client art the config names: the base art the client keeps for each building (a
+        // sprite for its level) and slot of the config, the base as one section, open from the
+        // start, each item's image, and the avatar the HUD shows a new player with
+        // (profile_icon_02).
+        internal static void Art(DDF config)
         {
-            UXA screens = Begin();
-            KUF connection = Object.FindObjectOfType<KUF>();
-            // The base art the client keeps for each building (a sprite for its level) and slot of
-            // the config.
             DSA art = Resources.Load<DSA>("Configuration/BaseConfig");
             foreach (string id in config.Config.Logic.Base.Buildings.Keys)
             {
@@ -158,22 +155,26 @@ namespace Security.Tests
             {
                 art.Z[id] = new DSA.BuildingSlotClientData(id);
             }
-            // The base as one section, open from the start.
             art.AA["base"] = new DSA.BaseSectionData("base", 0) { FogPoints = new List<Vector3>(), ExtrudedFogPoints = new List<Vector3>() };
-            // The avatar art the HUD shows the player with (a new player's profile_icon_02).
+            var items = Resources.Load<InventoryClientConfiguration>("Configuration/InventoryConfig");
+            foreach (string id in config.Config.Logic.Inventory.Items.Keys)
+            {
+                items.I[id] = new InventoryClientConfiguration.ItemClientData(id) { Image = new Sprite() };
+            }
             ITA avatars = ScriptableObject.CreateInstance<ITA>();
             avatars.I = new ITA.AvatarIdToClientData();
             avatars.I["profile_icon_02"] = new ITA.AvatarClientData("profile_icon_02") { Image = new Sprite() };
             HostLoop.RegisterResource("Configuration/ProfileConfig", avatars);
-            if (onboarding != null)
-            {
-                OTA tutorials = ScriptableObject.CreateInstance<OTA>();
-                tutorials.FC = onboarding;
-                HostLoop.RegisterResource("Configuration/TutorialConfig", tutorials);
-                // The story art: a background, and no one speaking.
-                HostLoop.RegisterResource("Configuration/StoryBackgrounds/Waterfalls", ScriptableObject.CreateInstance<RTA>());
-                HostLoop.RegisterResource("Configuration/StoryCharacters/Nobody", ScriptableObject.CreateInstance<HTA>());
-            }
+        }
+
+        // Registration as the network hands it to KUF (its private handler, called by reflection)
+        // logs a player past the onboarding in with the given config; the client art the config
+        // names is given first.
+        internal static UXA LogIn(DDF config, HNF progress = null)
+        {
+            UXA screens = Begin();
+            KUF connection = Object.FindObjectOfType<KUF>();
+            Art(config);
             // A player past the onboarding, whose tutorial would otherwise take the screens.
             if (progress == null)
             {
@@ -227,21 +228,16 @@ namespace Security.Tests
             try
             {
                 UXA screens = LogIn(GameServerTests.Config());
-                // The player's base offers advanced buildings, which a popup tells of first.
-                PXA popup = Assert.IsType<PXA>(screens.ZHF);
-                Assert.Equal("DialogSimpleAdvancedBuildingsTutorial", popup.LA);
-                Assert.Single(popup.GetComponentInChildren<ORA>(true).WA).LF();
-
                 WNA baseScreen = Assert.IsType<WNA>(screens.ZHF);
                 Assert.True(baseScreen.XMA.activeSelf);
-                // The state holds the stronghold at level 0, under construction, and the slot a1
-                // free; each slot has a view in the status its building gives.
+                // The state holds the stronghold at level 0, under construction, and the slot
+                // area1_a1 free; each slot has a view in the status its building gives.
                 KPA map = baseScreen.XMA.GetComponent<KPA>();
                 FieldInfo status = typeof(ONA).GetField("_status", BindingFlags.Instance | BindingFlags.NonPublic);
                 Assert.Equal(0, baseScreen.OBF("stronghold").Level);
-                Assert.Null(baseScreen.OBF("a1"));
+                Assert.Null(baseScreen.OBF("area1_a1"));
                 Assert.Equal(ONA.BuildingStatus.Building, status.GetValue(map.AF("stronghold")));
-                Assert.Equal(ONA.BuildingStatus.FreeSlot, status.GetValue(map.AF("a1")));
+                Assert.Equal(ONA.BuildingStatus.FreeSlot, status.GetValue(map.AF("area1_a1")));
                 Assert.True(map.AF("stronghold").gameObject.activeSelf);
             }
             finally
