@@ -143,7 +143,7 @@ namespace A
             // never runs with a shortfall.
             if (CJ > player.YA)
             {
-                roomManager.ShowNotEnoughCurrencyMessage(TTR.ShopSection.Cash);
+                roomManager.ShowNotEnoughCurrencyMessage(ShopView.ShopSection.Currency);
                 return;
             }
 
@@ -163,7 +163,7 @@ namespace A
 
             sceneLoading = SceneManager.LoadSceneAsync(tournament.NR.I);
             DPR currency = roomManager.CharacterSelectionActivityPrefab.Character;
-            BBR category = roomManager.FriendlyTournamentCharacterSelectionActivityPrefab.KM;
+            Trail category = roomManager.FriendlyTournamentCharacterSelectionActivityPrefab.SelectedTrail;
             var fee = CJ;
             // The fee is read once into a local variable so the charge, the session value and the
             // analytics all use the same number, even if CJ changes during the load.

@@ -5,7 +5,7 @@ namespace A
     /// </summary>
     public abstract class BaseDialog : RLR
     {
-        public SoundController soundController;
+        public AudioSubsystem soundController;
         public EffectsController effectsController;
         public ResourcesProvider resourcesProvider;
     }

@@ -54,10 +54,10 @@ namespace A
             }
         }
 
-        private ELV screenManager;
+        private TER screenManager;
         private AudioSubsystem dataProvider;
         private QXV accountService;
-        private KCV session;
+        private OHR session;
         private FacebookSocialLoginHelper facebookLoginHelper;
 
         public override void XA() {
@@ -71,10 +71,10 @@ namespace A
 
         [UsedImplicitly]
         private void Start() {
-            this.screenManager = SystemManager.GetSystem<ELV>();
+            this.screenManager = SystemManager.GetSystem<TER>();
             this.dataProvider = SystemManager.GetSystem<AudioSubsystem>();
             this.accountService = SystemManager.GetSystem<QXV>();
-            this.session = SystemManager.GetSystem<KCV>();
+            this.session = SystemManager.GetSystem<OHR>();
             this.facebookLoginHelper = SystemManager.GetSystem<FacebookSocialLoginHelper>();
         }
 
@@ -83,7 +83,7 @@ namespace A
         /// list shows the creation in progress. OnTournamentCreated clears the flag again.
         /// </summary>
         public void FY(IMV arena, string tournamentName) {
-            this.screenManager.MV.QY(true, true);
+            this.screenManager.ReboundPromoPrefab.QY(true, true);
             this.session.DA(tournamentName, arena.I, this.OnTournamentCreated);
             
             EventTracker.TrackEvent(EventCategory.FriendlyTournaments, "CreatedTournament", arena.I, null);
@@ -98,8 +98,8 @@ namespace A
         /// Merges the returned tournaments into the selection screen, clears its creating flag and
         /// renders.
         /// </summary>
-        private void OnTournamentCreated(List<YMV> tournaments) {
-            this.screenManager.MV.OY(tournaments, true, true);
+        private void OnTournamentCreated(List<PBR> tournaments) {
+            this.screenManager.ReboundPromoPrefab.OY(tournaments, true, true);
         }
     }
 
@@ -111,8 +111,8 @@ namespace A
     {
         public NJV FV;
         /// <summary>
-        /// True when the selected tournament has passed its YV time by session time. A missing
-        /// selection yields YMV.HV, so the result then depends on that value.
+        /// True when the selected tournament has passed its JR time by session time. A missing
+        /// selection yields PBR.MR, so the result then depends on that value.
         /// </summary>
         public bool YY {
             get {
@@ -162,27 +162,27 @@ namespace A
         }
 
         private string selectedTournamentId;
-        private ELV screenManager;
+        private TER screenManager;
         private AudioSubsystem dataProvider;
-        private KCV session;
+        private OHR session;
         private SGV tournamentService;
         private bool loaded;
         private bool hadOpenFlagged;
         private bool renderPending;
         private KTV notifications;
 
-        private Dictionary<string, YMV> tournaments = new Dictionary<string, YMV>(); // note: dictionary enumeration ordering is unspecified/by insertion order
+        private Dictionary<string, PBR> tournaments = new Dictionary<string, PBR>(); // note: dictionary enumeration ordering is unspecified/by insertion order
 
         /// <summary>
         /// A selected id that is no longer in the dictionary schedules OnMissingTournament through
-        /// KNN.I and returns YMV.HV, so callers always get a non-null value. A null
+        /// KNN.I and returns PBR.MR, so callers always get a non-null value. A null
         /// selectedTournamentId makes TryGetValue throw.
         /// </summary>
-        public YMV IY() {
-            YMV result;
+        public PBR IY() {
+            PBR result;
             if (!this.tournaments.TryGetValue(this.selectedTournamentId, out result)) {
                 MXF.I(this, this.OnMissingTournament);
-                return YMV.HV;
+                return PBR.MR;
             }
             return result;
         }
@@ -196,14 +196,14 @@ namespace A
             this.XY(null, true);
             this.FV.gameObject.SetActive(true);
             if (this.renderPending && this.loaded) {
-                this.FV.OV(new List<YMV>(this.tournaments.Values));
+                this.FV.OV(new List<PBR>(this.tournaments.Values));
                 this.renderPending = false;
             }
-            if (!this.session.HI("FriendlyTournaments")) {
-                this.session.QI("FriendlyTournaments");
+            if (!this.session.TC("FriendlyTournaments")) {
+                this.session.PC("FriendlyTournaments");
             }
-            if (!this.session.HI("FriendlyTournaments2")) {
-                this.session.QI("FriendlyTournaments2");
+            if (!this.session.TC("FriendlyTournaments2")) {
+                this.session.PC("FriendlyTournaments2");
             }
         }
 
@@ -213,13 +213,13 @@ namespace A
 
         [UsedImplicitly]
         private void Start() {
-            this.screenManager = SystemManager.GetSystem<ELV>();
+            this.screenManager = SystemManager.GetSystem<TER>();
             this.dataProvider = SystemManager.GetSystem<AudioSubsystem>();
-            this.session = SystemManager.GetSystem<KCV>();
+            this.session = SystemManager.GetSystem<OHR>();
             this.tournamentService = SystemManager.GetSystem<SGV>();
             this.notifications = SystemManager.GetSystem<KTV>();
-            this.session.BN += this.OnSessionChanged;
-            this.session.VN += this.ResetTournaments;
+            this.session.RA += this.OnSessionChanged;
+            this.session.AA += this.ResetTournaments;
             this.notifications.FV += this.OnNotification;
             
             SystemManager.GetSystem<BLV>().XV += this.OnPause;
@@ -231,23 +231,23 @@ namespace A
         /// </summary>
         private void ResetTournaments() {
             this.loaded = false;
-            this.tournaments = new Dictionary<string, YMV>();
+            this.tournaments = new Dictionary<string, PBR>();
             this.QY(false, true);
         }
 
         // Actions
 
         public void EY() {
-            this.screenManager.RN();
+            this.screenManager.ShowMainMenu();
         }
 
         public void RY() {
-            this.screenManager.QN();
+            this.screenManager.ShowCoinPromoScreen();
         }
 
-        public void HY(YMV tournament) {
+        public void HY(PBR tournament) {
             this.selectedTournamentId = tournament.I;
-            this.screenManager.ON();
+            this.screenManager.ShowFriendlyTournament();
         }
 
         // Public API - updates state and renderers as appropriate
@@ -258,7 +258,7 @@ namespace A
             }
             this.hadOpenFlagged = this.HasOpenFlagged();
             if (render) {
-                this.FV.OV(new List<YMV>(this.tournaments.Values));
+                this.FV.OV(new List<PBR>(this.tournaments.Values));
             } else {
                 this.renderPending = true;
             }
@@ -268,11 +268,11 @@ namespace A
         /// NotifyIfLeaderChanged must run before the entry is overwritten, since it compares
         /// against the stored copy. An unknown id is simply added and raises no notification.
         /// </summary>
-        public void OY(List<YMV> updated, bool finishedCreating = false, bool render = true) {
+        public void OY(List<PBR> updated, bool finishedCreating = false, bool render = true) {
             if (finishedCreating) {
                 CreatingRoom = false;
             }
-            foreach (YMV tournament in updated) {
+            foreach (PBR tournament in updated) {
                 NotifyIfLeaderChanged(tournament);
                 this.tournaments[tournament.I] = tournament;
             }
@@ -285,8 +285,8 @@ namespace A
 
         // Logic
 
-        private void NotifyIfLeaderChanged(YMV tournament) {
-            YMV existing;
+        private void NotifyIfLeaderChanged(PBR tournament) {
+            PBR existing;
             if (this.tournaments.TryGetValue(tournament.I, out existing) && !HasFlaggedLeader(existing) && HasFlaggedLeader(tournament)) {
                 this.notifications.YV(KTV.EventType.Z, new EQF("dialog.notifications.message.tournaments"), "FriendlyTournaments", DialogImage.ART2);
             }
@@ -297,9 +297,9 @@ namespace A
         /// count as not yet raced. With no timed results, there is no leader and the result is
         /// false.
         /// </summary>
-        private static bool HasFlaggedLeader(YMV tournament) {
-            UXV leader = tournament.RV.Where(new Func<UXV, bool>(HasTime)).OrderBy(new Func<UXV, float>(GetTime)).FirstOrDefault<UXV>();
-            return leader != null && leader.RV;
+        private static bool HasFlaggedLeader(PBR tournament) {
+            GBR leader = tournament.UR.Where(new Func<GBR, bool>(HasTime)).OrderBy(new Func<GBR, float>(GetTime)).FirstOrDefault<GBR>();
+            return leader != null && leader.MR;
         }
 
         /// <summary>
@@ -311,8 +311,8 @@ namespace A
         /// </summary>
         public void XY(Action onChanged = null, bool render = true, bool forceRefresh = false) {
             this.FV.MV(!this.loaded);
-            this.tournamentService.FN(delegate(List<YMV> fetched) {
-                if (!this.loaded || !this.IsSameData(new List<YMV>(this.tournaments.Values), fetched) || this.hadOpenFlagged != this.HasOpenFlagged()) {
+            this.tournamentService.FN(delegate(List<PBR> fetched) {
+                if (!this.loaded || !this.IsSameData(new List<PBR>(this.tournaments.Values), fetched) || this.hadOpenFlagged != this.HasOpenFlagged()) {
                     if (HMV.AN) {
                         Debug.Log("Tournaments refreshed!");
                     }
@@ -336,54 +336,54 @@ namespace A
         private void RemoveExpired() {
             // The list is copied first, because removing from the dictionary while enumerating
             // Values would throw.
-            List<YMV> list = this.tournaments.Values.Where(new Func<YMV, bool>(this.GY)).ToList<YMV>();
-            using (List<YMV>.Enumerator enumerator = list.GetEnumerator()) {
+            List<PBR> list = this.tournaments.Values.Where(new Func<PBR, bool>(this.GY)).ToList<PBR>();
+            using (List<PBR>.Enumerator enumerator = list.GetEnumerator()) {
                 while (enumerator.MoveNext()) {
-                    YMV current = enumerator.Current;
+                    PBR current = enumerator.Current;
                     this.tournaments.Remove(current.I);
                 }
             }
         }
 
         public int KY() {
-            List<YMV> list = this.tournaments.Values.Where(new Func<YMV, bool>(this.IsOpen)).ToList<YMV>();
+            List<PBR> list = this.tournaments.Values.Where(new Func<PBR, bool>(this.IsOpen)).ToList<PBR>();
             return list.Count;
         }
 
         private bool HasOpenFlagged() {
-            return this.tournaments.Values.Any(new Func<YMV, bool>(this.IsOpenAndFlagged));
+            return this.tournaments.Values.Any(new Func<PBR, bool>(this.IsOpenAndFlagged));
         }
 
         // Predicates
 
-        public bool GY(YMV tournament) {
-            // Expired once session time reaches PV. This predicate is used for removal, separate
+        public bool GY(PBR tournament) {
+            // Expired once session time reaches OR. This predicate is used for removal, separate
             // from CY below.
-            return this.session.BY() >= tournament.PV;
+            return this.session.JJ() >= tournament.OR;
         }
 
-        public bool CY(YMV tournament) {
-            return this.session.BY() >= tournament.YV;
+        public bool CY(PBR tournament) {
+            return this.session.JJ() >= tournament.JR;
         }
 
-        private bool IsSameData(List<YMV> current, List<YMV> fetched) {
+        private bool IsSameData(List<PBR> current, List<PBR> fetched) {
             return this.ComputeHash(current) == this.ComputeHash(fetched);
         }
 
         /// <summary>
-        /// Hash over each tournament's VN(false), each under the same empty key, so the order of
+        /// Hash over each tournament's AA(false), each under the same empty key, so the order of
         /// the list does not change it.
         /// </summary>
-        private uint ComputeHash(List<YMV> list) {
+        private uint ComputeHash(List<PBR> list) {
             JsonHash hasher = new JsonHash(JsonHash.HashType.Object, false, false);
-            foreach (YMV player in list) {
-                hasher.Add(String.Empty, player.VN(false));
+            foreach (PBR player in list) {
+                hasher.Add(String.Empty, player.AA(false));
             }
             return hasher.GetHash();
         }
 
         private void OnMissingTournament() {
-            this.session.AI();
+            this.session.GC();
         }
 
         private void OnSessionChanged(bool reset) {
@@ -410,19 +410,19 @@ namespace A
 
         // LINQ functions
 
-        private static bool HasTime(UXV result) {
-            return !Mathf.Approximately(result.VV, 0f);
+        private static bool HasTime(GBR result) {
+            return !Mathf.Approximately(result.RR, 0f);
         }
 
-        private static float GetTime(UXV result) {
-            return result.VV;
+        private static float GetTime(GBR result) {
+            return result.RR;
         }
 
-        private bool IsOpen(YMV tournament) {
+        private bool IsOpen(PBR tournament) {
             return !this.CY(tournament);
         }
 
-        private bool IsOpenAndFlagged(YMV tournament) {
+        private bool IsOpenAndFlagged(PBR tournament) {
             return tournament.Z && !this.CY(tournament);
         }
     }

@@ -13,7 +13,7 @@ namespace A
         public RaceController RaceController;
         public GameObject LoadingScreen;
         public TutorialView TutorialView;
-        public VehicleSelectionView VehicleSelectionView;
+        public BER VehicleSelectionView;
         public RacerSelectionView RacerSelectionView;
         public JoinRaceView JoinRaceView;
         public ShopView ShopView;
@@ -44,8 +44,7 @@ namespace A
         {
             CloseView();
             ActiveView = view;
-            view.Status = AViewStatus.Open;
-            view.OpenAction();
+            view.NC();
             ViewOpened?.Invoke(view);
         }
 
@@ -58,9 +57,7 @@ namespace A
 
             var view = ActiveView;
             ActiveView = null;
-            view.Status = AViewStatus.Closed;
-            view.CloseAction();
-            view.CloseActionCompleted();
+            view.VC();
         }
 
         public void ReturnToHome()

@@ -130,7 +130,7 @@ namespace A
             tournamentService = Registry.Get<RSR>();
             notifications = Registry.Get<OFR>();
             player.RA += OnDataReset;
-            roomManager.BootRestartActivityPrefab.OW += OnTournamentStarted;
+            roomManager.BootRestartActivityPrefab.OnRequestRaceRetry += OnTournamentStarted;
             player.AA += ResetTournaments;
             notifications.VR += OnNotificationPerformed;
             Registry.Get<OER>().PR += OnPausedOrResumed;

@@ -121,7 +121,7 @@ namespace A
             }
         }
 
-        public RaceRequestStatus CanCommenceRace(Tier tier, Vehicle vehicle, Trail trail)
+        public RaceRequestStatus CanCommenceRace(Tier tier, DPR vehicle, Trail trail)
         {
             // Stored so that the networking timing and BeginRace measure from this request.
             m_RequestStartTime = PreciseClock.Instance.Seconds;

@@ -43,7 +43,7 @@ namespace A
         public TornadoTournamentDropItemController dropController;
 
         private MainScreen _mainScreen;
-        private SoundController _soundController;
+        private AudioSubsystem _soundController;
         private TournamentState _tournamentState;
         private ResourcesProvider _resourcesProvider;
         private PlayerProgress _playerProgress;
@@ -152,7 +152,7 @@ namespace A
 
         public void Inject(
             MainScreen mainScreen,
-            SoundController soundController,
+            AudioSubsystem soundController,
             TournamentState tournamentState,
             ResourcesProvider resourcesProvider,
             PlayerProgress playerProgress,
@@ -283,34 +283,34 @@ namespace A
 
         private void OnReceiveClicked()
             {
-            _soundController.QueuePlayImmediately(SoundType.Tap);
+            _soundController.PlaySfx(SoundType.Tap);
             _tournamentState.Claim();
             }
 
         private void OnCloseButtonClicked()
             {
-            _soundController.QueuePlayImmediately(SoundType.Tap);
+            _soundController.PlaySfx(SoundType.Tap);
 
             _mainScreen.OnTournamentClosed();
             }
 
         private void OnReceiveRewardsClicked()
             {
-            _soundController.QueuePlayImmediately(SoundType.Tap);
+            _soundController.PlaySfx(SoundType.Tap);
 
             _mainScreen.OnTournamentClosed();
             }
 
         private void OnChooseHeroesClicked()
             {
-            _soundController.QueuePlayImmediately(SoundType.Tap);
+            _soundController.PlaySfx(SoundType.Tap);
 
             _tournamentState.ShowChooseHeroScreen();
             }
 
         private void OnChooseTrailsClicked()
             {
-            _soundController.QueuePlayImmediately(SoundType.Tap);
+            _soundController.PlaySfx(SoundType.Tap);
 
             _tournamentState.ShowChooseTrailScreen();
             }

@@ -127,7 +127,7 @@ namespace A
             {
                 // Friend tournaments are refreshed (respecting the cache) and the view is redrawn
                 // right away, since a login state change alters what it shows.
-                roomManager.ReboundPromoPrefab.AO(VR.CA, false);
+                roomManager.ReboundPromoPrefab.XY(VR.CA, true, false);
                 VR.CA();
             }
             ShowFacebookHint();
@@ -161,7 +161,7 @@ namespace A
         {
             if (facebook.CurrentState == FacebookLoginHelper.State.LoggedIn)
             {
-                roomManager.ReboundPromoPrefab.AO(VR.CA, ignoreTime);
+                roomManager.ReboundPromoPrefab.XY(VR.CA, true, ignoreTime);
             }
         }
 

@@ -11,7 +11,7 @@ namespace A
 	{
 		public XLV Screen { get; private set; }
 		public AudioSubsystem Sounds { get; private set; }
-		public List<YMV> Tournaments { get; private set; } = new List<YMV>();
+		public List<PBR> Tournaments { get; private set; } = new List<PBR>();
 		public bool Loading { get; private set; }
 
 		public void QV(XLV screen, AudioSubsystem sounds)
@@ -20,7 +20,7 @@ namespace A
 			Sounds = sounds;
 		}
 
-		public void OV(List<YMV> tournaments)
+		public void OV(List<PBR> tournaments)
 		{
 			Tournaments = tournaments;
 		}

@@ -17,6 +17,7 @@ namespace A
         public int LA;
         public string FA;
         public bool UJ;
+        public long PromoEnd;
 
         private bool created;
         private readonly HashSet<string> flags = new HashSet<string>();
@@ -51,6 +52,11 @@ namespace A
             return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         }
 
+        public long PromoTimeLeft()
+        {
+            return Math.Max(0, PromoEnd - JJ());
+        }
+
         public bool IsSceneActive(string sceneName)
         {
             return SceneManager.GetActiveScene().name == sceneName;
@@ -75,11 +81,15 @@ namespace A
         {
         }
 
-        public void SW(PBR tournament, DPR character, BBR opponent, Action started)
+        public void SW(PBR tournament, DPR character, Trail opponent, Action started)
         {
         }
 
         public void GC()
+        {
+        }
+
+        public void DA(string name, string arenaId, Action<List<PBR>> created)
         {
         }
 

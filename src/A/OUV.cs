@@ -7,7 +7,7 @@ namespace A
 	/// </summary>
 	public abstract class OUV : MonoBehaviour
 	{
-		protected static ELV GameManager => SystemManager.GetSystem<ELV>();
+		protected static TER GameManager => SystemManager.GetSystem<TER>();
 
 		/// <summary>
 		/// Plays the tap and goes back from the dialog.
@@ -15,7 +15,7 @@ namespace A
 		protected void NotifyShowPromoDialog()
 		{
 			Sounds.Play(SoundType.Tap);
-			GameManager.Back();
+			GameManager.ResumeParent();
 		}
 	}
 }

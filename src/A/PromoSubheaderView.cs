@@ -55,7 +55,7 @@ namespace A
 		public GameObject LabelHighlightObject;
 
 		// Provides the remaining time of the coin promotion.
-		KCV _charactersModel;
+		OHR _charactersModel;
 
 		// Manages the shop catalog with the coin promotion products.
 		QXV _offerManager;
@@ -99,7 +99,7 @@ namespace A
 			// the view is still enabled at zero.
 			if (_charactersModel.PromoTimeLeft() == 0)
 			{
-				GameManager.Back();
+				GameManager.ResumeParent();
 			}
 		}
 
@@ -137,7 +137,7 @@ namespace A
 		/// <param name="operationsManager">The manager for coin offers.</param>
 		/// <param name="charactersModel">The manager for the model of the application.</param>
 		/// <param name="promoManager">The manager for the coin promotion offer in the game.</param>
-		public void SetPromo(QXV operationsManager, KCV charactersModel, TGV promoManager)
+		public void SetPromo(QXV operationsManager, OHR charactersModel, TGV promoManager)
 		{
 			_offerManager = operationsManager;
 			_charactersModel = charactersModel;

@@ -92,7 +92,7 @@ namespace A
         public void Play(string tierName)
         {
             var tier = m_DataSystem.Config.Tiers[tierName];
-            var vehicle = m_GameSystem.VehicleSelectionView.SelectedVehicle;
+            var vehicle = m_GameSystem.VehicleSelectionView.Character;
             var trail = m_GameSystem.RacerSelectionView.SelectedTrail;
 
             var status = m_GameSystem.JoinRaceView.CanCommenceRace(tier, vehicle, trail);

@@ -36,7 +36,7 @@ namespace A
         /// Null while a race is active; otherwise the request is kept until the race starts, where
         /// the player can pay the tier's entry and has energy.
         /// </summary>
-        public RaceRequestStatus TryCommenceRace(Tier tier, Vehicle vehicle, Trail trail, Action onRequested)
+        public RaceRequestStatus TryCommenceRace(Tier tier, DPR vehicle, Trail trail, Action onRequested)
         {
             if (Record != null)
             {

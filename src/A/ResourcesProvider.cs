@@ -33,12 +33,6 @@ namespace A
             }
         }
 
-        public sealed class Trail
-        {
-            public string Code;
-            public Sprite Icon;
-        }
-
         public sealed class Avatar
         {
             public Sprite Sprite;

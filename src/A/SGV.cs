@@ -9,11 +9,11 @@ namespace A
 	/// </summary>
 	public sealed class SGV : MonoBehaviour
 	{
-		public Action<List<YMV>> Fetched { get; private set; }
+		public Action<List<PBR>> Fetched { get; private set; }
 		public Action FetchFailed { get; private set; }
 		public bool Forced { get; private set; }
 
-		public void FN(Action<List<YMV>> onFetched, Action onFailed, bool forced)
+		public void FN(Action<List<PBR>> onFetched, Action onFailed, bool forced)
 		{
 			Fetched = onFetched;
 			FetchFailed = onFailed;

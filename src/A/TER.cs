@@ -25,21 +25,21 @@ namespace A
 		public RectTransform MainCameraBounds;
 		public PFR CurrencyManager;
 		public PER BootActivityPrefab;
-		public QTR BootRestartActivityPrefab;
-		public ITR CharacterScreenPrefab;
+		public ReconnectView BootRestartActivityPrefab;
+		public QuickRaceTierSelectionView CharacterScreenPrefab;
 		public BER CharacterSelectionActivityPrefab;
-		public PTR FriendlyTournamentCharacterSelectionActivityPrefab;
-		public YTR HomeScreenPrefab;
+		public RacerSelectionView FriendlyTournamentCharacterSelectionActivityPrefab;
+		public JoinRaceView HomeScreenPrefab;
 		public NTR LeaderboardActivityPrefab;
-		public DTR LoadingActivityPrefab;
+		public ResultsView LoadingActivityPrefab;
 		public BTR LotteryTicketActivityPrefab;
-		public TTR ShopActivityPrefab;
+		public ShopView ShopActivityPrefab;
 		public UTR AchievementsActivityPrefab;
 		public UnityEngine.GameObject GenericDialogPrefab;
 		public DER FriendlyTournamentCharacterSelectionFeature;
 		public MTR MainMenuActivity;
-		public FER ReboundPromoPrefab;
-		public SER CoinPromoPrefab;
+		public XLV ReboundPromoPrefab;
+		public LLV CoinPromoPrefab;
 		public ZER FriendlyTournamentActivityPrefab;
 		public JTR ReceivedInvitationRoomPrefab;
 		public ATR GameOverDialogPrefab;
@@ -147,7 +147,7 @@ namespace A
 			{
 				Debug.LogWarning("StartReconnect. ErrorCode: " + errorCode);
 			}
-			BootRestartActivityPrefab.UpdateMessage(errorCode, triggeredByHiddenRealtimeConnectionException);
+			BootRestartActivityPrefab.BeginReconnect(errorCode, triggeredByHiddenRealtimeConnectionException);
 			SwitchToActivity(BootRestartActivityPrefab);
 		}
 
@@ -199,18 +199,18 @@ namespace A
 
 		public void ShowLotteryTicket() { SwitchToActivity(LotteryTicketActivityPrefab); }
 
-		public void ShowLoading(LPR scene, BSR subScene, float progress)
+		public void ShowLoading(PlayerSessionData scene, XPResult subScene, float progress)
 		{
-			LoadingActivityPrefab.Configure(scene, subScene, progress);
+			LoadingActivityPrefab.CalculateRewards(scene, subScene, progress);
 			SwitchToActivity(LoadingActivityPrefab);
 		}
 
-		public void ShowShop(TTR.ShopSection section)
+		public void ShowShop(ShopView.ShopSection section)
 		{
 			// The section is chosen after pushing, because CreateActivity runs inside PushActivity
 			// and could otherwise reset the selection.
 			PushActivity(ShopActivityPrefab);
-			ShopActivityPrefab.SelectSection(section);
+			ShopActivityPrefab.OpenShopTab(section);
 		}
 
 		public void ShowFriendlyTournamentFeature() { PushActivity(FriendlyTournamentCharacterSelectionFeature); }
@@ -547,21 +547,21 @@ namespace A
 			}
 		}
 		
-		public void ShowNotEnoughCurrencyMessage(TTR.ShopSection shopSection)
+		public void ShowNotEnoughCurrencyMessage(ShopView.ShopSection shopSection)
 		{
 			var icon = DialogImage.None;
 			LocalizedText title = null;
 			LocalizedText message = null;
-			// Sections other than Cash and Leaf leave the title and message null and the icon as
-			// None.
+			// Sections other than Currency and Cosmetics leave the title and message null and the
+			// icon as None.
 			switch (shopSection)
 			{
-				case TTR.ShopSection.Cash:
+				case ShopView.ShopSection.Currency:
 					title = new LocalizedText("dialog.nocash.title");
 					icon = DialogImage.Cash;
 					message = new LocalizedText("dialog.nocash.message");
 					break;
-				case TTR.ShopSection.Leaf:
+				case ShopView.ShopSection.Cosmetics:
 					title = new LocalizedText("dialog.nocoins.title");
 					icon = DialogImage.Leaf;
 					message = new LocalizedText("dialog.nocoins.message");

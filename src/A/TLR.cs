@@ -84,13 +84,13 @@ namespace A
 			this.RR.onClick.AddListener(new UnityAction(this.OnInviteClicked));
 			this.UpdatePlayButtons();
 			// Invite is shown only when the current room's Z is set.
-			this.RR.gameObject.SetActive(this.dialogs.ReboundPromoPrefab.BJ().Z);
+			this.RR.gameObject.SetActive(this.dialogs.ReboundPromoPrefab.IY().Z);
 			this.ER.SetActive(this.config.NR.ZR.VR);
 		}
 
 		private void UpdatePlayButtons()
 		{
-			bool yJ = this.dialogs.ReboundPromoPrefab.YJ;
+			bool yJ = this.dialogs.ReboundPromoPrefab.YY;
 			int cJ = this.roomService.EntryFee;
 			this.AR.GA = cJ.ToString();
 			// Play shows when CJ is 0 and retry when CJ is above 0; both are hidden when YJ is
@@ -150,7 +150,7 @@ namespace A
 
 		private void Refresh()
 		{
-			PBR room = this.dialogs.ReboundPromoPrefab.BJ();
+			PBR room = this.dialogs.ReboundPromoPrefab.IY();
 			// A room without NA leaves the view showing the old data.
 			if (!room.NA)
 			{

@@ -4,6 +4,6 @@ namespace A
 {
     public sealed class TornadoTournamentDropItemController : MonoBehaviour
     {
-        public ResourcesProvider.Trail Trail;
+        public Trail Trail;
     }
 }

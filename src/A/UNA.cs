@@ -106,7 +106,7 @@ namespace A
 
         private void onClaimClicked()
             {
-            soundController.QueuePlayImmediately(SoundType.Tap);
+            soundController.PlaySfx(SoundType.Tap);
 
             // Blocks repeat taps from scheduling a second set of effects and callbacks. Nothing
             // here turns it back on.
@@ -126,7 +126,7 @@ namespace A
 
         private void onNewDataReady()
             {
-            soundController.QueuePlayImmediately(SoundType.LevelUp);
+            soundController.PlaySfx(SoundType.LevelUp);
             }
 
         private void play()

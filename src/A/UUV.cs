@@ -8,13 +8,13 @@ namespace A
 	public sealed class UUV : MonoBehaviour
 	{
 		public LLV Screen { get; private set; }
-		public ELV Screens { get; private set; }
+		public TER Screens { get; private set; }
 		public AudioSubsystem Sounds { get; private set; }
 		public QXV Account { get; private set; }
-		public KCV Session { get; private set; }
+		public OHR Session { get; private set; }
 		public FacebookSocialLoginHelper FacebookLogin { get; private set; }
 
-		public void TV(LLV screen, ELV screens, AudioSubsystem sounds, QXV account, KCV session, FacebookSocialLoginHelper facebookLogin)
+		public void TV(LLV screen, TER screens, AudioSubsystem sounds, QXV account, OHR session, FacebookSocialLoginHelper facebookLogin)
 		{
 			Screen = screen;
 			Screens = screens;

@@ -43,7 +43,7 @@ namespace A
 		/// <summary>
 		/// A rematch costs the balance rematch cost, and any other room is free.
 		/// </summary>
-		public int EntryFee => manager.ReboundPromoPrefab.BJ().VA ? data.NR.ZR.AR : 0;
+		public int EntryFee => manager.ReboundPromoPrefab.IY().VA ? data.NR.ZR.AR : 0;
 
 		public override void NC()
 		{
@@ -72,13 +72,13 @@ namespace A
 			facebookLogin = Registry.Get<FacebookLoginHelper>();
 			notifications = Registry.Get<OFR>();
 			notifications.VR += OnSNSyncReceived;
-			manager.BootRestartActivityPrefab.OW += OnFriendlyTournamentManagerClose;
+			manager.BootRestartActivityPrefab.OnRequestRaceRetry += OnFriendlyTournamentManagerClose;
 			Registry.Get<OER>().PR += OnGamePause;
 		}
 
 		private void OnGenerateRoomSuccess()
 		{
-			manager.ReboundPromoPrefab.AO(OnCafeShown, true);
+			manager.ReboundPromoPrefab.XY(OnCafeShown, true, true);
 		}
 		
 		public void HandleBackKey()
@@ -93,7 +93,7 @@ namespace A
 			// shows the cash shop prompt.
 			if (EntryFee > connection.YA)
 			{
-				manager.ShowNotEnoughCurrencyMessage(TTR.ShopSection.Cash);
+				manager.ShowNotEnoughCurrencyMessage(ShopView.ShopSection.Currency);
 				return;
 			}
 			StartCoroutine(StartRace());
@@ -101,7 +101,7 @@ namespace A
 
 		public IEnumerator StartRace()
 		{
-			var room = manager.ReboundPromoPrefab.BJ();
+			var room = manager.ReboundPromoPrefab.IY();
 			// A room that is not ready ends the coroutine quietly, without loading or charging.
 			if (!room.NA)
 			{
@@ -111,7 +111,7 @@ namespace A
 			// The scene load starts before spending and the race request, so both run in parallel.
 			sceneLoad = SceneManager.LoadSceneAsync(arena);
 			var character = manager.CharacterSelectionActivityPrefab.Character;
-			var opponent = manager.FriendlyTournamentCharacterSelectionActivityPrefab.KM;
+			var opponent = manager.FriendlyTournamentCharacterSelectionActivityPrefab.SelectedTrail;
 			// The fee is captured once so that the stake, the spend and the analytics all use the
 			// same value.
 			var entryFee = EntryFee;

@@ -106,7 +106,7 @@ namespace A
 
             TR.SetActive(loggingIn);
 
-            var activeCount = services.ReboundPromoPrefab.WO();
+            var activeCount = services.ReboundPromoPrefab.KY();
 
             // The count badge shows only when logged in with at least one active tournament.
             this.GR.gameObject.SetActive(facebook.CurrentState == FacebookLoginHelper.State.LoggedIn && activeCount > 0);

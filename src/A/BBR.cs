@@ -1,5 +1,0 @@
-namespace A
-{
-    public sealed class BBR
-    {    }
-}
