@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
+using P31.Meter.AnalyticsEvents;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -165,11 +166,11 @@ namespace A
         private TER screenManager;
         private AudioSubsystem dataProvider;
         private OHR session;
-        private SGV tournamentService;
+        private RSR tournamentService;
         private bool loaded;
         private bool hadOpenFlagged;
         private bool renderPending;
-        private KTV notifications;
+        private OFR notifications;
 
         private Dictionary<string, PBR> tournaments = new Dictionary<string, PBR>(); // note: dictionary enumeration ordering is unspecified/by insertion order
 
@@ -216,13 +217,13 @@ namespace A
             this.screenManager = SystemManager.GetSystem<TER>();
             this.dataProvider = SystemManager.GetSystem<AudioSubsystem>();
             this.session = SystemManager.GetSystem<OHR>();
-            this.tournamentService = SystemManager.GetSystem<SGV>();
-            this.notifications = SystemManager.GetSystem<KTV>();
+            this.tournamentService = SystemManager.GetSystem<RSR>();
+            this.notifications = SystemManager.GetSystem<OFR>();
             this.session.RA += this.OnSessionChanged;
             this.session.AA += this.ResetTournaments;
-            this.notifications.FV += this.OnNotification;
+            this.notifications.VR += this.OnNotification;
             
-            SystemManager.GetSystem<BLV>().XV += this.OnPause;
+            SystemManager.GetSystem<OER>().PR += this.OnPause;
         }
 
         /// <summary>
@@ -288,7 +289,7 @@ namespace A
         private void NotifyIfLeaderChanged(PBR tournament) {
             PBR existing;
             if (this.tournaments.TryGetValue(tournament.I, out existing) && !HasFlaggedLeader(existing) && HasFlaggedLeader(tournament)) {
-                this.notifications.YV(KTV.EventType.Z, new EQF("dialog.notifications.message.tournaments"), "FriendlyTournaments", DialogImage.ART2);
+                this.notifications.JR(OFR.EventType.Z, new LocalizedText("dialog.notifications.message.tournaments"), "FriendlyTournaments", DialogImage.ART2);
             }
         }
 
@@ -402,7 +403,7 @@ namespace A
             }
         }
 
-        private void OnPause(BLV.PauseLength length) {
+        private void OnPause(OER.PauseLength length) {
             if(base.Status == ILV.BV) {
                 this.XY(null, true, true);
             }

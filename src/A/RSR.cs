@@ -5,8 +5,9 @@ using UnityEngine;
 namespace A
 {
     /// <summary>
-    /// Registration (ER, with the user id TR; UR is raised once registered) and the global
-    /// tournaments list. The racing game's server is not in this tree, so a list request fails.
+    /// Registration (ER, with the user id TR; UR is raised once registered) and the global (LR)
+    /// and friendly (FN) tournament lists. The racing game's server is not in this tree, so a list
+    /// request fails.
     /// </summary>
     public sealed class RSR : MonoBehaviour
     {
@@ -16,6 +17,11 @@ namespace A
         public event Action UR;
 
         public void LR(Action<List<PBR>> received, Action failed)
+        {
+            failed();
+        }
+
+        public void FN(Action<List<PBR>> received, Action failed, bool forced)
         {
             failed();
         }
