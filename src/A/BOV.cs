@@ -5,13 +5,14 @@ namespace A {
         public BOV() {
         }
 
-        public List<object> Decode(string data) {
+        public List<object> I(string data) {
             // Yields null when the decoded JSON is not a list.
-            return JSON.Decode(data) as List<object>;
+            bool success = true;
+            return SignalR.Json.Decode(data, ref success) as List<object>;
         }
 
-        public string Encode(List<object> list) {
-            return JSON.Encode(list);
+        public string Z(List<object> list) {
+            return SignalR.Json.Encode(list);
         }
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace A
 {
-	public sealed class FEO : MBO
+	public sealed class FEO : ColorByPress
 	{
 		public Graphic Icon;
 		public Graphic BoostHand;
@@ -18,7 +18,7 @@ namespace A
 		protected override void Awake()
 		{
 			base.Awake();
-			// Start colours are captured from the graphics, so an LO call before Awake is ignored.
+			// Start colours are captured from the graphics, so an OnChanged call before Awake is ignored.
 			m_HandUnpColor = BoostHand.color;
 			m_IconUnpColor = Icon.color;
 			m_isInit = true;
@@ -28,9 +28,9 @@ namespace A
 		/// With input true, t runs from the start colours to the hand's PressedColor and the icon's
 		/// UnpressedColor. With input false, the same t runs back to the start colours.
 		/// </summary>
-		protected override void LO(bool input, float t)
+		protected override void OnChanged(bool input, float t)
 		{
-			base.LO(input, t);
+			base.OnChanged(input, t);
 			if (!m_isInit){
 				return;
 			}

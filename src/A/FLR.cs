@@ -12,7 +12,7 @@ namespace A
         public Image PointsBackground;
         public ACA PlayerName;
         public ACA SpeedOrTime;
-        public HRA OverlayImage;
+        public MOY OverlayImage;
         
         public Color LocalPlayerBackground;
         public Color LocalPlayerUnderline;
@@ -33,7 +33,7 @@ namespace A
             {
                 OverlayImage.color = LocalPlayerBackground;
                 // Set underline
-                OverlayImage.VR = LocalPlayerUnderline;
+                OverlayImage.ZO = LocalPlayerUnderline;
             }
             Torque.GA = hp.ToString();
             if(points.HasValue)

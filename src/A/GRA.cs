@@ -177,7 +177,7 @@ namespace A
             // label on a disabled white button.
             var shouldBePlayable = count <= 0 || remainingTime > 0;
 
-            RR.GetComponent<HRA>().UR((shouldBePlayable ? ButtonColor.Play : ButtonColor.White));
+            RR.GetComponent<MOY>().DO((shouldBePlayable ? ButtonColor.Play : ButtonColor.White));
 
             RR.interactable = shouldBePlayable;
             AR.TA = shouldBePlayable;

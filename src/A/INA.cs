@@ -8,6 +8,6 @@ namespace A
     public struct INA
     {
         public Sprite   Icon;
-        public SXR      Info;
+        public LocalizedText Info;
     }
 }

@@ -14,7 +14,7 @@ namespace A
         public Color NO = Color.white;
         public ButtonColor AO;
 
-        private static FBO buttonColors;
+        private static ButtonsColorPalette buttonColors;
 
         private static readonly UIVertex[] Vertices = {
             UIVertex.simpleVert,
@@ -35,7 +35,7 @@ namespace A
         private void ApplyButtonColor()
         {
             // None keeps the colours set in the inspector.
-            if (AO != ButtonColor.None)
+            if (AO != default(ButtonColor))
             {
                 DO(AO);
             }
@@ -68,18 +68,18 @@ namespace A
             // Loaded once and shared by all instances.
             if (buttonColors == null)
             {
-                buttonColors = Resources.Load<FBO>(path: ZPY.CO("_ButtonColors"));
+                buttonColors = Resources.Load<ButtonsColorPalette>(path: ZXR.VA("_ButtonColors", null));
             }
 
-            var b = buttonColors.GO(buttonColor);
-            color = b.Z;
-            ZO = b.I;
-            // An MBO on the same object gets the same base colour.
-            var backGround = GetComponent<MBO>();
+            var b = buttonColors.ColorsFor(buttonColor);
+            color = b.ColorForEnabled;
+            ZO = b.ColorForDisabled;
+            // A ColorByPress on the same object gets the same base colour.
+            var backGround = GetComponent<ColorByPress>();
 
             if (backGround != null)
             {
-                backGround.RO(color);
+                backGround.CacheColorFromInspector(color);
             }
         }
 

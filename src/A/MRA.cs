@@ -11,7 +11,7 @@ namespace A
         public ACA RR;
         public ACA AR;
         public Image VR;
-        public HRA WR;
+        public MOY WR;
 
         public Color JR;
         public Color OR;
@@ -33,7 +33,7 @@ namespace A
             if (highlighted)
             {
                 WR.color = JR;
-                WR.VR = OR;
+                WR.ZO = OR;
             }
 
             VR.sprite = (highlighted ? GR : UR);

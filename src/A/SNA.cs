@@ -14,7 +14,7 @@ namespace A
         public Button WR;
         public Transform JR;
         public GameObject OR;
-        public HRA GR;
+        public MOY GR;
         public GameObject UR;
         public Color MR;
         public Color DR;
@@ -87,7 +87,7 @@ namespace A
 
             // RZR.NR uses IR/QR, RZR.RR uses ER/TR, and every other state uses MR/DR.
             GR.color = (ready ? IR : (done ? ER : MR));
-            GR.VR = (ready ? QR : (done ? TR : DR));
+            GR.ZO = (ready ? QR : (done ? TR : DR));
 
             I.color = (!done ? (!ready ? PR : Color.white) : BR);
 

@@ -224,7 +224,7 @@ namespace A
         {
             bool enabled = m_LocalPlayerState.VG && !m_LocalPlayerState.WG;
             FinishCarButton.interactable = enabled;
-            FinishCarButton.GetComponent<HRA>().UR(enabled ? ButtonColor.Green : ButtonColor.Gray);
+            FinishCarButton.GetComponent<MOY>().DO(enabled ? ButtonColor.Green : ButtonColor.Gray);
         }
 
         public void Init(NTR localPlayerState, int lapsCount)
