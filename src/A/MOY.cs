@@ -34,7 +34,7 @@ namespace A
         [ContextMenu("Update colors")]
         private void ApplyButtonColor()
         {
-            // None keeps the colours set in the inspector.
+            // The default ButtonColor keeps the colours set in the inspector.
             if (AO != default(ButtonColor))
             {
                 DO(AO);
