@@ -39,12 +39,12 @@ namespace Host
     // field, as loading a scene does; every service an [SXF] field asks for is made and
     // registered. A screen's views start hidden, and dialogs are prefabs outside the scene. The
     // scene is made inactive and then activated, so Awake runs only once everything is in place.
-    public static class MainScene
+    public static partial class MainScene
     {
         public const string Name = "Main";
 
         // How deep serialized references are followed below a root object.
-        private const int Depth = 4;
+        private const int Depth = 40;
 
         private static GameObject prefabs;
 
@@ -170,7 +170,9 @@ namespace Host
             fontManager.fontMaterial = fontManager.blitMaterial = new Material((Shader)null);
             HostLoop.RegisterResource("DynamicFont/FontManager", fonts);
 
+            assets = templates;
             RegisterAssets(templates);
+            RegisterNamed(templates);
         }
 
         // The assets the code loads from Resources, each with its plainest values, as loading an
@@ -193,63 +195,84 @@ namespace Host
             styles.JA.fontData = new TextAsset();
             HostLoop.RegisterResource("UiStyles", styles);
             HostLoop.RegisterResource("CommonIconsAsset", Asset<HHA>());
-            HostLoop.RegisterResource("Configuration/BattleConfig", Asset<VSA>());
-            HostLoop.RegisterResource("Configuration/BaseConfig", Asset<DSA>());
-            HostLoop.RegisterResource("Configuration/InventoryConfig", Asset<InventoryClientConfiguration>());
         }
 
         private static T Asset<T>() where T : ScriptableObject
         {
-            var asset = ScriptableObject.CreateInstance<T>();
-            asset.name = typeof(T).Name;
-            Fill(asset);
-            return asset;
+            return (T)Asset(typeof(T));
         }
 
-        private static void Fill(object target)
+        // Gives each empty serialized field that holds no scene object its plainest value, as
+        // loading gives it: blank art and a blank material, an empty string, list or array (a
+        // list of art holds one blank sprite), a default instance of a serialized class, and in a
+        // table keyed by an enum an entry for each key.
+        private static void Fill(object target, int depth = 0)
         {
-            for (Type type = target.GetType(); type != null && type != typeof(ScriptableObject); type = type.BaseType)
+            // The engine's own classes keep their own values.
+            for (Type type = target.GetType(); type != null && type.Assembly != typeof(Object).Assembly && depth < 8; type = type.BaseType)
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    Type fieldType = field.FieldType;
-                    bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
-                    if (!serialized || field.GetValue(target) != null)
+                    bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized && !field.IsInitOnly;
+                    object value = serialized && field.GetValue(target) == null && !field.IsDefined(typeof(SXF), false) ? Blank(field.FieldType, depth) : null;
+                    if (value == null)
                     {
                         continue;
                     }
-                    if (fieldType == typeof(Sprite))
+                    field.SetValue(target, value);
+                    var key = field.GetCustomAttribute<JXF>();
+                    Type[] keyed = Keyed(field.FieldType);
+                    if (key != null && keyed != null && keyed[0].IsEnum)
                     {
-                        field.SetValue(target, new Sprite());
-                    }
-                    else if (fieldType == typeof(string))
-                    {
-                        field.SetValue(target, string.Empty);
-                    }
-                    else if (fieldType.IsArray)
-                    {
-                        field.SetValue(target, Array.CreateInstance(fieldType.GetElementType(), 0));
-                    }
-                    else if (fieldType.IsClass && fieldType.IsSerializable && !typeof(Object).IsAssignableFrom(fieldType) && fieldType.GetConstructor(Type.EmptyTypes) != null)
-                    {
-                        object value = Activator.CreateInstance(fieldType);
-                        Fill(value);
-                        field.SetValue(target, value);
-                        Type[] keyed = fieldType.BaseType != null && fieldType.BaseType.IsGenericType ? fieldType.BaseType.GetGenericArguments() : null;
-                        var key = field.GetCustomAttribute<JXF>();
-                        if (key != null && keyed != null && keyed[0].IsEnum && value is System.Collections.IDictionary table)
+                        foreach (object k in Enum.GetValues(keyed[0]))
                         {
-                            foreach (object k in Enum.GetValues(keyed[0]))
-                            {
-                                object entry = Activator.CreateInstance(keyed[1], true);
-                                Fill(entry);
-                                keyed[1].GetField(key.KeyFieldName)?.SetValue(entry, k);
-                                table[k] = entry;
-                            }
+                            ((System.Collections.IDictionary)value)[k] = Entry(keyed[1], key.KeyFieldName, k);
                         }
                     }
                 }
             }
+        }
+
+        private static object Blank(Type type, int depth)
+        {
+            if (type == typeof(Sprite) || type == typeof(Material) || type == typeof(string))
+            {
+                return type == typeof(Sprite) ? new Sprite() : type == typeof(Material) ? new Material((Shader)null) : (object)string.Empty;
+            }
+            if (type.IsArray)
+            {
+                Array array = Array.CreateInstance(type.GetElementType(), type.GetElementType() == typeof(Sprite) ? 1 : 0);
+                if (array.Length > 0)
+                {
+                    array.SetValue(new Sprite(), 0);
+                }
+                return array;
+            }
+            if (!type.IsClass || !type.IsSerializable || typeof(Object).IsAssignableFrom(type) || type.GetConstructor(Type.EmptyTypes) == null)
+            {
+                return null;
+            }
+            object value = Activator.CreateInstance(type);
+            (value as List<Sprite>)?.Add(new Sprite());
+            Fill(value, depth + 1);
+            return value;
+        }
+
+        // The key and entry types of a keyed table (a dictionary class of the program).
+        private static Type[] Keyed(Type table)
+        {
+            return table.BaseType != null && table.BaseType.IsGenericType && typeof(System.Collections.IDictionary).IsAssignableFrom(table) ? table.BaseType.GetGenericArguments() : null;
+        }
+
+        // A table's entry for the key: made with the key where its class takes one, filled, and
+        // its key field set.
+        private static object Entry(Type type, string keyField, object key)
+        {
+            ConstructorInfo withKey = type.GetConstructor(new[] { key.GetType() });
+            object entry = withKey != null ? withKey.Invoke(new[] { key }) : Activator.CreateInstance(type, true);
+            Fill(entry);
+            type.GetField(keyField)?.SetValue(entry, key);
+            return entry;
         }
 
         private static GameObject Part(GameObject parent, string name)
@@ -304,6 +327,9 @@ namespace Host
                 Component component = pending.Dequeue();
                 Wire(component, 0, new HashSet<Type> { component.GetType() }, services, registry, pending, scene);
             }
+
+            OWA data = scene.GetComponentInChildren<OWA>(true);
+            data.XA += () => Configured(data);
 
             // The configuration's logic translations are a text asset of the game (Resources).
             object configuration = typeof(OWA).GetField("AA", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene.GetComponentInChildren<OWA>(true));
@@ -371,10 +397,6 @@ namespace Host
             {
                 Wire(part, 0, new HashSet<Type> { part.GetType() }, services, registry, pending, scene);
             }
-            foreach (var bar in new[] { ("KA", 2), ("WF", 3) })
-            {
-                Tabs(Field<LYF>(alliance, bar.Item1), bar.Item2, services, registry, pending, scene);
-            }
             // The row templates of its lists are a symbol (SA), an alliance card (LA) and, in its
             // members list and in the alliance dialog's, a member row.
             SDA inspect = Field<SDA>(scene.GetComponentInChildren<UXA>(true), "XO");
@@ -388,7 +410,6 @@ namespace Host
             // The inbox view's tab bar holds a tab button for its mails and one for its social
             // links; its list's row template is a mail row.
             var inbox = scene.GetComponentInChildren<UI.Elements.InboxMessages>(true);
-            Tabs(Field<LYF>(inbox, "m_TabbedNavigationController"), 2, services, registry, pending, scene);
             var mailRow = Field<RectTransform>(inbox, "m_RowClassName").gameObject.AddComponent<GameLogic.Inbox.InboxMessageCell>();
             Wire(mailRow, 0, new HashSet<Type> { mailRow.GetType() }, services, registry, pending, scene);
 
@@ -479,7 +500,6 @@ namespace Host
             // The chat previews (the HUD's and the alliance view's) fade their latest-message view
             // in by a canvas group.
             QFF chat = Field<QFF>(Field<RFF>(ui, "CU"), "IG");
-            Tabs(Field<LYF>(chat, "tabs"), 2, services, registry, pending, scene);
             Field<UnityEngine.UI.ScrollRect>(chat, "scroll").content = Field<RectTransform>(chat, "content");
             SFF chatRow = Field<RectTransform>(chat, "rowTemplate").gameObject.AddComponent<SFF>();
             Wire(chatRow, 0, new HashSet<Type> { typeof(SFF) }, services, registry, pending, scene);
@@ -518,6 +538,7 @@ namespace Host
                 Field<YGA>(pvpResults, name).gameObject.AddComponent<CanvasGroup>();
             }
 
+            Finish(scene, services, registry, pending);
             return scene;
         }
 
@@ -557,17 +578,16 @@ namespace Host
         private static void Wire(Object target, int depth, HashSet<Type> path, Dictionary<Type, Component> services,
             ReferenceRegistry registry, Queue<Component> pending, GameObject scene)
         {
+            Fill(target);
             Type stop = target is ScriptableObject ? typeof(ScriptableObject) : typeof(MonoBehaviour);
             for (Type type = target.GetType(); type != null && type != stop; type = type.BaseType)
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized;
-                    // A serialized list is never null in a loaded scene: an empty one at least.
-                    if (serialized && field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>) &&
-                        !field.IsDefined(typeof(SXF), false) && field.GetValue(target) == null)
+                    // A serialized value that is no scene object is never null in a loaded scene.
+                    if (!typeof(Component).IsAssignableFrom(field.FieldType) && !typeof(ScriptableObject).IsAssignableFrom(field.FieldType) && field.FieldType != typeof(GameObject))
                     {
-                        field.SetValue(target, Activator.CreateInstance(field.FieldType));
                         continue;
                     }
 
@@ -589,7 +609,7 @@ namespace Host
                         continue;
                     }
 
-                    if (!serialized || depth >= Depth || path.Contains(fieldType) ||
+                    if (!serialized || path.Contains(fieldType) ||
                         (Object)field.GetValue(target) != null)
                     {
                         continue;

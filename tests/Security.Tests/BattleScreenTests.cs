@@ -15,69 +15,6 @@ namespace Security.Tests
     // battle the screen started, and its end opens the results screen OAF.
     public class BattleScreenTests
     {
-        // The results screen's buttons are of the abstract type XHA, which the scene cannot make:
-        // each empty one gets a CGA; a reward's count row gets its image, a bar its fill, and missing
-        // art is blank.
-        internal static void FillButtons(Component root)
-        {
-            foreach (IFF reward in root.GetComponentsInChildren<IFF>(true))
-            {
-                // A reward item lies deeper than the scene's references are followed: its parts.
-                foreach (FieldInfo field in typeof(IFF).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-                {
-                    bool part = typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract;
-                    if (part && field.IsDefined(typeof(SerializeField), false) && (Object)field.GetValue(reward) == null)
-                    {
-                        var child = new GameObject(field.Name);
-                        child.AddComponent<RectTransform>();
-                        child.transform.SetParent(reward.transform, false);
-                        field.SetValue(reward, typeof(Transform).IsAssignableFrom(field.FieldType) ? child.transform : child.AddComponent(field.FieldType));
-                    }
-                }
-            }
-            foreach (Image image in root.GetComponentsInChildren<Image>(true))
-            {
-                // Missing art is blank.
-                if (image.sprite == null)
-                {
-                    image.sprite = new Sprite();
-                }
-            }
-            foreach (Slider slider in root.GetComponentsInChildren<Slider>(true))
-            {
-                // A resource bar's fill, which it colours when full.
-                if (slider.transform.Find("Fill") == null)
-                {
-                    var fill = new GameObject("Fill");
-                    fill.AddComponent<RectTransform>();
-                    fill.AddComponent<Image>();
-                    fill.transform.SetParent(slider.transform, false);
-                }
-            }
-            foreach (MonoBehaviour part in root.GetComponentsInChildren<MonoBehaviour>(true))
-            {
-                foreach (FieldInfo field in part.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
-                {
-                    if (part is YGA && field.Name == "KE")
-                    {
-                        // A reward's count row shows its icon's image.
-                        var row = (RectTransform)field.GetValue(part);
-                        if (row.GetComponent<Image>() == null)
-                        {
-                            row.gameObject.AddComponent<Image>().sprite = new Sprite();
-                        }
-                    }
-                    if (field.FieldType == typeof(XHA) && (Object)field.GetValue(part) == null)
-                    {
-                        var button = new GameObject(field.Name);
-                        button.AddComponent<RectTransform>();
-                        button.transform.SetParent(part.transform, false);
-                        field.SetValue(part, button.AddComponent<CGA>());
-                    }
-                }
-            }
-        }
-
         // The starting heroes with stats and a special, a troop of each element, and the first
         // level: one wave of one weak enemy, with the province's loot.
         internal static DDF Config()
@@ -134,36 +71,10 @@ namespace Security.Tests
             return config;
         }
 
-        // The level's background art, the reward items' art, the board's art and the heroes'
-        // places, which the scene's plain assets lack.
+        // The battle screen the screen stack opens.
         internal static RBA Board(UXA screens)
         {
-            var backgrounds = (VSA.BackgroundIdToData)typeof(VSA).GetField("backgrounds", BindingFlags.Instance | BindingFlags.NonPublic)
-                .GetValue(Resources.Load<VSA>("Configuration/BattleConfig"));
-            backgrounds["field"] = new PSA { I = new List<Sprite>(), Z = new Sprite() };
-            var items = Resources.Load<InventoryClientConfiguration>("Configuration/InventoryConfig");
-            foreach (string id in new[] { "cloth", "feather" })
-            {
-                items.I[id] = new InventoryClientConfiguration.ItemClientData(id) { Image = new Sprite() };
-            }
-            var screen = (RBA)typeof(UXA).GetField("XW", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screens);
-            CKF board = (CKF)typeof(RBA).GetField("BattleView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
-            var sprites = new List<Sprite>();
-            foreach (object element in System.Enum.GetValues(typeof(ElementType)))
-            {
-                sprites.Add(new Sprite());
-            }
-            var anchors = new List<RectTransform>();
-            for (int i = 0; i < 5; i++)
-            {
-                var anchor = new GameObject("Hero" + i);
-                anchors.Add(anchor.AddComponent<RectTransform>());
-                anchor.transform.SetParent(board.transform, false);
-            }
-            typeof(CKF).GetField("elementSprites", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(board, sprites);
-            typeof(CKF).GetField("heroAnchors", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(board, anchors);
-            typeof(CKF).GetField("tileMaterial", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(board, new Material((Shader)null));
-            return screen;
+            return (RBA)typeof(UXA).GetField("XW", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screens);
         }
 
         // Each move is the one the engine offers, made as the board reports a finished swap;
@@ -194,7 +105,6 @@ namespace Security.Tests
                 screens.IYF(new LevelId("p1", 0), 0);
                 HostLoop.RunFrame(1f / 30f);
                 Assert.Same(screen, screens.ZHF);
-                FillButtons((OAF)typeof(UXA).GetField("QW", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screens));
 
                 EVF controller = Play(screen);
                 Assert.True(controller.State.ME());

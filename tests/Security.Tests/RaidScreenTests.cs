@@ -152,7 +152,6 @@ namespace Security.Tests
                     int food = game.RXF.Food;
                     RBA battle = BattleScreenTests.Board(screens);
                     VAF results = Field<VAF>(screens, "LW");
-                    BattleScreenTests.FillButtons(results);
                     // The attack button's action (its ZHA has no pointer handler to tap).
                     Field<ZHA>(view, "Z").LF();
                     AllianceTests.RunUntil(() => screens.ZHF == battle);

@@ -141,30 +141,11 @@ namespace Security.Tests
         }
 
         // Registration as the network hands it to KUF (its private handler, called by reflection)
-        // logs a player past the onboarding in with the given config; the client art the config
-        // names is given first.
+        // logs a player past the onboarding in with the given config.
         internal static UXA LogIn(DDF config, HNF progress = null)
         {
             UXA screens = Begin();
             KUF connection = Object.FindObjectOfType<KUF>();
-            // The base art the client keeps for each building (a sprite for its level) and slot of
-            // the config.
-            DSA art = Resources.Load<DSA>("Configuration/BaseConfig");
-            foreach (string id in config.Config.Logic.Base.Buildings.Keys)
-            {
-                art.I[id] = new DSA.BuildingClientData { Id = id, LevelSprites = new List<Sprite> { new Sprite() }, Decorations = new List<DSA.LSA>() };
-            }
-            foreach (string id in config.Config.Logic.Base.Slots.Keys)
-            {
-                art.Z[id] = new DSA.BuildingSlotClientData { Id = id };
-            }
-            // The base as one section, open from the start.
-            art.AA["base"] = new DSA.BaseSectionData { Id = "base", FogPoints = new List<Vector3>(), ExtrudedFogPoints = new List<Vector3>() };
-            // The avatar art the HUD shows the player with (a new player's profile_icon_02).
-            ITA avatars = ScriptableObject.CreateInstance<ITA>();
-            avatars.I = new ITA.AvatarIdToClientData();
-            avatars.I["profile_icon_02"] = new ITA.AvatarClientData("profile_icon_02") { Image = new Sprite() };
-            HostLoop.RegisterResource("Configuration/ProfileConfig", avatars);
             // A player past the onboarding, whose tutorial would otherwise take the screens.
             if (progress == null)
             {
