@@ -160,6 +160,20 @@ namespace Host
                 }
             }
             AddParts(new[] { scene, prefabs, assets }, wire);
+            foreach (var held in Held)
+            {
+                foreach (GameObject root in new[] { scene, prefabs, assets })
+                {
+                    foreach (Component owner in root.GetComponentsInChildren(held.Item1, true))
+                    {
+                        Transform part = Field<Component>(owner, held.Item2).transform;
+                        if (part.parent == owner.transform)
+                        {
+                            part.SetParent(Part(owner.gameObject, held.Item2 + "Holder").transform, false);
+                        }
+                    }
+                }
+            }
             foreach (var child in Children)
             {
                 foreach (GameObject root in new[] { scene, prefabs, assets })
@@ -307,6 +321,9 @@ namespace Host
             (typeof(CIF), "RA", typeof(UnityEngine.UI.Image)),
             (typeof(ZRA), "ZA", typeof(UnityEngine.UI.HorizontalLayoutGroup)),
             (typeof(ZRA), "BA", typeof(UnityEngine.UI.LayoutElement)),
+            (typeof(JPA), null, typeof(UnityEngine.UI.Image)),
+            (typeof(DZA), "_INFOCONTAINER", typeof(UnityEngine.UI.LayoutElement)),
+            (typeof(DZA), "_INFOCONTAINER", typeof(UnityEngine.UI.VerticalLayoutGroup)),
             (typeof(DGA), null, typeof(UnityEngine.UI.LayoutElement)),
             (typeof(GPA), "_scrollViewRectTransform", typeof(CPA)),
             (typeof(LPA), "cellContainer", typeof(CPA)),
@@ -333,6 +350,13 @@ namespace Host
             (typeof(VYA), "TemplateContents", null),
             // A slider colours its fill when full.
             (typeof(UnityEngine.UI.Slider), "Fill", typeof(UnityEngine.UI.Image)),
+        };
+
+        // The parts that sit in a holder of their own, which the code shows and hides: an
+        // action cell's count.
+        private static readonly (Type, string)[] Held = new (Type, string)[]
+        {
+            (typeof(NPA), "countText"),
         };
 
         // Adds the parts of the table to every part below the roots, wiring each, until none is
@@ -377,7 +401,7 @@ namespace Host
             (typeof(STA), "I", c => c.TrainingCamp.Recipes.Keys),
             (typeof(JTA), "I", c => c.Quests.QuestLines.Keys),
             (typeof(VSA), "backgrounds", c => c.Battle.Backgrounds.Concat(new[] { c.Battle.PvpBackgroundId, c.Battle.TitanBackgroundId })
-                .Concat(c.Map.Provinces.Values.SelectMany(province => province.Levels.Select(level => level.BattlegroundId)))),
+                .Concat(c.Map.Levels.Select(level => level.BattlegroundId))),
             (typeof(ETA), "Z", c => c.Shop.Products.Keys),
             (typeof(ETA), "JA", c => c.Shop.Products.Keys),
             // A bundle's art, and the two bundles the offers name.
@@ -435,7 +459,7 @@ namespace Host
                         province.Points.AddRange(new[] { map.I.Count, map.I.Count + 1, map.I.Count + 2 });
                         map.I.AddRange(new[] { new Vector2(left, 0f), new Vector2(left + 100f, 0f), new Vector2(left, 100f) });
                     }
-                    int levels = config.Map.Provinces.ContainsKey(province.Id) ? config.Map.Provinces[province.Id].Levels.Count : 0;
+                    int levels = config.Map.Levels.Count(level => level.ProvinceId == province.Id);
                     province.LevelPositions = province.LevelPositions ?? new List<Vector2>(new Vector2[levels]);
                     province.DotPositions = province.DotPositions ?? new List<Vector2>(new Vector2[4 * Math.Max(levels - 1, 0)]);
                 }

@@ -130,6 +130,19 @@ namespace Security.Tests
             return new UCI { ProductId = "none", Duration = 3600, LimitPerCycle = 1 };
         }
 
+        // A troop whose four stats stay at the no-troop value.
+        internal static PMF Troop(string id, ElementType element, int rarity = 1)
+        {
+            return new PMF
+            {
+                Id = id, Element = element, Rarity = rarity,
+                FirstTroopStat = TroopStat.HealthMultiplier, FirstBaseStatValuePerMil = 1000, FirstMaxStatValuePerMil = 1000,
+                SecondTroopStat = TroopStat.AttackMultiplier, SecondBaseStatValuePerMil = 1000, SecondMaxStatValuePerMil = 1000,
+                ThirdTroopStat = TroopStat.DefenseMultiplier, ThirdBaseStatValuePerMil = 1000, ThirdMaxStatValuePerMil = 1000,
+                FourthTroopStat = TroopStat.ManaBonus, FourthBaseStatValuePerMil = 1000, FourthMaxStatValuePerMil = 1000
+            };
+        }
+
         internal static GCI Shop(IndexedDictionary<string, OCI> products)
         {
             return new GCI
@@ -163,25 +176,35 @@ namespace Security.Tests
                 WaveFormations = new IndexedDictionary<string, VBF>(),
                 HeroPowerBonusPerRarity = new List<int> { 0 },
                 FastMaxMana = 100,
-                Backgrounds = new List<string>(), PvpBackgroundId = "", TitanBackgroundId = "",
-                // A raid opponent reroll costs 10 food at stronghold level 1.
-                PvpRerollCosts = new List<MDF> { new MDF { Food = 10 } }
+                Backgrounds = new List<string> { "field" }, PvpBackgroundId = "field", TitanBackgroundId = "field",
+                PvpRerollCosts = new List<MDF>()
             };
-            // The five heroes a new game starts with.
+            // A raid opponent reroll costs 10 food at every stronghold level.
+            for (int level = 0; level < baseConfig.Buildings["stronghold"].MaxLevel; level++)
+            {
+                battle.PvpRerollCosts.Add(new MDF { Food = 10 });
+            }
+            // The five heroes a new game starts with, and their special.
             foreach (string id in new[] { "forest_woodsman", "nordic_warrior", "nomad_scout", "cultist_female_poisoner", "oriental_brawler" })
             {
-                battle.Heroes.Add(id, new WMF { Id = id, Element = ElementType.Red, Rarity = 1, ManaSpeed = ManaSpeedType.Fast, SpecialId = "" });
+                battle.Heroes.Add(id, new WMF { Id = id, Element = ElementType.Red, Rarity = 1, ManaSpeed = ManaSpeedType.Fast, SpecialId = "none" });
             }
-            battle.Troops.Add("red_troop", new PMF { Id = "red_troop", Element = ElementType.Red, Rarity = 1, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
+            battle.Troops.Add("red_troop", Troop("red_troop", ElementType.Red));
+            battle.CharacterSpecials.Add("none", new JMF { Id = "none" });
             // The titan an alliance hunts.
             battle.Enemies.Add("titan", new RMF { Id = "titan", Type = EnemyType.Titan, Element = ElementType.Red });
-            battle.JA();
+            battle.WaveFormations.Add("one", new VBF { Id = "one", EnemyPositions = new List<BBF> { new BBF { SizeInColumns = 1, LeftPositionPerMil = 1000, BottomPositionPerMil = 1000 } } });
             var province = new YII
             {
-                Id = "p1", Levels = new List<RII> { new RII { CommonFormationIds = new List<string>(), BossFormationId = "", CommonEnemyIds = new List<string>(), BossEnemyDefinitions = new List<HMF>() } },
-                CraftingRewardsByRarity = new List<List<SII>>(), AscensionRewardsByRarity = new List<List<SII>>()
+                Id = "p1", CraftingRarityWeights = new List<int> { 0, 0, 0, 0 }, AscensionRarityWeights = new List<int> { 0, 0, 0, 0 },
+                HeroRewardWeights = new List<int>(), RewardHeroes = new List<SII>(), TrainerHeroReward = new WeightedDrawConfig { Weights = new List<int>() },
+                TroopRewardWeights = new List<int>(), IncreasedProbabilityItems = new List<SII>()
             };
-            var map = new HII { Provinces = new IndexedDictionary<string, YII>() };
+            var map = new HII
+            {
+                Provinces = new IndexedDictionary<string, YII>(),
+                Levels = new List<RII> { new RII { ProvinceId = "p1", CommonFormationIds = new List<string>(), BossFormationId = "one", CommonEnemyIds = new List<string>(), BossEnemyDefinitions = new List<HMF>(), BattlegroundId = "field" } }
+            };
             map.Provinces.Add("p1", province);
             baseConfig.MaxPvpEnergy = 5;
             baseConfig.VideoAdsLoot = Loot();
@@ -216,7 +239,7 @@ namespace Security.Tests
                     AscensionsByRarity = new List<List<IMF>> { new List<IMF> { new IMF { MaxLevel = 1, TeamCost = 2, XpToNextLevel = new List<int>(), FoodPerSacrifice = new List<int>(), SacrificeXp = new List<int>() } } },
                     TrainerXpByRarity = new List<int>()
                 },
-                TroopLevelUp = new KKI { Rarities = new List<AKI> { new AKI { XpToNextLevel = new List<int>(), FoodPerSacrifice = new List<int>(), SacrificeXp = new List<int>() } } },
+                TroopLevelUp = new KKI { LevelUpParametersPerRarity = new List<AKI> { new AKI { MaxLevel = 1 } } },
                 HeroAscension = new HeroAscensionConfig { Recipes = new List<HeroAscensionRecipe>() },
                 Events = new FNF { Definitions = new List<INF>() },
                 Quests = new GEI { QuestLines = new IndexedDictionary<string, YEI>(), LootTiers = new List<YCI>() },
@@ -230,6 +253,7 @@ namespace Security.Tests
             }
             config.HeroAscension.Initialize(config);
             map.KA(config);
+            battle.JA(config);
             return config;
         }
     }

@@ -55,7 +55,9 @@ namespace Security.Tests
                 HeroPowerHealthWeightPerMil = 1000, HeroPowerAttackWeightPerMil = 1000, HeroPowerDefenseWeightPerMil = 1000,
                 HeroPowerBonusPerRarity = new List<int> { 0 },
                 TroopPowerBonusPerStatPerMil = 1000,
-                FastMaxMana = 100
+                FastMaxMana = 100,
+                Backgrounds = new List<string> { "field" }, PvpBackgroundId = "field", TitanBackgroundId = "field",
+                PvpRerollCosts = new List<MDF> { new MDF(), new MDF(), new MDF(), new MDF(), new MDF() }
             };
             foreach (string id in Starters)
             {
@@ -66,12 +68,8 @@ namespace Security.Tests
                 });
             }
             battle.CharacterSpecials.Add("strike", new JMF { Id = "strike", MaxLevel = 5 });
-            battle.Troops.Add("red_troop", new PMF
-            {
-                Id = "red_troop", Element = ElementType.Red, Rarity = 1,
-                Stats = new List<TroopStat> { TroopStat.HealthMultiplier }, BaseValues = new List<int> { 1100 }
-            });
-            battle.JA();
+            battle.Troops.Add("red_troop", TestGame.Troop("red_troop", ElementType.Red));
+            battle.WaveFormations.Add("one", new VBF { Id = "one", EnemyPositions = new List<BBF>() });
 
             var stronghold = new MPF
             {
@@ -111,9 +109,9 @@ namespace Security.Tests
                 },
                 TroopLevelUp = new KKI
                 {
-                    Rarities = new List<AKI>
+                    LevelUpParametersPerRarity = new List<AKI>
                     {
-                        new AKI { MaxLevel = 10, XpToNextLevel = Repeat(100, 10), FoodPerSacrifice = Repeat(20, 10), SacrificeXp = Repeat(100, 10), StatIncreasePerLevelPerMil = 100 }
+                        new AKI { MaxLevel = 10, BaseXpToLevelUp = 100, BaseFoodCost = 20, BaseSacrificeXp = 100 }
                     }
                 },
                 HeroAscension = new HeroAscensionConfig
@@ -139,9 +137,14 @@ namespace Security.Tests
             config.PvpEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 };
             config.VideoAds = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 };
             config.Alliance = new GPF { AllianceEnergy = new TimedResourceConfig { ProductionSecondsPerUnit = 3600 } };
-            config.Map = new HII { Provinces = new IndexedDictionary<string, YII>() };
-            config.Map.Provinces.Add("province_1", new YII { Id = "province_1", Levels = new List<RII> { new RII() } });
-            config.Map.KA(config);
+            config.Map = new HII { Provinces = new IndexedDictionary<string, YII>(), Levels = new List<RII> { new RII { ProvinceId = "province_1", CommonEnemyIds = new List<string>(), CommonFormationIds = new List<string>(), BossFormationId = "one", BossEnemyDefinitions = new List<HMF>(), BattlegroundId = "field" } } };
+            config.Map.Provinces.Add("province_1", new YII
+            {
+                Id = "province_1", CraftingRarityWeights = new List<int> { 0, 0, 0, 0 }, AscensionRarityWeights = new List<int> { 0, 0, 0, 0 },
+                RewardHeroes = new List<SII>(), IncreasedProbabilityItems = new List<SII>()
+            });
+            config.Map.KA();
+            battle.JA(config);
             config.HeroAscension.Initialize(config);
             return config;
         }
@@ -283,6 +286,31 @@ namespace Security.Tests
             Assert.Equal(OperationResult.BarracksLevelTooLow, barracks.OA(troop, new List<string> { third }));
         }
 
+        // Each troop level adds 10 per mil to one stat, picked so that every stat reaches its max
+        // at the last level; the troop's power counts those levels.
+        [Fact]
+        public void TroopLevelsSpreadOverItsStats()
+        {
+            PMF troop = new PMF
+            {
+                Id = "t", Rarity = 1,
+                FirstTroopStat = TroopStat.HealthMultiplier, FirstBaseStatValuePerMil = 1000, FirstMaxStatValuePerMil = 1060,
+                SecondTroopStat = TroopStat.AttackMultiplier, SecondBaseStatValuePerMil = 1000, SecondMaxStatValuePerMil = 1030,
+                ThirdTroopStat = TroopStat.DefenseMultiplier, ThirdBaseStatValuePerMil = 1000, ThirdMaxStatValuePerMil = 1000,
+                FourthTroopStat = TroopStat.CriticalIncrement
+            };
+            KKI levels = new KKI { LevelUpParametersPerRarity = new List<AKI> { new AKI { MaxLevel = 10 } } };
+
+            MMF level4 = troop.KA(4, levels, false);
+            Assert.Equal(1020, level4.JA(TroopStat.HealthMultiplier));
+            Assert.Equal(1010, level4.JA(TroopStat.AttackMultiplier));
+            Assert.Equal(3, level4.KA(new DZF { TroopPowerBonusPerStatPerMil = 1000 }));
+            MMF last = troop.KA(10, levels, true);
+            Assert.Equal(1060, last.JA(TroopStat.HealthMultiplier));
+            Assert.Equal(1030, last.JA(TroopStat.AttackMultiplier));
+            Assert.Equal(1000, last.JA(TroopStat.HealingBonus));
+        }
+
         [Fact]
         public void TeamEditKeepsCostDefenceAndUniqueHeroRules()
         {
@@ -353,10 +381,10 @@ namespace Security.Tests
         public void TheForgeCraftsAResearchedRecipeAndPaysForIt()
         {
             XNF config = BuildingConfig("forge");
-            config.Inventory.Items.Add("sword", new ItemCraftingItemConfig { Id = "sword" });
+            config.Inventory.Items.Add("item_sword", new ItemCraftingItemConfig { Id = "item_sword" });
             config.Forge.Recipes.Add(new NAI
             {
-                ItemId = "sword", BuildingLevel = 1, ResearchCost = new MDF { Food = 100 }, ResearchTime = 60,
+                ItemId = "item_sword", BuildingLevel = 1, ResearchCost = new MDF { Food = 100 }, ResearchTime = 60,
                 CraftingCost = new KNF { Food = 200 }, CraftingTime = 120
             });
             config.Forge.Initialize(config);
@@ -365,11 +393,11 @@ namespace Security.Tests
             int food = game.Food;
 
             // Crafting needs the recipe researched first.
-            Assert.Equal(OperationResult.InvalidForgeRecipeState, forge.SF("sword"));
-            game.EI(new StartForgeResearchOperation { SlotId = "advanced", ItemId = "sword" });
+            Assert.Equal(OperationResult.InvalidForgeRecipeState, forge.SF("item_sword"));
+            game.EI(new StartForgeResearchOperation { SlotId = "advanced", ItemId = "item_sword" });
             game.WI(1180L);
             game.EI(new FinishForgeResearchOperation { SlotId = "advanced" });
-            game.EI(new StartForgeCraftingOperation { SlotId = "advanced", ItemId = "sword" });
+            game.EI(new StartForgeCraftingOperation { SlotId = "advanced", ItemId = "item_sword" });
             Assert.Equal(food - 300, game.Food);
 
             // The item is ready when the crafting time is over, and goes to the inventory.
@@ -377,7 +405,7 @@ namespace Security.Tests
             Assert.Equal(OperationResult.InvalidForgeState, forge.TF());
             game.WI(1300L);
             game.EI(new WZF { Slot = "advanced" });
-            Assert.Equal(1, game.InventoryState.Z("sword"));
+            Assert.Equal(1, game.InventoryState.Z("item_sword"));
             Assert.Equal(ForgeAction.Idle, forge.Action);
         }
 

@@ -118,15 +118,15 @@ namespace Security.Tests
         public void ARefillItemIsSpentAndFillsTheEnergy()
         {
             XNF config = Config();
-            config.Inventory.Items.Add("pve_refill", new KII { Id = "pve_refill", TypeOfRefill = RefillType.PveEnergy });
+            config.Inventory.Items.Add("refill_pve", new KII { Id = "refill_pve", TypeOfRefill = RefillType.PveEnergy });
             var game = new HNF(config, 1000L, UUF.FA(9));
-            game.JI("pve_refill", 1);
+            game.JI("refill_pve", 1);
             game.MF(-game.CF.AA());
 
-            game.EI(new UseRefillItemOperation { ItemId = "pve_refill" });
+            game.EI(new UseRefillItemOperation { ItemId = "refill_pve" });
             Assert.Equal(game.CF.FA, game.CF.AA());
-            Assert.Equal(0, game.InventoryState.Z("pve_refill"));
-            Assert.Throws<CNF>(() => game.EI(new UseRefillItemOperation { ItemId = "pve_refill" }));
+            Assert.Equal(0, game.InventoryState.Z("refill_pve"));
+            Assert.Throws<CNF>(() => game.EI(new UseRefillItemOperation { ItemId = "refill_pve" }));
         }
 
         // A summon of 20 draws with troop rarity odds 1:3:0: the same seed draws the same troops in
@@ -141,7 +141,7 @@ namespace Security.Tests
                 foreach (string id in new[] { "red_common", "red_rare", "red_rare_2", "red_epic", "red_epic_2" })
                 {
                     int rarity = id.StartsWith("red_common") ? 1 : id.StartsWith("red_rare") ? 2 : 3;
-                    config.Battle.Troops.Add(id, new PMF { Id = id, Element = ElementType.Red, Rarity = rarity, Stats = new List<TroopStat>(), BaseValues = new List<int>() });
+                    config.Battle.Troops.Add(id, TestGame.Troop(id, ElementType.Red, rarity));
                 }
                 config.Shop.Products.Add("troop_summon_20", new BCI
                 {
