@@ -169,7 +169,12 @@ namespace Host
                         Transform part = Field<Component>(owner, held.Item2).transform;
                         if (part.parent == owner.transform)
                         {
-                            part.SetParent(Part(owner.gameObject, held.Item2 + "Holder").transform, false);
+                            GameObject holder = Part(owner.gameObject, held.Item2 + "Holder");
+                            part.SetParent(holder.transform, false);
+                            if (held.Item3 != null)
+                            {
+                                wire(holder.AddComponent(held.Item3));
+                            }
                         }
                     }
                 }
@@ -222,7 +227,8 @@ namespace Host
         // The serialized lists the code indexes, with the count of their entries: a tab bar's
         // buttons (below), pages of a view, the team picker's three teams of five members, the
         // board's tile art for each element and anchors for five heroes, the HUD's event
-        // buttons with their page dots.
+        // buttons with their page dots, a troop's four stat rows, a popup's action buttons, the
+        // level info's five loot slots.
         private static readonly (Type, string, int)[] Lists = new (Type, string, int)[]
         {
             (typeof(TYF), "EA", 2),
@@ -235,6 +241,7 @@ namespace Host
             (typeof(I), "dots", 3),
             (typeof(TeamMemberUi), "_troopStats", 4),
             (typeof(GGA), "CA", 4),
+            (typeof(ZJF), "RA", 5),
         };
 
         // Each tab bar (LYF) holds a tab button for each of its tabs.
@@ -352,11 +359,30 @@ namespace Host
             (typeof(UnityEngine.UI.Slider), "Fill", typeof(UnityEngine.UI.Image)),
         };
 
-        // The parts that sit in a holder of their own, which the code shows and hides: an
-        // action cell's count.
-        private static readonly (Type, string)[] Held = new (Type, string)[]
+        // The parts that sit in a holder of their own, which the code shows and hides, or which
+        // is a button that explains them: an action cell's count, the HUD's event countdown and
+        // Facebook button, the hero card's disclaimer and stats, the labels of the raids views
+        // and of another player's defence team.
+        private static readonly (Type, string, Type)[] Held = new (Type, string, Type)[]
         {
-            (typeof(NPA), "countText"),
+            (typeof(NPA), "countText", null),
+            (typeof(HZA), "LKA", null),
+            (typeof(HZA), "QKA", null),
+            (typeof(KGA), "ZE", null),
+            (typeof(KGA), "VJ", typeof(CGA)),
+            (typeof(KGA), "BJ", typeof(CGA)),
+            (typeof(KGA), "ZJ", typeof(CGA)),
+            (typeof(KGA), "LJ", typeof(CGA)),
+            (typeof(KGA), "SJ", typeof(CGA)),
+            (typeof(KGA), "AE", typeof(CGA)),
+            (typeof(KGA), "MJ", typeof(CGA)),
+            (typeof(EGF), "HA", typeof(CGA)),
+            (typeof(EGF), "GA", typeof(CGA)),
+            (typeof(MHF), "SA", typeof(CGA)),
+            (typeof(MHF), "WA", typeof(CGA)),
+            (typeof(MHF), "TA", typeof(CGA)),
+            (typeof(QHF), "AA", typeof(CGA)),
+            (typeof(QHF), "FA", typeof(CGA)),
         };
 
         // Adds the parts of the table to every part below the roots, wiring each, until none is

@@ -344,11 +344,6 @@ namespace Host
             HZA hud = scene.GetComponentInChildren<HZA>(true);
             hud.gameObject.SetActive(false);
             scene.GetComponentInChildren<WNA>(true).SW = HZA.LayoutMode.Base;
-            // Its event countdown and Facebook button each sit in a holder, which it shows and hides.
-            foreach (string name in new[] { "LKA", "QKA" })
-            {
-                Field<Component>(hud, name).transform.SetParent(Part(hud.gameObject, name + "Holder").transform, false);
-            }
 
             // The HUD's wanted-missions panel holds a tab for each wanted mission goal it shows:
             // titans, PvP enemies and PvE enemies.
@@ -447,17 +442,7 @@ namespace Host
             // blank material.
             typeof(NWF).GetField("DDA", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scene.GetComponentInChildren<NWF>(true), new Material((Shader)null));
 
-            // Raids: the food and iron labels of the raids view (EGF) and the loot and trophy
-            // labels of the raid opponent view (MHF) each sit in a button that shows the
-            // resource's tooltip.
-            EGF raids = scene.GetComponentInChildren<EGF>(true);
             MHF opponent = scene.GetComponentInChildren<MHF>(true);
-            foreach (var label in new (Component, string)[] { (raids, "HA"), (raids, "GA"), (opponent, "SA"), (opponent, "WA"), (opponent, "TA") })
-            {
-                GameObject holder = Part(label.Item1.gameObject, label.Item2 + "Button");
-                Field<Component>(label.Item1, label.Item2).transform.SetParent(holder.transform, false);
-                Wire(holder.AddComponent<CGA>(), 0, new HashSet<Type> { typeof(CGA) }, services, registry, pending, scene);
-            }
             // The opponent view's team picker (HGF) pages through the teams in a swipe view
             // (EGA, below the depth followed above) and holds, for each of the player's three
             // teams, a page, a selection marker and a group of hero slots (left empty here).
@@ -482,16 +467,9 @@ namespace Host
                 Field<RectTransform>(frame, name).gameObject.SetActive(true);
             }
 
-            // Another player's profile (QHF): the power (AA) and team cost (FA) labels of its
-            // defence team each sit in a button that explains the number; the parts shown with a
-            // team hold its five hero cards (Z, in QA) and five troop cards (KA, in DA).
+            // Another player's profile (QHF): the parts shown with its defence team hold its five
+            // hero cards (Z, in QA) and five troop cards (KA, in DA).
             QHF profile = scene.GetComponentInChildren<QHF>(true);
-            foreach (string name in new[] { "AA", "FA" })
-            {
-                GameObject holder = Part(profile.gameObject, name + "Button");
-                Field<Component>(profile, name).transform.SetParent(holder.transform, false);
-                Wire(holder.AddComponent<CGA>(), 0, new HashSet<Type> { typeof(CGA) }, services, registry, pending, scene);
-            }
             for (int i = 0; i < 5; i++)
             {
                 Field<List<AGA>>(profile, "Z").Add(Part(Field<GameObject>(profile, "QA"), "Hero" + i).AddComponent<AGA>());
