@@ -210,6 +210,11 @@ namespace Host
                 {
                     animation.clip = animation.clip ?? new AnimationClip();
                 }
+                // A slider fills its fill.
+                foreach (UnityEngine.UI.Slider slider in root.GetComponentsInChildren<UnityEngine.UI.Slider>(true))
+                {
+                    slider.fillRect = slider.fillRect ?? At(slider.gameObject, "Fill").GetComponent<RectTransform>();
+                }
                 // A scroll view scrolls its content within its own rect.
                 foreach (UnityEngine.UI.ScrollRect scroll in root.GetComponentsInChildren<UnityEngine.UI.ScrollRect>(true))
                 {
@@ -240,6 +245,7 @@ namespace Host
             (typeof(HZA), "EAA", 3),
             (typeof(I), "dots", 3),
             (typeof(TeamMemberUi), "_troopStats", 4),
+            (typeof(HYA), "_statCells", 4),
             (typeof(GGA), "CA", 4),
             (typeof(ZJF), "RA", 5),
         };
@@ -331,6 +337,19 @@ namespace Host
             (typeof(JPA), null, typeof(UnityEngine.UI.Image)),
             (typeof(DZA), "_INFOCONTAINER", typeof(UnityEngine.UI.LayoutElement)),
             (typeof(DZA), "_INFOCONTAINER", typeof(UnityEngine.UI.VerticalLayoutGroup)),
+            (typeof(KGA), "EE", typeof(UnityEngine.UI.Mask)),
+            (typeof(KGA), "CC", typeof(AnimationSpawner)),
+            (typeof(KGA), "FC", typeof(UnityEngine.UI.Shadow)),
+            (typeof(AVA), "AA", typeof(UnityEngine.UI.Image)),
+            (typeof(CIF), "DA", typeof(UnityEngine.UI.Image)),
+            (typeof(CIF), "NA", typeof(UnityEngine.UI.Image)),
+            (typeof(CIF), "Z", typeof(ZHA)),
+            (typeof(NGF), "Z", typeof(UnityEngine.UI.Image)),
+            (typeof(SGF), "OI", typeof(UnityEngine.UI.GridLayoutGroup)),
+            (typeof(UEF), "KE", typeof(UnityEngine.UI.Image)),
+            (typeof(ZPA), "background", typeof(UnityEngine.UI.Image)),
+            (typeof(ONA), "_image", typeof(BYA)),
+            (typeof(TZA), "_LATESTMSGVIEW", typeof(CanvasGroup)),
             (typeof(DGA), null, typeof(UnityEngine.UI.LayoutElement)),
             (typeof(GPA), "_scrollViewRectTransform", typeof(CPA)),
             (typeof(LPA), "cellContainer", typeof(CPA)),
@@ -347,6 +366,7 @@ namespace Host
             (typeof(SWF), "JA", typeof(ZZA)),
             (typeof(BZA), "IA", typeof(ZZA)),
             (typeof(QJF), "AA", typeof(OJF)),
+            (typeof(ZZA), null, typeof(GYA)),
         };
 
         // The parts the code finds by name below a part: the contents a resource bar lays out,
@@ -383,6 +403,18 @@ namespace Host
             (typeof(MHF), "TA", typeof(CGA)),
             (typeof(QHF), "AA", typeof(CGA)),
             (typeof(QHF), "FA", typeof(CGA)),
+            (typeof(KGA), "AC", null),
+            (typeof(IEF), "CTA", null),
+            (typeof(IEF), "LI", null),
+            (typeof(IFF), "SGA", null),
+            (typeof(UI.Elements.InboxMessages), "m_UnreadMailsCount", null),
+            (typeof(NAF), "FA", null),
+            (typeof(NAF), "KA", null),
+            (typeof(RYF), "LA", null),
+            (typeof(TEF), "FA", null),
+            (typeof(TEF), "YA", null),
+            (typeof(TitanInfoItem), "IA", null),
+            (typeof(GameLogic.Inbox.WJF), "m_ItemsScroll", null),
         };
 
         // Adds the parts of the table to every part below the roots, wiring each, until none is
@@ -399,9 +431,10 @@ namespace Host
                         foreach (Component owner in root.GetComponentsInChildren(add.Item1, true))
                         {
                             GameObject holder = add.Item2 == null ? owner.gameObject : Holder(owner.GetType().GetField(add.Item2, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner));
-                            if (holder != null && holder.GetComponent(add.Item3) == null)
+                            Component part = holder != null && holder.GetComponent(add.Item3) == null ? holder.AddComponent(add.Item3) : null;
+                            if (part != null)
                             {
-                                wire(holder.AddComponent(add.Item3));
+                                wire(part);
                                 added = true;
                             }
                         }
