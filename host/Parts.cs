@@ -135,30 +135,37 @@ namespace Host
                 typeof(DGA).GetField("WG", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bar, resource.Item2);
                 wire(bar);
             }
-            foreach (GameObject root in new[] { scene, prefabs })
+            Action lists = () =>
             {
-                foreach (var list in Lists)
+                foreach (GameObject root in new[] { scene, prefabs })
                 {
-                    if (typeof(Component).IsAssignableFrom(list.Item1))
+                    foreach (var list in Lists)
                     {
-                        foreach (Component owner in root.GetComponentsInChildren(list.Item1, true))
+                        if (typeof(Component).IsAssignableFrom(list.Item1))
                         {
-                            FillLists(owner, owner.gameObject, wire);
+                            foreach (Component owner in root.GetComponentsInChildren(list.Item1, true))
+                            {
+                                FillLists(owner, owner.gameObject, wire);
+                            }
+                        }
+                    }
+                    foreach (var bar in TabBars)
+                    {
+                        foreach (Component owner in root.GetComponentsInChildren(bar.Item1, true))
+                        {
+                            LYF tabs = Field<LYF>(owner, bar.Item2);
+                            if ((Field<OYF[]>(tabs, "I") ?? new OYF[0]).Length == 0)
+                            {
+                                Tabs(tabs, bar.Item3, services, registry, pending, scene);
+                            }
                         }
                     }
                 }
-                foreach (var bar in TabBars)
-                {
-                    foreach (Component owner in root.GetComponentsInChildren(bar.Item1, true))
-                    {
-                        LYF tabs = Field<LYF>(owner, bar.Item2);
-                        if ((Field<OYF[]>(tabs, "I") ?? new OYF[0]).Length == 0)
-                        {
-                            Tabs(tabs, bar.Item3, services, registry, pending, scene);
-                        }
-                    }
-                }
-            }
+            };
+            lists();
+            AddParts(new[] { scene, prefabs, assets }, wire);
+            // Parts added hold lists too, whose entries hold parts.
+            lists();
             AddParts(new[] { scene, prefabs, assets }, wire);
             foreach (var held in Held)
             {
@@ -232,8 +239,9 @@ namespace Host
         // The serialized lists the code indexes, with the count of their entries: a tab bar's
         // buttons (below), pages of a view, the team picker's three teams of five members, the
         // board's tile art for each element and anchors for five heroes, the HUD's event
-        // buttons with their page dots, a troop's four stat rows, a popup's action buttons, the
-        // level info's five loot slots.
+        // buttons with their page dots, a troop's four stat rows (on the team picker, the troop
+        // card, the inventory row and the summon), a popup's action buttons, the level info's
+        // five loot slots.
         private static readonly (Type, string, int)[] Lists = new (Type, string, int)[]
         {
             (typeof(TYF), "EA", 2),
@@ -246,6 +254,8 @@ namespace Host
             (typeof(I), "dots", 3),
             (typeof(TeamMemberUi), "_troopStats", 4),
             (typeof(HYA), "_statCells", 4),
+            (typeof(OJF), "SA", 4),
+            (typeof(TEF), "RF", 4),
             (typeof(GGA), "CA", 4),
             (typeof(ZJF), "RA", 5),
         };

@@ -223,6 +223,47 @@ namespace Security.Tests
             }
         }
 
+        // The map's current province shows its levels; a level opens its info, whose fight button
+        // opens the team picker, whose fight button starts the battle. Fled, the battle is lost
+        // and over, and the next starts; won, the results show and lead back to the map.
+        [Fact]
+        public void ALevelFromTheMapIsFoughtToItsResultsAfterAFledOne()
+        {
+            using (var server = new GameServer.Server(0, Config(), false))
+            {
+                try
+                {
+                    UXA screens = Start(server);
+                    Func<RBA> fight = () =>
+                    {
+                        Assert.IsType<ICF>(Tap(Field<Component>(Home().MHF, "HKA")));
+                        Tap(screens.ZHF.XMA.GetComponentsInChildren<XCF>().First(province => Field<bool>(province, "interactable")));
+                        ECF level = Object.FindObjectsOfType<ECF>().First(shown => Field<bool>(shown, "_unlocked"));
+                        Assert.IsType<DJF>(Tap(Field<Component>(level, "I")));
+                        Assert.IsType<KSF>(Tap(Field<Component>(screens.ZHF.XMA.GetComponentInChildren<ZJF>(true), "KA")));
+                        return Assert.IsType<RBA>(Tap(Field<Component>(screens.ZHF.XMA.GetComponentInChildren<XSF>(true), "IA")));
+                    };
+                    fight();
+                    typeof(UXA).GetMethod("HandleBackButton", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(screens, null);
+                    Frames(30);
+                    PXA flee = Assert.IsType<PXA>(screens.ZHF);
+                    flee.GetComponentInChildren<ORA>(true).WA[1].LF();
+                    Frames(60);
+                    Assert.IsType<ICF>(screens.ZHF);
+
+                    Assert.True(BattleScreenTests.Play(fight()).State.ME());
+                    Frames(60);
+                    OAF results = Assert.IsType<OAF>(screens.ZHF);
+                    Assert.IsType<ICF>(Tap(Field<Component>(Field<NAF>(results, "IG"), "JA")));
+                    Assert.True(Thrown.Count == 0, string.Join("\n", Thrown));
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
+        }
+
         [Fact]
         public void EachHudButtonOpensItsScreenWhoseButtonsAllAnswer()
         {
