@@ -244,6 +244,8 @@ namespace Host
         // five loot slots.
         private static readonly (Type, string, int)[] Lists = new (Type, string, int)[]
         {
+            (typeof(ZYA), "Header", 3),
+            (typeof(NDA), "items", 3),
             (typeof(TYF), "EA", 2),
             (typeof(TRF), "EA", 2),
             (typeof(XSF), "GA", 3),
@@ -331,6 +333,11 @@ namespace Host
         private static readonly (Type, string, Type)[] Adds = new (Type, string, Type)[]
         {
             (typeof(AnimationRoot), null, typeof(Animator)),
+            (typeof(KPA), "Z", typeof(DCF)),
+            (typeof(KPA), "Z", typeof(JCF)),
+            (typeof(ONA), "_hexButton", typeof(CHA)),
+            (typeof(ONA), "_levelRoot", typeof(CanvasGroup)),
+            (typeof(IDA), "ZA", typeof(CGA)),
             (typeof(TCF), "AA", typeof(DCF)),
             (typeof(TCF), "AA", typeof(JCF)),
             (typeof(JHA), null, typeof(CGA)),
@@ -369,8 +376,11 @@ namespace Host
             (typeof(TrainingItemList), "FA", typeof(TrainingItemView)),
             (typeof(SVA), "FA", typeof(CVA)),
             (typeof(PQA), "IZ", typeof(MQA)),
-            (typeof(UI.Elements.TabContentIaps), "m_HeroRowPrefab", typeof(JJF)),
-            (typeof(UI.Elements.TabContentIaps), "m_EmptySlotPrefab", typeof(JJF)),
+            (typeof(IDA), "SA", typeof(MQA)),
+            (typeof(IDA), "LA", typeof(BQA)),
+            (typeof(QQA), "XP", typeof(XQA)),
+            (typeof(UI.Elements.InboxMessages), "m_RowClassName", typeof(GameLogic.Inbox.InboxMessageCell)),
+            (typeof(QFF), "rowTemplate", typeof(SFF)),
             (typeof(NIF), "IA", typeof(JJF)),
             (typeof(XSF), "OF", typeof(JJF)),
             (typeof(SWF), "JA", typeof(ZZA)),

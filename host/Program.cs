@@ -345,71 +345,23 @@ namespace Host
             hud.gameObject.SetActive(false);
             scene.GetComponentInChildren<WNA>(true).SW = HZA.LayoutMode.Base;
 
-            // The HUD's wanted-missions panel holds a tab for each wanted mission goal it shows:
-            // titans, PvP enemies and PvE enemies.
-            ZYA wanted = Field<ZYA>(hud, "NM");
-            foreach (string goal in new[] { "KillTitans", "KillPvpEnemies", "KillPveEnemies" })
-            {
-                QYA tab = Part(wanted.gameObject, goal).AddComponent<QYA>();
-                Wire(tab, 0, new HashSet<Type> { typeof(QYA) }, services, registry, pending, scene);
-                Field<List<QYA>>(wanted, "Header").Add(tab);
-            }
-
-            // The Base screen's map scrolls by the scroller DCF on its view, and a building's hex
-            // button is drawn, and hit, by the mesh image CHA; its level shows in a canvas group.
-            KPA map = scene.GetComponentInChildren<KPA>(true);
-            foreach (Type part in new[] { typeof(DCF), typeof(JCF) })
-            {
-                Wire(Field<RectTransform>(map, "Z").gameObject.AddComponent(part), 0, new HashSet<Type> { part }, services, registry, pending, scene);
-            }
-            ONA view = Field<ONA>(map, "I");
-            Field<SGA>(view, "_hexButton").gameObject.AddComponent<CHA>();
-            Field<GameObject>(view, "_levelRoot").AddComponent<CanvasGroup>();
-            // The building view and the parts it adds are prefabs, kept inactive: a copy is shown
-            // once it is set up.
+            // The Base screen's building view and the parts it adds are prefabs, kept inactive: a
+            // copy is shown once it is set up.
+            ONA view = Field<ONA>(scene.GetComponentInChildren<KPA>(true), "I");
             foreach (Component prefab in new Component[] { view, Field<JPA>(view, "_tooltipPrefab"), Field<SZA>(view, "_progressLabelPrefab"), Field<AYA>(view, "_statusIconPrefab") })
             {
                 prefab.gameObject.SetActive(false);
             }
-            // The view's mesh and the fog over the base's locked sections are drawn with blank
-            // materials.
-            typeof(JCF).GetField("I", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Field<RectTransform>(map, "Z").GetComponent<JCF>(), new Material((Shader)null));
-            foreach (string name in new[] { "_blackMaterial", "_gaussMaterial" })
-            {
-                typeof(XNA).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Field<XNA>(map, "JA"), new Material((Shader)null));
-            }
 
             // The alliance view's parts that act when shown sit in their panel: the join/create
             // tab bar (KA) in the panel without an alliance (AA); the chat preview (ZA), the titan
-            // panel (GF) and the members/titans/browse tab bar (WF) in the alliance's (FA). The
-            // chat preview is a button too; the titan panel's titan card and countdown are wired
-            // below the depth followed above. Each tab bar holds a tab button (an image) for each
-            // of its tabs.
+            // panel (GF) and the members/titans/browse tab bar (WF) in the alliance's (FA).
             IDA alliance = scene.GetComponentInChildren<IDA>(true);
             foreach (var part in new[] { ("KA", "AA"), ("ZA", "FA"), ("GF", "FA"), ("WF", "FA") })
             {
                 Field<Component>(alliance, part.Item1).transform.SetParent(Field<LRA>(alliance, part.Item2).transform, false);
             }
             TDA titans = Field<TDA>(alliance, "GF");
-            foreach (Component part in new Component[] { Field<TZA>(alliance, "ZA").gameObject.AddComponent<CGA>(), Field<ADA>(titans, "AA"), Field<DSF>(titans, "FA") })
-            {
-                Wire(part, 0, new HashSet<Type> { part.GetType() }, services, registry, pending, scene);
-            }
-            // The row templates of its lists are a symbol (SA), an alliance card (LA) and, in its
-            // members list and in the alliance dialog's, a member row.
-            SDA inspect = Field<SDA>(scene.GetComponentInChildren<UXA>(true), "XO");
-            foreach (var row in new[] { (Field<RectTransform>(alliance, "SA"), typeof(MQA)), (Field<RectTransform>(alliance, "LA"), typeof(BQA)),
-                (Field<RectTransform>(Field<QQA>(alliance, "HF"), "XP"), typeof(XQA)), (Field<RectTransform>(Field<QQA>(inspect, "VZ"), "XP"), typeof(XQA)) })
-            {
-                Component template = row.Item1.gameObject.AddComponent(row.Item2);
-                Wire(template, 0, new HashSet<Type> { row.Item2 }, services, registry, pending, scene);
-            }
-
-            // The inbox view's tab bar holds a tab button for its mails and one for its social
-            // links; its list's row template is a mail row.
-            var inbox = scene.GetComponentInChildren<UI.Elements.InboxMessages>(true);
-            var mailRow = Field<RectTransform>(inbox, "m_RowClassName").gameObject.AddComponent<GameLogic.Inbox.InboxMessageCell>();
-            Wire(mailRow, 0, new HashSet<Type> { mailRow.GetType() }, services, registry, pending, scene);
 
             // Titans: a titan's health bar is the program's bar CYA (on the alliance screen's
             // titan card, in the titan info dialog and in the titan battle overview), whose fill
@@ -429,25 +381,11 @@ namespace Host
                 Object.DestroyImmediate(slider.gameObject);
                 field.SetValue(bar.Item1, health);
             }
-            foreach (NDA top in new[] { Field<NDA>(Field<ADA>(titans, "AA"), "GA"), Field<NDA>(titanInfo, "XA") })
-            {
-                for (int i = 0; i < 3; i++)
-                {
-                    UDailyLeaderItem row = Part(top.gameObject, "Row" + i).AddComponent<UDailyLeaderItem>();
-                    Wire(row, 0, new HashSet<Type> { typeof(UDailyLeaderItem) }, services, registry, pending, scene);
-                    Field<List<UDailyLeaderItem>>(top, "items").Add(row);
-                }
-            }
-            // The hint overlay the titan info dialog shows on first view draws its mask with a
-            // blank material.
-            typeof(NWF).GetField("DDA", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scene.GetComponentInChildren<NWF>(true), new Material((Shader)null));
-
             MHF opponent = scene.GetComponentInChildren<MHF>(true);
-            // The opponent view's team picker (HGF) pages through the teams in a swipe view
-            // (EGA, below the depth followed above) and holds, for each of the player's three
-            // teams, a page, a selection marker and a group of hero slots (left empty here).
+            // The opponent view's team picker (HGF) pages through the teams in a swipe view (EGA)
+            // and holds, for each of the player's three teams, a page, a selection marker and a
+            // group of hero slots (left empty here).
             HGF picker = Field<HGF>(opponent, "OA");
-            Wire(Field<EGA>(picker, "I"), 0, new HashSet<Type> { typeof(EGA) }, services, registry, pending, scene);
             Type group = typeof(HGF).GetNestedType("HeroesOnlyTeam", BindingFlags.NonPublic);
             for (int team = 0; team < 3; team++)
             {
@@ -476,18 +414,9 @@ namespace Host
                 Field<List<GYA>>(profile, "KA").Add(Part(Field<GameObject>(profile, "DA"), "Troop" + i).AddComponent<GYA>());
             }
 
-            // Chat: the chat view's tab bar holds a tab button for the global and one for the
-            // alliance channel; its list scrolls its content and its row template is a chat row.
-            // The chat previews (the HUD's and the alliance view's) fade their latest-message view
-            // in by a canvas group.
+            // Chat: the chat view's list scrolls its content.
             QFF chat = Field<QFF>(Field<RFF>(ui, "CU"), "IG");
             Field<UnityEngine.UI.ScrollRect>(chat, "scroll").content = Field<RectTransform>(chat, "content");
-            SFF chatRow = Field<RectTransform>(chat, "rowTemplate").gameObject.AddComponent<SFF>();
-            Wire(chatRow, 0, new HashSet<Type> { typeof(SFF) }, services, registry, pending, scene);
-            foreach (TZA preview in new[] { Field<TZA>(hud, "OKA"), Field<TZA>(alliance, "ZA") })
-            {
-                Field<GameObject>(preview, "_LATESTMSGVIEW").AddComponent<CanvasGroup>();
-            }
             // A chat row's background (FHA) is built from the background template, which holds the
             // background's root and its shadow, and from the prefab of its style in the UI styles.
             GameObject background = Part(prefabs, "BackgroundImageTemplate");
@@ -527,16 +456,10 @@ namespace Host
             }
 
             // The raid opponent view (MHF) holds a hero slot for each of the five heroes of the
-            // opponent's team; the PvP results view (BAF) fades its food and iron icons in by a
-            // canvas group.
+            // opponent's team.
             for (int i = 0; i < 5; i++)
             {
                 Field<List<AGA>>(opponent, "JA").Add(Part(opponent.gameObject, "OpponentHero" + i).AddComponent<AGA>());
-            }
-            BAF pvpResults = scene.GetComponentInChildren<BAF>(true);
-            foreach (string name in new[] { "MI", "KJ" })
-            {
-                Field<YGA>(pvpResults, name).gameObject.AddComponent<CanvasGroup>();
             }
 
             Finish(scene, services, registry, pending);
