@@ -30,8 +30,7 @@ namespace Security.Tests
             button.OnPointerClick(new PointerEventData(null));
         }
 
-        // Another player founds the open alliance Wolves, then the client logs in; the alliance
-        // art the client keeps holds its symbol.
+        // Another player founds the open alliance Wolves, then the client logs in.
         internal static string FoundWolvesAndLogIn(GameServer.Server server)
         {
             var founder = GameServerTests.Connect(server);
@@ -39,10 +38,6 @@ namespace Security.Tests
             GameServerTests.Ask<CreateAllianceResponse>(founder, new CreateAllianceRequest { Name = "Wolves", Description = "", SymbolId = "wolf" });
             founder.Close();
             AllianceTests.LogIn(server);
-            XSA art = ScriptableObject.CreateInstance<XSA>();
-            art.I = new XSA.SymbolIdToClientData();
-            art.I["wolf"] = new XSA.SymbolClientData("wolf") { Image = new Sprite() };
-            HostLoop.RegisterResource("Configuration/AllianceConfig", art);
             return founderId;
         }
 

@@ -94,10 +94,6 @@ namespace Security.Tests
                     YPF founded = null;
                     alliances.JPF("Wolves", "", "wolf", 0, AllianceType.Open, alliance => founded = alliance, error => Assert.Fail(error));
                     AllianceTests.RunUntil(() => founded != null);
-                    XSA art = ScriptableObject.CreateInstance<XSA>();
-                    art.I = new XSA.SymbolIdToClientData();
-                    art.I["wolf"] = new XSA.SymbolClientData("wolf") { Image = new Sprite() };
-                    HostLoop.RegisterResource("Configuration/AllianceConfig", art);
 
                     UXA screens = Object.FindObjectOfType<UXA>();
                     screens.OSF();

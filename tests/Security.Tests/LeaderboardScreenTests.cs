@@ -60,10 +60,6 @@ namespace Security.Tests
                 try
                 {
                     AllianceTests.LogIn(server);
-                    XSA art = ScriptableObject.CreateInstance<XSA>();
-                    art.I = new XSA.SymbolIdToClientData();
-                    art.I["wolf"] = new XSA.SymbolClientData("wolf") { Image = new Sprite() };
-                    HostLoop.RegisterResource("Configuration/AllianceConfig", art);
                     TQA alliances = Object.FindObjectOfType<TQA>();
                     alliances.JPF("Wolves", "", "wolf", 0, AllianceType.Open, null, null);
                     AllianceTests.RunUntil(() => alliances.CurrentAlliance != null);

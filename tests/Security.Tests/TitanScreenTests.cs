@@ -27,16 +27,10 @@ namespace Security.Tests
         }
 
         // The client founds the alliance Wolves, whose data then brings a titan the player has hit
-        // for 300 of its 1000 health; the art the client keeps for the alliance's symbol and the
-        // titan's model.
+        // for 300 of its 1000 health.
         private static void AllianceWithTitan(GameServer.Server server)
         {
             KUF connection = AllianceTests.LogIn(server);
-            XSA art = ScriptableObject.CreateInstance<XSA>();
-            art.I = new XSA.SymbolIdToClientData();
-            art.I["wolf"] = new XSA.SymbolClientData("wolf") { Image = new Sprite() };
-            HostLoop.RegisterResource("Configuration/AllianceConfig", art);
-            HostLoop.RegisterResource("Characters/titan", new GameObject("titan").AddComponent<RectTransform>());
 
             TQA alliances = Object.FindObjectOfType<TQA>();
             YPF founded = null;
