@@ -26,8 +26,8 @@ namespace Security.Tests
         private static readonly HashSet<Type> Seen = new HashSet<Type>();
 
         // The battle screen's config with what the walk needs where it lacks it: a lottery of each
-        // kind, the hero one featured and in the shop's rotations, gems for a draw, and a forge, a
-        // training camp and barracks to build, free, with a slot to spare.
+        // kind, the hero one featured and in the shop's rotations, gems for a draw, alliances, and a
+        // forge, a training camp and barracks to build, free, with a slot to spare.
         private static DDF Config()
         {
             DDF config = BattleScreenTests.Config();
@@ -62,7 +62,9 @@ namespace Security.Tests
                     logic.Base.Slots.Add(building.Item3, new FZF { Id = building.Item3, Type = building.Item2 == BuildingSlotType.Advanced ? BuildingSlotType.SmallB : building.Item2 });
                 }
             }
-            // Building costs nothing and finishes at once.
+            // Alliances open from the first level; building costs nothing and finishes at once.
+            logic.Alliance.Enabled = true;
+            logic.Alliance.PlayerLevelRequirement = 0;
             logic.InitialGemAmount = Math.Max(logic.InitialGemAmount, 100);
             foreach (MPF building in logic.Base.Buildings.Values)
             {
@@ -278,7 +280,7 @@ namespace Security.Tests
                     var expected = new Dictionary<string, Type>
                     {
                         { "IKA", typeof(PFF) }, { "CKA", typeof(FEF) }, { "YKA", typeof(IGF) }, { "WKA", typeof(PXA) }, { "PKA", typeof(IJF) },
-                        { "ZKA", typeof(KYF) }, { "VKA", typeof(PCF) }, { "BKA", typeof(PXA) }, { "MKA", typeof(EHF) }, { "KAA", typeof(HJF) },
+                        { "ZKA", typeof(KYF) }, { "VKA", typeof(PCF) }, { "BKA", typeof(BLA) }, { "MKA", typeof(EHF) }, { "KAA", typeof(HJF) },
                         { "AAA", typeof(TJF) }, { "FAA", typeof(ARF) }, { "HKA", typeof(ICF) }
                     };
                     foreach (var button in expected)
