@@ -60,7 +60,7 @@ namespace Host
                 listed[i] = "profile_icon_0" + (i + 1);
                 avatars.I[listed[i]] = (ITA.AvatarClientData)Entry(typeof(ITA.AvatarClientData), "Id", listed[i]);
             }
-            // The symbols an alliance picks from, blank too.
+            // The symbols an alliance picks from, as many and blank too.
             XSA symbols = Resources.Load<XSA>("Configuration/AllianceConfig");
             for (int i = 1; i <= listed.Length; i++)
             {
