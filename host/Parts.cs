@@ -54,12 +54,20 @@ namespace Host
             // The avatars a player picks from, which the tutorial's profile step lists, are blank
             // and named as the program names a new player's (profile_icon_02).
             ITA avatars = Resources.Load<ITA>("Configuration/ProfileConfig");
-            string[] listed = Resources.Load<OTA>("Configuration/TutorialConfig").KR;
+            OTA tutorials = Resources.Load<OTA>("Configuration/TutorialConfig");
+            string[] listed = tutorials.KR;
             for (int i = 0; i < listed.Length; i++)
             {
                 listed[i] = "profile_icon_0" + (i + 1);
                 avatars.I[listed[i]] = (ITA.AvatarClientData)Entry(typeof(ITA.AvatarClientData), "Id", listed[i]);
             }
+            // The onboarding: the story's first dialog, then the notifications opt-in on the Base.
+            tutorials.FC = new List<TutorialStep>
+            {
+                new TutorialStep { Id = "dialog_1_1", Type = TutorialStepType.Story, IsCheckpoint = true },
+                new TutorialStep { Id = "open_notifications_dialog", Type = TutorialStepType.Base },
+                new TutorialStep { Id = "notifications_dialog", Type = TutorialStepType.Base }
+            };
             // The symbols an alliance picks from, as many and blank too.
             XSA symbols = Resources.Load<XSA>("Configuration/AllianceConfig");
             for (int i = 1; i <= listed.Length; i++)
@@ -117,8 +125,7 @@ namespace Host
         }
 
         // The parts made after the following of references: the templates' own parts (the
-        // buttons of the title bar), the table's parts, and the screen stack's object tagged as
-        // the main canvas, below which the pools keep their objects.
+        // buttons of the title bar) and the table's parts.
         private static void Finish(GameObject scene, Dictionary<Type, Component> services, ReferenceRegistry registry, Queue<Component> pending)
         {
             Action<Component> wire = part => Wire(part, 0, new HashSet<Type> { part.GetType() }, services, registry, pending, scene);
@@ -204,9 +211,16 @@ namespace Host
             {
                 wire(pending.Dequeue());
             }
-            scene.GetComponentInChildren<UXA>(true).gameObject.tag = "MainCanvas";
             foreach (GameObject root in new[] { scene, prefabs, assets })
             {
+                // A button shows itself by the image on its object, as the editor sets it.
+                foreach (UnityEngine.UI.Button button in root.GetComponentsInChildren<UnityEngine.UI.Button>(true))
+                {
+                    if (button.targetGraphic == null)
+                    {
+                        button.targetGraphic = button.GetComponent<UnityEngine.UI.Graphic>() ?? button.gameObject.AddComponent<UnityEngine.UI.Image>();
+                    }
+                }
                 // Missing art is blank.
                 foreach (UnityEngine.UI.Image image in root.GetComponentsInChildren<UnityEngine.UI.Image>(true))
                 {
@@ -310,7 +324,8 @@ namespace Host
             }
             if (typeof(Component).IsAssignableFrom(type))
             {
-                Component component = part.AddComponent(type == typeof(UnityEngine.UI.Graphic) ? typeof(UnityEngine.UI.Image) : type);
+                // A graphic is an image; a tap button (the abstract XHA) the program's button CGA.
+                Component component = part.AddComponent(type == typeof(UnityEngine.UI.Graphic) ? typeof(UnityEngine.UI.Image) : type == typeof(XHA) ? typeof(CGA) : type);
                 wire(component);
                 return component;
             }
@@ -365,7 +380,7 @@ namespace Host
             (typeof(SGF), "OI", typeof(UnityEngine.UI.GridLayoutGroup)),
             (typeof(UEF), "KE", typeof(UnityEngine.UI.Image)),
             (typeof(ZPA), "background", typeof(UnityEngine.UI.Image)),
-            (typeof(ONA), "_image", typeof(BYA)),
+            (typeof(ONA), "_image", typeof(TargetImage)),
             (typeof(TZA), "_LATESTMSGVIEW", typeof(CanvasGroup)),
             (typeof(DGA), null, typeof(UnityEngine.UI.LayoutElement)),
             (typeof(GPA), "_scrollViewRectTransform", typeof(CPA)),
@@ -387,6 +402,7 @@ namespace Host
             (typeof(BZA), "IA", typeof(ZZA)),
             (typeof(QJF), "AA", typeof(OJF)),
             (typeof(ZZA), null, typeof(GYA)),
+            (typeof(MJF), "AA", typeof(BJF)),
         };
 
         // The parts the code finds by name below a part: the contents a resource bar lays out,
@@ -435,6 +451,19 @@ namespace Host
             (typeof(TEF), "YA", null),
             (typeof(TitanInfoItem), "IA", null),
             (typeof(GameLogic.Inbox.WJF), "m_ItemsScroll", null),
+        };
+
+        // The parts that sit in a panel of their owner, which shows them: the alliance view's
+        // join/create tab bar (KA) in the panel without an alliance (AA), its chat preview (ZA),
+        // titan panel (GF) and members/titans/browse tab bar (WF) in the alliance's (FA); the
+        // outpost screen's start button in its view.
+        private static readonly (Type, string, string)[] Placed = new (Type, string, string)[]
+        {
+            (typeof(IDA), "KA", "AA"),
+            (typeof(IDA), "ZA", "FA"),
+            (typeof(IDA), "GF", "FA"),
+            (typeof(IDA), "WF", "FA"),
+            (typeof(SHF), "start", "view"),
         };
 
         // Adds the parts of the table to every part below the roots, wiring each, until none is

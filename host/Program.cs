@@ -296,6 +296,9 @@ namespace Host
         {
             var scene = new GameObject(Name);
             scene.SetActive(false);
+            // The root is the UI's main canvas, which the code finds by its tag.
+            scene.AddComponent<RectTransform>();
+            scene.tag = "MainCanvas";
             var registry = scene.AddComponent<ReferenceRegistry>();
 
             // Prefabs (dialogs and their contents, which the code instantiates) are assets, not
@@ -353,22 +356,25 @@ namespace Host
                 prefab.gameObject.SetActive(false);
             }
 
-            // The alliance view's parts that act when shown sit in their panel: the join/create
-            // tab bar (KA) in the panel without an alliance (AA); the chat preview (ZA), the titan
-            // panel (GF) and the members/titans/browse tab bar (WF) in the alliance's (FA).
-            IDA alliance = scene.GetComponentInChildren<IDA>(true);
-            foreach (var part in new[] { ("KA", "AA"), ("ZA", "FA"), ("GF", "FA"), ("WF", "FA") })
+            // The parts that act when shown sit in the panel that shows them.
+            foreach (var placed in Placed)
             {
-                Field<Component>(alliance, part.Item1).transform.SetParent(Field<LRA>(alliance, part.Item2).transform, false);
+                foreach (Component owner in scene.GetComponentsInChildren(placed.Item1, true))
+                {
+                    Field<Component>(owner, placed.Item2).transform.SetParent(Field<Component>(owner, placed.Item3).transform, false);
+                }
             }
+            IDA alliance = scene.GetComponentInChildren<IDA>(true);
             TDA titans = Field<TDA>(alliance, "GF");
 
             // Titans: a titan's health bar is the program's bar CYA (on the alliance screen's
-            // titan card, in the titan info dialog and in the titan battle overview), whose fill
-            // holds its flash and its two trails; the top-damage panels hold three rows each.
+            // titan card, in the titan info dialog, in the titan battle overview and in the hunt
+            // results), whose fill holds its flash and its two trails; the top-damage panels hold
+            // three rows each.
             UXA ui = scene.GetComponentInChildren<UXA>(true);
             var titanInfo = Field<TitanInfoItem>(Field<VSF>(ui, "VW"), "IG");
-            foreach (var bar in new (object, string)[] { (Field<ADA>(titans, "AA"), "KA"), (titanInfo, "CA"), (Field<KWF>(Field<MSF>(ui, "BW"), "IG"), "_healthSlider") })
+            foreach (var bar in new (object, string)[] { (Field<ADA>(titans, "AA"), "KA"), (titanInfo, "CA"), (Field<KWF>(Field<MSF>(ui, "BW"), "IG"), "_healthSlider"),
+                (Field<TitanHuntResultsItem>(Field<NSF>(ui, "YU"), "IG"), "GA") })
             {
                 FieldInfo field = bar.Item1.GetType().GetField(bar.Item2, BindingFlags.Instance | BindingFlags.NonPublic);
                 var slider = (Component)field.GetValue(bar.Item1);

@@ -11,5 +11,12 @@ public enum DialogImage
   ART5,
   ART6,
   ART7,
-  Gift
+  Gift,
+  GooglePlay,
+  None,
+  LeaveGame,
+  Cash,
+  Leaf,
+  Tick,
+  Medal
 }

@@ -34,10 +34,15 @@ namespace A
         [VUF]
         private void Init()
         {
-            Battle.LevelUp = CharacterLevelUp;
+            Map.KA(this);
+            Battle.JA(this);
+            Inventory.Validate(this);
+            Progression.Validate(this);
             Forge.Initialize(this);
             TrainingCamp.Initialize(this);
             HeroAscension.Initialize(this);
+            Quests.Initialize();
+            Shop.Validate(this);
         }
 
         public sealed class ChatSettings

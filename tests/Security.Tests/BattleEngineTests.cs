@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using A;
-using Characters.Battle.StatusEffects;
 using GameLogic.Battle;
-using GameLogic.Characters;
 using GameLogic.Characters.StatusEffects;
-using Support;
 using Xunit;
 
 namespace Security.Tests
@@ -18,95 +15,28 @@ namespace Security.Tests
             ElementType.Red, ElementType.Green, ElementType.Blue, ElementType.Yellow, ElementType.Purple
         };
 
+        // The shipped starting heroes, one of each element in the order above.
+        private static readonly string[] Heroes =
+        {
+            "oriental_brawler", "forest_woodsman", "nordic_warrior", "nomad_scout", "cultist_female_poisoner"
+        };
+
         private static XNF Config()
         {
-            DZF battle = new DZF
-            {
-                Heroes = new IndexedDictionary<string, WMF>(),
-                Troops = new IndexedDictionary<string, PMF>(),
-                CharacterSpecials = new IndexedDictionary<string, JMF>(),
-                Enemies = new IndexedDictionary<string, RMF>(),
-                StatusEffects = new IndexedDictionary<string, OAI>(),
-                WaveFormations = new IndexedDictionary<string, VBF>(),
-                FastMaxMana = 30, AverageMaxMana = 40, SlowMaxMana = 50,
-                DamageAttackMultiplierPerMil = 1000,
-                DamageDefenseMultiplierPerMil = 500,
-                DamageDivisorForTroopsPerMil = 1000,
-                FinalVariableDamageMultiplierPerMil = 100,
-                TroopBaseDamageMultiplierIncrementPerComboPerMil = 100,
-                MinimumDamage = 1,
-                ManaPerTroopAttack = 10,
-                ManaPerTroopReachingEndOfTheField = 5,
-                ManaPerTroopHitDecrementPerComboPerMil = 100,
-                MinManaPerTroopHitMultiplierPerMil = 300,
-                ConsumedManaPerMissedSpecialPerMil = 500,
-                MonstersSpecialStrengthMultiplierPerMil = 1000,
-                Backgrounds = new List<string> { "field" }, PvpBackgroundId = "field", TitanBackgroundId = "field",
-                PvpRerollCosts = new List<MDF> { new MDF() }
-            };
-            battle.StatusEffects.Add("burn", new BurnStatusEffect { Id = "burn", Buff = BuffType.Debuff, TargetElement = ElementType.All, DamageMultiplierPerMil = 500 });
-            battle.CharacterSpecials.Add("fire", new JMF
-            {
-                Id = "fire",
-                MaxLevel = 5,
-                HealthEffect = HealthEffectType.Damage,
-                TypeOfTarget = TargetType.Single,
-                SideAffected = SideAffectedType.Enemies,
-                TargetElement = ElementType.All,
-                MultiplierPerMil = 2000,
-                StatusEffects = new List<string> { "burn" },
-                StatusEffectsSide = SideAffectedType.Enemies,
-                StatusEffectsTarget = TargetType.Single,
-                StatusEffectTurns = 2
-            });
-            foreach (ElementType element in Elements)
-            {
-                string id = element.ToString().ToLower();
-                battle.Heroes.Add(id, new WMF
-                {
-                    Id = id, Element = element, ManaSpeed = ManaSpeedType.Fast, Rarity = 1, SpecialId = "fire",
-                    Health = 300, Attack = 60, Defense = 40, AccuracyPerMil = 1000, CriticalChancePerMil = 50
-                });
-                battle.Troops.Add(id + "_troop", TestGame.Troop(id + "_troop", element));
-            }
-            battle.Enemies.Add("titan", new RMF
-            {
-                Id = "titan", Element = ElementType.Yellow, Type = EnemyType.Titan, Rarity = 1, SizeInColumns = 5, TurnsToAttackPerMil = 2000,
-                ManaSpeed = ManaSpeedType.Slow, Health = 50000, Attack = 40, Defense = 40, AccuracyPerMil = 1000
-            });
-            DFI inventory = new DFI { Items = new IndexedDictionary<string, NFI>() };
-            inventory.Items.Add("battle_potion", new BFI
-            {
-                Id = "battle_potion", SideAffected = SideAffectedType.Heroes, TypeOfTarget = TargetType.Single, HealthEffect = HealthEffectType.Heal,
-                HealthPoints = 100, AmountLimitPerBattle = 2, TargetElement = ElementType.All, StatusEffects = new List<string>()
-            });
-            XNF config = new XNF
-            {
-                Battle = battle,
-                Inventory = inventory,
-                CharacterLevelUp = new AMF(),
-                TroopLevelUp = new KKI { LevelUpParametersPerRarity = new List<AKI> { new AKI { MaxLevel = 10 } } },
-                // No map levels, and a stronghold of one level with its one reroll cost.
-                Map = new HII { Provinces = new IndexedDictionary<string, YII>(), Levels = new List<RII>() },
-                Base = new VPF { Buildings = new Dictionary<string, MPF> { { "stronghold", new MPF { Id = "stronghold", MaxLevel = 1 } } } }
-            };
-            config.Map.KA(config);
-            battle.JA(config);
-            return config;
+            return GameServerTests.Config().Config.Logic;
         }
 
         private static XBF TitanBattle(int seed)
         {
             List<TMF> heroes = new List<TMF>();
             List<ZMF> troops = new List<ZMF>();
-            foreach (ElementType element in Elements)
+            for (int i = 0; i < Elements.Length; i++)
             {
-                string id = element.ToString().ToLower();
-                heroes.Add(new TMF { Id = id, Level = 1, AscensionLevel = 1, SpecialLevel = 1 });
-                troops.Add(new ZMF { Id = id + "_troop", Level = 1 });
+                heroes.Add(new TMF { Id = Heroes[i], Level = 1, AscensionLevel = 1, SpecialLevel = 1 });
+                troops.Add(new ZMF { Id = Elements[i].ToString().ToLower() + "_troop", Level = 1 });
             }
-            GRI titan = new GRI("t1", "titan", 1, 1, 0, 50000, 0, 0, new List<YRI>(), 0, false);
-            Dictionary<string, FII> items = new Dictionary<string, FII> { { "battle_potion", new FII { Id = "battle_potion", Amount = 1 } } };
+            GRI titan = new GRI("t1", "titan_beholder", 1, 1, 0, 50000, 0, 0, new List<YRI>(), 0, false);
+            Dictionary<string, FII> items = new Dictionary<string, FII> { { "battle_healing_potion", new FII { Id = "battle_healing_potion", Amount = 1 } } };
             return new XBF(UUF.FA(seed), 0, titan, 0, new NZF(heroes, troops), items);
         }
 
@@ -246,20 +176,17 @@ namespace Security.Tests
         [Fact]
         public void StatusEffectsReadFromTheConfigFollowTheRulesOfTheirType()
         {
-            OAI Read(OAI effect) => JOF.UA<OAI>(new NXF(JOF.DA(effect, null).BF(false), -2, false, false));
-            OAI gamble = Read(new GambleStatusEffect { Id = "gamble", AccuracyMultiplierPerMil = 500, AttackMultiplierPerMil = 1500, AttackMultiplierPerLevelPerMil = 100 });
-            OAI bleed = Read(new BleedStatusEffect { Id = "bleed", DamagePerTurn = 20, DamageIncrementPerLevel = 5 });
+            DZF battle = Config().Battle;
 
-            // Gamble's attack grows with the level, its accuracy does not.
-            FAI gambling = Assert.IsType<FAI>(gamble.Z(2, 0, 3));
-            Assert.Equal(1600, gambling.LA);
-            Assert.Equal(500, gambling.JF);
-            Assert.Equal("+60%", gambling.UA("attack"));
-            // Bleeding deals a flat amount a turn, whatever the caster's attack.
-            XAI bleeding = bleed.Z(3, 1000, 2);
-            Assert.Equal(StatusEffectType.Bleeding, bleeding.HF);
-            Assert.Equal("30", bleeding.UA("damageperturn"));
-            Assert.Equal("60", bleeding.UA("total"));
+            // The attack modifier grows with the level.
+            CKI rallied = Assert.IsType<CKI>(battle.StatusEffects["attack_up"].Z(2, 0, 3));
+            Assert.Equal(1400, rallied.LA);
+            Assert.Equal("+40%", rallied.UA("attack"));
+            // Regeneration heals a flat amount a turn, whatever the caster's stat.
+            XAI regenerating = battle.StatusEffects["regeneration"].Z(3, 1000, 2);
+            Assert.Equal(StatusEffectType.FixedHealthRecovery, regenerating.HF);
+            Assert.Equal("50", regenerating.UA("hpperturn"));
+            Assert.Equal("100", regenerating.UA("total"));
         }
 
         [Fact]
@@ -273,16 +200,16 @@ namespace Security.Tests
             hero.FF(150, true, false);
             int wounded = hero.CurrentHealth;
 
-            recorder.HA("battle_potion", 2, false);
+            recorder.HA("battle_healing_potion", 2, false);
 
             Assert.IsType<ZBF>(Assert.Single(data.I));
             Assert.Equal(wounded + 100, hero.CurrentHealth);
-            Assert.Equal(0, state.Items["battle_potion"].Amount);
+            Assert.Equal(0, state.Items["battle_healing_potion"].Amount);
             // The stock taken into battle is a copy: the saved battle keeps its own count.
-            Assert.Equal(1, data.Items["battle_potion"].Amount);
+            Assert.Equal(1, data.Items["battle_healing_potion"].Amount);
 
-            Assert.Equal(BattleActionResultCode.NotEnoughItems, state.CC(new ZBF("battle_potion", 2, false)));
-            recorder.HA("battle_potion", 2, false);
+            Assert.Equal(BattleActionResultCode.NotEnoughItems, state.CC(new ZBF("battle_healing_potion", 2, false)));
+            recorder.HA("battle_healing_potion", 2, false);
             recorder.HA("battle_unknown", 2, false);
             Assert.Single(data.I);
         }
@@ -291,12 +218,6 @@ namespace Security.Tests
         public void PvpWinPaysTheOpponentsLootAndTrophies()
         {
             XNF config = Config();
-            VBF pvp = new VBF { Id = "pvp", EnemyPositions = new List<BBF>() };
-            for (int i = 0; i < 5; i++)
-            {
-                pvp.EnemyPositions.Add(new BBF { SizeInColumns = 1, LeftPositionPerMil = i * 1000 + 1000, BottomPositionPerMil = 1000 });
-            }
-            config.Battle.WaveFormations.Add("pvp", pvp);
 
             GBF lost = new GBF(new GVF(), PvpBattle(5), config);
             lost.ZI();

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Reflection;
 using A;
-using GameLogic.Battle;
-using GameLogic.Characters;
 using GameLogic.Map;
 using GameUI.View.Battle;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Security.Tests
@@ -15,56 +12,13 @@ namespace Security.Tests
     // battle the screen started, and its end opens the results screen OAF.
     public class BattleScreenTests
     {
-        // The starting heroes with stats and a special, a troop of each element, and the first
-        // level: one wave of one weak enemy, with the province's loot.
+        // The shipped configuration, whose first level's enemy is too weak to last.
         internal static DDF Config()
         {
             DDF config = GameServerTests.Config();
-            DZF battle = config.Config.Logic.Battle;
-            battle.CharacterSpecials.Add("strike", new JMF
-            {
-                Id = "strike", MaxLevel = 5, HealthEffect = HealthEffectType.Damage, TypeOfTarget = TargetType.Single,
-                SideAffected = SideAffectedType.Enemies, TargetElement = ElementType.All, MultiplierPerMil = 1000, StatusEffects = new List<string>()
-            });
-            foreach (WMF hero in battle.Heroes.Values)
-            {
-                hero.SpecialId = "strike";
-                hero.Rarity = 1;
-                hero.Health = 300;
-                hero.Attack = 60;
-                hero.Defense = 40;
-                hero.AccuracyPerMil = 1000;
-            }
-            battle.DamageAttackMultiplierPerMil = 1000;
-            battle.DamageDefenseMultiplierPerMil = 500;
-            battle.DamageDivisorForTroopsPerMil = 1000;
-            battle.FinalVariableDamageMultiplierPerMil = 100;
-            battle.MinimumDamage = 1;
-            battle.Enemies.Add("rat", new RMF
-            {
-                Id = "rat", Element = ElementType.Green, Type = EnemyType.Normal, Rarity = 1, SizeInColumns = 1, TurnsToAttackPerMil = 2000,
-                ManaSpeed = ManaSpeedType.Slow, Health = 1, Attack = 1, Defense = 1, AccuracyPerMil = 1000
-            });
-            foreach (ElementType element in new[] { ElementType.Green, ElementType.Blue, ElementType.Yellow, ElementType.Purple })
-            {
-                string id = element.ToString().ToLower() + "_troop";
-                battle.Troops.Add(id, TestGame.Troop(id, element));
-            }
-            YII province = config.Config.Logic.Map.Provinces["p1"];
-            province.CraftingRarityWeights = new List<int> { 1, 0, 0, 0 };
-            province.AscensionRarityWeights = new List<int> { 1, 0, 0, 0 };
-            province.RewardHeroes = new List<SII>();
-            province.HeroRewardWeights = new List<int> { 1 };
-            province.TroopRewardWeights = new List<int> { 1 };
-            province.TrainerHeroReward = new WeightedDrawConfig { Weights = new List<int>() };
-            // The province's battles give the items from the first province on.
-            config.Config.Logic.Inventory.Items.Add("item_cloth", new ItemCraftingItemConfig { Id = "item_cloth", Rarity = 1, FirstProvince = 1, ProvinceRewardWeight = 1 });
-            config.Config.Logic.Inventory.Items.Add("hero_feather", new HeroCraftingItemConfig { Id = "hero_feather", Rarity = 1, FirstProvince = 1, ProvinceRewardWeight = 1 });
-            config.Config.Logic.Map.KA(config.Config.Logic);
-            RII level = config.Config.Logic.Map.Levels[0];
-            level.NumberOfWaves = 1;
-            level.BossEnemyDefinitions.Add(new HMF { Id = "rat", Level = 1 });
-            battle.JA(config.Config.Logic);
+            RMF scout = config.Config.Logic.Battle.Enemies["ratman_scout"];
+            scout.Health = 1;
+            scout.HealthPerLevel = 0;
             return config;
         }
 
@@ -91,6 +45,70 @@ namespace Security.Tests
             return controller;
         }
 
+        // With the fast heroes' specials ready from the start, a tap on the fifth hero's card casts
+        // that hero's strike, which kills the level's only enemy.
+        [Fact]
+        public void ATapOnAHeroCardCastsThatHerosSpecial()
+        {
+            try
+            {
+                DDF config = Config();
+                config.Config.Logic.Battle.FastMaxMana = 0;
+                UXA screens = ScreenStackTests.LogIn(config);
+                RBA screen = Board(screens);
+                screens.IYF(new LevelId("province_1", 0), 0);
+                CKF board = AllianceScreenTests.Field<CKF>(screen, "BattleView");
+                AllianceTests.RunUntil(() => board.UserInputEnabled);
+                var controller = AllianceScreenTests.Field<EVF>(screen, "battleController");
+
+                AllianceScreenTests.Tap((CGA)AllianceScreenTests.Field<List<XHA>>(board, "heroAnchors")[4]);
+                PBF cast = Assert.IsType<PBF>(Assert.Single(AllianceScreenTests.Field<PZF>(controller, "_battleData").I));
+                Assert.Equal(4, cast.HeroIndex);
+                Assert.True(controller.State.ME());
+            }
+            finally
+            {
+                ScreenStackTests.Forget();
+                HostLoop.Reset();
+            }
+        }
+
+        // With the rating prompt's asset set to ask from the first use, a won battle's results
+        // screen goes on to the map, which asks for a rating: the rate-us screen opens over it.
+        [Fact]
+        public void AWonBattleGoesOnToTheMapWhichAsksForARatingWhenItIsDue()
+        {
+            try
+            {
+                DDF config = Config();
+                config.Config.Logic.Battle.FastMaxMana = 0;
+                // A player past the onboarding, which showed the first province's story.
+                var progress = new HNF(config.Config.Logic, 1000L, UUF.FA(1));
+                progress.TutorialsState.OnboardingTutorialState.QA();
+                progress.TutorialsState.ProvinceStoryState.CompletedProvinceIdStories.Add("province_1");
+                UXA screens = ScreenStackTests.LogIn(config, progress);
+                RBA screen = Board(screens);
+                UniRate.Instance.UsesUntilPrompt = 1;
+                UniRate.Instance.DaysUntilPrompt = 0;
+                var results = AllianceScreenTests.Field<OAF>(screens, "QW");
+                screens.IYF(new LevelId("province_1", 0), 0);
+                CKF board = AllianceScreenTests.Field<CKF>(screen, "BattleView");
+                AllianceTests.RunUntil(() => board.UserInputEnabled);
+                AllianceScreenTests.Tap((CGA)AllianceScreenTests.Field<List<XHA>>(board, "heroAnchors")[4]);
+                AllianceTests.RunUntil(() => screens.ZHF == results);
+
+                AllianceScreenTests.Tap((CGA)AllianceScreenTests.Field<XHA>(AllianceScreenTests.Field<NAF>(results, "IG"), "RA"));
+                XTA[] stack = screens.OW.ToArray();
+                Assert.IsType<LGA>(stack[stack.Length - 1]);
+                Assert.IsType<ICF>(stack[stack.Length - 2]);
+            }
+            finally
+            {
+                ScreenStackTests.Forget();
+                HostLoop.Reset();
+            }
+        }
+
         [Fact]
         public void APveBattleWonOnTheBattleScreenOpensTheResultsScreen()
         {
@@ -99,7 +117,7 @@ namespace Security.Tests
                 DDF config = Config();
                 UXA screens = ScreenStackTests.LogIn(config);
                 RBA screen = Board(screens);
-                screens.IYF(new LevelId("p1", 0), 0);
+                screens.IYF(new LevelId("province_1", 0), 0);
                 HostLoop.RunFrame(1f / 30f);
                 Assert.Same(screen, screens.ZHF);
 

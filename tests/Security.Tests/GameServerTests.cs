@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using A;
-using GameLogic;
 using GameLogic.Base;
+using GameLogic.Tutorials;
+using Host;
 using Networking.Main;
 using Org.BouncyCastle.Crypto.Tls;
-using Support;
+using UnityEngine;
 using Xunit;
 using ChatMessages = Networking.Chat;
 
@@ -17,48 +20,10 @@ namespace Security.Tests
     // and with TLS, the client's key pin refusing the stand-in's key.
     public class GameServerTests
     {
-        private static List<int> Repeat(int value, int count)
-        {
-            var list = new List<int>();
-            for (int i = 0; i < count; i++)
-            {
-                list.Add(value);
-            }
-            return list;
-        }
-
-        // A stronghold, a mine that costs 100 food to build and a watchtower.
+        // The configuration that ships beside the stand-in, read anew for each test.
         internal static DDF Config()
         {
-            var stronghold = new MPF
-            {
-                Id = "stronghold", SlotType = BuildingSlotType.Stronghold, MaxLevel = 1, UpgradeCosts = new List<MDF> { new MDF() },
-                UpgradeTimes = Repeat(60, 1), UpgradeSkipCosts = Repeat(0, 1), BuildingsPerStrongholdLevel = Repeat(1, 1)
-            };
-            var mine = new MPF
-            {
-                Id = "mine", SlotType = BuildingSlotType.SmallA, MaxLevel = 1, UpgradeCosts = new List<MDF> { new MDF { Food = 100 } },
-                UpgradeTimes = Repeat(600, 1), UpgradeSkipCosts = Repeat(5, 1), BuildingsPerStrongholdLevel = Repeat(1, 1),
-                ProductionType = ResourceType.Iron, ProductionSpeeds = Repeat(3600, 1), ProductionCapacities = Repeat(1000, 1)
-            };
-            var watchtower = new MPF
-            {
-                Id = "watchtower", SlotType = BuildingSlotType.Watchtower, MaxLevel = 1, UpgradeCosts = new List<MDF> { new MDF() },
-                UpgradeTimes = Repeat(60, 1), UpgradeSkipCosts = Repeat(0, 1), BuildingsPerStrongholdLevel = Repeat(1, 1)
-            };
-            var baseConfig = new VPF
-            {
-                InitialFoodAmount = 1000, InitialFoodStorageCapacity = 5000, InitialIronStorageCapacity = 400, InitialRecruitStorageCapacity = 100,
-                Buildings = new Dictionary<string, MPF> { { "stronghold", stronghold }, { "mine", mine }, { "watchtower", watchtower } },
-                Slots = new Dictionary<string, FZF>
-                {
-                    { "stronghold", new FZF { Id = "stronghold", Type = BuildingSlotType.Stronghold } },
-                    { "a1", new FZF { Id = "a1", Type = BuildingSlotType.SmallA } },
-                    { "watchtower", new FZF { Id = "watchtower", Type = BuildingSlotType.Watchtower } }
-                }
-            };
-            XNF logic = TestGame.Config(baseConfig, TestGame.Shop(new IndexedDictionary<string, OCI>()), 0);
-            return new DDF(new LDF { Logic = logic, ChatServer = new QDF { Host = "127.0.0.1", Port = 1 }, CommanderNames = new List<ZDF>() }, 7);
+            return GameServer.Program.ReadConfig();
         }
 
         // The answers are kept as the game's JSON tree and mapped to messages by the test: the
@@ -101,7 +66,7 @@ namespace Security.Tests
 
         internal static LoginRequest Login(string deviceId, string authToken)
         {
-            return new LoginRequest("en", null, false, deviceId, authToken, 7, "test", "test", "1.5.2", "378", true);
+            return new LoginRequest("en", null, false, deviceId, authToken, 1, "test", "test", "1.5.2", "378", true);
         }
 
         [Fact]
@@ -120,7 +85,7 @@ namespace Security.Tests
                 var second = Connect(server);
                 var login = Ask<LoginResponse>(second, Login(registration.WF("deviceId").HA, registration.WF("authToken").HA));
                 Assert.Equal(registration.WF("playerId").HA, login.PlayerId);
-                // The client holds config 7 already.
+                // The client holds the shipped config 1 already.
                 Assert.Null(login.Config);
 
                 // As the client does: the base is the progress received, the operation is stamped
@@ -129,7 +94,7 @@ namespace Security.Tests
                 int baseHash = (int)JOF.PA(game, false, null);
                 game.GI(config.Config.Logic, false);
                 game.WI(game.Time + 100L);
-                var build = new GZF { ConfigId = "mine", Slot = "a1" };
+                var build = new GZF { ConfigId = "mine", Slot = "area1_a2" };
                 game.EI(build);
                 build.Time = game.Time;
                 build.Hash = (int)JOF.PA(game, false, null);
@@ -148,6 +113,52 @@ namespace Security.Tests
                 Assert.Equal(1, conflict.Version);
                 Assert.Equal(0L, conflict.Progress.LastAllianceChatSeenTime);
                 second.Close();
+            }
+        }
+
+        // The Main scene as the host makes it, its client pointed at the stand-in (outside a test,
+        // a hosts-file setting) and without the key pin, which refuses the stand-in's key: the
+        // client registers a new account and logs in.
+        internal static ALA Register(GameServer.Server server)
+        {
+            ScreenStackTests.Forget();
+            HostLoop.Reset();
+            MainScene.RegisterTemplates();
+            HostLoop.Start();
+            GameObject scene = MainScene.Make();
+            KUF connection = scene.GetComponentInChildren<KUF>(true);
+            AllianceTests.PointAt(connection, server);
+            scene.SetActive(true);
+            ALA game = scene.GetComponentInChildren<ALA>(true);
+            AllianceTests.RunUntil(() => connection.FEJ && game.LIJ);
+            return game;
+        }
+
+        // The stand-in started without options serves the configuration that ships beside it: a
+        // new client registers, logs in and starts the game that configuration makes.
+        [Fact]
+        public void TheClientRegistersWithTheStandInOnTheShippedConfiguration()
+        {
+            DDF config = GameServer.Program.ReadConfig();
+            using (var server = new GameServer.Server(0, config, false))
+            {
+                server.Start();
+                try
+                {
+                    ALA game = Register(server);
+
+                    Assert.Equal(1, UnityEngine.Object.FindObjectOfType<OWA>().GA);
+                    Assert.Equal(new[] { "forest_woodsman", "nordic_warrior", "nomad_scout", "cultist_female_poisoner", "oriental_brawler" },
+                        game.RXF.AF.Teams[0].TeamMembers.ConvertAll(member => game.RXF.AF.YA(member.OwnedHeroId).Id));
+                    // The onboarding begins, with what it seeds from the configuration.
+                    Assert.Equal(TutorialType.Onboarding, game.RXF.PA.CurrentTutorialType);
+                    Assert.Equal("dialog_1_1", game.RXF.PA.CurrentTutorialStep);
+                    Assert.True(((HNF)game.RXF).TutorialsState.OnboardingTutorialState.Started);
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
             }
         }
 
@@ -202,6 +213,66 @@ namespace Security.Tests
                 var line = Assert.IsType<ChatMessages.ServerChatRequest>(answers[1]);
                 Assert.Equal("hello", line.Text);
                 Assert.Equal(registration.WF("playerId").HA, line.PlayerId);
+            }
+        }
+
+        // Every new player is named Guest: another player asking for that name, in any case, is
+        // told it is taken; a name nobody holds is accepted.
+        [Fact]
+        public void ANameAnotherPlayerHoldsIsRefused()
+        {
+            using (var server = new GameServer.Server(0, Config(), false))
+            {
+                server.Start();
+                AskTree(Connect(server), Registration());
+                var second = Connect(server);
+                AskTree(second, Registration());
+                Assert.Equal("taken", Ask<CheckPlayerNameResponse>(second, new CheckPlayerNameRequest { Name = "guest" }).Error);
+                Assert.Null(Ask<CheckPlayerNameResponse>(second, new CheckPlayerNameRequest { Name = "Wolfgang" }).Error);
+                second.Close();
+            }
+        }
+
+        // Logged in, the client asks for its running quest lines once its wait of 30 seconds has
+        // passed, and stays connected: the server runs the recurring line on a map position and
+        // the seasonal lines on none. The player starts a line; the operation reaches the server,
+        // whose progress then holds the line, and the line keeps its id, under which the progress
+        // stands, in the next answer.
+        [Fact]
+        public void AClientStaysConnectedThroughTheQuestRequestAndItsOperationsReachTheServer()
+        {
+            using (var server = new GameServer.Server(0, Config(), false))
+            {
+                server.Start();
+                try
+                {
+                    KUF connection = AllianceTests.LogIn(server);
+                    ZRF quests = UnityEngine.Object.FindObjectOfType<ZRF>();
+                    for (int second = 0; second < 31; second++)
+                    {
+                        OTF.HA(OTF.JA + 1);
+                        HostLoop.RunFrame(1f / 30f);
+                    }
+                    AllianceTests.RunUntil(() => quests.WZI.Count == 4);
+                    Assert.Equal(0, quests.WZI.Find(line => line.QuestLineId == "forest").MapPositionIndex);
+                    Assert.Equal(-1, quests.WZI.Find(line => line.QuestLineId == "season_easy").MapPositionIndex);
+
+                    ALA game = UnityEngine.Object.FindObjectOfType<ALA>();
+                    int started = quests.WZI[0].Id;
+                    game.MXF(new List<int> { started });
+                    var queued = (IEnumerable<DNF>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
+                    AllianceTests.RunUntil(() => !queued.Any());
+                    Assert.True(connection.FEJ);
+                    var raw = Connect(server);
+                    Ask<LoginResponse>(raw, Login(PlayerPrefs.GetString("DeviceId"), PlayerPrefs.GetString("AuthToken")));
+                    Assert.True(Ask<GetProgressResponse>(raw, new GetProgressRequest()).Progress.EF.Z(started));
+                    Assert.Contains(Ask<GetActiveQuestsResponse>(raw, new GetActiveQuestsRequest()).ActiveQuestLines, line => line.Id == started);
+                    raw.Close();
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
             }
         }
 

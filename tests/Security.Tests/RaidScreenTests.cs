@@ -22,19 +22,141 @@ namespace Security.Tests
             return Text((AYA)typeof(NGA).GetField("CY", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(widget));
         }
 
-        // Another player registers and the client logs in; the player finishes the stronghold and
-        // builds a watchtower, finishing it at once (it costs nothing to build or skip in the test
-        // config), then the HUD's raids button opens the raids screen.
-        private static UXA LogInAndOpenRaids(GameServer.Server server, DDF config = null)
+        // The client logs in with a watchtower, then the HUD's raids button opens the raids
+        // screen.
+        private static UXA LogInAndOpenRaids(GameServer.Server server, DDF config, out NXF other)
         {
-            GameServerTests.AskTree(GameServerTests.Connect(server), GameServerTests.Registration());
-            AllianceTests.LogIn(server, config);
+            LogInWithWatchtower(server, config, out other);
+            Tap(Field<CGA>(Object.FindObjectOfType<HZA>(), "YKA"));
+            return Object.FindObjectOfType<UXA>();
+        }
+
+        // Another player registers and builds a watchtower (as the client does: the stronghold is
+        // built after a minute), and the client logs in; the player finishes the stronghold and
+        // builds a watchtower, finishing both at once with gems.
+        private static ALA LogInWithWatchtower(GameServer.Server server, DDF config, out NXF other, System.Action<HNF> start = null)
+        {
+            var connection = GameServerTests.Connect(server);
+            other = GameServerTests.AskTree(connection, GameServerTests.Registration());
+            HNF progress = JOF.UA<HNF>(other.WF("progress"));
+            int hash = (int)JOF.PA(progress, false, null);
+            progress.GI((config ?? GameServerTests.Config()).Config.Logic, false);
+            progress.WI(progress.Time + 100L);
+            var watchtower = new GZF { ConfigId = "watchtower", Slot = "watchtower" };
+            progress.EI(watchtower);
+            watchtower.Time = progress.Time;
+            watchtower.Hash = (int)JOF.PA(progress, false, null);
+            GameServerTests.Ask<UpdateProgressOkResponse>(connection, new UpdateProgressRequest(0, hash, new List<DNF> { watchtower }));
+            connection.Close();
+            AllianceTests.LogIn(server, config, start);
             ALA game = Object.FindObjectOfType<ALA>();
             game.VLF(game.RXF.VA.CA);
             game.PLF("watchtower", "watchtower");
             game.VLF(game.RXF.VA.WA("watchtower", true));
-            Tap(Field<CGA>(Object.FindObjectOfType<HZA>(), "YKA"));
-            return Object.FindObjectOfType<UXA>();
+            return game;
+        }
+
+        // With a watchtower, a player who has come through the first province (and its story) to
+        // the shipped configuration's outpost (the second province's first level) taps it on the
+        // map, past its first-outpost story: it opens the outpost screen, whose start button opens the raid
+        // opponent screen for the outpost; it shows the opponent the server finds there, and its
+        // attack button starts the battle.
+        [Fact]
+        public void AnOutpostsStartButtonFindsAnOpponentThereToAttack()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                server.Start();
+                try
+                {
+                    ALA game = LogInWithWatchtower(server, null, out _, progress =>
+                    {
+                        while (progress.BA.CurrentLevelId.ProvinceId == "province_1")
+                        {
+                            progress.QI(progress.BA.CurrentLevelId);
+                        }
+                        progress.TutorialsState.ProvinceStoryState.CompletedProvinceIdStories.Add("province_1");
+                    });
+                    game.ELF(GameLogic.Tutorials.SimpleTutorialType.FirstOutpost);
+                    UXA screens = Object.FindObjectOfType<UXA>();
+                    Tap(Field<CGA>(screens.MHF, "HKA"));
+                    AllianceTests.RunUntil(() => screens.ZHF is ICF);
+                    ((ICF)screens.ZHF).GDI(game.RXF.BA.CurrentLevelId);
+                    Tap((CGA)Field<XHA>(Assert.IsType<SHF>(screens.ZHF), "start"));
+                    MHF view = Assert.IsType<ZHF>(screens.ZHF).XMA.GetComponent<MHF>();
+                    AllianceTests.RunUntil(() => !Field<GameObject>(view, "ZA").activeSelf);
+                    Assert.Equal("Guest", Text(Field<AYA>(Field<IAF>(view, "RA"), "nameLabel")));
+
+                    RBA battle = BattleScreenTests.Board(screens);
+                    Field<ZHA>(view, "Z").LF();
+                    AllianceTests.RunUntil(() => screens.ZHF == battle);
+                    Assert.Equal(BattleType.PvP, battle.Type);
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
+        }
+
+        // A raid on the player's base (with its watchtower) and the alliance's titan hunt end
+        // while the player is on the Base screen: the server delivers their results as pending
+        // operations, which the client applies, and the defence results and the hunt's results
+        // open over the screen; collecting the hunt's rewards closes them.
+        [Fact]
+        public void DefenceAndHuntResultsTheServerSendsOpenTheirScreens()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                server.Start();
+                try
+                {
+                    ALA game = LogInWithWatchtower(server, null, out _);
+                    KUF connection = Object.FindObjectOfType<KUF>();
+                    UXA screens = Object.FindObjectOfType<UXA>();
+                    // The watchtower's hint dialog is closed.
+                    Assert.Single(Assert.IsType<PXA>(screens.ZHF).GetComponentInChildren<ORA>(true).WA).LF();
+                    Assert.IsType<WNA>(screens.ZHF);
+                    var raider = new VNF("raider", "Raider", "profile_icon_02", 1, 10, 100);
+                    var results = new List<ZNF>
+                    {
+                        new QEI("defence", 0, new DEI(game.RXF.Time, raider, 0, -10, 0, true, false)),
+                        new HRI("hunt", "titan_beholder", 1, 1000, 1000, new List<YRI> { new YRI(connection.PlayerId, 1000) }, 1000, 100, 0)
+                    };
+                    // The stand-in delivers them as it delivers a raid's defence and a hunt's end:
+                    // it keeps each for the player and sends it; the client applies both.
+                    object held = null;
+                    foreach (object account in ((System.Collections.IDictionary)typeof(GameServer.Server).GetField("_accounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server)).Values)
+                    {
+                        if ((string)account.GetType().GetField("PlayerId").GetValue(account) == connection.PlayerId)
+                        {
+                            held = account;
+                        }
+                    }
+                    MethodInfo deliver = typeof(GameServer.Server).GetMethod("Deliver", BindingFlags.Instance | BindingFlags.NonPublic);
+                    results.ForEach(result => deliver.Invoke(server, new[] { held, result }));
+                    AllianceTests.RunUntil(() => ((System.Collections.IDictionary)held.GetType().GetField("Pending").GetValue(held)).Count == 0);
+                    // One screen at a time: the defence results first, the hunt's when they close.
+                    // Each screen's button takes taps a second after it shows.
+                    AHF defence = Assert.IsType<AHF>(screens.ZHF);
+                    for (int frame = 0; frame < 5; frame++)
+                    {
+                        HostLoop.RunFrame(0.25f);
+                    }
+                    Tap((CGA)Field<XHA>(defence.XMA.GetComponent<FHF>(), "EA"));
+                    NSF hunt = Assert.IsType<NSF>(screens.ZHF);
+                    for (int frame = 0; frame < 5; frame++)
+                    {
+                        HostLoop.RunFrame(0.25f);
+                    }
+                    Tap((CGA)Field<XHA>(hunt.XMA.GetComponent<TitanHuntResultsItem>(), "Z"));
+                    Assert.IsType<WNA>(screens.ZHF);
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
         }
 
         // The raids screen shows the player's level, trophies (none yet: -1 shows as 0), the
@@ -47,7 +169,7 @@ namespace Security.Tests
                 server.Start();
                 try
                 {
-                    UXA screens = LogInAndOpenRaids(server);
+                    UXA screens = LogInAndOpenRaids(server, null, out _);
                     EGF view = Assert.IsType<IGF>(screens.ZHF).XMA.GetComponent<EGF>();
                     Assert.Equal("1", Text(Field<AYA>(view, "FA")));
                     Assert.Equal("[#!]x[#] 0", Count(Field<NGA>(view, "EA")));
@@ -80,7 +202,7 @@ namespace Security.Tests
                 server.Start();
                 try
                 {
-                    UXA screens = LogInAndOpenRaids(server);
+                    UXA screens = LogInAndOpenRaids(server, null, out _);
                     Tap(Field<CGA>(screens.ZHF.XMA.GetComponent<EGF>(), "KA"));
                     ZHF opponent = Assert.IsType<ZHF>(screens.ZHF);
                     MHF view = opponent.XMA.GetComponent<MHF>();
@@ -103,21 +225,16 @@ namespace Security.Tests
             }
         }
 
-        // The battle config of the battle screen's test, with a raid's formation of five and its
-        // background, a clock long enough to play, and strong heroes whose damage grows each turn.
+        // The battle config of the battle screen's test, with a clock long enough to play, strong
+        // heroes whose damage grows each turn, and opponents' heroes that barely hurt (the same
+        // strong heroes otherwise, which at times won).
         private static DDF PvpConfig()
         {
             DDF config = BattleScreenTests.Config();
             DZF battle = config.Config.Logic.Battle;
-            var formation = new VBF { Id = "pvp", EnemyPositions = new List<BBF>() };
-            for (int i = 0; i < 5; i++)
-            {
-                formation.EnemyPositions.Add(new BBF { SizeInColumns = 1, LeftPositionPerMil = 200 * i, BottomPositionPerMil = 1000 });
-            }
-            battle.WaveFormations.Add("pvp", formation);
-            battle.PvpBackgroundId = "field";
             battle.PvpBattleSecondsLimit = 3600;
             battle.PvpTieBreakerDamageIncrementPerTurnPerMil = 1000;
+            battle.PvpHeroNormalAttackMultiplierPerMil = battle.PvpHeroSpecialAttackMultiplierPerMil = 1;
             foreach (WMF hero in battle.Heroes.Values)
             {
                 hero.Attack = 1000;
@@ -127,7 +244,8 @@ namespace Security.Tests
 
         // The player finds the other player as its opponent, with the trophies and loot the server
         // set, attacks, and wins the battle on the battle screen; the results screen then shows the
-        // result the server sends, which sets the player's trophies and adds the loot, once.
+        // result the server sends, which sets the player's trophies and adds the loot, once. The
+        // other player's watchtower keeps the raid as its defence, which it is sent as it logs in.
         [Fact]
         public void AWonRaidTakesTheTrophiesAndTheLootTheServerSends()
         {
@@ -136,15 +254,16 @@ namespace Security.Tests
                 server.Start();
                 try
                 {
-                    UXA screens = LogInAndOpenRaids(server, PvpConfig());
+                    UXA screens = LogInAndOpenRaids(server, PvpConfig(), out NXF other);
                     Tap(Field<CGA>(screens.ZHF.XMA.GetComponent<EGF>(), "KA"));
                     MHF view = screens.ZHF.XMA.GetComponent<MHF>();
                     AllianceTests.RunUntil(() => !Field<GameObject>(view, "ZA").activeSelf);
-                    // A new player's name and trophies; a tenth of its 1000 food; 10 trophies each
-                    // way between equals, of which the player, with none, can lose none.
+                    // A new player's name and trophies; a tenth of its food (1000, less 200 for the
+                    // watchtower); 10 trophies each way between equals, of which the player, with
+                    // none, can lose none.
                     Assert.Equal("Guest", Text(Field<AYA>(Field<IAF>(view, "RA"), "nameLabel")));
                     Assert.Equal("[#!]x[#] 0", Count(Field<NGA>(view, "GA")));
-                    Assert.Equal("100", Text(Field<AYA>(view, "SA")));
+                    Assert.Equal("80", Text(Field<AYA>(view, "SA")));
                     Assert.Equal("+10", Text(Field<AYA>(view, "TA")));
                     Assert.Equal("-0", Text(Field<AYA>(view, "UA")));
 
@@ -160,13 +279,13 @@ namespace Security.Tests
                     AllianceTests.RunUntil(() => screens.ZHF == results);
                     AllianceTests.RunUntil(() => game.RXF.Trophies != 0);
                     Assert.Equal(10, game.RXF.Trophies);
-                    Assert.Equal(food + 100, game.RXF.Food);
+                    Assert.Equal(food + 80, game.RXF.Food);
                     // The results screen shows the server's result: a win of 10 trophies and the food.
                     MZF shown = Field<MZF>(results, "battleResult");
                     Assert.False(Field<bool>(results, "isWaitingForResult"));
                     Assert.True(shown.Z);
                     Assert.Equal(10, shown.LA);
-                    Assert.Equal(100, shown.KA);
+                    Assert.Equal(80, shown.KA);
                     DEI result = Assert.Single(((HNF)game.RXF).QF.KA());
                     Assert.Equal("Guest", result.I.Name);
                     Assert.Equal(10, result.TrophyDelta);
@@ -191,7 +310,15 @@ namespace Security.Tests
                         HostLoop.RunFrame(1f / 30f);
                     }
                     Assert.Equal(10, game.RXF.Trophies);
-                    Assert.Equal(food + 100, game.RXF.Food);
+                    Assert.Equal(food + 80, game.RXF.Food);
+
+                    var defender = GameServerTests.Connect(server);
+                    GameServerTests.Ask<LoginResponse>(defender, GameServerTests.Login(other.WF("deviceId").HA, other.WF("authToken").HA));
+                    // The defence came after the login's answer, before the ping's.
+                    DEI defence = ((QEI)Assert.Single(GameServerTests.Ask<PendingOperationsNotification>(defender, new PingRequest()).Operations)).Result;
+                    defender.Close();
+                    Assert.True(defence.IsDefense);
+                    Assert.Equal((player, -80, 0), (defence.I.Id, defence.FoodDelta, defence.TrophyDelta));
                 }
                 finally
                 {

@@ -1,12 +1,14 @@
 using A;
 using GameLogic;
 using GameLogic.Tutorials;
+using UnityEngine;
 using Xunit;
+using static Security.Tests.AllianceScreenTests;
 
 namespace Security.Tests
 {
-    // TutorialsState runs one tutorial flow at a time: it starts it, keeps its checkpoints and ends
-    // it once, raising one completion event.
+    // The onboarding as a new player meets it; TutorialsState runs one tutorial flow at a time: it
+    // starts it, keeps its checkpoints and ends it once, raising one completion event.
     public class TutorialTests
     {
         private static TutorialsState NewTutorials(HNF state)
@@ -14,6 +16,46 @@ namespace Security.Tests
             var tutorials = new TutorialsState();
             tutorials.Initialize(state, true);
             return tutorials;
+        }
+
+        // A new player, registered with the game server stand-in from the start, meets the
+        // onboarding's first step, a story dialog; the dialog's continue button moves the
+        // onboarding on to its next step, which opens the Base screen. There the onboarding's
+        // notifications step opens the notifications opt-in, whose accept button turns
+        // notifications on and ends the onboarding.
+        [Fact]
+        public void TheOnboardingStoryContinuesToTheBaseAndTheNotificationsOptIn()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                server.Start();
+                try
+                {
+                    JRF.DA = false;
+                    GameServerTests.Register(server);
+                    UXA screens = Object.FindObjectOfType<UXA>();
+                    AllianceTests.RunUntil(() => screens.ZHF is VWF);
+                    ATF story = Field<ATF>(screens.ZHF, "IG");
+                    // A tap within 0.3 seconds of the dialog showing is taken as meant for the one
+                    // before.
+                    for (int frame = 0; frame < 15; frame++)
+                    {
+                        HostLoop.RunFrame(1f / 30f);
+                    }
+                    Tap(Field<CGA>(story, "BNA"));
+                    AllianceTests.RunUntil(() => screens.ZHF is UGA);
+                    Assert.Equal("notifications_dialog", Object.FindObjectOfType<CTF>().PFJ.Id);
+                    Field<ZHA>(Field<OGA>(screens.ZHF, "IG"), "FA").GetComponentInChildren<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+                    AllianceTests.RunUntil(() => screens.ZHF is WNA);
+                    Assert.True(JRF.DA);
+                    Assert.Null(Object.FindObjectOfType<CTF>().PFJ);
+                    Assert.True(Object.FindObjectOfType<ALA>().RXF.PA.IA(TutorialType.Onboarding));
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
         }
 
         [Fact]

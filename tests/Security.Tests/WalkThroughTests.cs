@@ -4,9 +4,7 @@ using System.Linq;
 using System.Reflection;
 using A;
 using GameLogic.Base;
-using GameLogic.Battle;
 using GameLogic.Inbox;
-using GameLogic.Shop;
 using GameUI.View.Battle;
 using Host;
 using UnityEngine;
@@ -25,62 +23,28 @@ namespace Security.Tests
         private static readonly List<string> Thrown = new List<string>();
         private static readonly HashSet<Type> Seen = new HashSet<Type>();
 
-        // The battle screen's config with what the walk needs where it lacks it: a lottery of each
-        // kind, the hero one featured and in the shop's rotations, gems for a draw, alliances, and a
-        // forge, a training camp and barracks to build, free, with a slot to spare.
+        // The shipped configuration whose first level's enemy does not last and whose second
+        // level's boss (the thug) outlasts the heroes and kills one with each blow, with building
+        // free, so that the walk builds what each screen needs at once.
         private static DDF Config()
         {
             DDF config = BattleScreenTests.Config();
-            XNF logic = config.Config.Logic;
-            if (string.IsNullOrEmpty(logic.Shop.Lottery.HeroLotteryProductId))
-            {
-                var featured = new XCI { Type = EntityType.Hero, Id = logic.Battle.Heroes.Keys.First(), Amount = 1 };
-                foreach (string id in new[] { "lottery_hero", "lottery_troop", "lottery_magic" })
-                {
-                    logic.Shop.Products.Add(id, new BCI { Id = id, GemPrice = 10, Amount = 1, HeroProbabilityPerMil = id == "lottery_troop" ? 0 : 500, HeroRarityWeights = new List<int> { 1 }, TroopRarityWeights = new List<int> { 1 }, FeaturedEntity = featured });
-                }
-                logic.Shop.Lottery.HeroLotteryProductId = "lottery_hero";
-                logic.Shop.Lottery.TroopLotteryProductId = "lottery_troop";
-                logic.Shop.Lottery.MagicLotteryProductId = "lottery_magic";
-                foreach (List<UCI> rotation in new[] { logic.Shop.Lottery.FeaturedRotation, logic.Shop.Slot1Rotation, logic.Shop.Slot2Rotation, logic.Shop.Slot3Rotation })
-                {
-                    rotation[0].ProductId = "lottery_hero";
-                }
-            }
-            foreach (var building in new[] { ("forge", BuildingSlotType.SmallB, "b1"), ("trainingCamp", BuildingSlotType.SmallA, "a2"), ("barracks", BuildingSlotType.Advanced, "b2") })
-            {
-                if (!logic.Base.Buildings.ContainsKey(building.Item1))
-                {
-                    logic.Base.Buildings.Add(building.Item1, new MPF
-                    {
-                        Id = building.Item1, SlotType = building.Item2, MaxLevel = 1, UpgradeCosts = new List<MDF> { new MDF() },
-                        UpgradeTimes = new List<int> { 60 }, UpgradeSkipCosts = new List<int> { 0 }, BuildingsPerStrongholdLevel = new List<int> { 1 }
-                    });
-                }
-                if (!logic.Base.Slots.ContainsKey(building.Item3))
-                {
-                    logic.Base.Slots.Add(building.Item3, new FZF { Id = building.Item3, Type = building.Item2 == BuildingSlotType.Advanced ? BuildingSlotType.SmallB : building.Item2 });
-                }
-            }
-            // Alliances open from the first level; building costs nothing and finishes at once.
-            logic.Alliance.Enabled = true;
-            logic.Alliance.PlayerLevelRequirement = 0;
-            logic.InitialGemAmount = Math.Max(logic.InitialGemAmount, 100);
-            foreach (MPF building in logic.Base.Buildings.Values)
+            RMF thug = config.Config.Logic.Battle.Enemies["thug_assassin"];
+            thug.Health = thug.Attack = 100000;
+            foreach (MPF building in config.Config.Logic.Base.Buildings.Values)
             {
                 building.UpgradeCosts = building.UpgradeCosts.Select(cost => new MDF()).ToList();
-                building.UpgradeSkipCosts = building.UpgradeSkipCosts.Select(cost => 0).ToList();
             }
             return config;
         }
 
         // Logs in to the stand-in, finishes the stronghold, builds a watchtower, a forge, a
-        // training camp and a mine, turned into barracks, and draws a troop; from then on every
-        // exception is kept.
-        private static UXA Start(GameServer.Server server)
+        // training camp and a mine, raised with the stronghold and turned into barracks, and
+        // draws a troop; from then on every exception is kept.
+        private static UXA Start(GameServer.Server server, Action<HNF> start = null)
         {
             server.Start();
-            AllianceTests.LogIn(server, Config());
+            AllianceTests.LogIn(server, Config(), start);
             ALA game = Object.FindObjectOfType<ALA>();
             game.VLF(game.RXF.VA.CA);
             XNF logic = Object.FindObjectOfType<OWA>().PA;
@@ -92,9 +56,23 @@ namespace Security.Tests
                 game.PLF(building, slot);
                 game.VLF(game.RXF.VA.WA(slot, true));
             }
+            // Barracks take the place of a building of the second level, with the stronghold's.
+            foreach (HZF building in new[] { game.RXF.VA.CA, game.RXF.VA.WA(slot, true) })
+            {
+                game.ZLF(building);
+                game.VLF(building);
+            }
             game.MLF("barracks", slot);
             game.VLF(game.RXF.VA.WA(slot, true));
             game.WXF(logic.Shop.Lottery.TroopLotteryProductId);
+            // The running quest lines come with the client's first request after its wait of 30
+            // seconds.
+            for (int second = 0; second < 31; second++)
+            {
+                OTF.HA(OTF.JA + 1);
+                HostLoop.RunFrame(1f / 30f);
+            }
+            AllianceTests.RunUntil(() => Object.FindObjectOfType<ZRF>().WZI.Count > 0);
             Thrown.Clear();
             Seen.Clear();
             Application.logMessageReceived += (message, trace, type) =>
@@ -123,21 +101,31 @@ namespace Security.Tests
                     screens.VYF();
                 }
                 Frames(30);
-                // A dialog that needs an answer gets its first.
+                // A dialog that needs an answer gets its first; a bare one (with buttons of its
+                // own) is closed.
                 if (screens.ZHF == top && top is PXA dialog)
                 {
-                    dialog.GetComponentInChildren<ORA>(true).WA.First().LF();
+                    XHA answer = dialog.GetComponentInChildren<ORA>(true).WA.FirstOrDefault();
+                    if (answer != null)
+                    {
+                        answer.LF();
+                    }
+                    else
+                    {
+                        screens.YWF();
+                    }
                     Frames(30);
                 }
             }
             return screens;
         }
 
+        // The frames of count thirtieths of a second, run a tenth of a second at a time.
         private static void Frames(int count)
         {
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < count / 3; i++)
             {
-                HostLoop.RunFrame(1f / 30f);
+                HostLoop.RunFrame(0.1f);
             }
         }
 
@@ -179,7 +167,8 @@ namespace Security.Tests
 
         // The Base screen's slots: a free slot opens the construct menu, a building its action
         // menu, whose actions open the building's screens (watchtower, forge, training camp,
-        // barracks and its troop level-up) and dialogs.
+        // barracks and its troop level-up) and dialogs. A house is being built on the last slot,
+        // so the first construction chosen waits for it.
         [Fact]
         public void EachSlotsMenuAndEachActionsScreenAnswer()
         {
@@ -188,6 +177,7 @@ namespace Security.Tests
                 try
                 {
                     UXA screens = Start(server);
+                    Object.FindObjectOfType<ALA>().PLF("house", Object.FindObjectOfType<OWA>().PA.Base.Slots.Keys.Last());
                     var opened = new HashSet<Type>();
                     foreach (string slot in Object.FindObjectOfType<OWA>().PA.Base.Slots.Keys)
                     {
@@ -225,27 +215,34 @@ namespace Security.Tests
             }
         }
 
-        // The map's current province shows its levels; a level opens its info, whose fight button
-        // opens the team picker, whose fight button starts the battle. Fled, the battle is lost
-        // and over, and the next starts; won, the results show and lead back to the map.
+        // The map's current province shows its levels; a level opens its info (after the
+        // province's story, the first time), whose fight button opens the team picker, whose
+        // fight button starts the battle. Fled, the battle is lost and over, and the next starts;
+        // won, the results show and lead back to the map; the next level, lost by the heroes'
+        // death, shows its results, which lead back to the map with a hint of the summon.
         [Fact]
-        public void ALevelFromTheMapIsFoughtToItsResultsAfterAFledOne()
+        public void LevelsFromTheMapAreFledWonAndLostToTheirResults()
         {
             using (var server = new GameServer.Server(0, Config(), false))
             {
                 try
                 {
                     UXA screens = Start(server);
-                    Func<RBA> fight = () =>
+                    Func<bool, RBA> fight = next =>
                     {
                         Assert.IsType<ICF>(Tap(Field<Component>(Home().MHF, "HKA")));
                         Tap(screens.ZHF.XMA.GetComponentsInChildren<XCF>().First(province => Field<bool>(province, "interactable")));
-                        ECF level = Object.FindObjectsOfType<ECF>().First(shown => Field<bool>(shown, "_unlocked"));
-                        Assert.IsType<DJF>(Tap(Field<Component>(level, "I")));
+                        IEnumerable<ECF> open = Object.FindObjectsOfType<ECF>().Where(shown => Field<bool>(shown, "_unlocked")).OrderBy(shown => Field<GameLogic.Map.LevelId>(shown, "_levelId").Index);
+                        ECF level = next ? open.Last() : open.First();
+                        // The province's story shows first, the first time.
+                        for (XTA shown = Tap(Field<Component>(level, "I")); shown is VWF; shown = Tap(Field<CGA>(Field<ATF>(shown, "IG"), "BNA")))
+                        {
+                        }
+                        Assert.IsType<DJF>(screens.ZHF);
                         Assert.IsType<KSF>(Tap(Field<Component>(screens.ZHF.XMA.GetComponentInChildren<ZJF>(true), "KA")));
                         return Assert.IsType<RBA>(Tap(Field<Component>(screens.ZHF.XMA.GetComponentInChildren<XSF>(true), "IA")));
                     };
-                    fight();
+                    fight(false);
                     typeof(UXA).GetMethod("HandleBackButton", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(screens, null);
                     Frames(30);
                     PXA flee = Assert.IsType<PXA>(screens.ZHF);
@@ -253,10 +250,20 @@ namespace Security.Tests
                     Frames(60);
                     Assert.IsType<ICF>(screens.ZHF);
 
-                    Assert.True(BattleScreenTests.Play(fight()).State.ME());
+                    Assert.True(BattleScreenTests.Play(fight(false)).State.ME());
                     Frames(60);
                     OAF results = Assert.IsType<OAF>(screens.ZHF);
                     Assert.IsType<ICF>(Tap(Field<Component>(Field<NAF>(results, "IG"), "JA")));
+
+                    // The next level's boss kills the heroes.
+                    EVF lost = BattleScreenTests.Play(fight(true), 40);
+                    Assert.True(lost.State.ME());
+                    Assert.DoesNotContain(lost.State.Heroes, hero => hero.GF);
+                    Frames(60);
+                    results = Assert.IsType<OAF>(screens.ZHF);
+                    // The map shows a hint after a defeat, whose button leads to the summon.
+                    PXA hint = Assert.IsType<PXA>(Tap(Field<Component>(Field<NAF>(results, "IG"), "JA")));
+                    Assert.IsType<FEF>(Tap(hint.GetComponentInChildren<ORA>(true).WA[0]));
                     Assert.True(Thrown.Count == 0, string.Join("\n", Thrown));
                 }
                 finally
@@ -266,6 +273,10 @@ namespace Security.Tests
             }
         }
 
+        // Each HUD button shown opens its screen, whose buttons all answer: among them the chat
+        // (on the global channel) and the quests (with the shipped quest lines, one in each event
+        // tab). The Facebook button shows only in the window of a Facebook prompt, which no
+        // stand-in gives.
         [Fact]
         public void EachHudButtonOpensItsScreenWhoseButtonsAllAnswer()
         {
@@ -275,22 +286,16 @@ namespace Security.Tests
                 {
                     UXA screens = Start(server);
                     HZA hud = screens.MHF;
-                    // The chat button opens the chat on no channel until a notification names one
-                    // (left to the program's own mend).
                     var expected = new Dictionary<string, Type>
                     {
-                        { "IKA", typeof(PFF) }, { "CKA", typeof(FEF) }, { "YKA", typeof(IGF) }, { "WKA", typeof(PXA) }, { "PKA", typeof(IJF) },
-                        { "ZKA", typeof(KYF) }, { "VKA", typeof(PCF) }, { "BKA", typeof(BLA) }, { "MKA", typeof(EHF) }, { "KAA", typeof(HJF) },
-                        { "AAA", typeof(TJF) }, { "FAA", typeof(ARF) }, { "HKA", typeof(ICF) }
+                        { "IKA", typeof(PFF) }, { "CKA", typeof(FEF) }, { "RKA", typeof(FEF) }, { "YKA", typeof(IGF) }, { "WKA", typeof(LRF) },
+                        { "PKA", typeof(IJF) }, { "ZKA", typeof(KYF) }, { "ZB", typeof(KYF) }, { "VKA", typeof(PCF) }, { "BKA", typeof(BLA) },
+                        { "MKA", typeof(EHF) }, { "UKA", typeof(RFF) }, { "KAA", typeof(HJF) }, { "AAA", typeof(TJF) }, { "FAA", typeof(ARF) },
+                        { "HKA", typeof(ICF) }
                     };
                     foreach (var button in expected)
                     {
-                        // A button the HUD hides (quests without quest lines) is not there to tap.
-                        var shown = Field<XHA>(Home().MHF, button.Key);
-                        if (!shown.gameObject.activeInHierarchy || shown is CGA face && !face.SEF)
-                        {
-                            continue;
-                        }
+                        Assert.True(Field<XHA>(Home().MHF, button.Key).gameObject.activeInHierarchy, button.Key);
                         TapAll(() =>
                         {
                             XTA screen = Tap(Field<Component>(Home().MHF, button.Key));
@@ -299,6 +304,50 @@ namespace Security.Tests
                         });
                         Assert.True(Thrown.Count == 0, button.Key + ": " + string.Join("\n", Thrown));
                     }
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
+        }
+
+        // For a player of the second level the Base starts the starter offer, which the HUD's
+        // offer countdown opens; once the offer has run out and the lottery promotion's wait has
+        // passed, the Base shows the promotion of a lottery. Each button of theirs and of the
+        // lottery's offer answers.
+        [Fact]
+        public void TheStarterOfferAndTheLotteryPromotionShowOnTheBaseAndTheirButtonsAllAnswer()
+        {
+            using (var server = new GameServer.Server(0, Config(), false))
+            {
+                try
+                {
+                    UXA screens = Start(server, progress => progress.ProgressionState.AddXp(50));
+                    Assert.True(Object.FindObjectOfType<ALA>().RXF.FF.HasActiveOffer);
+                    TapAll(() => Assert.IsType<XGF>(Tap(Field<XHA>(Field<LGF>(Home().MHF, "DKA"), "SF"))));
+                    Assert.True(Thrown.Count == 0, string.Join("\n", Thrown));
+
+                    OTF.HA(OTF.JA + 86401);
+                    Tap(Field<Component>(Home().MHF, "IKA"));
+                    screens.VYF();
+                    Frames(30);
+                    // The Base's own notices come first.
+                    for (int i = 0; i < 5 && screens.ZHF is PXA notice; i++)
+                    {
+                        Tap(notice.GetComponentInChildren<ORA>(true).WA[0]);
+                    }
+                    Assert.IsType<ERF>(screens.ZHF);
+                    Func<XTA> promotion = () =>
+                    {
+                        Home().TSF();
+                        Frames(30);
+                        return Assert.IsType<ERF>(screens.ZHF);
+                    };
+                    TapAll(promotion);
+                    // Its lottery's offer.
+                    TapAll(() => Assert.IsType<GEF>(Tap(Field<Component>(Field<CRF>(promotion(), "IG"), "KA"))));
+                    Assert.True(Thrown.Count == 0, string.Join("\n", Thrown));
                 }
                 finally
                 {
