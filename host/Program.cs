@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using A;
 using UnityEngine;
@@ -39,12 +40,12 @@ namespace Host
     // field, as loading a scene does; every service an [SXF] field asks for is made and
     // registered. A screen's views start hidden, and dialogs are prefabs outside the scene. The
     // scene is made inactive and then activated, so Awake runs only once everything is in place.
-    public static class MainScene
+    public static partial class MainScene
     {
         public const string Name = "Main";
 
         // How deep serialized references are followed below a root object.
-        private const int Depth = 4;
+        private const int Depth = 40;
 
         private static GameObject prefabs;
 
@@ -170,7 +171,9 @@ namespace Host
             fontManager.fontMaterial = fontManager.blitMaterial = new Material((Shader)null);
             HostLoop.RegisterResource("DynamicFont/FontManager", fonts);
 
+            assets = templates;
             RegisterAssets(templates);
+            RegisterNamed(templates);
         }
 
         // The assets the code loads from Resources, each with its plainest values, as loading an
@@ -193,77 +196,86 @@ namespace Host
             styles.JA.fontData = new TextAsset();
             HostLoop.RegisterResource("UiStyles", styles);
             HostLoop.RegisterResource("CommonIconsAsset", Asset<HHA>());
-            HostLoop.RegisterResource("Configuration/BattleConfig", Asset<VSA>());
-            HostLoop.RegisterResource("Configuration/BaseConfig", Asset<DSA>());
-            HostLoop.RegisterResource("Configuration/InventoryConfig", Asset<InventoryClientConfiguration>());
-            HostLoop.RegisterResource("Configuration/MapConfig", Asset<MapClientConfiguration>());
-            // The onboarding: the story's first dialog, then the notifications opt-in on the Base;
-            // the story's art is its one background and its one speaker.
-            OTA tutorials = Asset<OTA>();
-            tutorials.FC = new List<TutorialStep>
-            {
-                new TutorialStep { Id = "dialog_1_1", Type = TutorialStepType.Story, IsCheckpoint = true },
-                new TutorialStep { Id = "open_notifications_dialog", Type = TutorialStepType.Base },
-                new TutorialStep { Id = "notifications_dialog", Type = TutorialStepType.Base }
-            };
-            HostLoop.RegisterResource("Configuration/TutorialConfig", tutorials);
-            HostLoop.RegisterResource("Configuration/StoryBackgrounds/Waterfalls", Asset<RTA>());
-            HostLoop.RegisterResource("Configuration/StoryCharacters/Nobody", Asset<HTA>());
-            HostLoop.RegisterResource("UiAnimations", Asset<UYA>());
         }
 
         private static T Asset<T>() where T : ScriptableObject
         {
-            var asset = ScriptableObject.CreateInstance<T>();
-            asset.name = typeof(T).Name;
-            Fill(asset);
-            return asset;
+            return (T)Asset(typeof(T));
         }
 
-        private static void Fill(object target)
+        // Gives each empty serialized field that holds no scene object its plainest value, as
+        // loading gives it: blank art and a blank material, an empty string, list or array (a
+        // list of art holds one blank sprite), a default instance of a serialized class, and in a
+        // table keyed by an enum an entry for each key.
+        private static void Fill(object target, int depth = 0)
         {
-            for (Type type = target.GetType(); type != null && type != typeof(ScriptableObject); type = type.BaseType)
+            // The engine's own classes keep their own values.
+            for (Type type = target.GetType(); type != null && type.Assembly != typeof(Object).Assembly && depth < 8; type = type.BaseType)
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    Type fieldType = field.FieldType;
-                    bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
-                    if (!serialized || field.GetValue(target) != null)
+                    bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized && !field.IsInitOnly;
+                    object value = serialized && field.GetValue(target) == null && !field.IsDefined(typeof(SXF), false) ? Blank(field.FieldType, depth) : null;
+                    if (value == null)
                     {
                         continue;
                     }
-                    if (fieldType == typeof(Sprite))
+                    field.SetValue(target, value);
+                    var key = field.GetCustomAttribute<JXF>();
+                    Type[] keyed = Keyed(field.FieldType);
+                    if (key != null && keyed != null && keyed[0].IsEnum)
                     {
-                        field.SetValue(target, new Sprite());
-                    }
-                    else if (fieldType == typeof(string))
-                    {
-                        field.SetValue(target, string.Empty);
-                    }
-                    else if (fieldType.IsArray)
-                    {
-                        field.SetValue(target, Array.CreateInstance(fieldType.GetElementType(), 0));
-                    }
-                    else if (fieldType.IsClass && fieldType.IsSerializable && !typeof(Object).IsAssignableFrom(fieldType) && fieldType.GetConstructor(Type.EmptyTypes) != null)
-                    {
-                        object value = Activator.CreateInstance(fieldType);
-                        Fill(value);
-                        field.SetValue(target, value);
-                        Type[] keyed = fieldType.BaseType != null && fieldType.BaseType.IsGenericType ? fieldType.BaseType.GetGenericArguments() : null;
-                        var key = field.GetCustomAttribute<JXF>();
-                        if (key != null && keyed != null && keyed[0].IsEnum && value is System.Collections.IDictionary table)
+                        foreach (object k in Enum.GetValues(keyed[0]))
                         {
-                            foreach (object k in Enum.GetValues(keyed[0]))
-                            {
-                                object entry = Activator.CreateInstance(keyed[1], true);
-                                Fill(entry);
-                                keyed[1].GetField(key.KeyFieldName)?.SetValue(entry, k);
-                                table[k] = entry;
-                            }
+                            ((System.Collections.IDictionary)value)[k] = Entry(keyed[1], key.KeyFieldName, k);
                         }
                     }
                 }
             }
+        }
+
+        private static object Blank(Type type, int depth)
+        {
+            if (type == typeof(Sprite) || type == typeof(Material) || type == typeof(string))
+            {
+                return type == typeof(Sprite) ? new Sprite() : type == typeof(Material) ? new Material((Shader)null) : (object)string.Empty;
+            }
+            if (type.IsArray)
+            {
+                Array array = Array.CreateInstance(type.GetElementType(), type.GetElementType() == typeof(Sprite) ? 1 : 0);
+                if (array.Length > 0)
+                {
+                    array.SetValue(new Sprite(), 0);
+                }
+                return array;
+            }
+            if (!type.IsClass || !type.IsSerializable || typeof(Object).IsAssignableFrom(type) || type.GetConstructor(Type.EmptyTypes) == null)
+            {
+                return null;
+            }
+            object value = Activator.CreateInstance(type);
+            (value as List<Sprite>)?.Add(new Sprite());
+            Fill(value, depth + 1);
+            return value;
+        }
+
+        // The key and entry types of a keyed table (a dictionary class of the program).
+        private static Type[] Keyed(Type table)
+        {
+            return table.BaseType != null && table.BaseType.IsGenericType && typeof(System.Collections.IDictionary).IsAssignableFrom(table) ? table.BaseType.GetGenericArguments() : null;
+        }
+
+        // A table's entry for the key: made with the key where its class takes one, filled, and
+        // its key field set.
+        private static object Entry(Type type, string keyField, object key)
+        {
+            ConstructorInfo withKey = type.GetConstructors().Where(c => c.GetParameters().Length > 0 && c.GetParameters()[0].ParameterType == key.GetType()).OrderBy(c => c.GetParameters().Length).FirstOrDefault();
+            object entry = withKey != null
+                ? withKey.Invoke(withKey.GetParameters().Select((p, i) => i == 0 ? key : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray())
+                : Activator.CreateInstance(type, true);
+            Fill(entry);
+            type.GetField(keyField)?.SetValue(entry, key);
+            return entry;
         }
 
         private static GameObject Part(GameObject parent, string name)
@@ -322,6 +334,9 @@ namespace Host
                 Wire(component, 0, new HashSet<Type> { component.GetType() }, services, registry, pending, scene);
             }
 
+            OWA data = scene.GetComponentInChildren<OWA>(true);
+            data.XA += () => Configured(data);
+
             // The configuration's logic translations are a text asset of the game (Resources).
             object configuration = typeof(OWA).GetField("AA", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene.GetComponentInChildren<OWA>(true));
             typeof(ClientConfiguration).GetField("IA", BindingFlags.Instance | BindingFlags.NonPublic)
@@ -332,82 +347,25 @@ namespace Host
             HZA hud = scene.GetComponentInChildren<HZA>(true);
             hud.gameObject.SetActive(false);
             scene.GetComponentInChildren<WNA>(true).SW = HZA.LayoutMode.Base;
-            // Its event countdown and Facebook button each sit in a holder, which it shows and hides.
-            foreach (string name in new[] { "LKA", "QKA" })
-            {
-                Field<Component>(hud, name).transform.SetParent(Part(hud.gameObject, name + "Holder").transform, false);
-            }
 
-            // The HUD's wanted-missions panel holds a tab for each wanted mission goal it shows:
-            // titans, PvP enemies and PvE enemies.
-            ZYA wanted = Field<ZYA>(hud, "NM");
-            foreach (string goal in new[] { "KillTitans", "KillPvpEnemies", "KillPveEnemies" })
-            {
-                QYA tab = Part(wanted.gameObject, goal).AddComponent<QYA>();
-                Wire(tab, 0, new HashSet<Type> { typeof(QYA) }, services, registry, pending, scene);
-                Field<List<QYA>>(wanted, "Header").Add(tab);
-            }
-
-            // The Base screen's map scrolls by the scroller DCF on its view, and a building's hex
-            // button is drawn, and hit, by the mesh image CHA; its level shows in a canvas group.
-            KPA map = scene.GetComponentInChildren<KPA>(true);
-            foreach (Type part in new[] { typeof(DCF), typeof(JCF) })
-            {
-                Wire(Field<RectTransform>(map, "Z").gameObject.AddComponent(part), 0, new HashSet<Type> { part }, services, registry, pending, scene);
-            }
-            ONA view = Field<ONA>(map, "I");
-            Field<SGA>(view, "_hexButton").gameObject.AddComponent<CHA>();
-            Field<GameObject>(view, "_levelRoot").AddComponent<CanvasGroup>();
-            // The building view and the parts it adds are prefabs, kept inactive: a copy is shown
-            // once it is set up.
+            // The Base screen's building view and the parts it adds are prefabs, kept inactive: a
+            // copy is shown once it is set up.
+            ONA view = Field<ONA>(scene.GetComponentInChildren<KPA>(true), "I");
             foreach (Component prefab in new Component[] { view, Field<JPA>(view, "_tooltipPrefab"), Field<SZA>(view, "_progressLabelPrefab"), Field<AYA>(view, "_statusIconPrefab") })
             {
                 prefab.gameObject.SetActive(false);
             }
-            // The view's mesh and the fog over the base's locked sections are drawn with blank
-            // materials.
-            typeof(JCF).GetField("I", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Field<RectTransform>(map, "Z").GetComponent<JCF>(), new Material((Shader)null));
-            foreach (string name in new[] { "_blackMaterial", "_gaussMaterial" })
-            {
-                typeof(XNA).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Field<XNA>(map, "JA"), new Material((Shader)null));
-            }
 
-            // The alliance view's parts that act when shown sit in their panel: the join/create
-            // tab bar (KA) in the panel without an alliance (AA); the chat preview (ZA), the titan
-            // panel (GF) and the members/titans/browse tab bar (WF) in the alliance's (FA). The
-            // chat preview is a button too; the titan panel's titan card and countdown are wired
-            // below the depth followed above. Each tab bar holds a tab button (an image) for each
-            // of its tabs.
+            // The parts that act when shown sit in the panel that shows them.
+            foreach (var placed in Placed)
+            {
+                foreach (Component owner in scene.GetComponentsInChildren(placed.Item1, true))
+                {
+                    Field<Component>(owner, placed.Item2).transform.SetParent(Field<Component>(owner, placed.Item3).transform, false);
+                }
+            }
             IDA alliance = scene.GetComponentInChildren<IDA>(true);
-            foreach (var part in new[] { ("KA", "AA"), ("ZA", "FA"), ("GF", "FA"), ("WF", "FA") })
-            {
-                Field<Component>(alliance, part.Item1).transform.SetParent(Field<LRA>(alliance, part.Item2).transform, false);
-            }
             TDA titans = Field<TDA>(alliance, "GF");
-            foreach (Component part in new Component[] { Field<TZA>(alliance, "ZA").gameObject.AddComponent<CGA>(), Field<ADA>(titans, "AA"), Field<DSF>(titans, "FA") })
-            {
-                Wire(part, 0, new HashSet<Type> { part.GetType() }, services, registry, pending, scene);
-            }
-            foreach (var bar in new[] { ("KA", 2), ("WF", 3) })
-            {
-                Tabs(Field<LYF>(alliance, bar.Item1), bar.Item2, services, registry, pending, scene);
-            }
-            // The row templates of its lists are a symbol (SA), an alliance card (LA) and, in its
-            // members list and in the alliance dialog's, a member row.
-            SDA inspect = Field<SDA>(scene.GetComponentInChildren<UXA>(true), "XO");
-            foreach (var row in new[] { (Field<RectTransform>(alliance, "SA"), typeof(MQA)), (Field<RectTransform>(alliance, "LA"), typeof(BQA)),
-                (Field<RectTransform>(Field<QQA>(alliance, "HF"), "XP"), typeof(XQA)), (Field<RectTransform>(Field<QQA>(inspect, "VZ"), "XP"), typeof(XQA)) })
-            {
-                Component template = row.Item1.gameObject.AddComponent(row.Item2);
-                Wire(template, 0, new HashSet<Type> { row.Item2 }, services, registry, pending, scene);
-            }
-
-            // The inbox view's tab bar holds a tab button for its mails and one for its social
-            // links; its list's row template is a mail row.
-            var inbox = scene.GetComponentInChildren<UI.Elements.InboxMessages>(true);
-            Tabs(Field<LYF>(inbox, "m_TabbedNavigationController"), 2, services, registry, pending, scene);
-            var mailRow = Field<RectTransform>(inbox, "m_RowClassName").gameObject.AddComponent<GameLogic.Inbox.InboxMessageCell>();
-            Wire(mailRow, 0, new HashSet<Type> { mailRow.GetType() }, services, registry, pending, scene);
 
             // Titans: a titan's health bar is the program's bar CYA (on the alliance screen's
             // titan card, in the titan info dialog, in the titan battle overview and in the hunt
@@ -429,35 +387,11 @@ namespace Host
                 Object.DestroyImmediate(slider.gameObject);
                 field.SetValue(bar.Item1, health);
             }
-            foreach (NDA top in new[] { Field<NDA>(Field<ADA>(titans, "AA"), "GA"), Field<NDA>(titanInfo, "XA") })
-            {
-                for (int i = 0; i < 3; i++)
-                {
-                    UDailyLeaderItem row = Part(top.gameObject, "Row" + i).AddComponent<UDailyLeaderItem>();
-                    Wire(row, 0, new HashSet<Type> { typeof(UDailyLeaderItem) }, services, registry, pending, scene);
-                    Field<List<UDailyLeaderItem>>(top, "items").Add(row);
-                }
-            }
-            // The hint overlay the titan info dialog shows on first view draws its mask with a
-            // blank material.
-            typeof(NWF).GetField("DDA", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scene.GetComponentInChildren<NWF>(true), new Material((Shader)null));
-
-            // Raids: the food and iron labels of the raids view (EGF) and the loot and trophy
-            // labels of the raid opponent view (MHF) each sit in a button that shows the
-            // resource's tooltip.
-            EGF raids = scene.GetComponentInChildren<EGF>(true);
             MHF opponent = scene.GetComponentInChildren<MHF>(true);
-            foreach (var label in new (Component, string)[] { (raids, "HA"), (raids, "GA"), (opponent, "SA"), (opponent, "WA"), (opponent, "TA") })
-            {
-                GameObject holder = Part(label.Item1.gameObject, label.Item2 + "Button");
-                Field<Component>(label.Item1, label.Item2).transform.SetParent(holder.transform, false);
-                Wire(holder.AddComponent<CGA>(), 0, new HashSet<Type> { typeof(CGA) }, services, registry, pending, scene);
-            }
-            // The opponent view's team picker (HGF) pages through the teams in a swipe view
-            // (EGA, below the depth followed above) and holds, for each of the player's three
-            // teams, a page, a selection marker and a group of hero slots (left empty here).
+            // The opponent view's team picker (HGF) pages through the teams in a swipe view (EGA)
+            // and holds, for each of the player's three teams, a page, a selection marker and a
+            // group of hero slots (left empty here).
             HGF picker = Field<HGF>(opponent, "OA");
-            Wire(Field<EGA>(picker, "I"), 0, new HashSet<Type> { typeof(EGA) }, services, registry, pending, scene);
             Type group = typeof(HGF).GetNestedType("HeroesOnlyTeam", BindingFlags.NonPublic);
             for (int team = 0; team < 3; team++)
             {
@@ -477,35 +411,18 @@ namespace Host
                 Field<RectTransform>(frame, name).gameObject.SetActive(true);
             }
 
-            // Another player's profile (QHF): the power (AA) and team cost (FA) labels of its
-            // defence team each sit in a button that explains the number; the parts shown with a
-            // team hold its five hero cards (Z, in QA) and five troop cards (KA, in DA).
+            // Another player's profile (QHF): the parts shown with its defence team hold its five
+            // hero cards (Z, in QA) and five troop cards (KA, in DA).
             QHF profile = scene.GetComponentInChildren<QHF>(true);
-            foreach (string name in new[] { "AA", "FA" })
-            {
-                GameObject holder = Part(profile.gameObject, name + "Button");
-                Field<Component>(profile, name).transform.SetParent(holder.transform, false);
-                Wire(holder.AddComponent<CGA>(), 0, new HashSet<Type> { typeof(CGA) }, services, registry, pending, scene);
-            }
             for (int i = 0; i < 5; i++)
             {
                 Field<List<AGA>>(profile, "Z").Add(Part(Field<GameObject>(profile, "QA"), "Hero" + i).AddComponent<AGA>());
                 Field<List<GYA>>(profile, "KA").Add(Part(Field<GameObject>(profile, "DA"), "Troop" + i).AddComponent<GYA>());
             }
 
-            // Chat: the chat view's tab bar holds a tab button for the global and one for the
-            // alliance channel; its list scrolls its content and its row template is a chat row.
-            // The chat previews (the HUD's and the alliance view's) fade their latest-message view
-            // in by a canvas group.
+            // Chat: the chat view's list scrolls its content.
             QFF chat = Field<QFF>(Field<RFF>(ui, "CU"), "IG");
-            Tabs(Field<LYF>(chat, "tabs"), 2, services, registry, pending, scene);
             Field<UnityEngine.UI.ScrollRect>(chat, "scroll").content = Field<RectTransform>(chat, "content");
-            SFF chatRow = Field<RectTransform>(chat, "rowTemplate").gameObject.AddComponent<SFF>();
-            Wire(chatRow, 0, new HashSet<Type> { typeof(SFF) }, services, registry, pending, scene);
-            foreach (TZA preview in new[] { Field<TZA>(hud, "OKA"), Field<TZA>(alliance, "ZA") })
-            {
-                Field<GameObject>(preview, "_LATESTMSGVIEW").AddComponent<CanvasGroup>();
-            }
             // A chat row's background (FHA) is built from the background template, which holds the
             // background's root and its shadow, and from the prefab of its style in the UI styles.
             GameObject background = Part(prefabs, "BackgroundImageTemplate");
@@ -545,51 +462,13 @@ namespace Host
             }
 
             // The raid opponent view (MHF) holds a hero slot for each of the five heroes of the
-            // opponent's team; the PvP results view (BAF) fades its food and iron icons in by a
-            // canvas group.
+            // opponent's team.
             for (int i = 0; i < 5; i++)
             {
                 Field<List<AGA>>(opponent, "JA").Add(Part(opponent.gameObject, "OpponentHero" + i).AddComponent<AGA>());
             }
-            BAF pvpResults = scene.GetComponentInChildren<BAF>(true);
-            foreach (string name in new[] { "MI", "KJ" })
-            {
-                Field<YGA>(pvpResults, name).gameObject.AddComponent<CanvasGroup>();
-            }
 
-            // The world map's view (TCF) scrolls by the scroller DCF and draws the fog over the
-            // provinces by JCF, with blank materials.
-            TCF world = Field<TCF>(Field<ICF>(ui, "DW"), "IG");
-            foreach (Type part in new[] { typeof(DCF), typeof(JCF) })
-            {
-                Wire(Field<RectTransform>(world, "AA").gameObject.AddComponent(part), 0, new HashSet<Type> { part }, services, registry, pending, scene);
-            }
-            typeof(JCF).GetField("I", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Field<RectTransform>(world, "AA").GetComponent<JCF>(), new Material((Shader)null));
-            foreach (string name in new[] { "GA", "YA" })
-            {
-                typeof(TCF).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(world, new Material((Shader)null));
-            }
-
-            // The defence results' list (FHF) scrolls its content and its row template is a defence
-            // row (AGF).
-            FHF defences = Field<FHF>(Field<AHF>(ui, "BT"), "IG");
-            Field<UnityEngine.UI.ScrollRect>(defences, "FA").content = Field<RectTransform>(defences, "KA");
-            AGF defence = Field<RectTransform>(defences, "AA").gameObject.AddComponent<AGF>();
-            Wire(defence, 0, new HashSet<Type> { typeof(AGF) }, services, registry, pending, scene);
-
-            // The outpost screen's start button sits in its view.
-            SHF outpost = Field<SHF>(ui, "ZT");
-            Field<Component>(outpost, "start").transform.SetParent(Field<LRA>(outpost, "view").transform, false);
-
-            // The battle view holds a hero card (a tap button) for each of the five heroes of a team.
-            CKF battle = Field<CKF>(Field<GameUI.View.Battle.RBA>(ui, "XW"), "BattleView");
-            for (int i = 0; i < 5; i++)
-            {
-                CGA card = Part(battle.gameObject, "Hero" + i).AddComponent<CGA>();
-                Wire(card, 0, new HashSet<Type> { typeof(CGA) }, services, registry, pending, scene);
-                Field<List<XHA>>(battle, "heroAnchors").Add(card);
-            }
-
+            Finish(scene, services, registry, pending);
             return scene;
         }
 
@@ -629,17 +508,16 @@ namespace Host
         private static void Wire(Object target, int depth, HashSet<Type> path, Dictionary<Type, Component> services,
             ReferenceRegistry registry, Queue<Component> pending, GameObject scene)
         {
+            Fill(target);
             Type stop = target is ScriptableObject ? typeof(ScriptableObject) : typeof(MonoBehaviour);
             for (Type type = target.GetType(); type != null && type != stop; type = type.BaseType)
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized;
-                    // A serialized list is never null in a loaded scene: an empty one at least.
-                    if (serialized && field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>) &&
-                        !field.IsDefined(typeof(SXF), false) && field.GetValue(target) == null)
+                    // A serialized value that is no scene object is never null in a loaded scene.
+                    if (!typeof(Component).IsAssignableFrom(field.FieldType) && !typeof(ScriptableObject).IsAssignableFrom(field.FieldType) && field.FieldType != typeof(GameObject))
                     {
-                        field.SetValue(target, Activator.CreateInstance(field.FieldType));
                         continue;
                     }
 
@@ -661,7 +539,7 @@ namespace Host
                         continue;
                     }
 
-                    if (!serialized || depth >= Depth || path.Contains(fieldType) ||
+                    if (!serialized || path.Contains(fieldType) ||
                         (Object)field.GetValue(target) != null)
                     {
                         continue;

@@ -41,8 +41,6 @@ namespace Security.Tests
             config = config ?? GameServerTests.Config();
             config.Config.ChatServer.Port = server.Port;
             ScreenStackTests.LogIn(config, PastOnboarding(server, account, config, start));
-            // The model the client keeps for the titan an alliance hunts.
-            HostLoop.RegisterResource("Characters/titan_beholder", new GameObject("titan_beholder").AddComponent<RectTransform>());
             KUF connection = Object.FindObjectOfType<KUF>();
             typeof(KUF).GetMethod("SaveCredentials", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(connection,
                 new object[] { account.WF("deviceId").HA, account.WF("authToken").HA, account.WF("publicId").HA });

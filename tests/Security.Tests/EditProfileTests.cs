@@ -63,12 +63,12 @@ namespace Security.Tests
 
                     // The avatar button opens the picker, a button for each avatar the client
                     // keeps; one taps to that avatar, and the picker's close button hides it.
-                    Object.FindObjectOfType<OWA>().AF.I["profile_icon_05"] = new ITA.AvatarClientData("profile_icon_05") { Image = new Sprite() };
                     Field<CGA>(view, "FA").OnPointerClick(new PointerEventData(null));
                     AllianceTests.RunUntil(() => Field<GameObject>(view, "CA").activeSelf);
                     NFF pick = Field<RectTransform>(view, "RA").GetComponentsInChildren<NFF>().Last();
                     pick.GetComponentInChildren<Button>().OnPointerClick(new PointerEventData(null));
-                    Assert.Equal("profile_icon_05", account.RXF.QA.AvatarId);
+                    Assert.Equal(Field<string>(pick, "avatarId"), account.RXF.QA.AvatarId);
+                    Assert.NotEqual("profile_icon_02", account.RXF.QA.AvatarId);
                     HostLoop.RunFrame(1f / 30f);
                     Field<CGA>(view, "GA").OnPointerClick(new PointerEventData(null));
                     AllianceTests.RunUntil(() => !Field<GameObject>(view, "CA").activeSelf);

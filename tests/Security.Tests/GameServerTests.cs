@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Threading;
 using A;
 using GameLogic.Base;
-using GameLogic.Quests;
 using GameLogic.Tutorials;
 using Host;
 using Networking.Main;
@@ -117,10 +116,26 @@ namespace Security.Tests
             }
         }
 
-        // The stand-in started without options serves the configuration that ships beside it: the
-        // client, pointed at it (outside a test, a hosts-file setting) and without the key pin,
-        // which refuses the stand-in's key, registers a new account, logs in and starts the game
-        // that configuration makes.
+        // The Main scene as the host makes it, its client pointed at the stand-in (outside a test,
+        // a hosts-file setting) and without the key pin, which refuses the stand-in's key: the
+        // client registers a new account and logs in.
+        internal static ALA Register(GameServer.Server server)
+        {
+            ScreenStackTests.Forget();
+            HostLoop.Reset();
+            MainScene.RegisterTemplates();
+            HostLoop.Start();
+            GameObject scene = MainScene.Make();
+            KUF connection = scene.GetComponentInChildren<KUF>(true);
+            AllianceTests.PointAt(connection, server);
+            scene.SetActive(true);
+            ALA game = scene.GetComponentInChildren<ALA>(true);
+            AllianceTests.RunUntil(() => connection.FEJ && game.LIJ);
+            return game;
+        }
+
+        // The stand-in started without options serves the configuration that ships beside it: a
+        // new client registers, logs in and starts the game that configuration makes.
         [Fact]
         public void TheClientRegistersWithTheStandInOnTheShippedConfiguration()
         {
@@ -130,19 +145,9 @@ namespace Security.Tests
                 server.Start();
                 try
                 {
-                    ScreenStackTests.Forget();
-                    HostLoop.Reset();
-                    MainScene.RegisterTemplates();
-                    HostLoop.Start();
-                    ScreenStackTests.Art(config);
-                    GameObject scene = MainScene.Make();
-                    KUF connection = scene.GetComponentInChildren<KUF>(true);
-                    AllianceTests.PointAt(connection, server);
-                    scene.SetActive(true);
-                    ALA game = scene.GetComponentInChildren<ALA>(true);
-                    AllianceTests.RunUntil(() => connection.FEJ && game.LIJ);
+                    ALA game = Register(server);
 
-                    Assert.Equal(1, scene.GetComponentInChildren<OWA>(true).GA);
+                    Assert.Equal(1, UnityEngine.Object.FindObjectOfType<OWA>().GA);
                     Assert.Equal(new[] { "forest_woodsman", "nordic_warrior", "nomad_scout", "cultist_female_poisoner", "oriental_brawler" },
                         game.RXF.AF.Teams[0].TeamMembers.ConvertAll(member => game.RXF.AF.YA(member.OwnedHeroId).Id));
                     // The onboarding begins, with what it seeds from the configuration.
@@ -228,38 +233,29 @@ namespace Security.Tests
             }
         }
 
-        // The shipped quests, with a seasonal line beside the recurring one.
-        private static DDF QuestConfig()
-        {
-            DDF config = Config();
-            GEI quests = config.Config.Logic.Quests;
-            quests.QuestLines.Add("spring", new YEI { Id = "spring", Type = QuestLineType.SeasonalEasy, Duration = 3600, LootProvince = "province_1", Quests = new List<SEI>() });
-            return config;
-        }
-
         // Logged in, the client asks for its running quest lines once its wait of 30 seconds has
         // passed, and stays connected: the server runs the recurring line on a map position and
-        // the seasonal line on none. The player starts a line; the operation reaches the server,
+        // the seasonal lines on none. The player starts a line; the operation reaches the server,
         // whose progress then holds the line, and the line keeps its id, under which the progress
         // stands, in the next answer.
         [Fact]
         public void AClientStaysConnectedThroughTheQuestRequestAndItsOperationsReachTheServer()
         {
-            using (var server = new GameServer.Server(0, QuestConfig(), false))
+            using (var server = new GameServer.Server(0, Config(), false))
             {
                 server.Start();
                 try
                 {
-                    KUF connection = AllianceTests.LogIn(server, QuestConfig());
+                    KUF connection = AllianceTests.LogIn(server);
                     ZRF quests = UnityEngine.Object.FindObjectOfType<ZRF>();
                     for (int second = 0; second < 31; second++)
                     {
                         OTF.HA(OTF.JA + 1);
                         HostLoop.RunFrame(1f / 30f);
                     }
-                    AllianceTests.RunUntil(() => quests.WZI.Count == 2);
+                    AllianceTests.RunUntil(() => quests.WZI.Count == 4);
                     Assert.Equal(0, quests.WZI.Find(line => line.QuestLineId == "forest").MapPositionIndex);
-                    Assert.Equal(-1, quests.WZI.Find(line => line.QuestLineId == "spring").MapPositionIndex);
+                    Assert.Equal(-1, quests.WZI.Find(line => line.QuestLineId == "season_easy").MapPositionIndex);
 
                     ALA game = UnityEngine.Object.FindObjectOfType<ALA>();
                     int started = quests.WZI[0].Id;

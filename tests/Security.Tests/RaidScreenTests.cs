@@ -79,7 +79,6 @@ namespace Security.Tests
                     });
                     game.ELF(GameLogic.Tutorials.SimpleTutorialType.FirstOutpost);
                     UXA screens = Object.FindObjectOfType<UXA>();
-                    BattleScreenTests.MapArt();
                     Tap(Field<CGA>(screens.MHF, "HKA"));
                     AllianceTests.RunUntil(() => screens.ZHF is ICF);
                     ((ICF)screens.ZHF).GDI(game.RXF.BA.CurrentLevelId);
@@ -134,8 +133,6 @@ namespace Security.Tests
                             held = account;
                         }
                     }
-                    // The hunt's rewards show on reward items, whose parts the scene lacks.
-                    BattleScreenTests.FillButtons(Field<NSF>(screens, "YU"));
                     MethodInfo deliver = typeof(GameServer.Server).GetMethod("Deliver", BindingFlags.Instance | BindingFlags.NonPublic);
                     results.ForEach(result => deliver.Invoke(server, new[] { held, result }));
                     AllianceTests.RunUntil(() => ((System.Collections.IDictionary)held.GetType().GetField("Pending").GetValue(held)).Count == 0);
@@ -274,7 +271,6 @@ namespace Security.Tests
                     int food = game.RXF.Food;
                     RBA battle = BattleScreenTests.Board(screens);
                     VAF results = Field<VAF>(screens, "LW");
-                    BattleScreenTests.FillButtons(results);
                     // The attack button's action (its ZHA has no pointer handler to tap).
                     Field<ZHA>(view, "Z").LF();
                     AllianceTests.RunUntil(() => screens.ZHF == battle);

@@ -140,41 +140,12 @@ namespace Security.Tests
             }
         }
 
-        // The client art the config names: the base art the client keeps for each building (a
-        // sprite for its level) and slot of the config, the base as one section, open from the
-        // start, each item's image, and the avatar the HUD shows a new player with
-        // (profile_icon_02).
-        internal static void Art(DDF config)
-        {
-            DSA art = Resources.Load<DSA>("Configuration/BaseConfig");
-            foreach (string id in config.Config.Logic.Base.Buildings.Keys)
-            {
-                art.I[id] = new DSA.BuildingClientData(id) { LevelsForSprites = new[] { 1 }, Sprites = new[] { new Sprite() }, ExtraAnimations = new DSA.BuildingAnimationData[0] };
-            }
-            foreach (string id in config.Config.Logic.Base.Slots.Keys)
-            {
-                art.Z[id] = new DSA.BuildingSlotClientData(id);
-            }
-            art.AA["base"] = new DSA.BaseSectionData("base", 0) { FogPoints = new List<Vector3>(), ExtrudedFogPoints = new List<Vector3>() };
-            var items = Resources.Load<InventoryClientConfiguration>("Configuration/InventoryConfig");
-            foreach (string id in config.Config.Logic.Inventory.Items.Keys)
-            {
-                items.I[id] = new InventoryClientConfiguration.ItemClientData(id) { Image = new Sprite() };
-            }
-            ITA avatars = ScriptableObject.CreateInstance<ITA>();
-            avatars.I = new ITA.AvatarIdToClientData();
-            avatars.I["profile_icon_02"] = new ITA.AvatarClientData("profile_icon_02") { Image = new Sprite() };
-            HostLoop.RegisterResource("Configuration/ProfileConfig", avatars);
-        }
-
         // Registration as the network hands it to KUF (its private handler, called by reflection)
-        // logs a player past the onboarding in with the given config; the client art the config
-        // names is given first.
+        // logs a player past the onboarding in with the given config.
         internal static UXA LogIn(DDF config, HNF progress = null)
         {
             UXA screens = Begin();
             KUF connection = Object.FindObjectOfType<KUF>();
-            Art(config);
             // A player past the onboarding, whose tutorial would otherwise take the screens.
             if (progress == null)
             {

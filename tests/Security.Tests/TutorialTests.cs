@@ -1,7 +1,6 @@
 using A;
 using GameLogic;
 using GameLogic.Tutorials;
-using Support;
 using UnityEngine;
 using Xunit;
 using static Security.Tests.AllianceScreenTests;
@@ -19,40 +18,43 @@ namespace Security.Tests
             return tutorials;
         }
 
-        // A new player's onboarding opens on its first step, a story dialog; the dialog's continue
-        // button moves the onboarding on to its next step, which opens the Base screen. There the
-        // onboarding's notifications step opens the notifications opt-in, whose accept button turns
+        // A new player, registered with the game server stand-in from the start, meets the
+        // onboarding's first step, a story dialog; the dialog's continue button moves the
+        // onboarding on to its next step, which opens the Base screen. There the onboarding's
+        // notifications step opens the notifications opt-in, whose accept button turns
         // notifications on and ends the onboarding.
         [Fact]
         public void TheOnboardingStoryContinuesToTheBaseAndTheNotificationsOptIn()
         {
-            try
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
             {
-                DDF config = GameServerTests.Config();
-                JRF.DA = false;
-                UXA screens = ScreenStackTests.LogIn(config, new HNF(config.Config.Logic, 1000L, UUF.FA(1)));
-                AllianceTests.RunUntil(() => screens.ZHF is VWF);
-                ATF story = Field<ATF>(screens.ZHF, "IG");
-                // A tap within 0.3 seconds of the dialog showing is taken as meant for the one before.
-                for (int frame = 0; frame < 15; frame++)
+                server.Start();
+                try
                 {
-                    HostLoop.RunFrame(1f / 30f);
+                    JRF.DA = false;
+                    GameServerTests.Register(server);
+                    UXA screens = Object.FindObjectOfType<UXA>();
+                    AllianceTests.RunUntil(() => screens.ZHF is VWF);
+                    ATF story = Field<ATF>(screens.ZHF, "IG");
+                    // A tap within 0.3 seconds of the dialog showing is taken as meant for the one
+                    // before.
+                    for (int frame = 0; frame < 15; frame++)
+                    {
+                        HostLoop.RunFrame(1f / 30f);
+                    }
+                    Tap(Field<CGA>(story, "BNA"));
+                    AllianceTests.RunUntil(() => screens.ZHF is UGA);
+                    Assert.Equal("notifications_dialog", Object.FindObjectOfType<CTF>().PFJ.Id);
+                    Field<ZHA>(Field<OGA>(screens.ZHF, "IG"), "FA").GetComponentInChildren<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+                    AllianceTests.RunUntil(() => screens.ZHF is WNA);
+                    Assert.True(JRF.DA);
+                    Assert.Null(Object.FindObjectOfType<CTF>().PFJ);
+                    Assert.True(Object.FindObjectOfType<ALA>().RXF.PA.IA(TutorialType.Onboarding));
                 }
-                // The opt-in shows a walking mage, art the client keeps.
-                HostLoop.RegisterResource("Characters/dragon_walking_mage", new GameObject("mage").AddComponent<RectTransform>());
-                Tap(Field<CGA>(story, "BNA"));
-                AllianceTests.RunUntil(() => screens.ZHF is UGA);
-                Assert.Equal("notifications_dialog", Object.FindObjectOfType<CTF>().PFJ.Id);
-                Field<ZHA>(Field<OGA>(screens.ZHF, "IG"), "FA").GetComponentInChildren<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
-                AllianceTests.RunUntil(() => screens.ZHF is WNA);
-                Assert.True(JRF.DA);
-                Assert.Null(Object.FindObjectOfType<CTF>().PFJ);
-                Assert.True(Object.FindObjectOfType<ALA>().RXF.PA.IA(TutorialType.Onboarding));
-            }
-            finally
-            {
-                ScreenStackTests.Forget();
-                HostLoop.Reset();
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
             }
         }
 
