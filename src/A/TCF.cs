@@ -68,7 +68,7 @@ namespace A {
       var currentLevel = owner.NNF.BA.CurrentLevelId;
       // Once the last level is passed, the current level id is past the end, so the province of
       // the final level is used instead.
-      currentProvinceId = currentLevel.IsAfterLast ? mapData.IA.Levels.Last().I.ProvinceId : currentLevel.ProvinceId;
+      currentProvinceId = currentLevel.IsAfterLast ? mapData.IA.Levels.Last().ProvinceId : currentLevel.ProvinceId;
       if (showWorld) {
         // Switch to the world view before the mask and provinces are built, so the world-view
         // state is in place before they are created.

@@ -81,7 +81,7 @@ namespace A{
 			FAF.AA<NHA>(this.CA,3);
 			this.screen=screen;
 			this.I.TF=this.screen.ZNF;
-			this.IA.VF(EQF.RA(JQF.PI(level.I.ProvinceId)));
+			this.IA.VF(EQF.RA(JQF.PI(level.ProvinceId)));
 			// Province index and level index are zero-based, so both are shown plus one.
 			this.JA.VF("map.province.number",this.screen.FTI.Map.Provinces.GetIndex(level.I.ProvinceId)+1);
 			this.FA.VF("levelname",level.I.Index+1);
