@@ -41,7 +41,7 @@ public class FacebookLikeUsDialog : ORA
     rectTransform.localScale = Vector3.one;
     rectTransform.anchoredPosition = Vector2.zero;
 
-    BOF.I(onFinalize);
+    GVN.I(onFinalize);
   }
 
   [UsedImplicitly]

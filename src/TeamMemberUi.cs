@@ -185,7 +185,7 @@ public class TeamMemberUi : MonoBehaviour
                 // rather than the last one.
                 trait.LF = () =>
                     {
-                        BOF.I(OnClickTroopStat, roopStat.Key, trait.ZFF);
+                        GVN.I(OnClickTroopStat, roopStat.Key, trait.ZFF);
                     };
             }
         }

@@ -70,7 +70,7 @@ public class VisibleProgress {
 		}
 		int previous = _gemReserves.Sum();
 		_gemReserves[index] = amount;
-		BOF.I<SNF>(OnGemsChanged, new SNF(previous - _gemReserves.Sum(), Gems));
+		GVN.I<SNF>(OnGemsChanged, new SNF(previous - _gemReserves.Sum(), Gems));
 	}
 
 	public void FA(int index, int amount) {
@@ -79,7 +79,7 @@ public class VisibleProgress {
 		}
 		int previous = _foodReserves.Sum();
 		_foodReserves[index] = amount;
-		BOF.I<ENF>(OnFoodChanged, new ENF(previous - _foodReserves.Sum(), Food));
+		GVN.I<ENF>(OnFoodChanged, new ENF(previous - _foodReserves.Sum(), Food));
 	}
 
 	public void IA(int index, int amount) {
@@ -88,7 +88,7 @@ public class VisibleProgress {
 		}
 		int previous = _ironReserves.Sum();
 		_ironReserves[index] = amount;
-		BOF.I<UNF>(OnIronChanged, new UNF(previous - _ironReserves.Sum(), Iron));
+		GVN.I<UNF>(OnIronChanged, new UNF(previous - _ironReserves.Sum(), Iron));
 	}
 
 	/// <summary>
@@ -98,21 +98,21 @@ public class VisibleProgress {
 	public int JA(int amount) {
 		int previous = _gemReserves.Sum();
 		_gemReserves.Add(amount);
-		BOF.I<SNF>(OnGemsChanged, new SNF(previous - _gemReserves.Sum(), Gems));
+		GVN.I<SNF>(OnGemsChanged, new SNF(previous - _gemReserves.Sum(), Gems));
 		return _gemReserves.Count - 1;
 	}
 
 	public int EA(int amount) {
 		int previous = _foodReserves.Sum();
 		_foodReserves.Add(amount);
-		BOF.I<ENF>(OnFoodChanged, new ENF(previous - _foodReserves.Sum(), Food));
+		GVN.I<ENF>(OnFoodChanged, new ENF(previous - _foodReserves.Sum(), Food));
 		return _foodReserves.Count - 1;
 	}
 
 	public int CA(int amount) {
 		int previous = _ironReserves.Sum();
 		_ironReserves.Add(amount);
-		BOF.I<UNF>(OnIronChanged, new UNF(previous - _ironReserves.Sum(), Iron));
+		GVN.I<UNF>(OnIronChanged, new UNF(previous - _ironReserves.Sum(), Iron));
 		return _ironReserves.Count - 1;
 	}
 
@@ -128,9 +128,9 @@ public class VisibleProgress {
 		_gemReserves.Clear();
 		_foodReserves.Clear();
 		_ironReserves.Clear();
-		BOF.I<SNF>(OnGemsChanged, new SNF(gems, Gems));
-		BOF.I<ENF>(OnFoodChanged, new ENF(food, Food));
-		BOF.I<UNF>(OnIronChanged, new UNF(iron, Iron));
+		GVN.I<SNF>(OnGemsChanged, new SNF(gems, Gems));
+		GVN.I<ENF>(OnFoodChanged, new ENF(food, Food));
+		GVN.I<UNF>(OnIronChanged, new UNF(iron, Iron));
 	}
 
 	/// <summary>
@@ -138,14 +138,14 @@ public class VisibleProgress {
 	/// held.
 	/// </summary>
 	private void OnGemsUpdated(SNF change) {
-		BOF.I<SNF>(OnGemsChanged, new SNF(change.I, change.Z - _gemReserves.Sum()));
+		GVN.I<SNF>(OnGemsChanged, new SNF(change.I, change.Z - _gemReserves.Sum()));
 	}
 
 	private void OnFoodUpdated(ENF change) {
-		BOF.I<ENF>(OnFoodChanged, new ENF(change.I, change.Z - _foodReserves.Sum()));
+		GVN.I<ENF>(OnFoodChanged, new ENF(change.I, change.Z - _foodReserves.Sum()));
 	}
 
 	private void OnIronUpdated(UNF change) {
-		BOF.I<UNF>(OnIronChanged, new UNF(change.I, change.Z - _ironReserves.Sum()));
+		GVN.I<UNF>(OnIronChanged, new UNF(change.I, change.Z - _ironReserves.Sum()));
 	}
 }

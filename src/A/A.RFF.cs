@@ -346,7 +346,7 @@ namespace A
                 onSuccess,
                 e =>
                 {
-                    BOF.I(onError, e);
+                    GVN.I(onError, e);
                     WW.ZSF(e);
                 });
         }
@@ -361,7 +361,7 @@ namespace A
                 onSuccess,
                 e =>
                 {
-                    BOF.I(onError);
+                    GVN.I(onError);
                     WW.ZSF(e);
                 });
         }

@@ -123,7 +123,7 @@ namespace A
 			});
 			this.CA.LF = delegate
 			{
-				BOF.I(onSelect, titan.Id);
+				GVN.I(onSelect, titan.Id);
 			};
 			// The status label is shown when the titan is dead or no enhancement remains.
 			this.IA.gameObject.SetActive(!isAlive || this.isDepleted);

@@ -417,7 +417,7 @@ namespace A
         {
             if (interactable)
             {
-                BOF.I(LF);
+                GVN.I(LF);
             }
         }
         
@@ -440,12 +440,12 @@ namespace A
         
         public void NJF()
         {
-            BOF.I(this.TC);
+            GVN.I(this.TC);
         }
         
         public void PJF()
         {
-            BOF.I(this.UC);
+            GVN.I(this.UC);
         }
         
         /// <summary>

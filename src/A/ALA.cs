@@ -110,7 +110,7 @@ namespace A
 		{
 			// Events left over from loading the server copy describe no change the player made.
 			this.QIJ.OI();
-			BOF.I(this.SL, this.RXF, reason);
+			GVN.I(this.SL, this.RXF, reason);
 		}
 
 		protected override void Update()
@@ -131,7 +131,7 @@ namespace A
 				this.QIJ.WI(now);
 				this.RaiseEvents();
 			}
-			BOF.I(this.WL);
+			GVN.I(this.WL);
 		}
 
 		private void OnConnectionChanged(bool connected)
@@ -154,7 +154,7 @@ namespace A
 			foreach (ZNF operation in notification.Operations)
 			{
 				this.appliedPendingOperations.Add(operation);
-				BOF.I(this.LQ, operation);
+				GVN.I(this.LQ, operation);
 			}
 		}
 
@@ -196,89 +196,89 @@ namespace A
 			switch (progressEvent.VA)
 			{
 				case GameProgressEventType.RecruitsChanged:
-					BOF.I(this.LL, progressEvent);
+					GVN.I(this.LL, progressEvent);
 					return;
 				case GameProgressEventType.PveEnergyChanged:
-					BOF.I(this.QL, progressEvent);
+					GVN.I(this.QL, progressEvent);
 					return;
 				case GameProgressEventType.PvpEnergyChanged:
-					BOF.I(this.DL, progressEvent);
+					GVN.I(this.DL, progressEvent);
 					return;
 				case GameProgressEventType.AllianceEnergyChanged:
-					BOF.I(this.PL, progressEvent);
+					GVN.I(this.PL, progressEvent);
 					return;
 				case GameProgressEventType.TrainingCampRecipeResearched:
-					BOF.I(this.JQ, progressEvent);
+					GVN.I(this.JQ, progressEvent);
 					return;
 				case GameProgressEventType.TrainingFinished:
-					BOF.I(this.EQ, progressEvent);
+					GVN.I(this.EQ, progressEvent);
 					return;
 				case GameProgressEventType.MissionsUpdated:
 					// A completed mission also reaches OQ below with its rewards.
-					BOF.I(this.UQ);
+					GVN.I(this.UQ);
 					break;
 			}
 			switch (progressEvent)
 			{
 				case AEI levelUp:
-					BOF.I(this.TL, levelUp);
+					GVN.I(this.TL, levelUp);
 					break;
 				case SNF gems:
-					BOF.I(this.UL, gems);
+					GVN.I(this.UL, gems);
 					break;
 				case ENF food:
-					BOF.I(this.OL, food);
+					GVN.I(this.OL, food);
 					break;
 				case UNF iron:
-					BOF.I(this.XL, iron);
+					GVN.I(this.XL, iron);
 					break;
 				case EZF upgradeStarted:
-					BOF.I(this.ML, upgradeStarted);
+					GVN.I(this.ML, upgradeStarted);
 					break;
 				case EPF trophies:
-					BOF.I(this.NL, trophies);
+					GVN.I(this.NL, trophies);
 					break;
 				case AII crafted:
-					BOF.I(this.VL, crafted);
+					GVN.I(this.VL, crafted);
 					break;
 				case CZF upgradeFinished:
-					BOF.I(this.BL, upgradeFinished);
+					GVN.I(this.BL, upgradeFinished);
 					break;
 				case CPF videoAds:
-					BOF.I(this.ZL, videoAds);
+					GVN.I(this.ZL, videoAds);
 					break;
 				case AZF conversionStarted:
-					BOF.I(this.KQ, conversionStarted);
+					GVN.I(this.KQ, conversionStarted);
 					break;
 				case KZF conversionFinished:
-					BOF.I(this.AQ, conversionFinished);
+					GVN.I(this.AQ, conversionFinished);
 					break;
 				case GMF hero:
-					BOF.I(this.CQ, hero);
+					GVN.I(this.CQ, hero);
 					break;
 				case JZF building:
-					BOF.I(this.RQ, building);
+					GVN.I(this.RQ, building);
 					break;
 				case JRI package:
-					BOF.I(this.HQ, package);
+					GVN.I(this.HQ, package);
 					break;
 				case ZEI gemProduct:
-					BOF.I(this.GQ, gemProduct);
+					GVN.I(this.GQ, gemProduct);
 					break;
 				case VEI subscription:
-					BOF.I(this.YQ, subscription);
+					GVN.I(this.YQ, subscription);
 					break;
 				case NMF troop:
-					BOF.I(this.SQ, troop);
+					GVN.I(this.SQ, troop);
 					break;
 				case ZZF battle:
-					BOF.I(this.TQ, battle);
+					GVN.I(this.TQ, battle);
 					break;
 				case XII missionRewards:
-					BOF.I(this.OQ, missionRewards);
+					GVN.I(this.OQ, missionRewards);
 					break;
 				case RPF videoAdRewards:
-					BOF.I(this.XQ, videoAdRewards);
+					GVN.I(this.XQ, videoAdRewards);
 					break;
 			}
 		}
@@ -643,7 +643,7 @@ namespace A
 				{
 					this.QIJ.XF.RaidOpponent = opponent;
 				}
-				BOF.I(callback, opponent);
+				GVN.I(callback, opponent);
 			});
 		}
 
@@ -653,7 +653,7 @@ namespace A
 			{
 				HBF opponent = OpponentOf(response);
 				this.QIJ.XF.RaidOpponent = opponent;
-				BOF.I(callback, opponent);
+				GVN.I(callback, opponent);
 			});
 		}
 

@@ -112,7 +112,7 @@ namespace A
 
         private void onSuccessTransitionOver()
             {
-            BOF.I(_tapAction);
+            GVN.I(_tapAction);
             }
         }
     }

@@ -328,7 +328,7 @@ namespace A
 			{
 				KPA.sizeDelta = new Vector2(Mathf.Lerp(3000f, 640f, r), 0f);
 			});
-			BOF.I(onDone);
+			GVN.I(onDone);
 		}
 
 		private void ApplyMood()

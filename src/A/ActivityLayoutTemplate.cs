@@ -431,7 +431,7 @@ namespace A {
             ULA.Current.XA(delegate {
                 OFF();
                 AnimatingRewards = false;
-                BOF.I(onFinished);
+                GVN.I(onFinished);
             });
 
             yield return RevealRewards(0f);

@@ -116,7 +116,7 @@ namespace A {
             }
             FontMaterial.mainTexture = texture;
             glyphs = new Dictionary<int, JDF>();
-            if (notify) BOF.I(Rebuilt, font);
+            if (notify) GVN.I(Rebuilt, font);
             // AfterGrow is handed to MXF together with the manager instance.
             if (grow) MXF.I(YDF.Instance, AfterGrow);
         }
@@ -240,7 +240,7 @@ namespace A {
                         AddCharacters(request.Characters, request.Size);
                     }
                     rebuilding = false;
-                    BOF.I(Rebuilt, font);
+                    GVN.I(Rebuilt, font);
                     return;
                 }
                 if (!drawing) {

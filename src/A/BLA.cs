@@ -160,7 +160,7 @@ namespace A
 			{
 				// The loading flag is cleared after onLoaded runs, so the list is already filled
 				// when the spinner goes away.
-				BOF.I(onLoaded, loadedAlliances);
+				GVN.I(onLoaded, loadedAlliances);
 				IG.YI(false);
 			});
 		}
@@ -170,7 +170,7 @@ namespace A
 			IG.YI(true);
 			LS.APF(querry, delegate(List<YPF> loadedAlliances)
 			{
-				BOF.I(onLoaded, loadedAlliances);
+				GVN.I(onLoaded, loadedAlliances);
 				IG.YI(false);
 				// An empty result shows the no-results state.
 				IG.SI(loadedAlliances.Count == 0);

@@ -116,7 +116,7 @@ namespace A
                     gameObject.SetActive(false);
                     return;
                 }
-                BOF.I(onSelected, id);
+                GVN.I(onSelected, id);
 		    };
 			base.gameObject.SetActive(timer.UA > 0L);
 		}

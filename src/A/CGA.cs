@@ -313,7 +313,7 @@ namespace A
             // Taps do nothing and play no sound while the contents are hidden or QF is false.
             if (SH && QF)
             {
-                BOF.I(LF);
+                GVN.I(LF);
                 MasterAudio.PlaySoundAndForget(TMA);
             }
         }
@@ -803,7 +803,7 @@ namespace A
                 // when YA is false and nothing is invoked.
                 longPressFired = true;
                 if (YA)
-                    BOF.I(AA);
+                    GVN.I(AA);
             }
         }
 
@@ -838,7 +838,7 @@ namespace A
             else
             {
                 if (YA)
-                    BOF.I(KA);
+                    GVN.I(KA);
             }
         }
 

@@ -418,7 +418,7 @@ namespace A
 			{
 				Action tapped = onPointedTile;
 				HidePointer();
-				BOF.I(tapped);
+				GVN.I(tapped);
 				return;
 			}
 			if (board[id.I, id.Z].Z == YVF.SpecialType.None)
@@ -527,7 +527,7 @@ namespace A
 			pointedHero = -1;
 			onPointedHero = null;
 			HidePointer();
-			BOF.I(done);
+			GVN.I(done);
 		}
 
 		private void HidePointer()

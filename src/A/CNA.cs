@@ -24,13 +24,13 @@ namespace A
         private void setLoadedTexture(Texture2D texture)
             {
             _texture = texture;
-            BOF.I(TextureLoaded, texture);
+            GVN.I(TextureLoaded, texture);
             }
 
         private void setLoadingFailed()
             {
             _failed = true;
-            BOF.I(LoadingFailed);
+            GVN.I(LoadingFailed);
             }
 
         /// <summary>
@@ -200,7 +200,7 @@ namespace A
                 }
             else if (_failed)
                 {
-                BOF.I(onFailed);
+                GVN.I(onFailed);
                 }
             else
                 {

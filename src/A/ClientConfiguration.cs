@@ -250,7 +250,7 @@ namespace A
 			});
 			QOF.HRJ = Config.LogEventTrackerEnabled;
 			JLA.RDF = Config.SendInfoLogsToServer;
-			BOF.I(this.ConfigUpdated);
+			GVN.I(this.ConfigUpdated);
 		}
 
 		/// <summary>

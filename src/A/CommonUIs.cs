@@ -85,7 +85,7 @@ namespace A
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            BOF.I(onClick, itemId);
+            GVN.I(onClick, itemId);
         }
 
         public void SetSelected(bool selected)

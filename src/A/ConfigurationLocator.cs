@@ -15,7 +15,7 @@ namespace A
         {
             if (this._asset != null)
             {
-                BOF.I(callback, this._asset);
+                GVN.I(callback, this._asset);
             }
             else
             {
@@ -35,7 +35,7 @@ namespace A
                 if (this._asset == null)
                 {
                     this._asset = Resources.Load<T>(this._path);
-                    BOF.I(this._pendingCallback, this._asset);
+                    GVN.I(this._pendingCallback, this._asset);
                     this._pendingCallback = null;
                 }
 
@@ -63,7 +63,7 @@ namespace A
                 }
 
                 this._asset = loadAsync.asset as T;
-                BOF.I(this._pendingCallback, this._asset);
+                GVN.I(this._pendingCallback, this._asset);
                 this._pendingCallback = null;
             }
         }
@@ -140,7 +140,7 @@ namespace A
             var asset = this.GetCached(path);
             if (asset != null)
             {
-                BOF.I(loadCallback, asset);
+                GVN.I(loadCallback, asset);
                 yield break;
             }
 
@@ -152,7 +152,7 @@ namespace A
                 // Unlike Load, a null result is still passed to the callback and added to the
                 // cache.
                 var asset1 = loadAsync.asset as T;
-                BOF.I(loadCallback, asset1);
+                GVN.I(loadCallback, asset1);
                 this.AddToCache(path, asset1);
             }
         }

@@ -213,11 +213,11 @@ namespace A
                 // Reaching here means IF was true earlier, so keyboard is not null.
                 if(CA && !keyboard.wasCanceled)
                 {
-                    BOF.I(PA, keyboard.text);
+                    GVN.I(PA, keyboard.text);
                 }
                 else
                 {
-                    BOF.I(VA);
+                    GVN.I(VA);
                 }
                 TF();
                 return;
@@ -306,8 +306,8 @@ namespace A
         {
             // Raised before isEditing is set, so the TF call this field gets from KF finds nothing
             // to close.
-            BOF.I(KF);
-            BOF.I(ZA);
+            GVN.I(KF);
+            GVN.I(ZA);
             isEditing = true;
             // MA asks for a one-time clear on the next open, and the caller's text is ignored.
             if(MA)
@@ -330,7 +330,7 @@ namespace A
 
         public void WF()
         {
-            BOF.I(PA, currentText);
+            GVN.I(PA, currentText);
         }
 
         public void TF()

@@ -79,7 +79,7 @@ namespace A
 
 			LF = () =>
 			{
-				BOF.I(onClick, index);
+				GVN.I(onClick, index);
 			};
 		}
 

@@ -145,7 +145,7 @@ namespace A
             item.content = content;
 
             // Runs only when a cell is newly bound, not on every layout pass.
-            BOF.I(mPostSetContentContentCB, i);
+            GVN.I(mPostSetContentContentCB, i);
         }
 
         /// <summary>
@@ -639,7 +639,7 @@ namespace A
             }
 
             if (previousIndex != currentItemIndex)
-                BOF.I(OnSelectionChanged);
+                GVN.I(OnSelectionChanged);
 
             // The trailing padding matches the leading one, so the extent is symmetric.
             container.sizeDelta = new UnityEngine.Vector2(offset + edge, contentArea.rect.height);
@@ -705,7 +705,7 @@ namespace A
             item.crect = content.GetComponent<UnityEngine.RectTransform>();
             item.content = content;
 
-            BOF.I(mPostSetContentContentCB, index);
+            GVN.I(mPostSetContentContentCB, index);
         }
 
         private void DisableItem(int index)

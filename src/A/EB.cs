@@ -436,7 +436,7 @@ namespace A
 				currentActivity.OMA();
 				activityHandled = true;
 			}
-			BOF.I(NPA);
+			GVN.I(NPA);
 		}
 
 		public void YIJ()

@@ -61,12 +61,12 @@ public sealed class EDA : MonoBehaviour, LQF<GDA.CDA>
         // no state of its own.
         this.QZ.LF = () =>
         {
-            BOF.I(data.KA, data.I);
+            GVN.I(data.KA, data.I);
         };
 
         this.SF.LF = () =>
         {
-            BOF.I(data.AA, data.I);
+            GVN.I(data.AA, data.I);
         };
     }
 

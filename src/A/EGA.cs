@@ -95,7 +95,7 @@ namespace A
             MovingToTarget = false;
             // Needs at least two pages, otherwise this divides by zero.
             IA.horizontalNormalizedPosition = (float) a/(pageCount - 1);
-            BOF.I(onPageChanged, a);
+            GVN.I(onPageChanged, a);
         }
         
         [UsedImplicitly]
@@ -170,7 +170,7 @@ namespace A
             {
                 targetPosition = GetClosestPagePosition(IA.content.localPosition.x);
             }
-            BOF.I(onPageChanged, GetCurrentPage());
+            GVN.I(onPageChanged, GetCurrentPage());
         }
     }
 }

@@ -436,7 +436,7 @@ namespace A
 			// With the FreeSkipTimers modifier the skip is confirmed without showing a cost.
 			if (controller.RXF.PA.JA(GameLogicModifier.FreeSkipTimers))
 			{
-				BOF.I(onSkip);
+				GVN.I(onSkip);
 			}
 			else
 			{

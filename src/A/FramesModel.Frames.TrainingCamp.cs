@@ -504,7 +504,7 @@ namespace A
 			// With the FreeTraining modifier the skip is confirmed without showing a cost.
 			if (controller.RXF.PA.JA(GameLogicModifier.FreeTraining))
 			{
-				BOF.I(onSkip);
+				GVN.I(onSkip);
 			}
 			else
 			{

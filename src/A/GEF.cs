@@ -149,7 +149,7 @@ namespace A
             shop.CQ += addHero;
             shop.SQ += addTroop;
 
-            BOF.I(a);
+            GVN.I(a);
 
             shop.CQ -= addHero;
             shop.SQ -= addTroop;

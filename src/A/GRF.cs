@@ -131,7 +131,7 @@ namespace A
       }
 
       // The closure captures this button's index, so the click reports which stage was pressed.
-      LF = () => BOF.I(onClick, index);
+      LF = () => GVN.I(onClick, index);
     }
 
     private Sprite GetElementSprite(ElementType elementType)

@@ -224,7 +224,7 @@ namespace A {
 
     public void OnPointerClick(PointerEventData eventData) {
       if (_active) {
-        BOF.I(LF);
+        GVN.I(LF);
       }
     }
 
@@ -246,7 +246,7 @@ namespace A {
     }
 
     public void NJF() {
-      BOF.I(TC);
+      GVN.I(TC);
     }
 
     /// <summary>

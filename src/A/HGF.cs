@@ -51,7 +51,7 @@ namespace A
 				// active.
 				gameObject.SetActive(teamId == i);
 			}
-			BOF.I(this.FA);
+			GVN.I(this.FA);
 		}
 		private void SetupTeam(int index, QMF team, Action<TMF> onHeroClicked)
 		{
@@ -76,7 +76,7 @@ namespace A
 					// clicked.
 					heroSlot.LF = delegate
 					{
-						BOF.I<TMF>(onHeroClicked, hero);
+						GVN.I<TMF>(onHeroClicked, hero);
 					};
 				}
 			}

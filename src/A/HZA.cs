@@ -885,7 +885,7 @@
                     t => fadeImage.color = new Color(0.0f, 0.0f, 0.0f, t));
 
                 // The screen switch happens at peak opacity, so the change of screen is hidden.
-                BOF.I(onCovered);
+                GVN.I(onCovered);
 
                 yield return ULA.LA(
                     duration / 2.0f,

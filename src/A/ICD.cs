@@ -41,7 +41,7 @@ namespace A
       }
       else
       {
-        BOF.I(timeout);
+        GVN.I(timeout);
       }
     }
 
@@ -57,7 +57,7 @@ namespace A
             Debug.Log("The ad was successfully shown.");
           }
 
-          BOF.I(SuccessCommand);
+          GVN.I(SuccessCommand);
           break;
         case ShowResult.Skipped:
           if (LogHelper.DebugLoggingEnabled)
@@ -65,7 +65,7 @@ namespace A
             Debug.Log("The ad was skipped before reaching the end.");
           }
 
-          BOF.I(FailureCommand);
+          GVN.I(FailureCommand);
           break;
         case ShowResult.Failed:
           if (LogHelper.DebugLoggingEnabled)
@@ -73,7 +73,7 @@ namespace A
             Debug.LogError("The ad failed to be shown.");
           }
 
-          BOF.I(FailureCommand);
+          GVN.I(FailureCommand);
           break;
       }
     }

@@ -33,7 +33,7 @@ namespace A
 
     /// <summary>
     /// Fills in both account panels and connects the buttons; the cancel handler passes cancel to
-    /// BOF.I, then calls NY.UMA(false).
+    /// GVN.I, then calls NY.UMA(false).
     /// </summary>
     public void PFF(AccountOverview currentAccount, AccountOverview otherAccount, System.Action connect, System.Action cancel)
     {
@@ -43,7 +43,7 @@ namespace A
       DY.LF = connect;
       NY.LF = () =>
               {
-                BOF.I(cancel);
+                GVN.I(cancel);
                 NY.UMA(false);
               };
     }

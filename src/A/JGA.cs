@@ -51,7 +51,7 @@ namespace A
             {
                 SortingType = sortingType;
                 // Listeners are told before the menu closes so they can re-sort.
-                BOF.I(FH);
+                GVN.I(FH);
                 menuController.DSF();
                 menuController.OGF();
             };

@@ -211,7 +211,7 @@ namespace A {
         }
 
         private void OnClicked() {
-            BOF.I(_onClick);
+            GVN.I(_onClick);
         }
     }
 }

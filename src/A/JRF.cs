@@ -214,7 +214,7 @@ namespace A
         // already see the new room.
         HF();
 
-        BOF.I(UA);
+        GVN.I(UA);
       }
     }
 

@@ -32,7 +32,7 @@ namespace A {
       _count = count;
 
       _valueSetter = valueSetter;
-      BOF.I(_valueSetter, BY);
+      GVN.I(_valueSetter, BY);
 
       MarkForRebuild();
     }
@@ -48,12 +48,12 @@ namespace A {
     private void OnIncrease() {
       // Cycles forward, so with _count = 3 the value goes 0, 1, 2, 0.
       BY = PositiveModulo(BY + 1, _count);
-      BOF.I(_valueSetter, BY);
+      GVN.I(_valueSetter, BY);
     }
 
     private void OnDecrease() {
       BY = PositiveModulo(BY - 1, _count);
-      BOF.I(_valueSetter, BY);
+      GVN.I(_valueSetter, BY);
     }
 
     /// <summary>

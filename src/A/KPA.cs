@@ -168,12 +168,12 @@ namespace A
 
 					Action<string> callback = delegate(string mSlot)
 					{
-						BOF.I(aPaymentCallback);
+						GVN.I(aPaymentCallback);
 						RefreshAndFocus(mSlot);
 					};
 					if (aPlannedOpData.NA)
 					{
-						collection.Add(new PPA("button.skipwait", HHA.FA(IconType.Gems), () => baseController.VLF(aPlannedOpData, () => BOF.I(callback, aPlannedOpData.Slot)), aPlannedOpData.LA.CurrentSkipCost));
+						collection.Add(new PPA("button.skipwait", HHA.FA(IconType.Gems), () => baseController.VLF(aPlannedOpData, () => GVN.I(callback, aPlannedOpData.Slot)), aPlannedOpData.LA.CurrentSkipCost));
 					}
 					else
 					{
@@ -193,7 +193,7 @@ namespace A
 							// The skip-wait button appears only while there is an unfinished job.
 							// Its cost is read when the menu is built.
 							if (forgeOp.PA && !forgeOp.HF.Finished)
-								collection.Add(new PPA("button.skipwait", HHA.FA(IconType.Gems), () => baseController.EQF(aPlannedOpData, () => BOF.I(callback, aPlannedOpData.Slot)), forgeOp.HF.CurrentSkipCost));
+								collection.Add(new PPA("button.skipwait", HHA.FA(IconType.Gems), () => baseController.EQF(aPlannedOpData, () => GVN.I(callback, aPlannedOpData.Slot)), forgeOp.HF.CurrentSkipCost));
 						}
 
 						if (aPlannedOpData.TypeOfBuilding == BuildingType.TrainingCamp)
@@ -201,7 +201,7 @@ namespace A
 							collection.Add(new PPA("button.train", HHA.FA(IconType.TrainingCamp), () => baseController.DMF(aSlot)));
 							WRI trainingOp = (WRI) aPlannedOpData;
 							if (trainingOp.PA && !trainingOp.HF.Finished)
-								collection.Add(new PPA("button.skipwait", HHA.FA(IconType.Gems), () => baseController.SQF(aPlannedOpData, () => BOF.I(callback, aPlannedOpData.Slot)), trainingOp.HF.CurrentSkipCost));
+								collection.Add(new PPA("button.skipwait", HHA.FA(IconType.Gems), () => baseController.SQF(aPlannedOpData, () => GVN.I(callback, aPlannedOpData.Slot)), trainingOp.HF.CurrentSkipCost));
 						}
 
 						if (aPlannedOpData.TypeOfBuilding == BuildingType.Barracks)
@@ -274,7 +274,7 @@ namespace A
 				CollectProduction(data);
 			baseController.IMF(data);
 			if (!collectFirst)
-				BOF.I(onPaid);
+				GVN.I(onPaid);
 			FI(slot);
 		}
 

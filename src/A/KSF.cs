@@ -264,7 +264,7 @@ namespace A
 			{
 				case OperationResult.Ok:
 					state.UpdateTeams(teams, defenseTeam);
-					BOF.I(onDone);
+					GVN.I(onDone);
 					break;
 				case OperationResult.NotEnoughTeamCost:
 					WW.WWF("NotEnoughTeamCost", EQF.RA("teamedit.insufficientteamcost.title"), EQF.RA("teamedit.insufficientteamcost.message"));

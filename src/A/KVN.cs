@@ -23,7 +23,7 @@ namespace A
 		public Image[] YV;
 		public TDF PV;
 		public TDF EV;
-		public List<CJV> RV;
+		public List<MNA> RV;
 		public RectTransform HV;
 		public float TV = 0.7f;
 
@@ -212,7 +212,7 @@ namespace A
 			for (var i = 0; i < count; i++)
 			{
 				var data = match.FV[i];
-				RV[i].VV(data.YV, data.QV, info.HV[data.NV].KN(data.OV));
+				RV[i].InitSlot(data.QV, data.YV, info.HV[data.NV].KN(data.OV));
 				// A short random gap between reveals makes the opponents appear one at a time.
 				yield return new WaitForSeconds(UnityEngine.Random.Range(0.05f, 0.15f));
 			}

@@ -134,7 +134,7 @@ namespace A
 			// the story is skipped.
 			if (RXF.EF.Z(questLineId))
 			{
-				BOF.I(onDone, false);
+				GVN.I(onDone, false);
 			}
 			else
 			{
@@ -142,7 +142,7 @@ namespace A
 				{
 					OnStartStoryShown(questLineId);
 					WW.XSF();
-					BOF.I(onDone, true);
+					GVN.I(onDone, true);
 				});
 			}
 		}
@@ -229,7 +229,7 @@ namespace A
 			// copy to protect the definition's list.
 			if (steps.Count == 0)
 			{
-				BOF.I(onDone);
+				GVN.I(onDone);
 				return;
 			}
 

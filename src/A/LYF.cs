@@ -37,7 +37,7 @@ namespace A
 				clientTabButton.TMI(currentTab);
 			}
 			// Button visuals update before listeners are told, so handlers see the new CurrentTab.
-			BOF.I(Z, currentTab);
+			GVN.I(Z, currentTab);
 		}
 
 		public OYF IA(TabType tab)

@@ -209,7 +209,7 @@ namespace A
 
 		private void NotifySelectionChanged()
 		{
-			BOF.I<int>(this.XA, Math.Abs(this.currentIndex % this.entries.Count));
+			GVN.I<int>(this.XA, Math.Abs(this.currentIndex % this.entries.Count));
 		}
 
 		public void OnBeginDrag(PointerEventData eventData)

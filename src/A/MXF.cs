@@ -39,13 +39,13 @@ namespace A
 		private static IEnumerator NextFrame(Action action)
 		{
 			yield return null;
-			BOF.I(action);
+			GVN.I(action);
 		}
 
 		private static IEnumerator Delayed(float delay, Action action)
 		{
 			yield return new WaitForSeconds(delay);
-			BOF.I(action);
+			GVN.I(action);
 		}
 	}
 }

@@ -709,13 +709,13 @@ namespace A
 			if (this.battleResult.BA == BattleType.PvE)
 			{
 				BZF pvpResult = (BZF)this.battleResult;
-				BOF.I(onComplete, pvpResult.GA, pvpResult.KA, pvpResult.AA, pvpResult.HA);
+				GVN.I(onComplete, pvpResult.GA, pvpResult.KA, pvpResult.AA, pvpResult.HA);
 			}
 			if (this.battleResult.BA != BattleType.Quest)
 				return;
 
 			AVF questResult = (AVF)this.battleResult;
-			BOF.I(onComplete, questResult.GA, questResult.KA, questResult.AA, questResult.HA);
+			GVN.I(onComplete, questResult.GA, questResult.KA, questResult.AA, questResult.HA);
 		}
 
 		/// <summary>

@@ -35,8 +35,8 @@ namespace A {
 
                 nextClickFrame = frame + 2;
                 // The model's own action runs first, then the onClick passed to JA.
-                BOF.I(model.Z);
-                BOF.I(onClick);
+                GVN.I(model.Z);
+                GVN.I(onClick);
                 MasterAudio.PlaySoundAndForget("tap");
             });
 

@@ -306,7 +306,7 @@ namespace A
 			bool isHit = target.rect.Contains(target.InverseTransformPoint(position)) && target.gameObject.activeInHierarchy;
 			if (isHit)
 			{
-				BOF.I(action);
+				GVN.I(action);
 			}
 		}
 

@@ -95,7 +95,7 @@ namespace A
 		
 		public void VQI()
 		{
-			BOF.I(onComplete);
+			GVN.I(onComplete);
 			isComplete = true;
 			IG.LF();
 		}

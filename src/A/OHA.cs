@@ -28,7 +28,7 @@ namespace A {
                 // seconds.
                 float dt = BXF.Z((float)elapsed, 0f, 1f, 0.4f, 0.1f);
                 if (QF && lastActionTime > dt ) {
-                    BOF.I(LF);
+                    GVN.I(LF);
                     lastRepeatTime = XLF.HA.YA;
                 }
 

@@ -61,7 +61,7 @@ namespace A
 		{
 			IG.VA (this);
 			IG.gameObject.SetActive (true);
-			BOF.I (onBackgroundShown, false);
+			GVN.I (onBackgroundShown, false);
 			Load ();
 		}
 
@@ -69,7 +69,7 @@ namespace A
 		{
 			IG.gameObject.SetActive (false);
 			if (!keepBackgroundHidden) {
-				BOF.I (onBackgroundShown, true);
+				GVN.I (onBackgroundShown, true);
 			}
 		}
 

@@ -65,11 +65,11 @@ namespace A{
 			var config=item.SA.Config;
 			var isRefill=config.ItemType==GameLogic.Items.ItemType.Refill;
 			this.RA.gameObject.SetActive(isRefill);
-			this.CA.LF=()=>BOF.I(item.KA, item, this.JA.rectTransform);
+			this.CA.LF=()=>GVN.I(item.KA, item, this.JA.rectTransform);
 			// Refill items skip the secondary text in FA, so FA keeps whatever an earlier binding
 			// left there.
 			if(isRefill){
-				this.RA.LF=()=>BOF.I(item.DA, item, this.RA.ZFF);
+				this.RA.LF=()=>GVN.I(item.DA, item, this.RA.ZFF);
 				this.RA.UMA(item.QA);
 				this.SetRarity(config.Rarity);
 			}

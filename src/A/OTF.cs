@@ -88,7 +88,7 @@ namespace A
 		{
 			OTF.serverTimeOffset = serverTime - OTF.EA;
 			OTF.ServerTimeSynced = true;
-			BOF.I(OTF.syncedCallbacks);
+			GVN.I(OTF.syncedCallbacks);
 			OTF.syncedCallbacks = null;
 		}
 	}

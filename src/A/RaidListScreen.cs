@@ -81,7 +81,7 @@ namespace A
                     ? "raids.playerrevenge"
                     : "raids.playerattack"));
             // Clicking the row passes the other player's Id to the item's own callback.
-            this.SF.LF = () => BOF.I(item.OnClick, result.I.Id);
+            this.SF.LF = () => GVN.I(item.OnClick, result.I.Id);
         }
 
         public void JKF(float progress)

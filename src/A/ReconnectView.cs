@@ -54,7 +54,7 @@ namespace A
         public override void OpenAction()
         {
             // The retry request fires on every open, before the screen is shown.
-            ActionUtils.SafeInvoke(OnRequestRaceRetry);
+            GVN.I(OnRequestRaceRetry);
             Screen.gameObject.SetActive(true);
         }
 

@@ -50,7 +50,7 @@ namespace A
                 case SessionType.QuickRace:
                     // Listeners receive the rank before the screen is initialised, so anything
                     // they change is already in place when Initialize runs.
-                    ActionUtils.SafeInvoke(OnOpenComplete, m_XPResult.Rank);
+                    GVN.I(OnOpenComplete, m_XPResult.Rank);
                     Screen.Initialize(this, m_TimeMultiplier, m_XPResult);
                     break;
                 

@@ -104,15 +104,15 @@ namespace A
 			}
 
 			purchaseInProgress = true;
-			BOF.I(YA);
+			GVN.I(YA);
 			controller.InitiatePurchase(productId, string.Empty);
 		}
 
 		public void OnInitialized(IStoreController storeController, IExtensionProvider extensions)
 		{
 			controller = storeController;
-			BOF.I(YA);
-			BOF.I(GA);
+			GVN.I(YA);
+			GVN.I(GA);
 		}
 
 		public void OnInitializeFailed(InitializationFailureReason error)
@@ -125,7 +125,7 @@ namespace A
 			Product product = e.purchasedProduct;
 			accountService.WXF(product.definition.id, product.transactionID, 0L);
 			purchaseInProgress = false;
-			BOF.I(YA);
+			GVN.I(YA);
 			return PurchaseProcessingResult.Complete;
 		}
 
@@ -133,7 +133,7 @@ namespace A
 		{
 			Debug.Log("Purchase of " + product.definition.id + " failed: " + failureReason);
 			purchaseInProgress = false;
-			BOF.I(YA);
+			GVN.I(YA);
 		}
 	}
 }

@@ -321,7 +321,7 @@ namespace A
 			_chatConnection.Close( null );
 			_chatConnection = null;
 			// Invoke is called directly, so a null subscriber list throws here, unlike the
-			// BOF.I calls elsewhere.
+			// GVN.I calls elsewhere.
 			MZA.Invoke( false );
 		}
 
@@ -351,7 +351,7 @@ namespace A
 			_isInitialConnect = isInitialConnect;
 			if ( isInitialConnect )
 			{
-				BOF.I( InitialConnectStarted );
+				GVN.I( InitialConnectStarted );
 			}
 		}
 
@@ -422,7 +422,7 @@ namespace A
 			}
 			_mainLoggedIn = true;
 			PlayerId = response.PlayerId;
-			BOF.I( YVA, true );
+			GVN.I( YVA, true );
 		}
 
 		private void OnRegistration( MainMessages.RegistrationResponse response, long startTime, int sentEventCount )
@@ -450,8 +450,8 @@ namespace A
 			{
 				APSManager.SendPlayerEvent( PlayerId );
 			}
-			BOF.I( SVA, response.Progress );
-			BOF.I( YVA, true );
+			GVN.I( SVA, response.Progress );
+			GVN.I( YVA, true );
 		}
 
 		private void UpdateMain()
@@ -509,7 +509,7 @@ namespace A
 				return;
 			}
 			string text3 = GetErrorReason( "main", connectionState, exception );
-			BOF.I( YVA, false );
+			GVN.I( YVA, false );
 			_mainServerUrl = null;
 			_mainConnection = null;
 			_redirectCount = 0;
@@ -580,7 +580,7 @@ namespace A
 			{
 				// With an error callback the caller gets "offline"; without one the whole
 				// connection is reported as failed, keyed by the frame name.
-				BOF.I( onError, "offline" );
+				GVN.I( onError, "offline" );
 			}
 			else
 			{
@@ -640,12 +640,12 @@ namespace A
 			// server round trip.
 			if ( name.Length < 3 )
 			{
-				BOF.I( onResponse, new MainMessages.CheckPlayerNameResponse( name, "too_short" ) );
+				GVN.I( onResponse, new MainMessages.CheckPlayerNameResponse( name, "too_short" ) );
 				return;
 			}
 			if ( name.Length > 24 )
 			{
-				BOF.I( onResponse, new MainMessages.CheckPlayerNameResponse( name, "too_long" ) );
+				GVN.I( onResponse, new MainMessages.CheckPlayerNameResponse( name, "too_long" ) );
 				return;
 			}
 			OEJ<MainMessages.CheckPlayerNameRequest, MainMessages.CheckPlayerNameResponse>( new MainMessages.CheckPlayerNameRequest { Name = name }, onResponse, null );
@@ -658,7 +658,7 @@ namespace A
 			{
 				JLA.SDF( "Connected to chat service" );
 				_chatLoggedIn = true;
-				BOF.I( MZA, true );
+				GVN.I( MZA, true );
 			}
 		}
 

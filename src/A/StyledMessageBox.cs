@@ -107,7 +107,7 @@ namespace A
 
 		public void YFJ()
 		{
-			BOF.I(onFinished);
+			GVN.I(onFinished);
 		}
 
 		public void SFJ()

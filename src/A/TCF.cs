@@ -328,7 +328,7 @@ namespace A {
       if (!animated) {
         OA.alpha = 1;
         XA.alpha = zoomIn ? 1 : 0;
-        BOF.I(onSwitch);
+        GVN.I(onSwitch);
       } else {
         var duration = UYA.GA.Z.Duration;
         MXF.Z(this, TransitionRoutine(zoomIn, duration, onSwitch), zoomAnimation);
@@ -343,7 +343,7 @@ namespace A {
         XA.alpha = zoomIn ? 1 : 0;
         OA.alpha = 1;
         ApplyProvinceColors(QA, NA);
-        BOF.I(onSwitch);
+        GVN.I(onSwitch);
       });
       yield return ULA.LA(duration / 2f, t => {
         XA.alpha = zoomIn ? t : 1 - t;
@@ -353,7 +353,7 @@ namespace A {
       });
       // Switch contents at the halfway point, when OA is fully transparent, then fade OA back in
       // over the second half.
-      BOF.I(onSwitch);
+      GVN.I(onSwitch);
       yield return ULA.LA(duration / 2f, t => { OA.alpha = t; });
     }
 

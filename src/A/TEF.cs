@@ -385,7 +385,7 @@ namespace A
 		private void LoadSprite(string url, Action<Sprite> callback)
 		{
 			// Runs on the owner so loading continues even if this panel gets disabled.
-			owner.StartCoroutine(gameController.VA.AA.EA(url, d => BOF.I(callback, d.CA())));
+			owner.StartCoroutine(gameController.VA.AA.EA(url, d => GVN.I(callback, d.CA())));
 		}
 		
 		/// <summary>

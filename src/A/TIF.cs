@@ -128,7 +128,7 @@ namespace A {
             this.WW.GGF(OwnedHeroId, expGain, levels, ownedHero.SpecialLevel - levelSpecial, heroPortraits);
           };
           // Any valuable hero in the selection asks for confirmation before feeding. Otherwise the
-          // feed goes straight through BOF.I.
+          // feed goes straight through GVN.I.
           var messedUpHeroes = GetValuableHeroIds(heroIds);
           if (messedUpHeroes.Count > 0) {
             var mainHeroName = new EQF(JQF.JJ(messedUpHeroes.First()));
@@ -139,7 +139,7 @@ namespace A {
               : EQF.JA("herolevelup.warning_heroes", new object[] { mainHeroName, (messedUpHeroes.Count - 1) });
             ShowSacrificeConfirmation(text, oNewLevel);
           } else {
-            BOF.I(oNewLevel);
+            GVN.I(oNewLevel);
           }
 
           break;

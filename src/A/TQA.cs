@@ -108,7 +108,7 @@ namespace A
 				Debug.LogError($"Received titan {DNF.Id} that doesn't exist in the battle enemy config: {DNF.EnemyConfigId}");
 				CurrentAlliance.TitanState = null;
 			}
-			BOF.I(MN, changed);
+			GVN.I(MN, changed);
 			if (changed)
 			{
 				server.AEJ();
@@ -134,7 +134,7 @@ namespace A
 				return;
 			}
 			CurrentAllianceEvents.AddRange(a);
-			BOF.I(AP, a, wasReset);
+			GVN.I(AP, a, wasReset);
 			CheckMembershipEvents(a);
 		}
 
@@ -250,9 +250,9 @@ namespace A
 			{
 				members.Add(item.Id, item);
 			}
-			BOF.I(pendingMembersCallbacks, a);
+			GVN.I(pendingMembersCallbacks, a);
 			pendingMembersCallbacks = null;
-			BOF.I(FP, a);
+			GVN.I(FP, a);
 		}
 
 		/// <summary>
@@ -263,7 +263,7 @@ namespace A
 		{
 			if (!membersOutdated && XLF.HA.WA - membersUpdateTime < 60000)
 			{
-				BOF.I(a, members.Values.ToList());
+				GVN.I(a, members.Values.ToList());
 			}
 			else
 			{
@@ -286,7 +286,7 @@ namespace A
 			{
 				if (response.AllianceId == a)
 				{
-					BOF.I(b, response.Members);
+					GVN.I(b, response.Members);
 				}
 			}, c);
 		}
@@ -301,7 +301,7 @@ namespace A
 				if (response.TitanId == a)
 				{
 					UpdateTopPlayers(a, response.TopPlayers);
-					BOF.I(b, response.TopPlayers);
+					GVN.I(b, response.TopPlayers);
 				}
 			}, c);
 		}
@@ -330,7 +330,7 @@ namespace A
 		{
 			if (members.TryGetValue(a, out SPF member))
 			{
-				BOF.I(b, member.Name);
+				GVN.I(b, member.Name);
 			}
 			else if (membersOutdated)
 			{
@@ -338,12 +338,12 @@ namespace A
 				// one.
 				pendingMembersCallbacks += delegate
 				{
-					BOF.I(b, GetMemberName(a));
+					GVN.I(b, GetMemberName(a));
 				};
 			}
 			else
 			{
-				BOF.I(b, JQF.WF("alliance.exmember"));
+				GVN.I(b, JQF.WF("alliance.exmember"));
 			}
 		}
 
@@ -424,7 +424,7 @@ namespace A
 			}, delegate(Networking.Main.AllianceAckResponse _)
 			{
 				ApplyDemotion(a);
-				BOF.I(b);
+				GVN.I(b);
 			}, c);
 		}
 
@@ -438,9 +438,9 @@ namespace A
 			{
 				if (members.Remove(a.Id))
 				{
-					BOF.I(FP, members.Values.ToList());
+					GVN.I(FP, members.Values.ToList());
 					CurrentAlliance.MembersCount--;
-					BOF.I(MN, false);
+					GVN.I(MN, false);
 				}
 				return;
 			}
@@ -449,7 +449,7 @@ namespace A
 				return;
 			}
 			member.Rank = WPF.AA(member.Rank);
-			BOF.I(FP, members.Values.ToList());
+			GVN.I(FP, members.Values.ToList());
 		}
 
 		public void PZF(MNF a, Action b, Action<string> c)
@@ -464,7 +464,7 @@ namespace A
 			}, delegate(Networking.Main.AllianceAckResponse _)
 			{
 				ApplyPromotion(a);
-				BOF.I(b);
+				GVN.I(b);
 			}, c);
 		}
 
@@ -484,7 +484,7 @@ namespace A
 			if (members.TryGetValue(a.Id, out SPF member))
 			{
 				member.Rank = WPF.Z(member.Rank);
-				BOF.I(FP, members.Values.ToList());
+				GVN.I(FP, members.Values.ToList());
 			}
 		}
 
@@ -496,7 +496,7 @@ namespace A
 				Message = b
 			}, delegate(Networking.Main.AllianceAckResponse _)
 			{
-				BOF.I(c);
+				GVN.I(c);
 			}, d);
 		}
 
@@ -508,7 +508,7 @@ namespace A
 			}, delegate(Networking.Main.UpdateAllianceResponse response)
 			{
 				OnAllianceUpdated(response, null);
-				BOF.I(b);
+				GVN.I(b);
 			}, c);
 		}
 
@@ -519,7 +519,7 @@ namespace A
 				PlayerId = a
 			}, delegate(Networking.Main.AllianceAckResponse _)
 			{
-				BOF.I(b);
+				GVN.I(b);
 			}, c);
 		}
 
@@ -557,7 +557,7 @@ namespace A
 		private void OnAllianceUpdated(Networking.Main.UpdateAllianceResponse a, Action<YPF> b)
 		{
 			SetCurrentAlliance(a.Alliance);
-			BOF.I(b, CurrentAlliance);
+			GVN.I(b, CurrentAlliance);
 		}
 
 		/// <summary>

@@ -249,7 +249,7 @@ namespace A
 
 			if (!animate)
 			{
-				BOF.I(moveTabs);
+				GVN.I(moveTabs);
 			}
 			else
 			{

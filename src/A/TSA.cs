@@ -140,7 +140,7 @@ namespace A {
         IEnumerator AnimateResource(ResourceType type, int amount, AYA label, Transform source, float duration, float scale, Action onComplete) {
             runningAnimations++;
             ULA.Current.XA(() => {
-                BOF.I(onComplete);
+                GVN.I(onComplete);
                 runningAnimations--;
                 RefreshWhenIdle();
             });

@@ -198,7 +198,7 @@ namespace A
 			// registered so the positions end up settled even if the animation is cut short.
 			if (!incrementing)
 			{
-				BOF.I(resetter);
+				GVN.I(resetter);
 			}
 			else
 			{

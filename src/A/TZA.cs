@@ -176,7 +176,7 @@ namespace A
 
 		private void OnBack()
 		{
-			BOF.I(_BACKACTION);
+			GVN.I(_BACKACTION);
 		}
 	}
 }

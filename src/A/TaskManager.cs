@@ -513,7 +513,7 @@ namespace A
             ReturnStack(stack);
             stack = null;
 
-            BOF.I(onFinished);
+            GVN.I(onFinished);
             onFinished = null;
         }
 
@@ -535,7 +535,7 @@ namespace A
             }
             else
             {
-                BOF.I(callback);
+                GVN.I(callback);
             }
         }
 

@@ -85,7 +85,7 @@ namespace A
             icon.sprite = HHA.RA(statInfo.Key);
             // Captures statInfo.Key and the button, so each button reports its own stat and
             // position.
-            onClick.LF = delegate { BOF.I(_onStatClick, statInfo.Key, onClick.ZFF); };
+            onClick.LF = delegate { GVN.I(_onStatClick, statInfo.Key, onClick.ZFF); };
 
             currentValue.KI(FormatStatValue(statInfo.Key, statInfo.Value));
             nextValue.KI(FormatStatValue(nextStatInfo.Key, nextStatInfo.Value));

@@ -60,7 +60,7 @@ namespace A
         {
             // Subscribers are told first, so the tier selection view has its flag set before any
             // view it opens next.
-            ActionUtils.SafeInvoke(TutorialCompleted);
+            GVN.I(TutorialCompleted);
             m_RaceRecordSystem.SetContainerType("Gameplay");
 
             m_GameSystem.CloseView();

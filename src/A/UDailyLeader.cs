@@ -59,7 +59,7 @@ namespace A
 			// The handler is replaced on every Show, so only the latest tourney id is passed.
 			showAllButton.LF = delegate
 			{
-				BOF.I(onShowAll, tourney.Id);
+				GVN.I(onShowAll, tourney.Id);
 			};
 		}
 	}

@@ -91,8 +91,8 @@ namespace A
                 }));
             }
 
-            BOF.I(PYA);
-            BOF.I(DYA);
+            GVN.I(PYA);
+            GVN.I(DYA);
         }
 
         private OFF Track(OFF a)
@@ -107,14 +107,14 @@ namespace A
             if (a.I == ChatChannel.Alliance)
             {
                 allianceMessages.Add(a);
-                BOF.I(PYA);
+                GVN.I(PYA);
             }
             else
             {
                 globalMessages.Add(a);
-                BOF.I(NYA);
+                GVN.I(NYA);
             }
-            BOF.I(DYA);
+            GVN.I(DYA);
         }
 
         public void GOI(string text)
@@ -174,9 +174,9 @@ namespace A
         /// </summary>
         public void ZUI()
         {
-            BOF.I(NYA);
-            BOF.I(PYA);
-            BOF.I(DYA);
+            GVN.I(NYA);
+            GVN.I(PYA);
+            GVN.I(DYA);
         }
     }
 }

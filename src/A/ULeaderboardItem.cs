@@ -57,7 +57,7 @@ namespace A
 			var player = data.Z;
 			button.LF = delegate
 			{
-				BOF.I(data.IA, player.Id);
+				GVN.I(data.IA, player.Id);
 			};
 
 			avatarImage.sprite = data.AA;

@@ -34,7 +34,7 @@ namespace A
 					WatchingAd = false;
 					if (result == ShowResult.Finished)
 					{
-						BOF.I(onWatched);
+						GVN.I(onWatched);
 					}
 				}
 			});

@@ -214,7 +214,7 @@ namespace A
 				}
 				this.callbacks.Dequeue();
 				TResult arg = (num < 0) ? default(TResult) : results[num];
-				BOF.I<TResult>(pending.Callback, arg);
+				GVN.I<TResult>(pending.Callback, arg);
 			}
 		}
 

@@ -246,7 +246,7 @@ namespace A
         {
             if (Status == LTA.KA)
             {
-                BOF.I(action);
+                GVN.I(action);
                 return;
             }
             _queuedActions.Enqueue(action);
@@ -256,7 +256,7 @@ namespace A
         {
             while (_queuedActions.Count > 0 && Status == LTA.KA)
             {
-                BOF.I(_queuedActions.Dequeue());
+                GVN.I(_queuedActions.Dequeue());
             }
         }
 
@@ -290,13 +290,13 @@ namespace A
             }
             Action convert = () =>
             {
-                BOF.I(callback);
+                GVN.I(callback);
                 JLA.SDF("Converting " + buildingId + " on " + slotId);
                 _playerData.MLF(buildingId, slotId);
             };
             if (string.IsNullOrEmpty(text))
             {
-                BOF.I(convert);
+                GVN.I(convert);
                 return;
             }
             WW.WWF("ConvertStorageConfirmation", 
@@ -309,7 +309,7 @@ namespace A
                     new EHA("common.yes", new Action(() =>
                     {
                         WW.YWF(null);
-                        BOF.I(convert);
+                        GVN.I(convert);
                     }), ZHA.ButtonStyle.Red, false)
                 });
         }
@@ -361,7 +361,7 @@ namespace A
                         {
                             string itemId = forge.ActiveRecipe.ItemId;
                             _playerData.FQF(building.Slot);
-                            BOF.I(callback);
+                            GVN.I(callback);
                             WW.QTF(itemId, MZA.DialogType.ForgeResearchDone, null);
                             return OperationResult.Ok;
                         }
@@ -370,7 +370,7 @@ namespace A
                         _playerData.VL += onForgeClaim;
                         _playerData.IWF(building);
                         _playerData.VL -= onForgeClaim;
-                        BOF.I(callback);
+                        GVN.I(callback);
                         WW.DTF(claimedItem, null);
                         _gui.ZF(building.Slot);
                         return OperationResult.Ok;
@@ -382,7 +382,7 @@ namespace A
                         {
                             string recipeId = trainingCamp.ActiveRecipe.Id;
                             _playerData.HQF(building.Slot);
-                            BOF.I(callback);
+                            GVN.I(callback);
                             WW.QTF(recipeId, MZA.DialogType.TrainingCampResearchDone, null);
                             return OperationResult.Ok;
                         }
@@ -406,7 +406,7 @@ namespace A
                             Amount = 1
                         }).ToList();
                         WW.ZWF(uniqueHeroes, new Action(() => WW.ESF(rewards, heroes)));
-                        BOF.I(callback);
+                        GVN.I(callback);
                         _gui.ZF(building.Slot);
                         return OperationResult.Ok;
                     }
@@ -742,7 +742,7 @@ namespace A
                                 WW.YWF(null);
                                 if (buildingToSkip.LA.Finished)
                                 {
-                                    BOF.I(onSkipped);
+                                    GVN.I(onSkipped);
                                     return;
                                 }
                                 VLF(buildingToSkip, onSkipped);
@@ -755,7 +755,7 @@ namespace A
             {
                 if (buildingToSkip.LA.Finished)
                 {
-                    BOF.I(onSkipped);
+                    GVN.I(onSkipped);
                     return;
                 }
                 VLF(buildingToSkip, onSkipped);
@@ -815,7 +815,7 @@ namespace A
                     new EHA("base.upgrade", costIcon, costColor, CQF.Z(upgradeCost.I.ToString()), new Action(() =>
                     {
                         WW.YWF(null);
-                        BOF.I(onUpgradeConfirmed);
+                        GVN.I(onUpgradeConfirmed);
                     }), ZHA.ButtonStyle.Normal)
                 });
         }
@@ -849,11 +849,11 @@ namespace A
                     return;
                 }
                 _playerData.VLF(building);
-                BOF.I(onSkipped);
+                GVN.I(onSkipped);
             };
             if (_playerData.RXF.PA.JA(GameLogicModifier.FreeSkipTimers))
             {
-                BOF.I(skip);
+                GVN.I(skip);
                 return;
             }
             WW.QUF(building.LA.CurrentSkipCost, skip);
@@ -874,7 +874,7 @@ namespace A
                     return;
                 }
                 _playerData.EQF(building.Slot);
-                BOF.I(onSkipped);
+                GVN.I(onSkipped);
             }));
         }
 
@@ -893,7 +893,7 @@ namespace A
                     return;
                 }
                 _playerData.SQF(building.Slot);
-                BOF.I(onSkipped);
+                GVN.I(onSkipped);
             }));
         }
 

@@ -23,14 +23,14 @@ namespace A {
 
         public void PFF(int costGem, EQF costGemText, Action action) {
             // Tapping the screen only closes the prompt, without running the action.
-            _screenButton.LF = () => BOF.I(_frame.WA);
+            _screenButton.LF = () => GVN.I(_frame.WA);
             _skipButton.LF = () => {
-                BOF.I(_frame.WA);
+                GVN.I(_frame.WA);
                 // The frame closes before the action runs, so the action may open another screen.
-                BOF.I(action);
+                GVN.I(action);
             };
             _buyGemsButton.LF = delegate {
-                BOF.I(_frame.WA);
+                GVN.I(_frame.WA);
                 _parentOverlayScreen.ASF(TabType.ShopResources);
             };
             // The skip label gets its text key, gem sprite and cost as ordered arguments.

@@ -45,7 +45,7 @@ namespace A {
       // Saves the choice, notifies listeners to re-sort, then closes the popup.
       Action onSelected = delegate {
         SortingType = a;
-        BOF.I(FH);
+        GVN.I(FH);
         _popupController.DSF();
         _popupController.XGF();
       };

@@ -85,7 +85,7 @@ namespace A {
             // Ignores clicks on the current frame and the next one, so a double-delivered tap runs
             // only once.
             nextClickFrame = frameCount + 2;
-            BOF.I(LF);
+            GVN.I(LF);
             MasterAudio.PlaySoundAndForget(TMA, 1f, null, 0f, null);
         }
     }

@@ -94,7 +94,7 @@ namespace A
 			SPF member = a.I;
 			SF.LF = delegate
 			{
-				BOF.I(a.AA, member.Id);
+				GVN.I(a.AA, member.Id);
 			};
 			CP.sprite = a.KA;
 			YP.VF(EQF.RA(JQF.VJ(member.Rank)));

@@ -1299,7 +1299,7 @@ namespace A
 			// Apply behave the same whether or not anything changed.
 			if (!this.teamsChanged)
 			{
-				BOF.I(onDone);
+				GVN.I(onDone);
 				return;
 			}
 			// A fresh copy is sent so that later edits on this screen cannot change the list that

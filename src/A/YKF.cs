@@ -293,12 +293,12 @@ namespace A
 
 			if (show)
 			{
-				_spectateButton.LF = () => BOF.I(onSpectateClick, this, CharacterInstance);
+				_spectateButton.LF = () => GVN.I(onSpectateClick, this, CharacterInstance);
 				return;
 			}
 
 			if (onClick != null)
-				onClickAction = (view, character) => BOF.I(onClick);
+				onClickAction = (view, character) => GVN.I(onClick);
 		}
 
 		public void ShowDodgeView(int healthAtSpawn = -1)
@@ -558,7 +558,7 @@ namespace A
 			if (XLF.HA.YA - _pressStartTime > 0.3f)
 			{
 				_holdDispatched = true;
-				BOF.I(onHoldAction, this, CharacterInstance);
+				GVN.I(onHoldAction, this, CharacterInstance);
 			}
 		}
 
@@ -583,7 +583,7 @@ namespace A
 				return;
 			}
 
-			BOF.I(onClickAction, this, CharacterInstance);
+			GVN.I(onClickAction, this, CharacterInstance);
 		}
 
 		public void OnPointerExit(PointerEventData eventData)
@@ -600,7 +600,7 @@ namespace A
 			if (!_holdDispatched)
 				return;
 			_holdDispatched = false;
-			BOF.I(onReleasedHoldAction);
+			GVN.I(onReleasedHoldAction);
 		}
 	}
 }

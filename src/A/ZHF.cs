@@ -354,7 +354,7 @@ namespace A
 			{
 				yield return loader.EA(hero.Id);
 			}
-			BOF.I(onLoaded);
+			GVN.I(onLoaded);
 		}
 		
 		private void OnSearchNewOpponentConfirmed()

@@ -131,7 +131,7 @@ namespace A
 				this.activeQuests.Add(current.Id, current);
 			}
 			this.PassActiveQuestIds();
-			BOF.I(this.BXA);
+			GVN.I(this.BXA);
 		}
 
 		private void OnProgressUpdated(WNF player, UpdateProgressReason reason) // on_player_data_update

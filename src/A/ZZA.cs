@@ -50,17 +50,17 @@ namespace A
 		}
 
 		/// <summary>
-		/// Passes this object's name to the data's callback; BOF.I receives the callback even if it
+		/// Passes this object's name to the data's callback; GVN.I receives the callback even if it
 		/// was never set.
 		/// </summary>
 		private void OnPrimaryAction()
 		{
-			BOF.I(_DATA.KA, name);
+			GVN.I(_DATA.KA, name);
 		}
 
 		private void OnSecondaryAction()
 		{
-			BOF.I(_DATA.AA, name);
+			GVN.I(_DATA.AA, name);
 		}
 	}
 }

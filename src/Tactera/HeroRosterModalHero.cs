@@ -62,12 +62,12 @@ namespace A
 		{
 			// Callbacks receive this GameObject's name rather than the hero, so the name has to
 			// identify the element to whoever set the callback.
-			BOF.I(setup.KA, name);
+			GVN.I(setup.KA, name);
 		}
 
 		private void OnActiveToggled()
 		{
-			BOF.I(setup.AA, name);
+			GVN.I(setup.AA, name);
 		}
 	}
 }

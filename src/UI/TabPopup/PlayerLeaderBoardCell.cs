@@ -75,7 +75,7 @@ namespace UI.TabPopup
 			var info = model.Z;
 			// The player id is captured when the cell is bound; a reused cell gets new values on
 			// the next Setup.
-			_avatarButton.LF = () => BOF.I(model.IA, info.Id);
+			_avatarButton.LF = () => GVN.I(model.IA, info.Id);
 
 			int ranking = model.FA;
 			_ranking.KI(ranking > 0 ? ranking.ToString("D") : "-");

@@ -624,7 +624,7 @@ namespace GameUI.View.Battle
 				case GameLogic.Battle.BattleType.OnBoardingTutorial:
 					// Onboarding shows no result screen. It only runs the completion callback
 					// passed to OnboardingTutorial.
-					BOF.I(onBoardingTutorialCompletion);
+					GVN.I(onBoardingTutorialCompletion);
 
 					break;
 
@@ -803,13 +803,13 @@ namespace GameUI.View.Battle
 			Action showMessage = () => WW.BSF(() =>
 			{
 				isWaitingForTutorialMessage = false;
-				BOF.I(completion);
+				GVN.I(completion);
 			}, arrowPosition, message, TextAnchor.MiddleCenter, showOverlay, MessageBoxAnchors.BattleOverEnemies, targets);
 
 			if (delayed)
 				MXF.I(this, 0.3f, showMessage);
 			else
-				BOF.I(showMessage);
+				GVN.I(showMessage);
 		}
 
 		public void ShowHandTutorial(HandOrientation orientation, EQF message, TextAnchor messageAnchor, NUF from, NUF to, RectTransform firstTarget, RectTransform secondTarget)
