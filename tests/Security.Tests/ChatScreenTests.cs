@@ -86,7 +86,6 @@ namespace Security.Tests
             try
             {
                 UXA screens = ScreenStackTests.LogIn(GameServerTests.Config());
-                JRF.IF = false;
                 Tap(Field<CGA>(screens.MHF, "UKA"));
                 XTA[] stack = screens.OW.ToArray();
                 Assert.NotNull(Assert.IsType<PXA>(stack[stack.Length - 1]).GetComponentInChildren<TFF>(true));

@@ -299,6 +299,12 @@ namespace Security.Tests
                         TapAll(() =>
                         {
                             XTA screen = Tap(Field<Component>(Home().MHF, button.Key));
+                            // A new device shows the chat guidelines over the chat on its first
+                            // opening; the player closes them.
+                            if (screen is PXA guidelines && guidelines.GetComponentInChildren<TFF>(true) != null)
+                            {
+                                screen = Tap(guidelines.GetComponentInChildren<TFF>(true).WA[0]);
+                            }
                             Assert.True(button.Value.IsInstanceOfType(screen), button.Key + " opened " + screen);
                             return screen;
                         });
