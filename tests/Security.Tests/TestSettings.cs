@@ -21,7 +21,7 @@ namespace Security.Tests
             _folder = Path.Combine(Path.GetTempPath(), "SecurityTests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", _folder);
             // The local settings are read into JRF once per start of the app, as on a device.
-            typeof(A.JRF).TypeInitializer.Invoke(null, null);
+            typeof(A.JRF).GetMethod("GF", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
         }
 
         public override void After(MethodInfo methodUnderTest)
