@@ -24,9 +24,9 @@ namespace Security.Tests
 
         // The client logs in with a watchtower, then the HUD's raids button opens the raids
         // screen.
-        private static UXA LogInAndOpenRaids(GameServer.Server server, DDF config, out NXF other)
+        private static UXA LogInAndOpenRaids(GameServer.Server server, DDF config, out NXF other, System.Action<HNF> start = null)
         {
-            LogInWithWatchtower(server, config, out other);
+            LogInWithWatchtower(server, config, out other, start);
             Tap(Field<CGA>(Object.FindObjectOfType<HZA>(), "YKA"));
             return Object.FindObjectOfType<UXA>();
         }
@@ -225,36 +225,26 @@ namespace Security.Tests
             }
         }
 
-        // The battle config of the battle screen's test, with a clock long enough to play, strong
-        // heroes whose damage grows each turn, and opponents' heroes that barely hurt (the same
-        // strong heroes otherwise, which at times won).
-        private static DDF PvpConfig()
-        {
-            DDF config = BattleScreenTests.Config();
-            DZF battle = config.Config.Logic.Battle;
-            battle.PvpBattleSecondsLimit = 3600;
-            battle.PvpTieBreakerDamageIncrementPerTurnPerMil = 1000;
-            battle.PvpHeroNormalAttackMultiplierPerMil = battle.PvpHeroSpecialAttackMultiplierPerMil = 1;
-            foreach (WMF hero in battle.Heroes.Values)
-            {
-                hero.Attack = 1000;
-            }
-            return config;
-        }
-
-        // The player finds the other player as its opponent, with the trophies and loot the server
-        // set, attacks, and wins the battle on the battle screen; the results screen then shows the
+        // The player, whose team is at level 10, finds the other player (its team at level 1) as its
+        // opponent, with the trophies and loot the server set, attacks, and wins the battle by the
+        // board's matches on the shipped configuration; the results screen then shows the
         // result the server sends, which sets the player's trophies and adds the loot, once. The
         // other player's watchtower keeps the raid as its defence, which it is sent as it logs in.
         [Fact]
         public void AWonRaidTakesTheTrophiesAndTheLootTheServerSends()
         {
-            using (var server = new GameServer.Server(0, PvpConfig(), false))
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
             {
                 server.Start();
                 try
                 {
-                    UXA screens = LogInAndOpenRaids(server, PvpConfig(), out NXF other);
+                    UXA screens = LogInAndOpenRaids(server, null, out NXF other, progress =>
+                    {
+                        foreach (var member in progress.AF.Teams[0].TeamMembers)
+                        {
+                            progress.AF.YA(member.OwnedHeroId).Level = 10;
+                        }
+                    });
                     Tap(Field<CGA>(screens.ZHF.XMA.GetComponent<EGF>(), "KA"));
                     MHF view = screens.ZHF.XMA.GetComponent<MHF>();
                     AllianceTests.RunUntil(() => !Field<GameObject>(view, "ZA").activeSelf);
