@@ -160,8 +160,9 @@ namespace A
 
 		/// <summary>
 		/// Brings the progress to the current server time, applies the operation and, when the
-		/// progress accepted it, queues it for the server. The events it produced are raised either
-		/// way.
+		/// progress accepted it, queues it for the server. A collect that storage could not take
+		/// in full is applied too (what fits is collected). The events it produced are raised
+		/// either way.
 		/// </summary>
 		private OperationResult Apply(DNF operation, Action<OperationResponse> callback = null)
 		{
@@ -171,7 +172,8 @@ namespace A
 				this.QIJ.WI(OTF.JA);
 			}
 			OperationResult result = this.QIJ.EI(operation);
-			if (result == OperationResult.Ok || result == OperationResult.BattleVictory || result == OperationResult.BattleDefeat)
+			if (result == OperationResult.Ok || result == OperationResult.BattleVictory || result == OperationResult.BattleDefeat
+				|| result == OperationResult.OutOfStorage || result == OperationResult.OutOfIronStorage || result == OperationResult.OutOfFoodStorage)
 			{
 				this.EJJ(operation, callback);
 			}

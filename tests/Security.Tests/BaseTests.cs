@@ -1,9 +1,14 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using A;
 using GameLogic;
 using GameLogic.Battle;
 using GameLogic.Characters;
 using GameLogic.Missions;
+using Networking.Main;
 using Support;
+using UnityEngine;
 using Xunit;
 
 namespace Security.Tests
@@ -76,6 +81,53 @@ namespace Security.Tests
             Assert.Equal(OperationResult.NeedsStrongholdUpgrade, game.VA.JA("mine", "area1_a3"));
             Assert.Equal(OperationResult.SlotTaken, game.VA.JA("mine", "area1_a2"));
             Assert.Equal(OperationResult.OtherConstructionOngoing, game.VA.CA.BA());
+        }
+
+        // Logged in to the game server stand-in with a farm, a mine holding more iron than the
+        // iron storage and a watchtower, the player collects from both as the Base does, opens
+        // the watchtower and claims the finished mission in its dialog: the collect the storage
+        // took only in part reaches the stand-in too, which takes the claim and holds the
+        // client's progress.
+        [Fact]
+        public void ACollectOverTheStorageCapReachesTheServerAndAMissionsRewardIsTakenAfterIt()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                server.Start();
+                try
+                {
+                    AllianceTests.LogIn(server, null, progress =>
+                    {
+                        // The stronghold, then each building in turn, finishes; the mine runs 600 s.
+                        progress.WI(progress.Time + 60);
+                        foreach (string[] building in new[] { new[] { "farm", "area1_a1" }, new[] { "mine", "area1_a2" }, new[] { "watchtower", "watchtower" } })
+                        {
+                            progress.EI(new GZF { ConfigId = building[0], Slot = building[1] });
+                            progress.WI(progress.Time + 600);
+                        }
+                    });
+                    ALA game = Object.FindObjectOfType<ALA>();
+                    UXA screens = Object.FindObjectOfType<UXA>();
+                    Assert.Equal(OperationResult.Ok, screens.IWF(game.RXF.VA.WA("area1_a1", true)));
+                    Assert.Equal(OperationResult.OutOfStorage, screens.IWF(game.RXF.VA.WA("area1_a2", true)));
+                    screens.QYF();
+                    screens.BWF(game.RXF.JF.FA().Single(mission => mission.IA));
+                    Assert.IsType<PXA>(screens.ZHF).GetComponentInChildren<ORA>(true).WA[0].LF();
+                    var queued = (IEnumerable<DNF>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
+                    AllianceTests.RunUntil(() => !queued.Any());
+                    var raw = GameServerTests.Connect(server);
+                    GameServerTests.Ask<LoginResponse>(raw, GameServerTests.Login(PlayerPrefs.GetString("DeviceId"), PlayerPrefs.GetString("AuthToken")));
+                    HNF kept = GameServerTests.Ask<GetProgressResponse>(raw, new GetProgressRequest()).Progress;
+                    raw.Close();
+                    // 600 food and the farm's 1000, the mine's 400 of 600 iron, and the reward's 100 food.
+                    Assert.Equal(new[] { 1700, 400 }, new[] { kept.Food, kept.Iron });
+                    Assert.Equal(JOF.PA(game.RXF, false, null), JOF.PA(kept, false, null));
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
         }
     }
 }
