@@ -159,9 +159,10 @@ namespace A
 		}
 
 		/// <summary>
-		/// Brings the progress to the current server time, applies the operation and, when the
-		/// progress accepted it, queues it for the server. The events it produced are raised either
-		/// way.
+		/// Brings the progress to the current server time, applies the operation and queues it for
+		/// the server: the progress throws on an operation it refuses, so any result it returns (a
+		/// battle's outcome, a collect that storage did not wholly hold) was applied. The events it
+		/// produced are raised.
 		/// </summary>
 		private OperationResult Apply(DNF operation, Action<OperationResponse> callback = null)
 		{
@@ -171,14 +172,7 @@ namespace A
 				this.QIJ.WI(OTF.JA);
 			}
 			OperationResult result = this.QIJ.EI(operation);
-			if (result == OperationResult.Ok || result == OperationResult.BattleVictory || result == OperationResult.BattleDefeat)
-			{
-				this.EJJ(operation, callback);
-			}
-			else
-			{
-				JLA.YDF("PM: operation " + operation.OperationType + " refused: " + result);
-			}
+			this.EJJ(operation, callback);
 			this.RaiseEvents();
 			return result;
 		}
