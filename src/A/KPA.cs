@@ -179,8 +179,8 @@ namespace A
 					{
 						// canCollect is captured here and reused by the upgrade button. Pending
 						// production is then collected as part of the upgrade, not as a separate
-						// step.
-						bool canCollect = aPlannedOpData.JF() > 0;
+						// step. The watchtower collects through its own screen.
+						bool canCollect = aPlannedOpData.TypeOfBuilding != BuildingType.Watchtower && aPlannedOpData.JF() > 0;
 						if (canCollect)
 							collection.Add(new PPA("base.collect", HHA.IA(aPlannedOpData.Config.ProductionType), () => {
 								CollectProduction(aPlannedOpData);

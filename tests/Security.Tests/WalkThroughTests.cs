@@ -17,7 +17,8 @@ namespace Security.Tests
 {
     // A player's walk through the screens as the Main scene the host makes holds them: logged in to
     // the game server stand-in, each HUD button, each building's menu and each button of the screen
-    // they open reach their screen or dialog without an exception.
+    // they open reach their screen or dialog without an exception; the watchtower, the training
+    // camp and a hero's ascension do their work from their screens.
     public class WalkThroughTests
     {
         private static readonly List<string> Thrown = new List<string>();
@@ -165,6 +166,32 @@ namespace Security.Tests
             }
         }
 
+        // What the action of the given index in the slot's menu on the Base opens (the slot's tap
+        // alone for a slot without a menu).
+        private static XTA Menu(string slot, int index)
+        {
+            WNA home = (WNA)Home().ZHF;
+            KPA map = home.XMA.GetComponent<KPA>();
+            XTA shown = Tap(Field<SGA>(map.AF(slot), "_hexButton"));
+            // The base scrolls to the building before its menu shows.
+            Frames(60);
+            NPA cell = Field<ZPA>(map, "AA").HA(index);
+            return shown != home || cell == null ? shown : Tap(Field<UnityEngine.UI.Button>(cell, "button"));
+        }
+
+        // The slot of the player's building.
+        private static string Slot(string building)
+        {
+            return Object.FindObjectOfType<OWA>().PA.Base.Slots.Keys.First(slot => Object.FindObjectOfType<ALA>().RXF.VA.WA(slot, false)?.Config.Id == building);
+        }
+
+        // The player's progress as the stand-in keeps it.
+        private static HNF Held(GameServer.Server server)
+        {
+            object account = ((System.Collections.IDictionary)typeof(GameServer.Server).GetField("_accounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server)).Values.Cast<object>().Single();
+            return (HNF)account.GetType().GetField("Progress").GetValue(account);
+        }
+
         // The Base screen's slots: a free slot opens the construct menu, a building its action
         // menu, whose actions open the building's screens (watchtower, forge, training camp,
         // barracks and its troop level-up) and dialogs. A house is being built on the last slot,
@@ -184,16 +211,7 @@ namespace Security.Tests
                         for (int action = 0; action < 6; action++)
                         {
                             int index = action;
-                            Func<XTA> open = () =>
-                            {
-                                WNA home = (WNA)Home().ZHF;
-                                KPA map = home.XMA.GetComponent<KPA>();
-                                XTA shown = Tap(Field<SGA>(map.AF(slot), "_hexButton"));
-                                // The base scrolls to the building before its menu shows.
-                                Frames(60);
-                                NPA cell = Field<ZPA>(map, "AA").HA(index);
-                                return shown != home || cell == null ? shown : Tap(Field<UnityEngine.UI.Button>(cell, "button"));
-                            };
+                            Func<XTA> open = () => Menu(slot, index);
                             XTA screen = open();
                             opened.Add(screen.GetType());
                             if (screen is WNA || screen is PXA)
@@ -353,6 +371,107 @@ namespace Security.Tests
                     TapAll(promotion);
                     // Its lottery's offer.
                     TapAll(() => Assert.IsType<GEF>(Tap(Field<Component>(Field<CRF>(promotion(), "IG"), "KA"))));
+                    Assert.True(Thrown.Count == 0, string.Join("\n", Thrown));
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
+        }
+
+        // An hour after it was built, the watchtower's screen (its menu's first action) shows its
+        // gathering of 3600 food and iron an hour, and its collect brings what it holds, 1000 of
+        // each at its first level, into the stores as far as they hold (400 iron), on the
+        // stand-in too.
+        [Fact]
+        public void TheWatchtowersScreenCollectsWhatItGatheredAfterAWait()
+        {
+            using (var server = new GameServer.Server(0, Config(), false))
+            {
+                try
+                {
+                    Start(server);
+                    WNF game = Object.FindObjectOfType<ALA>().RXF;
+                    int food = game.Food;
+                    OTF.HA(OTF.JA + 3600);
+                    WatchtowerMenu menu = Field<WatchtowerMenu>(Assert.IsType<KBA>(Menu(Slot("watchtower"), 0)), "_menu");
+                    Assert.Equal("[#!]x[#] 3600", Text(Field<AYA>(Field<NGA>(menu, "_ironSlider"), "CY")));
+                    Tap(Field<XHA>(menu, "_collectButton"));
+                    Assert.Equal(food + 1000, game.Food);
+                    Assert.Equal(400, game.Iron);
+                    AllianceTests.RunUntil(() => Held(server).Iron == 400);
+                    Assert.Equal(food + 1000, Held(server).Food);
+                    Assert.True(Thrown.Count == 0, string.Join("\n", Thrown));
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
+        }
+
+        // A hero at its level cap is ascended from its info in the team edit (the heroes' screen's
+        // team button, a hero's info button, the info's upgrade, the ascend button): the results
+        // show and the 500 food it costs is taken, on the stand-in too.
+        [Fact]
+        public void AHeroAtItsLevelCapIsAscendedFromItsInfo()
+        {
+            using (var server = new GameServer.Server(0, Config(), false))
+            {
+                try
+                {
+                    UXA screens = Start(server, progress => progress.AF.YA(progress.AF.Teams[0].TeamMembers[0].OwnedHeroId).Level = 5);
+                    WNF game = Object.FindObjectOfType<ALA>().RXF;
+                    string hero = game.AF.Teams[0].TeamMembers[0].OwnedHeroId;
+                    int food = game.Food;
+                    Tap(Field<Component>(Tap(Field<Component>(screens.MHF, "PKA")).XMA.GetComponent<UI.Elements.TabContentIaps>(), "m_ActionButton"));
+                    TeamMemberUi member = screens.ZHF.XMA.GetComponentsInChildren<TeamMemberUi>().First(shown => shown.CurrentHeroId == game.AF.YA(hero).Id);
+                    PXA info = Assert.IsType<PXA>(Tap(Field<XHA>(Field<AGA>(member, "_heroPortrait"), "infoButton")));
+                    FIF ascension = Assert.IsType<FIF>(Tap(info.GetComponentInChildren<KGA>(true).WA[1]));
+                    Assert.IsType<IIF>(Tap(Field<XHA>(Field<CIF>(ascension, "IG"), "Z")));
+                    Assert.Equal(2, game.AF.YA(hero).AscensionLevel);
+                    Assert.Equal(food - 500, game.Food);
+                    AllianceTests.RunUntil(() => Held(server).AF.YA(hero).AscensionLevel == 2);
+                    Assert.Equal(food - 500, Held(server).Food);
+                    Assert.True(Thrown.Count == 0, string.Join("\n", Thrown));
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
+        }
+
+        // With its first recipe researched, the training camp's screen (its menu's first action)
+        // trains a hero from the recipe's row, for 200 food; after the 120 s of training the row's
+        // done button gives the hero, on the stand-in too.
+        [Fact]
+        public void AHeroIsTrainedInTheTrainingCampAndDoneAfterTheWait()
+        {
+            using (var server = new GameServer.Server(0, Config(), false))
+            {
+                try
+                {
+                    UXA screens = Start(server);
+                    ALA game = Object.FindObjectOfType<ALA>();
+                    string slot = Slot("trainingCamp");
+                    game.RQF(slot, "novice");
+                    OTF.HA(OTF.JA + 60);
+                    Frames(3);
+                    game.HQF(slot);
+                    int food = game.RXF.Food;
+                    int heroes = game.RXF.AF.OwnedIdToHeroDefinitions.Count;
+                    XTA camp = Assert.IsType<NVA>(Menu(slot, 0));
+                    Func<TrainingItemView> row = () => camp.XMA.GetComponentsInChildren<TrainingItemView>().First(shown => Field<string>(shown, "_itemId") == "novice");
+                    PXA train = Assert.IsType<PXA>(Tap(Field<ZHA>(row(), "_actionButton")));
+                    Assert.IsType<NVA>(Tap(train.GetComponentInChildren<ORA>(true).WA[0]));
+                    Assert.Equal(food - 200, game.RXF.Food);
+                    OTF.HA(OTF.JA + 120);
+                    Frames(3);
+                    Tap(Field<ZHA>(row(), "_actionButton"));
+                    Assert.Equal(heroes + 1, game.RXF.AF.OwnedIdToHeroDefinitions.Count);
+                    AllianceTests.RunUntil(() => Held(server).AF.OwnedIdToHeroDefinitions.Count == heroes + 1);
                     Assert.True(Thrown.Count == 0, string.Join("\n", Thrown));
                 }
                 finally
