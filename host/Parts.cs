@@ -442,6 +442,7 @@ namespace Host
             (typeof(KGA), "AC", null),
             (typeof(IEF), "CTA", null),
             (typeof(IEF), "LI", null),
+            (typeof(IEF), "GTA", null),
             (typeof(IFF), "SGA", null),
             (typeof(UI.Elements.InboxMessages), "m_UnreadMailsCount", null),
             (typeof(NAF), "FA", null),

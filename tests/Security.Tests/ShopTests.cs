@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using A;
 using GameLogic;
 using GameLogic.Battle;
@@ -6,6 +7,7 @@ using GameLogic.Shop;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using static Security.Tests.AllianceScreenTests;
 
 namespace Security.Tests
 {
@@ -104,6 +106,44 @@ namespace Security.Tests
             Assert.Equal(game.CF.FA, game.CF.AA());
             Assert.Equal(0, game.InventoryState.Z("refill_energy_pve_full"));
             Assert.Throws<CNF>(() => game.EI(new UseRefillItemOperation { ItemId = "refill_energy_pve_full" }));
+        }
+
+        // Logged in, the player opens the summon from the HUD; the troop lottery's tile opens its
+        // draw, which takes its gems once they are confirmed and gives a troop. The draw of ten
+        // heroes costs more gems than are left and is refused: the player is told to get gems.
+        [Fact]
+        public void ALotteryIsDrawnFromItsTileForItsGemsAndRefusedWithTooFew()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                try
+                {
+                    server.Start();
+                    AllianceTests.LogIn(server);
+                    UXA screens = WalkThroughTests.Home();
+                    WNF game = Object.FindObjectOfType<ALA>().RXF;
+                    int troops = game.AF.OwnedIdToTroopDefinitions.Count;
+                    Assert.IsType<FEF>(WalkThroughTests.Tap(Field<Component>(screens.MHF, "CKA")));
+                    IEF tile = screens.ZHF.XMA.GetComponentsInChildren<IEF>().Single(shown => shown.name == "lottery_troop");
+                    TEF draw = Assert.IsType<GEF>(WalkThroughTests.Tap(tile)).XMA.GetComponent<TEF>();
+                    PXA confirm = Assert.IsType<PXA>(WalkThroughTests.Tap(Field<Component>(draw, "EA")));
+                    WalkThroughTests.Tap(confirm.GetComponentInChildren<ORA>(true).WA[0]);
+                    Assert.Equal(120, game.Gems);
+                    Assert.Equal(troops + 1, game.AF.OwnedIdToTroopDefinitions.Count);
+
+                    screens.VYF();
+                    WalkThroughTests.Home();
+                    WalkThroughTests.Tap(Field<Component>(screens.MHF, "CKA"));
+                    draw = WalkThroughTests.Tap(screens.ZHF.XMA.GetComponentsInChildren<IEF>().First(shown => shown.name == "lottery_hero")).XMA.GetComponent<TEF>();
+                    PXA refused = Assert.IsType<PXA>(WalkThroughTests.Tap(Field<Component>(draw, "CA")));
+                    Assert.Equal("DialogSimpleNotEnoughGems", refused.LA);
+                    Assert.Equal(120, game.Gems);
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
         }
 
         // A summon of 20 draws with troop rarity odds 1:3:0: the same seed draws the same troops in
