@@ -255,7 +255,7 @@ namespace Host
         // board's tile art for each element and anchors for five heroes, the HUD's event
         // buttons with their page dots, a troop's four stat rows (on the team picker, the troop
         // card, the inventory row and the summon), a popup's action buttons, the level info's
-        // five loot slots.
+        // five loot slots, the quests map's markers of recurring lines.
         private static readonly (Type, string, int)[] Lists = new (Type, string, int)[]
         {
             (typeof(ZYA), "Header", 3),
@@ -274,6 +274,7 @@ namespace Host
             (typeof(TEF), "RF", 4),
             (typeof(GGA), "CA", 4),
             (typeof(ZJF), "RA", 5),
+            (typeof(KHF), "IA", 3),
         };
 
         // Each tab bar (LYF) holds a tab button for each of its tabs.
@@ -571,6 +572,14 @@ namespace Host
                     int levels = config.Map.Levels.Count(level => level.ProvinceId == province.Id);
                     province.LevelPositions = province.LevelPositions ?? new List<Vector2>(new Vector2[levels]);
                     province.DotPositions = province.DotPositions ?? new List<Vector2>(new Vector2[4 * Math.Max(levels - 1, 0)]);
+                }
+            }
+            // The quests map: a place for each of the configuration's quest positions.
+            foreach (JTA quests in Resources.FindObjectsOfTypeAll<JTA>())
+            {
+                if (quests.Z.Count == 0)
+                {
+                    quests.Z.AddRange(new Vector2[config.Quests.MapPositionsCount]);
                 }
             }
             foreach (string id in config.Battle.Enemies.Keys)

@@ -68,9 +68,9 @@ namespace A
         public bool IsRare => Type == QuestLineType.RecurringRare;
 
         /// <summary>
-        /// Any type other than built-in and the two recurring kinds counts as an event line.
+        /// Any type other than built-in and the three recurring kinds counts as an event line.
         /// </summary>
-        public bool KA => Type != QuestLineType.BuiltIn && Type != QuestLineType.RecurringRare && Type != QuestLineType.RecurringUncommon;
+        public bool KA => Type != QuestLineType.BuiltIn && Type != QuestLineType.RecurringCommon && Type != QuestLineType.RecurringRare && Type != QuestLineType.RecurringUncommon;
     }
 
     public sealed class SEI

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using A;
+using UnityEngine;
 using Xunit;
+using static Security.Tests.AllianceScreenTests;
 
 namespace Security.Tests
 {
@@ -9,6 +12,37 @@ namespace Security.Tests
     // active.
     public class QuestLineTests
     {
+        // Logged in, the running quest lines come with the client's first request after its wait
+        // of 30 seconds; the quests screen the HUD opens marks the recurring line on its map.
+        [Fact]
+        public void TheQuestsMapMarksTheRecurringLine()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                try
+                {
+                    server.Start();
+                    AllianceTests.LogIn(server);
+                    for (int second = 0; second < 31; second++)
+                    {
+                        OTF.HA(OTF.JA + 1);
+                        HostLoop.RunFrame(1f / 30f);
+                    }
+                    ZRF quests = Object.FindObjectOfType<ZRF>();
+                    AllianceTests.RunUntil(() => quests.WZI.Count > 0);
+                    KHF map = Assert.IsType<LRF>(WalkThroughTests.Tap(Field<Component>(WalkThroughTests.Home().MHF, "WKA"))).XMA.GetComponent<KHF>();
+                    WEI forest = quests.WZI.Single(quest => quest.QuestLineId == "forest");
+                    BRF marker = Field<Dictionary<int, BRF>>(map, "markers")[forest.Id];
+                    Assert.Contains(marker, Field<List<BRF>>(map, "IA"));
+                    Assert.True(marker.gameObject.activeInHierarchy);
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
+        }
+
         [Fact]
         public void QuestLineProgressesToCompletionAndConcludes()
         {
