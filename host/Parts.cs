@@ -226,6 +226,11 @@ namespace Host
                 {
                     image.sprite = image.sprite ?? new Sprite();
                 }
+                // A button holds no default text of its own: its face is what the code gives it.
+                foreach (ZHA button in root.GetComponentsInChildren<ZHA>(true))
+                {
+                    typeof(ZHA).GetField("defaultTextKey", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(button, string.Empty);
+                }
                 // An animation plays a blank clip.
                 foreach (Animation animation in root.GetComponentsInChildren<Animation>(true))
                 {

@@ -127,8 +127,9 @@ namespace Security.Tests
                 Assert.Same(decision, screens.ZHF);
                 Assert.False(HostLoop.QuitRequested);
 
-                // With no buttons given the dialog gets an OK button, which closes it.
+                // With no buttons given the dialog gets an OK button, which reads so and closes it.
                 XHA ok = Assert.Single(decision.GetComponentInChildren<ORA>(true).WA);
+                Assert.Equal("button.ok", ok.GetComponentInChildren<TDF>(true).GI.I);
                 ok.LF();
                 Assert.Equal(new[] { connecting }, screens.OW.ToArray());
                 HostLoop.RunFrame(1f / 30f);
