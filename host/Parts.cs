@@ -226,6 +226,11 @@ namespace Host
                 {
                     image.sprite = image.sprite ?? new Sprite();
                 }
+                // A button holds no default text of its own: its face is what the code gives it.
+                foreach (ZHA button in root.GetComponentsInChildren<ZHA>(true))
+                {
+                    typeof(ZHA).GetField("defaultTextKey", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(button, string.Empty);
+                }
                 // An animation plays a blank clip.
                 foreach (Animation animation in root.GetComponentsInChildren<Animation>(true))
                 {
@@ -255,7 +260,7 @@ namespace Host
         // board's tile art for each element and anchors for five heroes, the HUD's event
         // buttons with their page dots, a troop's four stat rows (on the team picker, the troop
         // card, the inventory row and the summon), a popup's action buttons, the level info's
-        // five loot slots.
+        // five loot slots, the quests map's markers of recurring lines.
         private static readonly (Type, string, int)[] Lists = new (Type, string, int)[]
         {
             (typeof(ZYA), "Header", 3),
@@ -274,6 +279,7 @@ namespace Host
             (typeof(TEF), "RF", 4),
             (typeof(GGA), "CA", 4),
             (typeof(ZJF), "RA", 5),
+            (typeof(KHF), "IA", 3),
         };
 
         // Each tab bar (LYF) holds a tab button for each of its tabs.
@@ -442,6 +448,7 @@ namespace Host
             (typeof(KGA), "AC", null),
             (typeof(IEF), "CTA", null),
             (typeof(IEF), "LI", null),
+            (typeof(IEF), "GTA", null),
             (typeof(IFF), "SGA", null),
             (typeof(UI.Elements.InboxMessages), "m_UnreadMailsCount", null),
             (typeof(NAF), "FA", null),
@@ -570,6 +577,14 @@ namespace Host
                     int levels = config.Map.Levels.Count(level => level.ProvinceId == province.Id);
                     province.LevelPositions = province.LevelPositions ?? new List<Vector2>(new Vector2[levels]);
                     province.DotPositions = province.DotPositions ?? new List<Vector2>(new Vector2[4 * Math.Max(levels - 1, 0)]);
+                }
+            }
+            // The quests map: a place for each of the configuration's quest positions.
+            foreach (JTA quests in Resources.FindObjectsOfTypeAll<JTA>())
+            {
+                if (quests.Z.Count == 0)
+                {
+                    quests.Z.AddRange(new Vector2[config.Quests.MapPositionsCount]);
                 }
             }
             foreach (string id in config.Battle.Enemies.Keys)
