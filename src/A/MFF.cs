@@ -114,6 +114,7 @@ namespace A
             profileScreen = owner;
             account = playerAccount;
             config = gameConfig;
+            I.TF = profileScreen.ZNF;
             KA.LF = profileScreen.JXI;
             FA.LF = ShowAvatarPicker;
             GA.LF = HideAvatarPicker;

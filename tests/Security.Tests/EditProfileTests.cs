@@ -19,7 +19,8 @@ namespace Security.Tests
         // The screen's name button opens its name dialog KIF, which starts with the player's name;
         // a new name, once the server has checked it, can be confirmed, and the player's state
         // holds it and has used the free rename; the screen, shown again, holds the new name, and
-        // so does the server's progress. The screen's avatar picker sets another avatar.
+        // so does the server's progress. The screen's avatar picker sets another avatar, and its
+        // title bar's close leaves it.
         [Fact]
         public void TheProfileButtonsRenameThePlayerAndPickAnAvatar()
         {
@@ -72,6 +73,9 @@ namespace Security.Tests
                     HostLoop.RunFrame(1f / 30f);
                     Field<CGA>(view, "GA").OnPointerClick(new PointerEventData(null));
                     AllianceTests.RunUntil(() => !Field<GameObject>(view, "CA").activeSelf);
+
+                    Field<Button>(Field<BGA>(Field<LRA>(view, "I"), "closeButton"), "SF").OnPointerClick(new PointerEventData(null));
+                    Assert.DoesNotContain(screen, screens.OW);
                 }
                 finally
                 {
