@@ -456,7 +456,7 @@ namespace Host
         // The parts that sit in a panel of their owner, which shows them: the alliance view's
         // join/create tab bar (KA) in the panel without an alliance (AA), its chat preview (ZA),
         // titan panel (GF) and members/titans/browse tab bar (WF) in the alliance's (FA); the
-        // outpost screen's start button in its view.
+        // outpost screen's start button and the settings screen's controls in their views.
         private static readonly (Type, string, string)[] Placed = new (Type, string, string)[]
         {
             (typeof(IDA), "KA", "AA"),
@@ -464,6 +464,13 @@ namespace Host
             (typeof(IDA), "GF", "FA"),
             (typeof(IDA), "WF", "FA"),
             (typeof(SHF), "start", "view"),
+            (typeof(ARF), "soundVolume", "view"),
+            (typeof(ARF), "musicVolume", "view"),
+            (typeof(ARF), "language", "view"),
+            (typeof(ARF), "playGamesSignIn", "view"),
+            (typeof(ARF), "playGamesSignOut", "view"),
+            (typeof(ARF), "achievements", "view"),
+            (typeof(ARF), "facebookSignOut", "view"),
         };
 
         // Adds the parts of the table to every part below the roots, wiring each, until none is
