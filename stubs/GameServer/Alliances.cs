@@ -312,7 +312,7 @@ namespace GameServer
             }
             AddMember(own, asking, AllianceRank.Member);
             Send(client, new UpdateAllianceResponse(View(own, player)));
-            Notify(own, player, Event("join", asking, player));
+            Notify(own, null, Event("join", asking, player));
             return true;
         }
 

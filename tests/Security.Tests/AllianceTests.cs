@@ -210,6 +210,10 @@ namespace Security.Tests
                     alliances.VZF(asker, () => done = true, error => Assert.Fail(error));
                     RunUntil(() => done);
                     Assert.Equal(2, alliances.CurrentAlliance.MembersCount);
+                    // The leader's member list, fetched when it founded the alliance, shows the
+                    // new member at once.
+                    int listed = 0;
+                    RunUntil(() => { alliances.UZF(list => listed = list.Count); return listed == 2; });
                     MNF Profile()
                     {
                         MNF info = null;
