@@ -550,6 +550,11 @@ namespace Host
                     }
                 }
             }
+            // Aiming at an enemy is taught from the map's first level on.
+            foreach (OTA tutorials in Resources.FindObjectsOfTypeAll<OTA>())
+            {
+                tutorials.LC = config.Map.Levels[0].I;
+            }
             // The map: each province a triangle of its own beside the one before, showing a
             // level button at each of its levels' places and four dots of the path to each level
             // after the first; a titan at the first titan place.

@@ -48,6 +48,7 @@ namespace A
 		private RBA screen;
 		private bool inputEnabled;
 		private bool playing;
+		private RVF aimedEnemy;
 		private int pointedHero = -1;
 		private Action onPointedHero;
 		private bool pointingTile;
@@ -132,6 +133,7 @@ namespace A
 				Destroy(view.gameObject);
 			}
 			enemyViews.Clear();
+			aimedEnemy = null;
 			bool boss = enemies.Count == 1 && enemies[0].EI > 1;
 			foreach (TVF enemy in enemies)
 			{
@@ -287,6 +289,13 @@ namespace A
 		public IEnumerator VKF()
 		{
 			inputEnabled = true;
+			// A tap on an enemy aims the specials at it.
+			foreach (ZKF view in enemyViews)
+			{
+				view.ShowSpectatedView(false, null, () => aimedEnemy = view.CharacterInstance);
+			}
+			// The turn shows the battle's tutorial step that is due, if any.
+			screen.ShowSpecificTutorialStep();
 			yield break;
 		}
 
@@ -430,7 +439,8 @@ namespace A
 		}
 
 		/// <summary>
-		/// Only a living hero whose special is ready casts; the board waits for the cast to play.
+		/// Only a living hero whose special is ready casts, at the enemy the player aimed at if
+		/// any; the board waits for the cast to play.
 		/// </summary>
 		public void SelectHero(int heroIndex)
 		{
@@ -440,6 +450,11 @@ namespace A
 			}
 			HidePointer();
 			inputEnabled = false;
+			if (aimedEnemy != null)
+			{
+				screen.SelectEnemy(screen.Heroes[heroIndex], aimedEnemy.Index);
+				return;
+			}
 			screen.SelectHero(heroIndex);
 		}
 

@@ -73,6 +73,45 @@ namespace Security.Tests
             }
         }
 
+        // With the specials ready from the start, against three enemies in the first level, the
+        // targeting tutorial points at an enemy; the player taps it, then the card
+        // of the hero the tutorial names, whose special hits that enemy, and the tutorial is done.
+        [Fact]
+        public void TheTargetingTutorialAimsAChargedHerosSpecialAtTheEnemyThePlayerTaps()
+        {
+            try
+            {
+                DDF config = GameServerTests.Config();
+                config.Config.Logic.Battle.FastMaxMana = 0;
+                config.Config.Logic.Map.Levels[0].BossFormationId = "three";
+                UXA screens = ScreenStackTests.LogIn(config);
+                RBA screen = Board(screens);
+                screens.IYF(new LevelId("province_1", 0), 0);
+                CKF board = AllianceScreenTests.Field<CKF>(screen, "BattleView");
+                AllianceTests.RunUntil(() => board.UserInputEnabled);
+                NWF overlay = AllianceScreenTests.Field<NWF>(screens, "LU");
+                AllianceScreenTests.Tap(AllianceScreenTests.Field<CGA>(AllianceScreenTests.Field<PWF>(overlay, "ZDA"), "KA"));
+                RectTransform pointed = Assert.Single(AllianceScreenTests.Field<RectTransform[]>(overlay, "targets"));
+                ZKF enemy = board.BGI().Find(view => view.RectTransform == pointed);
+                overlay.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null) { position = pointed.position });
+                HostLoop.RunFrame(1f / 30f);
+
+                int hero = AllianceScreenTests.Field<int>(board, "pointedHero");
+                AllianceScreenTests.Tap((CGA)AllianceScreenTests.Field<List<XHA>>(board, "heroAnchors")[hero]);
+                var controller = AllianceScreenTests.Field<EVF>(screen, "battleController");
+                PBF cast = Assert.IsType<PBF>(Assert.Single(AllianceScreenTests.Field<PZF>(controller, "_battleData").I));
+                Assert.Equal((hero, enemy.EnemyInstance.Index), (cast.HeroIndex, cast.TargetIndex));
+                Assert.True(enemy.EnemyInstance.CurrentHealth < enemy.EnemyInstance.MaxHealth);
+                Assert.True(Object.FindObjectOfType<ALA>().RXF.PA.IA(GameLogic.Tutorials.SimpleTutorialType.EnemyTargeting));
+                Assert.False(overlay.gameObject.activeSelf);
+            }
+            finally
+            {
+                ScreenStackTests.Forget();
+                HostLoop.Reset();
+            }
+        }
+
         // With the rating prompt's asset set to ask from the first use, a won battle's results
         // screen goes on to the map, which asks for a rating: the rate-us screen opens over it.
         [Fact]
