@@ -236,11 +236,12 @@ namespace Host
                 {
                     slider.fillRect = slider.fillRect ?? At(slider.gameObject, "Fill").GetComponent<RectTransform>();
                 }
-                // A scroll view scrolls its content within its own rect.
+                // A scroll view scrolls its content within its own rect, of the screen's size.
                 foreach (UnityEngine.UI.ScrollRect scroll in root.GetComponentsInChildren<UnityEngine.UI.ScrollRect>(true))
                 {
                     scroll.content = scroll.content ?? At(scroll.gameObject, "Content").GetComponent<RectTransform>();
                     scroll.viewport = scroll.viewport ?? scroll.GetComponent<RectTransform>();
+                    scroll.viewport.sizeDelta = new Vector2(Screen.width, Screen.height);
                 }
                 // A reward view's first part is its animated visual.
                 foreach (IFF reward in root.GetComponentsInChildren<IFF>(true))
