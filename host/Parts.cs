@@ -345,7 +345,8 @@ namespace Host
 
         // The components the code looks up on an object that a field of a part holds (on the
         // part's own object where no field is named): a list's row template holds its row view,
-        // a prefab of a grid's cell its cell view; each is wired as the scene's parts are.
+        // a prefab of a grid's cell its cell view (a hero row its hero card too); each is wired
+        // as the scene's parts are.
         private static readonly (Type, string, Type)[] Adds = new (Type, string, Type)[]
         {
             (typeof(AnimationRoot), null, typeof(Animator)),
@@ -399,6 +400,8 @@ namespace Host
             (typeof(QFF), "rowTemplate", typeof(SFF)),
             (typeof(NIF), "IA", typeof(JJF)),
             (typeof(XSF), "OF", typeof(JJF)),
+            (typeof(NIF), "IA", typeof(AGA)),
+            (typeof(XSF), "OF", typeof(AGA)),
             (typeof(SWF), "JA", typeof(ZZA)),
             (typeof(BZA), "IA", typeof(ZZA)),
             (typeof(QJF), "AA", typeof(OJF)),
@@ -419,10 +422,12 @@ namespace Host
         // The parts that sit in a holder of their own, which the code shows and hides, or which
         // is a button that explains them: an action cell's count, the HUD's event countdown and
         // Facebook button, the hero card's disclaimer and stats, the labels of the raids views
-        // and of another player's defence team.
+        // and of another player's defence team; the level-up screen's hero list, whose holder
+        // takes its rows.
         private static readonly (Type, string, Type)[] Held = new (Type, string, Type)[]
         {
             (typeof(NPA), "countText", null),
+            (typeof(NIF), "AA", null),
             (typeof(HZA), "LKA", null),
             (typeof(HZA), "QKA", null),
             (typeof(KGA), "ZE", null),

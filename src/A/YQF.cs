@@ -26,10 +26,13 @@ namespace A
             this.vertical = vertical;
             this.onLayout = onLayout;
             EA = new List<SQF<T, V>>();
-            // Cells left in the content from an earlier grid are removed.
+            // Cells left in the content from an earlier grid are removed; the viewport may sit in it.
             for (int i = content.childCount - 1; i >= 0; i--)
             {
-                UnityEngine.Object.Destroy(content.GetChild(i).gameObject);
+                if (content.GetChild(i) != viewport)
+                {
+                    UnityEngine.Object.Destroy(content.GetChild(i).gameObject);
+                }
             }
             foreach (KeyValuePair<string, T> entry in entries)
             {

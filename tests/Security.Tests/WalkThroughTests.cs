@@ -131,7 +131,7 @@ namespace Security.Tests
 
         // A tap as a user gives it: on the button's own pointer handler, or on the Button it
         // listens to; the frames after it run, and the screen it leaves on top is kept.
-        private static XTA Tap(Component button)
+        internal static XTA Tap(Component button)
         {
             var handler = button as IPointerClickHandler ?? (IPointerClickHandler)typeof(XHA).GetProperty("Button", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(button);
             handler.OnPointerClick(new PointerEventData(null));
