@@ -462,7 +462,8 @@ namespace Host
         // The parts that sit in a panel of their owner, which shows them: the alliance view's
         // join/create tab bar (KA) in the panel without an alliance (AA), its chat preview (ZA),
         // titan panel (GF) and members/titans/browse tab bar (WF) in the alliance's (FA); the
-        // outpost screen's start button in its view.
+        // outpost screen's start button in its view; the forge's list and collect button in its
+        // view.
         private static readonly (Type, string, string)[] Placed = new (Type, string, string)[]
         {
             (typeof(IDA), "KA", "AA"),
@@ -470,6 +471,8 @@ namespace Host
             (typeof(IDA), "GF", "FA"),
             (typeof(IDA), "WF", "FA"),
             (typeof(SHF), "start", "view"),
+            (typeof(EVA), "list", "IG"),
+            (typeof(EVA), "collectButton", "IG"),
         };
 
         // Adds the parts of the table to every part below the roots, wiring each, until none is

@@ -356,12 +356,14 @@ namespace Host
                 prefab.gameObject.SetActive(false);
             }
 
-            // The parts that act when shown sit in the panel that shows them.
+            // The parts that act when shown sit in the panel that shows them, shown with it.
             foreach (var placed in Placed)
             {
                 foreach (Component owner in scene.GetComponentsInChildren(placed.Item1, true))
                 {
-                    Field<Component>(owner, placed.Item2).transform.SetParent(Field<Component>(owner, placed.Item3).transform, false);
+                    GameObject part = Holder(Field<object>(owner, placed.Item2));
+                    part.transform.SetParent(Holder(Field<object>(owner, placed.Item3)).transform, false);
+                    part.SetActive(true);
                 }
             }
             IDA alliance = scene.GetComponentInChildren<IDA>(true);

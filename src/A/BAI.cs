@@ -216,6 +216,7 @@ namespace A
             XUF.SA(TF(), OperationResult.Ok, "ForgeState.cs:145");
             var completed = _actionTimer.CompletedAmount;
             IA.InventoryState.IA(_activeRecipeId, completed);
+            IA.XI(new AII(new GameLogic.Items.Item(IA.Config.Inventory.Items[_activeRecipeId], completed), completed));
             IA.MissionsState.WA(new ForgeItemsCrafted(completed));
             // A running batch keeps going without the collected units; a finished one frees the forge.
             if (!_actionTimer.Finished)

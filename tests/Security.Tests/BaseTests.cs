@@ -1,3 +1,4 @@
+using System.Linq;
 using A;
 using GameLogic;
 using GameLogic.Battle;
@@ -5,6 +6,9 @@ using GameLogic.Characters;
 using GameLogic.Missions;
 using Support;
 using Xunit;
+using static Security.Tests.AllianceScreenTests;
+using static Security.Tests.WalkThroughTests;
+using Object = UnityEngine.Object;
 
 namespace Security.Tests
 {
@@ -76,6 +80,51 @@ namespace Security.Tests
             Assert.Equal(OperationResult.NeedsStrongholdUpgrade, game.VA.JA("mine", "area1_a3"));
             Assert.Equal(OperationResult.SlotTaken, game.VA.JA("mine", "area1_a2"));
             Assert.Equal(OperationResult.OtherConstructionOngoing, game.VA.CA.BA());
+        }
+
+        // Logged in to the stand-in with the stronghold finished, a free slot's construct menu
+        // builds the mine from the mine's own row; a forge's row researches its recipe, then
+        // crafts the item, each done and collected as its row is tapped again later.
+        [Fact]
+        public void TheConstructMenuBuildsAMineAndTheForgeCraftsAnItemFromTheirRows()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                server.Start();
+                try
+                {
+                    AllianceTests.LogIn(server);
+                    ALA game = Object.FindObjectOfType<ALA>();
+                    game.VLF(game.RXF.VA.CA);
+                    UXA screens = Object.FindObjectOfType<UXA>();
+                    KPA map = screens.ZHF.XMA.GetComponent<KPA>();
+                    XNF logic = Object.FindObjectOfType<OWA>().PA;
+                    System.Func<string, string> free = building => logic.Base.Slots.Values.First(slot => slot.Type == logic.Base.Buildings[building].SlotType && slot.LevelRequirement <= 1 && game.RXF.VA.WA(slot.Id, false) == null).Id;
+                    string mine = free("mine");
+                    Assert.IsType<EPA>(Tap(Field<SGA>(map.AF(mine), "_hexButton")));
+                    Tap(screens.ZHF.XMA.GetComponentsInChildren<CPA>().Single(row => Field<string>(row, "_buildingId") == "mine"));
+                    Assert.Equal("mine", game.RXF.VA.WA(mine, true).Config.Id);
+
+                    game.VLF(game.RXF.VA.WA(mine, true));
+                    string forge = free("forge");
+                    game.PLF("forge", forge);
+                    game.VLF(game.RXF.VA.WA(forge, true));
+                    Tap(Field<SGA>(map.AF(forge), "_hexButton"));
+                    XTA screen = Assert.IsType<EVA>(Tap(Field<UnityEngine.UI.Button>(Field<ZPA>(map, "AA").HA(0), "button")));
+                    for (int step = 0; step < 4; step++)
+                    {
+                        Tap(Field<ZHA>(screen.XMA.GetComponentsInChildren<CVA>().Single(row => Field<string>(row, "_itemId") == "battle_healing_potion"), "_actionButton"));
+                        Tap(Assert.IsType<PXA>(screens.ZHF).GetComponentInChildren<ORA>(true).WA[0]);
+                        OTF.HA(OTF.JA + 200);
+                        UnityEngine.HostLoop.RunFrame(0.1f);
+                    }
+                    Assert.Equal(1, game.RXF.IF.Z("battle_healing_potion"));
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
         }
     }
 }
