@@ -241,11 +241,12 @@ namespace Host
                 {
                     slider.fillRect = slider.fillRect ?? At(slider.gameObject, "Fill").GetComponent<RectTransform>();
                 }
-                // A scroll view scrolls its content within its own rect.
+                // A scroll view scrolls its content within its own rect, of the screen's size.
                 foreach (UnityEngine.UI.ScrollRect scroll in root.GetComponentsInChildren<UnityEngine.UI.ScrollRect>(true))
                 {
                     scroll.content = scroll.content ?? At(scroll.gameObject, "Content").GetComponent<RectTransform>();
                     scroll.viewport = scroll.viewport ?? scroll.GetComponent<RectTransform>();
+                    scroll.viewport.sizeDelta = new Vector2(Screen.width, Screen.height);
                 }
                 // A reward view's first part is its animated visual.
                 foreach (IFF reward in root.GetComponentsInChildren<IFF>(true))
@@ -350,7 +351,8 @@ namespace Host
 
         // The components the code looks up on an object that a field of a part holds (on the
         // part's own object where no field is named): a list's row template holds its row view,
-        // a prefab of a grid's cell its cell view; each is wired as the scene's parts are.
+        // a prefab of a grid's cell its cell view (a hero row its hero card too); each is wired
+        // as the scene's parts are.
         private static readonly (Type, string, Type)[] Adds = new (Type, string, Type)[]
         {
             (typeof(AnimationRoot), null, typeof(Animator)),
@@ -404,6 +406,8 @@ namespace Host
             (typeof(QFF), "rowTemplate", typeof(SFF)),
             (typeof(NIF), "IA", typeof(JJF)),
             (typeof(XSF), "OF", typeof(JJF)),
+            (typeof(NIF), "IA", typeof(AGA)),
+            (typeof(XSF), "OF", typeof(AGA)),
             (typeof(SWF), "JA", typeof(ZZA)),
             (typeof(BZA), "IA", typeof(ZZA)),
             (typeof(QJF), "AA", typeof(OJF)),
@@ -424,10 +428,12 @@ namespace Host
         // The parts that sit in a holder of their own, which the code shows and hides, or which
         // is a button that explains them: an action cell's count, the HUD's event countdown and
         // Facebook button, the hero card's disclaimer and stats, the labels of the raids views
-        // and of another player's defence team.
+        // and of another player's defence team; the level-up screen's hero list, whose holder
+        // takes its rows.
         private static readonly (Type, string, Type)[] Held = new (Type, string, Type)[]
         {
             (typeof(NPA), "countText", null),
+            (typeof(NIF), "AA", null),
             (typeof(HZA), "LKA", null),
             (typeof(HZA), "QKA", null),
             (typeof(KGA), "ZE", null),
@@ -463,7 +469,8 @@ namespace Host
         // The parts that sit in a panel of their owner, which shows them: the alliance view's
         // join/create tab bar (KA) in the panel without an alliance (AA), its chat preview (ZA),
         // titan panel (GF) and members/titans/browse tab bar (WF) in the alliance's (FA); the
-        // outpost screen's start button and the settings screen's controls in their views.
+        // outpost screen's start button and the settings screen's controls in their views; the
+        // forge's list and collect button in its view.
         private static readonly (Type, string, string)[] Placed = new (Type, string, string)[]
         {
             (typeof(IDA), "KA", "AA"),
@@ -478,6 +485,8 @@ namespace Host
             (typeof(ARF), "playGamesSignOut", "view"),
             (typeof(ARF), "achievements", "view"),
             (typeof(ARF), "facebookSignOut", "view"),
+            (typeof(EVA), "list", "IG"),
+            (typeof(EVA), "collectButton", "IG"),
         };
 
         // Adds the parts of the table to every part below the roots, wiring each, until none is
