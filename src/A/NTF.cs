@@ -140,6 +140,9 @@ namespace A
 
             // Callbacks are dropped because the responses they waited for will never come.
             this.track.OA();
+            // A sync follows every session start and tells the progress's listeners, so the
+            // connecting screen goes on with the progress the client holds.
+            this.ZIF(true);
         }
 
         private void LoadFromPrefs()

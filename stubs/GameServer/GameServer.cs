@@ -352,6 +352,7 @@ namespace GameServer
                 _accounts.Add(account.DeviceId, account);
                 client.Account = account;
                 Send(client, new RegistrationResponse(account.DeviceId, account.AuthToken, account.PublicId, _config, Now, account.Progress, account.PlayerId));
+                account.Progress = SetUp(account.Progress);
                 return;
             }
             var login = message as LoginRequest;
@@ -367,6 +368,8 @@ namespace GameServer
                 // hunt brought while the player was away comes with the other pending operations.
                 YPF alliance = account.Alliance != null ? View(account.Alliance, account) : null;
                 client.Account = account;
+                // A client's start sets up the progress it saved, as this one is.
+                account.Progress = SetUp(account.Progress);
                 // The config is sent again only when the client holds another one.
                 Send(client, new LoginResponse(Now, account.PlayerId, _config != null && _config.ConfigId != login.ConfigId ? _config : null));
                 if (alliance != null)
@@ -387,6 +390,7 @@ namespace GameServer
             {
                 player.BaseHash = (int)JOF.PA(player.Progress, false, null);
                 Send(client, new GetProgressResponse(player.Version, player.Progress));
+                player.Progress = SetUp(player.Progress);
                 SendPending(client, player);
                 return;
             }
@@ -647,8 +651,9 @@ namespace GameServer
             Account other = revengeId != null ? Find(revengeId) : others[_random.Next(others.Count)];
             MNF info = Info(other);
             int gap = (Trophies(other) - Trophies(player)) / 10;
-            return new HBF(info.Id, info.Name, info.AvatarId, info.XpLevel, Trophies(other), info.RankingPosition, info.DefenseTeamPower, info.Team,
-                Math.Max(1, 10 + gap), Math.Max(1, 10 - gap), other.Progress.Food / 10, other.Progress.Iron / 10, info.AllianceMembership);
+            // A copy, as the client holds it: the team is the other's, whose operations change it.
+            return Copy(new HBF(info.Id, info.Name, info.AvatarId, info.XpLevel, Trophies(other), info.RankingPosition, info.DefenseTeamPower, info.Team,
+                Math.Max(1, 10 + gap), Math.Max(1, 10 - gap), other.Progress.Food / 10, other.Progress.Iron / 10, info.AllianceMembership));
         }
 
         /// <summary>
@@ -680,21 +685,24 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The operations are applied in order, each to a copy of the progress moved to the
-        /// operation's time; the copy's hash must then be the operation's hash, which the client
-        /// takes from its progress after the operation. The first one that does not fit (or
-        /// throws) ends the update with the progress as the server holds it. A request for an
-        /// opponent is answered with one (for a revenge, the attacker of that defence); a titan
-        /// battle starts only against the alliance's titan while it stands. What an applied
-        /// operation brings about is added to the actions run after the answer: a finished PvP
-        /// battle's result for the player and the defence for the defender, a titan battle's
-        /// damage to the titan.
+        /// The operations are applied in order to the progress, as the client applies them, each
+        /// moved to the operation's time; the progress's hash must then be the operation's hash,
+        /// which the client takes from its progress after the operation. The first one that does
+        /// not fit (or throws) ends the update with the progress as it was before that operation.
+        /// A request for an opponent is answered with one (for a revenge, the attacker of that
+        /// defence); a titan battle starts only against the alliance's titan while it stands. What
+        /// an applied operation brings about is added to the actions run after the answer: a
+        /// finished PvP battle's result for the player and the defence for the defender, a titan
+        /// battle's damage to the titan.
         /// </summary>
         private ServerToClientMessage Update(Account player, UpdateProgressRequest update, List<Action> after)
         {
             if (update.BaseVersion != player.Version || update.BaseHash != player.BaseHash)
             {
-                return new UpdateProgressConflictResponse(UpdateProgressReason.FastForward, player.Version, player.Progress, Now);
+                HNF sent = player.Progress;
+                player.BaseHash = (int)JOF.PA(sent, false, null);
+                player.Progress = SetUp(sent);
+                return new UpdateProgressConflictResponse(UpdateProgressReason.FastForward, player.Version, sent, Now);
             }
             var results = new List<OperationResponse>();
             foreach (DNF operation in update.Operations ?? new List<DNF>())
@@ -704,13 +712,13 @@ namespace GameServer
                 QEI pvpResult = null;
                 Account defender = null;
                 bool revenge = false;
-                HNF next = JOF.UA<HNF>(new NXF(JOF.DA(player.Progress, null).BF(false), -2, false, false));
+                string saved = JOF.DA(player.Progress, null).BF(false);
+                HNF next = player.Progress;
                 var apply = operation as ApplyPendingOperationsOperation;
                 var finish = operation as VVF;
                 var titan = operation as QVF;
                 try
                 {
-                    next.GI(_config.Config.Logic, false);
                     if (operation.Time > next.Time)
                     {
                         next.WI(operation.Time);
@@ -773,10 +781,11 @@ namespace GameServer
                 {
                     Console.WriteLine(operation.OperationType + " not applied: " + refusal);
                     player.Version += results.Count;
-                    player.BaseHash = (int)JOF.PA(player.Progress, false, null);
-                    return new UpdateProgressConflictResponse(UpdateProgressReason.StateConflict, player.Version, player.Progress, Now);
+                    HNF kept = JOF.UA<HNF>(new NXF(saved, -2, false, false));
+                    player.BaseHash = (int)JOF.PA(kept, false, null);
+                    player.Progress = SetUp(kept);
+                    return new UpdateProgressConflictResponse(UpdateProgressReason.StateConflict, player.Version, kept, Now);
                 }
-                player.Progress = next;
                 results.Add(result);
                 player.BaseHash = operation.Hash;
                 if (apply != null)
@@ -800,6 +809,23 @@ namespace GameServer
             }
             player.Version += results.Count;
             return new UpdateProgressOkResponse(results);
+        }
+
+        /// <summary>
+        /// A copy of the progress, set up with the config as the client sets up each progress it
+        /// is sent or loads at its start; setting up may count anew what the progress holds (a
+        /// mission's goal), so the server's copy is set up at those points only.
+        /// </summary>
+        private HNF SetUp(HNF progress)
+        {
+            HNF copy = Copy(progress);
+            copy.GI(_config.Config.Logic, false);
+            return copy;
+        }
+
+        private static T Copy<T>(T value)
+        {
+            return JOF.UA<T>(new NXF(JOF.DA(value, null).BF(false), -2, false, false));
         }
 
         private void HandleChat(Client client, ChatMessages.ClientToServerMessage message)

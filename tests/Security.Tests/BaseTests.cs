@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -86,13 +87,14 @@ namespace Security.Tests
             Assert.Equal(OperationResult.OtherConstructionOngoing, game.VA.CA.BA());
         }
 
-        // Logged in to the game server stand-in with a farm, a mine holding more iron than the
-        // iron storage and a watchtower, the player collects from both as the Base does, opens
-        // the watchtower and claims the finished mission in its dialog: the collect the storage
-        // took only in part reaches the stand-in too, which takes the claim and holds the
-        // client's progress.
+        // Logged in to the game server stand-in with a level 2 stronghold, a mine and a
+        // watchtower, the player builds two farms from the Base's construct menu, each finished on
+        // time, and ten minutes later collects from a farm and from the mine (holding more iron
+        // than the iron storage) as the Base does, opens the watchtower and claims the finished
+        // mission in its dialog: each operation reaches the stand-in, which holds the client's
+        // progress; a new start loads that progress and plays on.
         [Fact]
-        public void ACollectOverTheStorageCapReachesTheServerAndAMissionsRewardIsTakenAfterIt()
+        public void TwoFarmsAreBuiltCollectedAndTheirMissionClaimedOnTheStandInAndANewStartPlaysOn()
         {
             using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
             {
@@ -101,36 +103,68 @@ namespace Security.Tests
                 {
                     AllianceTests.LogIn(server, null, progress =>
                     {
-                        // The stronghold, then each building in turn, finishes; the mine runs 600 s.
                         progress.WI(progress.Time + 60);
-                        foreach (string[] building in new[] { new[] { "farm", "area1_a1" }, new[] { "mine", "area1_a2" }, new[] { "watchtower", "watchtower" } })
+                        progress.EI(new YZF { Slot = "stronghold" });
+                        progress.WI(progress.Time + 120);
+                        foreach (string[] building in new[] { new[] { "mine", "area1_a3" }, new[] { "watchtower", "watchtower" } })
                         {
                             progress.EI(new GZF { ConfigId = building[0], Slot = building[1] });
                             progress.WI(progress.Time + 600);
                         }
                     });
                     ALA game = Object.FindObjectOfType<ALA>();
-                    UXA screens = Object.FindObjectOfType<UXA>();
+                    UXA screens = Home();
+                    KPA map = screens.ZHF.XMA.GetComponent<KPA>();
+                    int gems = game.RXF.Gems;
+                    foreach (string slot in new[] { "area1_a1", "area1_a2" })
+                    {
+                        Assert.IsType<EPA>(Tap(Field<SGA>(map.AF(slot), "_hexButton")));
+                        Tap(screens.ZHF.XMA.GetComponentsInChildren<CPA>().Single(row => Field<string>(row, "_buildingId") == "farm"));
+                        OTF.HA(game.RXF.Time + 60);
+                        HostLoop.RunFrame(0.1f);
+                        Assert.Equal(1, game.RXF.VA.WA(slot, true).Level);
+                    }
+                    OTF.HA(game.RXF.Time + 600);
+                    HostLoop.RunFrame(0.1f);
                     Assert.Equal(OperationResult.Ok, screens.IWF(game.RXF.VA.WA("area1_a1", true)));
-                    Assert.Equal(OperationResult.OutOfStorage, screens.IWF(game.RXF.VA.WA("area1_a2", true)));
+                    Assert.Equal(OperationResult.OutOfStorage, screens.IWF(game.RXF.VA.WA("area1_a3", true)));
                     screens.QYF();
                     screens.BWF(game.RXF.JF.FA().Single(mission => mission.IA));
                     Assert.IsType<PXA>(screens.ZHF).GetComponentInChildren<ORA>(true).WA[0].LF();
-                    var queued = (IEnumerable<DNF>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
-                    AllianceTests.RunUntil(() => !queued.Any());
-                    var raw = GameServerTests.Connect(server);
-                    GameServerTests.Ask<LoginResponse>(raw, GameServerTests.Login(PlayerPrefs.GetString("DeviceId"), PlayerPrefs.GetString("AuthToken")));
-                    HNF kept = GameServerTests.Ask<GetProgressResponse>(raw, new GetProgressRequest()).Progress;
-                    raw.Close();
-                    // 600 food and the farm's 1000, the mine's 400 of 600 iron, and the reward's 100 food.
-                    Assert.Equal(new[] { 1700, 400 }, new[] { kept.Food, kept.Iron });
-                    Assert.Equal(JOF.PA(game.RXF, false, null), JOF.PA(kept, false, null));
+                    // The iron storage's 400 of the mine's iron, and the reward's gems.
+                    Assert.Equal(new[] { 400, gems + 5 }, Synced(server, game));
+
+                    // The app quits as the engine quits it, and starts anew.
+                    typeof(QXA).GetMethod("OnApplicationQuit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Object.FindObjectOfType<QXA>(), null);
+                    PlayerPrefs.Save();
+                    HostLoop.Reset();
+                    ScreenStackTests.Begin();
+                    AllianceTests.PointAt(Object.FindObjectOfType<KUF>(), server);
+                    game = Object.FindObjectOfType<ALA>();
+                    AllianceTests.RunUntil(() => Object.FindObjectOfType<UXA>().ZHF is WNA);
+                    OTF.HA(game.RXF.Time + 600);
+                    HostLoop.RunFrame(0.1f);
+                    Assert.Equal(OperationResult.Ok, Object.FindObjectOfType<UXA>().IWF(game.RXF.VA.WA("area1_a2", true)));
+                    Assert.Equal(new[] { 400, gems + 5 }, Synced(server, game));
                 }
                 finally
                 {
                     AllianceTests.LogOut();
                 }
             }
+        }
+
+        // Once the client's queue is sent, without a conflict that restarts the game, the stand-in
+        // holds the client's progress: its iron and gems.
+        private static int[] Synced(GameServer.Server server, ALA game)
+        {
+            var queued = (IEnumerable<DNF>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
+            AllianceTests.RunUntil(() => !queued.Any());
+            Assert.DoesNotContain(Object.FindObjectOfType<UXA>().OW, screen => screen is CLA);
+            object held = ((IDictionary)typeof(GameServer.Server).GetField("_accounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server))[PlayerPrefs.GetString("DeviceId")];
+            var kept = (HNF)held.GetType().GetField("Progress").GetValue(held);
+            Assert.Equal(JOF.PA(game.RXF, false, null), JOF.PA(kept, false, null));
+            return new[] { kept.Iron, kept.Gems };
         }
 
         // Logged in to the stand-in with the stronghold finished, a free slot's construct menu

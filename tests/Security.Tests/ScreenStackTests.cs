@@ -17,7 +17,7 @@ namespace Security.Tests
     {
         // Builds the Main scene, starts it and switches to the connecting screen CLA, so a test
         // begins from one screen whatever the start has shown so far.
-        private static UXA Begin(float seconds = 1f / 30f)
+        internal static UXA Begin(float seconds = 1f / 30f)
         {
             HostLoop.Reset();
             MainScene.RegisterTemplates();
