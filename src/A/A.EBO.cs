@@ -16,10 +16,12 @@ namespace A
         public float I;
         [SerializeField]
         private LJO CO;
-        private static Bounds meshBounds;
-        private static List<Vector3> flatVertices;
-        private static List<int> vertexColorIndices;
-        private static List<int> sortedTriangles;
+        private Bounds meshBounds;
+        private List<Vector3> flatVertices;
+        private List<int> vertexColorIndices;
+        private List<int> sortedTriangles;
+        private VUO cachedModel;
+        private float cachedPose;
         /// <summary>
         /// This palette has 256 entries, matching the byte range of a red channel index. Entries
         /// are default colours until they are set.
@@ -79,8 +81,10 @@ namespace A
 
         private void BuildMeshCache()
         {
-            if (flatVertices == null)
+            if (flatVertices == null || this.cachedModel != this.Z || this.cachedPose != this.I)
             {
+                this.cachedModel = this.Z;
+                this.cachedPose = this.I;
                 VUO model = UnityEngine.Object.Instantiate<VUO>(this.Z);
                 model.JZ(this.I);
                 Mesh mesh = new Mesh();
@@ -130,6 +134,7 @@ namespace A
                     // colour itself.
                     vertexColorIndices.Add(colors[l].r);
                 }
+                UnityEngine.Object.DestroyImmediate(mesh);
             }
         }
     }
