@@ -205,8 +205,8 @@ namespace A
         }
         if (segmentChanged)
         {
-          PositionSample from = positions[currentSample];
-          PositionSample to = positions[currentSample + 1];
+          PositionSample from = positions[Math.Max(currentSample, 0)];
+          PositionSample to = positions[Math.Max(currentSample, 0) + 1];
           float duration = (to.Frame - from.Frame) * Time.fixedDeltaTime;
           // Hermite cubic coefficients for positions and velocities at both ends of the segment.
           cubicTerm = 2f * (from.Position - to.Position) + (from.Velocity + to.Velocity) * duration;
