@@ -354,6 +354,8 @@ namespace A
       SpawnRace();
       raceTime = 0f;
       gameTime = 0f;
+      finished = false;
+      lastLap = 0;
     }
 
     public void GN()
