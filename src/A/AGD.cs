@@ -287,9 +287,9 @@ namespace A
 			}
 			_lastHeight = normalizedHeight;
 			bool isFullyUnlocked = normalizedHeight >= 1;
-			// This runs before _isFullyUnlocked is assigned, so the transition check still sees
-			// the old value.
+			// The flag is assigned before the transition check, so the check sees the new value.
 			if (isFullyUnlocked != _isFullyUnlocked) {
+				_isFullyUnlocked = isFullyUnlocked;
 				UpdateTransitionEnabled();
 			}
 			_isFullyUnlocked = isFullyUnlocked;
