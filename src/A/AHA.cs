@@ -240,7 +240,7 @@ namespace A
 		/// The preferred width covers only the visible segments, clamped to the total count, so a
 		/// layout group shrinks to fit them.
 		/// </summary>
-		public float preferredWidth => base.rectTransform.rect.width / (float)IA * Mathf.Clamp(JA, 0, IA);
+		public float preferredWidth => base.rectTransform.rect.width / (float)IA * Mathf.Clamp((JA != 0) ? JA : IA, 0, IA);
 
 		public float flexibleWidth => -1f;
 
