@@ -15,6 +15,7 @@ namespace A
     public Action<AHV, IHV> AN;
     public Action<AHV> PN;
     private int lineBufferPos;
+    private bool skipNextLF;
     private IHV lastMessage;
     private object frameLock;
     private byte[] lineBuffer;
@@ -174,6 +175,9 @@ namespace A
       if (length == 0)
         return;
       int startPos = 0;
+      if (this.skipNextLF && buffer[0] == 10)
+        startPos = 1;
+      this.skipNextLF = false;
       int newLineIndex;
       do
       {
@@ -185,6 +189,8 @@ namespace A
           {
             if (i + 1 < length && buffer[i + 1] == 10)
               skipCount = 2;
+            else if (i + 1 == length)
+              this.skipNextLF = true;
             newLineIndex = i;
           }
           else if (buffer[i] == 10)
