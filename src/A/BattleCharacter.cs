@@ -184,6 +184,10 @@ namespace A {
             }
 
             // Initialize innerframe and rect
+            if (visualRect != null && visualRect != frameImage.rectTransform) {
+                Destroy(visualRect.gameObject);
+            }
+            graphics.Clear();
             float rectWidth = iPos.x * size;
             float rectHeight;
             if (animatedContent != null) {
@@ -233,7 +237,7 @@ namespace A {
             // Compute transform rect
             RectTransform frameRect = UnityEngine.Object.Instantiate(content);
             contentAnimator = frameRect.GetComponent<Animator>();
-            frameRect.SetParent(RectTransform, false);
+            frameRect.SetParent(innerFrameRect, false);
             frameRect.SetSiblingIndex(2);
             frameRect.anchoredPosition = Vector2.zero;
             // Content scales by half its size, so size 2 keeps the prefab scale and size 4 doubles
