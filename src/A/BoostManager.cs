@@ -84,6 +84,10 @@ namespace A
         {
             get
             {
+                if (!this.initialized)
+                {
+                    return false;
+                }
                 // Energy only gates activation when the energy pack applies at the player's level;
                 // otherwise hasEnergy is true.
                 bool energyEnabled = this.config.CO.HO.PO(this.player.XY);
@@ -165,6 +169,7 @@ namespace A
         public void Reset()
         {
             this.activationTime = 0L;
+            this.Save();
             // Until the wait finishes again, the remaining-time properties read 0.
             this.initialized = false;
             base.StopAllCoroutines();
