@@ -143,9 +143,9 @@ namespace A {
                     switch (character) {
                         case ',': {
                             if (!insideQuotes) {
-                                // Empty fields such as ",," add nothing, so later values move to
-                                // lower column positions.
-                                if (index > wordStart) {
+                                // Empty fields such as ",," are added as empty strings, so later
+                                // values keep their column positions.
+                                if (index >= wordStart) {
                                     row.Add(line.Substring(wordStart, index - wordStart).Replace("\"\"", "\""));
                                 }
 
@@ -160,7 +160,7 @@ namespace A {
                         case '"': {
                             if (insideQuotes) {
                                 if (index + 1 >= length) {
-                                    if (index > wordStart) {
+                                    if (index >= wordStart) {
                                         row.Add(line.Substring(wordStart, index - wordStart).Replace("\"\"", "\""));
                                     }
 
@@ -168,7 +168,7 @@ namespace A {
                                 }
 
                                 if (line[index + 1] != '"') {
-                                    if (index > wordStart) {
+                                    if (index >= wordStart) {
                                         row.Add(line.Substring(wordStart, index - wordStart).Replace("\"\"", "\""));
                                     }
 
