@@ -45,7 +45,7 @@ namespace A
             bool isProcessed = a.Processed;
             // _el drives the live check in Update and the press scaling. It starts false when YA
             // is zero.
-            _el = a.YA > 0;
+            _el = a.YA > 0 && !isProcessed;
             Z.SetActive(!isProcessed);
             KA.SetActive(isProcessed);
             if (isProcessed)
