@@ -64,7 +64,7 @@ namespace A
         public bool MeshOnlyRaycast
         {
             get { return _meshOnlyRaycast; }
-            set { _meshOnlyRaycast = value; }
+            set { _meshOnlyRaycast = value; SetVerticesDirty(); }
         }
 
         protected override void OnPopulateMesh(VertexHelper vh)
@@ -278,6 +278,7 @@ namespace A
                     _vertex.uv0.Set(vertex.x * innerScale.x + innerOffset.x, vertex.y * innerScale.y + innerOffset.y);
 
                     vh.AddVert(_vertex);
+                    verticesTemp[i] = _vertex.position;
                 }
 
                 for (int i = 0; i < trianglesTemp.Count; i += 3)
@@ -311,8 +312,10 @@ namespace A
 
                     tempVertices.Add(_vertex.position);
                     tempUv0s.Add(_vertex.uv0);
+                    verticesTemp[i] = _vertex.position;
                 }
 
+                var triangleCount = trianglesTemp.Count;
                 for (int i = 0; i < AA; i++)
                 {
                     // Example: AA 3 rotates each copy by 0, 120 and 240 degrees.
@@ -322,6 +325,7 @@ namespace A
 
                     // The triangle indices for each copy are offset by that copy's first vertex.
                     var startIndex = vh.currentVertCount;
+                    var raycastStart = verticesTemp.Count;
 
                     for (var j = 0; j < tempVertices.Count; j++)
                     {
@@ -335,12 +339,20 @@ namespace A
                         _vertex.uv0.Set(uv.x, uv.y);
 
                         vh.AddVert(_vertex);
+                        if (i > 0)
+                            verticesTemp.Add(_vertex.position);
                     }
 
-                    for (var j = 0; j < trianglesTemp.Count; j += 3)
+                    for (var j = 0; j < triangleCount; j += 3)
                     {
                         vh.AddTriangle(trianglesTemp[j] + startIndex, trianglesTemp[j + 1] + startIndex,
                             trianglesTemp[j + 2] + startIndex);
+                        if (i > 0)
+                        {
+                            trianglesTemp.Add(trianglesTemp[j] + raycastStart);
+                            trianglesTemp.Add(trianglesTemp[j + 1] + raycastStart);
+                            trianglesTemp.Add(trianglesTemp[j + 2] + raycastStart);
+                        }
                     }
                 }
             }
