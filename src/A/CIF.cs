@@ -217,7 +217,7 @@ namespace A
             int nextatt = hero.JA(CharacterStat.Attack, data.Level, (data.AscensionLevel + 1), levelup);
             var statusEffects = special.I ? staticData.Battle.EA(special.StatusEffects) : null;
             EMF currdesc = new EMF(special, statusEffects, data.SpecialLevel, curratt);
-            EMF nextdesc = new EMF(special, statusEffects, (data.SpecialLevel + 1), nextatt);
+            EMF nextdesc = new EMF(special, statusEffects, Mathf.Min((data.SpecialLevel + 1), special.MaxLevel), nextatt);
 
             EQF text = EQF.EA(JQF.RJ(hero.SpecialId), currdesc.QA);
             EQF text2 = EQF.EA(JQF.RJ(hero.SpecialId), nextdesc.QA);
