@@ -47,9 +47,9 @@ namespace A {
         for (var i = 0; i < UD.Count; i++)
           UD[i] = (Vector2) Vector3.Scale (UD[i], scale);
         
-        // Mirroring on x flips the winding of the points. Reversing the list restores the original
-        // order of travel.
-        if (scale.x < 0f)
+        // Mirroring on exactly one axis flips the winding of the points. Reversing the list restores
+        // the original order of travel.
+        if (scale.x * scale.y < 0f)
           UD.Reverse ();
         
         root.localScale = Vector3.one;
@@ -86,10 +86,12 @@ namespace A {
       var offsets = new Vector3[UD.Count];
 
       var reuse              = true;
-      // Children are reused only when the count matches exactly: one collider per segment, plus a
-      // pad and a renderer per segment for each bouncer side. On any mismatch, every child is
-      // destroyed, including children not created here.
-      var childCountMismatch = root.childCount != segmentCount + (TD ? 2 * segmentCount : 0) + (XD ? 2 * segmentCount : 0);
+      // Children are reused only when the count matches exactly and each enabled bouncer side is
+      // present: one collider per segment, plus a pad and a renderer per segment for each bouncer
+      // side. On any mismatch, every child is destroyed, including children not created here.
+      var childCountMismatch = root.childCount != segmentCount + (TD ? 2 * segmentCount : 0) + (XD ? 2 * segmentCount : 0)
+                               || (TD && segmentCount > 0 && root.Find ("BottomBouncer0") == null)
+                               || (XD && segmentCount > 0 && root.Find ("TopBouncer0") == null);
       if (childCountMismatch || !reuse) {
         reuse = false;
         for (var i = root.childCount - 1; i >= 0; i--)
