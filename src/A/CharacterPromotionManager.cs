@@ -185,7 +185,7 @@ namespace A
             {
                 SXO item = offers[k];
                 // Also skips offers whose character the player already owns.
-                if (((item.Z != currentPayloadId) && (item.ZO.Count != 0)) && !this.player.SP(item.ZO[1].I))
+                if (((item.Z != currentPayloadId) && (item.ZO.Count > 1)) && !this.player.SP(item.ZO[1].I))
                 {
                     list.Add(item);
                 }
