@@ -349,6 +349,8 @@ namespace A
 			// Between 1 and 10 sacrifices are allowed, and all of them must be owned heroes.
 			XUF.GA(count > 0 && count <= 10, "Heroes.cs:227");
 			XUF.XA(sacrificeIds, OwnedIdToHeroDefinitions, "Heroes.cs:228");
+			XUF.GA(!sacrificeIds.Contains(ownedHeroId), "Heroes.cs:229");
+			XUF.GA(!Teams[DefenseTeamId].TeamMembers.Any(member => sacrificeIds.Contains(member.OwnedHeroId)), "Heroes.cs:230");
 			var definition = XUF.IA(ownedHeroId, OwnedIdToHeroDefinitions).HeroDefinition;
 			var heroConfig = XUF.IA(definition.Id, config.Battle.Heroes);
 			var levelUpConfig = config.CharacterLevelUp.KA(heroConfig.Rarity, definition.AscensionLevel);
