@@ -847,8 +847,11 @@ namespace A
 
 			MGV model = _charactersModel.HintedCharacter(characterName);
 			QFN<CharacterData, CharacterButton> item = ElementForName(characterName);
-			// This assumes the character is listed; an unlisted name gives a null item here.
-			item.Data.Character = model;
+			// An unlisted name gives a null item here, and there is no browser data to update.
+			if (item != null)
+			{
+				item.Data.Character = model;
+			}
 
 			UpdateDuplicatesPopup();
 		}
