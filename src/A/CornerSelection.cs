@@ -17,6 +17,8 @@ namespace A
 		[SerializeField]
 		private float Z = 1f;
 
+		private Material m_OverlayMaterial;
+
 		#endregion
 
 		public override Texture mainTexture
@@ -33,7 +35,9 @@ namespace A
 			{
 				// A fresh material is built on every call, so the overlay values set here never
 				// touch the shared base material.
+				ReleaseOverlayMaterial();
 				Material material = new Material(base.material);
+				m_OverlayMaterial = material;
 				if (I == null)
 				{
 					return material;
@@ -61,6 +65,29 @@ namespace A
 		{
 			base.Awake();
 			useLegacyMeshGeneration = false;
+		}
+
+		protected override void OnDestroy()
+		{
+			ReleaseOverlayMaterial();
+			base.OnDestroy();
+		}
+
+		private void ReleaseOverlayMaterial()
+		{
+			if (m_OverlayMaterial == null)
+			{
+				return;
+			}
+			if (Application.isPlaying)
+			{
+				Destroy(m_OverlayMaterial);
+			}
+			else
+			{
+				DestroyImmediate(m_OverlayMaterial);
+			}
+			m_OverlayMaterial = null;
 		}
 
 		protected override void OnPopulateMesh(VertexHelper vh)
