@@ -222,9 +222,9 @@ namespace A {
                 }
 
                 y = point.y;
-                // Stops once the sampled x is within 0.25 of the target. After 8 steps the last
+                // Stops once the sampled x is within precision of the target. After 8 steps the last
                 // sample's y is returned, still with true.
-                if (Mathf.Abs(point.x - x) < 0.25f) {
+                if (Mathf.Abs(point.x - x) < precision) {
                     return true;
                 }
 
