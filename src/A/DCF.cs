@@ -69,6 +69,7 @@ namespace A
         public float VA => Z;
 
         private bool autoScrolling;
+        private Action pendingScrollComplete;
 
         public bool AutoScrolling
         {
@@ -361,6 +362,7 @@ namespace A
         IEnumerator ScrollToRoutine(Vector2 target, float durationFactor, Action onComplete)
         {
             this.AutoScrolling = true;
+            pendingScrollComplete = onComplete;
 
             var corners = new Vector3[4];
             var rect = IA.GetComponent<RectTransform>();
@@ -381,6 +383,7 @@ namespace A
             if(Mathf.Approximately(durationFactor, 0) || target == (Vector2) startPosition)
             {
                 FA.position = endPosition;
+                pendingScrollComplete = null;
                 onComplete.I();
                 this.AutoScrolling = false;
                 yield break;
@@ -396,6 +399,7 @@ namespace A
             // reading the flag still sees the scroll in progress.
             yield return null;
 
+            pendingScrollComplete = null;
             onComplete.I();
 
             yield return null;
@@ -415,6 +419,14 @@ namespace A
             }
 
             YLA.GA(repositionTag);
+
+            if(AutoScrolling)
+            {
+                AutoScrolling = false;
+                var complete = pendingScrollComplete;
+                pendingScrollComplete = null;
+                complete.I();
+            }
             
             IA.inertia = false;
             frozenScale = FA.localScale.x;
