@@ -208,7 +208,7 @@ namespace A
             }
             // The keyboard has closed while an edit was running: submit the text if CA is set and
             // it wasn't cancelled, otherwise report a cancel.
-            if(!IF && isEditing)
+            if(!IF && isEditing && keyboard != null)
             {
                 // Reaching here means IF was true earlier, so keyboard is not null.
                 if(CA && !keyboard.wasCanceled)
