@@ -43,6 +43,7 @@ namespace A {
         private LayoutElement layoutElement;
         private RectTransform labelRect;
         private readonly SLA flashTag = new SLA("delivery_flash");
+        private ResourceType registeredType;
 
         /// <summary>
         /// Holds one stack per resource type. The most recently enabled bar is on top, and DCF
@@ -150,6 +151,7 @@ namespace A {
             // The stack for a type is created on first use and never removed.
             if (YG.ContainsKey(TG) == false) YG[TG] = new Stack<DGA>();
             YG[TG].Push(this);
+            registeredType = TG;
 
             // The fill starts at 0.5, which is also the resting level that SetFlash returns to.
             fill.JA(0.5f);
@@ -173,9 +175,15 @@ namespace A {
             gameState.AQ -= Refresh;
 
             // Only popped when more than one bar is on the stack, so the last one stays and DCF
-            // keeps working. Pop removes the top entry, which is not always this bar when bars are
-            // disabled in a different order from how they were enabled.
-            if (YG[TG].Count > 1) YG[TG].Pop();
+            // keeps working. This bar's own entry is removed, wherever it sits in the stack.
+            if (YG[registeredType].Count > 1) RemoveFromStack(YG[registeredType], this);
+        }
+
+        private static void RemoveFromStack(Stack<DGA> stack, DGA bar) {
+            var items = new List<DGA>(stack);
+            items.Remove(bar);
+            stack.Clear();
+            for (int i = items.Count - 1; i >= 0; i--) stack.Push(items[i]);
         }
 
         /// <summary>
