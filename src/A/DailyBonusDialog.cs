@@ -200,14 +200,14 @@ namespace A
             {
                 // Counts how many cells fit across, for example a 500 wide viewport with 100 wide
                 // cells and 10 spacing gives (500+10)/110 = 4 columns. A viewport smaller than one
-                // cell gives 0 and the next line divides by zero.
-                numD1 = ((int) viewportD1 + spacingD1) / (item.NA + spacingD1);
+                // cell still gives 1 column.
+                numD1 = System.Math.Max(1, ((int) viewportD1 + spacingD1) / (item.NA + spacingD1));
                 // Rounds up, so 10 items in 4 columns need 3 rows.
                 numD2 = (mItems.Count + (numD1 - 1)) / numD1;
             }
             else
             {
-                numD2 = ((int) viewportD2 + spacingD2) / (item.PA + spacingD2);
+                numD2 = System.Math.Max(1, ((int) viewportD2 + spacingD2) / (item.PA + spacingD2));
                 numD1 = (mItems.Count + (numD2 - 1)) / numD2;
             }
 
@@ -394,8 +394,9 @@ namespace A
             {
                 var cell = CreateCell();
                 // The last pre-created cell is kept as a measuring cell for FKF sizing.
+                if (sizingCell != null)
+                    pool.Enqueue(sizingCell);
                 sizingCell = cell;
-                pool.Enqueue(cell);
             }
         }
 
@@ -572,11 +573,6 @@ namespace A
 
         public void SetContent()
         {
-            if (_isVertical)
-                LayoutVertical();
-            else
-                LayoutHorizontal();
-
             // The measuring cell gets the container width once, so FKF measures at the real cell
             // width.
             if (!_cellWidthSet)
@@ -585,6 +581,11 @@ namespace A
                 rect.SetSizeWithCurrentAnchors(UnityEngine.RectTransform.Axis.Horizontal, container.rect.width);
                 _cellWidthSet = true;
             }
+
+            if (_isVertical)
+                LayoutVertical();
+            else
+                LayoutHorizontal();
         }
 
         /// <summary>
