@@ -138,7 +138,7 @@ namespace A {
             // the last one found becomes the instance.
             foreach (GameObject candidate in GameObject.FindGameObjectsWithTag("FontManager")) {
                 YDF manager = candidate.GetComponent<YDF>();
-                if (manager == null || !manager.IsActive) {
+                if (manager == null || !manager.gameObject.activeInHierarchy) {
                     stale.Add(candidate);
                 } else {
                     instance = manager;
