@@ -39,6 +39,7 @@ namespace A
 				EnsureTemplate();
 				I = value;
 				ApplyStyle();
+				ApplyShadow();
 			}
 		}
 
