@@ -26,9 +26,17 @@ namespace A
         {
             get
             {
-                // A new material copy is made each time this property is read, so the current mask
-                // texture is always attached.
-                _matFog = new Material(material);
+                // The material copy is made once and refreshed each time this property is read, so the
+                // current mask texture is always attached.
+                if (_matFog == null)
+                {
+                    _matFog = new Material(material);
+                }
+                else
+                {
+                    _matFog.shader = material.shader;
+                    _matFog.CopyPropertiesFromMaterial(material);
+                }
                 _matFog.SetTexture("_MaskTex", _fogTexture);
                 return _matFog;
             }
