@@ -105,8 +105,10 @@ namespace A {
                 return false;
             }
 
+            EqualityComparer<T> comparer = EqualityComparer<T>.Default;
+
             for (int index = 0; index < this.size; index++) {
-                if (this.buffer[index].Equals(item)) {
+                if (comparer.Equals(this.buffer[index], item)) {
                     return true;
                 }
             }
