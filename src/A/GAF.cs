@@ -91,6 +91,7 @@ namespace A
 				if (!base.gameObject.activeInHierarchy)
 				{
 					this.laneQueues[lane].Clear();
+					this.laneBusy[lane] = false;
 					yield break;
 				}
 				this.laneBusy[lane] = true;
@@ -100,6 +101,10 @@ namespace A
 				{
 					this.laneBusy[lane] = false;
 					yield return null;
+					if (this.laneBusy[lane])
+					{
+						yield break;
+					}
 					continue;
 				}
 				XKF entry = FAF.FA<XKF>(this.NA);
