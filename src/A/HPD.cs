@@ -44,6 +44,7 @@ namespace A
         {
             get
             {
+                if (!isReady) return false;
                 var restricted = config.FD.YD.BD(session.ON);
                 // A restricted state is still allowed while session.ZN is positive.
                 var allowed = !restricted || session.ZN > 0;
@@ -106,6 +107,7 @@ namespace A
         public void UD()
         {
             activationTime = 0;
+            ZD();
             isReady = false;
             StopAllCoroutines();
             StartCoroutine(WaitForSession());
