@@ -40,6 +40,10 @@ namespace A
 
 		private static List<Vector3> s_Positions = null;
 
+		private static CKV s_BuiltSource;
+
+		private static float s_BuiltPose;
+
 		private static List<int> s_ColorIndices;
 
 		private static List<int> s_Triangles;
@@ -73,7 +77,7 @@ namespace A
 
 		private void BuildMesh ()
 		{
-			if (s_Positions != null) {
+			if (s_Positions != null && s_BuiltSource == I && s_BuiltPose == Z) {
 				return;
 			}
 			CKV instance = Instantiate (I);
@@ -116,6 +120,8 @@ namespace A
 			Color32[] colors = mesh.colors32;
 			for (var k = 0; k < colors.Length; k++)
 				s_ColorIndices.Add (colors [k].r);
+			s_BuiltSource = I;
+			s_BuiltPose = Z;
 		}
 
 		/// <summary>
