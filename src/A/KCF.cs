@@ -25,7 +25,7 @@ namespace A
         [UsedImplicitlyAttribute]
         private void Awake()
         {
-            children = GetComponentsInChildren<RectTransform>().ToList();
+            children = GetComponentsInChildren<RectTransform>().Where(r => r.parent == transform).ToList();
             // The children are collected once in Awake, so rects added later do not scroll. The
             // component's own rect is excluded so the strip itself stays still.
             children.Remove(GetComponent<RectTransform>());
