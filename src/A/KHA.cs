@@ -71,6 +71,7 @@ namespace A
 			_startXp = startXp;
 			_xpPerLevel = xpPerLevel;
 			_animatedXp = 0;
+			_shownLevel = startLevel;
 			// The last key is taken as the top level, so the dictionary must be filled in
 			// ascending level order.
 			_maxLevel = _xpPerLevel.Keys.Last();
@@ -105,7 +106,7 @@ namespace A
 			int levelsGained = 0;
 			int levelXp = _startXp;
 			int remainingXp = _animatedXp;
-			for (int level = _startLevel; level <= _maxLevel; level++)
+			for (int level = _startLevel; level < _maxLevel; level++)
 			{
 				// An empty gain never walks the table, so the bar shows the starting level and
 				// starting points unchanged.
