@@ -112,6 +112,7 @@ namespace A
         [UsedImplicitly]
         private void OnDisable()
         {
+            this.player.remove_LD(new Action<string>(this.UpdateCharacterImage));
             this.RemoveListeners();
         }
 
@@ -534,7 +535,7 @@ namespace A
         /// </summary>
         public void RN()
         {
-            if (!this.gameData.FD.MD.I)
+            if (this.gameData == null || this.player == null || !this.gameData.FD.MD.I)
             {
                 return;
             }
