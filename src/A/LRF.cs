@@ -109,9 +109,9 @@ namespace A
 		{
 			WEI entry = questLines.UZI(questLineId);
 			YEI questLine = questLines.CTI(entry.QuestLineId);
-			// The level is opened with selectedQuestLineId rather than questLineId, so the two ids
-			// may differ here.
-			WW.MGF(questLine.Quests[questIndex].Level.I, selectedQuestLineId);
+			// The level is opened with the requested questLineId, which may differ from the
+			// selected line.
+			WW.MGF(questLine.Quests[questIndex].Level.I, questLineId);
 		}
 
 		public void IGF(bool animated = false, bool customizationMode = false)
