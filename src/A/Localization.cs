@@ -315,10 +315,13 @@ namespace A
 
             if (overrideBytes != null && overrideBytes.Length > 0)
             {
-                // Overrides follow the bundled bytes directly, with nothing added in between.
-                byte[] combined = new byte[assetBytes.Length + overrideBytes.Length];
+                // Overrides follow the bundled bytes, with a line break added in between if the bundled bytes lack one.
+                int gap = assetBytes.Length > 0 && assetBytes[assetBytes.Length - 1] != '\n' ? 1 : 0;
+                byte[] combined = new byte[assetBytes.Length + gap + overrideBytes.Length];
                 System.Array.Copy(assetBytes, combined, assetBytes.Length);
-                System.Array.Copy(overrideBytes, 0, combined, assetBytes.Length, overrideBytes.Length);
+                if (gap == 1)
+                    combined[assetBytes.Length] = (byte)'\n';
+                System.Array.Copy(overrideBytes, 0, combined, assetBytes.Length + gap, overrideBytes.Length);
 
                 reader = new CsvReader(combined);
             }
