@@ -197,7 +197,7 @@ namespace A
                 if (line.StartsWith("UnityEngine.") || line.StartsWith("Logging"))
                 {
                     // A trace ending in '\n' moves start to Length, which ends the loop.
-                    start = lineEnd + 1;
+                    start = Math.Min(lineEnd + 1, stackTrace.Length);
                 }
                 else
                 {
