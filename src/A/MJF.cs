@@ -104,9 +104,10 @@ namespace A
 				KEF heroSelectionData = listHeroSelectionData[i];
 				this.entries.Add(heroSelectionData);
 			}
-			// Starts ten full laps in, so scrolling back rarely crosses zero. With 4 entries and
-			// extraItems 1 the index is 41, which shows entry 1.
-			this.currentIndex = listHeroSelectionData.Count * 10 + extraItems;
+			// When wrapping, starts ten full laps in, so scrolling back rarely crosses zero. With 4
+			// entries and extraItems 1 the index is 41, which shows entry 1. Without wrapping it
+			// starts at extraItems.
+			this.currentIndex = this.IA ? listHeroSelectionData.Count * 10 + extraItems : extraItems;
 			this.FA.anchoredPosition = new Vector2((float)(-this.itemSpacing * this.currentIndex), 0f);
 			int num = Mathf.RoundToInt(-this.FA.anchoredPosition.x / (float)this.itemSpacing);
 			this.visibleIndices = new int[]
@@ -171,8 +172,7 @@ namespace A
 
 		private void ScrollNext()
 		{
-			// Without wrapping, movement stops at the ends. Note that currentIndex starts at
-			// count*10, so in that mode it already sits past the last entry.
+			// Without wrapping, movement stops at the ends.
 			if (this.currentIndex >= this.entries.Count - 1 && !this.IA)
 			{
 				return;

@@ -146,6 +146,41 @@ namespace Security.Tests
             }
         }
 
+        // The troop lottery's draw shows its entries in a carousel that does not wrap: a swipe to
+        // the left moves the preview on to the next entry.
+        [Fact]
+        public void ALotterysCarouselIsSwipedToItsNextEntry()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                try
+                {
+                    server.Start();
+                    AllianceTests.LogIn(server);
+                    UXA screens = WalkThroughTests.Home();
+                    WalkThroughTests.Tap(Field<Component>(screens.MHF, "CKA"));
+                    IEF tile = screens.ZHF.XMA.GetComponentsInChildren<IEF>().Single(shown => shown.name == "lottery_troop");
+                    TEF draw = WalkThroughTests.Tap(tile).XMA.GetComponent<TEF>();
+                    // The troop whose info the preview's info button opens.
+                    string Previewed()
+                    {
+                        PXA info = Assert.IsType<PXA>(WalkThroughTests.Tap(Field<XHA>(draw, "AF")));
+                        string id = Field<ZMF>(info.GetComponentInChildren<HYA>(true), "_troop").Id;
+                        screens.YWF();
+                        return id;
+                    }
+                    string first = Previewed();
+                    draw.ZF.OnBeginDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = Vector2.zero });
+                    draw.ZF.OnEndDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(-300f, 0f) });
+                    Assert.Equal(draw.ZF.LA[draw.ZF.LA.FindIndex(entry => entry.I == first) + 1].I, Previewed());
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
+        }
+
         // A summon of 20 draws with troop rarity odds 1:3:0: the same seed draws the same troops in
         // the same order, and no troop of the rarity weighted 0 comes out.
         [Fact]
