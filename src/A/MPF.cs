@@ -122,8 +122,8 @@ namespace A
                 throw new CNF("Building " + Id + ": invalid SkipCosts size");
             }
 
-            // This list is optional in JSON, but the count is read with no null guard.
-            if (BuildingsPerStrongholdLevel.Count != MaxLevel)
+            // This list is optional in JSON, so its size is only checked when present.
+            if (BuildingsPerStrongholdLevel != null && BuildingsPerStrongholdLevel.Count != MaxLevel)
             {
                 throw new CNF("Building " + Id + ": invalid BuildingsPerStrongholdLevel size");
             }
