@@ -284,8 +284,8 @@ namespace A {
                     }
                     
                     var isCorner = true;
-                    for (var j = i + 3; j < poolTriangles.Count; j++) {
-                        if (!tri.Contains(vertices[j])) continue;
+                    for (var j = 0; j < poolTriangles.Count; j++) {
+                        if ((j >= i && j <= i + 2) || !tri.Contains(vertices[j])) continue;
                         isCorner = false;
                         break;
                     }
