@@ -71,6 +71,15 @@ namespace A
         }
 
         [JetBrains.Annotations.UsedImplicitly]
+        void OnDestroy()
+        {
+            if (TrailMesh != null)
+                Destroy(TrailMesh);
+            if (TargetRenderer != null && TargetRenderer.sharedMaterial != null)
+                Destroy(TargetRenderer.sharedMaterial);
+        }
+
+        [JetBrains.Annotations.UsedImplicitly]
         void Update()
         {
             vertices.Clear();
@@ -119,6 +128,8 @@ namespace A
             var indexOffset = vertices.Count;
             var delta = to - from;
             var line = delta.magnitude;
+            if (line == 0f)
+                return;
             var dir = delta / line;
             var normal = new Vector2(-dir.y, dir.x);
 
