@@ -450,6 +450,7 @@ namespace A
 			lastTargetSize = target.rect.size;
 			MQF.JA(XC, showMask ? 0.5f : 0f);
 			tracksTargetSize = true;
+			PDA.gameObject.SetActive(value: false);
 			FadeIn();
 			if (message != null && !string.IsNullOrEmpty(message.I))
 			{
@@ -657,8 +658,10 @@ namespace A
 				float borderInPixels = 50f * rect.height / 1920f;
 				foreach (Rect item in highlightRects)
 				{
-					// A new Mesh is created on every draw and is never destroyed here.
-					Graphics.DrawMeshNow(BuildFrameMesh(item, borderInPixels), Vector3.zero, Quaternion.identity);
+					// A new Mesh is created on every draw and destroyed once drawn.
+					Mesh frameMesh = BuildFrameMesh(item, borderInPixels);
+					Graphics.DrawMeshNow(frameMesh, Vector3.zero, Quaternion.identity);
+					UnityEngine.Object.Destroy(frameMesh);
 				}
 			}
 			Graphics.SetRenderTarget(null);
