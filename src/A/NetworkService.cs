@@ -437,6 +437,7 @@ namespace A
             {
                 string responseString;
                 IEnumerator enumerator = null;
+                var handled = false;
 
                 if (response == null || response.Data == null)
                 {
@@ -495,6 +496,14 @@ namespace A
                     enumerator = WaitForResponse(responseDump,
                         delegate
                         {
+                            handled = true;
+                            if (responseDump.I == null)
+                            {
+                                ReportTiming(a, startTime, "FailedException" + retryCount);
+                                GVN.I(onFailure, -2, new ONN());
+                                return;
+                            }
+
                             var responseStatus = response.StatusCode;
                             var responseJson = responseDump.I;
                             var status = (responseStatus == 200);
@@ -577,6 +586,11 @@ namespace A
                     Debug.LogException(new Exception(
                         "Request to " + sentRequest.Uri + " failed during handling " +
                         (HMV.IN ? "\n" + c : string.Empty), e3));
+
+                    if (!handled)
+                    {
+                        GVN.I(onFailure, -4, new ONN());
+                    }
                 }
             });
 
@@ -637,7 +651,14 @@ namespace A
                 var parseThread = new Thread(
                     delegate()
                     {
-                        result.I = new ONN(a, -2, false, false);
+                        try
+                        {
+                            result.I = new ONN(a, -2, false, false);
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.LogException(e);
+                        }
 
                         result.Z = true;
                     })
