@@ -47,11 +47,11 @@ public sealed class OUO : MonoBehaviour {
 		var root = transform;
 		var scale = root.localScale;
 		// Bakes a non-unit scale into the points and resets the scale to one, so later rebuilds do
-		// not scale twice. A negative x scale mirrors the points, so their order is reversed to
-		// keep the winding.
+		// not scale twice. A scale with exactly one negative axis of x and y mirrors the points, so
+		// their order is reversed to keep the winding.
 		if (scale != Vector3.one) {
 			for (var index = 0; index < KO.Count; index++) KO[index] = Vector3.Scale(KO[index], scale);
-			if (scale.x < 0f) KO.Reverse();
+			if (scale.x * scale.y < 0f) KO.Reverse();
 			root.localScale = Vector3.one;
 		}
 		var meshRenderer = GetComponent<MeshRenderer>();
@@ -85,7 +85,7 @@ public sealed class OUO : MonoBehaviour {
 			// trigger and its renderer). If the count differs, every child is destroyed and
 			// rebuilt, because children are looked up by name and index.
 			var expectedChildCount = OO == ElementType.CO ? 0 : segmentCount + (SO ? 2 * segmentCount : 0) + (LO ? 2 * segmentCount : 0);
-			if (root.childCount != expectedChildCount || !reuseChildren) {
+			if (root.childCount != expectedChildCount || !reuseChildren || SO && root.Find("BottomBouncer0") == null || LO && root.Find("TopBouncer0") == null) {
 				reuseChildren = false;
 				for (var childIndex = root.childCount - 1; childIndex >= 0; childIndex--) DestroyImmediate(root.GetChild(childIndex).gameObject);
 			}
@@ -334,8 +334,8 @@ public sealed class OUO : MonoBehaviour {
 		mesh.RecalculateBounds();
 		// Renderers come last because, on a fresh build, they link themselves to the bouncer
 		// triggers created in the loop above.
-		if (SO) CreateBouncerRenderers(root, segmentCount, offsets, reuseChildren, true);
-		if (LO) CreateBouncerRenderers(root, segmentCount, offsets, reuseChildren, false);
+		if (SO && OO != ElementType.CO) CreateBouncerRenderers(root, segmentCount, offsets, reuseChildren, true);
+		if (LO && OO != ElementType.CO) CreateBouncerRenderers(root, segmentCount, offsets, reuseChildren, false);
 	}
 
 	private void RemoveComponent<T>() where T : Component {
