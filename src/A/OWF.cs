@@ -25,6 +25,9 @@ namespace A
 		private ALA avatarState;
 		private RectTransform background;
 		private WOF context;
+		private bool textHandlersAdded;
+		private bool isEventFlow;
+		private string defaultName;
 
 		public string GA
 		{
@@ -70,30 +73,39 @@ namespace A
 
 			I.BA = false;
 			// Every text change triggers a new server check through OAJ.
-			I.PA += delegate
+			if (!textHandlersAdded)
 			{
-				commanderWindow.OAJ(GA);
-			};
+				I.PA += delegate
+				{
+					commanderWindow.OAJ(GA);
+				};
+			}
 
 			bool isEvent = context.IsLoggedIn;
 			// Event flow prefills the social name and validates it on the server; otherwise the
 			// default name is trusted directly.
 			string nameToUse = isEvent ? context.SocialCredentials.PlayerName : commanderWindow.UAJ;
+			isEventFlow = isEvent;
+			defaultName = nameToUse;
 
 			I.AF = nameToUse;
-			I.VA += delegate()
+			if (!textHandlersAdded)
 			{
-				// Clearing the field outside the event flow restores the default name one step
-				// later through MXF.
-				if (string.IsNullOrEmpty(GA) && !isEvent)
+				textHandlersAdded = true;
+				I.VA += delegate()
 				{
-					MXF.I(this, delegate
+					// Clearing the field outside the event flow restores the default name one step
+					// later through MXF.
+					if (string.IsNullOrEmpty(GA) && !isEventFlow)
 					{
-						I.AF = nameToUse;
-						I.MA = true;
-					});
-				}
-			};
+						MXF.I(this, delegate
+						{
+							I.AF = defaultName;
+							I.MA = true;
+						});
+					}
+				};
+			}
 
 			XA(false);
 
