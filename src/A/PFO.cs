@@ -79,7 +79,7 @@ namespace A
 			// the distance is 0, so the factor becomes 0.05.
 			var kFactor = Mathf.Clamp(DistanceToTarget(), JO * .05f, JO) / JO;
 
-			var auraFactor = aura != null ? kFactor : 0;
+			var auraFactor = kFactor;
 			SetFade(auraFactor);
 
 			if (aura != null)
@@ -239,8 +239,8 @@ namespace A
 				}
 				if (updateCoefficients)
 				{
-					var s0 = positionSamples[sampleIndex];
-					var s1 = positionSamples[sampleIndex + 1];
+					var s0 = positionSamples[Math.Max(sampleIndex, 0)];
+					var s1 = positionSamples[Math.Max(sampleIndex, 0) + 1];
 					float frameDelta = (s1.Frame - s0.Frame) * Time.fixedDeltaTime;
 					// Hermite cubic over one segment, with the parameter running 0..1 across the
 					// frames. Velocities are per second, so they are scaled by the segment's
@@ -500,10 +500,10 @@ namespace A
 			// The floor flag rides in bit 23 of the frame. This needs frameCount to stay below
 			// 0x800000.
 			WriteInt24(frameCount | (touchingFloor ? (1 << 23) : 0));
-			// Each snapshot stores the previous and current positions. HO hands the second vector
-			// to the reader as its velocity.
-			WriteVector(lastPosition);
+			// Each snapshot stores the current position and the velocity per second, in the order
+			// that HO reads them.
 			WriteVector(currentPosition);
+			WriteVector(lastVelocity / Time.fixedDeltaTime);
 			recordedPosition = currentPosition;
 			lastSnapshotFrame = frameCount;
 		}
