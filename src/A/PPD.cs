@@ -35,7 +35,7 @@ namespace A
 		public int ND
 		{
 			// Level 1 is the base and gives no bonus, so level 3 gives 2 points to spend.
-			get { return DD ? I - 1 : I; }
+			get { return FD ? I - 1 : I; }
 		}
 
 		public bool VD
