@@ -60,9 +60,9 @@ namespace A
 			}
 
 			ZO.AY = data.IY.ToString();
-			// The state is reset first so that TO always applies visuals, even when the new state
-			// equals the old one.
-			State = CTO.Z;
+			// The state is first set to a value other than the new one so that TO always applies
+			// visuals, even when the new state equals the old one.
+			State = mission.NO == CTO.Z ? CTO.CO : CTO.Z;
 			TO(mission.NO);
 		}
 
