@@ -302,7 +302,7 @@ namespace A {
       }
 
       foreach (var entry in serializedEntries) {
-        entries.Add(entry.ComponentType, entry);
+        entries[entry.ComponentType] = entry;
       }
 
       serializedEntries = null;
