@@ -18,6 +18,7 @@ namespace A {
 
         private readonly Queue<Entry> _queue = new Queue<Entry>();
         private          int          _running;
+        private          int          _generation;
 
         public void Enqueue(string debug, IEnumerator coroutine) {
             _queue.Enqueue(new Entry(coroutine, debug));
@@ -37,11 +38,14 @@ namespace A {
 
         private IEnumerator Execute(MonoBehaviour host) {
             ++_running;
+            var generation = _generation;
 
             var current = _queue.Dequeue();
             Debug.Log("Executing: " + current.Description);
             yield return host.StartCoroutine(current.Coroutine);
-            --_running;
+            if (generation == _generation) {
+                --_running;
+            }
             Run(host);
         }
 
@@ -60,6 +64,7 @@ namespace A {
         public void Clear() {
             _queue.Clear();
             _running = 0;
+            ++_generation;
         }
 
         public string DebugData() {
