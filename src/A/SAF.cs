@@ -118,7 +118,7 @@ namespace A
 			this.outerUV = ((this.beamSprite != null) ? DataUtility.GetOuterUV(this.beamSprite) : new Vector4(0f, 0f, 1f, 1f));
 			// Each index makes the beam taller and fade longer; with defaults, index 2 gives 700
 			// height.
-			this.maxHeight += (float)index * this.heightPerIndex;
+			this.maxHeight = prefab.maxHeight + (float)index * this.heightPerIndex;
 			this.fadeDuration = this.baseFadeDuration;
 			this.extraFadeDuration = (float)index * this.fadeDurationPerIndex;
 		}
