@@ -72,6 +72,8 @@ namespace A
 
 		private Material sectionMaterial;
 
+		private Texture2D sectionSelector;
+
 		/// <summary>The material instance, created from the base material on first access.</summary>
 		public override Material materialForRendering
 		{
@@ -121,7 +123,13 @@ namespace A
 			//Create the mapping texture, necessary because the shader lacks multiple condition logic useful to select which
 			//texture to render in the lower segment, besides the total amount of IF statements that run per fragment is roughly
 			//equivalent, which makes this method a super stellar choice since it has literrally the same performance.
+			if(sectionSelector != null)
+			{
+				if(Application.isPlaying) Destroy(sectionSelector);
+				else DestroyImmediate(sectionSelector);
+			}
 			Texture2D mapSampler = new Texture2D(4, JA.Length, TextureFormat.ARGB32, false);
+			sectionSelector = mapSampler;
 			// Point filtering keeps the pure selector colour in each row, so neighbouring regions
 			// do not blend.
 			mapSampler.filterMode = FilterMode.Point;
