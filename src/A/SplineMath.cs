@@ -195,9 +195,9 @@ namespace A {
 
         result = p.y;
 
-        // Stops once the curve's x is within 0.25 of x. After 8 halvings the last y is returned
+        // Stops once the curve's x is within epsilon of x. After 8 halvings the last y is returned
         // either way.
-        if (Mathf.Abs(p.x - x) < 0.25f) {
+        if (Mathf.Abs(p.x - x) < epsilon) {
           return true;
         }
 
