@@ -231,8 +231,8 @@ namespace A
 			// for the scroll position.
 			yield return null;
 			// The index is clamped so a finished line scrolls to its last item. An empty page
-			// gives index -1, and questItems[-1] throws.
-			HiddenPage.ScrollRect.verticalNormalizedPosition = GetScrollPosition(HiddenPage, Math.Min(nextQuestIndex, questItems.Count - 1));
+			// keeps its scroll position.
+			if (questItems.Count > 0) HiddenPage.ScrollRect.verticalNormalizedPosition = GetScrollPosition(HiddenPage, Math.Min(nextQuestIndex, questItems.Count - 1));
 
 			Vector2 idlePosition = new Vector2(0, VisiblePage.Parent.anchoredPosition.y);
 			Vector2 startPosition = idlePosition + (fromLeft ? Vector2.left : Vector2.right) * slideDistance;
