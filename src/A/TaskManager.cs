@@ -22,7 +22,7 @@ namespace A
         /// </summary>
         public static bool JA
         {
-            // Current is reset to Default after every step, so this is true only while a task's
+            // Current is put back to the previous task after every step, so this is true only while a task's
             // code is running.
             get { return ULA.Current != ULA.Default; }
         }
@@ -312,7 +312,7 @@ namespace A
         [UsedImplicitly]
         private void Awake()
         {
-            if (instance != null)
+            if (instance != null && instance != this)
             {
                 // Removes only this component; the first instance is kept.
                 Destroy(this);
@@ -444,6 +444,7 @@ namespace A
         /// </summary>
         public bool Step()
         {
+            var outer = Current;
             try
             {
                 while (true)
@@ -497,8 +498,9 @@ namespace A
             }
             finally
             {
-                // Put back even on return or exception, so IsInTask is false outside Step.
-                Current = Default;
+                // Put back even on return or exception, so IsInTask is false outside Step and an
+                // outer task stays current.
+                Current = outer;
             }
         }
 
