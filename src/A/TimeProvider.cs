@@ -61,7 +61,7 @@ namespace A {
 
     [UsedImplicitly]
     private void Awake() {
-      if (instance != null) {
+      if (instance != null && instance != this) {
         // Removes only the duplicate component, not its GameObject.
         Destroy(this);
         return;
