@@ -34,6 +34,20 @@ namespace A
       this.gameDataBase.CD += this.RefreshBattleButton;
     }
 
+    [UsedImplicitly]
+    private void OnDestroy()
+    {
+      if (this.gameDataBase == null)
+      {
+        return;
+      }
+
+      this.gameDataBase.GD -= this.UpdateDayClaim;
+      this.gameDataBase.GD -= this.UpdateBattleButton;
+      this.gameDataBase.TD.JN -= this.SetPreviousPosition;
+      this.gameDataBase.CD -= this.RefreshBattleButton;
+    }
+
     private void UpdateDayClaim(GID ngs)
     {
       // The day claim is shown in every phase except LID.I, and only when the project database
