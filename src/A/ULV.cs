@@ -47,7 +47,7 @@ namespace A
         {
             // An unknown id falls back to YMV.HV and schedules HandleMissingRoom, so callers never
             // get null.
-            if (!tournaments.TryGetValue(currentRoomId, out var room))
+            if (currentRoomId == null || !tournaments.TryGetValue(currentRoomId, out var room))
             {
                 KNN.I(this, HandleMissingRoom);
                 return YMV.HV;
