@@ -171,10 +171,10 @@ namespace A
 
         private void AddCellListeners()
         {
-            for (var i = 0; i < cells.Count; i++)
+            for (var i = 0; i < cells.Count && i < store.AO.Count; i++)
             {
-                // Cells and store.AO are matched by index, so cells.Count must not exceed
-                // store.AO.Count.
+                // Cells and store.AO are matched by index, so cells past store.AO.Count get no
+                // listener.
                 var l = cells[index: i];
                 // Copied to a per-iteration local, because the lambda would otherwise capture i,
                 // which all iterations share.
