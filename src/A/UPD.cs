@@ -335,6 +335,13 @@ namespace A
                     {
                         var succeeded = response.StatusCode == 200;
                         var result = parsed.I;
+                        if (result == null)
+                        {
+                            ReportTiming(endpoint, start, "FailedException" + attempt);
+                            Debug.LogError("Request to " + finishedRequest.Uri + " failed while parsing the response.");
+                            FFN.I(onAttemptFailed, -2, new HFN());
+                            return;
+                        }
                         if (PRD.VN)
                         {
                             var details = PRD.BN ? " Response: " + result.TV() : string.Empty;
@@ -387,10 +394,11 @@ namespace A
                 }
                 catch (Exception e)
                 {
-                    // An exception here reports timing but calls neither callback.
+                    // An exception here reports timing and fails the attempt.
                     if (waiting != null) StopCoroutine(waiting);
                     ReportTiming(endpoint, start, "FailedException" + attempt);
                     PRD.JN("Request to " + finishedRequest.Uri + " failed during handling " + (PRD.BN ? "\n" + data : string.Empty), e);
+                    FFN.I(onAttemptFailed, -2, new HFN());
                 }
             }
 
@@ -456,7 +464,7 @@ namespace A
         public sealed class VPD
         {
             public HFN I;
-            public bool Z;
+            public volatile bool Z;
         }
 
         private static VPD ParseJson(string json)
@@ -481,8 +489,19 @@ namespace A
 
             void Parse()
             {
-                result.I = new HFN(json, -2, false, false);
-                result.Z = true;
+                try
+                {
+                    result.I = new HFN(json, -2, false, false);
+                }
+                catch (Exception)
+                {
+                    // Left null so the waiting side can see that parsing did not succeed.
+                    result.I = null;
+                }
+                finally
+                {
+                    result.Z = true;
+                }
             }
 
             #endregion
