@@ -113,6 +113,15 @@ namespace A
             friendsManager.VD += OnFriendsUpdated;
         }
 
+        [UsedImplicitlyAttribute]
+        void OnDestroy()
+        {
+            if (friendsManager != null)
+            {
+                friendsManager.VD -= OnFriendsUpdated;
+            }
+        }
+
         public void LE()
         {
             if (isStartingRace)
