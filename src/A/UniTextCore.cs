@@ -168,7 +168,7 @@ namespace A
 
             for (int i = 0; i < Size; ++i)
             {
-                if (Buffer[i].Equals(item))
+                if (EqualityComparer<T>.Default.Equals(Buffer[i], item))
                 {
                     return true;
                 }
@@ -344,8 +344,10 @@ namespace A
                         {
                             if (!insideQuotes)
                                 insideQuotes = true;
+                            else if (end < bytesCount && bytes[end] == 34)
+                                end++;
                             else
-                                insideQuotes = end < bytesCount && bytes[end] == 34;
+                                insideQuotes = false;
                         }
 
                         if (insideQuotes || (ch != 10 && ch != 13))
