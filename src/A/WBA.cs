@@ -24,17 +24,25 @@ namespace A
 		/// <summary>The additional configuration applied to filling the background.</summary>
 		/// <remarks>Only the first input is considered for the background.</remarks>
 		public GradientDefinition FA{get{return I;}set{I = value; SetMaterialDirty();}}
-		public int IA{get{return topEdge;}set{topEdge = value; SetMaterialDirty();}}
-		public int JA{get{return bottomEdge;}set{bottomEdge = value; SetMaterialDirty();}}
+		public int IA{get{return topEdge;}set{topEdge = value; SetVerticesDirty();}}
+		public int JA{get{return bottomEdge;}set{bottomEdge = value; SetVerticesDirty();}}
 
 		private Material backgroundMaterial;
 		public override Material materialForRendering
 		{
 			get
 			{
-				// Copies the assigned material on every access, so each instance's gradient
+				// Refreshes one copy of the assigned material on every access, so each instance's gradient
 				// settings stay separate from the shared asset.
-				backgroundMaterial = new Material(material);
+				if(backgroundMaterial == null)
+				{
+					backgroundMaterial = new Material(material);
+				}
+				else
+				{
+					backgroundMaterial.shader = material.shader;
+					backgroundMaterial.CopyPropertiesFromMaterial(material);
+				}
 				if(I != null)
 				{
 					FSA.HA(I, backgroundMaterial);
