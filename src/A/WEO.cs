@@ -525,7 +525,10 @@ namespace A
 			
 			PQO data = _playerCharactersStoreImpl.HP(characterName);
 			VPY<KEO, PEO> item = FromName(characterName);
-			item.I.Data = data;
+			if (item != null)
+			{
+				item.I.Data = data;
+			}
 			OnAdvancedInformationRequested();
 		}
 
