@@ -117,9 +117,8 @@ namespace A
                         if (index == text.Length - 1) continue;
                         int low = text[index + 1];
                         if ((low & 0xFFFFFC00) != 0xDC00) continue;
-                        // Stores the offset from 0x10000, not the full code point: U+1F600 (D83D
-                        // DE00) becomes 0xF600.
-                        code = ((code & 0x3FF) << 10) + (low & 0x3FF);
+                        // Stores the full code point: U+1F600 (D83D DE00) becomes 0x1F600.
+                        code = ((code & 0x3FF) << 10) + (low & 0x3FF) + 0x10000;
                         ++index;
                     }
 
