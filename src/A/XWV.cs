@@ -367,8 +367,9 @@ namespace A
 			lastProgress = a;
 			var shouldShowParalysis = a >= 1;
 			if (shouldShowParalysis != isExpanded) {
-				// Glow is refreshed before isExpanded is updated, so it reads the previous
+				// isExpanded is updated before the glow is refreshed, so it reads the new
 				// expansion value.
+				isExpanded = shouldShowParalysis;
 				UpdateButtonGlow ();
 			}
 			isExpanded = shouldShowParalysis;
