@@ -426,10 +426,10 @@ namespace A {
 
             // Make pen position top left of text, indented by line height.
             var pos = new Vector3(0, rt.yMax - FV, 0f);
-            // dy is the rect height left over after the text block. With FV 64, lineHeight 0 and 3
+            // dy is the rect height left over after the text block. With FV 64, MV 0 and 3
             // lines the block is 64 + 64 * 2 = 192; in a 300-high rect a middle anchor moves the
             // pen down 54.
-            EAN.Z(AV, ref pos, 0, rt.height - (FV + (FV + lineHeight) * (lines.Count - 1)));
+            EAN.Z(AV, ref pos, 0, rt.height - (FV + (FV + MV) * (lines.Count - 1)));
 
             vh.Clear();
             // Declared outside the line loop, so a colour tag stays active on later lines until a
@@ -439,6 +439,7 @@ namespace A {
             for (var i = 0; i < lines.Count; i++) {
 
                 var line = lines[i];
+                scale = canvas.scaleFactor;
                 fontInstance.DV(line, maxLineSize);
 
                 var width = rt.width;
@@ -474,7 +475,7 @@ namespace A {
 
                     // Shrinks this line by raising scale. Rect 100 wide, line 125 wide: width is
                     // -25, scale grows by 125 / 100, and glyphs come out at 80% size. The raised
-                    // scale also stays for later lines.
+                    // scale is reset at the start of the next line.
                     if (LV == TextFittingMode.Z && width < 0) {
                         scale *= (rt.width - width) / rt.width;
                         width = 0;
@@ -524,7 +525,7 @@ namespace A {
                 }
 
                 // Moves the pen down by the font size plus the extra line height.
-                pos.y -= FV + lineHeight;
+                pos.y -= FV + MV;
             }
         }
 
@@ -623,7 +624,7 @@ namespace A {
 
                     JFN.CFN lg;
                     if (fontInstance.LV(charCode, maxLineSize, out lg)) {
-                        width += lg.BV + KV;
+                        width += lg.BV + Mathf.RoundToInt(KV * scale);
                     }
                 }
 
