@@ -95,6 +95,7 @@ namespace A
 					fogShader = Shader.Find("Custom/Fog Tintable");
 				//Create new instance instead of base.materialForRendering because using base would affect all instances of
 				//this component
+				ReleaseFogMaterial();
 				fogMaterial = new Material(fogShader);
 				// A new material is built on every access, so every setting has to be written
 				// again here and none carries over from the last instance.
@@ -139,6 +140,23 @@ namespace A
 		{
 			base.Awake();
 			useLegacyMeshGeneration = false;
+		}
+
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+			ReleaseFogMaterial();
+		}
+
+		private void ReleaseFogMaterial()
+		{
+			if(fogMaterial == null)
+				return;
+			if(Application.isPlaying)
+				Destroy(fogMaterial);
+			else
+				DestroyImmediate(fogMaterial);
+			fogMaterial = null;
 		}
 
 		[UsedImplicitly]
