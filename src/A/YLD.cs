@@ -101,10 +101,10 @@ namespace A
             }
 
             VD.YN = missions.HN.ToString();
-            // State is reset to PHD.I so the equality check in CD does not skip the visuals when
-            // the mission's state matches the one this view showed last; a mission already in
-            // PHD.I still returns early there.
-            State = PHD.I;
+            // State is reset to a value other than the mission's state so the equality check in
+            // CD does not skip the visuals when the mission's state matches the one this view
+            // showed last.
+            State = mission.ED == PHD.I ? PHD.FD : PHD.I;
             CD(mission.ED);
         }
 
