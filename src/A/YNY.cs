@@ -352,13 +352,14 @@ namespace A
 			
 			// Passes the spare height: the rect height minus the block height, which is ZO + (ZO +
 			// spacing) * (lines - 1). With ZO 64, spacing 8 and 3 lines the block is 208.
-			PNY.I( PO, ref position, 0, r.height - (ZO + (ZO + verticalSpacing) * (lines.Count - 1)) );
+			PNY.I( PO, ref position, 0, r.height - (ZO + (ZO + JO) * (lines.Count - 1)) );
 			vh.Clear();
 			
 			var color = this.color;
 			
 			for( int lineNumber = 0; lineNumber < lines.Count; ++lineNumber ) {
 				var line = lines[lineNumber];
+				scaleFactor = canvas.scaleFactor;
 				
 				VO.WO( line, fontSize );
 				
@@ -389,8 +390,8 @@ namespace A
 				}
 				
 				// Shrink to fit. With a width of 100 and a line needing 120 (lineLength -20),
-				// scaleFactor grows by 1.2 and the glyphs are drawn smaller. The change carries
-				// over to the following lines.
+				// scaleFactor grows by 1.2 and the glyphs are drawn smaller. The change is reset
+				// at the start of the next line.
 				if( HO == TextFittingMode.I && lineLength < 0 ) {
 					scaleFactor *= (r.width - lineLength) / r.width;
 					lineLength = 0;
@@ -435,7 +436,7 @@ namespace A
 					position.x += horizontalSpacing / scaleFactor;
 				}
 
-				position.y -= ZO + verticalSpacing;
+				position.y -= ZO + JO;
 			}	
 		}
 		
@@ -497,7 +498,7 @@ namespace A
 					QPY.XPY ch;
 					
 					if( VO.HO( codePoint, fontSize, out ch ) ) {
-						width += ch.CO + XO;
+						width += ch.CO + Mathf.RoundToInt( XO * scale );
 					}
 				}
 				
@@ -706,7 +707,7 @@ namespace A
 					}
 					
 					codePoint = ((codePoint & ((1 << 10) - 1)) << 10) +
-					            (nextCodePoint & ((1 << 10) - 1));
+					            (nextCodePoint & ((1 << 10) - 1)) + 0x10000;
 					++i;
 				}
 				
