@@ -264,6 +264,8 @@ namespace A
         {
             this.clock.position = Vector2.zero;
             this.finishTime = 0f;
+            this.provisionalFinishTime = 0f;
+            this.finished = false;
         }
 
         public void BY()
