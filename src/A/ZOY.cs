@@ -79,8 +79,8 @@ namespace A
 					yield return rewardAnimator.GO(promoGems, UA, MA, 1f, 2f, false, 0, -1, useAltAnimation);
 					break;
 			}
-			// For ShopItem and CoinPromo, no case in XV sets onRewardClaimed, so any earlier value
-			// may run.
+			// For ShopItem and CoinPromo, no case in XV sets onRewardClaimed, so it stays null
+			// from the reset at the start of XV.
 			JYY.Z(onRewardClaimed);
 			AZ.BZ();
 		}
@@ -88,6 +88,8 @@ namespace A
 		public void XV(DXO product, string itemId, TJO config, KBO animator, SMO summary, bool altAnimation)
 		{
 			useAltAnimation = altAnimation;
+			onRewardClaimed = null;
+			isAnimating = false;
 			currentProduct = product;
 			rewardAnimator = animator;
 			purchaseSummary = summary;
@@ -160,18 +162,20 @@ namespace A
 		public override void RV()
 		{
 			if (isAnimating) return;
-			// Unlike the button handlers, this is the only path that checks isAnimating first.
+			// Like the button handlers, this path checks isAnimating first.
 			StartCoroutine(GrantRewardRoutine());
 		}
 
 		private void OnCollectClicked()
 		{
+			if (isAnimating) return;
 			NZ.JO(SoundType.Tap);
 			StartCoroutine(GrantRewardRoutine());
 		}
 
 		private void OnCloseClicked()
 		{
+			if (isAnimating) return;
 			NZ.JO(SoundType.Tap);
 			StartCoroutine(GrantRewardRoutine());
 		}
