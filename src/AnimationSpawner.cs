@@ -168,6 +168,10 @@ public class AnimationSpawner : AnimationElement
         {
             instanceGameObject.SetActive( true );
         }
+        else
+        {
+            instanceGameObject.SetActive( false );
+        }
     }
 
     /// <summary>
