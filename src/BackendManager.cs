@@ -387,6 +387,13 @@ public sealed class BackendManager : MonoBehaviour
 				// The callback runs from a coroutine on the Unity main thread once parsing
 				// finishes, which may be after the try block has returned.
 				waitingWithObjectCreation = StartWaitForParsedResponse(parsed, () => {
+					if(parsed.Json == null)
+					{
+						LogSessionEvent(action, beginTime, "FailedException" + retryCount);
+						ActionUtility.SafeInvoke(failureHandler, -2, new JSON());
+						return;
+					}
+
 					// Any status other than 200 counts as a failure. These are not retried through
 					// failureHandler.
 					bool success = response.StatusCode == 200;
@@ -456,6 +463,7 @@ public sealed class BackendManager : MonoBehaviour
 				LogSessionEvent(action, beginTime, "FailedException" + retryCount);
 				
 				Debug.LogException(new Exception("Request to " + request.Uri + " failed during handling " + (NGDebug.VerboseLogging ? ("\n" + json) : ""), e));
+				ActionUtility.SafeInvoke(failureHandler, -2, new JSON());
 			}
 		});
 
@@ -517,12 +525,19 @@ public sealed class BackendManager : MonoBehaviour
 		{
 			Thread thread = new Thread(() =>
 			{
-				parsed.Json = new JSON(text, -2, false, false);
+				try
+				{
+					parsed.Json = new JSON(text, -2, false, false);
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
 				// IsDone is set after Json, so a reader that sees IsDone true also finds Json
-				// assigned.
+				// assigned, or null if parsing failed.
 				parsed.IsDone = true;
 			});
-			thread.Priority = ThreadPriority.Lowest;
+			thread.Priority = System.Threading.ThreadPriority.Lowest;
 			thread.Start();
 		}
 		else
