@@ -319,6 +319,12 @@ namespace Backtrace.Unity.Model.JsonData
             return (uint)(value ? 1231 : 1237);
         }
 
+        private static uint GetHash(long value)
+        {
+            // Low 32 bits combined with the mixed high 32 bits, so no bits are lost.
+            return ConcatenateUnordered(unchecked((uint)value), unchecked((uint)(value >> 32)));
+        }
+
         private static uint GetHash(float value)
         {
             // Uses the raw IEEE bits, so 0.0 and -0.0 hash differently.
