@@ -32,8 +32,9 @@ namespace Backtrace.Unity.Model
 
         public void OnAfterDeserialize()
         {
-            // UnionWith merges into the existing set rather than replacing it, so earlier items
-            // survive a reload; a null array throws.
+            // The set is cleared before UnionWith, so only the serialized items remain after a
+            // reload; a null array throws.
+            _hashSet.Clear();
             _hashSet.UnionWith(serializedValues);
             // Dropping the array after the merge leaves the set as the only copy.
             serializedValues = null;
