@@ -463,6 +463,7 @@ namespace Game
 	{
 		private A _val;
 		private Exception _e;
+		private readonly object _lock = new object();
 
 		public bool Complete { get; private set; }
 
@@ -503,13 +504,16 @@ namespace Game
 
 		public bool Accept(A val)
 		{
-			if (Complete) return false;
-			Complete = true;
-			_val = val;
+			lock (_lock)
+			{
+				if (Complete) return false;
+				_val = val;
+				Complete = true;
 
-			// Listeners are called on the main thread, not on the thread that completes the
-			// future.
-			Async.EnqueueMainThread(OnSuccess, val);
+				// Listeners are called on the main thread, not on the thread that completes the
+				// future.
+				Async.EnqueueMainThread(OnSuccess, val);
+			}
 			return true;
 		}
 
@@ -520,10 +524,13 @@ namespace Game
 
 		public bool Reject(Exception e)
 		{
-			if (Complete) return false;
-			Complete = true;
-			_e = e;
-			Async.EnqueueMainThread(OnError, e);
+			lock (_lock)
+			{
+				if (Complete) return false;
+				_e = e;
+				Complete = true;
+				Async.EnqueueMainThread(OnError, e);
+			}
 			return true;
 		}
 
@@ -539,20 +546,24 @@ namespace Game
 		{
 			// A listener added after completion runs at once on the calling thread, and only for
 			// the matching outcome.
-			if (Complete)
+			bool done;
+			lock (_lock)
 			{
-				if (_e == null) success(_val);
+				done = Complete;
+				if (!done) OnSuccess += success;
 			}
-			else OnSuccess += success;
+			if (done && _e == null) success(_val);
 		}
 
 		public void ListenError(Action<Exception> error)
 		{
-			if (Complete)
+			bool done;
+			lock (_lock)
 			{
-				if (_e != null) error(_e);
+				done = Complete;
+				if (!done) OnError += error;
 			}
-			else OnError += error;
+			if (done && _e != null) error(_e);
 		}
 	}
 }
