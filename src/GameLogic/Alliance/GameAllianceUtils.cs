@@ -78,7 +78,7 @@ namespace GameLogic.Alliance
         [A.PUF]
         public static bool CanLeave(AllianceRank inviterRank)
         {
-            return inviterRank != AllianceRank.Member;
+            return inviterRank != AllianceRank.None;
         }
     }
 }
