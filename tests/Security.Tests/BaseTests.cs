@@ -87,6 +87,36 @@ namespace Security.Tests
             Assert.Equal(OperationResult.OtherConstructionOngoing, game.VA.CA.BA());
         }
 
+        // With building free, barracks made from a level 2 mine under the level 3 (top) stronghold
+        // are raised to level 2 and then to their top level 3.
+        [Fact]
+        public void BarracksReachTheirTopLevelUnderTheTopStronghold()
+        {
+            XNF logic = GameServerTests.Config().Config.Logic;
+            foreach (MPF building in logic.Base.Buildings.Values)
+            {
+                building.UpgradeCosts = building.UpgradeCosts.Select(cost => new MDF()).ToList();
+            }
+            var game = new HNF(logic, 1000L, UUF.FA(3));
+            long time = 1060L;
+            game.WI(time);
+            game.EI(new GZF { ConfigId = "mine", Slot = "area1_a2" });
+            foreach (string slot in new[] { game.VA.CA.Slot, "area1_a2", game.VA.CA.Slot })
+            {
+                game.WI(time += 10000L);
+                Assert.Equal(OperationResult.Ok, game.EI(new YZF { Slot = slot }));
+            }
+            game.WI(time += 10000L);
+            game.EI(new OZF { Slot = "area1_a2", AdvancedBuildingId = "barracks" });
+            for (int level = 2; level <= 3; level++)
+            {
+                game.WI(time += 10000L);
+                Assert.Equal(OperationResult.Ok, game.EI(new YZF { Slot = "area1_a2" }));
+                game.WI(time += 10000L);
+                Assert.Equal(level, game.VA.WA("area1_a2", true).Level);
+            }
+        }
+
         // Logged in to the game server stand-in with a level 2 stronghold, a mine and a
         // watchtower, the player builds two farms from the Base's construct menu, each finished on
         // time, and ten minutes later collects from a farm and from the mine (holding more iron

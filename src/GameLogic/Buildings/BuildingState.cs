@@ -222,8 +222,8 @@ namespace A
 					return convertToAdvancedStrongholdLevelRequired + Level;
 				}
 				// Integer division: with stronghold max 15, threshold 10, building max 10 and
-				// level 3, this is 10 + 45 / 10 = 14.
-				return convertToAdvancedStrongholdLevelRequired + Level * stronghold.Config.MaxLevel / Config.MaxLevel;
+				// level 3, this is 10 + 15 / 10 = 11.
+				return convertToAdvancedStrongholdLevelRequired + Level * strongholdLevelBetweenAdvancedCurrentAndMax / Config.MaxLevel;
 			}
 			return Level + 1;
 		}
