@@ -65,20 +65,27 @@ namespace A
             }
 
             // If the saved position is past the province's end, it moves to the first level of the
-            // next province. In the last province no next one exists, so CurrentLevelId stays
-            // unchanged.
+            // next province. In the last province no next one exists, so CurrentLevelId becomes an
+            // after-last id in that province.
             if (CurrentLevelId.IsAfterLast || CurrentLevelId.Index >= provinceLevelsCount)
             {
                 var foundLevelId = false;
+                var movedOn = false;
                 foreach (var province in _map.Provinces.Values)
                 {
                     if (foundLevelId)
                     {
                         CurrentLevelId = new LevelId(province.Id, 0);
+                        movedOn = true;
                         break;
                     }
 
                     foundLevelId |= CurrentLevelId.ProvinceId == province.Id;
+                }
+
+                if (foundLevelId && !movedOn && !CurrentLevelId.IsAfterLast)
+                {
+                    CurrentLevelId = LevelId.CreateAfterLast(CurrentLevelId.ProvinceId);
                 }
             }
 
