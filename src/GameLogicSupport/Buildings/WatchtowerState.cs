@@ -122,8 +122,8 @@ namespace A
             int storageCapacity = IA.VA.XA(resourceType);
             int generated = JF(resourceType);
             // Limited by free storage space. If storage is already over capacity the result is
-            // negative.
-            return Math.Min(generated, storageCapacity - currentAmount);
+            // zero.
+            return Math.Max(0, Math.Min(generated, storageCapacity - currentAmount));
         }
 
         public OperationResult TF()
