@@ -489,7 +489,7 @@ public sealed class Loc
     }
 
     /// <summary>
-    /// Replaces LocalizedText parameters in the caller's array in place. A format mismatch logs and
+    /// Localizes LocalizedText parameters in a copy of the caller's array. A format mismatch logs and
     /// returns the unformatted text.
     /// </summary>
     public static string LocalizeFormat(string key, params object[] objects)
@@ -498,6 +498,7 @@ public sealed class Loc
         if (Texts.TryGetValue(key, out val))
         {
             // 1. Localize potential loc object used in the parameters.
+            objects = (object[]) objects.Clone();
             for (int i = 0; i < objects.Length; i++)
             {
                 var param = objects[i];
