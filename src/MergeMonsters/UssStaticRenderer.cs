@@ -69,6 +69,13 @@ namespace A
         }
 
         public override void SetMaterialDirty() {
+            if (_materialInstance != null) {
+                if (Application.isPlaying) {
+                    Destroy(_materialInstance);
+                } else {
+                    DestroyImmediate(_materialInstance);
+                }
+            }
             _materialInstance = null;
             base.SetMaterialDirty();
         }
