@@ -88,6 +88,18 @@ public class ParticleExplosion : AnimationElement
 
             // A new material on each init keeps each explosion's tint and parameters separate from
             // other instances.
+            if (_material != null)
+            {
+                if (Application.isPlaying)
+                {
+                    Destroy(_material);
+                }
+                else
+                {
+                    DestroyImmediate(_material);
+                }
+            }
+
             _material = new Material(_shader);
             _renderer.materialCount = 1;
             _renderer.SetMaterial(_material, 0);
