@@ -160,6 +160,7 @@ namespace Prime31
 			Popups = ReferenceRegistry.Find<PopupManager>();
 			IsReady = false;
 			IsCollected = false;
+			IsDoubled = false;
 
 			AmountLabel.Text = amount.ToString();
 			TitleLabel.SetTerm("dailycash.title");
