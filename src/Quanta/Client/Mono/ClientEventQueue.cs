@@ -154,8 +154,8 @@ namespace Quanta.Client.Mono
             foreach (var current in Events)
             {
                 // Each batch stops at the first event that would push the total past 65024 size
-                // units. An event larger than that alone gives an empty batch.
-                if (size + current.Size > 65024)
+                // units. An event larger than that is sent alone in its own batch.
+                if (list.Count > 0 && size + current.Size > 65024)
                 {
                     break;
                 }
