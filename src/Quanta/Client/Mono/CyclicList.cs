@@ -128,7 +128,7 @@ namespace Quanta.Client.Mono
             set
             {
                 var ind = _start + i;
-                if (ind > _end || i < 0)
+                if (ind >= _end || i < 0)
                 {
                     throw new ArgumentOutOfRangeException(String.Format("Index {0}", i));
                 }
