@@ -27,6 +27,11 @@ public class SourceTargetPositionController : MonoBehaviour
 	[UsedImplicitly]
 	private void Update()
 	{
+		if (_transform == null)
+		{
+			return;
+		}
+
 		// A missing source or target falls back to this object's own position.
 		var source = _source != null ? _source.position : _transform.position;
 		var target = _target != null ? _target.position : _transform.position;
