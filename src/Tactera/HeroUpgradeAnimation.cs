@@ -183,7 +183,7 @@ namespace Tactera
                 if (i == (numHeroes - 1))   // If this is the last hero being enterred
                 {
                     // Play the appropriate VO.
-                    string soundToPlay = param_isSpeciesUnlockWindow ? increasedRarityAppearsVo : newHeroAppearsVo;
+                    string soundToPlay = param_isIncreasedRarityWindow ? increasedRarityAppearsVo : newHeroAppearsVo;
 
                     this.ChainCoroutine(ChainedRoutine.Delay(effectDuration + this.increasedRarityVoDelay,
                         () => MasterAudio.PlaySoundAndForget(soundToPlay)));
