@@ -85,6 +85,7 @@ namespace UI.TabPopup
 
 		public void OnPlayerIdChanged(string newId)
 		{
+			_playerId = newId;
 			_searchOpen = true;
 
 			// With caching on, the own profile is built locally and no request is sent; the name
