@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using System.IO;
+using System.Security.Cryptography;
 using WebSocketSharp;
 
 namespace WebSocketSharp
@@ -89,7 +90,9 @@ namespace WebSocketSharp
         }
 
         // Mask/Data
-        byte[] mask = BitConverter.GetBytes(GetHashCode());
+        byte[] mask = new byte[4];
+        using (var rng = RandomNumberGenerator.Create())
+          rng.GetBytes(mask);
         memory.Write(mask, 0, 4);
 
         for (int i = 0; i < Data.Length; ++i)
