@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using System.IO;
+using System.Security.Cryptography;
 
 namespace WebSocketSharp
 {
@@ -63,7 +64,9 @@ namespace WebSocketSharp
           memory.Write(extlen, 0, 0x8);
         }
 
-        byte[] mask = BitConverter.GetBytes(GetHashCode());
+        byte[] mask = new byte[4];
+        using (var rng = RandomNumberGenerator.Create())
+          rng.GetBytes(mask);
         memory.Write(mask, 0, 0x4);
 
         for (var i = Pos; i < Pos+Length; ++i)
