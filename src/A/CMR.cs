@@ -11,6 +11,7 @@ namespace A
         public Action<CMR> GA;
         private object locker = new object();
         private int lineBufferPos;
+        private bool skipNextLF;
         private byte[] lineBuffer = new byte[1024];
         private JMR currentMessage;
         private List<JMR> completedMessages = new List<JMR>();
@@ -179,8 +180,7 @@ namespace A
         /// <summary>
         /// Splits incoming bytes on CR, LF or CRLF. A partial line at the end of a buffer is kept
         /// in lineBuffer and completed by the next call, so lines may span reads. A count of -1
-        /// means the whole array. A CRLF split across two reads is seen as two line ends, giving an
-        /// extra empty line.
+        /// means the whole array. A CRLF split across two reads is seen as one line end.
         /// </summary>
         public void CU(byte[] a, int b)
         {
@@ -193,6 +193,11 @@ namespace A
                 return;
             }
             int start = 0;
+            if (skipNextLF && a[0] == 10)
+            {
+                start = 1;
+            }
+            skipNextLF = false;
             int lineEnd;
             do
             {
@@ -205,6 +210,10 @@ namespace A
                         if (i + 1 < b && a[i + 1] == 10)
                         {
                             newlineLength = 2;
+                        }
+                        else if (i + 1 == b)
+                        {
+                            skipNextLF = true;
                         }
                         lineEnd = i;
                     }
