@@ -42,7 +42,7 @@ namespace A
         }
 
         /// <summary>
-        /// State is reset to RZR.I first, so any other JR always reapplies the visuals in SR.
+        /// State is first set to a value other than JR, so SR always reapplies the visuals.
         /// </summary>
         public void ZR(NZR data, OHR player)
         {
@@ -66,7 +66,7 @@ namespace A
 
             VR.GA = player.RV.ToString();
 
-            State = RZR.I;
+            State = data.JR == RZR.I ? RZR.NR : RZR.I;
 
             SR(data.JR);
         }
