@@ -80,9 +80,8 @@ namespace A
         public PBR BJ()
         {
             PBR tournament;
-            // TryGetValue throws if selectedTournamentId is null. HJ must run before this is
-            // called.
-            if (tournaments.TryGetValue(selectedTournamentId, out tournament)) return tournament;
+            // With no id selected yet, the fallback below is used as for an unknown id.
+            if (selectedTournamentId != null && tournaments.TryGetValue(selectedTournamentId, out tournament)) return tournament;
 
             MXF.I(this, () => player.GC());
             return PBR.MR;
