@@ -156,11 +156,11 @@ namespace A
 
 		private void AddProductHandlers()
 		{
-			for ( Int32 i = 0; i < elements.Count; i++ )
+			for ( Int32 i = 0; i < elements.Count && i < store.PV.Count; i++ )
 			{
 				VVN element = elements[i];
-				// Buttons match products by position, so elements must follow store.PV order and
-				// must not outnumber it.
+				// Buttons match products by position, so elements must follow store.PV order;
+				// elements past store.PV.Count get no handler.
 				JXV productInfo = store.PV[i];
 				element.FV.onClick.AddListener(
 					() =>
