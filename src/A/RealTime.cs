@@ -28,7 +28,7 @@ namespace A {
 
         [UsedImplicitly]
         private void Awake() {
-            if (instance != null) {
+            if (instance != null && instance != this) {
                 // Destroy(this) removes only this component, not its GameObject.
                 Destroy(this);
 
