@@ -24,13 +24,13 @@ namespace Host
             foreach (FieldInfo field in typeof(ClientConfiguration).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
             {
                 Type type = field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(ConfigurationLocator<>) ? field.FieldType.GetGenericArguments()[0] : null;
-                if (type != null && type != typeof(DSA) && !(Resources.Load(LocatorPath(field), type)))
+                if (type != null && type != typeof(BaseConfigurationData) && !(Resources.Load(LocatorPath(field), type)))
                 {
                     HostLoop.RegisterResource(LocatorPath(field), Asset(type));
                 }
             }
             HostLoop.RegisterResource("UiAnimations", Asset(typeof(UYA)));
-            HostLoop.RegisterResource("GradientDefinitions", Asset(typeof(FSA)));
+            HostLoop.RegisterResource("GradientDefinitions", Asset(typeof(GradientDefinitions)));
             foreach (object name in Enum.GetValues(typeof(StoryCharacter)))
             {
                 HostLoop.RegisterResource("Configuration/StoryCharacters/" + name, Asset(typeof(HTA)));
@@ -47,7 +47,7 @@ namespace Host
             }
             HostLoop.RegisterResource("Prefabs/AngelicGoddess", Part(templates, "AngelicGoddess").GetComponent<RectTransform>());
             // The widget templates the code loads by name, with the parts it finds by path.
-            Template("IconLabelTemplate", ("Text", typeof(TDF)), ("Text", typeof(UnityEngine.UI.Outline)), ("Icon", typeof(UnityEngine.UI.Image)));
+            Template("IconLabelTemplate", ("Text", typeof(MyText)), ("Text", typeof(UnityEngine.UI.Outline)), ("Icon", typeof(UnityEngine.UI.Image)));
             Template("ResourceBarTemplate", ("Slider", typeof(UnityEngine.UI.Slider)), ("Slider/Fill Area/Fill", typeof(UnityEngine.UI.Image)),
                 ("Slider/Background", typeof(UnityEngine.UI.Image)), ("Slider/BackgroundLight", typeof(UnityEngine.UI.Image)), ("Slider/Border", typeof(UnityEngine.UI.Image)),
                 ("Icon", typeof(UnityEngine.UI.Image)), ("Icon/IconCenter", null), ("Label", typeof(AYA)));
@@ -69,10 +69,10 @@ namespace Host
                 new TutorialStep { Id = "notifications_dialog", Type = TutorialStepType.Base }
             };
             // The symbols an alliance picks from, as many and blank too.
-            XSA symbols = Resources.Load<XSA>("Configuration/AllianceConfig");
+            SymbolConfigurationData symbols = Resources.Load<SymbolConfigurationData>("Configuration/AllianceConfig");
             for (int i = 1; i <= listed.Length; i++)
             {
-                symbols.I["symbol_0" + i] = (XSA.SymbolClientData)Entry(typeof(XSA.SymbolClientData), "Id", "symbol_0" + i);
+                symbols.I["symbol_0" + i] = (SymbolConfigurationData.SymbolClientData)Entry(typeof(SymbolConfigurationData.SymbolClientData), "Id", "symbol_0" + i);
             }
         }
 
@@ -265,7 +265,7 @@ namespace Host
         private static readonly (Type, string, int)[] Lists = new (Type, string, int)[]
         {
             (typeof(ZYA), "Header", 3),
-            (typeof(NDA), "items", 3),
+            (typeof(UDailyLeader), "items", 3),
             (typeof(TYF), "EA", 2),
             (typeof(TRF), "EA", 2),
             (typeof(XSF), "GA", 3),
@@ -358,8 +358,8 @@ namespace Host
             (typeof(AnimationRoot), null, typeof(Animator)),
             (typeof(KPA), "Z", typeof(DCF)),
             (typeof(KPA), "Z", typeof(JCF)),
-            (typeof(ONA), "_hexButton", typeof(CHA)),
-            (typeof(ONA), "_levelRoot", typeof(CanvasGroup)),
+            (typeof(BuildingEntryGUI), "_hexButton", typeof(CHA)),
+            (typeof(BuildingEntryGUI), "_levelRoot", typeof(CanvasGroup)),
             (typeof(IDA), "ZA", typeof(CGA)),
             (typeof(TCF), "AA", typeof(DCF)),
             (typeof(TCF), "AA", typeof(JCF)),
@@ -388,14 +388,14 @@ namespace Host
             (typeof(SGF), "OI", typeof(UnityEngine.UI.GridLayoutGroup)),
             (typeof(UEF), "KE", typeof(UnityEngine.UI.Image)),
             (typeof(ZPA), "background", typeof(UnityEngine.UI.Image)),
-            (typeof(ONA), "_image", typeof(TargetImage)),
+            (typeof(BuildingEntryGUI), "_image", typeof(TargetImage)),
             (typeof(TZA), "_LATESTMSGVIEW", typeof(CanvasGroup)),
             (typeof(DGA), null, typeof(UnityEngine.UI.LayoutElement)),
             (typeof(GPA), "_scrollViewRectTransform", typeof(CPA)),
             (typeof(LPA), "cellContainer", typeof(CPA)),
             (typeof(GDA), "XP", typeof(EDA)),
-            (typeof(FHF), "AA", typeof(AGF)),
-            (typeof(WatchtowerMenu), "_transformOriginal", typeof(AGF)),
+            (typeof(FHF), "AA", typeof(RaidListScreen)),
+            (typeof(WatchtowerMenu), "_transformOriginal", typeof(RaidListScreen)),
             (typeof(TrainingItemList), "FA", typeof(TrainingItemView)),
             (typeof(SVA), "FA", typeof(CVA)),
             (typeof(PQA), "IZ", typeof(MQA)),
@@ -404,8 +404,8 @@ namespace Host
             (typeof(QQA), "XP", typeof(XQA)),
             (typeof(UI.Elements.InboxMessages), "m_RowClassName", typeof(GameLogic.Inbox.InboxMessageCell)),
             (typeof(QFF), "rowTemplate", typeof(SFF)),
-            (typeof(NIF), "IA", typeof(JJF)),
-            (typeof(XSF), "OF", typeof(JJF)),
+            (typeof(NIF), "IA", typeof(HeroRosterModalHero)),
+            (typeof(XSF), "OF", typeof(HeroRosterModalHero)),
             (typeof(NIF), "IA", typeof(AGA)),
             (typeof(XSF), "OF", typeof(AGA)),
             (typeof(SWF), "JA", typeof(ZZA)),
@@ -446,9 +446,9 @@ namespace Host
             (typeof(KGA), "MJ", typeof(CGA)),
             (typeof(EGF), "HA", typeof(CGA)),
             (typeof(EGF), "GA", typeof(CGA)),
-            (typeof(MHF), "SA", typeof(CGA)),
-            (typeof(MHF), "WA", typeof(CGA)),
-            (typeof(MHF), "TA", typeof(CGA)),
+            (typeof(RaidScreen), "SA", typeof(CGA)),
+            (typeof(RaidScreen), "WA", typeof(CGA)),
+            (typeof(RaidScreen), "TA", typeof(CGA)),
             (typeof(QHF), "AA", typeof(CGA)),
             (typeof(QHF), "FA", typeof(CGA)),
             (typeof(KGA), "AC", null),
@@ -463,7 +463,7 @@ namespace Host
             (typeof(TEF), "FA", null),
             (typeof(TEF), "YA", null),
             (typeof(TitanInfoItem), "IA", null),
-            (typeof(GameLogic.Inbox.WJF), "m_ItemsScroll", null),
+            (typeof(GameLogic.Inbox.ReadMailDialog), "m_ItemsScroll", null),
         };
 
         // The parts that sit in a panel of their owner, which shows them: the alliance view's
@@ -524,8 +524,8 @@ namespace Host
         // configuration; a table's owner is an asset or a part of the scene.
         private static readonly (Type, string, Func<XNF, IEnumerable<string>>)[] Tables = new (Type, string, Func<XNF, IEnumerable<string>>)[]
         {
-            (typeof(DSA), "I", c => c.Base.Buildings.Keys),
-            (typeof(DSA), "Z", c => c.Base.Slots.Keys),
+            (typeof(BaseConfigurationData), "I", c => c.Base.Buildings.Keys),
+            (typeof(BaseConfigurationData), "Z", c => c.Base.Slots.Keys),
             (typeof(MapClientConfiguration), "FA", c => c.Map.Provinces.Keys),
             (typeof(OTA), "ZC", c => c.Map.Provinces.Keys),
             (typeof(InventoryClientConfiguration), "I", c => c.Inventory.Items.Keys),
@@ -550,11 +550,11 @@ namespace Host
             {
                 return;
             }
-            if (!Resources.Load<DSA>("Configuration/BaseConfig"))
+            if (!Resources.Load<BaseConfigurationData>("Configuration/BaseConfig"))
             {
-                DSA art = (DSA)Asset(typeof(DSA));
+                BaseConfigurationData art = (BaseConfigurationData)Asset(typeof(BaseConfigurationData));
                 // The base as one section, open from the start.
-                art.AA["base"] = (DSA.BaseSectionData)Entry(typeof(DSA.BaseSectionData), "Id", "base");
+                art.AA["base"] = (BaseConfigurationData.BaseSectionData)Entry(typeof(BaseConfigurationData.BaseSectionData), "Id", "base");
                 HostLoop.RegisterResource("Configuration/BaseConfig", art);
             }
             foreach (var keyed in Tables)

@@ -58,7 +58,7 @@ namespace Host
             Object.DontDestroyOnLoad(templates);
 
             var text = Part(templates, "StyledTextTemplate");
-            text.AddComponent<TDF>();
+            text.AddComponent<MyText>();
             HostLoop.RegisterResource(text.name, text);
 
             var button = Part(templates, "GenericButtonTemplate");
@@ -78,7 +78,7 @@ namespace Host
             UnityEngine.UI.Image iconFace = Part(iconButton, "Image").AddComponent<UnityEngine.UI.Image>();
             iconButton.AddComponent<UnityEngine.UI.Button>().targetGraphic = iconFace;
             Part(iconButton, "Text").AddComponent<AYA>();
-            Part(Part(iconButton, "Indicator"), "IndicatorLabel").AddComponent<TDF>();
+            Part(Part(iconButton, "Indicator"), "IndicatorLabel").AddComponent<MyText>();
             HostLoop.RegisterResource(iconButton.name, iconButton);
 
             var selector = Part(templates, "TextArrowSelectorTemplate");
@@ -145,7 +145,7 @@ namespace Host
 
             var activity = Part(templates, "ActivityLayoutTemplate");
             GameObject titleBar = Part(activity, "TitleBar");
-            Part(titleBar, "Title").AddComponent<TDF>();
+            Part(titleBar, "Title").AddComponent<MyText>();
             foreach (string name in new[] { "TitleBar", "DecorationGlow", "GreyLineAbove", "GreyLineUnder" })
             {
                 Part(titleBar, name);
@@ -167,7 +167,7 @@ namespace Host
 
             var fonts = Part(templates, "FontManager");
             fonts.tag = "FontManager";
-            YDF fontManager = fonts.AddComponent<YDF>();
+            DynamicFontManager fontManager = fonts.AddComponent<DynamicFontManager>();
             fontManager.fontMaterial = fontManager.blitMaterial = new Material((Shader)null);
             HostLoop.RegisterResource("DynamicFont/FontManager", fonts);
 
@@ -183,7 +183,7 @@ namespace Host
         {
             var styles = Asset<XYA>();
             GameObject label = Part(templates, "ButtonLabel");
-            label.AddComponent<TDF>();
+            label.AddComponent<MyText>();
             styles.Z = label.GetComponent<RectTransform>();
             GameObject icon = Part(templates, "ButtonIcon");
             icon.AddComponent<UnityEngine.UI.Image>();
@@ -192,7 +192,7 @@ namespace Host
             styles.IA = templates.transform.Find("StyledTextTemplate") as RectTransform;
             // The text sizes the TextSize names give.
             styles.CA = 30; styles.RA = 35; styles.HA = 40; styles.GA = 45; styles.YA = 55; styles.SA = 70; styles.WA = 80;
-            styles.JA = Asset<WDF>();
+            styles.JA = Asset<DynamicFont>();
             styles.JA.fontData = new TextAsset();
             HostLoop.RegisterResource("UiStyles", styles);
             HostLoop.RegisterResource("CommonIconsAsset", Asset<HHA>());
@@ -350,7 +350,7 @@ namespace Host
 
             // The Base screen's building view and the parts it adds are prefabs, kept inactive: a
             // copy is shown once it is set up.
-            ONA view = Field<ONA>(scene.GetComponentInChildren<KPA>(true), "I");
+            BuildingEntryGUI view = Field<BuildingEntryGUI>(scene.GetComponentInChildren<KPA>(true), "I");
             foreach (Component prefab in new Component[] { view, Field<JPA>(view, "_tooltipPrefab"), Field<SZA>(view, "_progressLabelPrefab"), Field<AYA>(view, "_statusIconPrefab") })
             {
                 prefab.gameObject.SetActive(false);
@@ -374,9 +374,9 @@ namespace Host
             // results), whose fill holds its flash and its two trails; the top-damage panels hold
             // three rows each.
             UXA ui = scene.GetComponentInChildren<UXA>(true);
-            var titanInfo = Field<TitanInfoItem>(Field<VSF>(ui, "VW"), "IG");
-            foreach (var bar in new (object, string)[] { (Field<ADA>(titans, "AA"), "KA"), (titanInfo, "CA"), (Field<KWF>(Field<MSF>(ui, "BW"), "IG"), "_healthSlider"),
-                (Field<TitanHuntResultsItem>(Field<NSF>(ui, "YU"), "IG"), "GA") })
+            var titanInfo = Field<TitanInfoItem>(Field<TitanInfoDialog>(ui, "VW"), "IG");
+            foreach (var bar in new (object, string)[] { (Field<ADA>(titans, "AA"), "KA"), (titanInfo, "CA"), (Field<WorldMapTitanBattleOverviewWidget>(Field<TitanResultsDialog>(ui, "BW"), "IG"), "_healthSlider"),
+                (Field<TitanHuntResultsItem>(Field<TitanHuntResultsDialog>(ui, "YU"), "IG"), "GA") })
             {
                 FieldInfo field = bar.Item1.GetType().GetField(bar.Item2, BindingFlags.Instance | BindingFlags.NonPublic);
                 var slider = (Component)field.GetValue(bar.Item1);
@@ -389,7 +389,7 @@ namespace Host
                 Object.DestroyImmediate(slider.gameObject);
                 field.SetValue(bar.Item1, health);
             }
-            MHF opponent = scene.GetComponentInChildren<MHF>(true);
+            RaidScreen opponent = scene.GetComponentInChildren<RaidScreen>(true);
             // The opponent view's team picker (HGF) pages through the teams in a swipe view (EGA)
             // and holds, for each of the player's three teams, a page, a selection marker and a
             // group of hero slots (left empty here).
@@ -439,7 +439,7 @@ namespace Host
             // The leaderboards view's tab bar holds a tab button for the top players and one for
             // the top alliances. Each tab's page holds its list (the scroll, its content and the
             // row template: a top player row, or an alliance card ZQA) and its loading mark.
-            var board = Field<UI.TabPopup.LeaderboardView>(Field<EHF>(ui, "VT"), "_view");
+            var board = Field<UI.TabPopup.LeaderboardView>(Field<LeaderBoardType>(ui, "VT"), "_view");
             Tabs(Field<LYF>(board, "_tabs"), 2, services, registry, pending, scene);
             foreach (var page in new[] { ("_player", "_playerScrollRect", "_playersLoading", typeof(UI.TabPopup.PlayerLeaderBoardCell)),
                 ("_alliance", "_alliancesScrollRect", "_alliancesLoading", typeof(ZQA)) })
@@ -455,15 +455,15 @@ namespace Host
             }
 
             // The hero roster's list makes its rows from two prefabs: a hero row is a hero card
-            // (AGA) with its cell view (JJF); an empty slot has the cell view alone.
+            // (AGA) with its cell view (HeroRosterModalHero); an empty slot has the cell view alone.
             var roster = Field<UI.Elements.TabContentIaps>(Field<IJF>(ui, "ET"), "view");
             Wire(Field<RectTransform>(roster, "m_HeroRowPrefab").gameObject.AddComponent<AGA>(), 0, new HashSet<Type> { typeof(AGA) }, services, registry, pending, scene);
             foreach (string prefab in new[] { "m_HeroRowPrefab", "m_EmptySlotPrefab" })
             {
-                Field<RectTransform>(roster, prefab).gameObject.AddComponent<JJF>();
+                Field<RectTransform>(roster, prefab).gameObject.AddComponent<HeroRosterModalHero>();
             }
 
-            // The raid opponent view (MHF) holds a hero slot for each of the five heroes of the
+            // The raid opponent view (RaidScreen) holds a hero slot for each of the five heroes of the
             // opponent's team.
             for (int i = 0; i < 5; i++)
             {

@@ -171,14 +171,14 @@ public class AnimationRoot : MonoBehaviour
 
         if( _tintedElements.Count > 0 )
         {
-            var defMat = FSA.GetTintableMaterial( properties.TintGradient );
+            var defMat = GradientDefinitions.GetTintableMaterial( properties.TintGradient );
             for( var n = 0; n < _tintedElements.Count; ++n )
             {
                 var child = _tintedElements[n];
 
                 // Graphics with a TintGradientTransform manage their own material, so only a
                 // refresh is requested.
-                var childTrans = child.GetComponent<JSA>();
+                var childTrans = child.GetComponent<TintingDevice>();
                 if( childTrans != null )
                 {
                     childTrans.OnTintGradientChanged();
@@ -186,7 +186,7 @@ public class AnimationRoot : MonoBehaviour
                 else
                 {
                     var gradient = child.GetComponent<GradientOverride>();
-                    child.material = gradient != null ? FSA.GetTintableMaterial( gradient.Gradient ) : defMat;
+                    child.material = gradient != null ? GradientDefinitions.GetTintableMaterial( gradient.Gradient ) : defMat;
                 }
             }
         }

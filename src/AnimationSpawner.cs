@@ -53,7 +53,7 @@ public class AnimationSpawner : AnimationElement
     [UsedImplicitly]
     private void Awake()
     {
-        FAF.AA( _prefab, 4 );
+        PoolManager.AA( _prefab, 4 );
     }
 
     [UsedImplicitly]
@@ -67,7 +67,7 @@ public class AnimationSpawner : AnimationElement
     {
         for( int index = 0; index < _unusedInstances.Count; index++ )
         {
-            FAF.IA( _unusedInstances[index], _prefab );
+            PoolManager.IA( _unusedInstances[index], _prefab );
         }
 
         _unusedInstances.Clear();
@@ -77,7 +77,7 @@ public class AnimationSpawner : AnimationElement
     {
         for( int index = 0; index < _instances.Count; index++ )
         {
-            FAF.IA( _instances[index].Root, _prefab );
+            PoolManager.IA( _instances[index].Root, _prefab );
         }
 
         _instances.Clear();
@@ -191,7 +191,7 @@ public class AnimationSpawner : AnimationElement
         AnimationRoot root;
         if( _unusedInstances.Count == 0 )
         {
-            root = FAF.FA( _prefab );
+            root = PoolManager.FA( _prefab );
         }
         else
         {
@@ -213,7 +213,7 @@ public class AnimationSpawner : AnimationElement
     public override void Init( AnimationRoot.Properties properties, float timeOffset )
     {
         _properties = properties;
-        FAF.AA( _prefab, 4 );
+        PoolManager.AA( _prefab, 4 );
         ReturnUnusedInstancesToPool();
 
         SetTime( timeOffset );

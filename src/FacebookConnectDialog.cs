@@ -20,7 +20,7 @@ public class FacebookConnectDialog : ORA
   [SXF] private OWA _config;
   [SXF] private UXA _activityManager;
   [SXF] private FacebookSocialLoginHelper _facebookSocialLoginHelper;
-  [SXF] private WOF _socialLoginHelper;
+  [SXF] private GooglePlusSocialLoginHelper _socialLoginHelper;
 
   private int _rewardValue;
 

@@ -8,7 +8,7 @@ using Networking.Main;
 /// Signs in to Facebook, then logs in to the game server with the Facebook user id and token, and
 /// exposes the user and friends once the server accepts.
 /// </summary>
-public class FacebookSocialLoginHelper : TLF
+public class FacebookSocialLoginHelper : Service
 {
     public enum State
     {
@@ -20,8 +20,8 @@ public class FacebookSocialLoginHelper : TLF
 
     public static string SocialIdPrefix;
 
-    public QHI User { get; private set; }
-    public List<QHI> Friends { get; private set; }
+    public SocialFriend User { get; private set; }
+    public List<SocialFriend> Friends { get; private set; }
     /// <summary>
     /// Every state change fires OnStateChange and reports to analytics whether the state is
     /// LoggedIn. A repeated assignment of the same value still reports again.
@@ -38,7 +38,7 @@ public class FacebookSocialLoginHelper : TLF
     }
     public event Action OnStateChange;
 
-    [SXF] private KUF _serverConnector;
+    [SXF] private ServerConnection _serverConnector;
     [SXF] private UXA _activityManager;
     [SXF] private ALA _progressManager;
     [SXF] private APSManager _analyticsManager;
@@ -119,7 +119,7 @@ public class FacebookSocialLoginHelper : TLF
             return;
         }
 
-        User = new QHI(_id, response.FullName);
+        User = new SocialFriend(_id, response.FullName);
         Friends = response.Friends;
         CurrentState = State.LoggedIn;
         // ZIF(false) runs on every successful login until FacebookRewardReceived is set.

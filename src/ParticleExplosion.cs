@@ -106,7 +106,7 @@ public class ParticleExplosion : AnimationElement
 
             if (_properties != null)
             {
-                FSA.InitMaterial(_properties.TintGradient, _material);
+                GradientDefinitions.InitMaterial(_properties.TintGradient, _material);
             }
 
             if (_particleSprite)

@@ -104,7 +104,7 @@ public class ParticleStream : AnimationElement
 
             if (_properties != null)
             {
-                FSA.InitMaterial(_properties.TintGradient, _material);
+                GradientDefinitions.InitMaterial(_properties.TintGradient, _material);
             }
 
             if (_particleSprite)

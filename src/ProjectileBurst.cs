@@ -88,7 +88,7 @@ public class ProjectileBurst : AnimationElement
 
 			if (_properties != null)
 			{
-				FSA.InitMaterial(_properties.TintGradient, _material);
+				GradientDefinitions.InitMaterial(_properties.TintGradient, _material);
 			}
 
 			if (_particleSprite != null)

@@ -7,7 +7,7 @@ using A;
 public class SelectedBattleItemUi : MonoBehaviour {
     [UsedImplicitly, SerializeField] private XHA _unequipButton;
     [UsedImplicitly, SerializeField] private YGA _itemCountUi;
-    [UsedImplicitly, SerializeField] private TDF _description;
+    [UsedImplicitly, SerializeField] private MyText _description;
     
     // Gameobjects
     [UsedImplicitly, SerializeField] private GameObject _itemEquippedObjects;

@@ -19,7 +19,7 @@ namespace A
         private QFF IG;
 
         [SXF]
-        private KUF connection;
+        private ServerConnection connection;
 
         [SXF]
         private OWA gameData;

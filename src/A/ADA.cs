@@ -56,7 +56,7 @@ namespace A
 
 		[UsedImplicitly]
 		[SerializeField]
-		private NDA GA;
+		private UDailyLeader GA;
 
 		private RHA currentEnhancement;
 
@@ -83,7 +83,7 @@ namespace A
 		{
 			// Old model instances are cleared before a new one is placed, so reused cards show one
 			// model.
-			MQF.GA(this.FA);
+			ChameleonUtil.GA(this.FA);
 			RectTransform rectTransform = UnityEngine.Object.Instantiate<RectTransform>(modelPrefab);
 			rectTransform.SetParent(this.FA, false);
 			rectTransform.pivot = new Vector2(0.5f, 0f);

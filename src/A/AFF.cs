@@ -55,16 +55,16 @@ namespace A
             }
             // Registers the final state so that cutting the animation short still leaves correct
             // numbers and scale.
-            ULA.Current.XA(() => this.ShowFinalState(icon, amount, bar));
+            TaskObject.Current.XA(() => this.ShowFinalState(icon, amount, bar));
             if (soundGroup != null)
             {
                 PlaySoundResult sound = MasterAudio.PlaySound(soundGroup, 1f, default(float?), 0f, null, false, false);
-                ULA.Current.XA(() => sound.ActingVariation.Stop(false));
+                TaskObject.Current.XA(() => sound.ActingVariation.Stop(false));
             }
             CanvasGroup canvasGroup = icon.GetComponent<CanvasGroup>();
             canvasGroup.alpha = 0f;
             yield return new OLA(delay);
-            yield return ULA.LA(0.4f, alpha => canvasGroup.alpha = alpha);
+            yield return TaskObject.LA(0.4f, alpha => canvasGroup.alpha = alpha);
             // 0.1 s per unit, capped at 2 s; 8 units take 0.8 s, 50 units take 2 s.
             float duration = Mathf.Min(2f, 0.1f * (float)amount);
             // When the bar begins already at its final maximum there is no wrap; it lerps straight
@@ -76,7 +76,7 @@ namespace A
             int total = untilFirstCapacity + bar.AA;
             bool pulsed = false;
             Action<float> pulse = time => bar.IA.ZEF.localScale = Vector3.one * (1f + this.EE.Evaluate(time));
-            yield return ULA.LA(duration, progress =>
+            yield return TaskObject.LA(duration, progress =>
             {
                 icon.KCF((int)Mathf.Lerp(0f, (float)amount, progress), false, false);
                 if (startsAtCapacity)
@@ -87,7 +87,7 @@ namespace A
                     if (Mathf.Approximately(value, (float)bar.FA) && !pulsed)
                     {
                         pulsed = true;
-                        MXF.Z(this, ULA.LA(0.2f, pulse), new SLA[0]);
+                        MXF.Z(this, TaskObject.LA(0.2f, pulse), new TaskTag[0]);
                     }
                 }
                 else
@@ -105,7 +105,7 @@ namespace A
                         {
                             pulsed = true;
                             MasterAudio.PlaySoundAndForget(this.JE, 1f, default(float?), 0f, null);
-                            MXF.Z(this, ULA.LA(0.2f, pulse), new SLA[0]);
+                            MXF.Z(this, TaskObject.LA(0.2f, pulse), new TaskTag[0]);
                         }
                         this.MC(bar.I, counted - (float)untilFirstCapacity, (float)bar.FA, bar.IA, bar.JA);
                     }

@@ -12,7 +12,7 @@ namespace A
     /// outside play.
     /// </summary>
     [ExecuteInEditMode]
-    public sealed class AGA : TLF,
+    public sealed class AGA : Service,
                               ILayoutElement,
                               ILayoutSelfController,
                               IPointerUpHandler,

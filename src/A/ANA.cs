@@ -66,7 +66,7 @@ namespace A
 
             // Downward drag is mapped to 0 to 1 before the curve is applied. 230 units down gives
             // 0.5; upward drags clamp to 0, and anything past 460 clamps to 1.
-            float value = BXF.I(diff.y, 0f, -460f, 0f, 1f);
+            float value = MathMx.I(diff.y, 0f, -460f, 0f, 1f);
             float realPos = yAxisCurve.Evaluate(value);
             _pos = realPos;
             UpdateUi(realPos);

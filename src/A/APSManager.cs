@@ -9,7 +9,7 @@ namespace A
     /// Sends sign-in, battle, purchase and tutorial events to the APS integration, Facebook app
     /// events, Fabric Answers and Adjust.
     /// </summary>
-    public sealed class APSManager : TLF
+    public sealed class APSManager : Service
     {
         private const string PlayerEventToken = "YOUR_ADJUST_EVENT_TOKEN_1";
         private const string PurchaseEventToken = "YOUR_ADJUST_EVENT_TOKEN_2";

@@ -44,7 +44,7 @@ namespace A
 		private XHA facebookSignOut;
 
 		[SXF]
-		private WOF playGames;
+		private GooglePlusSocialLoginHelper playGames;
 
 		[SXF]
 		private AchievementManager achievementManager;

@@ -15,7 +15,7 @@ namespace A
 	/// fades and the skip button. ECF must run before the object is enabled, because OnEnable reads
 	/// the step it stores.
 	/// </summary>
-	public sealed class ATF : TLF
+	public sealed class ATF : Service
 	{
 		[UsedImplicitly][SerializeField]
 		private RectTransform PNA;
@@ -116,7 +116,7 @@ namespace A
 				RectTransform rectTransform = storyAssets.IR(storyBackground);
 				if (rectTransform != null)
 				{
-					MQF.GA(PNA);
+					ChameleonUtil.GA(PNA);
 					RectTransform rectTransform2 = UnityEngine.Object.Instantiate(rectTransform);
 					rectTransform2.SetParent(PNA, worldPositionStays: false);
 					RR.gameObject.SetActive(value: false);
@@ -165,7 +165,7 @@ namespace A
 			{
 				if (ZNA.childCount > 0)
 				{
-					MQF.GA(ZNA);
+					ChameleonUtil.GA(ZNA);
 					// Cleared so Update and OnEnable never touch an Animator from a destroyed
 					// instance.
 					characterAnimator = null;
@@ -181,7 +181,7 @@ namespace A
 					rectTransform3.anchorMin = new Vector2(0.5f, 0f);
 					rectTransform3.anchoredPosition = hTA.Z;
 					characterAnimator = rectTransform3.GetComponent<Animator>();
-					characterHead = MQF.RA<OYA>(ZNA.gameObject, "CharacterHead");
+					characterHead = ChameleonUtil.RA<OYA>(ZNA.gameObject, "CharacterHead");
 					ApplyMood();
 				}
 			}
@@ -198,12 +198,12 @@ namespace A
 			// Nothing has been shown yet when storyAssets is null, so there is nothing to release.
 			if (!(storyAssets == null))
 			{
-				MQF.GA(ZNA);
+				ChameleonUtil.GA(ZNA);
 				characterAnimator = null;
 				characterAssets = null;
 				characterHead = null;
 				currentCharacter = StoryCharacter.Nobody;
-				MQF.GA(PNA);
+				ChameleonUtil.GA(PNA);
 				currentBackground = null;
 				storyAssets.JR();
 			}
@@ -324,7 +324,7 @@ namespace A
 
 		private IEnumerator ShrinkTextPanel(Action onDone)
 		{
-			yield return ULA.LA(0.3f, delegate(float r)
+			yield return TaskObject.LA(0.3f, delegate(float r)
 			{
 				KPA.sizeDelta = new Vector2(Mathf.Lerp(3000f, 640f, r), 0f);
 			});

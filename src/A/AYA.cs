@@ -12,7 +12,7 @@ namespace A
     [UsedImplicitly]
     [SerializeField]
     [Header("Style")]
-    private WDF CA;
+    private DynamicFont CA;
 
     [SerializeField]
     [UsedImplicitly]
@@ -71,7 +71,7 @@ namespace A
 
     private RectTransform rectTransform;
 
-    private TDF text;
+    private MyText text;
 
     public bool UF
     {
@@ -127,7 +127,7 @@ namespace A
       }
     }
 
-    public WDF QF
+    public DynamicFont QF
     {
       get { return CA; }
       set
@@ -495,7 +495,7 @@ namespace A
         rectTransform = GetComponent<RectTransform>();
 
         var layout = QQF.AA(GetComponent<RectTransform>(), Template);
-        text = layout.GetComponent<TDF>();
+        text = layout.GetComponent<MyText>();
       }
     }
 

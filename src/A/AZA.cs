@@ -7,7 +7,7 @@ using Random = UnityEngine.Random;
 
 namespace A {
     // controls the little visitors path and animations
-    public sealed class AZA : TLF, IPointerClickHandler {
+    public sealed class AZA : Service, IPointerClickHandler {
         /// <summary>
         /// A visitor that walks back and forth along a path of points and waves for 1.6 seconds
         /// when tapped. The path needs at least two points.
@@ -19,7 +19,7 @@ namespace A {
         [FormerlySerializedAs("AM"), SerializeField, UsedImplicitlyAttribute] private SpriteFlipAnimation flipAnimation;
         [SXF]
         private OWA assetProvider;
-        private DSA.LittlePersonStateToData stateFrames;
+        private BaseConfigurationData.LittlePersonStateToData stateFrames;
         private RectTransform rectTransform;
         private float segmentStartTime;
         private List<float> segmentLengths;

@@ -10,7 +10,7 @@ namespace A
     /// Abstract base that turns battle and titan results into incremental achievement steps.
     /// Subclasses supply the platform calls and the signed-in check.
     /// </summary>
-    public abstract class AchievementManager : TLF
+    public abstract class AchievementManager : Service
     {
         [SXF] protected ALA ProgressManager;
         [SXF] protected OWA WorldManager;

@@ -26,7 +26,7 @@ namespace A {
         private GameObject titleBarDecoration, decorationGlow, greyLineAbove, greyLineUnder, stoneTextureBottom;
         private RectTransform stoneTextureTop;
 
-        private TDF title;
+        private MyText title;
         private BHA background;
         private XHA closeButton;
         private XHA backButton;
@@ -171,7 +171,7 @@ namespace A {
             }
         }
 
-        public void DF(float a) { MQF.SA(closeButton, a); }
+        public void DF(float a) { ChameleonUtil.SA(closeButton, a); }
 
         private void Refresh() {
             ApplyLayout();
@@ -209,7 +209,7 @@ namespace A {
             // layout sets the frame's size.
             root.sizeDelta = Vector2.zero; 
 
-            title = layout.Find("TitleBar/Title").GetComponent<TDF>();
+            title = layout.Find("TitleBar/Title").GetComponent<MyText>();
             closeButton = layout.Find("TitleBar/CloseButton").GetComponent<BGA>();
             backButton = layout.Find("TitleBar/BackButton").GetComponent<BGA>();
             titleBar = layout.Find("TitleBar").GetComponent<RectTransform>();
@@ -280,9 +280,9 @@ namespace A {
 
             // The three groups are cleared before being filled, so calling Refresh again does not
             // duplicate counters.
-            MQF.GA(leftResources);
-            MQF.GA(middleResources);
-            MQF.GA(rightResources);
+            ChameleonUtil.GA(leftResources);
+            ChameleonUtil.GA(middleResources);
+            ChameleonUtil.GA(rightResources);
 
             if (AF.Count > 0) {
                 foreach (ResourceType a in AF) {
@@ -339,7 +339,7 @@ namespace A {
         }
     }
 
-    public sealed class ZRA : TLF {
+    public sealed class ZRA : Service {
         [UsedImplicitly, SerializeField] private RectTransform ZA;
         [UsedImplicitly, SerializeField] private UnityEngine.UI.ScrollRect VA;
         [UsedImplicitly, SerializeField] private IFF BA;
@@ -352,7 +352,7 @@ namespace A {
         [SXF] private OWA gameData;
 
         private readonly System.Collections.Generic.List<RewardEntry> rewardEntries = new System.Collections.Generic.List<RewardEntry>();
-        private readonly SLA animationHandle = new SLA("AnimatedRewards");
+        private readonly TaskTag animationHandle = new TaskTag("AnimatedRewards");
 
         private bool animatingRewards;
 
@@ -428,7 +428,7 @@ namespace A {
         private System.Collections.IEnumerator AnimateRewards() {
             // The callback finishes every reward at once and signals completion, whether the
             // sequence ends or is skipped.
-            ULA.Current.XA(delegate {
+            TaskObject.Current.XA(delegate {
                 OFF();
                 AnimatingRewards = false;
                 GVN.I(onFinished);
@@ -480,8 +480,8 @@ namespace A {
         /// shows every reward.
         /// </summary>
         public void TFF() {
-            if (YLA.WA(animationHandle)) {
-                YLA.GA(animationHandle);
+            if (TaskManager.WA(animationHandle)) {
+                TaskManager.GA(animationHandle);
             }
 
             SetSkipButtonVisible(false);
@@ -539,7 +539,7 @@ namespace A {
 
             Vector2 target = Vector2.left*overflow;
 
-            MXF.Z(this, "ScrollToCurrentIndex", ULA.LA(duration, delegate(float x) { VA.content.anchoredPosition = Vector2.Lerp(start, target, x); }));
+            MXF.Z(this, "ScrollToCurrentIndex", TaskObject.LA(duration, delegate(float x) { VA.content.anchoredPosition = Vector2.Lerp(start, target, x); }));
         }
 
         private int GetRarity(XCI a) {

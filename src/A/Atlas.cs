@@ -5,26 +5,26 @@ using UnityEngine;
 
 namespace A {
     // Represents a bunch of glyphs rendered into a texture atlas
-    public sealed class HDF {
+    public sealed class Atlas {
         /// <summary>
         /// Material that samples this atlas; it is recreated only when null, so growing or
         /// restoring keeps the same instance and only swaps its texture.
         /// </summary>
         public Material FontMaterial { get; private set; }
-        private readonly WDF font;
+        private readonly DynamicFont font;
         private readonly List<Request> requests = new List<Request>();
         private int width, height;
         private RenderTexture texture;
         private IntPtr nativeTexture;
         private Node packer;
-        private Dictionary<int, JDF> glyphs;
+        private Dictionary<int, GlyphInfo> glyphs;
         private bool rebuilding;
         
         /// <summary>
         /// With a null font the atlas stays empty: size is 0, Reset returns at once and TryGetGlyph
         /// always fails. Without VCA.AA the starting size is halved, e.g. 512 becomes 256.
         /// </summary>
-        public HDF(WDF font) {
+        public Atlas(DynamicFont font) {
             this.font = font;
             int size;
             if (font == null) {
@@ -40,7 +40,7 @@ namespace A {
             Reset(false, false);
         }
         
-        public static event Action<WDF> Rebuilt;
+        public static event Action<DynamicFont> Rebuilt;
         
         /// <summary>
         /// Upper bound for Grow; the atlas never grows past 2048 (1024 without VCA.AA) on either
@@ -99,7 +99,7 @@ namespace A {
             RenderTexture.active = texture;
             GL.PushMatrix();
             GL.LoadPixelMatrix(0, width, 0, height);
-            Graphics.DrawTexture(new Rect(0, 0, width, height), clear, new Rect(0, 0, 1, 1), 0, 0, 0, 0, Color.clear, YDF.Instance.blitMaterial);
+            Graphics.DrawTexture(new Rect(0, 0, width, height), clear, new Rect(0, 0, 1, 1), 0, 0, 0, 0, Color.clear, DynamicFontManager.Instance.blitMaterial);
             GL.PopMatrix();
             RenderTexture.active = null;
             UnityEngine.Object.DestroyImmediate(clear);
@@ -112,13 +112,13 @@ namespace A {
             // atlas, so bilinear sampling never reaches the clamped edge.
             packer = new Node(new Region(1, 1, width - 2, height - 2));
             if (FontMaterial == null) {
-                FontMaterial = new Material(YDF.Instance.fontMaterial);
+                FontMaterial = new Material(DynamicFontManager.Instance.fontMaterial);
             }
             FontMaterial.mainTexture = texture;
-            glyphs = new Dictionary<int, JDF>();
+            glyphs = new Dictionary<int, GlyphInfo>();
             if (notify) GVN.I(Rebuilt, font);
             // AfterGrow is handed to MXF together with the manager instance.
-            if (grow) MXF.I(YDF.Instance, AfterGrow);
+            if (grow) MXF.I(DynamicFontManager.Instance, AfterGrow);
         }
         
         public void ClearRequests() {
@@ -147,26 +147,26 @@ namespace A {
             Reset(true);
         }
         
-        public WDF Font {
+        public DynamicFont Font {
             get {
                 return font;
             }
         }
-        public bool TryGetGlyph(int character, int size, out JDF glyph) {
+        public bool TryGetGlyph(int character, int size, out GlyphInfo glyph) {
             if (font == null) {
-                glyph = new JDF();
+                glyph = new GlyphInfo();
                 return false;
             }
             // Glyphs are cached per character and size, so the same character at two sizes takes
             // two atlas slots.
             size = Mathf.RoundToInt(size);
-            int key = WDF.GlyphKey(character, size);
+            int key = DynamicFont.GlyphKey(character, size);
             if (glyphs.TryGetValue(key, out glyph)) return true;
             AddCharacters(new[] {character}, size);
             return glyphs.TryGetValue(key, out glyph);
         }
         
-        public struct JDF {
+        public struct GlyphInfo {
             public Rect Uv;
             public Rect Bounds;
             public int Padding;
@@ -199,7 +199,7 @@ namespace A {
             if (!rebuilding) {
                 requests.Add(new Request(characters, size));
             }
-            Material blit = YDF.Instance.blitMaterial;
+            Material blit = DynamicFontManager.Instance.blitMaterial;
             bool drawing = false;
             for (int index = 0; index < characters.Count; index++) {
                 int character = characters[index];
@@ -214,9 +214,9 @@ namespace A {
                     if ((low & 0xFFFFFC00) != 0xDC00) continue;
                     character = 0x10000 + ((character & 0x03FF) << 10) + (low & 0x03FF);
                 }
-                int key = WDF.GlyphKey(character, size);
+                int key = DynamicFont.GlyphKey(character, size);
                 if (glyphs.ContainsKey(key)) continue;
-                WDF.RenderedGlyph rendered = font.RenderGlyph(character, size, false);
+                DynamicFont.RenderedGlyph rendered = font.RenderGlyph(character, size, false);
                 if (rendered.IsEmpty) continue;
                 Texture2D glyphTexture = rendered.Texture;
                 int glyphWidth = glyphTexture.width, glyphHeight = glyphTexture.height;
@@ -260,7 +260,7 @@ namespace A {
                     // it.
                     UnityEngine.Object.DestroyImmediate(glyphTexture);
                 }
-                glyphs[key] = new JDF {
+                glyphs[key] = new GlyphInfo {
                     Uv = uv,
                     Bounds = rendered.Bounds,
                     Padding = rendered.Padding,

@@ -147,7 +147,7 @@ namespace A
 
         private PAF stats;
 
-        private readonly SLA animationGroup = new SLA("BattleResultsAnimation");
+        private readonly TaskTag animationGroup = new TaskTag("BattleResultsAnimation");
 
         /// <summary>
         /// Buttons are rebound on every enable because screen may change between uses; leave and
@@ -277,12 +277,12 @@ namespace A
                 IA = this.MI,
                 JA = this.IJ
             };
-            MXF.Z(this, this.ZC(this.MI, 0f, result.KA, this.JI, foodBar), new SLA[]
+            MXF.Z(this, this.ZC(this.MI, 0f, result.KA, this.JI, foodBar), new TaskTag[]
             {
                 this.animationGroup
             });
             // Iron starts 0.4 s after food so the two counters do not run together.
-            MXF.Z(this, this.ZC(this.KJ, 0.4f, result.AA, this.JI, ironBar), new SLA[]
+            MXF.Z(this, this.ZC(this.KJ, 0.4f, result.AA, this.JI, ironBar), new TaskTag[]
             {
                 this.animationGroup
             });

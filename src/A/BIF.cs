@@ -16,14 +16,14 @@ namespace A
         [UsedImplicitly, SerializeField] private Image _itemTemplate;
         [UsedImplicitly, SerializeField] private float _flightSeconds = 0.4f;
 
-        private ULA _task;
+        private TaskObject _task;
         private readonly List<Image> _items = new List<Image>();
 
         /// <summary>
         /// Starts the animation at the position. With keepTarget the target icon stays shown when
         /// the animation ends; with reverse the icons fly out of the target instead of into it.
         /// </summary>
-        public ULA FLI(Vector3 position, Sprite target, List<Sprite> sprites, bool keepTarget, bool reverse)
+        public TaskObject FLI(Vector3 position, Sprite target, List<Sprite> sprites, bool keepTarget, bool reverse)
         {
             ILI();
             gameObject.SetActive(true);
@@ -38,7 +38,7 @@ namespace A
         {
             if (_task != null)
             {
-                ULA task = _task;
+                TaskObject task = _task;
                 _task = null;
                 task.Finish();
             }

@@ -95,10 +95,10 @@ namespace A
 		public void GA(float centerLerpPercent)
 		{
 			this.IA.localScale = Vector3.Lerp(Vector3.one * 0.5f, Vector3.one, centerLerpPercent);
-			MQF.JA(this.Z, centerLerpPercent);
+			ChameleonUtil.JA(this.Z, centerLerpPercent);
 			if (this.KA != null)
 			{
-				MQF.JA(this.KA, centerLerpPercent * 0.8f);
+				ChameleonUtil.JA(this.KA, centerLerpPercent * 0.8f);
 			}
 			// Halving a colour also halves alpha, so alpha is reset to keep dimmed entries opaque.
 			Color color = Color.white * 0.5f;

@@ -25,7 +25,7 @@ namespace A
 		private OWA KA;
 
 		[SXF]
-		private KUF IA;
+		private ServerConnection IA;
 
 		[SXF]
 		private TQA LS;

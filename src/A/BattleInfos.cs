@@ -82,7 +82,7 @@ namespace A
             Hide();
             // Prepares three status elements from the prefab up front, which covers the common
             // case without creating any during display.
-            FAF.AA<RAF>(statusPrefab, 3);
+            PoolManager.AA<RAF>(statusPrefab, 3);
         }
 
         /// <summary>
@@ -236,7 +236,7 @@ namespace A
                     continue;
                 }
 
-                var element = FAF.FA<RAF>(statusPrefab);
+                var element = PoolManager.FA<RAF>(statusPrefab);
                 statusElements.Add(element);
 
                 element.GetComponent<RectTransform>().SetParent(container, false);
@@ -308,7 +308,7 @@ namespace A
                     continue;
                 }
 
-                FAF.IA<RAF>(element, statusPrefab);
+                PoolManager.IA<RAF>(element, statusPrefab);
             }
 
             statusElements.Clear();

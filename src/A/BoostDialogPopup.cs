@@ -6,9 +6,9 @@ namespace A
 {
     public sealed class BoostDialogPopup : DialogPopup 
     {
-        public TDF Title;
-        public TDF Message;
-        public TDF OkayButtonText;
+        public MyText Title;
+        public MyText Message;
+        public MyText OkayButtonText;
 
         public Button OkayButton, WatchAdsButton, WatchAdsButton2;
 

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 namespace A
 {
-	public sealed class ONA : MonoBehaviour
+	public sealed class BuildingEntryGUI : MonoBehaviour
 	{
 		#region Properties
 		public RectTransform TooltipRectTransform => _tooltip.GetComponent<RectTransform>();
@@ -365,8 +365,8 @@ namespace A
 			// The sine runs at 5 rad/s, so one full flash cycle takes about 1.26 s; it is mapped
 			// so red goes 0.4 to 0.5 and blue 0.8 to 0.5, the same ends HighlightBg uses.
 			var value = (float) Math.Sin(XLF.HA.YA * 5d);
-			var red = BXF.Z(value, -1f, 1f, 0.4f, 0.5f);
-			var blue = BXF.Z(value, -1f, 1f, 0.8f, 0.5f);
+			var red = MathMx.Z(value, -1f, 1f, 0.4f, 0.5f);
+			var blue = MathMx.Z(value, -1f, 1f, 0.8f, 0.5f);
 
 			// flashing outline of the base hexagon
 			var color = _image.color;
@@ -422,7 +422,7 @@ namespace A
 			_image.SetNativeSize();
 			// Locked slots get a much lower value than the 0.5 used otherwise, and the 0.5 is set
 			// again after the finish animation.
-			MQF.JA(_image, _status == BuildingStatus.Locked ? 0.05f : 0.5f);
+			ChameleonUtil.JA(_image, _status == BuildingStatus.Locked ? 0.05f : 0.5f);
 			_hexButton.YA = _status != BuildingStatus.Locked;
 			ToggleIndicators();
 			transform.localPosition = _buildingsMenu.WMF(name).Position;
@@ -510,8 +510,8 @@ namespace A
 		// fill the building panel with its elements
 		private void RefreshBuildingArt()
 		{
-			MQF.GA(_buildingTransform);
-			foreach (DSA.LSA lsa in _buildingsMenu.UMF(_entryKey))
+			ChameleonUtil.GA(_buildingTransform);
+			foreach (BaseConfigurationData.BuildingAnimation lsa in _buildingsMenu.UMF(_entryKey))
 			{
 				RectTransform element = Instantiate(lsa.I, _buildingTransform, false);
 				element.localScale = lsa.Z;
@@ -519,7 +519,7 @@ namespace A
 			}
 			// The perimeter image is looked up again after each rebuild because the old children
 			// were replaced.
-			_metalPerimeterImage = MQF.RA<CHA>(_buildingTransform.gameObject, "FarmPropeller");
+			_metalPerimeterImage = ChameleonUtil.RA<CHA>(_buildingTransform.gameObject, "FarmPropeller");
 		}
 
 		private void PlayFinishAnimation(bool withoutBurnMetal)
@@ -542,7 +542,7 @@ namespace A
 			MXF.I(_buildingsMenu, _fireUp.Duration, () => Destroy(fireUp));
 			// The hexagon value goes back to 0.5 only after the longer of the two effects has
 			// ended, for example max(1.2, 0.8) = 1.2 s.
-			MXF.I(_buildingsMenu, Mathf.Max(_burnMetal.Duration, _fireUp.Duration), () => MQF.JA(_image, 0.5f));
+			MXF.I(_buildingsMenu, Mathf.Max(_burnMetal.Duration, _fireUp.Duration), () => ChameleonUtil.JA(_image, 0.5f));
 			MasterAudio.StopAllOfSound(_buildingLoopingSound);
 			MasterAudio.PlaySoundAndForget(_buildingFinishedSound);
 		}

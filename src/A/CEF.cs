@@ -65,7 +65,7 @@ namespace A
             I.OF = view.GQI;
             // Clears the old entries so that re-enabling rebuilds the list rather than appending
             // to it.
-            MQF.GA (KA);
+            ChameleonUtil.GA (KA);
             CreateSelections ();
             CreateAttachedHero ();
         }

@@ -28,7 +28,7 @@ namespace A
         [UsedImplicitly] [SerializeField] private ButtonSize HH = ButtonSize.Medium;
         [CanBeNull] [UsedImplicitly] [SerializeField] private TextDistance CH;
         private RectTransform indicator;
-        private TDF indicatorLabel;
+        private MyText indicatorLabel;
         private Image image;
         [UsedImplicitly] [SerializeField] private EffectType GH = EffectType.Shadow;
 
@@ -219,7 +219,7 @@ namespace A
             image = content.Find("Image").GetComponent<Image>();
             label = content.Find("Text").GetComponent<AYA>();
             indicator = content.Find("Indicator").GetComponent<RectTransform>();
-            indicatorLabel = content.Find("Indicator/IndicatorLabel").GetComponent<TDF>();
+            indicatorLabel = content.Find("Indicator/IndicatorLabel").GetComponent<MyText>();
             button = content.GetComponent<Button>();
             layoutElement = content.GetComponent<LayoutElement>();
             imageRect = image.GetComponent<RectTransform>();
@@ -367,7 +367,7 @@ namespace A
 
         [SerializeField] [UsedImplicitly] private int JA;
 
-        private TDF text;
+        private MyText text;
         private Outline outline;
         private Image icon;
         private RectTransform selfRect;
@@ -455,7 +455,7 @@ namespace A
             icon = iconTransform.GetComponent<Image>();
             icon.sprite = HHA.FA(Z);
 
-            text = textTransform.GetComponent<TDF>();
+            text = textTransform.GetComponent<MyText>();
             outline = text.GetComponent<Outline>();
             text.VF(KA);
             // White is treated as no override, keeping the template's text colour.

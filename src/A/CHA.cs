@@ -103,8 +103,8 @@ namespace A
             var spritePivot = rectTransform1.pivot;
             // Maps pivot 0..1 to an offset of +half..-half of the drawn size, which keeps the mesh
             // centred on the rect whatever the pivot.
-            var offsetX = BXF.Z(spritePivot.x, 0, 1, width / 2, -width / 2);
-            var offsetY = BXF.Z(spritePivot.y, 0, 1, height / 2, -height / 2);
+            var offsetX = MathMx.Z(spritePivot.x, 0, 1, width / 2, -width / 2);
+            var offsetY = MathMx.Z(spritePivot.y, 0, 1, height / 2, -height / 2);
 
             if (I)
                 populateRing(vh, spectrum, scaleX, scaleY, offsetX, offsetY, width, height);

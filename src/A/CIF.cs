@@ -44,9 +44,9 @@ namespace A
         [UsedImplicitly, SerializeField]
         private RIF WA;
         [SerializeField, UsedImplicitly]
-        private TDF TA;
+        private MyText TA;
         [UsedImplicitly, SerializeField]
-        private TDF UA;
+        private MyText UA;
         [SerializeField, UsedImplicitly]
         private XHA OA;
         [SerializeField, UsedImplicitly]
@@ -152,8 +152,8 @@ namespace A
             this.BA.BJF(ResourceType.Food, currentelementascension.Food);
 
             // Material entries are instantiated under MA on every JF call, so the container goes
-            // through MQF.GA before new ones are added.
-            MQF.GA(this.MA);
+            // through ChameleonUtil.GA before new ones are added.
+            ChameleonUtil.GA(this.MA);
             foreach (KeyValuePair<string, int> pair in currentelementascension.KA) {
                 this.AddAscensionMaterial(pair.Key, pair.Value);
             }

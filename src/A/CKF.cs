@@ -44,8 +44,8 @@ namespace A
 		private readonly YVF[,] board = new YVF[7, 5];
 		private readonly HeroTile[,] tiles = new HeroTile[7, 5];
 		private readonly List<ZKF> enemyViews = new List<ZKF>();
-		private readonly SLA layoutTag = new SLA("BattleLayout");
-		private RBA screen;
+		private readonly TaskTag layoutTag = new TaskTag("BattleLayout");
+		private Battle screen;
 		private bool inputEnabled;
 		private bool playing;
 		private RVF aimedEnemy;
@@ -70,7 +70,7 @@ namespace A
 			get { return inputEnabled && !playing; }
 		}
 
-		public void ECF(RBA battle)
+		public void ECF(Battle battle)
 		{
 			screen = battle;
 			// A tap on a hero's card casts that hero's special.

@@ -159,8 +159,8 @@ namespace A {
             float sinCurve = (float)Math.Sin(XLF.HA.SA * 5d);
             // Red moves between 0.4 and 0.5 while blue moves between 0.8 and 0.5 in the opposite
             // direction, giving a pulsing blue tint.
-            float num1 = BXF.Z(sinCurve, -1f, 1f, 0.4f, 0.5f);
-            float num2 = BXF.Z(sinCurve, -1f, 1f, 0.8f, 0.5f);
+            float num1 = MathMx.Z(sinCurve, -1f, 1f, 0.4f, 0.5f);
+            float num2 = MathMx.Z(sinCurve, -1f, 1f, 0.8f, 0.5f);
             Color color = _constructImage.color;
             color.b = num2;
             color.r = num1;

@@ -35,7 +35,7 @@ namespace A
 
     [UsedImplicitly, SerializeField]
     [CanBeNull]
-    private TDF IA;
+    private MyText IA;
 
     [UsedImplicitly, SerializeField]
     [CanBeNull]

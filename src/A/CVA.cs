@@ -14,9 +14,9 @@ namespace A
 		[SerializeField, UsedImplicitly]
 		private Image _itemIcon;
 		[SerializeField, UsedImplicitly]
-		private TDF _itemNameLabel;
+		private MyText _itemNameLabel;
 		[SerializeField, UsedImplicitly]
-		private TDF _itemCostLabel;
+		private MyText _itemCostLabel;
 		[SerializeField, UsedImplicitly]
 		private AYA _requirementLabel;
 		[SerializeField, UsedImplicitly]

@@ -32,8 +32,8 @@ namespace A {
       } else {
         // Fades the flash over 0.5 seconds, starting at alpha 2 (clamped by the image) and ending
         // at 0.
-        MXF.Z(this, ULA.LA(0.5f, _ => {
-          MQF.JA(_effect, (1f - _) * 2f);
+        MXF.Z(this, TaskObject.LA(0.5f, _ => {
+          ChameleonUtil.JA(_effect, (1f - _) * 2f);
         }));
       }
     }
@@ -45,8 +45,8 @@ namespace A {
         var animationData = UYA.GA.CA;
         if (_depletionEffect != null) {
           // The depletion flash runs for 70% of the shared common animation duration.
-          MXF.Z(_depletionEffect, ULA.LA(animationData.Duration * 0.7f, _ => {
-            MQF.JA(_depletionEffect, 1f - _);
+          MXF.Z(_depletionEffect, TaskObject.LA(animationData.Duration * 0.7f, _ => {
+            ChameleonUtil.JA(_depletionEffect, 1f - _);
           }));
         }
 
@@ -62,7 +62,7 @@ namespace A {
     /// </summary>
     public static int PA(int a) {
       GPF settings = CLF.HA<OWA>().PA.Alliance;
-      return Mathf.CeilToInt(BXF.I(a, 1, 100, settings.TitanLivesMin, settings.TitanLivesMax));
+      return Mathf.CeilToInt(MathMx.I(a, 1, 100, settings.TitanLivesMin, settings.TitanLivesMax));
     }
 
     #endregion

@@ -14,7 +14,7 @@ namespace A
 	public sealed class CYF : MonoBehaviour
 	{
 		[SerializeField, UsedImplicitly]
-		private TDF I; //Title Label
+		private MyText I; //Title Label
 
 		[SerializeField, UsedImplicitly]
 		private Image Z; //Art

@@ -7,7 +7,7 @@ using Random = System.Random;
 
 namespace A
 {
-    public static class MQF
+    public static class ChameleonUtil
     {
         /// <summary>
         /// Reused buffer to avoid allocating on each call; not thread safe and not reentrant.
@@ -65,7 +65,7 @@ namespace A
 
         public static void SetMaskable(Transform aTransform, bool value)
         {
-            aTransform.GetComponentsInChildren(true, MQF.s_MaskableTableA);
+            aTransform.GetComponentsInChildren(true, ChameleonUtil.s_MaskableTableA);
             for (int i = 0; i < s_MaskableTableA.Count; ++i)
                 s_MaskableTableA[i].maskable = value;
         }
@@ -74,10 +74,10 @@ namespace A
         {
             // Refuses to run while the task system reports an active task, and names that task in
             // the error.
-            if (YLA.JA)
+            if (TaskManager.JA)
             {
                 throw new Exception("You should use Task.GenericTween instead. Running task: " +
-                                    ULA.Current.GA);
+                                    TaskObject.Current.GA);
             }
 
             return a.StartCoroutine(TweenRoutine(b, c));
@@ -185,7 +185,7 @@ namespace A
             }
         }
 
-        public static void YA(this TDF old, float length)
+        public static void YA(this MyText old, float length)
         {
             old.StartCoroutine(TweenRoutine(length, v => old.KJ = 1 - v));
         }
@@ -196,14 +196,14 @@ namespace A
             if (!image.gameObject.activeInHierarchy)
                 return;
 
-            MXF.Z(image, DisableRoutine(image, v), new SLA[0]);
+            MXF.Z(image, DisableRoutine(image, v), new TaskTag[0]);
         }
 
         private static System.Collections.IEnumerator DisableRoutine(XHA image, float length)
         {
             image.UMA(false);
             // Re-enables the image when the routine ends or is cancelled.
-            ULA.Current.XA(() => image.UMA(true));
+            TaskObject.Current.XA(() => image.UMA(true));
             yield return new WaitForSecondsRealtime(length);
         }
     }

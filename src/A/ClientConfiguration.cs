@@ -12,7 +12,7 @@ namespace A
 	public sealed class ClientConfiguration : ScriptableObject
 	{
 		#region Properties
-		public DSA BaseConfig
+		public BaseConfigurationData BaseConfig
 		{
 			get { return _baseConfig.Asset; }
 		}
@@ -62,7 +62,7 @@ namespace A
 			get { return _trainingCampConfig.Asset; }
 		}
 
-		public XSA AllianceConfig
+		public SymbolConfigurationData AllianceConfig
 		{
 			get { return _allianceConfig.Asset; }
 		}
@@ -146,7 +146,7 @@ namespace A
 		[SerializeField]
 		private TextAsset IA;
 
-		private readonly ConfigurationLocator<DSA> _baseConfig = new ConfigurationLocator<DSA>("Configuration/BaseConfig");
+		private readonly ConfigurationLocator<BaseConfigurationData> _baseConfig = new ConfigurationLocator<BaseConfigurationData>("Configuration/BaseConfig");
 		private readonly ConfigurationLocator<VSA> _battleConfig = new ConfigurationLocator<VSA>("Configuration/BattleConfig");
 		private readonly ConfigurationLocator<MapClientConfiguration> _mapConfig = new ConfigurationLocator<MapClientConfiguration>("Configuration/MapConfig");
 		private readonly ConfigurationLocator<InventoryClientConfiguration> _inventoryConfig = new ConfigurationLocator<InventoryClientConfiguration>("Configuration/InventoryConfig");
@@ -156,7 +156,7 @@ namespace A
 		private readonly ConfigurationLocator<OTA> _tutorialConfig = new ConfigurationLocator<OTA>("Configuration/TutorialConfig");
 		private readonly ConfigurationLocator<CTA> _socialConfig = new ConfigurationLocator<CTA>("Configuration/SocialConfig");
 		private readonly ConfigurationLocator<STA> _trainingCampConfig = new ConfigurationLocator<STA>("Configuration/TrainingCampConfig");
-		private readonly ConfigurationLocator<XSA> _allianceConfig = new ConfigurationLocator<XSA>("Configuration/AllianceConfig");
+		private readonly ConfigurationLocator<SymbolConfigurationData> _allianceConfig = new ConfigurationLocator<SymbolConfigurationData>("Configuration/AllianceConfig");
 		private readonly ConfigurationLocator<JTA> _questsConfig = new ConfigurationLocator<JTA>("Configuration/QuestsConfig");
 		#pragma warning restore 649
 		#endregion
@@ -224,7 +224,7 @@ namespace A
 			{
 				battle.BA(Logic.Battle, this.LogicTranslations.Battle, Logic.Inventory);
 			});
-			_baseConfig.WhenLoaded(delegate(DSA baseConfig)
+			_baseConfig.WhenLoaded(delegate(BaseConfigurationData baseConfig)
 			{
 				baseConfig.IA(this.Logic.Base);
 			});

@@ -85,7 +85,7 @@ namespace A
             darkerColor.a = 1.0f;
             Color from = !darker ? darkerColor : ColorFromInspector,
                   to = !darker ? ColorFromInspector : darkerColor;
-            MQF.IA(this, Duration, delta =>
+            ChameleonUtil.IA(this, Duration, delta =>
             { SetGraphicsColor(Color.Lerp(from, to, delta)); OnChanged(darker, delta); });
         }
 

@@ -62,9 +62,9 @@ namespace A
 
         public RectTransform QA => FA;
         public ScrollRect DA => IA;
-        public float NA => BXF.Z(FA.localScale.x, I, Z, 0f, 1f);
+        public float NA => MathMx.Z(FA.localScale.x, I, Z, 0f, 1f);
         public float PA => KA;
-        private SLA repositionTag = new SLA("map_reposition");
+        private TaskTag repositionTag = new TaskTag("map_reposition");
         public float ZA => I;
         public float VA => Z;
 
@@ -316,14 +316,14 @@ namespace A
             }
             else
             {
-                MXF.Z(this, AnimateTo(newScale, newPosition), new SLA[0]);
+                MXF.Z(this, AnimateTo(newScale, newPosition), new TaskTag[0]);
             }
         }
 
         private IEnumerator AnimateTo(Vector3 targetScale, Vector2 targetPosition, Action onComplete = null)
         {
             // Registers a callback that snaps to the final scale and position and runs onComplete.
-            ULA.Current.XA(() =>
+            TaskObject.Current.XA(() =>
             {
                 FA.localScale = targetScale;
                 FA.position = targetPosition;
@@ -337,7 +337,7 @@ namespace A
 
             var data = UYA.GA.Z;
 
-            yield return ULA.LA(data.Duration, elapsed =>
+            yield return TaskObject.LA(data.Duration, elapsed =>
             {
                 var time = data.AnimationCurve.Evaluate(elapsed);
                 FA.localScale = Vector3.Lerp(prescale, targetScale, time);
@@ -347,7 +347,7 @@ namespace A
 
         public void KF(Vector2 a, float b, Action c)
         {
-            MXF.Z(this, ScrollToRoutine(a, b, c), new SLA[] { repositionTag });
+            MXF.Z(this, ScrollToRoutine(a, b, c), new TaskTag[] { repositionTag });
         }
 
         public void AF(Vector2 a)
@@ -390,7 +390,7 @@ namespace A
             }
 
             // Duration grows with distance: factor 1 over 520 units takes 2 seconds.
-            yield return ULA.LA(durationFactor * distance / 260, inbetween =>
+            yield return TaskObject.LA(durationFactor * distance / 260, inbetween =>
             {
                 FA.position = Vector3.Lerp(startPosition, endPosition, inbetween);
             });
@@ -418,7 +418,7 @@ namespace A
                 return;
             }
 
-            YLA.GA(repositionTag);
+            TaskManager.GA(repositionTag);
 
             if(AutoScrolling)
             {
@@ -453,7 +453,7 @@ namespace A
                     }
                     else
                     {
-                        MXF.Z(this, AnimateTo(new Vector3(frozenScale, frozenScale, 1), frozenPosition, OnRestoreFinished), new SLA[0]);
+                        MXF.Z(this, AnimateTo(new Vector3(frozenScale, frozenScale, 1), frozenPosition, OnRestoreFinished), new TaskTag[0]);
                     }
                 }
             }

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 namespace A {
     [ExecuteInEditMode, RequireComponent(typeof(RectTransform))]
-    public sealed class DGA : TLF, IPointerClickHandler, ILayoutController {
+    public sealed class DGA : Service, IPointerClickHandler, ILayoutController {
 
         public enum DisplayType {
             ValueAndFill, ValueOnly, ValueAndMaxValue, ValueMaxAndFill
@@ -42,7 +42,7 @@ namespace A {
         private RectTransform contents;
         private LayoutElement layoutElement;
         private RectTransform labelRect;
-        private readonly SLA flashTag = new SLA("delivery_flash");
+        private readonly TaskTag flashTag = new TaskTag("delivery_flash");
         private ResourceType registeredType;
 
         /// <summary>
@@ -332,7 +332,7 @@ namespace A {
             // inactive.
             if (flashTag.WA() || !gameObject.activeInHierarchy) return;
 
-            this.Z(ULA.LA(0.1f, SetFlash), flashTag);
+            this.Z(TaskObject.LA(0.1f, SetFlash), flashTag);
         }
 
         private void SetFlash(float progress) {

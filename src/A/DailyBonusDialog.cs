@@ -80,7 +80,7 @@ namespace A
 
             // Clears whatever sits in the content area so that only cells managed by this scroll
             // live there.
-            MQF.GA(mContent);
+            ChameleonUtil.GA(mContent);
         }
 
         /// <summary>
@@ -388,7 +388,7 @@ namespace A
             // Pre-creates roughly one screenful of cells, at least one, so the first layout needs
             // few new instantiations.
             var cellCount = UnityEngine.Mathf.Clamp(totalItems, 1f, visibleItems);
-            MQF.GA(this.container);
+            ChameleonUtil.GA(this.container);
 
             for (var index = 0; index < cellCount; index++)
             {
@@ -470,7 +470,7 @@ namespace A
         {
             UnityEngine.Transform cell = UnityEngine.Object.Instantiate<UnityEngine.Transform>(cellPrefab.transform, container, false);
             if (disableMasking)
-                MQF.SetMaskable(cell, false);
+                ChameleonUtil.SetMaskable(cell, false);
 
             if (_isVertical)
                 cell.localPosition = UnityEngine.Vector3.right * EdgeDisplacement;

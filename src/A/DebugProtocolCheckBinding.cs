@@ -43,7 +43,7 @@ namespace A
 				// The response is limited to 127 bytes.
 				if (index >= bytes.Length)
 				{
-					throw new JUF("Too long protocol handshake response");
+					throw new FrameFormatInvalidException("Too long protocol handshake response");
 				}
 			}
 

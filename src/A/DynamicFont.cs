@@ -9,10 +9,10 @@ namespace A {
     /// Runs in edit mode as well, so atlases exist while editing scenes.
     /// </summary>
     [ExecuteInEditMode]
-    public sealed class YDF : MonoBehaviour {
-        private static YDF instance;
-        private readonly Dictionary<WDF, HDF> atlases = new Dictionary<WDF, HDF>();
-        private readonly List<HDF> atlasList = new List<HDF>();
+    public sealed class DynamicFontManager : MonoBehaviour {
+        private static DynamicFontManager instance;
+        private readonly Dictionary<DynamicFont, Atlas> atlases = new Dictionary<DynamicFont, Atlas>();
+        private readonly List<Atlas> atlasList = new List<Atlas>();
         [FormerlySerializedAs("KA")]
         public Material fontMaterial;
         [FormerlySerializedAs("AA")]
@@ -24,7 +24,7 @@ namespace A {
         [FormerlySerializedAs("JA")]
         public bool secondOption;
         
-        public static YDF Instance {
+        public static DynamicFontManager Instance {
             get {
                 EnsureInstance();
                 return instance;
@@ -79,7 +79,7 @@ namespace A {
         
         [ContextMenu("Reset")]
         public void Clear() {
-            foreach (HDF item in atlases.Values) {
+            foreach (Atlas item in atlases.Values) {
                 item.Release();
             }
             atlases.Clear();
@@ -88,7 +88,7 @@ namespace A {
 
         [ContextMenu("Flush")]
         public void FlushAll() {
-            foreach (HDF item in atlases.Values) {
+            foreach (Atlas item in atlases.Values) {
                 item.Reset(true, false);
             }
         }
@@ -100,15 +100,15 @@ namespace A {
             }
         }
         
-        public static HDF Acquire(WDF font) {
+        public static Atlas Acquire(DynamicFont font) {
             EnsureInstance();
             if (font == null) return null;
             // Without a working manager a font-less placeholder atlas is returned; it is not
             // cached, and every lookup on it fails.
-            if (!IsReady) return new HDF(null);
-            HDF atlas;
+            if (!IsReady) return new Atlas(null);
+            Atlas atlas;
             if (Instance.atlases.TryGetValue(font, out atlas)) return atlas;
-            atlas = new HDF(font);
+            atlas = new Atlas(font);
             Instance.atlases[font] = atlas;
             Instance.atlasList.Add(atlas);
             return atlas;
@@ -128,7 +128,7 @@ namespace A {
                 manager.name = "FontManager";
                 manager.hideFlags = HideFlags.DontSaveInEditor | HideFlags.DontSaveInBuild;
                 DontDestroyOnLoad(manager);
-                instance = manager.GetComponent<YDF>();
+                instance = manager.GetComponent<DynamicFontManager>();
             }
         }
 
@@ -137,7 +137,7 @@ namespace A {
             // Every tagged object without an active manager is destroyed; if several are active,
             // the last one found becomes the instance.
             foreach (GameObject candidate in GameObject.FindGameObjectsWithTag("FontManager")) {
-                YDF manager = candidate.GetComponent<YDF>();
+                DynamicFontManager manager = candidate.GetComponent<DynamicFontManager>();
                 if (manager == null || !manager.gameObject.activeInHierarchy) {
                     stale.Add(candidate);
                 } else {
@@ -150,13 +150,13 @@ namespace A {
             }
         }
 
-        public IEnumerable<WDF> GetFonts() {
+        public IEnumerable<DynamicFont> GetFonts() {
             return atlases.Keys;
         }
     }
     
     // Represents a bunch of glyphs stored in a truetype font
-    public sealed class WDF : ScriptableObject {
+    public sealed class DynamicFont : ScriptableObject {
         [FormerlySerializedAs("I")]
         public TextAsset fontData;
         [FormerlySerializedAs("Z")]
@@ -166,14 +166,14 @@ namespace A {
         [FormerlySerializedAs("AA")]
         public int atlasSize = 512;
         [FormerlySerializedAs("FA")]
-        public List<WDF> fallbacks = new List<WDF>();
+        public List<DynamicFont> fallbacks = new List<DynamicFont>();
         private readonly Dictionary<int, int> advances = new Dictionary<int, int>();
         private Alt.NETType.ANT_Face face;
         private static Alt.NETType.ANT_Library library;
         private static int faceCount;
         private static readonly RenderedGlyph Empty = new RenderedGlyph();
         
-        public static event System.Action<WDF> Changed;
+        public static event System.Action<DynamicFont> Changed;
         
         public float Baseline {
             get {

@@ -58,14 +58,14 @@ namespace A
 			base.gameObject.SetActive(true);
 			// Activated before the coroutine starts, since Unity cannot run coroutines on an
 			// inactive object.
-			MXF.Z(this, this.PlayIntro(), new SLA[0]);
+			MXF.Z(this, this.PlayIntro(), new TaskTag[0]);
 		}
 
 		private IEnumerator PlayIntro()
 		{
 			// Registers the deactivation with the current coroutine so the intro hides itself when
 			// it ends.
-			ULA.Current.XA(delegate
+			TaskObject.Current.XA(delegate
 			{
 				base.gameObject.SetActive(false);
 			});
@@ -78,15 +78,15 @@ namespace A
 			float fraction = this.flashFraction;
 			// The flash ramps from 0 to flashAlpha over the first fraction of t and back to 0 over
 			// the last; with 0.1, that is t in [0, 0.1] and [0.9, 1].
-			yield return ULA.LA(introDuration, delegate(float t)
+			yield return TaskObject.LA(introDuration, delegate(float t)
 			{
 				if (t < fraction)
 				{
-					MQF.JA(this.flashImage, BXF.Z(t, 0f, fraction, 0f, this.flashAlpha));
+					ChameleonUtil.JA(this.flashImage, MathMx.Z(t, 0f, fraction, 0f, this.flashAlpha));
 				}
 				if (t > 1f - fraction)
 				{
-					MQF.JA(this.flashImage, BXF.Z(t, 1f - fraction, 1f, this.flashAlpha, 0f));
+					ChameleonUtil.JA(this.flashImage, MathMx.Z(t, 1f - fraction, 1f, this.flashAlpha, 0f));
 				}
 				this.canvasGroup.alpha = this.fadeCurve.Evaluate(t);
 				// Opponent moves left to right and player right to left along the same curve, each
@@ -100,7 +100,7 @@ namespace A
 		private sealed class PlayerInfo
 		{
 			public RectTransform Parent;
-			public TDF Name;
+			public MyText Name;
 			public AYA Alliance;
 		}
 	}

@@ -43,7 +43,7 @@ namespace A
 			float time = (float)(XLF.HA.YA * I);
 			// The sine of scaled time is remapped from -1..1, so the arrow moves back and forth
 			// between start and end.
-			rectTransform.localPosition = Vector2.Lerp(startPosition, endPosition, BXF.KA(Mathf.Sin(time), -1f, 1f));
+			rectTransform.localPosition = Vector2.Lerp(startPosition, endPosition, MathMx.KA(Mathf.Sin(time), -1f, 1f));
 		}
 
 		public void EA(Vector2 position, ArrowPosition direction)
@@ -78,12 +78,12 @@ namespace A
 				base.gameObject.SetActive(value: false);
 				return;
 			}
-			MQF.IA(this, 0.3f, new Action<float>(SetAlpha));
+			ChameleonUtil.IA(this, 0.3f, new Action<float>(SetAlpha));
 		}
 
 		private void SetAlpha(float r)
 		{
-			MQF.JA(KA, r);
+			ChameleonUtil.JA(KA, r);
 		}
 	}
 	/// <summary>
@@ -104,9 +104,9 @@ namespace A
 		private IEnumerator Animate(Vector2 from, Vector2 to)
 		{
 			// Resets the hand to transparent when the running tween is finished or cut short.
-			ULA.Current.XA(delegate
+			TaskObject.Current.XA(delegate
 			{
-				MQF.JA(I, 0f);
+				ChameleonUtil.JA(I, 0f);
 			});
 			RectTransform hand = GetComponent<RectTransform>();
 			// Loops until the coroutine is stopped. Each cycle lasts 2.4 seconds: fade in 0.2,
@@ -114,19 +114,19 @@ namespace A
 			while (true)
 			{
 				hand.localPosition = from;
-				yield return ULA.LA(0.2f, delegate(float r)
+				yield return TaskObject.LA(0.2f, delegate(float r)
 				{
-					MQF.JA(I, r);
+					ChameleonUtil.JA(I, r);
 				});
 				yield return new OLA(0.1f);
-				yield return ULA.LA(0.6f, delegate(float r)
+				yield return TaskObject.LA(0.6f, delegate(float r)
 				{
 					hand.localPosition = Vector2.Lerp(from, to, r);
 				});
 				yield return new OLA(0.1f);
-				yield return ULA.LA(0.2f, delegate(float r)
+				yield return TaskObject.LA(0.2f, delegate(float r)
 				{
-					MQF.JA(I, 1f - r);
+					ChameleonUtil.JA(I, 1f - r);
 				});
 				yield return new OLA(1.2f);
 			}
@@ -137,7 +137,7 @@ namespace A
 	/// Tracks the current tutorial step as an index into the step list of the player's current
 	/// tutorial type, advances it and saves progress, and opens the screen each step needs.
 	/// </summary>
-	public sealed class CTF : TLF
+	public sealed class CTF : Service
 	{
 		[SXF]
 		private OWA gameConfig;
@@ -149,7 +149,7 @@ namespace A
 		private UXA navigator;
 
 		[SXF]
-		private KUF account;
+		private ServerConnection account;
 
 		[SXF]
 		private EOF onboardingService;

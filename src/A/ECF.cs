@@ -18,7 +18,7 @@ namespace A
         [UsedImplicitly]
         [SerializeField] private Image        Z;
         [UsedImplicitly]
-        [SerializeField] private TDF          KA;
+        [SerializeField] private MyText          KA;
         [UsedImplicitly]
         [SerializeField] private Image        AA;
         [UsedImplicitly]

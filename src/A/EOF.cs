@@ -3,7 +3,7 @@ namespace A
     /// <summary>
     /// Told when the player has finished the onboarding tutorial.
     /// </summary>
-    public sealed class EOF : TLF
+    public sealed class EOF : Service
     {
         public void BEJ()
         {

@@ -11,7 +11,7 @@ namespace A
 	public sealed class EYF : MonoBehaviour
 	{
 		[SerializeField, UsedImplicitly]
-		private TDF I; //Title Label
+		private MyText I; //Title Label
 
 		[SerializeField, UsedImplicitly]
 		private ZHA Z; //Buy Button

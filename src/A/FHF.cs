@@ -37,7 +37,7 @@ namespace A
 		[JetBrains.Annotations.UsedImplicitlyAttribute]
 		private NGA JA;
 
-		private OQF<FGF, AGF> resultList;
+		private OQF<FGF, RaidListScreen> resultList;
 
 		private AHF screen;
 
@@ -48,7 +48,7 @@ namespace A
 			// screen is null here.
 			this.EA.LF = this.screen.RTI;
 			this.Z.TF = new Action(this.screen.RTI);
-			MQF.SA(this.EA, 1f);
+			ChameleonUtil.SA(this.EA, 1f);
 			this.Z.DF(1f);
 		}
 
@@ -77,7 +77,7 @@ namespace A
 				list.Add(new KeyValuePair<string, FGF>(id.ToString(), new FGF(result, this.screen.get_MPA().AF, id, new Action<string>(this.screen.RPF), true)));
 				trophyDelta += result.TrophyDelta;
 			}
-			this.resultList = new OQF<FGF, AGF>(list, this.AA, this.FA, this.KA, true);
+			this.resultList = new OQF<FGF, RaidListScreen>(list, this.AA, this.FA, this.KA, true);
 			this.JA.NFF(GameLogic.ResourceType.Trophies, trophyDelta, false, true);
 			// A total of zero counts as a win.
 			this.JA.ARF((trophyDelta < 0) ? TextColor.Error : TextColor.SuccessDefault);

@@ -10,7 +10,7 @@ namespace A
     /// <summary>
     /// Image for visual state of the section
     /// </summary>
-    public sealed class XNA : Graphic
+    public sealed class FOWMaskImage : Graphic
     {
         #region Properties and fields
         
@@ -99,7 +99,7 @@ namespace A
         /// </summary>
         /// <param name="data">Shape data containing ::BaseSectionData::FogPoints and ::BaseSectionData::ExtrudedFogPoints</param>
         /// <param name="size">Base size of the fog</param>
-        public void Init(DSA.BaseSectionData data, int size)
+        public void Init(BaseConfigurationData.BaseSectionData data, int size)
         {
             _size = size;
             _fogPoints = data.FogPoints;
@@ -163,7 +163,7 @@ namespace A
             _triangles = new List<int>();
             if (_fogPoints.Count > 0)
             {
-                if (!BXF.WA(_fogPoints.Select(ToVector2).ToList(), _triangles))
+                if (!MathMx.WA(_fogPoints.Select(ToVector2).ToList(), _triangles))
                 {
                     JLA.YDF("Couldn't triangulate locked section mask!");
                 }

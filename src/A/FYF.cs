@@ -7,7 +7,7 @@ namespace A
 	/// <summary>
 	/// One line of an offer's contents: icon, name and, when asked, the amount.
 	/// </summary>
-	public sealed class FYF : TLF
+	public sealed class FYF : Service
 	{
 		[SerializeField, UsedImplicitly]
 		private Image I;

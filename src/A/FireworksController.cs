@@ -41,7 +41,7 @@ namespace A
         /// up. newValue of -1 means "same as amount", so with oldValue 0 the whole amount is
         /// animated.
         /// </summary>
-        public Coroutine GiveMoney(int amount, TDF yan, Transform reference, float flightSeconds, float flightScale, bool displayChange = false, int oldValue = 0, int newValue = -1, bool isMinorPayout = false)
+        public Coroutine GiveMoney(int amount, MyText yan, Transform reference, float flightSeconds, float flightScale, bool displayChange = false, int oldValue = 0, int newValue = -1, bool isMinorPayout = false)
         {
             if (newValue == -1)
             {
@@ -61,7 +61,7 @@ namespace A
             return StartCoroutine(MovingTo(MoneyFirework, amount, oldValue, flightObjectsCount, flightSeconds, yan, reference, targetTransform, displayChange, SoundType.None, m => { Currencies.Money = m - oldValue + notShownShift; }, flightScale));
         }
 
-        public Coroutine GiveGems(int amount, TDF yan, Transform reference, float flightSeconds, float flightScale, bool displayChange = false, bool isMinorPayout = false, bool showAmountAfterAnimate = false)
+        public Coroutine GiveGems(int amount, MyText yan, Transform reference, float flightSeconds, float flightScale, bool displayChange = false, bool isMinorPayout = false, bool showAmountAfterAnimate = false)
         {
             Currencies.Gems = amount;
             // One icon per two gems, so an amount of 1 sends no icons but still counts.
@@ -70,7 +70,7 @@ namespace A
             return StartCoroutine(MovingTo(GemsFirework, amount, 0, flightObjectsCount, flightSeconds, yan, reference, rectTransform, displayChange, SoundType.None, ref_show_amount => Currencies.Gems = ref_show_amount, flightScale, showAmountAfterAnimate));
         }
 
-        public Coroutine GiveAbilities(int amount, TDF yan, Transform reference, float flightSeconds, float flightScale, bool displayChange = false)
+        public Coroutine GiveAbilities(int amount, MyText yan, Transform reference, float flightSeconds, float flightScale, bool displayChange = false)
         {
             Currencies.Abilities = amount;
             // Below 5, one icon per ability. From 5 up it is a third of the amount, never under 5;
@@ -79,14 +79,14 @@ namespace A
             return StartCoroutine(MovingTo(AbilityFirework, amount, 0, flightObjectsCount, flightSeconds, yan, reference, WorldBottom.AbilitiesTransform, displayChange, SoundType.None, ref_show_amount => Currencies.Abilities = ref_show_amount, flightScale, show_amount_after_animate: true));
         }
 
-        public Coroutine GiveXp(int amount, TDF yan, Transform reference, float flightSeconds, bool displayChange = false)
+        public Coroutine GiveXp(int amount, MyText yan, Transform reference, float flightSeconds, bool displayChange = false)
         {
             Currencies.Xp = amount;
             var flightObjectsCount = amount / 10;
             return StartCoroutine(MovingTo(XpFirework, amount, 0, flightObjectsCount, flightSeconds, yan, reference, WorldBottom.Progress, displayChange, SoundType.XpFlying, ref_show_amount => Currencies.Xp = ref_show_amount));
         }
 
-        public Coroutine GiveTime(int amount, TDF yan, Transform reference, float flightSeconds, bool displayChange = false)
+        public Coroutine GiveTime(int amount, MyText yan, Transform reference, float flightSeconds, bool displayChange = false)
         {
             Currencies.Time = amount;
             return StartCoroutine(MovingTo(TimeFirework, amount, 0, amount, flightSeconds, yan, reference, WorldBottom.TimeTransform, displayChange, SoundType.None, ref_show_amount => Currencies.Time = ref_show_amount));
@@ -97,7 +97,7 @@ namespace A
         /// modifyAmount over the same span. With show_amount_after_animate the second pass is not
         /// awaited, so the coroutine and its sound end while the counter is still moving.
         /// </summary>
-        private IEnumerator MovingTo(MovingToMoney fw, int amount, int oldValue, int flightObjectsCount, float flightSeconds, TDF show_amount_on, Transform reference, Transform targetTransform, bool animateAmount, SoundType soundType, System.Action<int> modifyAmount, float flightScale = 1f, bool show_amount_after_animate = false)
+        private IEnumerator MovingTo(MovingToMoney fw, int amount, int oldValue, int flightObjectsCount, float flightSeconds, MyText show_amount_on, Transform reference, Transform targetTransform, bool animateAmount, SoundType soundType, System.Action<int> modifyAmount, float flightScale = 1f, bool show_amount_after_animate = false)
         {
             fw.FlightSeconds = flightSeconds;
             fw.transform.position = reference.position;
@@ -226,7 +226,7 @@ namespace A
             StartCoroutine(AppendingEnumerator(2.0f, WorldBottom.AppendingXp));
         }
 
-        private IEnumerator AppendingEnumerator(float seconds, TDF yan)
+        private IEnumerator AppendingEnumerator(float seconds, MyText yan)
         {
             var yanRectTransform = yan.GetComponent<RectTransform>();
             var yanPreviousParent = yanRectTransform.parent;
@@ -237,7 +237,7 @@ namespace A
             yield return null; // ^
             yan.gameObject.SetActive(true);
             var originalY = yanRectTransform.anchoredPosition.y;
-            yield return MQF.IA(this, seconds, delegate(float delta)
+            yield return ChameleonUtil.IA(this, seconds, delegate(float delta)
             {
                 yan.color = new Color(1.0f, 1.0f, 1.0f, Mathf.Lerp(1.0f, 0.0f, delta));
                 // Fades out while falling half the screen height, then the label is restored to

@@ -5,13 +5,13 @@ namespace A
 	/// <summary>
 	/// Thrown for an oversized frame or handshake reply; reported as "network.protocol".
 	/// </summary>
-	public sealed class JUF : Exception
+	public sealed class FrameFormatInvalidException : Exception
 	{
-		public JUF(string message) : base(message)
+		public FrameFormatInvalidException(string message) : base(message)
 		{
 		}
 
-		public JUF(string message, Exception innerException) : base(message, innerException)
+		public FrameFormatInvalidException(string message, Exception innerException) : base(message, innerException)
 		{
 		}
 	}

@@ -64,7 +64,7 @@ namespace A
 			this.ProcessLane(message.AA);
 		}
 
-		public override void MC(SLA target, CKF.LBA layout, bool immediate)
+		public override void MC(TaskTag target, CKF.LBA layout, bool immediate)
 		{
 			base.MC(target, layout, immediate);
 			this.markerTransform.gameObject.SetActive(false);
@@ -79,7 +79,7 @@ namespace A
 			{
 				return;
 			}
-			MXF.Z(this, this.ShowLaneMessages(lane), new SLA[0]);
+			MXF.Z(this, this.ShowLaneMessages(lane), new TaskTag[0]);
 		}
 
 		private IEnumerator ShowLaneMessages(int lane)
@@ -107,7 +107,7 @@ namespace A
 					}
 					continue;
 				}
-				XKF entry = FAF.FA<XKF>(this.NA);
+				XKF entry = PoolManager.FA<XKF>(this.NA);
 				Vector2 position = Vector2.zero;
 				if (message.AA >= 0)
 				{

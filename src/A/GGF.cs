@@ -15,11 +15,11 @@ namespace A
 		private AYA KA;
 		[SerializeField, UsedImplicitly]
 		private AYA AA;
-		private CLA connection;
+		private ReconnectScene connection;
 		/// <summary>
 		/// Sets the connecting or reconnecting title, then fills the account and version lines.
 		/// </summary>
-		public void IA(CLA service, bool firstConnect)
+		public void IA(ReconnectScene service, bool firstConnect)
 		{
 			this.connection = service;
 			this.I.VF(EQF.RA(firstConnect ? "common.connecting" : "common.reconnecting"));

@@ -33,7 +33,7 @@ namespace A {
             _scrollView.KF();
         }
 
-        public void Init(EPA constructBuildingMenu, string positionId, WNA gameController, DSA cityData) {
+        public void Init(EPA constructBuildingMenu, string positionId, WNA gameController, BaseConfigurationData cityData) {
             _constructBuildingMenu = constructBuildingMenu;
             _gameController = gameController;
             _positionId = positionId;
@@ -45,7 +45,7 @@ namespace A {
             CreateScrollView(staticBuildings, cityData);
         }
 
-        private void CreateScrollView(List<MPF> staticBuildings, DSA cityData) {
+        private void CreateScrollView(List<MPF> staticBuildings, BaseConfigurationData cityData) {
             // Convert everything to context objects, to have one consistent interface. 
             List<System.Collections.Generic.KeyValuePair<string, YPA>> dataSetup = new List<KeyValuePair<string, YPA>>();
             foreach (MPF staticBuilding in staticBuildings) {

@@ -25,7 +25,7 @@ namespace A
 				}
 				catch (NotSupportedException ex)
 				{
-					throw new JUF("Data exceeds max frame size (" + (buffer.Length - offset) + " bytes)", ex);
+					throw new FrameFormatInvalidException("Data exceeds max frame size (" + (buffer.Length - offset) + " bytes)", ex);
 				}
 			}
 			return result;
@@ -45,7 +45,7 @@ namespace A
 				// type checks, so they are rejected.
 				if (keyLength > 127)
 				{
-					throw new JUF("Too long key (" + keyLength + " bytes)");
+					throw new FrameFormatInvalidException("Too long key (" + keyLength + " bytes)");
 				}
 				writer.Write((byte)keyLength);
 				writer.Write(keyBytes);
@@ -89,7 +89,7 @@ namespace A
 					this.WriteObject(writer, value);
 					return;
 				case NXF.Type.Baked:
-					throw new JUF("Baked object are not supported");
+					throw new FrameFormatInvalidException("Baked object are not supported");
 				default:
 					return;
 			}

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace A {
   [ExecuteInEditMode]
-  public sealed class GYA : TLF, IPointerUpHandler, IPointerClickHandler, IPointerDownHandler, ILayoutElement, IEventSystemHandler, ILayoutSelfController, ILayoutController {
+  public sealed class GYA : Service, IPointerUpHandler, IPointerClickHandler, IPointerDownHandler, ILayoutElement, IEventSystemHandler, ILayoutSelfController, ILayoutController {
     private static readonly DQF Template = new DQF("TroopPortraitTemplate");
 
     public System.Action LF;

@@ -9,21 +9,21 @@ namespace A
 	/// <summary>
 	/// Signs in to Play Games Services and links the returned player id to the game server account.
 	/// </summary>
-	public sealed class WOF : TLF
+	public sealed class GooglePlusSocialLoginHelper : Service
 	{
 		public static string SocialIdPrefix;
 
 		public event Action OnStateChanged;
 
-		[SXF] protected KUF _serverConnector;
+		[SXF] protected ServerConnection _serverConnector;
 		[SXF] protected UXA _popupManager;
 		[SXF] protected QXA _progressManager;
 		[SXF] protected OWA _worldManager;
 		[SXF] protected AchievementManager _achievementManager;
 
-		private DHI _socialCredentials;
+		private SocialCredentials _socialCredentials;
 
-		public DHI SocialCredentials
+		public SocialCredentials SocialCredentials
 		{
 			get { return _socialCredentials; }
 			private set { _socialCredentials = value; }
@@ -67,7 +67,7 @@ namespace A
 		/// Credentials are set and listeners notified before the server confirms, so IsLoggedIn is
 		/// true while the request is still pending.
 		/// </summary>
-		protected void StartLoginToTheServer(DHI credentials)
+		protected void StartLoginToTheServer(SocialCredentials credentials)
 		{
 			SocialCredentials = credentials;
 			OnStateChanged.I();
@@ -75,7 +75,7 @@ namespace A
 		}
 
 		[System.Diagnostics.DebuggerHidden]
-		private System.Collections.IEnumerator StartLoginToTheServerCoroutine(DHI credentials,
+		private System.Collections.IEnumerator StartLoginToTheServerCoroutine(SocialCredentials credentials,
 			bool confirmSwitch)
 		{
 			// Waits frame by frame until the connector reports FEJ. There is no timeout.
@@ -131,7 +131,7 @@ namespace A
 				GPGManager.authenticationSucceededEvent -= onAuthenticationSucceeded;
 				GPGManager.authenticationFailedEvent -= onAuthenticationFailed;
 				GPGPlayerInfo playerInfo = PlayGameServices.getLocalPlayerInfo();
-				StartLoginToTheServer(new DHI(id, playerInfo.name));
+				StartLoginToTheServer(new SocialCredentials(id, playerInfo.name));
 				_achievementManager.SynchronizeAchievements();
 			};
 

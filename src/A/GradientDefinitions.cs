@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace A
 {
-    public sealed class FSA : ScriptableObject
+    public sealed class GradientDefinitions : ScriptableObject
     {
         [SerializeField, UsedImplicitly]
         private Material _materialSource;
@@ -19,13 +19,13 @@ namespace A
 
         private static readonly Dictionary<string, Material> s_materials = new Dictionary<string, Material>();
 
-        private static FSA s_resource;
+        private static GradientDefinitions s_resource;
         /// <summary>
         /// Loaded on first use and reloaded if the cached asset has been destroyed, since a Unity
         /// null check fails for destroyed objects.
         /// </summary>
-        private static FSA _Resource =>
-            s_resource ? s_resource : (s_resource = Resources.Load<FSA>("GradientDefinitions"));
+        private static GradientDefinitions _Resource =>
+            s_resource ? s_resource : (s_resource = Resources.Load<GradientDefinitions>("GradientDefinitions"));
 
         public static Material MaterialSource => _Resource._materialSource;
         public static Shader ShaderSource => MaterialSource.shader;

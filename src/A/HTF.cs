@@ -33,7 +33,7 @@ namespace A
                 // is treated as an unknown field type.
                 if (keyLength > 127)
                 {
-                    throw new JUF("Unknown field type 0x" + keyLength.ToString("X2"));
+                    throw new FrameFormatInvalidException("Unknown field type 0x" + keyLength.ToString("X2"));
                 }
                 string key = this.ReadString(reader, keyLength);
                 try
@@ -43,7 +43,7 @@ namespace A
                 }
                 catch (IOException ex)
                 {
-                    throw new JUF("Unexpected exception reading value for key " + key, ex);
+                    throw new FrameFormatInvalidException("Unexpected exception reading value for key " + key, ex);
                 }
             }
             return result;
@@ -84,7 +84,7 @@ namespace A
                 case 11:
                     return this.ReadObject(reader);
             }
-            throw new JUF("Unknown type 0x" + valueType.ToString("X2"));
+            throw new FrameFormatInvalidException("Unknown type 0x" + valueType.ToString("X2"));
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace A
                 }
                 catch (IOException ex)
                 {
-                    throw new JUF("Unexpected exception reading value at index " + i, ex);
+                    throw new FrameFormatInvalidException("Unexpected exception reading value at index " + i, ex);
                 }
                 i++;
             }

@@ -13,7 +13,7 @@
         /// <summary>
         /// Controls positioning and showing/hiding of GUI elements
         /// </summary>
-        public sealed class HZA : TLF
+        public sealed class HZA : Service
         {
             #region Enums
 
@@ -307,7 +307,7 @@
             private ALA gameState;
 
             [SXF]
-            private KUF serverTime;
+            private ServerConnection serverTime;
 
             [SXF]
             private UFF notifications;
@@ -334,9 +334,9 @@
 
             private TNF currentEvent;
 
-            private readonly SLA eventsButtonAnimation = new SLA("events_button_animation");
+            private readonly TaskTag eventsButtonAnimation = new TaskTag("events_button_animation");
 
-            private readonly SLA overlayTransitionAnimation = new SLA("overlay_transition_animation");
+            private readonly TaskTag overlayTransitionAnimation = new TaskTag("overlay_transition_animation");
 
             private LayoutMode layoutMode;
 
@@ -670,7 +670,7 @@
             public void RFI()
             {
                 MXF.Z(
-                    this, ULA.LA(0.3f, this.ExpandChatStep));
+                    this, TaskObject.LA(0.3f, this.ExpandChatStep));
             }
 
             /// <summary>
@@ -687,7 +687,7 @@
 
                 MXF.Z(
                     this,
-                    ULA.LA(0.3f, this.ShrinkChatStep));
+                    TaskObject.LA(0.3f, this.ShrinkChatStep));
             }
 
             /// <summary>
@@ -740,7 +740,7 @@
                     Vector2 raidsFrom = toProvince ? raidsCentered : raidsLeft;
                     Vector2 raidsTo = toProvince ? raidsLeft : raidsCentered;
 
-                    MQF.SA(
+                    ChameleonUtil.SA(
                         this.HKA,
                         UYA.GA.Z.Duration);
 
@@ -748,7 +748,7 @@
                     // s duration gives a 0.3 s slide.
                     MXF.Z(
                         this,
-                        ULA.LA(
+                        TaskObject.LA(
                             UYA.GA.Z.Duration / 2.0f,
                             t =>
                             {
@@ -797,7 +797,7 @@
 
                 // Cancels any running quests-button tween first, so two tweens never fight over
                 // its position.
-                YLA.GA(this.eventsButtonAnimation);
+                TaskManager.GA(this.eventsButtonAnimation);
                 MXF.Z(this, this.AnimateQuestsButton(from, to, show), this.eventsButtonAnimation);
             }
 
@@ -809,13 +809,13 @@
                 if (delayed)
                 {
                     yield return new OLA(0.18f);
-                    yield return ULA.LA(
+                    yield return TaskObject.LA(
                         0.12f,
                         t => this.WKA.ZFF.anchoredPosition = Vector3.Lerp(from, to, this.RAA.Evaluate(t)));
                 }
                 else
                 {
-                    yield return ULA.LA(
+                    yield return TaskObject.LA(
                         0.18f,
                         t => this.WKA.ZFF.anchoredPosition = Vector3.Lerp(from, to, this.RAA.Evaluate(t)));
                 }
@@ -841,7 +841,7 @@
             {
                 // A second request while a transition is running is ignored, so the destination
                 // callback cannot fire twice.
-                if (YLA.WA(this.overlayTransitionAnimation))
+                if (TaskManager.WA(this.overlayTransitionAnimation))
                 {
                     return;
                 }
@@ -880,14 +880,14 @@
                 ZOF.Z(fadeRect);
                 Image fadeImage = fade.AddComponent<Image>();
 
-                yield return ULA.LA(
+                yield return TaskObject.LA(
                     duration / 2.0f,
                     t => fadeImage.color = new Color(0.0f, 0.0f, 0.0f, t));
 
                 // The screen switch happens at peak opacity, so the change of screen is hidden.
                 GVN.I(onCovered);
 
-                yield return ULA.LA(
+                yield return TaskObject.LA(
                     duration / 2.0f,
                     t => fadeImage.color = new Color(0.0f, 0.0f, 0.0f, 1.0f - t));
 
@@ -1232,14 +1232,14 @@
             /// </summary>
             private IEnumerator BounceMapButton(float duration)
             {
-                yield return ULA.LA(
+                yield return TaskObject.LA(
                     duration * 0.6f,
                     t => this.HKA.ZFF.anchoredPosition = Vector3.Lerp(
                         this.mapButtonRestPosition,
                         this.mapButtonBouncePosition,
                         this.RAA.Evaluate(t)));
 
-                yield return ULA.LA(
+                yield return TaskObject.LA(
                     duration * 0.4f,
                     t => this.HKA.ZFF.anchoredPosition = Vector3.Lerp(
                         this.mapButtonBouncePosition,
@@ -1268,13 +1268,13 @@
                 // Registers a completion action that re-enables the next button and snaps all
                 // event buttons to their final positions, so the layout is consistent even when
                 // the tween is stopped early.
-                ULA.Current.XA(() =>
+                TaskObject.Current.XA(() =>
                 {
                     this.GKA.UMA(true);
                     this.SetEventButtonsProgress(1.0f);
                 });
 
-                yield return ULA.LA(0.4f, this.SetEventButtonsProgress);
+                yield return TaskObject.LA(0.4f, this.SetEventButtonsProgress);
             }
 
             private void SetEventButtonsProgress(float progress)

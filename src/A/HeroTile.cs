@@ -40,7 +40,7 @@ namespace A
             RectTransform = GetComponent<RectTransform>();
             _mainImage.sprite = sprite;
             _mainImage.material = material;
-            MQF.JA(_mainImage, 1f);
+            ChameleonUtil.JA(_mainImage, 1f);
             _pointerDown = false;
             _id = id;
             // Resting scale is 2% larger than the layout size, so SetScale(1) gives a local scale

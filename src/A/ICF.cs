@@ -26,7 +26,7 @@ namespace A
 		private CTF RC;
 
 		[SXF]
-		private KUF IA;
+		private ServerConnection IA;
 
 		[SXF]
 		private TQA LS;

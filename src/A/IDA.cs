@@ -16,7 +16,7 @@ public sealed partial class IDA : MonoBehaviour
     /// Stores every dependency before calling JI, because JI builds whichever screen applies and
     /// those screens read the stored services straight away.
     /// </summary>
-    public void II(BLA alliances, TQA featureGate, OWA gameData, KUF headerService, UFF uiService, ALA account, bool hasAlliance) { this.alliances = alliances; this.gameData = gameData; this.headerService = headerService; this.account = account; this.uiService = uiService; this.featureGate = featureGate; this.JI(hasAlliance); }
+    public void II(BLA alliances, TQA featureGate, OWA gameData, ServerConnection headerService, UFF uiService, ALA account, bool hasAlliance) { this.alliances = alliances; this.gameData = gameData; this.headerService = headerService; this.account = account; this.uiService = uiService; this.featureGate = featureGate; this.JI(hasAlliance); }
     /// <summary>
     /// Switches between the join/create screen and the current-alliance screen; AA is shown only
     /// without an alliance and FA only with one.
@@ -92,7 +92,7 @@ public sealed partial class IDA : MonoBehaviour
     [UsedImplicitly]
     JYA WA;
 
-    OQF<XSA.SymbolClientData, MQA> symbolList;
+    OQF<SymbolConfigurationData.SymbolClientData, MQA> symbolList;
 
     [SerializeField]
     [UsedImplicitly]
@@ -224,7 +224,7 @@ public sealed partial class IDA : MonoBehaviour
 
     BLA alliances;
     OWA gameData;
-    KUF headerService;
+    ServerConnection headerService;
     ALA account;
     UFF uiService;
     TQA featureGate;
@@ -266,7 +266,7 @@ public sealed partial class IDA : MonoBehaviour
         {
             // Reads the selected list indices at click time, so the requirement sent is HI(index)
             // and the type is RI(index), not the raw index.
-            this.alliances.JPF(TDF.RJ(this.EA.AF), this.CA.AF, this.symbolList.TA.Id, HI(this.TA.BY), RI(this.WA.BY));
+            this.alliances.JPF(MyText.RJ(this.EA.AF), this.CA.AF, this.symbolList.TA.Id, HI(this.TA.BY), RI(this.WA.BY));
         };
 
         this.NA.YF();
@@ -421,7 +421,7 @@ public sealed partial class IDA : MonoBehaviour
     void CreateSymbolList()
     {
         var symbols = this.gameData.CF.I;
-        this.symbolList = new OQF<XSA.SymbolClientData, MQA>(symbols, this.SA, this.GA, this.YA, false, null);
+        this.symbolList = new OQF<SymbolConfigurationData.SymbolClientData, MQA>(symbols, this.SA, this.GA, this.YA, false, null);
     }
 
     public void LI(IEnumerable<KeyValuePair<string, VQA>> items)

@@ -278,7 +278,7 @@ namespace A
 
 		[SerializeField]
 		[UsedImplicitly]
-		private TDF UH;
+		private MyText UH;
 
 		[UsedImplicitly]
 		[SerializeField]

@@ -210,7 +210,7 @@ namespace A
             this.TGA.gameObject.SetActive(false);
             if (rarity < 3)
             {
-                MQF.GA(this.TGA);
+                ChameleonUtil.GA(this.TGA);
                 return;
             }
             Transform original = (rarity < 4) ? this.UGA : this.OGA;
@@ -228,7 +228,7 @@ namespace A
                 return;
             }
             // The effect grows together with the tile animation, over the clip's length.
-            MXF.Z(this, ULA.LA(this.AM.clip.length, new Action<float>(this.SetEffectScale)), new SLA[0]);
+            MXF.Z(this, TaskObject.LA(this.AM.clip.length, new Action<float>(this.SetEffectScale)), new TaskTag[0]);
         }
 
         private void SetEffectScale(float scale)

@@ -13,11 +13,11 @@ namespace A
 
     [SerializeField]
     [UsedImplicitly]
-    private XRA LY;
+    private AccountOverviewView LY;
 
     [SerializeField]
     [UsedImplicitly]
-    private XRA QY;
+    private AccountOverviewView QY;
 
     [SerializeField]
     [UsedImplicitly]

@@ -122,11 +122,11 @@ namespace A
 			}
 
 			// The second UV set maps each vertex into 0..1 over the center square; border vertices
-			// outside it clamp, assuming BXF.KA clamps.
-			areaUvs.Add(new Vector2(BXF.KA(left, 0f, Z), BXF.KA(bottom, 0f, Z)));
-			areaUvs.Add(new Vector2(BXF.KA(right, 0f, Z), BXF.KA(bottom, 0f, Z)));
-			areaUvs.Add(new Vector2(BXF.KA(left, 0f, Z), BXF.KA(top, 0f, Z)));
-			areaUvs.Add(new Vector2(BXF.KA(right, 0f, Z), BXF.KA(top, 0f, Z)));
+			// outside it clamp, assuming MathMx.KA clamps.
+			areaUvs.Add(new Vector2(MathMx.KA(left, 0f, Z), MathMx.KA(bottom, 0f, Z)));
+			areaUvs.Add(new Vector2(MathMx.KA(right, 0f, Z), MathMx.KA(bottom, 0f, Z)));
+			areaUvs.Add(new Vector2(MathMx.KA(left, 0f, Z), MathMx.KA(top, 0f, Z)));
+			areaUvs.Add(new Vector2(MathMx.KA(right, 0f, Z), MathMx.KA(top, 0f, Z)));
 
 			// Two triangles per quad over corners bottom-left, bottom-right, top-left, top-right.
 			triangles.Add(baseIndex);

@@ -8,7 +8,7 @@ namespace A
     /// Sort button and comparer for the roster. The chosen sort type is kept in shared static
     /// state, so it persists across instances.
     /// </summary>
-    public sealed class JGA : TLF
+    public sealed class JGA : Service
     {
         [UsedImplicitly]
         [SerializeField]

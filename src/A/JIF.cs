@@ -30,7 +30,7 @@ namespace A
 			UsedImplicitlyAttribute,
 			SerializeField
 		]
-		private TDF AA;
+		private MyText AA;
 		[
 			UsedImplicitlyAttribute,
 			SerializeField

@@ -14,7 +14,7 @@ namespace A {
         [UsedImplicitly, SerializeField]
         private Button button;
         [UsedImplicitly, SerializeField]
-        private TDF _generatedLabelPopout;
+        private MyText _generatedLabelPopout;
         [UsedImplicitly, SerializeField]
         private Image _resourceLogo;
         [UsedImplicitly, SerializeField]
@@ -33,13 +33,13 @@ namespace A {
         private Action _onClick;
         private bool _initialized;
         private bool _isFull;
-        private ONA _resourceItemAnimation;
+        private BuildingEntryGUI _resourceItemAnimation;
 
         /// <summary>
         /// If the building id does not resolve, this returns before anything is stored. The object
         /// then stays uninitialized and Update never runs its checks.
         /// </summary>
-        public void LA([NotNull] string buildingId, WNA gameController, UXA parentOverlayScreen, ONA resourceItemAnimation, Action onClick) {
+        public void LA([NotNull] string buildingId, WNA gameController, UXA parentOverlayScreen, BuildingEntryGUI resourceItemAnimation, Action onClick) {
             _buildingId = buildingId;
             _building = gameController.OBF(buildingId);
             if (_building == null) {
@@ -166,8 +166,8 @@ namespace A {
 
         private System.Collections.IEnumerator CollectResourcesCoroutine()
         {
-            ULA.Current.XA(new Action(RemoveCollectButton));
-            yield return ULA.LA(0.4f, delegate(float percent) {
+            TaskObject.Current.XA(new Action(RemoveCollectButton));
+            yield return TaskObject.LA(0.4f, delegate(float percent) {
                 _image.JA(1f - percent);
                 _resourceLogo.JA(1f - percent);
             });
@@ -178,7 +178,7 @@ namespace A {
         }
 
         private System.Collections.IEnumerator CollectResourceCoroutine(int amount) {
-            ULA.Current.XA(delegate {
+            TaskObject.Current.XA(delegate {
                 gameObject.SetActive(false);
             });
             
@@ -201,7 +201,7 @@ namespace A {
             // alpha.
             Vector2 labelStartPos = rectTransform.anchoredPosition + (Vector2.up * 50);
             Vector2 labelEndPos = labelStartPos + (Vector2.up * 150);
-            yield return ULA.LA(0.8f, delegate(float per) {
+            yield return TaskObject.LA(0.8f, delegate(float per) {
                 float t = _animationCurve.Evaluate(per);
                 _generatedLabelPopout.rectTransform.anchoredPosition = Vector2.Lerp(labelStartPos, labelEndPos, t);
                 _generatedLabelPopout.JA(1f - t);

@@ -32,7 +32,7 @@ namespace A
 
 		private static readonly Dictionary<string, string> texts = new Dictionary<string, string>();
 
-		private static readonly List<TDF> shownTexts = new List<TDF>();
+		private static readonly List<MyText> shownTexts = new List<MyText>();
 
 		private static readonly NumberFormatInfo numberFormat;
 
@@ -109,13 +109,13 @@ namespace A
 		/// Texts on screen register while they are enabled, so they can be rebuilt when the texts
 		/// or the font change.
 		/// </summary>
-		public static void BA(TDF text)
+		public static void BA(MyText text)
 		{
 			if (!shownTexts.Contains(text))
 				shownTexts.Add(text);
 		}
 
-		public static void MA(TDF text)
+		public static void MA(MyText text)
 		{
 			shownTexts.Remove(text);
 		}
@@ -126,7 +126,7 @@ namespace A
 		/// </summary>
 		public static void CF(bool meshOnly)
 		{
-			foreach (TDF text in shownTexts.ToArray())
+			foreach (MyText text in shownTexts.ToArray())
 			{
 				if (text == null)
 					continue;

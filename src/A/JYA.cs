@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace A {
   [ExecuteInEditMode, RequireComponent(typeof(RectTransform))]
-  public sealed class JYA : TLF {
+  public sealed class JYA : Service {
     private static readonly DQF Template = new DQF("TextArrowSelectorTemplate");
 
     private RectTransform GetRectTransform() {

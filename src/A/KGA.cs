@@ -41,7 +41,7 @@ namespace A
 		private AYA YJ;
 
 		[UsedImplicitly, SerializeField]
-		private TDF SJ;
+		private MyText SJ;
 
 		[UsedImplicitly, SerializeField]
 		private AYA WJ;
@@ -59,7 +59,7 @@ namespace A
 		private GameObject XJ;
 
 		[UsedImplicitly, SerializeField]
-		private TDF LJ;
+		private MyText LJ;
 
 		[UsedImplicitly, SerializeField]
 		private Slider QJ;
@@ -140,7 +140,7 @@ namespace A
 		private Image LE;
 
 		[UsedImplicitly, SerializeField]
-		private TDF QE;
+		private MyText QE;
 
 		[UsedImplicitly, SerializeField]
 		private Transform DE;

@@ -59,7 +59,7 @@ namespace A
 
 		private int _animatedXp;
 
-		private readonly SLA _animationTag = new SLA("xp_bar_animation");
+		private readonly TaskTag _animationTag = new TaskTag("xp_bar_animation");
 
 		#endregion
 
@@ -84,13 +84,13 @@ namespace A
 			ShowGain(gainedXp);
 			// Any running count is stopped first, so two gains never write the animated value at
 			// the same time.
-			YLA.GA(_animationTag);
+			TaskManager.GA(_animationTag);
 			// The count starts from whatever value is shown now, so a gain that arrives
 			// mid-animation does not jump back to zero.
 			int fromXp = _animatedXp;
 			float duration = UYA.GA.HA.Duration;
 			AnimationCurve curve = UYA.GA.HA.AnimationCurve;
-			MXF.Z(this, ULA.LA(duration, delegate(float progress)
+			MXF.Z(this, TaskObject.LA(duration, delegate(float progress)
 			{
 				_animatedXp = (int)Mathf.Lerp(fromXp, gainedXp, curve.Evaluate(progress));
 				Refresh();
@@ -179,10 +179,10 @@ namespace A
 		private void PlayLevelUpAnimation()
 		{
 			UYA.AnimationData animationData = UYA.GA.RA;
-			MXF.Z(this, ULA.LA(animationData.Duration, delegate(float progress)
+			MXF.Z(this, TaskObject.LA(animationData.Duration, delegate(float progress)
 			{
 				FA.transform.localScale = Vector3.one * (1f + animationData.AnimationCurve.Evaluate(progress));
-			}), new SLA[0]);
+			}), new TaskTag[0]);
 		}
 
 		#endregion

@@ -238,13 +238,13 @@ namespace A
 			}
 			foreach (BRF current in this.IA)
 			{
-				MQF.SA(current, UYA.GA.Z.Duration * 0.5f);
+				ChameleonUtil.SA(current, UYA.GA.Z.Duration * 0.5f);
 			}
 			foreach (DRF current2 in this.JA)
 			{
-				MQF.SA(current2, UYA.GA.Z.Duration * 0.5f);
+				ChameleonUtil.SA(current2, UYA.GA.Z.Duration * 0.5f);
 			}
-			MXF.Z(this, this.BlendViews(showDetails, UYA.GA.Z.Duration), new SLA[0]);
+			MXF.Z(this, this.BlendViews(showDetails, UYA.GA.Z.Duration), new TaskTag[0]);
 		}
 
 		private void ApplyView(bool showDetails)
@@ -262,7 +262,7 @@ namespace A
 		{
 		    // The registered action sets the final alphas and view, so the blend ends in a
 		    // consistent state if it is cut short.
-		    ULA.Current.XA(() =>
+		    TaskObject.Current.XA(() =>
 		    {
 		        this.RA.alpha = (showDetails ? 0 : 1);
 		        this.EA.alpha = (showDetails ? 0 : 1);
@@ -277,7 +277,7 @@ namespace A
 		    {
 		        scaleVal = 0.6f;
 		    }
-			yield return ULA.LA(duration * scaleVal, (alpha) =>
+			yield return TaskObject.LA(duration * scaleVal, (alpha) =>
 			{
                 this.RA.alpha = (!showDetails ? 0f : 1f - alpha);
                 this.EA.alpha = (!showDetails ? 0f : 1f - alpha);
@@ -286,7 +286,7 @@ namespace A
 
 			// Panels are swapped between the two fades, while everything is transparent.
 			this.ApplyView(showDetails);
-            yield return ULA.LA(duration * (1f - scaleVal), (alpha) =>
+            yield return TaskObject.LA(duration * (1f - scaleVal), (alpha) =>
             {
                 this.RA.alpha = (showDetails ? 0f : alpha);
                 this.EA.alpha = (showDetails ? 0f : alpha);

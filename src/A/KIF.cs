@@ -55,7 +55,7 @@ namespace A
 		[SXF]
 		private ALA AA;
 		[SXF]
-		private KUF IA;
+		private ServerConnection IA;
 		[SXF]
 		private TQA LS;
 		[SXF]
@@ -92,7 +92,7 @@ namespace A
 		}
 		
 		private string EnteredName {
-			get { return TDF.RJ (ESA.AF.Trim ()); }
+			get { return MyText.RJ (ESA.AF.Trim ()); }
 		}
 		
 		public void NFF (BJI info)
@@ -138,7 +138,7 @@ namespace A
 			// check response arrives.
 			HSA.UMA (false);
 			GSA.UMA (false);
-			text = TDF.RJ (text.Trim ());
+			text = MyText.RJ (text.Trim ());
 			// Input starting with "$$debug" is a hidden command that runs instead of a name check.
 			switch (text) {
 				case "$$debugcrash":

@@ -76,7 +76,7 @@ namespace A
             // The aspect ratio is mapped linearly from 4:3 (spacing 30) to 16:9 (spacing 150). For
             // example, 3:2 gives (1.5 - 1.333) / 0.444 = 0.375, which is 30 + 0.375 * 120 = 75.
             topParticipantsHorizontalGroup.spacing =
-                (float)Mathf.RoundToInt(BXF.Z((float)Screen.width / Screen.height, 4f / 3f, 16f / 9f, 30f, 150f));
+                (float)Mathf.RoundToInt(MathMx.Z((float)Screen.width / Screen.height, 4f / 3f, 16f / 9f, 30f, 150f));
             }
 
         private void SetHeroAvatar(string code)

@@ -14,11 +14,11 @@ namespace A
 {
 	public sealed class KPA : MonoBehaviour
 	{
-		[SerializeField, UsedImplicitly] private ONA I;
+		[SerializeField, UsedImplicitly] private BuildingEntryGUI I;
 		[UsedImplicitly, SerializeField] private RectTransform KA;
 		[SerializeField, UsedImplicitly] private RectTransform Z;
 		[UsedImplicitly, SerializeField] private ZPA AA;
-		[SerializeField, UsedImplicitly] private XNA JA;
+		[SerializeField, UsedImplicitly] private FOWMaskImage JA;
 		[SerializeField, UsedImplicitly] private FZA EA;
 		[UsedImplicitly, SerializeField] private ScrollRect FA;
 		[UsedImplicitly, SerializeField] private XHA CA;
@@ -88,7 +88,7 @@ namespace A
 			// Building views are created only once. On a repeat call the existing children are
 			// kept and just re-sorted.
 			if (KA.childCount == 0)
-				foreach (DSA.BuildingSlotClientData slotData in baseController.BVF)
+				foreach (BaseConfigurationData.BuildingSlotClientData slotData in baseController.BVF)
 					CreateBuildingView(slotData);
 			SortBuildingsByDepth();
 			UpdateBaseSections();
@@ -125,14 +125,14 @@ namespace A
 			return buildingViews[name].ButtonTransform;
 		}
 
-		public ONA AF(string name)
+		public BuildingEntryGUI AF(string name)
 		{
 			return buildingViews[name];
 		}
 
-		private void CreateBuildingView(DSA.BuildingSlotClientData data)
+		private void CreateBuildingView(BaseConfigurationData.BuildingSlotClientData data)
 		{
-			ONA buildingView = Instantiate(I);
+			BuildingEntryGUI buildingView = Instantiate(I);
 			buildingView.Init(this, baseController, uiController, data.Id);
 			buildingView.transform.SetParent(KA, false);
 			buildingView.name = data.Id;
@@ -280,7 +280,7 @@ namespace A
 
 		private void ShowActionsWithScroll(string slot, string title, string description, PPA[] actions)
 		{
-			ONA buildingView = buildingViews[slot];
+			BuildingEntryGUI buildingView = buildingViews[slot];
 			Action callback = () => ShowActions(slot, title, description, actions);
 			ResizeVisibleArea(actions.Count());
 			if (!RectTransformUtility.RectangleContainsScreenPoint(IA, buildingView.transform.position))
@@ -363,13 +363,13 @@ namespace A
 			// The x and y checks each overwrite impactPoint, so for a point past a corner the y
 			// result wins. Only x is clamped afterwards.
 			if (x < minX)
-				BXF.CA(screenPoint, Vector2.right, areaCorners[0], Vector2.up, out impactPoint);
+				MathMx.CA(screenPoint, Vector2.right, areaCorners[0], Vector2.up, out impactPoint);
 			else if (x > maxX)
-				BXF.CA(screenPoint, Vector2.left, areaCorners[2], Vector2.down, out impactPoint);
+				MathMx.CA(screenPoint, Vector2.left, areaCorners[2], Vector2.down, out impactPoint);
 			if (y < minY)
-				BXF.CA(screenPoint, Vector2.up, areaCorners[0], Vector2.right, out impactPoint);
+				MathMx.CA(screenPoint, Vector2.up, areaCorners[0], Vector2.right, out impactPoint);
 			else if (y > maxY)
-				BXF.CA(screenPoint, Vector2.down, areaCorners[2], Vector2.left, out impactPoint);
+				MathMx.CA(screenPoint, Vector2.down, areaCorners[2], Vector2.left, out impactPoint);
 			if (impactPoint.x < minX)
 				impactPoint.x = minX;
 			if (impactPoint.x > maxX)
@@ -387,7 +387,7 @@ namespace A
 			if (aEvent.IA == "stronghold")
 			{
 				UpdateBaseSections();
-				foreach (KeyValuePair<string, ONA> pair in buildingViews)
+				foreach (KeyValuePair<string, BuildingEntryGUI> pair in buildingViews)
 					pair.Value.ShowBuildingGUI(false);
 				RefreshAllBuildings();
 				MF();
@@ -444,13 +444,13 @@ namespace A
 
 		public void VF()
 		{
-			foreach (KeyValuePair<string, ONA> pair in buildingViews)
+			foreach (KeyValuePair<string, BuildingEntryGUI> pair in buildingViews)
 				pair.Value.SetFlashing(false);
 		}
 
 		private void RefreshAllBuildings()
 		{
-			foreach (KeyValuePair<string, ONA> pair in buildingViews)
+			foreach (KeyValuePair<string, BuildingEntryGUI> pair in buildingViews)
 				pair.Value.ToggleIndicators();
 		}
 
@@ -470,7 +470,7 @@ namespace A
 
 		private void UpdateNextUnlockLabel()
 		{
-			DSA.BaseSectionData baseSectionData = baseController.FKI();
+			BaseConfigurationData.BaseSectionData baseSectionData = baseController.FKI();
 			GA.gameObject.SetActive(baseSectionData != null);
 			if (baseSectionData == null)
 				return;
@@ -509,13 +509,13 @@ namespace A
 			RA.gameObject.SetActive(true);
 			UYA.AnimationData animationData = UYA.GA.KA;
 			Action<float> shrink = progress => RA.sizeDelta = Vector2.Lerp(new Vector2(800, 1000), Vector2.zero, animationData.AnimationCurve.Evaluate(progress));
-			MXF.Z(this, ULA.LA(animationData.Duration, shrink));
+			MXF.Z(this, TaskObject.LA(animationData.Duration, shrink));
 			WF();
 			buildingViews[mainSlot].SetFlashing(true);
 			foreach (string slot in highlightedSlots)
 				buildingViews[slot].HighlightBg(true);
 			EA.RA(false);
-			foreach (ONA buildingView in buildingViews.Values)
+			foreach (BuildingEntryGUI buildingView in buildingViews.Values)
 				buildingView.HideTooltip();
 		}
 
@@ -526,7 +526,7 @@ namespace A
 			else
 				MXF.Z(this, RevealAnimation());
 			EA.RA(true);
-			foreach (ONA buildingView in buildingViews.Values)
+			foreach (BuildingEntryGUI buildingView in buildingViews.Values)
 			{
 				buildingView.HighlightBg(false);
 				buildingView.SetFlashing(false);
@@ -537,8 +537,8 @@ namespace A
 		private IEnumerator RevealAnimation()
 		{
 			// The mask is hidden when the coroutine ends, after it has grown back to full size.
-			ULA.Current.XA(() => RA.gameObject.SetActive(false));
-			yield return ULA.LA(0.3f, t => RA.sizeDelta = Vector2.Lerp(Vector2.zero, new Vector2(800, 1000), t));
+			TaskObject.Current.XA(() => RA.gameObject.SetActive(false));
+			yield return TaskObject.LA(0.3f, t => RA.sizeDelta = Vector2.Lerp(Vector2.zero, new Vector2(800, 1000), t));
 		}
 
 		public NPA RI(int index)
@@ -553,7 +553,7 @@ namespace A
 			if (shownSectionsId == baseController.AKI())
 				return;
 			int userStrongholdLevel = baseController.MVF.CA.Level;
-			DSA.BaseSectionData baseSectionData = baseController.MMF().Last(section => section.StrongholdLevelRequirement <= userStrongholdLevel);
+			BaseConfigurationData.BaseSectionData baseSectionData = baseController.MMF().Last(section => section.StrongholdLevelRequirement <= userStrongholdLevel);
 			JA.Init(baseSectionData, Z.GetComponent<JCF>().WA);
 			shownSectionsId = baseController.AKI();
 		}
@@ -574,7 +574,7 @@ namespace A
 		}
 
 		[Serializable]
-		public class SlotToBuildingView : RXF<string, ONA>
+		public class SlotToBuildingView : RXF<string, BuildingEntryGUI>
 		{
 			public SlotToBuildingView() : base(new CWA())
 			{

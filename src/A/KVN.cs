@@ -15,14 +15,14 @@ namespace A
 	{
 		public Button I;
 		public Button Z;
-		public TDF BV;
+		public MyText BV;
 		public RectTransform VV;
-		public TDF NV;
-		public TDF FV;
+		public MyText NV;
+		public MyText FV;
 		public Image AV;
 		public Image[] YV;
-		public TDF PV;
-		public TDF EV;
+		public MyText PV;
+		public MyText EV;
 		public List<MNA> RV;
 		public RectTransform HV;
 		public float TV = 0.7f;

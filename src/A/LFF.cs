@@ -35,7 +35,7 @@ namespace A
 		}
 		public void PFF()
 		{
-			MQF.GA(this.content);
+			ChameleonUtil.GA(this.content);
 			foreach (LanguageType language in Enum.GetValues(typeof(LanguageType)))
 			{
 				if (language == LanguageType.Undefined)

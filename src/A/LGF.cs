@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 namespace A
 {
-	public sealed class LGF : TLF
+	public sealed class LGF : Service
 	{
 		[UsedImplicitly, SerializeField]
 		private XHA SF;

@@ -4,7 +4,7 @@ using System.Text;
 using UnityEngine;
 
 namespace A {
-	public sealed class LLA : TLF {
+	public sealed class LLA : Service {
 		private bool _flag;
 		private float _timer;
 		[SerializeField]
@@ -25,7 +25,7 @@ namespace A {
 		/// </summary>
 		private readonly float _cubeRootOfTwo = Mathf.Pow(2f, 0.33333334f);
 		[SXF]
-		private KUF _serviceA;
+		private ServerConnection _serviceA;
 		[SXF]
 		private OWA _serviceB;
 		[SXF]

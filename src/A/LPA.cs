@@ -60,7 +60,7 @@ namespace A {
             if (grid != null) grid.KF();
         }
 
-        public void WA(TPA state, string id, HZF buildingData, WNA gameController, DSA assets) {
+        public void WA(TPA state, string id, HZF buildingData, WNA gameController, BaseConfigurationData assets) {
             model = state;
             controller = gameController;
             buildingId = id;
@@ -88,7 +88,7 @@ namespace A {
             FillGrid(recipes, assets);
         }
 
-        private void FillGrid(List<MPF> recipes, DSA assets) {
+        private void FillGrid(List<MPF> recipes, BaseConfigurationData assets) {
             var cells = new IndexedDictionary<string, YPA>();
             foreach (var recipe in recipes) {
                 var id = recipe.Id;

@@ -146,7 +146,7 @@ namespace A
 			// volume depends on the distance to the center and on the volume of the kingdom view
 			float distanceToCenter = Vector2.Distance(_centerTransform.position, transform.position);
 			// The distance part is 0 at 700, 1 at 200 and closer; for example 450 gives 0.5.
-			float volumeAmount = BXF.Z(distanceToCenter, 700f, 200f, 0f, 1f);
+			float volumeAmount = MathMx.Z(distanceToCenter, 700f, 200f, 0f, 1f);
 			float volume = _kingdomComponent.NA;
 			// 30% depends on distance and 70% on the kingdom volume; with a 0.5 distance part and
 			// a kingdom value of 1, the target is 0.85 times the centre volume.

@@ -9,7 +9,7 @@ using StackTrace = System.Diagnostics.StackTrace;
 namespace A
 {
     // Logging helpers for Console output and Crashlytics viewing.
-    public sealed class LogHelper : ULF
+    public sealed class LogHelper : SingletonService
     {
         #region Interface
 

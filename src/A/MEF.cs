@@ -110,8 +110,8 @@ namespace A
         private int currentIndex = -1;
         private float startTime;
 
-        private readonly SLA summonRoutines = new SLA("entity_summon");
-        private readonly SLA statsRoutines = new SLA("entity_stats");
+        private readonly TaskTag summonRoutines = new TaskTag("entity_summon");
+        private readonly TaskTag statsRoutines = new TaskTag("entity_stats");
 
         private bool IsCurrentOwned
         {
@@ -338,14 +338,14 @@ namespace A
                 WA.alpha = t;
             }
 
-            yield return ULA.LA(0.5f, Apply);
+            yield return TaskObject.LA(0.5f, Apply);
             yield return new OLA(1.75f);
             void Reverse(float t)
             {
                 WA.alpha = 1 - t;
             }
 
-            yield return ULA.LA(0.26f, Reverse);
+            yield return TaskObject.LA(0.26f, Reverse);
         }
 
         [NotNull]
@@ -356,14 +356,14 @@ namespace A
                 QA.alpha = t;
             }
 
-            yield return ULA.LA(0.26f, Apply);
+            yield return TaskObject.LA(0.26f, Apply);
             yield return new OLA(2.7f);
             void Reverse(float t)
             {
                 QA.alpha = 1 - t;
             }
 
-            yield return ULA.LA(0.26f, Reverse);
+            yield return TaskObject.LA(0.26f, Reverse);
         }
 
         [NotNull]
@@ -394,8 +394,8 @@ namespace A
                 // the replay starts, so the replay's callback still advances.
                 skipped = true;
 
-                YLA.GA(summonRoutines);
-                YLA.GA(statsRoutines);
+                TaskManager.GA(summonRoutines);
+                TaskManager.GA(statsRoutines);
 
                 ClearAnimations();
                 skipped = false;
@@ -411,8 +411,8 @@ namespace A
             {
                 skipped = true;
 
-                YLA.GA(summonRoutines);
-                YLA.GA(statsRoutines);
+                TaskManager.GA(summonRoutines);
+                TaskManager.GA(statsRoutines);
                 ShowNext();
                 // ShowNext has already started the next stats routine; alpha is zeroed so no old
                 // stats stay visible.
@@ -434,8 +434,8 @@ namespace A
         private void StopRoutines()
         {
             skipped = true;
-            YLA.GA(statsRoutines);
-            YLA.GA(summonRoutines);
+            TaskManager.GA(statsRoutines);
+            TaskManager.GA(summonRoutines);
         }
 
         private void ClearAnimations()

@@ -253,7 +253,7 @@ namespace A
             var panelTo = show ? 0f : YA.rect.height;
             var pickerFrom = show ? -SA.rect.height : 0f;
             var pickerTo = show ? 0f : -SA.rect.height;
-            yield return MQF.IA(this, 0.2f, delegate(float progress)
+            yield return ChameleonUtil.IA(this, 0.2f, delegate(float progress)
             {
                 YA.anchoredPosition = new Vector2(0, Mathf.Lerp(panelFrom, panelTo, progress));
                 SA.anchoredPosition = new Vector2(0, Mathf.Lerp(pickerFrom, pickerTo, progress));

@@ -97,7 +97,7 @@ namespace A
 			this.entries.Clear();
 			// Spacing runs from 540 to 600 times scaleFactor, depending on THA.EA. For example, a
 			// factor of 1 and the midpoint give 570, and the drag threshold becomes 81.
-			this.itemSpacing = (int)Mathf.Lerp(540f * scaleFactor, 600f * scaleFactor, BXF.Z(THA.EA, 1f, 1.33f, 0f, 1f));
+			this.itemSpacing = (int)Mathf.Lerp(540f * scaleFactor, 600f * scaleFactor, MathMx.Z(THA.EA, 1f, 1.33f, 0f, 1f));
 			this.dragThreshold = this.itemSpacing / 7;
 			for (int i = 0; i < listHeroSelectionData.Count; i++)
 			{

@@ -1,7 +1,7 @@
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
-using static A.XSA;
+using static A.SymbolConfigurationData;
 namespace A
 {
 	/// <summary>
@@ -64,9 +64,9 @@ namespace A
 		public void JKF(float focus)
 		{
 			// Maps focus 0..1 onto scale 0.5..1, so an emblem at focus 0.5 is drawn at 0.75 size.
-			float scale = BXF.I(focus, 0f, 1f, 0.5f, 1f);
+			float scale = MathMx.I(focus, 0f, 1f, 0.5f, 1f);
 			XZ.localScale = Vector3.one * scale;
-			MQF.JA(XC, scale);
+			ChameleonUtil.JA(XC, scale);
 		}
 		public void EKF()
 		{

@@ -26,14 +26,14 @@ namespace A
 			owner.StartCoroutine(Delayed(delay, action));
 		}
 
-		public static ULA Z(this MonoBehaviour owner, IEnumerator routine, params SLA[] tags)
+		public static TaskObject Z(this MonoBehaviour owner, IEnumerator routine, params TaskTag[] tags)
 		{
-			return YLA.CA(null, owner, routine, tags);
+			return TaskManager.CA(null, owner, routine, tags);
 		}
 
-		public static ULA Z(this MonoBehaviour owner, string name, IEnumerator routine, params SLA[] tags)
+		public static TaskObject Z(this MonoBehaviour owner, string name, IEnumerator routine, params TaskTag[] tags)
 		{
-			return YLA.CA(name, owner, routine, tags);
+			return TaskManager.CA(name, owner, routine, tags);
 		}
 
 		private static IEnumerator NextFrame(Action action)

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 
 namespace A {
-    public static class BXF {
+    public static class MathMx {
         /// <summary>
         /// Maps a from b..c onto d..e without clamping, so values outside extrapolate: a=15, b=0,
         /// c=10, d=100, e=200 gives 250. b equal to c divides by zero.
@@ -129,7 +129,7 @@ namespace A {
             var p2 = Mathf.Min(points.Count - 1, index + 1);
             var p3 = Mathf.Min(points.Count  - 1, index + 2);
 
-            return BXF.CatmullRom(points[p0], points[p1], points[p2], points[p3], t - index);
+            return MathMx.CatmullRom(points[p0], points[p1], points[p2], points[p3], t - index);
         }
 
 

@@ -14,15 +14,15 @@ namespace A {
             b.StartCoroutine(NLF.KA(time, a));
         }
         
-        public static ULA Start2(this MonoBehaviour routine, string func, IEnumerator ie, params SLA[] param) {
-            return YLA.CA(func, routine, ie, param);
+        public static TaskObject Start2(this MonoBehaviour routine, string func, IEnumerator ie, params TaskTag[] param) {
+            return TaskManager.CA(func, routine, ie, param);
         }
 
         /// <summary>
         /// Same as the named overload, but with a null name.
         /// </summary>
-        public static ULA Start2(this MonoBehaviour routine, IEnumerator ie, params SLA[] param) {
-            return YLA.CA(null, routine, ie, param);
+        public static TaskObject Start2(this MonoBehaviour routine, IEnumerator ie, params TaskTag[] param) {
+            return TaskManager.CA(null, routine, ie, param);
         }
     }
 }

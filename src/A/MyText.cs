@@ -9,7 +9,7 @@ using UnityEngine.UI;
 namespace A
 {
 	[ExecuteInEditMode]
-	public sealed class TDF : MaskableGraphic, ILayoutElement, UDF
+	public sealed class MyText : MaskableGraphic, ILayoutElement, UDF
 	{
 		#region Private fields
 
@@ -22,7 +22,7 @@ namespace A
 		private bool isLocalized;
 		[SerializeField]
 		[FormerlySerializedAs("CA")]
-		private WDF font;
+		private DynamicFont font;
 		[SerializeField]
 		[FormerlySerializedAs("LA")]
 		private int fontSize = 64;
@@ -90,7 +90,7 @@ namespace A
 		private Vector2 shadowOffset;
 
 		private float zPosition;
-		private HDF fontData;
+		private Atlas fontData;
 		private readonly EQF localization = new EQF(string.Empty);
 
 		private float? cachedPreferredWidth;
@@ -284,7 +284,7 @@ namespace A
 			}
 		}
 
-		public WDF QF
+		public DynamicFont QF
 		{
 			get { return font; }
 			set
@@ -587,7 +587,7 @@ namespace A
 
 		private void LoadFontData()
 		{
-			fontData = YDF.Acquire(font);
+			fontData = DynamicFontManager.Acquire(font);
 		}
 
 		private void RebuildText()
@@ -727,7 +727,7 @@ namespace A
 					if (byteCode > 0xFFFFFF)
 						continue;
 
-					HDF.JDF characterData;
+					Atlas.GlyphInfo characterData;
 					if (fontData.TryGetGlyph(byteCode, scaledFontSize, out characterData))
 					{
 						lineWidth -= (characterData.Advance + charIndex) / scaleFactor;
@@ -764,7 +764,7 @@ namespace A
 						continue;
 					}
 
-					HDF.JDF characterData;
+					Atlas.GlyphInfo characterData;
 					if (fontData.TryGetGlyph(byteCode, scaledFontSize, out characterData))
 					{
 						if (hasShadow)
@@ -951,7 +951,7 @@ namespace A
 
 			for (int i = 0; i < text.Length; i++)
 			{
-				HDF.JDF unused;
+				Atlas.GlyphInfo unused;
 				fontData.TryGetGlyph(text[i], scaledFontSize, out unused);
 			}
 		}

@@ -51,7 +51,7 @@ namespace A
 		/// top-left; callers rely on this count to pair shadow and main quads and to build two
 		/// triangles per quad.
 		/// </summary>
-		public static void AddCharacterQuad(HDF.JDF characterData, int fontSize, float scaleFactor, float uvRatio, Color color0, Color color1, float outline, float softness, bool hasThickness, List<UIVertex> vertices, ref Vector3 charOrigin)
+		public static void AddCharacterQuad(Atlas.GlyphInfo characterData, int fontSize, float scaleFactor, float uvRatio, Color color0, Color color1, float outline, float softness, bool hasThickness, List<UIVertex> vertices, ref Vector3 charOrigin)
 		{
 			// A larger outline shrinks the inset, so outline 1 draws the full padded glyph and
 			// outline 0 trims it by the whole padding.

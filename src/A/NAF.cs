@@ -18,7 +18,7 @@ namespace A
 	public sealed class NAF : AFF
 	{
 		[UsedImplicitly, SerializeField]
-		private TDF I;
+		private MyText I;
 		[SerializeField, UsedImplicitly]
 		private AYA Z;
 		[SerializeField, UsedImplicitly]
@@ -94,15 +94,15 @@ namespace A
 		[SerializeField, UsedImplicitly]
 		private AYA GF;
 		[SerializeField, UsedImplicitly]
-		private TDF YF;
+		private MyText YF;
 		[SerializeField, UsedImplicitly]
 		private AYA SF;
 		[SerializeField, UsedImplicitly]
-		private TDF WF;
+		private MyText WF;
 		[SerializeField, UsedImplicitly]
 		private AYA TF;
 		[SerializeField, UsedImplicitly]
-		private TDF UF;
+		private MyText UF;
 		[SerializeField, UsedImplicitly]
 		private AYA OF;
 		[SerializeField, UsedImplicitly]
@@ -143,7 +143,7 @@ namespace A
 		private PAF progressData;
 		private int itemRewardCount;
 		private int heroRewardCount;
-		private readonly SLA animationGroup = new SLA("BattleResultsAnimation");
+		private readonly TaskTag animationGroup = new TaskTag("BattleResultsAnimation");
 
 		public XHA CE
 		{
@@ -200,9 +200,9 @@ namespace A
 		/// </summary>
 		private void OnSkipClicked()
 		{
-			if (YLA.WA(this.animationGroup))
+			if (TaskManager.WA(this.animationGroup))
 			{
-				YLA.GA(this.animationGroup);
+				TaskManager.GA(this.animationGroup);
 				this.AF.TFF();
 				this.FF.TFF();
 			}
@@ -215,8 +215,8 @@ namespace A
 		/// </summary>
 		private void OnCloseClicked()
 		{
-			if (YLA.WA(this.animationGroup))
-				YLA.GA(this.animationGroup);
+			if (TaskManager.WA(this.animationGroup))
+				TaskManager.GA(this.animationGroup);
 			else
 				this.controller.RTI();
 		}
@@ -278,19 +278,19 @@ namespace A
 
 			if (oldResources.MaximumPveEnergy != newResources.MaximumPveEnergy)
 			{
-				MXF.Z(this, AnimateLevelUpValue(YF, delay), new SLA[] { animationGroup });
+				MXF.Z(this, AnimateLevelUpValue(YF, delay), new TaskTag[] { animationGroup });
 				delay += 0.2f;
 			}
 
 			if (oldResources.HeroRosterCap != newResources.HeroRosterCap)
 			{
-				MXF.Z(this, AnimateLevelUpValue(WF, delay), new SLA[] { animationGroup });
+				MXF.Z(this, AnimateLevelUpValue(WF, delay), new TaskTag[] { animationGroup });
 				delay += 0.2f;
 			}
 
 			if (oldResources.MaximumTeamCost != newResources.MaximumTeamCost)
 			{
-				MXF.Z(this, AnimateLevelUpValue(UF, delay), new SLA[] { animationGroup });
+				MXF.Z(this, AnimateLevelUpValue(UF, delay), new TaskTag[] { animationGroup });
 			}
 		}
 
@@ -689,11 +689,11 @@ namespace A
 					IA = this.OA, 
 					JA = this.VA
 				};
-				MXF.Z(this, this.ZC(this.XA, 0f, xp, this.II, xpAnimation), new SLA[] { this.animationGroup });
-				MXF.Z(this, this.ZC(this.TA, 0.4f, food, this.JI, foodAnimation), new SLA[] { this.animationGroup });
-				MXF.Z(this, this.ZC(this.UA, 0.8f, iron, this.JI, ironAnimation), new SLA[] { this.animationGroup });
+				MXF.Z(this, this.ZC(this.XA, 0f, xp, this.II, xpAnimation), new TaskTag[] { this.animationGroup });
+				MXF.Z(this, this.ZC(this.TA, 0.4f, food, this.JI, foodAnimation), new TaskTag[] { this.animationGroup });
+				MXF.Z(this, this.ZC(this.UA, 0.8f, iron, this.JI, ironAnimation), new TaskTag[] { this.animationGroup });
 				// Recruits pass a null sound, so this bar animates with no sound.
-				MXF.Z(this, this.ZC(this.OA, 1.2f, recruits, null, recruitsAnimation), new SLA[] { this.animationGroup });
+				MXF.Z(this, this.ZC(this.OA, 1.2f, recruits, null, recruitsAnimation), new TaskTag[] { this.animationGroup });
 				// The hero rewards wait for the item rewards to finish. Skip is hidden only after
 				// both are done.
 				this.AF.GFF(delegate
@@ -723,16 +723,16 @@ namespace A
 		/// scales along the curve EI over 0.3 s. The color reaches full tint at t = 0.5, because t
 		/// is doubled.
 		/// </summary>
-		private IEnumerator AnimateLevelUpValue(TDF label, float delay)
+		private IEnumerator AnimateLevelUpValue(MyText label, float delay)
 		{
 			Color color = XYA.LA.QA(TextColor.ResourceAvailable);
-			ULA.Current.XA(delegate
+			TaskObject.Current.XA(delegate
 			{
 				label.rectTransform.localScale = Vector3.one;
 				label.color = color;
 			});
 			yield return new OLA(delay);
-			yield return ULA.LA(0.3f, delegate(float t)
+			yield return TaskObject.LA(0.3f, delegate(float t)
 			{
 				label.rectTransform.localScale = Vector3.one * this.EI.Evaluate(t);
 				label.color = Color.Lerp(Color.white, color, t * 2f);

@@ -41,14 +41,14 @@ namespace A
         }
 
         /// <summary>
-        /// Rebuilds the list: MQF.GA runs on the container Z before new cells are added, then one
+        /// Rebuilds the list: ChameleonUtil.GA runs on the container Z before new cells are added, then one
         /// cell is instantiated per item in order. An empty list leaves no cells. The state is
         /// stored first because CreateCell reads it.
         /// </summary>
         public void CA([NotNull] List<XCI> items, [NotNull] OWA window, [NotNull] LEF state)
         {
             summonState = state;
-            MQF.GA(Z);
+            ChameleonUtil.GA(Z);
             cells.Clear();
             foreach (var item in items)
             {

@@ -11,7 +11,7 @@ namespace A
   /// </summary>
   [RequireComponent(typeof(RectTransform))]
   [ExecuteInEditMode]
-  public class NGA : TLF, ILayoutElement, ILayoutSelfController
+  public class NGA : Service, ILayoutElement, ILayoutSelfController
   {
     [UsedImplicitly]
     [SerializeField]

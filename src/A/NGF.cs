@@ -167,16 +167,16 @@ namespace A
 			// Z starts disabled while its image fades up to 0.64 alpha.
 			this.Z.UMA(false);
 			Image xC = this.Z.GetComponent<Image>();
-			MXF.Z(this, THA.PA(this.TA.transform, UYA.GA.AA, 0f), new SLA[0]);
-			MXF.Z(this, ULA.LA(UYA.GA.FA, delegate(float progress)
+			MXF.Z(this, THA.PA(this.TA.transform, UYA.GA.AA, 0f), new TaskTag[0]);
+			MXF.Z(this, TaskObject.LA(UYA.GA.FA, delegate(float progress)
 			{
-				MQF.JA(xC, Mathf.Lerp(0f, 0.64f, progress));
-			}), new SLA[0]);
+				ChameleonUtil.JA(xC, Mathf.Lerp(0f, 0.64f, progress));
+			}), new TaskTag[0]);
 		}
 		public void ZA()
 		{
-			MQF.GA(this.WA);
-			MQF.GA(this.YA);
+			ChameleonUtil.GA(this.WA);
+			ChameleonUtil.GA(this.YA);
 		}
 		/// <summary>
 		/// While purchasing, the buy button is disabled and the busy indicator is shown.

@@ -59,7 +59,7 @@ namespace A
         /// level and special are both capped.
         /// </summary>
         private int previewLevels;
-        private YQF<EJF, JJF> heroList;
+        private YQF<HeroRosterElementData, HeroRosterModalHero> heroList;
 
         public RectTransform QA {
             get { return Z.ZFF; }
@@ -115,7 +115,7 @@ namespace A
             {
                 return null;
             }
-            JJF view = heroList.EA[index].KA;
+            HeroRosterModalHero view = heroList.EA[index].KA;
             return (view != null) ? view.LA : null;
         }
 
@@ -176,13 +176,13 @@ namespace A
             // The hero being trained is left out so it cannot be chosen to train itself.
             List<UMF> candidates = trainingContext.get_NNF().AF.OwnedIdToHeroDefinitions.Values.Where(IsNotTrainedHero).ToList();
             candidates.Sort(KA.AEF);
-            List<KeyValuePair<string, EJF>> entries = new List<KeyValuePair<string, EJF>>();
+            List<KeyValuePair<string, HeroRosterElementData>> entries = new List<KeyValuePair<string, HeroRosterElementData>>();
             foreach (UMF candidate in candidates)
             {
                 // Heroes in any team, or locked, are listed but get FA false.
                 bool inTeam = trainingContext.get_NNF().AF.Teams.Any(team => team.TeamMembers.Any(member => member.OwnedHeroId == candidate.Key));
                 bool locked = trainingContext.get_NNF().AF.HA(candidate.Key);
-                entries.Add(new KeyValuePair<string, EJF>(candidate.Key, new EJF
+                entries.Add(new KeyValuePair<string, HeroRosterElementData>(candidate.Key, new HeroRosterElementData
                 {
                     Prefab = IA,
                     I = candidate.HeroDefinition,
@@ -202,8 +202,8 @@ namespace A
                         AMF levelUp = trainingContext.get_MPA().PA.CharacterLevelUp;
                         IMF levelTable = levelUp.KA(hero.Rarity, trainedHero.AscensionLevel);
                         bool specialMaxed = trainedHero.SpecialLevel >= trainingContext.get_MPA().PA.Battle.CharacterSpecials[hero.SpecialId].MaxLevel;
-                        SQF<EJF, JJF> listEntry = heroList.HA(heroId);
-                        EJF entryData = listEntry.Z;
+                        SQF<HeroRosterElementData, HeroRosterModalHero> listEntry = heroList.HA(heroId);
+                        HeroRosterElementData entryData = listEntry.Z;
                         if (selectedHeroIds.Contains(heroId))
                         {
                             entryData.IA = false;
@@ -268,7 +268,7 @@ namespace A
             }
             // The list is built from scratch, so the selection was cleared at the start of this
             // method to stay in step with it.
-            heroList = new YQF<EJF, JJF>(entries, AA.parent.GetComponent<RectTransform>(), AA, true, null);
+            heroList = new YQF<HeroRosterElementData, HeroRosterModalHero>(entries, AA.parent.GetComponent<RectTransform>(), AA, true, null);
             heroList.SA();
         }
 
@@ -289,12 +289,12 @@ namespace A
                 "cultist_thief",
                 "oriental_warrior"
             };
-            List<SQF<EJF, JJF>> listEntries = heroList.EA;
+            List<SQF<HeroRosterElementData, HeroRosterModalHero>> listEntries = heroList.EA;
             // Moving a match to index 0 only shifts entries already checked, so no entry is
             // skipped; each listed id moves at most once, and the last one found ends up first.
             for (int i = 0; i < listEntries.Count; i++)
             {
-                SQF<EJF, JJF> listEntry = listEntries[i];
+                SQF<HeroRosterElementData, HeroRosterModalHero> listEntry = listEntries[i];
                 string heroId = listEntry.Z.I.Id;
                 if (tutorialHeroes.Contains(heroId))
                 {
@@ -313,7 +313,7 @@ namespace A
             trainingContext.PXI(selectedHeroIds);
         }
 
-        private int CompareHeroEntries(SQF<EJF, JJF> first, SQF<EJF, JJF> second)
+        private int CompareHeroEntries(SQF<HeroRosterElementData, HeroRosterModalHero> first, SQF<HeroRosterElementData, HeroRosterModalHero> second)
         {
             return KA.AEF(new UMF
             {

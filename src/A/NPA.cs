@@ -13,10 +13,10 @@ namespace A {
     /// </summary>
     public sealed class NPA : MonoBehaviour, IDragHandler {
         // image and texts
-        [FormerlySerializedAs("I"), SerializeField, UsedImplicitlyAttribute] private TDF label;
+        [FormerlySerializedAs("I"), SerializeField, UsedImplicitlyAttribute] private MyText label;
         [FormerlySerializedAs("Z"), SerializeField, UsedImplicitlyAttribute] private Button button;
         [FormerlySerializedAs("KA"), SerializeField, UsedImplicitlyAttribute] private Image icon;
-        [FormerlySerializedAs("AA"), SerializeField, UsedImplicitlyAttribute] private TDF countText;
+        [FormerlySerializedAs("AA"), SerializeField, UsedImplicitlyAttribute] private MyText countText;
 
         private bool initialized;
         /// <summary>

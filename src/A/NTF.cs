@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace A
 {
-    public abstract class NTF : TLF, ISerializationCallbackReceiver
+    public abstract class NTF : Service, ISerializationCallbackReceiver
     {
         private enum State
         {
@@ -18,7 +18,7 @@ namespace A
         }
         
         [SXF] 
-        protected KUF BPA;
+        protected ServerConnection BPA;
         
         [SXF] 
         protected OWA MPA;

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 namespace A
 {
 	[RequireComponent(typeof(Image))]
-	public sealed partial class NWF : TLF, IInitializePotentialDragHandler, IPointerClickHandler, IBeginDragHandler, IEventSystemHandler, IDragHandler, IEndDragHandler, IPointerDownHandler, IPointerExitHandler, IPointerEnterHandler, IPointerUpHandler, IScrollHandler
+	public sealed partial class NWF : Service, IInitializePotentialDragHandler, IPointerClickHandler, IBeginDragHandler, IEventSystemHandler, IDragHandler, IEndDragHandler, IPointerDownHandler, IPointerExitHandler, IPointerEnterHandler, IPointerUpHandler, IScrollHandler
 	{
 		/// <summary>
 		/// Shared by every ClickTarget built for one click, so any hit target marks the whole click
@@ -258,9 +258,9 @@ namespace A
 
 		public void OnDrag(PointerEventData eventData)
 		{
-			// Drags are forwarded only while the current activity is an RBA, a press is active and
+			// Drags are forwarded only while the current activity is a Battle, a press is active and
 			// the pointer is still over some target.
-			if (forwardsInput && activityManager.ZHF is RBA && !(pressedTarget == null) && IsOverTarget(eventData.position))
+			if (forwardsInput && activityManager.ZHF is Battle && !(pressedTarget == null) && IsOverTarget(eventData.position))
 			{
 				ExecuteEvents.Execute(pressedTarget.gameObject, eventData, ExecuteEvents.dragHandler);
 			}
@@ -328,7 +328,7 @@ namespace A
 
 		private void FadeIn()
 		{
-			MXF.Z(this, ULA.LA(0.4f, SetAlpha));
+			MXF.Z(this, TaskObject.LA(0.4f, SetAlpha));
 		}
 
 		/// <summary>
@@ -422,7 +422,7 @@ namespace A
 			forwardsInput = true;
 			targets = highlightTargets;
 			lastTargetSize = highlightTargets[0].rect.size;
-			MQF.JA(XC, showMask ? 0.5f : 0f);
+			ChameleonUtil.JA(XC, showMask ? 0.5f : 0f);
 			ZDA.gameObject.SetActive(value: false);
 			FadeIn();
 			if (message != null && !string.IsNullOrEmpty(message.I))
@@ -448,7 +448,7 @@ namespace A
 			onTargetClicked = onClick;
 			targets = new RectTransform[1] { target };
 			lastTargetSize = target.rect.size;
-			MQF.JA(XC, showMask ? 0.5f : 0f);
+			ChameleonUtil.JA(XC, showMask ? 0.5f : 0f);
 			tracksTargetSize = true;
 			PDA.gameObject.SetActive(value: false);
 			FadeIn();
@@ -486,7 +486,7 @@ namespace A
 			forwardsInput = false;
 			inputBlocked = false;
 			targets = new RectTransform[0];
-			MQF.JA(XC, showMask ? 0.5f : 0f);
+			ChameleonUtil.JA(XC, showMask ? 0.5f : 0f);
 			ZDA.gameObject.SetActive(value: true);
 			ZDA.JA(message, messageAlignment, icon, textAlignment, onContinue);
 			FadeIn();
@@ -509,7 +509,7 @@ namespace A
 			blockStartTime = XLF.HA.WA;
 			inputBlocked = true;
 			targets = new RectTransform[0];
-			MQF.JA(XC, 0f);
+			ChameleonUtil.JA(XC, 0f);
 			ComputeHighlightRects();
 			ShowArrow(ArrowPosition.None);
 			ZDA.gameObject.SetActive(value: false);

@@ -7,9 +7,9 @@ namespace A
     public sealed class NewDebitCardShopCell : DialogPopup
     {
         public Button CloseButton, NotAvailableButton, PurchaseButton;
-        public TDF Description;
+        public MyText Description;
         public Image ImageWithStandMan;
-        public TDF PreviousPurchasesLabel;
+        public MyText PreviousPurchasesLabel;
         private string CharacterId;
         private CharactersProvider CharactersProvider;
         private Character _character;

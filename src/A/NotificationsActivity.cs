@@ -160,7 +160,7 @@ namespace A
 
         [UsedImplicitly]
         [SerializeField]
-        private TDF IA;
+        private MyText IA;
 
         [SerializeField]
         [UsedImplicitly]
@@ -190,7 +190,7 @@ namespace A
             JA.VF(EQF.RA(text));
             
             var template = content.VA.FA.JA("dragon_walking_mage").Z;
-            // A new walker is created on every RA call; OnDisable clears EA through MQF.GA(EA), so
+            // A new walker is created on every RA call; OnDisable clears EA through ChameleonUtil.GA(EA), so
             // repeated shows don't pile them up.
             var walker = Instantiate(template, EA, false);
             walker.localScale = Vector3.one;
@@ -214,7 +214,7 @@ namespace A
         [UsedImplicitly]
         private void OnDisable()
         {
-            MQF.GA(EA);
+            ChameleonUtil.GA(EA);
         }
 
         private void OnCloseClicked()

@@ -26,7 +26,7 @@ namespace A {
                 double lastActionTime = XLF.HA.YA - lastRepeatTime;
                 // Maps the hold time from 0 to 1 second onto a repeat interval from 0.4 to 0.1
                 // seconds.
-                float dt = BXF.Z((float)elapsed, 0f, 1f, 0.4f, 0.1f);
+                float dt = MathMx.Z((float)elapsed, 0f, 1f, 0.4f, 0.1f);
                 if (QF && lastActionTime > dt ) {
                     GVN.I(LF);
                     lastRepeatTime = XLF.HA.YA;

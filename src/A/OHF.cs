@@ -14,7 +14,7 @@ namespace A
 		private QHF IG;
 
 		[SXF]
-		private KUF server;
+		private ServerConnection server;
 
 		[SXF]
 		private OWA KA;

@@ -7,7 +7,7 @@ namespace A
     /// Content of a dialog: it is shown inside a dialog frame, names itself for tracking and
     /// brings the frame (size, title, close action) it is laid out in.
     /// </summary>
-    public abstract class ORA : TLF
+    public abstract class ORA : Service
     {
         public abstract string TrackingId { get; }
 

@@ -9,7 +9,7 @@ namespace A
 	/// Game data service: the logic config and the per-area client configuration assets, read
 	/// through the scene's ClientConfiguration.
 	/// </summary>
-	public sealed class OWA : TLF
+	public sealed class OWA : Service
 	{
 		[SerializeField]
 		[UsedImplicitly]
@@ -41,7 +41,7 @@ namespace A
 			get { return this.AA.LogicTranslations; }
 		}
 
-		public DSA ZA
+		public BaseConfigurationData ZA
 		{
 			get { return this.AA.BaseConfig; }
 		}
@@ -86,7 +86,7 @@ namespace A
 			get { return this.AA.TrainingCampConfig; }
 		}
 
-		public XSA CF
+		public SymbolConfigurationData CF
 		{
 			get { return this.AA.AllianceConfig; }
 		}

@@ -24,7 +24,7 @@ namespace A
 		private OWA commanderData;
 		private ALA avatarState;
 		private RectTransform background;
-		private WOF context;
+		private GooglePlusSocialLoginHelper context;
 		private bool textHandlersAdded;
 		private bool isEventFlow;
 		private string defaultName;
@@ -33,13 +33,13 @@ namespace A
 		{
 			get
 			{
-				// Trimmed field text after TDF.RJ; the same value is compared with server replies,
+				// Trimmed field text after MyText.RJ; the same value is compared with server replies,
 				// so both sides must use it.
-				return TDF.RJ(I.AF.Trim());
+				return MyText.RJ(I.AF.Trim());
 			}
 		}
 
-		public void YA(WWF commanderInfoWindow, OWA commanderInfoData, ALA avatarData, WOF commanderInfoContext)
+		public void YA(WWF commanderInfoWindow, OWA commanderInfoData, ALA avatarData, GooglePlusSocialLoginHelper commanderInfoContext)
 		{
 			commanderWindow = commanderInfoWindow;
 			commanderData = commanderInfoData;

@@ -54,11 +54,11 @@ namespace A
         }
 
         /// <summary>
-        /// Release hands FA to MQF.JA with 0 rather than restoring an earlier color.
+        /// Release hands FA to ChameleonUtil.JA with 0 rather than restoring an earlier color.
         /// </summary>
         public void ReleaseColor(AnimationRoot root)
         {
-            MQF.JA(FA, 0f);
+            ChameleonUtil.JA(FA, 0f);
         }
 
         public RectTransform Transform

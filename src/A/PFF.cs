@@ -19,7 +19,7 @@ namespace A
         private OWA config;
 
         [SXF]
-        private KUF service;
+        private ServerConnection service;
 
         [SXF]
         private TQA allianceService;

@@ -4,7 +4,7 @@ using GameLogic.Alliance;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
-using static A.XSA;
+using static A.SymbolConfigurationData;
 namespace A
 {
 	/// <summary>
@@ -108,7 +108,7 @@ namespace A
 		{
 			editedAlliance.Description = BP.AF;
 			editedAlliance.SymbolId = symbolCarousel.TA.Id;
-			editedAlliance.Name = TDF.RJ(ZP.AF);
+			editedAlliance.Name = MyText.RJ(ZP.AF);
 			editedAlliance.Type = IDA.RI(MP.BY);
 			editedAlliance.TrophyRequirement = IDA.HI(KZ.BY);
 		}

@@ -7,13 +7,13 @@ namespace A
     /// Pools instances keyed by prefab instance ID under one hidden object beneath the tagged main
     /// canvas.
     /// </summary>
-    public sealed class FAF : MonoBehaviour
+    public sealed class PoolManager : MonoBehaviour
 	{
-		private static FAF _instance;
+		private static PoolManager _instance;
 
 		private readonly Dictionary<int, Stack<GameObject>> _pools = new Dictionary<int, Stack<GameObject>>();
 
-		private static FAF Instance
+		private static PoolManager Instance
 		{
 			get
 			{
@@ -22,7 +22,7 @@ namespace A
 					GameObject canvas = GameObject.FindWithTag("MainCanvas");
 					// The search includes inactive children because the pool object is kept
 					// inactive.
-					_instance = canvas.GetComponentInChildren<FAF>(true);
+					_instance = canvas.GetComponentInChildren<PoolManager>(true);
 					if (_instance == null)
 					{
 						GameObject poolObject = new GameObject("PoolManager")
@@ -34,11 +34,11 @@ namespace A
 						poolObject.SetActive(false);
 						poolObject.transform.SetParent(canvas.transform, false);
 						poolObject.transform.localPosition = Vector3.left * 5000f;
-						_instance = poolObject.AddComponent<FAF>();
+						_instance = poolObject.AddComponent<PoolManager>();
 					}
 					else
 					{
-						MQF.GA(_instance.transform);
+						ChameleonUtil.GA(_instance.transform);
 					}
 				}
 				return _instance;

@@ -27,27 +27,27 @@ namespace A
 		/// <summary>
 		/// Mandatory reference to the shader label component that shows a percentual text of the promotion content.
 		/// </summary>
-		public TDF PromoSubtitleLabel;
+		public MyText PromoSubtitleLabel;
 
 		/// <summary>
 		/// Mandatory reference to the shader label component that shows a percentual for the bargain offer in the promo content.
 		/// </summary>
-		public TDF PromoDiscountLabel;
+		public MyText PromoDiscountLabel;
 
 		/// <summary>
 		/// Mandatory reference to the shader label component that shows a label for the number of coins contained in the promo content.
 		/// </summary>
-		public TDF PromoValueLabel;
+		public MyText PromoValueLabel;
 
 		/// <summary>
 		/// Mandatory reference to the shader label component that shows a label for the price of the coin promo.
 		/// </summary>
-		public TDF PromoPriceLabel;
+		public MyText PromoPriceLabel;
 
 		/// <summary>
 		/// Mandatory reference to the shader label component that shows a countdown for the time remaining of the coin promotion.
 		/// </summary>
-		public TDF TimeRemainingText;
+		public MyText TimeRemainingText;
 
 		/// <summary>
 		/// Mandatory reference to the game object that lights up to better notice the coin promo.

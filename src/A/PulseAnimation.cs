@@ -54,7 +54,7 @@ namespace A
         private static void SetIndicator(Button button, bool enabled)
         {
             // A missing "ButtonIndicator" child is allowed.
-            var indicator = MQF.FindDeep<Image>(button.gameObject, "ButtonIndicator");
+            var indicator = ChameleonUtil.FindDeep<Image>(button.gameObject, "ButtonIndicator");
             if (indicator != null)
             {
                 indicator.enabled = enabled;

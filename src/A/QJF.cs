@@ -56,7 +56,7 @@ namespace A{
 		[UsedImplicitly]
 		private AYA HA;
 
-		private TJF controller;
+		private InventoryMenu controller;
 
 		private OWA context;
 
@@ -68,7 +68,7 @@ namespace A{
 
 		private YQF<XJF,OJF> list;
 
-		public void XA(TJF controller, OWA context){
+		public void XA(InventoryMenu controller, OWA context){
 			this.controller = controller;
 			this.context = context;
 			this.Z.AA(new List<TabType>{TabType.InventoryTroops, TabType.InventoryBattleItems, TabType.InventoryLoot, TabType.InventoryGeneral});
@@ -305,7 +305,7 @@ namespace A{
 
 		private void SetButtons(bool visible, params EHA[] buttons){
 			// Existing buttons are cleared before the new set is added.
-			MQF.GA(this.CA);
+			ChameleonUtil.GA(this.CA);
 			this.CA.gameObject.SetActive(visible);
 			foreach(var button in buttons){
 				this.AddButton(button);

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 namespace A
 {
-	public sealed class QQA : TLF
+	public sealed class QQA : Service
 	{
 		public sealed class LQA
 		{

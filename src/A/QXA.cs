@@ -11,10 +11,10 @@ namespace A
 	/// The app root: once the services are up it shows the connecting screen and lets the server
 	/// connection handle messages; it restarts the game on errors and account switches.
 	/// </summary>
-	public sealed class QXA : TLF
+	public sealed class QXA : Service
 	{
 		[SXF] private UXA screens;
-		[SXF] private KUF server;
+		[SXF] private ServerConnection server;
 		[SXF] private ALA game;
 
 		private static QXA instance;
@@ -56,7 +56,7 @@ namespace A
 		/// </summary>
 		private void OnProgressLoaded(WNF progress, UpdateProgressReason reason)
 		{
-			CLA connecting = screens.ZHF as CLA;
+			ReconnectScene connecting = screens.ZHF as ReconnectScene;
 			if (connecting != null)
 			{
 				connecting.Continue();

@@ -16,7 +16,7 @@ namespace A
 	public sealed class RYF : MonoBehaviour
 	{
 		[SerializeField, UsedImplicitly]
-		private TDF I; //Left top Title Label
+		private MyText I; //Left top Title Label
 
 		[SerializeField, UsedImplicitly]
 		private RectTransform Z; //Left Art
@@ -161,7 +161,7 @@ namespace A
 			// leaves the previous art in place.
 			if (activeClientData.ArtPrefab)
 			{
-				MQF.GA(Z);
+				ChameleonUtil.GA(Z);
 				Transform art = Instantiate(activeClientData.ArtPrefab);
 				art.SetParent(Z, worldPositionStays: false);
 				art.localPosition = Vector3.zero;
@@ -240,8 +240,8 @@ namespace A
 
 			// Both rows are emptied before refilling, because the refresh runs again on timer
 			// expiry and would otherwise duplicate the items.
-			MQF.GA(UA);
-			MQF.GA(OA);
+			ChameleonUtil.GA(UA);
+			ChameleonUtil.GA(OA);
 			foreach (XCI childItem in childItems)
 			{
 				// The row depends on the total count, not the item position. With 4 items all go

@@ -9,7 +9,7 @@ namespace A
     /// <summary>
     /// A row in the raid history list. Every row reports the same fixed height, 200, through FKF.
     /// </summary>
-    public sealed class AGF : TLF, LQF<FGF>
+    public sealed class RaidListScreen : Service, LQF<FGF>
     {
         int LQF<FGF>.FKF(FGF item)
         {
@@ -237,11 +237,11 @@ namespace A
         [SXF] private
         ALA AH;
         [SXF] private
-        KUF IA;
+        ServerConnection IA;
         [SXF] private
         TQA LS;
         [SXF] private
-        ILA ELA;
+        TopPlayersService ELA;
         private bool refreshViewOnResume;
     }
 

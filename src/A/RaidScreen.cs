@@ -12,7 +12,7 @@ namespace A
     /// loot and trophies, the attack and reroll buttons, and the attack team picker. AF must run
     /// before the object is enabled, since OnEnable reads the controller.
     /// </summary>
-    public sealed class MHF : MonoBehaviour
+    public sealed class RaidScreen : MonoBehaviour
     {
         public void AF(ZHF controller)
         {

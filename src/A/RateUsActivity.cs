@@ -12,7 +12,7 @@ namespace A
         private QGA IG;
 
 	    [SXF]
-		private KUF session;
+		private ServerConnection session;
 
 		[SXF]
         private OWA content;
@@ -165,7 +165,7 @@ namespace A
         [UsedImplicitly]
         private void OnDisable()
         {
-            MQF.GA(JA);
+            ChameleonUtil.GA(JA);
         }
     }
 }

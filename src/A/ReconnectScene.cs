@@ -8,7 +8,7 @@ using UnityEngine;
 namespace A
 {
     // Scene in which the user reconnects to the game's server.
-    public sealed class CLA : XTA
+    public sealed class ReconnectScene : XTA
     {
         #region Editor
 
@@ -21,7 +21,7 @@ namespace A
         [SXF] private OWA assets;
         [SXF] private ALA game;
         [SXF] private CTF flow;
-        [SXF] private KUF server;
+        [SXF] private ServerConnection server;
 
         #endregion
 

@@ -109,8 +109,8 @@ namespace A
 			this.target = tracker;
 			this.poolPrefab = prefab;
 			this.targetSessionId = tracker.UniqueSessionId;
-			base.GetComponent<JSA>().JA = "Element" + element;
-			MQF.JA(this, 0f);
+			base.GetComponent<TintingDevice>().JA = "Element" + element;
+			ChameleonUtil.JA(this, 0f);
 			base.transform.position = position;
 			// lifetime above 1 counts down in seconds as hold time, and the last unit counts down
 			// as fade at 1/fadeDuration per second.
@@ -149,7 +149,7 @@ namespace A
 			{
 				// Alpha only rises with the icon's, and drops to 0 while the icon object is
 				// inactive.
-				MQF.JA(this, (this.target.gameObject.activeSelf ? Mathf.Clamp01(Mathf.Max(this.color.a, this.target.get_SA())) : 0f));
+				ChameleonUtil.JA(this, (this.target.gameObject.activeSelf ? Mathf.Clamp01(Mathf.Max(this.color.a, this.target.get_SA())) : 0f));
 			}
 			// The countdown only runs once the beam is untracked or its icon is within the fog
 			// threshold.
@@ -158,12 +158,12 @@ namespace A
 				this.lifetime -= ((this.lifetime <= 1f) ? (Time.deltaTime / this.fadeDuration) : Time.deltaTime);
 				if (this.lifetime <= 0f)
 				{
-					FAF.IA<SAF>(this, this.poolPrefab);
+					PoolManager.IA<SAF>(this, this.poolPrefab);
 					this.poolPrefab = null;
 				}
 				else
 				{
-					MQF.JA(this, Mathf.Clamp01(this.lifetime));
+					ChameleonUtil.JA(this, Mathf.Clamp01(this.lifetime));
 				}
 			}
 		}

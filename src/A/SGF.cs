@@ -15,7 +15,7 @@ namespace A
 		[SerializeField, UsedImplicitly]
 		private AYA JQA;
 		[UsedImplicitly, SerializeField]
-		private TDF EQA;
+		private MyText EQA;
 		[UsedImplicitly, SerializeField]
 		private RectTransform CQA;
 		[UsedImplicitly, SerializeField]
@@ -101,7 +101,7 @@ namespace A
 			{
 				// Any earlier art is cleared before the new art is added, so reopening does not
 				// stack copies.
-				MQF.GA(this.CQA);
+				ChameleonUtil.GA(this.CQA);
 				Transform transform = Object.Instantiate<Transform>(item.ArtPrefab);
 				transform.SetParent(this.CQA, false);
 				transform.localPosition = Vector3.zero;

@@ -10,7 +10,7 @@ namespace A
 	/// prices and runs purchases. A purchase the store approves is applied as a product purchase
 	/// with its transaction id.
 	/// </summary>
-	public sealed class SRA : TLF, IStoreListener
+	public sealed class SRA : Service, IStoreListener
 	{
 		[SXF]
 		private OWA gameData;

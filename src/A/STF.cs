@@ -34,12 +34,12 @@ namespace A
 		{
 			if (index < 0 || index > this.maxIndex)
 			{
-				throw new JUF("Invalid " + this.name + " index value " + index);
+				throw new FrameFormatInvalidException("Invalid " + this.name + " index value " + index);
 			}
 			string text = this.entries[index];
 			if (text == null)
 			{
-				throw new JUF("No " + this.name + " for index " + index);
+				throw new FrameFormatInvalidException("No " + this.name + " for index " + index);
 			}
 			return text;
 		}

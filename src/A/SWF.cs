@@ -36,7 +36,7 @@ namespace A
 		private RectTransform JA;
 
 		[UsedImplicitly, SerializeField]
-		private FWF EA;
+		private TroopAdvancingItemsPopupWidget EA;
 
 		[UsedImplicitly, SerializeField]
 		private GYA CA;
@@ -62,7 +62,7 @@ namespace A
 		/// <summary>
 		/// Set by LA; OnEnable dereferences it, so enabling before LA throws.
 		/// </summary>
-		private CWF screen;
+		private TroopAdvancingScreenWidget screen;
 		/// <summary>
 		/// Levels the current selection would add on top of the troop's level; reset to 0 whenever
 		/// the list is rebuilt or emptied.
@@ -99,7 +99,7 @@ namespace A
 		/// <summary>
 		/// Stores the screen first, since QA and every refresh read from it.
 		/// </summary>
-		public void LA(CWF findTroopScreenshot)
+		public void LA(TroopAdvancingScreenWidget findTroopScreenshot)
 		{
 			screen = findTroopScreenshot;
 			KA.BJF();

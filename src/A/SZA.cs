@@ -74,7 +74,7 @@ namespace A
 				// animation stays in step with the clock.
 				var partial = progress != 0L ? 0f : OTF.ClientTimePartialSecond;
 
-				MQF.IA(this, 1f - partial, t => { _PROGRESS.value = progress + partial + ((1f - partial) * t); });
+				ChameleonUtil.IA(this, 1f - partial, t => { _PROGRESS.value = progress + partial + ((1f - partial) * t); });
 			}
 			_TIMELEFT.AI((int)timer.UA, 2);
 			_LASTSECONDS = (int)timer.UA;

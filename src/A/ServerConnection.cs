@@ -16,7 +16,7 @@ namespace A
 	/// happen on the Unity main thread, while each TcpServerConnection does its socket work on its
 	/// own threads.
 	/// </summary>
-	public sealed class KUF : TLF
+	public sealed class ServerConnection : Service
 	{
 		/// <summary>
 		/// One validator instance is shared by every connection, so any state added to it would be
@@ -201,7 +201,7 @@ namespace A
 				}
 				return text2;
 			}
-			if ( exception is JUF )
+			if ( exception is FrameFormatInvalidException )
 			{
 				text = "network.protocol";
 			}

@@ -6,7 +6,7 @@ using UnityEngine;
 using JetBrains.Annotations;
 
 namespace A {
-    public class TLF : MonoBehaviour {
+    public class Service : MonoBehaviour {
         private bool                   _awakened;
         private bool                   _isInitialized;
         
@@ -54,10 +54,10 @@ namespace A {
         /// Fills each field marked with SXF from the registry by its declared type, and Get throws
         /// when nothing matches. GetFields does not return private fields declared in base classes.
         /// </summary>
-        private void InjectDependencies(TLF caller) {
-            List<TLF> dependencies = new List<TLF>();
+        private void InjectDependencies(Service caller) {
+            List<Service> dependencies = new List<Service>();
             Type attributeType = typeof(SXF);
-            Type servicesType  = typeof(TLF);
+            Type servicesType  = typeof(Service);
             Type callerType    = caller.GetType();
             ReferenceRegistry references = ReferenceRegistry.Instance;
 
@@ -81,7 +81,7 @@ namespace A {
                     // InitializationOptional are waited on. Two services waiting on each other
                     // never initialize.
                     if (servicesType.IsAssignableFrom(fieldType)) {
-                        TLF dependency = (TLF) service;
+                        Service dependency = (Service) service;
 
                         if (dependency.IsInitialized) {
                             continue;
@@ -105,7 +105,7 @@ namespace A {
                 // Every handler decrements the one captured count, so Initialize runs when the
                 // last awaited dependency raises Initialized.
                 int count = dependencies.Count;
-                foreach (TLF dependency in dependencies) {
+                foreach (Service dependency in dependencies) {
                     dependency.Initialized += delegate() {
                                           count--;
                                           if (count == 0) {
@@ -118,7 +118,7 @@ namespace A {
     }
     
     
-    public class ULF : TLF {
+    public class SingletonService : Service {
         private static readonly HashSet<Type>
             AwakenedTypes = new HashSet<Type>();
 

@@ -9,7 +9,7 @@ namespace A
 	/// Defines the credentials the server needs to validate to accept a social query for
 	/// a certain player.
 	/// </summary>
-	public sealed class DHI
+	public sealed class SocialCredentials
 	{
 	    [Json]
 		public string SocialId;
@@ -25,7 +25,7 @@ namespace A
 		public readonly GameCenterSignature Signature;
 
 		[UsedImplicitlyAttribute]
-		public DHI()
+		public SocialCredentials()
 		{
 		}
 
@@ -33,7 +33,7 @@ namespace A
         /// socialId must not be null; an empty or null name falls back to the id, so PlayerName is
         /// never empty when socialId is not.
         /// </summary>
-        public DHI(string socialId, string playerName)
+        public SocialCredentials(string socialId, string playerName)
 		{
             Utils.AssertNotNull(socialId, "SocialCredentials.cs:19");
             SocialId = socialId;
@@ -44,7 +44,7 @@ namespace A
 		/// <summary>
 		/// Play Services token path, used on Android.
 		/// </summary>
-		public DHI(string socialId, string playerName, string playServicesToken) : this(socialId, playerName)
+		public SocialCredentials(string socialId, string playerName, string playServicesToken) : this(socialId, playerName)
 		{
 			PlayServicesToken = playServicesToken;
 		}
@@ -52,7 +52,7 @@ namespace A
 		/// <summary>
 		/// Game Center path, which carries a signature in place of a token.
 		/// </summary>
-		public DHI(string socialId, string playerName, GameCenterSignature signature): this(socialId, playerName)
+		public SocialCredentials(string socialId, string playerName, GameCenterSignature signature): this(socialId, playerName)
 		{
 			Signature = signature;
 		}

@@ -7,17 +7,17 @@ namespace A
 	/// <summary>
 	/// Setters are private, so after construction only the serializer can change Id and Name.
 	/// </summary>
-	public sealed class QHI
+	public sealed class SocialFriend
 	{
 	    string _id;
 	    string _name;
 
 		[UsedImplicitly]
-		public QHI()
+		public SocialFriend()
 		{
 		}
 
-		public QHI(string id, string name)
+		public SocialFriend(string id, string name)
 		{
 		    Id = id;
 		    Name = name;

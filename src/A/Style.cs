@@ -78,7 +78,7 @@ namespace A
     [HeaderAttribute("Text")]
     public RectTransform IA;
 
-    public WDF JA;
+    public DynamicFont JA;
 
     [SerializeField]
     [UsedImplicitlyAttribute]

@@ -133,7 +133,7 @@ namespace A
 	{
 		[UsedImplicitlyAttribute]
 		[UnityEngine.SerializeField]
-		private TDF FA;
+		private MyText FA;
 
 		[UsedImplicitlyAttribute]
 		[UnityEngine.SerializeField]
@@ -167,7 +167,7 @@ namespace A
 		[UnityEngine.SerializeField]
 		private float YA = 1f;
 
-		private SLA fadeTag = new SLA("speech_fade");
+		private TaskTag fadeTag = new TaskTag("speech_fade");
 
 		public void WA(EQF text, EQF speakerName, TextAnchor alignment)
 		{
@@ -185,12 +185,12 @@ namespace A
 
 		public void TA()
 		{
-			MXF.Z(this, ULA.LA(YA, SetAlpha), fadeTag);
+			MXF.Z(this, TaskObject.LA(YA, SetAlpha), fadeTag);
 		}
 
 		public void UA()
 		{
-			YLA.GA(fadeTag);
+			TaskManager.GA(fadeTag);
 			EA.alpha = 0f;
 		}
 

@@ -39,7 +39,7 @@ namespace A {
     ProvinceData selectedProvince;
     RenderTexture maskTexture;
     System.IntPtr maskTexturePointer;
-    SLA zoomAnimation = new SLA("map_zoom_in_out");
+    TaskTag zoomAnimation = new TaskTag("map_zoom_in_out");
     readonly ProvinceIdToView provinceViews = new ProvinceIdToView();
     readonly LevelIndexToButton levelButtons = new LevelIndexToButton();
     List<Image> dotImages = new List<Image>();
@@ -79,8 +79,8 @@ namespace A {
       BuildTitans(owner.JDI.DNF);
       RenderProvinceMask();
       ShowInitialView();
-      FAF.AA(JA, 12);
-      FAF.AA(EA, 20);
+      PoolManager.AA(JA, 12);
+      PoolManager.AA(EA, 20);
     }
 
     [UsedImplicitly]
@@ -170,7 +170,7 @@ namespace A {
       if (provinceViews.Any())
         RefreshProvinces();
       else {
-        MQF.GA(FA);
+        ChameleonUtil.GA(FA);
         provinceViews.Clear();
         var provinces = mapData.IA.Provinces;
         for (var index = 0; index < provinces.Count; index++) {
@@ -201,7 +201,7 @@ namespace A {
       // dictionary is emptied first, BuildProvinces takes its build branch rather than recursing
       // back here.
       if (provinceViews.Count != provinces.Count) {
-        MQF.GA(FA);
+        ChameleonUtil.GA(FA);
         provinceViews.Clear();
         BuildProvinces();
       } else
@@ -220,7 +220,7 @@ namespace A {
     }
 
     void BuildTitans(GRI titan) {
-      MQF.GA(IA);
+      ChameleonUtil.GA(IA);
       titanButtons.Clear();
       // The titan is placed only if the map has a position at its MapPositionIndex. Otherwise no
       // button is created and the jump button stays disabled.
@@ -319,12 +319,12 @@ namespace A {
     void AnimateLevelButtons(float duration) {
       foreach (var button in levelButtons.Values) {
         var graphic = button.LA;
-        MQF.SA(graphic, duration);
+        ChameleonUtil.SA(graphic, duration);
       }
     }
 
     void Transition(bool zoomIn, bool animated, System.Action onSwitch) {
-      YLA.GA(zoomAnimation);
+      TaskManager.GA(zoomAnimation);
       if (!animated) {
         OA.alpha = 1;
         XA.alpha = zoomIn ? 1 : 0;
@@ -339,13 +339,13 @@ namespace A {
       bool zoomIn,
       float duration,
       System.Action onSwitch) {
-      ULA.Current.XA(() => {
+      TaskObject.Current.XA(() => {
         XA.alpha = zoomIn ? 1 : 0;
         OA.alpha = 1;
         ApplyProvinceColors(QA, NA);
         GVN.I(onSwitch);
       });
-      yield return ULA.LA(duration / 2f, t => {
+      yield return TaskObject.LA(duration / 2f, t => {
         XA.alpha = zoomIn ? t : 1 - t;
         OA.alpha = 1 - t;
         var fade = zoomIn ? t : 1 - t;
@@ -354,7 +354,7 @@ namespace A {
       // Switch contents at the halfway point, when OA is fully transparent, then fade OA back in
       // over the second half.
       GVN.I(onSwitch);
-      yield return ULA.LA(duration / 2f, t => { OA.alpha = t; });
+      yield return TaskObject.LA(duration / 2f, t => { OA.alpha = t; });
     }
 
     void ApplyProvinceColors(Color provinceColor, Color maskColor) {
@@ -399,11 +399,11 @@ namespace A {
       if (selectedView == null)
         return;
       foreach (var button in levelButtons.Values) {
-        FAF.IA(button, JA);
+        PoolManager.IA(button, JA);
       }
       levelButtons.Clear();
       foreach (var dot in dotImages)
-        FAF.IA(dot, EA);
+        PoolManager.IA(dot, EA);
       dotImages.Clear();
     }
 
@@ -418,7 +418,7 @@ namespace A {
     public void UI(XCF view) {
       // Taps are ignored while the zoom animation is running, and a tap on the province that is
       // already open does nothing.
-      if (YLA.WA(zoomAnimation))
+      if (TaskManager.WA(zoomAnimation))
         return;
       if (selectedView != null) {
         if (selectedView.ProvinceId == view.ProvinceId)
@@ -476,7 +476,7 @@ namespace A {
           // dot i is compared against level (i >> 2) + 1, so i = 5 checks level 2.
           if (i % 4 == 0)
             continue;
-          var dot = FAF.FA(EA);
+          var dot = PoolManager.FA(EA);
           var dotTransform = dot.rectTransform;
           dotTransform.SetParent(selectedView.rectTransform, false);
           dotTransform.localPosition = center + dots[i];
@@ -504,7 +504,7 @@ namespace A {
       Vector2 offset,
       Vector2 center,
       bool completed) {
-      var button = FAF.FA(JA);
+      var button = PoolManager.FA(JA);
       button.transform.SetParent(selectedView.rectTransform, false);
       var rect = button.GetComponent<RectTransform>();
       rect.SetParent(selectedView.rectTransform, false);

@@ -75,6 +75,6 @@ public sealed class TDA : MonoBehaviour
 
     [UsedImplicitly]
     [SerializeField]
-    DSF FA;
+    TitanCountdown FA;
 }
 }

@@ -346,7 +346,7 @@ namespace A
 				}
 			}
 			
-			values = MQF.HA(values).ToList();
+			values = ChameleonUtil.HA(values).ToList();
 			
 			var featuredId = string.Empty;
 			

@@ -406,13 +406,13 @@ namespace A {
             }
             // The registered callback resets the scale to one; the check skips it when the target
             // has already been destroyed.
-            ULA.Current.XA(delegate {
+            TaskObject.Current.XA(delegate {
                 if (target) {
                     target.localScale = Vector3.one;
                 }
             });
             yield return new OLA(delay);
-            yield return ULA.LA(animation.Duration, delegate(float progress) {
+            yield return TaskObject.LA(animation.Duration, delegate(float progress) {
                 var val = animation.AnimationCurve.Evaluate(progress);
                 target.localScale = Vector3.one * val;
             });

@@ -25,13 +25,13 @@ namespace A
 
             GR.CrossFadeAlpha(0f, 0.2f, true);
 
-            yield return MQF.IA(this, 0.4f, delegate(float f)
+            yield return ChameleonUtil.IA(this, 0.4f, delegate(float f)
             {
                 TC.localPosition = Vector3.Lerp(Vector3.zero, targetOffset, f);
                 PC.localScale = Vector3.Lerp(Vector3.one, Vector3.one * 0.715f, f);
             });
 
-            yield return MQF.IA(this, 0.2f, delegate(float f)
+            yield return ChameleonUtil.IA(this, 0.2f, delegate(float f)
             {
                 QC.alpha = 1f - f;
                 QC.transform.localScale = Vector3.one * (1f - f);

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace A
 {
-	public sealed class TQA : TLF, UQA
+	public sealed class TQA : Service, UQA
 	{
 		private static int instanceCounter;
 
@@ -16,7 +16,7 @@ namespace A
 		private OWA configProvider;
 
 		[SXF]
-		private KUF server;
+		private ServerConnection server;
 
 		private bool membersOutdated;
 

@@ -44,7 +44,7 @@ namespace A
 		[SerializeField, UsedImplicitly]
 		private List<ScrollReferences> EA;
 
-		private SLA slideLock = new SLA("event_tabs_slide");
+		private TaskTag slideLock = new TaskTag("event_tabs_slide");
 		
 		private LRF questsTab;
 		private ZRF questLines;
@@ -75,7 +75,7 @@ namespace A
 			});
 			visiblePageIndex = 0;
 
-			FAF.AA<GRF>(IA, 30);
+			PoolManager.AA<GRF>(IA, 30);
 		}
 
 		public void DA(WEI input)
@@ -126,7 +126,7 @@ namespace A
 		/// </summary>
 		private void OnTabSelected(TabType tab)
 		{
-			YLA.GA(slideLock);
+			TaskManager.GA(slideLock);
 
 			bool tabChanged = currentTab != tab;
 			// Selecting the same tab again counts as coming from the left, and because tabChanged
@@ -155,7 +155,7 @@ namespace A
 					break;
 			}
 
-			MXF.Z(questsTab, SlideTabs(tabChanged, fromLeft), new SLA[] { slideLock });
+			MXF.Z(questsTab, SlideTabs(tabChanged, fromLeft), new TaskTag[] { slideLock });
 		}
 
 		private void ShowQuestLine(WEI questLine)
@@ -164,10 +164,10 @@ namespace A
 			// fetched, so pooled instances are not stacked up.
 			foreach (GRF old in HiddenPage.Content.GetComponentsInChildren<GRF>())
 			{
-				FAF.IA<GRF>(old, IA);
+				PoolManager.IA<GRF>(old, IA);
 			}
 
-			MQF.GA(HiddenPage.Content);
+			ChameleonUtil.GA(HiddenPage.Content);
 			questItems.Clear();
 			if (questLine == null)
 			{
@@ -180,7 +180,7 @@ namespace A
 			nextQuestIndex = entry.NextQuestIndex;
 			for (int i = 0; i < quests.Count; i++)
 			{
-				GRF questItem = FAF.FA<GRF>(IA);
+				GRF questItem = PoolManager.FA<GRF>(IA);
 				questItem.transform.SetParent(HiddenPage.Content);
 				// An item counts as solved below NextQuestIndex and unlocked up to and including
 				// it. For example, with NextQuestIndex 2, items 0 and 1 are solved, item 2 is the
@@ -253,8 +253,8 @@ namespace A
 			}
 			else
 			{
-				ULA.Current.XA(moveTabs);
-				yield return ULA.LA(0.25f, amount => { HiddenPage.Parent.anchoredPosition = Vector2.Lerp(startPosition, idlePosition, amount); VisiblePage.Parent.anchoredPosition = Vector2.Lerp(idlePosition, endPosition, amount); });
+				TaskObject.Current.XA(moveTabs);
+				yield return TaskObject.LA(0.25f, amount => { HiddenPage.Parent.anchoredPosition = Vector2.Lerp(startPosition, idlePosition, amount); VisiblePage.Parent.anchoredPosition = Vector2.Lerp(idlePosition, endPosition, amount); });
 			}
 		}
 

@@ -10,19 +10,19 @@ namespace A {
     using GameLogic;
     using UnityEngine;
 
-    public sealed class TSA : TLF
+    public sealed class TSA : Service
     {
         [UsedImplicitly]
         [UnityEngine.SerializeField]
-        USA ZS;
+        UssStaticRenderer ZS;
 
         [UnityEngine.SerializeField]
         [UsedImplicitly]
-        USA VS;
+        UssStaticRenderer VS;
 
         [UsedImplicitly]
         [UnityEngine.SerializeField]
-        USA BS;
+        UssStaticRenderer BS;
 
         [UnityEngine.SerializeField]
         [UsedImplicitly]
@@ -53,7 +53,7 @@ namespace A {
         [UsedImplicitly]
         string EW;
         
-        readonly SLA animationGroup = new SLA("UIAnimations");
+        readonly TaskTag animationGroup = new TaskTag("UIAnimations");
         int runningAnimations;
         
         [SXF]
@@ -76,15 +76,15 @@ namespace A {
         void Test() {
             switch (CW) {
                 case ResourceType.Gems: {
-                    YLA.CA("TestGems", this, AnimateGems(100, null, transform, 1f, 1f), new SLA[0]);
+                    TaskManager.CA("TestGems", this, AnimateGems(100, null, transform, 1f, 1f), new TaskTag[0]);
                     break;
                 }
                 case ResourceType.Food: {
-                    YLA.CA("TestFood", this, AnimateFood(100, null, transform, 1f, 1f), new SLA[0]);
+                    TaskManager.CA("TestFood", this, AnimateFood(100, null, transform, 1f, 1f), new TaskTag[0]);
                     break;
                 }
                 case ResourceType.Iron: {
-                    YLA.CA("TestIron", this, AnimateIron(100, null, transform, 1f, 1f), new SLA[0]);
+                    TaskManager.CA("TestIron", this, AnimateIron(100, null, transform, 1f, 1f), new TaskTag[0]);
                     break;
                 }
             }
@@ -96,7 +96,7 @@ namespace A {
             FA.GX += StopAnimations;
         }
 
-        void StopAnimations(XTA args) => YLA.GA(animationGroup);
+        void StopAnimations(XTA args) => TaskManager.GA(animationGroup);
         
         public void HHF(EQF data, int offset, bool flag) {
             // At most one popup per second. Calls inside that window are dropped, not queued.
@@ -117,13 +117,13 @@ namespace A {
         /// The popup is destroyed when the routine ends.
         /// </summary>
         IEnumerator AnimatePopup(OSA popup, int offset) {
-            ULA.Current.XA(() => UnityEngine.Object.Destroy(popup.gameObject));
+            TaskObject.Current.XA(() => UnityEngine.Object.Destroy(popup.gameObject));
             Transform popupTransform = popup.transform;
             // It rises by IW from a base height of FW plus the caller's offset. KW shapes the
             // movement, and the alpha is 1 minus AW at the same t.
             Vector3 from = Vector3.up * (FW + offset);
             Vector3 to = from + Vector3.up * IW;
-            yield return ULA.LA(JW, t => {
+            yield return TaskObject.LA(JW, t => {
                 popupTransform.localPosition = Vector3.Lerp(from, to, KW.Evaluate(t));
                 popup.FA(1f - AW.Evaluate(t));
             });
@@ -139,7 +139,7 @@ namespace A {
         /// </summary>
         IEnumerator AnimateResource(ResourceType type, int amount, AYA label, Transform source, float duration, float scale, Action onComplete) {
             runningAnimations++;
-            ULA.Current.XA(() => {
+            TaskObject.Current.XA(() => {
                 GVN.I(onComplete);
                 runningAnimations--;
                 RefreshWhenIdle();
@@ -224,12 +224,12 @@ namespace A {
             }, scale, false);
         }
 
-        IEnumerator AnimateParticles(USA prefab, int amount, int start, int particleCount, float duration, AYA label, Transform source, Transform target, bool reverse, Action<int> onCount, float scale = 1f, bool detachCount = false) {
+        IEnumerator AnimateParticles(UssStaticRenderer prefab, int amount, int start, int particleCount, float duration, AYA label, Transform source, Transform target, bool reverse, Action<int> onCount, float scale = 1f, bool detachCount = false) {
             Transform sourceRoot = THA.NA(source);
             Transform targetRoot = THA.NA(target);
             // If either end has no root, nothing is spawned or counted and onCount never fires.
             if (sourceRoot == null || targetRoot == null) yield break;
-            USA particles = UnityEngine.Object.Instantiate(prefab);
+            UssStaticRenderer particles = UnityEngine.Object.Instantiate(prefab);
             // In Unity UI a later sibling draws on top, so parenting to whichever root has the
             // higher sibling index keeps the particles above both the source and the target.
             Transform parent = sourceRoot.GetSiblingIndex() > targetRoot.GetSiblingIndex() ? sourceRoot : targetRoot;
@@ -242,10 +242,10 @@ namespace A {
             particles.ZA(duration, particleCount, scale, true, false);
             // Destroys the particle object two seconds after the flight ends. It is separate from
             // the count, so the object is removed even if the counting routine is stopped.
-            YLA.CA(
+            TaskManager.CA(
                 "AnimateResource/KillParticle",
                 this,
-                ULA.QA(
+                TaskObject.QA(
                     duration + 2f,
                     () => {
                         if (particles != null && particles.gameObject != null) UnityEngine.Object.Destroy(particles.gameObject);
@@ -265,7 +265,7 @@ namespace A {
             );
             // When detached, the second count runs on its own and this routine finishes without
             // waiting for it.
-            if (detachCount) YLA.CA("AnimateResource/CountTask", this, CountRoutine(start, amount, duration, onCount, false));
+            if (detachCount) TaskManager.CA("AnimateResource/CountTask", this, CountRoutine(start, amount, duration, onCount, false));
             else yield return CountRoutine(start, amount, duration, onCount, false);
             yield return null;
         }

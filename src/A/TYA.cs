@@ -61,10 +61,10 @@ namespace A {
     /// Releasing sets all four layers' alpha to 0 rather than restoring earlier colours.
     /// </summary>
     public void ReleaseColor(AnimationRoot root) {
-      MQF.JA(_mainColor, 0f);
-      MQF.JA(_mask, 0f);
-      MQF.JA(_baseHitOverlay, 0f);
-      MQF.JA(_heroFace, 0f);
+      ChameleonUtil.JA(_mainColor, 0f);
+      ChameleonUtil.JA(_mask, 0f);
+      ChameleonUtil.JA(_baseHitOverlay, 0f);
+      ChameleonUtil.JA(_heroFace, 0f);
     }
 
     public RectTransform Transform {

@@ -20,7 +20,7 @@ namespace A
 		[SerializeField, UsedImplicitlyAttribute]
 		private GameObject KA;
 		[SerializeField, UsedImplicitlyAttribute]
-		private TDF AA;
+		private MyText AA;
 		[SerializeField, UsedImplicitlyAttribute]
 		private CYF FA;
 		[SerializeField, UsedImplicitlyAttribute]
@@ -56,7 +56,7 @@ namespace A
 		/// One shared animation handle is cancelled on each tab change, so starting a new slide
 		/// stops the one still running.
 		/// </summary>
-		private readonly SLA slideInAnimation = new SLA("shop_slide_in_animation");
+		private readonly TaskTag slideInAnimation = new TaskTag("shop_slide_in_animation");
 		private Dictionary<string, CYF> gridItems = new Dictionary<string, CYF>();
 		private List<RYF> featuredItems = new List<RYF>();
 		private int activeScrollIndex;
@@ -128,9 +128,9 @@ namespace A
 			gridItems.Clear();
 			featuredItems.Clear();
 			activeSubscriptionItem = null;
-			YLA.GA(slideInAnimation);
-			MQF.GA(IncomingScroll.VerticalLayoutContent);
-			MQF.GA(IncomingScroll.GridContent);
+			TaskManager.GA(slideInAnimation);
+			ChameleonUtil.GA(IncomingScroll.VerticalLayoutContent);
+			ChameleonUtil.GA(IncomingScroll.GridContent);
 
 			// Reselecting the current tab rebuilds the content without sliding.
 			bool incrementing = currentTab != tab;
@@ -172,11 +172,11 @@ namespace A
 					// and need no grid pass through CF.
 					inventory.OXF();
 					UpdateUnusedBadge();
-					MXF.Z(this, SlideContent(incrementing, goingRight), new SLA[] { slideInAnimation });
+					MXF.Z(this, SlideContent(incrementing, goingRight), new TaskTag[] { slideInAnimation });
 					return;
 			}
 			AddGridItems(items);
-			MXF.Z(this, SlideContent(incrementing, goingRight), new SLA[] { slideInAnimation });
+			MXF.Z(this, SlideContent(incrementing, goingRight), new TaskTag[] { slideInAnimation });
 		}
 
 		private IEnumerator SlideContent(bool incrementing, bool goingRight)
@@ -189,8 +189,8 @@ namespace A
 			{
 				IncomingScroll.Parent.anchoredPosition = startOpenContainerPosition;
 				ActiveScroll.Parent.anchoredPosition = endCloseContainerPosition;
-				MQF.GA(ActiveScroll.GridContent);
-				MQF.GA(ActiveScroll.VerticalLayoutContent);
+				ChameleonUtil.GA(ActiveScroll.GridContent);
+				ChameleonUtil.GA(ActiveScroll.VerticalLayoutContent);
 				activeScrollIndex = 1 - activeScrollIndex;
 			};
 
@@ -202,9 +202,9 @@ namespace A
 			}
 			else
 			{
-				ULA.Current.XA(resetter);
+				TaskObject.Current.XA(resetter);
 
-				yield return ULA.LA(0.25f, (progress) =>
+				yield return TaskObject.LA(0.25f, (progress) =>
 				{
 					IncomingScroll.Parent.anchoredPosition = Vector2.Lerp(startCloseContainerPosition, startOpenContainerPosition, progress);
 					ActiveScroll.Parent.anchoredPosition = Vector2.Lerp(startOpenContainerPosition, endCloseContainerPosition, progress);

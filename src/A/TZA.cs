@@ -27,8 +27,8 @@ namespace A
 		private GameObject _AREADROP;
 		[SerializeField]
 		[UsedImplicitly]
-		private TDF _TXTAREADROP;
-		private KUF _PLAYERCTRL;
+		private MyText _TXTAREADROP;
+		private ServerConnection _PLAYERCTRL;
 		private UFF _CLANCTRL;
 		private System.Action _BACKACTION;
 
@@ -43,7 +43,7 @@ namespace A
 		/// <summary>
 		/// Must be called before the object is enabled, because OnEnable reads both controllers.
 		/// </summary>
-		public void GA(KUF playerCtrl, UFF clanCtrl, System.Action backAction)
+		public void GA(ServerConnection playerCtrl, UFF clanCtrl, System.Action backAction)
 		{
 			_PLAYERCTRL = playerCtrl;
 			_CLANCTRL = clanCtrl;
@@ -167,7 +167,7 @@ namespace A
 				var group = _LATESTMSGVIEW.GetComponent<CanvasGroup>();
 				group.alpha = 0f;
 				_LATESTMSGVIEW.SetActive(true);
-				MXF.Z(this, ULA.LA(0.4f, alpha => { group.alpha = alpha; }), new SLA[0]);
+				MXF.Z(this, TaskObject.LA(0.4f, alpha => { group.alpha = alpha; }), new TaskTag[0]);
 				return;
 			}
 			StopAllCoroutines();

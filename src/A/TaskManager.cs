@@ -13,7 +13,7 @@ namespace A
     /// A component to split up an IEnumerator across multiple frames without a Coroutine. At most 512 tasks can be
     /// queued at once.
     /// </summary>
-    public sealed class YLA : MonoBehaviour
+    public sealed class TaskManager : MonoBehaviour
     {
         #region Interface
 
@@ -24,7 +24,7 @@ namespace A
         {
             // Current is put back to the previous task after every step, so this is true only while a task's
             // code is running.
-            get { return ULA.Current != ULA.Default; }
+            get { return TaskObject.Current != TaskObject.Default; }
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace A
         /// <param name="sender">The sender of the IEnumerator.</param>
         /// <param name="routine">The IEnumerator coroutine to fire off.</param>
         /// <param name="tags">An optional list of tags on the task.</param>
-        public static ULA CA(string name, MonoBehaviour sender, IEnumerator routine, params SLA[] tags)
+        public static TaskObject CA(string name, MonoBehaviour sender, IEnumerator routine, params TaskTag[] tags)
         {
             return Instance.CreateTask(name, sender, routine, tags);
         }
@@ -42,7 +42,7 @@ namespace A
         /// <summary>
         /// Finishes all Tasks with the specified tag.
         /// </summary>
-        public static void GA(SLA tag)
+        public static void GA(TaskTag tag)
         {
             Instance.StopTagged(tag);
         }
@@ -50,7 +50,7 @@ namespace A
         /// <summary>
         /// Returns whether any running task has the given tag.
         /// </summary>
-        public static bool WA(SLA tag)
+        public static bool WA(TaskTag tag)
         {
             return Instance.FindRunning(tag) != null;
         }
@@ -58,7 +58,7 @@ namespace A
         /// <summary>
         /// Waits until no tasks with the specified tag are running, or until the timeout has passed.
         /// </summary>
-        public static IEnumerator WaitForTag(SLA tag, string waiterName, float timeout = 10.0f)
+        public static IEnumerator WaitForTag(TaskTag tag, string waiterName, float timeout = 10.0f)
         {
             var waiter = new WaiterName(waiterName);
             // Each waiter gets a new key, so two waiters with the same name do not overwrite each
@@ -98,12 +98,12 @@ namespace A
         /// <summary>
         /// Waits until a task has finished, or until the timeout has passed.
         /// </summary>
-        public static IEnumerator WaitForTask(ULA task, string waiterName, float timeout = 10.0f)
+        public static IEnumerator WaitForTask(TaskObject task, string waiterName, float timeout = 10.0f)
         {
             var waiter = new WaiterName(waiterName);
             // The tag is built from the task's name only for GetDebugData; tags match by
             // reference, so this one matches no task.
-            Instance.waiting[waiter] = new SLA(task.GA);
+            Instance.waiting[waiter] = new TaskTag(task.GA);
             try
             {
                 float elapsed = 0;
@@ -166,18 +166,18 @@ namespace A
         /// <summary>
         /// Returns the static instance of this singleton, and finds/creates the singleton if needed.
         /// </summary>
-        private static YLA Instance
+        private static TaskManager Instance
         {
             get
             {
                 // Order: the cached instance, then one already in the scene, then a new hidden one
                 // kept across scene loads.
                 if (instance != null) return instance;
-                instance = FindObjectOfType<YLA>();
+                instance = FindObjectOfType<TaskManager>();
 
                 if (instance != null) return instance;
                 var host = new GameObject("TaskManager") {hideFlags = HideFlags.HideAndDontSave};
-                instance = host.AddComponent<YLA>();
+                instance = host.AddComponent<TaskManager>();
 
                 return instance;
             }
@@ -201,19 +201,19 @@ namespace A
             }
         }
 
-        private List<ULA> running = new List<ULA>();
-        private List<ULA> nextFrame = new List<ULA>();
-        private readonly Dictionary<WaiterName, SLA> waiting = new Dictionary<WaiterName, SLA>();
+        private List<TaskObject> running = new List<TaskObject>();
+        private List<TaskObject> nextFrame = new List<TaskObject>();
+        private readonly Dictionary<WaiterName, TaskTag> waiting = new Dictionary<WaiterName, TaskTag>();
         private int lastUpdateFrame;
-        [CanBeNull] private static YLA instance;
+        [CanBeNull] private static TaskManager instance;
 
         /// <summary>
         /// <para>Starts a new Task for the given IEnumerator.</para>
         /// </summary>
         /// <param name="name">A name to give the task, e.x. a function name</param>
-        private ULA CreateTask(string name, MonoBehaviour sender, IEnumerator routine, params SLA[] tags)
+        private TaskObject CreateTask(string name, MonoBehaviour sender, IEnumerator routine, params TaskTag[] tags)
         {
-            var task = new ULA(name, sender, routine, tags);
+            var task = new TaskObject(name, sender, routine, tags);
             // The limit counts this frame's and the next frame's queues together: with 512 tasks
             // queued, the next call throws.
             if (nextFrame.Count + running.Count >= 512)
@@ -238,7 +238,7 @@ namespace A
         /// <summary>
         /// Adds the task to the given queue if it wants to keep running, and finishes it otherwise.
         /// </summary>
-        private static void Enqueue(bool keepRunning, ULA task, List<ULA> queue)
+        private static void Enqueue(bool keepRunning, TaskObject task, List<TaskObject> queue)
         {
             if (keepRunning)
             {
@@ -255,7 +255,7 @@ namespace A
         /// <summary>
         /// Finishes all tasks with the given tag.
         /// </summary>
-        private void StopTagged(SLA tag)
+        private void StopTagged(TaskTag tag)
         {
             // Stopped tasks stay in the queues; their next Step returns false, and Update finishes
             // and drops them then.
@@ -281,7 +281,7 @@ namespace A
         /// Returns a running task with the tag being looked for, null otherwise. 
         /// </summary>
         [CanBeNull]
-        private ULA FindRunning(SLA tag)
+        private TaskObject FindRunning(TaskTag tag)
         {
             for (var i = 0; i < running.Count; i++)
             {
@@ -349,18 +349,18 @@ namespace A
     /// <summary>
     /// Tags to mark Tasks with.
     /// </summary>
-    public sealed class SLA
+    public sealed class TaskTag
     {
         public readonly string Name;
 
-        public SLA(string name)
+        public TaskTag(string name)
         {
             Name = name;
         }
 
         public bool WA()
         {
-            return YLA.WA(this);
+            return TaskManager.WA(this);
         }
 
         public override string ToString()
@@ -372,18 +372,18 @@ namespace A
     /// <summary>
     /// An individual, thread-like Enumerator loop that is stepped once per frame.
     /// </summary>
-    public sealed class ULA
+    public sealed class TaskObject
     {
         /// <summary>
         /// Stands for "no task". It has no stack, so it never runs, and finalizers cannot be added
         /// to it.
         /// </summary>
-        public static readonly ULA Default = new ULA();
+        public static readonly TaskObject Default = new TaskObject();
 
         /// <summary>
         /// Returns the task that's currently being processed.
         /// </summary>
-        public static ULA Current
+        public static TaskObject Current
         {
             get { return current; }
             private set { current = value; }
@@ -423,13 +423,13 @@ namespace A
         }
 
         /// <summary>
-        /// <para>Checks if the given tag has been mentioned when constructing this task in YLA.</para>
+        /// <para>Checks if the given tag has been mentioned when constructing this task in TaskManager.</para>
         /// </summary>
-        public bool HasTag(SLA tag)
+        public bool HasTag(TaskTag tag)
         {
             for (var i = 0; i < tags.Length; i++)
             {
-                // Tags are compared by reference, so a new SLA with the same name does not
+                // Tags are compared by reference, so a new TaskTag with the same name does not
                 // match.
                 if (tags[i] == tag)
                 {
@@ -590,7 +590,7 @@ namespace A
         private readonly MonoBehaviour owner;
 
         private readonly IEnumerator routine;
-        private readonly SLA[] tags;
+        private readonly TaskTag[] tags;
         [CanBeNull] private Stack<IEnumerator> stack;
 
         private static readonly Queue<Stack<IEnumerator>> StackPool = new Queue<Stack<IEnumerator>>();
@@ -598,13 +598,13 @@ namespace A
         private Action onFinished;
 
 
-        private static ULA current;
+        private static TaskObject current;
 
         #endregion
 
         #region Constructors
 
-        static ULA()
+        static TaskObject()
         {
             Current = Default;
         }
@@ -612,12 +612,12 @@ namespace A
         /// <summary>
         /// <para>Constructor for the default state, indicating there is no task.</para>
         /// </summary>
-        private ULA()
+        private TaskObject()
         {
             name = "Default";
         }
 
-        public ULA(string name, MonoBehaviour owner, IEnumerator routine, SLA[] tags)
+        public TaskObject(string name, MonoBehaviour owner, IEnumerator routine, TaskTag[] tags)
         {
             this.name = name;
             this.routine = routine;
@@ -650,7 +650,7 @@ namespace A
         /// <summary>
         /// Formats tags for ToString.
         /// </summary>
-        private static string FormatTag(SLA tag)
+        private static string FormatTag(TaskTag tag)
         {
             return tag.ToString();
         }

@@ -273,7 +273,7 @@ namespace A
             // rejected here.
             if (num > this._maxFrameIn)
             {
-                throw new JUF("Invalid frame size " + num + " (" + this._maxFrameIn + " max)");
+                throw new FrameFormatInvalidException("Invalid frame size " + num + " (" + this._maxFrameIn + " max)");
             }
             return this._deserializer.AA(reader, num);
         }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace A
 {
-    public sealed class DSF : MonoBehaviour
+    public sealed class TitanCountdown : MonoBehaviour
     {
         [UsedImplicitlyAttribute]
         [SerializeField]

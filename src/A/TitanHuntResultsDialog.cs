@@ -3,7 +3,7 @@ using JetBrains.Annotations;
 
 namespace A
 {
-    public sealed class NSF : XTA
+    public sealed class TitanHuntResultsDialog : XTA
     {
         [UsedImplicitlyAttribute]
         [UnityEngine.SerializeField]

@@ -53,15 +53,15 @@ namespace A
         [SoundGroup]
         private string WA;
 
-        private NSF _dialog;
+        private TitanHuntResultsDialog _dialog;
         [UsedImplicitlyAttribute]
         private void OnEnable()
         {
             Z.LF = _dialog.Collect;
-            MQF.SA(Z, 1f);
+            ChameleonUtil.SA(Z, 1f);
         }
 
-        public void Fill(NSF dialog, HRI hunt)
+        public void Fill(TitanHuntResultsDialog dialog, HRI hunt)
         {
             _dialog = dialog;
             // Wraps the hunt in a GRI so the shared slider code and the fields below can read it.
@@ -81,7 +81,7 @@ namespace A
 
             // Clears the previous art before adding the new instance, so refills don't stack
             // titans.
-            MQF.GA(JA);
+            ChameleonUtil.GA(JA);
             UnityEngine.RectTransform artPrefab = UnityEngine.Object.Instantiate(child.Z);
             artPrefab.SetParent(JA, false);
             // Bottom-centre pivot and anchors stand the art on the container's floor, 10 units up.

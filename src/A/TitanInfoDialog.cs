@@ -6,7 +6,7 @@ using GameLogic.Tutorials;
 
 namespace A
 {
-    public sealed class VSF : XTA
+    public sealed class TitanInfoDialog : XTA
     {
         [UsedImplicitlyAttribute]
         [UnityEngine.SerializeField]

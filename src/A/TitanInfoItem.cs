@@ -64,9 +64,9 @@ namespace A
         private Image OA;
         [SerializeField]
         [UsedImplicitlyAttribute]
-        private NDA XA;
+        private UDailyLeader XA;
 
-        private VSF _dialog;
+        private TitanInfoDialog _dialog;
         private bool _canAttack;
         private long _lastSeconds;
 
@@ -79,13 +79,13 @@ namespace A
             AA.LF = _dialog.Attack;
             KA.LF = _dialog.Close;
         }
-        public void Fill(VSF screenParent, GRI info, Sprite faction, Color factionColor, UQA userManager)
+        public void Fill(TitanInfoDialog screenParent, GRI info, Sprite faction, Color factionColor, UQA userManager)
         {
             _dialog = screenParent;
             Z.TF = _dialog.Close;
 
             // Replaces any earlier art so refills don't stack instances.
-            MQF.GA(SA);
+            ChameleonUtil.GA(SA);
             UnityEngine.RectTransform artPrefab = UnityEngine.Object.Instantiate(_dialog.TitanArt.Z);
             artPrefab.SetParent(SA, false);
             artPrefab.anchoredPosition = Vector2.zero;
@@ -138,7 +138,7 @@ namespace A
         /// </summary>
         private void FillLastActions()
         {
-            MQF.GA(GA);
+            ChameleonUtil.GA(GA);
 
             List<UPF> events = _dialog.AttackEvents;
             for (int i = events.Count - 1; i >= 0; i--)

@@ -4,11 +4,11 @@ using GameLogic;
 
 namespace A
 {
-    public sealed class MSF : XTA
+    public sealed class TitanResultsDialog : XTA
     {
         [UsedImplicitlyAttribute]
         [UnityEngine.SerializeField]
-        private KWF IG;
+        private WorldMapTitanBattleOverviewWidget IG;
         [SXF]
         private ALA _playerService;
         [SXF]

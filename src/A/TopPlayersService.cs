@@ -6,12 +6,12 @@ using Fabric.Crashlytics;
 namespace A
 {
     // Caches a list of top players in the game, and makes requests to refresh it.
-    public sealed class ILA : TLF
+    public sealed class TopPlayersService : Service
     {
         #region Dependency injection
 
         [SXF] private ALA game;
-        [SXF] private KUF server;
+        [SXF] private ServerConnection server;
 
         #endregion
 

@@ -11,13 +11,13 @@ namespace A
 		private Image _itemIcon;
 		
 		[SerializeField, UsedImplicitly]
-		private TDF _itemNameLabel;
+		private MyText _itemNameLabel;
 
 		[SerializeField, UsedImplicitly]
-		private TDF _itemDescriptionLabel;
+		private MyText _itemDescriptionLabel;
 
 		[SerializeField, UsedImplicitly]
-		private TDF _itemCostLabel;
+		private MyText _itemCostLabel;
 
 		[SerializeField, UsedImplicitly]
 		private AYA _requirementLabel;

@@ -10,7 +10,7 @@ namespace A
     /// Widget that handles the advancing item's popup during the troop advancing process
     /// displaying the current vs.next stats
     /// </summary>
-    public sealed class FWF : MonoBehaviour
+    public sealed class TroopAdvancingItemsPopupWidget : MonoBehaviour
     {
         [UsedImplicitly][SerializeField] private GameObject _firstStatObject;
         [UsedImplicitly][SerializeField] private AYA _firstStatCurrentValue;

@@ -14,7 +14,7 @@ namespace A
     {
         [UsedImplicitly, SerializeField] private XHA _closeButton;
         [UsedImplicitly, SerializeField] private BJF _troopItem;
-        [UsedImplicitly, SerializeField] private FWF _statsPopup;
+        [UsedImplicitly, SerializeField] private TroopAdvancingItemsPopupWidget _statsPopup;
         [UsedImplicitly, SerializeField] private AYA _levelsGainedText;
         [UsedImplicitly, SerializeField] private AYA _xpGainedText;
         [UsedImplicitly, SerializeField] private Slider _xpSlider;
@@ -24,7 +24,7 @@ namespace A
         [UsedImplicitly, SerializeField] private GameObject _maxLevelObject;
         [UsedImplicitly, SerializeField] private RectTransform _resultsContent;
         [UsedImplicitly, SerializeField] private BIF _consumeAnimationPrefab;
-        private RWF _layer;
+        private TroopAdvancingResultsWidget _layer;
         private List<Sprite> _consumedFoodSprites;
         private BIF _consumeAnimation;
 
@@ -64,7 +64,7 @@ namespace A
             _consumeAnimation.ILI();
         }
 
-        public void Setup(RWF layer, string ownedTroopId, int xpGained, int levelsGained, List<Sprite> consumedFoodSprites)
+        public void Setup(TroopAdvancingResultsWidget layer, string ownedTroopId, int xpGained, int levelsGained, List<Sprite> consumedFoodSprites)
         {
             _layer = layer;
             

@@ -7,7 +7,7 @@ namespace A
     /// <summary>
     /// The widget that handles the results of the upgrading troop's items process
     /// </summary>
-    public sealed class RWF : XTA
+    public sealed class TroopAdvancingResultsWidget : XTA
     {
         [SerializeField] private TroopAdvancingResultPopupWidget _popup;
 

@@ -10,7 +10,7 @@ namespace A
     /// <summary>
     /// The widget that handles the upgrading troop's items process
     /// </summary>
-    public sealed class CWF : XTA
+    public sealed class TroopAdvancingScreenWidget : XTA
     {
         [SerializeField]
         private SWF _screen;

@@ -36,7 +36,7 @@ namespace A
 		/// </summary>
 		public void ZVF(List<SRI> entries)
 		{
-			MQF.GA(this.content);
+			ChameleonUtil.GA(this.content);
 			for (int i = 0; i < entries.Count; i++)
 			{
 				UDailyLeaderItem row = Object.Instantiate(this.rowPrefab, this.content, false);

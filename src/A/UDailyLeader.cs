@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace A
 {
-	public sealed class NDA : MonoBehaviour
+	public sealed class UDailyLeader : MonoBehaviour
 	{
 		[UsedImplicitly, SerializeField] private List<UDailyLeaderItem> items;
 

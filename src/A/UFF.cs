@@ -10,10 +10,10 @@ namespace A
     /// become system lines of the alliance channel. Messages of blocked players stay in the lists
     /// and are left out by the views through SOI.
     /// </summary>
-    public sealed class UFF : TLF
+    public sealed class UFF : Service
     {
         [SXF]
-        private KUF connection;
+        private ServerConnection connection;
 
         [SXF]
         private ALA account;

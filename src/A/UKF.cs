@@ -8,7 +8,7 @@ namespace A
 	{
 		[UsedImplicitly]
 		[SerializeField]
-		private TDF _label;
+		private MyText _label;
 
 		[UsedImplicitly]
 		[SerializeField]
@@ -45,10 +45,10 @@ namespace A
 
 			MasterAudio.PlaySoundAndForget(_spawnSound);
 
-			MXF.Z(this, ULA.LA(1f, (t) =>
+			MXF.Z(this, TaskObject.LA(1f, (t) =>
 			{
 				_spawnTransform.localScale = Vector3.one * _spawnCurve.Evaluate(t) * targetScale;
-			}), new SLA[0]);
+			}), new TaskTag[0]);
 		}
 
 		public void Hide()

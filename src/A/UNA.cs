@@ -85,7 +85,7 @@ namespace A
         private void undim(float from, float to, float duration)
             {
             Color textColor = scoreText.color;
-            MQF.IA(this, duration, value =>
+            ChameleonUtil.IA(this, duration, value =>
                 {
                 canvasGroup.alpha = Mathf.Lerp(from, to, value);
                 textColor.a = Mathf.Lerp(from, to, value);

@@ -6,7 +6,7 @@ namespace A
 	/// <summary>
 	/// Analytics: reports screens, battles and milestones of the player's progress.
 	/// </summary>
-	public sealed class UOF : TLF
+	public sealed class UOF : Service
 	{
 		public void TCJ(string screen)
 		{

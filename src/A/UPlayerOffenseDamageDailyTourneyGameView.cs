@@ -75,7 +75,7 @@ namespace A
 		}
 	}
 
-	public sealed class PlayerOffenseDamageLeaderboardItemData : HHF
+	public sealed class PlayerOffenseDamageLeaderboardItemData : LeaderboardModel
 	{
 		public int Damage;
 	}

@@ -21,30 +21,30 @@ using Object = UnityEngine.Object;
 
 namespace A
 {
-    public sealed class UXA : TLF
+    public sealed class UXA : Service
     {
         [UsedImplicitly] public List<XTA> OW = new List<XTA>();
-        [SerializeField, UsedImplicitly, Header("Activities")] private RBA XW;
+        [SerializeField, UsedImplicitly, Header("Activities")] private Battle XW;
         [SerializeField, UsedImplicitly] private VAF LW;
         [SerializeField, UsedImplicitly] private OAF QW;
         [SerializeField, UsedImplicitly] private ICF DW;
         [SerializeField, UsedImplicitly] private WNA NW;
         [SerializeField, UsedImplicitly] private DJF PW;
         [SerializeField, UsedImplicitly] private KSF ZW;
-        [SerializeField, UsedImplicitly] private VSF VW;
-        [SerializeField, UsedImplicitly] private MSF BW;
-        [SerializeField, UsedImplicitly] private CLA MW;
+        [SerializeField, UsedImplicitly] private TitanInfoDialog VW;
+        [SerializeField, UsedImplicitly] private TitanResultsDialog BW;
+        [SerializeField, UsedImplicitly] private ReconnectScene MW;
         [SerializeField, UsedImplicitly] private EVA KT;
         [SerializeField, UsedImplicitly] private NVA AT;
-        [SerializeField, UsedImplicitly] private KBA FT;
+        [SerializeField, UsedImplicitly] private WatchtowerController FT;
         [SerializeField, UsedImplicitly] private EPA IT;
         [SerializeField, UsedImplicitly] private TPA JT;
         [SerializeField, UsedImplicitly] private IJF ET;
         [SerializeField, UsedImplicitly] private PZA CT;
         [SerializeField, UsedImplicitly] private TIF RT;
         [SerializeField, UsedImplicitly] private OIF HT;
-        [SerializeField, UsedImplicitly] private CWF GT;
-        [SerializeField, UsedImplicitly] private RWF YT;
+        [SerializeField, UsedImplicitly] private TroopAdvancingScreenWidget GT;
+        [SerializeField, UsedImplicitly] private TroopAdvancingResultsWidget YT;
         [SerializeField, UsedImplicitly] private FIF WT;
         [SerializeField, UsedImplicitly] private IIF TT;
         [SerializeField, UsedImplicitly] private KYF UT;
@@ -55,10 +55,10 @@ namespace A
         [SerializeField, UsedImplicitly] private OHF NT;
         [SerializeField, UsedImplicitly] private IGF PT;
         [SerializeField, UsedImplicitly] private SHF ZT;
-        [SerializeField, UsedImplicitly] private EHF VT;
+        [SerializeField, UsedImplicitly] private LeaderBoardType VT;
         [SerializeField, UsedImplicitly] private AHF BT;
         [SerializeField, UsedImplicitly] private GEF MT;
-        [SerializeField, UsedImplicitly] private TJF KU;
+        [SerializeField, UsedImplicitly] private InventoryMenu KU;
         [SerializeField, UsedImplicitly] private PFF AU;
         [SerializeField, UsedImplicitly] private PCF FU;
         [SerializeField, UsedImplicitly] private ARF IU;
@@ -66,9 +66,9 @@ namespace A
         [SerializeField, UsedImplicitly] private WWF EU;
         [SerializeField, UsedImplicitly] private RFF CU;
         [SerializeField, UsedImplicitly] private ERF RU;
-        [SerializeField, UsedImplicitly] private HJF HU;
+        [SerializeField, UsedImplicitly] private InboxMenu HU;
         [SerializeField, UsedImplicitly] private BLA GU;
-        [SerializeField, UsedImplicitly] private NSF YU;
+        [SerializeField, UsedImplicitly] private TitanHuntResultsDialog YU;
         [SerializeField, UsedImplicitly] private XGF SU;
         [SerializeField, UsedImplicitly] private LRF WU;
         [SerializeField, UsedImplicitly] private LGA TU;
@@ -97,7 +97,7 @@ namespace A
         [SerializeField, UsedImplicitly] private UGF WO;
         [SerializeField, UsedImplicitly] private NCF TO;
         [SerializeField, UsedImplicitly] private PGF UO;
-        [SerializeField, UsedImplicitly] private WJF OO;
+        [SerializeField, UsedImplicitly] private ReadMailDialog OO;
         [SerializeField, UsedImplicitly] private SDA XO;
         [SerializeField, UsedImplicitly] private GDA LO;
         [SerializeField, UsedImplicitly] private UDA QO;
@@ -854,7 +854,7 @@ namespace A
         [SXF] private OWA content;
         [SXF] private UOF analytics;
         [SXF] private TQA onlineService;
-        [SXF] private KUF messenger;
+        [SXF] private ServerConnection messenger;
         /// <summary>
         /// Reads the current titan from the online service. The action runs only if the titan's Id
         /// matches. When mustBeAlive is set, it also needs a positive get_YA and an EscapeTime
@@ -1757,7 +1757,7 @@ namespace A
         /// </summary>
         public void NTF(SFI mail)
         {
-            WJF dialog = Object.Instantiate(this.OO);
+            ReadMailDialog dialog = Object.Instantiate(this.OO);
             EHA deleteButton = new EHA("button.delete", delegate
             {
                 this.game.OQF(mail.Id);

@@ -46,7 +46,7 @@ namespace A
 			{
 				// Maps the sine from [-1, 1] to [1 - depth, 1]; with depth 0.2 the scale swings
 				// between 0.8 and 1.
-				pulseTarget.localScale = Vector3.one * BXF.Z(Mathf.Sin(pulseFrequency * Time.unscaledTime), -1f, 1f, 1f - pulseDepth, 1f);
+				pulseTarget.localScale = Vector3.one * MathMx.Z(Mathf.Sin(pulseFrequency * Time.unscaledTime), -1f, 1f, 1f - pulseDepth, 1f);
 			}
 		}
 	}

@@ -61,7 +61,7 @@ namespace A {
 
             // In the second half of the fall, alpha drops from 1 to 0, so at timing 0.75 it is
             // 0.5.
-            if (timing >= .5f) MQF.JA(image, 1 - (timing - .5f) * 2f);
+            if (timing >= .5f) ChameleonUtil.JA(image, 1 - (timing - .5f) * 2f);
             rectTransform.anchoredPosition = Vector2.Lerp(startPosition, endPosition, timing);
         }
 
@@ -99,7 +99,7 @@ namespace A {
         public void XA() {
             if (needsManyHits) hitsLeft = 100;
             acceleration = 0;
-            MQF.JA(image, 1);
+            ChameleonUtil.JA(image, 1);
             image.enabled = true;
             image.raycastTarget = true;
             touchArea.raycastTarget = true;

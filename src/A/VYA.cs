@@ -10,7 +10,7 @@ namespace A
   /// </summary>
   [RequireComponent(typeof(RectTransform))]
   [ExecuteInEditMode]
-  public sealed class VYA : TLF
+  public sealed class VYA : Service
   {
     [RangeAttribute(0f, 999f)]
     [SerializeField]

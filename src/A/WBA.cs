@@ -45,7 +45,7 @@ namespace A
 				}
 				if(I != null)
 				{
-					FSA.HA(I, backgroundMaterial);
+					GradientDefinitions.HA(I, backgroundMaterial);
 				}
 				return backgroundMaterial;
 			}

@@ -9,11 +9,11 @@ namespace A
 	{
 		[UsedImplicitly]
 		[SerializeField]
-		private TDF _comboLabel;
+		private MyText _comboLabel;
 
 		[UsedImplicitly]
 		[SerializeField]
-		private TDF _comboCount;
+		private MyText _comboCount;
 
 		[SerializeField]
 		[UsedImplicitly]
@@ -25,7 +25,7 @@ namespace A
 
 		[SerializeField]
 		[UsedImplicitly]
-		private TDF _attackBonusText;
+		private MyText _attackBonusText;
 
 		[UsedImplicitly]
 		[SerializeField]
@@ -50,8 +50,8 @@ namespace A
 		/// </summary>
 		private bool moveLeftToRight = true;
 		private float _comboLabelScale;
-		private readonly SLA _comboFadeAway = new SLA("ComboFadeAway");
-		private ULA _displayLerp;
+		private readonly TaskTag _comboFadeAway = new TaskTag("ComboFadeAway");
+		private TaskObject _displayLerp;
 
 		public void Show(int combo, float attackBonus)
 		{
@@ -62,16 +62,16 @@ namespace A
 			_timer = 0;
 			LayoutRebuilder.MarkLayoutForRebuild(_comboContainer);
 
-			YLA.GA(_comboFadeAway);
+			TaskManager.GA(_comboFadeAway);
 			_mainComboContainer.alpha = 1;
 			_comboCountContainer.alpha = 1;
 
-			MQF.YA(_comboLabel, 0.3f);
-			MQF.YA(_comboCount, 0.3f);
-			MQF.YA(_attackBonusText, 0.3f);
+			ChameleonUtil.YA(_comboLabel, 0.3f);
+			ChameleonUtil.YA(_comboCount, 0.3f);
+			ChameleonUtil.YA(_attackBonusText, 0.3f);
 
 			// Scales with the combo, from 0.75 at combo 2 to 1.25 at combo 8.
-			_comboLabelScale = BXF.Z(_currentCombo, 2, 8, 0.75f, 1.25f);
+			_comboLabelScale = MathMx.Z(_currentCombo, 2, 8, 0.75f, 1.25f);
 			_comboPowerContainer.localScale = Vector3.one * _comboLabelScale;
 		}
 
@@ -103,7 +103,7 @@ namespace A
 
 			_flashingImage.color = Color.Lerp(Color.white, Color.red, _timer * 3);
 			// The flash turns red within 1/3 s and fades out over 1 s.
-			MQF.JA(_flashingImage, Mathf.Lerp(1f, 0f, _timer));
+			ChameleonUtil.JA(_flashingImage, Mathf.Lerp(1f, 0f, _timer));
 
 			_comboContainer.localScale = Vector3.one * _spawnCurve.Evaluate(_timer / 3) * _comboLabelScale;
 
@@ -117,12 +117,12 @@ namespace A
 			if (_displayLerp != null && _displayLerp.WA)
 				return;
 
-			_displayLerp = MXF.Z(this, HideCoroutine(), new SLA[] { _comboFadeAway });
+			_displayLerp = MXF.Z(this, HideCoroutine(), new TaskTag[] { _comboFadeAway });
 		}
 
 		private IEnumerator HideCoroutine()
 		{
-			yield return ULA.LA(0.33f, t =>
+			yield return TaskObject.LA(0.33f, t =>
 			{
 				var alpha = 1 - t;
 				_mainComboContainer.alpha = alpha;

@@ -41,7 +41,7 @@ namespace A
 
         #region Properties
 
-        public IEnumerable<DSA.BuildingSlotClientData> BVF
+        public IEnumerable<BaseConfigurationData.BuildingSlotClientData> BVF
         {
             get { return _dataInterface.ZA.Z.Values; }
         }
@@ -209,7 +209,7 @@ namespace A
 
         private void OnSlotsConverted(CZF convertEvent)
         {
-            foreach (DSA.BuildingSlotClientData slot in BVF)
+            foreach (BaseConfigurationData.BuildingSlotClientData slot in BVF)
             {
                 _gui.MA(slot.Id, false);
             }
@@ -219,7 +219,7 @@ namespace A
 
         private void OnSlotsChanged(AZF changeEvent)
         {
-            foreach (DSA.BuildingSlotClientData slot in BVF)
+            foreach (BaseConfigurationData.BuildingSlotClientData slot in BVF)
             {
                 _gui.MA(slot.Id, false);
             }
@@ -566,7 +566,7 @@ namespace A
         public List<string> AMF(string buildingId)
         {
             List<string> slotIds = new List<string>();
-            foreach (DSA.BuildingSlotClientData slot in BVF)
+            foreach (BaseConfigurationData.BuildingSlotClientData slot in BVF)
             {
                 string slotId = slot.Id;
                 if (!(slotId == "area2_b1") && !(slotId == "area1_a1"))
@@ -897,7 +897,7 @@ namespace A
             }));
         }
 
-        public DSA.BuildingSlotClientData WMF(string slotId)
+        public BaseConfigurationData.BuildingSlotClientData WMF(string slotId)
         {
             return _dataInterface.ZA.Z[_playerData.RXF.VA.VA(slotId)];
         }
@@ -910,7 +910,7 @@ namespace A
                 BuildingSlotType slotType = _dataInterface.PA.Base.Slots[slotId].Type;
                 return _dataInterface.ZA.JA(slotType);
             }
-            DSA.BuildingClientData clientData = _dataInterface.ZA.I[building.Config.Id];
+            BaseConfigurationData.BuildingClientData clientData = _dataInterface.ZA.I[building.Config.Id];
             if (building.NA)
             {
                 UnityEngine.Sprite sprite;
@@ -927,14 +927,14 @@ namespace A
             return clientData.I(building.Level);
         }
 
-        public IEnumerable<DSA.LSA> UMF(string slotId)
+        public IEnumerable<BaseConfigurationData.BuildingAnimation> UMF(string slotId)
         {
             HZF building = OBF(slotId);
             if (building == null || building.NA)
             {
-                return new List<DSA.LSA>();
+                return new List<BaseConfigurationData.BuildingAnimation>();
             }
-            DSA.BuildingClientData clientData = _dataInterface.ZA.I[building.Config.Id];
+            BaseConfigurationData.BuildingClientData clientData = _dataInterface.ZA.I[building.Config.Id];
             return clientData.Z(building.Level);
         }
 
@@ -1003,25 +1003,25 @@ namespace A
             _gui.FI("stronghold", true);
         }
         
-        public ICollection<DSA.BaseSectionData> MMF()
+        public ICollection<BaseConfigurationData.BaseSectionData> MMF()
         {
             return _dataInterface.ZA.AA.Values;
         }
 
-        public bool KKI(DSA.BaseSectionData section)
+        public bool KKI(BaseConfigurationData.BaseSectionData section)
         {
             return section.StrongholdLevelRequirement > MVF.CA.Level;
         }
 
         public string AKI()
         {
-            List<DSA.BaseSectionData> sections = _dataInterface.ZA.AA.Values.ToList();
-            List<DSA.BaseSectionData> unlockedSections = sections.Where(section => !KKI(section)).ToList();
+            List<BaseConfigurationData.BaseSectionData> sections = _dataInterface.ZA.AA.Values.ToList();
+            List<BaseConfigurationData.BaseSectionData> unlockedSections = sections.Where(section => !KKI(section)).ToList();
             unlockedSections.Sort((first, second) => first.StrongholdLevelRequirement.CompareTo(second.StrongholdLevelRequirement));
             return unlockedSections.Last().Id;
         }
 
-        public DSA.BaseSectionData FKI()
+        public BaseConfigurationData.BaseSectionData FKI()
         {
             return _dataInterface.ZA.AA.Values.FirstOrDefault(section => KKI(section));
         }
@@ -1157,7 +1157,7 @@ namespace A
                     HighlightSkipButton(tutorialId, "area1_b2", false, 1f);
                     return;
                 case "collect_iron":
-                    ONA mineSlot = _gui.AF("area1_a3");
+                    BuildingEntryGUI mineSlot = _gui.AF("area1_a3");
                     _gui.TF("area1_a3", 0f, null);
                     mineSlot.ShowTooltip();
                     WW.BSF(mineSlot.TooltipRectTransform, new Action(() => HideHintsAndCompleteStepAfter(1.2f)), ArrowPosition.Up, A.EQF.RA(JQF.PJ(tutorialId)), TextAnchor.UpperCenter, true, true);

@@ -52,7 +52,7 @@ namespace A
 				}
 				catch (IOException ex)
 				{
-					throw new JUF("Unexpected exception reading value for key " + key, ex);
+					throw new FrameFormatInvalidException("Unexpected exception reading value for key " + key, ex);
 				}
 			}
 			return result;
@@ -93,7 +93,7 @@ namespace A
 					// message.
 					return NXF.NA(this.stringTable.IA((int)reader.ReadByte()));
 			}
-			throw new JUF("Unknown type 0x" + valueType.ToString("X2"));
+			throw new FrameFormatInvalidException("Unknown type 0x" + valueType.ToString("X2"));
 		}
 
 		private NXF ReadArray(BinaryReader reader)
@@ -114,7 +114,7 @@ namespace A
 				}
 				catch (IOException ex)
 				{
-					throw new JUF("Unexpected exception reading value at index " + i, ex);
+					throw new FrameFormatInvalidException("Unexpected exception reading value at index " + i, ex);
 				}
 				i++;
 			}

@@ -15,10 +15,10 @@ namespace A
 	{
 		[UsedImplicitly, SerializeField] private OWF IG;
 
-		[SXF] private WOF HOA;
+		[SXF] private GooglePlusSocialLoginHelper HOA;
 		[SXF] private UOF JA;
 		[SXF] private ALA AA;
-		[SXF] private KUF IA;
+		[SXF] private ServerConnection IA;
 		[SXF] private OWA KA;
 		[SXF] private CTF RC;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 namespace A {
-  public sealed class WYA : TLF {
+  public sealed class WYA : Service {
     [UsedImplicitly, SerializeField]
     private ZHA KH;
 

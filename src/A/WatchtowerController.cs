@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace A
 {
-	public sealed class KBA : XTA
+	public sealed class WatchtowerController : XTA
 	{
 		[SerializeField, UsedImplicitly] private WatchtowerMenu _menu;
 

@@ -53,9 +53,9 @@ namespace A
 		[SerializeField, UsedImplicitly]
 		private VYA _ironTarget;
 
-		private OQF<FGF, AGF> _history;
+		private OQF<FGF, RaidListScreen> _history;
 
-		private KBA _controller;
+		private WatchtowerController _controller;
 		
 		private float _timer;
 
@@ -75,7 +75,7 @@ namespace A
 			_compositeTitle.TF = _controller.ShowInfo;
 		}
 
-		public void Setup(KBA controller)
+		public void Setup(WatchtowerController controller)
 		{
 			_controller = controller;
 			var model = _controller.Watchtower;
@@ -122,7 +122,7 @@ namespace A
 						false)));
 			}
 			
-			_history = new OQF<FGF, AGF>(log, _transformOriginal, _historyScroll, _itemTransformOriginal, false, null);
+			_history = new OQF<FGF, RaidListScreen>(log, _transformOriginal, _historyScroll, _itemTransformOriginal, false, null);
 			_hasNoLogs.SetActive(count <= 0);
 		}
 

@@ -13,9 +13,9 @@ namespace A
         public Transform TimeTransform;
         public Transform Progress;
 
-        public TDF AppendingMoney;
-        public TDF AppendingGems;
-        public TDF AppendingAbilities;
-        public TDF AppendingXp;
+        public MyText AppendingMoney;
+        public MyText AppendingGems;
+        public MyText AppendingAbilities;
+        public MyText AppendingXp;
     }
 }

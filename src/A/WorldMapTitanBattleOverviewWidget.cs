@@ -8,7 +8,7 @@ namespace A
     /// Overview panel for a titan battle on the world map. Setup must run before the panel is
     /// enabled, because OnEnable reads the controller that Setup stores.
     /// </summary>
-    public sealed class KWF : MonoBehaviour
+    public sealed class WorldMapTitanBattleOverviewWidget : MonoBehaviour
     {
         [UsedImplicitly, SerializeField]
         private LRA _backgroundButton;
@@ -43,7 +43,7 @@ namespace A
         [field: UsedImplicitly, SerializeField]
         private Slider _healthSlider;
 
-        private MSF _controller;
+        private TitanResultsDialog _controller;
 
         private long _lastTitanTimeout;
 
@@ -57,7 +57,7 @@ namespace A
             _attackButton.LF = _controller.HAJ;
         }
 
-        public void SA(MSF component, GRI battleState, KVF playerAttacks, UQA accountState)
+        public void SA(TitanResultsDialog component, GRI battleState, KVF playerAttacks, UQA accountState)
         {
             _controller = component;
             _backgroundButton.TF = _controller.RTI;

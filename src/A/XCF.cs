@@ -87,7 +87,7 @@ namespace A
 
             // Fills fillTriangles with index triples into outlinePoints. Hit testing and LA both
             // rely on them, so a province that cannot be triangulated fails right away.
-            if (!BXF.WA(outlinePoints, fillTriangles))
+            if (!MathMx.WA(outlinePoints, fillTriangles))
             {
                 throw new System.Exception("Couldn't triangulate province " + name + "!");
             }

@@ -174,7 +174,7 @@ namespace A
         /// Breaks the codes into lines that fit size.x (when wrapping) and at most maxLines (when
         /// truncating), splitting long words at hyphens and ending a truncated text with "...".
         /// </summary>
-        public List<List<int>> UA(WDF font, int fontSize, float scale, Vector2 size, HorizontalWrapMode horizontalMode, VerticalWrapMode verticalMode, int lineSpacing, int characterSpacing)
+        public List<List<int>> UA(DynamicFont font, int fontSize, float scale, Vector2 size, HorizontalWrapMode horizontalMode, VerticalWrapMode verticalMode, int lineSpacing, int characterSpacing)
         {
             XDF.LineBuffer.Clear();
             int lineWidth = 0;
@@ -348,7 +348,7 @@ namespace A
         /// Width of the widest unbreakable run, split at whitespace and after hyphens, divided by
         /// scale.
         /// </summary>
-        public float OA(WDF font, int fontSize, float scale, int characterSpacing)
+        public float OA(DynamicFont font, int fontSize, float scale, int characterSpacing)
         {
             float maxWidth = 0.0f;
             int wordWidth = 0;
@@ -403,11 +403,11 @@ namespace A
         /// <summary>
         /// Calls the font's glyph lookup for every code and ignores the result.
         /// </summary>
-        public void LA(HDF font, int size)
+        public void LA(Atlas font, int size)
         {
             for (var index = 0; index < this._codes.Count; ++index)
             {
-                HDF.JDF glyphFeatures;
+                Atlas.GlyphInfo glyphFeatures;
                 font.TryGetGlyph(_codes[index], size, out glyphFeatures);
             }
         }

@@ -8,7 +8,7 @@ namespace A {
     /// Base for tap buttons: it wires the Unity button to LF, plays the tap sound and throttles
     /// clicks.
     /// </summary>
-    public abstract class XHA : TLF {
+    public abstract class XHA : Service {
         /// <summary>
         /// This field is static, so the throttle is shared by every button: one click locks out all
         /// buttons for the next frame.

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 namespace A {
-    public sealed class XKF : TLF {
+    public sealed class XKF : Service {
 
         /// <summary>
         /// Recent offsets are kept per parent instance ID and shared by all labels, so labels over
@@ -15,7 +15,7 @@ namespace A {
         private static readonly Dictionary<int, Queue<Vector2>> RecentOffsets    = new Dictionary<int, Queue<Vector2>>();
         private static           int                            MaxRecentOffsets = 5;
 
-        [UsedImplicitly] [SerializeField] private TDF           WH;
+        [UsedImplicitly] [SerializeField] private MyText           WH;
         [UsedImplicitly] [SerializeField] private AnimationCurve VHA;
         [SXF] private                            OWA             context;
         private                                  RectTransform   rect;
@@ -55,26 +55,26 @@ namespace A {
 
             if (skipAnimation) { return; }
 
-            MXF.Z(this, Animate(data.KA, style.FA), new SLA[0]);
+            MXF.Z(this, Animate(data.KA, style.FA), new TaskTag[0]);
         }
 
         private IEnumerator Animate(float duration, bool pop) {
             // Registers the return to the pool, which also releases a remembered offset.
-            ULA.Current.XA(() => {
+            TaskObject.Current.XA(() => {
                 Forget();
-                FAF.IA(this, poolPrefab);
+                PoolManager.IA(this, poolPrefab);
             });
 
             var from = rect.anchoredPosition;
             var to   = from + new Vector2(0f, 75f);
 
-            if (pop) { MXF.Z(this, ULA.LA(0.15f, t => rect.localScale = Vector3.one * VHA.Evaluate(t)), new SLA[0]); }
+            if (pop) { MXF.Z(this, TaskObject.LA(0.15f, t => rect.localScale = Vector3.one * VHA.Evaluate(t)), new TaskTag[0]); }
 
-            yield return ULA.LA(duration, t => {
+            yield return TaskObject.LA(duration, t => {
                 // Alpha stays at 1 for the first part of the animation and fades out near its end.
-                var alpha = 1f - BXF.KA(t, 0.66f, 1f);
+                var alpha = 1f - MathMx.KA(t, 0.66f, 1f);
 
-                MQF.JA(WH, alpha);
+                ChameleonUtil.JA(WH, alpha);
                 rect.anchoredPosition = Vector2.Lerp(from, to, t);
             });
         }

@@ -7,7 +7,7 @@ namespace A
     /// The analytics integration APSManager reports to. Each event is tagged with the player's A/B
     /// code; with TBA (verbose) on, every event is also written to the log.
     /// </summary>
-    public sealed class XOF : TLF
+    public sealed class XOF : Service
     {
         private string abCode;
 

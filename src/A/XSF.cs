@@ -168,7 +168,7 @@ namespace A
 		[UsedImplicitly]
 		private DGA NF;
 		private bool heroListBuilt;
-		private YQF<EJF, JJF> heroList;
+		private YQF<HeroRosterElementData, HeroRosterModalHero> heroList;
 		private bool troopListBuilt;
 		private bool battleItemListBuilt;
 		private bool isAnimating;
@@ -180,7 +180,7 @@ namespace A
 		private KSF controller;
 		private Dictionary<string, GYA> troopItems = new Dictionary<string, GYA>();
 		private Dictionary<string, YGA> battleItems = new Dictionary<string, YGA>();
-		private SLA arrowTag = new SLA("arrow_tag");
+		private TaskTag arrowTag = new TaskTag("arrow_tag");
 
 		private List<string> SelectedBattleItemIds
 		{
@@ -320,7 +320,7 @@ namespace A
 		public RectTransform PI(string heroId, int level, int ascensionLevel)
 		{
 			this.BuildHeroList();
-			foreach (SQF<EJF, JJF> entry in this.heroList.EA)
+			foreach (SQF<HeroRosterElementData, HeroRosterModalHero> entry in this.heroList.EA)
 			{
 				TMF hero = entry.Z.I;
 				if (hero != null && !(entry.KA == null))
@@ -403,7 +403,7 @@ namespace A
 
 		private void SortHeroes()
 		{
-			this.heroList.EA.Sort(new Comparison<SQF<EJF, JJF>>(this.CompareHeroEntries));
+			this.heroList.EA.Sort(new Comparison<SQF<HeroRosterElementData, HeroRosterModalHero>>(this.CompareHeroEntries));
 			this.heroList.SA();
 		}
 
@@ -544,8 +544,8 @@ namespace A
 					memberUi.SetHeroSlotEmpty(!member.AA);
 					memberUi.OnClickHeroClose = delegate
 					{
-						SQF<EJF, JJF> pair = this.heroList.HA(member.OwnedHeroId);
-						EJF entry = pair.Z;
+						SQF<HeroRosterElementData, HeroRosterModalHero> pair = this.heroList.HA(member.OwnedHeroId);
+						HeroRosterElementData entry = pair.Z;
 						entry.IA = false;
 						entry.FA = true;
 						entry.EA = false;
@@ -754,16 +754,16 @@ namespace A
 			this.NA.rectTransform.localScale = ((!increased) ? new Vector3(1f, -1f, 1f) : Vector3.one);
 			// Any running arrow animation is stopped before a new one starts, so two tweens never
 			// write the same label.
-			YLA.GA(this.arrowTag);
-			MXF.Z(this, ULA.LA(0.6f, delegate(float progress)
+			TaskManager.GA(this.arrowTag);
+			MXF.Z(this, TaskObject.LA(0.6f, delegate(float progress)
 			{
 				int value = (int)Mathf.Lerp((float)from, (float)to, progress);
 				this.DA.KI(value.ToString("D"));
 				this.NA.rectTransform.anchoredPosition = Vector2.Lerp(startPosition, endPosition, progress);
 				// Sin over 0 to pi makes the arrow fade in and out, peaking halfway through the
 				// 0.6 s.
-				MQF.JA(this.NA, Mathf.Sin(progress * 3.14159274f));
-			}), new SLA[] { this.arrowTag });
+				ChameleonUtil.JA(this.NA, Mathf.Sin(progress * 3.14159274f));
+			}), new TaskTag[] { this.arrowTag });
 		}
 
 		private void BuildHeroList()
@@ -776,12 +776,12 @@ namespace A
 			RectTransform prefab = this.OF.GetComponent<RectTransform>();
 			List<UMF> list = this.controller.NNF.AF.OwnedIdToHeroDefinitions.Values.ToList<UMF>();
 			list.Sort(new Comparison<UMF>(this.WA.AEF));
-			List<KeyValuePair<string, EJF>> entries = list.Select((UMF hero) => new KeyValuePair<string, EJF>(hero.Key, new EJF
+			List<KeyValuePair<string, HeroRosterElementData>> entries = list.Select((UMF hero) => new KeyValuePair<string, HeroRosterElementData>(hero.Key, new HeroRosterElementData
 			{
 				Prefab = prefab,
 				I = hero.HeroDefinition
-			})).ToList<KeyValuePair<string, EJF>>();
-			this.heroList = new YQF<EJF, JJF>(entries, this.FF, this.VA, true, null);
+			})).ToList<KeyValuePair<string, HeroRosterElementData>>();
+			this.heroList = new YQF<HeroRosterElementData, HeroRosterModalHero>(entries, this.FF, this.VA, true, null);
 		}
 
 		private int GetHeroPower(TMF hero)
@@ -855,16 +855,16 @@ namespace A
 		private void ShowHeroSelection(int team, int slot)
 		{
 			this.BuildHeroList();
-			List<SQF<EJF, JJF>> list = this.heroList.EA;
+			List<SQF<HeroRosterElementData, HeroRosterModalHero>> list = this.heroList.EA;
 			for (int i = 0; i < list.Count; i++)
 			{
-				SQF<EJF, JJF> pair = list[i];
+				SQF<HeroRosterElementData, HeroRosterModalHero> pair = list[i];
 				string heroKey = pair.I;
 				List<DMF> teamMembers = this.teams[team].TeamMembers;
 				bool inTeam = teamMembers.Any((DMF m) => heroKey == m.OwnedHeroId);
 				DMF slotMember = teamMembers[slot];
 				bool inSlot = heroKey == slotMember.OwnedHeroId;
-				EJF entry = pair.Z;
+				HeroRosterElementData entry = pair.Z;
 				entry.IA = inSlot;
 				entry.EA = (inTeam && !inSlot);
 				entry.FA = !inTeam;
@@ -877,7 +877,7 @@ namespace A
 					string previousTroopId = string.Empty;
 					if (!slotMember.AA)
 					{
-						SQF<EJF, JJF> previous = this.heroList.HA(slotMember.OwnedHeroId);
+						SQF<HeroRosterElementData, HeroRosterModalHero> previous = this.heroList.HA(slotMember.OwnedHeroId);
 						previous.Z.IA = false;
 						previous.Z.FA = true;
 						previousTroopId = slotMember.OwnedTroopId;
@@ -913,7 +913,7 @@ namespace A
 			if (!this.PA.activeSelf)
 			{
 				this.YA.verticalNormalizedPosition = 1f;
-				MXF.Z(this, this.AnimatePanel(true), new SLA[0]);
+				MXF.Z(this, this.AnimatePanel(true), new TaskTag[0]);
 			}
 		}
 
@@ -992,7 +992,7 @@ namespace A
 			if (!this.PA.activeSelf)
 			{
 				this.YA.verticalNormalizedPosition = 1f;
-				MXF.Z(this, this.AnimatePanel(true), new SLA[0]);
+				MXF.Z(this, this.AnimatePanel(true), new TaskTag[0]);
 			}
 		}
 
@@ -1039,7 +1039,7 @@ namespace A
 			float num4 = this.FF.rect.height;
 			float num5 = show ? (-num4) : 0f;
 			float num6 = show ? 0f : (-num4);
-			ULA.Current.XA(delegate
+			TaskObject.Current.XA(delegate
 			{
 				this.IF.anchoredPosition = new Vector2(0f, num3);
 				this.FF.anchoredPosition = new Vector2(0f, num6);
@@ -1050,7 +1050,7 @@ namespace A
 				}
 				this.isAnimating = false;
 			});
-			yield return ULA.LA(0.2f, delegate(float progress)
+			yield return TaskObject.LA(0.2f, delegate(float progress)
 			{
 				this.IF.anchoredPosition = new Vector2(0f, Mathf.Lerp(num2, num3, progress));
 				this.FF.anchoredPosition = new Vector2(0f, Mathf.Lerp(num5, num6, progress));
@@ -1076,7 +1076,7 @@ namespace A
 				}
 			}
 			this.YA.verticalNormalizedPosition = 1f;
-			MXF.Z(this, this.AnimatePanel(false), new SLA[0]);
+			MXF.Z(this, this.AnimatePanel(false), new TaskTag[0]);
 		}
 
 		private void SetHero(string ownedHeroId, int team, int slot, string previousTroopId)
@@ -1135,8 +1135,8 @@ namespace A
 			};
 			teamMemberUi.OnClickHeroClose = delegate
 			{
-				SQF<EJF, JJF> pair = this.heroList.HA(member.OwnedHeroId);
-				EJF entry = pair.Z;
+				SQF<HeroRosterElementData, HeroRosterModalHero> pair = this.heroList.HA(member.OwnedHeroId);
+				HeroRosterElementData entry = pair.Z;
 				entry.IA = false;
 				entry.FA = true;
 				entry.EA = false;
@@ -1187,7 +1187,7 @@ namespace A
 			this.battleItemListBuilt = true;
 			// The list is rebuilt only once per JJ. The equipped flag and amounts are read at
 			// build time, so later changes reach the tiles only through KCF calls.
-			MQF.GA(this.GF);
+			ChameleonUtil.GA(this.GF);
 			this.battleItems.Clear();
 			List<LFI> list = this.controller.NNF.IF.AA(ItemType.Battle);
 			int count = list.Count;
@@ -1337,7 +1337,7 @@ namespace A
 
 		public void JE()
 		{
-			this.heroList.EA.Sort(new Comparison<SQF<EJF, JJF>>(this.CompareHeroEntriesByPower));
+			this.heroList.EA.Sort(new Comparison<SQF<HeroRosterElementData, HeroRosterModalHero>>(this.CompareHeroEntriesByPower));
 			this.heroList.SA();
 			this.YA.verticalNormalizedPosition = 1f;
 		}
@@ -1433,7 +1433,7 @@ namespace A
 			this.controller.QHF(new EQF("teamedit.cost"), new EQF("teamcost.description"), this.LA.ZFF, 0);
 		}
 
-		private int CompareHeroEntries(SQF<EJF, JJF> first, SQF<EJF, JJF> second)
+		private int CompareHeroEntries(SQF<HeroRosterElementData, HeroRosterModalHero> first, SQF<HeroRosterElementData, HeroRosterModalHero> second)
 		{
 			JGA sorter = this.WA;
 			UMF firstHero = new UMF
@@ -1453,7 +1453,7 @@ namespace A
 			return this.GetTroopRarity(second.CJF.Id).CompareTo(this.GetTroopRarity(first.CJF.Id));
 		}
 
-		private int CompareHeroEntriesByPower(SQF<EJF, JJF> first, SQF<EJF, JJF> second)
+		private int CompareHeroEntriesByPower(SQF<HeroRosterElementData, HeroRosterModalHero> first, SQF<HeroRosterElementData, HeroRosterModalHero> second)
 		{
 			return this.CompareHeroes(first.Z.I, second.Z.I);
 		}

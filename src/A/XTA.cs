@@ -7,7 +7,7 @@ namespace A
 	/// Base class for screens. It provides layout mode, music choice, tooltips and reparenting of
 	/// prefab components into the screen.
 	/// </summary>
-	public abstract class XTA : TLF
+	public abstract class XTA : Service
 	{
 		public HZA.LayoutMode SW;
 

@@ -93,10 +93,10 @@ namespace A
 
 		public void TA(float alpha)
 		{
-			MQF.JA(this.mainImage, alpha);
-			MQF.JA(this.layerImage1, alpha);
-			MQF.JA(this.layerImage2, alpha);
-			MQF.JA(this.layerImage3, alpha);
+			ChameleonUtil.JA(this.mainImage, alpha);
+			ChameleonUtil.JA(this.layerImage1, alpha);
+			ChameleonUtil.JA(this.layerImage2, alpha);
+			ChameleonUtil.JA(this.layerImage3, alpha);
 		}
 
 		public void UA(Material material)

@@ -99,7 +99,7 @@ namespace A
 				fogMaterial = new Material(fogShader);
 				// A new material is built on every access, so every setting has to be written
 				// again here and none carries over from the last instance.
-				FSA.HA(KA, fogMaterial);
+				GradientDefinitions.HA(KA, fogMaterial);
 				fogMaterial.SetVector("_Phases", new Vector4(mainPhase, altPhase));
 				// A scale of 2 is passed as 0.5.
 				fogMaterial.SetVector("_Scales", new Vector4(1f/IA, 1f/JA));

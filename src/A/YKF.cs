@@ -35,7 +35,7 @@ namespace A
 		/// </summary>
 		private readonly Queue<LKF> _dmgTextQueue = new Queue<LKF>();
 		protected Dictionary<BattleTextType, double> _lastTextDisplay = new Dictionary<BattleTextType, double>();
-		protected readonly SLA _manaFilledSound = new SLA("CharacterMana");
+		protected readonly TaskTag _manaFilledSound = new TaskTag("CharacterMana");
 
 		protected YKF()
 		{
@@ -230,7 +230,7 @@ namespace A
 			if (statusEffect == StatusEffectType.ManaFreeze)
 				RefreshHeroFace(true);
 
-			MXF.Z(this, "AddStatusEffect", BlinkCharacterToWhite(Color.yellow), new SLA[0]);
+			MXF.Z(this, "AddStatusEffect", BlinkCharacterToWhite(Color.yellow), new TaskTag[0]);
 		}
 
 		public void RemoveStatusEffect(StatusEffectType statusEffect)
@@ -247,7 +247,7 @@ namespace A
 			// No blink on a dead character, because the effect removal may come from death
 			// cleanup.
 			if (Alive)
-				MXF.Z(this, "RemoveStatusEffect", BlinkCharacterToWhite(Color.yellow), new SLA[0]);
+				MXF.Z(this, "RemoveStatusEffect", BlinkCharacterToWhite(Color.yellow), new TaskTag[0]);
 		}
 
 		protected void ClearAllStatusEffectsViews()
@@ -280,7 +280,7 @@ namespace A
 		{
 			// Over 0.2 s the colour goes from the target to white while t passed to the fade-in
 			// falls from 0.5 to 0, so the alpha goes from 0.75 to 0.5.
-			yield return ULA.LA(0.2f, t => RefreshHeroFaceFadeInColor(Color.Lerp(targetColor, Color.white, t), 0.5f - t * 0.5f));
+			yield return TaskObject.LA(0.2f, t => RefreshHeroFaceFadeInColor(Color.Lerp(targetColor, Color.white, t), 0.5f - t * 0.5f));
 		}
 
 		public void ShowSpectatedView(bool show, Action<YKF, RVF> onSpectateClick, Action onClick)
@@ -334,16 +334,16 @@ namespace A
 			if (_characterTextQueueRunning || _dmgTextQueue.Count == 0)
 				return;
 
-			MXF.Z(this, DisplayCharacterTexts(), new SLA[0]);
+			MXF.Z(this, DisplayCharacterTexts(), new TaskTag[0]);
 		}
 
 		protected void DisplayCharacterText(RectTransform parent, LKF ftp)
 		{
-			FAF.AA<XKF>(_commonFloatingText, 15);
-			var floatingText = FAF.FA<XKF>(_commonFloatingText);
+			PoolManager.AA<XKF>(_commonFloatingText, 15);
+			var floatingText = PoolManager.FA<XKF>(_commonFloatingText);
 			floatingText.NWI(parent, new Vector2(5000, 5000), ftp, true);
 			floatingText.ZWI();
-			FAF.IA<XKF>(floatingText, _commonFloatingText);
+			PoolManager.IA<XKF>(floatingText, _commonFloatingText);
 		}
 
 		private IEnumerator DisplayCharacterTexts()
@@ -370,7 +370,7 @@ namespace A
 					continue;
 				}
 
-				var floatingText = FAF.FA<XKF>(_commonFloatingText);
+				var floatingText = PoolManager.FA<XKF>(_commonFloatingText);
 				var useMonsterParent = ftp.IA && !ftp.FA;
 				var parent = useMonsterParent ? _monsterDamageTextParent : _heroDamageTextParent;
 				var offset = Vector2.zero;
@@ -449,7 +449,7 @@ namespace A
 			// with a width of 200, the ratio edge is 0.025, so the values map into 2.5%..97.5% of
 			// the maximum.
 			var ratioEdge = width > 100 ? 5f/width : 0;
-			bar.value = BXF.I(value, 0, maxValue, maxValue*ratioEdge, maxValue*(1 - ratioEdge));
+			bar.value = MathMx.I(value, 0, maxValue, maxValue*ratioEdge, maxValue*(1 - ratioEdge));
 		}
 
 		public void SetAsNotFull()
@@ -461,7 +461,7 @@ namespace A
 
 			_isManaFullySet = false;
 			OnManaBecameNotFull();
-			YLA.GA(_manaFilledSound);
+			TaskManager.GA(_manaFilledSound);
 			_heroFaceImage.color = _heroFaceColor;
 		}
 

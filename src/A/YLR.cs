@@ -428,17 +428,17 @@ namespace A
             // Uses the bottom-left corner when the target is left of the car, bottom-right
             // otherwise.
             Vector2 refPoint = enemyTargetPosition.x < carPosInScreenSpace.x ? screenPositionX0Y0 : screenPositionX1Y0;
-            if (BXF.CA(carPosInScreenSpace, distanceDirection, refPoint, Vector2.up, out point))
+            if (MathMx.CA(carPosInScreenSpace, distanceDirection, refPoint, Vector2.up, out point))
             {
                 // A point above the top or below the bottom is recomputed against the top-right
                 // corner with Vector2.left, or the bottom-left corner with Vector2.right.
                 if (point.y > screenPositionX1Y1.y)
                 {
-                    BXF.CA(carPosInScreenSpace, distanceDirection, screenPositionX1Y1, Vector2.left, out point);
+                    MathMx.CA(carPosInScreenSpace, distanceDirection, screenPositionX1Y1, Vector2.left, out point);
                 }
                 else if (point.y < screenPositionX1Y0.y)
                 {
-                    BXF.CA(carPosInScreenSpace, distanceDirection, screenPositionX0Y0, Vector2.right, out point);
+                    MathMx.CA(carPosInScreenSpace, distanceDirection, screenPositionX0Y0, Vector2.right, out point);
                 }
             }
             return point;

@@ -8,13 +8,13 @@ namespace A {
 	public sealed class YPA {
 		public MPF I;
 		public VPF Settings;
-		public DSA.BuildingClientData Context;
+		public BaseConfigurationData.BuildingClientData Context;
 		public OperationResult Result;
 		public int Level;
 		public bool ShowLevel;
         public bool IsLocked;
 
-        public YPA(MPF building, VPF settings, DSA.BuildingClientData context, OperationResult result, int level, bool showLevel) {
+        public YPA(MPF building, VPF settings, BaseConfigurationData.BuildingClientData context, OperationResult result, int level, bool showLevel) {
 			I = building;
 			Settings = settings;
 			Level = level;

@@ -40,7 +40,7 @@ namespace A
 		
 		private static readonly DQF Template = new DQF("GenericButtonTemplate");
 		
-		private TDF defaultLabel;
+		private MyText defaultLabel;
 		
 		private LayoutElement layoutElement;
 		private HorizontalLayoutGroup layoutGroup;
@@ -49,7 +49,7 @@ namespace A
 		private RectTransform hitArea;
 		
 		private TNF skipSource;
-		private TDF skipCostLabel;
+		private MyText skipCostLabel;
 		
 		private bool labelFlag = true;
 		
@@ -202,7 +202,7 @@ namespace A
 				{
 					RectTransform element = CreateElement(i, XYA.LA.Z);
 					
-					TDF label = element.GetComponent<TDF>();
+					MyText label = element.GetComponent<MyText>();
 
 					ApplyTextEffects(element.gameObject);
 					
@@ -287,7 +287,7 @@ namespace A
 					{
 						RectTransform rect = CreateElement(i, XYA.LA.Z);
 						
-						TDF label = rect.GetComponent<TDF>();
+						MyText label = rect.GetComponent<MyText>();
 						
 						label.TI = XYA.LA.PA(textSize);
 						label.VF("button.skip");
@@ -322,7 +322,7 @@ namespace A
 					{
 						RectTransform rect = CreateElement(i + 2, XYA.LA.Z);
 
-						skipCostLabel = rect.GetComponent<TDF>();
+						skipCostLabel = rect.GetComponent<MyText>();
 						skipCostLabel.TI = XYA.LA.PA(textSize);
 
 						ApplyTextEffects(rect.gameObject);
@@ -340,11 +340,11 @@ namespace A
 		
 		/// <summary>
 		/// Labels get an outline and drop shadow, plus extra effects when extended; anything
-		/// without a TDF gets a plain Shadow instead.
+		/// without a MyText gets a plain Shadow instead.
 		/// </summary>
 		private static void ApplyTextEffects(GameObject target, bool extended = true)
 		{
-			TDF label = target.GetComponent<TDF>();
+			MyText label = target.GetComponent<MyText>();
 
 			if (label != null)
 			{
@@ -412,7 +412,7 @@ namespace A
 				
 				IIF(defaultTextKey);
 
-				defaultLabel = buttonRoot.GetComponentInChildren<TDF>(true);
+				defaultLabel = buttonRoot.GetComponentInChildren<MyText>(true);
 				
 				return;
 			}
@@ -634,7 +634,7 @@ namespace A
 
 			for (int i = 0; i < buttonRoot.childCount; i++)
 			{
-				TDF component = buttonRoot.GetChild(i).gameObject.GetComponent<TDF>();
+				MyText component = buttonRoot.GetChild(i).gameObject.GetComponent<MyText>();
 				
 				if (component != null)
 				{

@@ -11,7 +11,7 @@ namespace A
 	public sealed partial class ZHF : XTA
 	{
 		[SerializeField]
-		private MHF IG;
+		private RaidScreen IG;
 		
 		[SXF]
 		private OWA KA;
@@ -20,13 +20,13 @@ namespace A
 		private ALA AH;
 		
 		[SXF]
-		private KUF IA;
+		private ServerConnection IA;
 		
 		[SXF]
 		private TQA LS;
 		
 		[SXF]
-		private ILA ELA;
+		private TopPlayersService ELA;
 		
 		private int requestCounter;
 		
@@ -130,7 +130,7 @@ namespace A
 		
 		public void ECF(LevelId a)
 		{
-			base.NHF<MHF>(ref this.IG);
+			base.NHF<RaidScreen>(ref this.IG);
 			this.levelId = a;
 			this.IsRevenge = false;
 			// Only this case takes the name of the stored raid opponent; otherwise the name is
@@ -146,7 +146,7 @@ namespace A
 		
 		public void VVI(string a, int b)
 		{
-			base.NHF<MHF>(ref this.IG);
+			base.NHF<RaidScreen>(ref this.IG);
 			// A revenge raid has no level, so StartBattle passes a null levelId together with the
 			// revenge flag.
 			this.levelId = null;

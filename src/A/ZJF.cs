@@ -70,7 +70,7 @@ namespace A{
 		/// </summary>
 		public void WA(){
 			foreach(var enemy in this.enemies){
-				FAF.IA(enemy,this.CA);
+				PoolManager.IA(enemy,this.CA);
 			}
 			this.enemies.Clear();
 		}
@@ -78,7 +78,7 @@ namespace A{
 
 		public void TA(DJF screen, YII province, RII level, HWA.EnemyIdToData enemyData){
 			// Pool of enemy views is prepared with three instances.
-			FAF.AA<NHA>(this.CA,3);
+			PoolManager.AA<NHA>(this.CA,3);
 			this.screen=screen;
 			this.I.TF=this.screen.ZNF;
 			this.IA.VF(EQF.RA(JQF.PI(level.ProvinceId)));
@@ -131,7 +131,7 @@ namespace A{
 
 		private void AddEnemies(List<string> enemyIds, bool isBoss){
 			foreach(var enemyId in enemyIds){
-				var view = FAF.FA<NHA>(this.CA);
+				var view = PoolManager.FA<NHA>(this.CA);
 				// Views come from the pool, so they are reparented and rescaled before use.
 				view.transform.SetParent(this.EA);
 				view.transform.localScale=Vector3.one;

@@ -141,7 +141,7 @@ namespace A
 		/// Places the view at the enemy's place on the field: the middle of its columns, in units
 		/// of LF.
 		/// </summary>
-		public virtual void MC(SLA target, CKF.LBA layout, bool immediate)
+		public virtual void MC(TaskTag target, CKF.LBA layout, bool immediate)
 		{
 			Vector2 position = RectTransform.anchoredPosition;
 			position.x = (EnemyInstance.CI / 1000f + EnemyInstance.EI / 2f) * LF;

@@ -76,7 +76,7 @@ namespace A {
             var width = cells.Count * 266;
             background.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
             Image image = background.GetComponent<Image>();
-            MQF.JA(image, 1f);
+            ChameleonUtil.JA(image, 1f);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace A
 
 		[UsedImplicitly]
 		[SerializeField]
-		private TDF YP;
+		private MyText YP;
 
 		[SerializeField]
 		[UsedImplicitly]

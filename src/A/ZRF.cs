@@ -12,7 +12,7 @@ namespace A
 	/// Holds the player's timed quests as last sent by the server, keeps them refreshed and tracks
 	/// which quest ids have been seen.
 	/// </summary>
-	public sealed class ZRF : TLF
+	public sealed class ZRF : Service
 	{
 		[SXF]
 		private ALA session;
@@ -21,7 +21,7 @@ namespace A
 		private OWA services;
 
 		[SXF]
-		private KUF connection;
+		private ServerConnection connection;
 
 		private int requestCooldown;
 

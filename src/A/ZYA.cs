@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 namespace A
 {
-  public sealed class ZYA : TLF
+  public sealed class ZYA : Service
   {
     [SXF]
     private ALA Wallet;

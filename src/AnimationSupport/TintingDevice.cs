@@ -13,7 +13,7 @@ namespace AnimationSupport
 	/// </summary>
 	[RequireComponent(typeof(Graphic))]
 	[ExecuteInEditMode]
-	public sealed class JSA : MonoBehaviour
+	public sealed class TintingDevice : MonoBehaviour
 	{
 		private static Shader _shader;
 
@@ -76,7 +76,7 @@ namespace AnimationSupport
 			// if there is none, the material stays untinted.
 			if (!String.IsNullOrEmpty(_tintGradient))
 			{
-				FSA.InitMaterial(_tintGradient, _graphic.material);
+				GradientDefinitions.InitMaterial(_tintGradient, _graphic.material);
 			}
 			else
 			{
@@ -84,7 +84,7 @@ namespace AnimationSupport
 
 				if (root != null && root.AnimationProperties != null)
 				{
-					FSA.InitMaterial(root.AnimationProperties.TintGradient, _graphic.material);
+					GradientDefinitions.InitMaterial(root.AnimationProperties.TintGradient, _graphic.material);
 				}
 			}
 

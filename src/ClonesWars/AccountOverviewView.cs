@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 namespace A
 {
-    public sealed class XRA : TLF
+    public sealed class AccountOverviewView : Service
     {
         public AYA GemsLabel;
         public AYA StrongholdLevelLabel;

@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace A
 {
-	public sealed class DSA : ScriptableObject {
+	public sealed class BaseConfigurationData : ScriptableObject {
 		[Serializable]
 		[SuppressMessage("ReSharper", "SpecifyArgumentName")]
 		public class BuildingIdToClientData : RXF<string, BuildingClientData> {
@@ -63,11 +63,11 @@ namespace A
 				return Sprites[Sprites.Length - 1];
 			}
 
-			public List<LSA> Z(int level) {
+			public List<BuildingAnimation> Z(int level) {
 				// The index follows the same threshold rule as GetSprite, so animations line up
 				// with the shown sprite.
 				var indexLocationForLevels = GetIndexForLevel(level);
-				var realAnimations         = new List<LSA>();
+				var realAnimations         = new List<BuildingAnimation>();
 
 				foreach (var anim in ExtraAnimations) {
 					// Animations below their minimum building level are left out entirely rather
@@ -82,7 +82,7 @@ namespace A
 					var indexPositions = Math.Min(indexLocationForLevels, anim.Positions.Length - 1);
 
 					realAnimations.Add(
-							new LSA {
+							new BuildingAnimation {
 								I = anim.Prefab,
 								Z = (Vector3) anim.LocalScales[indexScales],
 								KA = anim.Positions[indexPositions]
@@ -116,7 +116,7 @@ namespace A
 			public Vector2[]     Positions;
 		}
 
-		public sealed class LSA {
+		public sealed class BuildingAnimation {
 			public RectTransform I;
 			public Vector3       Z;
 			public Vector2       KA;

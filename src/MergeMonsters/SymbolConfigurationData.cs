@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace A
 {
-	public sealed class XSA : ScriptableObject {
+	public sealed class SymbolConfigurationData : ScriptableObject {
 		[Serializable]
 		[SuppressMessage("ReSharper", "SpecifyArgumentName")]
 		public class SymbolIdToClientData : RXF<string, SymbolClientData> {

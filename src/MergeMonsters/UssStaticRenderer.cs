@@ -9,7 +9,7 @@ namespace A
     /// This example renders a star shape using a texture. This example shows how you can modify the vertex
     /// data using the Graphic.OnPopulateMesh() function to create your own mesh and send it to the canvas.
     /// </summary>
-    public sealed class USA : Graphic {
+    public sealed class UssStaticRenderer : Graphic {
         [SerializeField] [UsedImplicitly] private Sprite _sprite;
         public Sprite Sprite => _sprite;
 

@@ -11,7 +11,7 @@ namespace Prime31
 	public sealed class MenuEffects : MonoBehaviour
 	{
 		public FireworksGraphic Fireworks;
-		public USA Coins;
+		public UssStaticRenderer Coins;
 
 		public void PlayFireworks(float delay)
 		{

@@ -8,7 +8,7 @@ namespace A
 	/// <summary>
 	/// Class representing setup data for a hero roster modal hero element, together with the roster's layout sizes.
 	/// </summary>
-	public sealed class EJF : TQF
+	public sealed class HeroRosterElementData : TQF
 	{
 		/// <summary>
 		/// <see cref="TMF"/> hero object encapsulating information about the hero to

@@ -4,11 +4,11 @@ namespace A
 {
 	/// <summary>
 	/// Behaviour representing a single hero in the hero roster modal. The hero to display is
-	/// set using <see cref="JJF.WA"/>.
+	/// set using <see cref="HeroRosterModalHero.WA"/>.
 	/// </summary>
-	public sealed class JJF : MonoBehaviour, WQF<EJF>
+	public sealed class HeroRosterModalHero : MonoBehaviour, WQF<HeroRosterElementData>
 	{
-		private EJF setup;
+		private HeroRosterElementData setup;
 		private AGA elementView;
 
 		public AGA LA
@@ -18,7 +18,7 @@ namespace A
 
 
 
-		public void WA(EJF data)
+		public void WA(HeroRosterElementData data)
 		{
 			setup = data;
 

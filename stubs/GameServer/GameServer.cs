@@ -1,4 +1,4 @@
-// Stand-in of the game server (main service and chat service) for the client's KUF /
+// Stand-in of the game server (main service and chat service) for the client's ServerConnection /
 // TcpServerConnection: one loopback port, the protocol line "v47a" (main) or "chat/v10c" (chat)
 // answered "ok", then frames of a 4-byte little-endian length and the game's binary JSON (GTF out,
 // HTF in), each message named by its Frame. Accounts, progress documents, the quest lines running

@@ -21,7 +21,7 @@ namespace Security.Tests
 
         internal static string Text(AYA label)
         {
-            TDF text = label.GetComponentInChildren<TDF>(true);
+            MyText text = label.GetComponentInChildren<MyText>(true);
             return text != null ? text.SI : null;
         }
 

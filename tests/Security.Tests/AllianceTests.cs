@@ -18,7 +18,7 @@ namespace Security.Tests
     // alliance rank rules the service checks before promoting, demoting and editing.
     public class AllianceTests
     {
-        private static readonly FieldInfo Pin = typeof(KUF).GetField("_tlsAuthentication", BindingFlags.Static | BindingFlags.NonPublic);
+        private static readonly FieldInfo Pin = typeof(ServerConnection).GetField("_tlsAuthentication", BindingFlags.Static | BindingFlags.NonPublic);
         private static readonly object Pinned = Pin.GetValue(null);
 
         internal static void RunUntil(Func<bool> done)
@@ -34,15 +34,15 @@ namespace Security.Tests
 
         // The client logs in with a new account of the stand-in on this machine, without the pin,
         // which refuses the stand-in's key; the account starts where the test sets it, if it does.
-        internal static KUF LogIn(GameServer.Server server, DDF config = null, Action<HNF> start = null)
+        internal static ServerConnection LogIn(GameServer.Server server, DDF config = null, Action<HNF> start = null)
         {
             NXF account = GameServerTests.AskTree(GameServerTests.Connect(server), GameServerTests.Registration());
             // The client's config points its chat service at the stand-in too.
             config = config ?? GameServerTests.Config();
             config.Config.ChatServer.Port = server.Port;
             ScreenStackTests.LogIn(config, PastOnboarding(server, account, config, start));
-            KUF connection = Object.FindObjectOfType<KUF>();
-            typeof(KUF).GetMethod("SaveCredentials", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(connection,
+            ServerConnection connection = Object.FindObjectOfType<ServerConnection>();
+            typeof(ServerConnection).GetMethod("SaveCredentials", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(connection,
                 new object[] { account.WF("deviceId").HA, account.WF("authToken").HA, account.WF("publicId").HA });
             PointAt(connection, server);
             RunUntil(() => connection.FEJ);
@@ -50,10 +50,10 @@ namespace Security.Tests
         }
 
         // The client's connection goes to the stand-in on this machine, without the pin.
-        internal static void PointAt(KUF connection, GameServer.Server server)
+        internal static void PointAt(ServerConnection connection, GameServer.Server server)
         {
             Pin.SetValue(null, null);
-            typeof(KUF).GetField("_mainServerUrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(connection, "empires://127.0.0.1:" + server.Port + "/");
+            typeof(ServerConnection).GetField("_mainServerUrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(connection, "empires://127.0.0.1:" + server.Port + "/");
         }
 
         // The account's progress on the stand-in is set past the onboarding, as the client's is
@@ -148,7 +148,7 @@ namespace Security.Tests
                 server.Start();
                 try
                 {
-                    KUF connection = LogIn(server);
+                    ServerConnection connection = LogIn(server);
                     RunUntil(() => connection.NJJ);
                     TQA alliances = Object.FindObjectOfType<TQA>();
                     YPF founded = null;
@@ -195,7 +195,7 @@ namespace Security.Tests
                 server.Start();
                 try
                 {
-                    KUF connection = LogIn(server);
+                    ServerConnection connection = LogIn(server);
                     TQA alliances = Object.FindObjectOfType<TQA>();
                     YPF founded = null;
                     alliances.JPF("Wolves", "", "wolf", 0, AllianceType.InviteOnly, alliance => founded = alliance, error => Assert.Fail(error));

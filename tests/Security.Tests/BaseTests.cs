@@ -169,7 +169,7 @@ namespace Security.Tests
                     PlayerPrefs.Save();
                     HostLoop.Reset();
                     ScreenStackTests.Begin();
-                    AllianceTests.PointAt(Object.FindObjectOfType<KUF>(), server);
+                    AllianceTests.PointAt(Object.FindObjectOfType<ServerConnection>(), server);
                     game = Object.FindObjectOfType<ALA>();
                     AllianceTests.RunUntil(() => Object.FindObjectOfType<UXA>().ZHF is WNA);
                     OTF.HA(game.RXF.Time + 600);
@@ -190,7 +190,7 @@ namespace Security.Tests
         {
             var queued = (IEnumerable<DNF>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
             AllianceTests.RunUntil(() => !queued.Any());
-            Assert.DoesNotContain(Object.FindObjectOfType<UXA>().OW, screen => screen is CLA);
+            Assert.DoesNotContain(Object.FindObjectOfType<UXA>().OW, screen => screen is ReconnectScene);
             object held = ((IDictionary)typeof(GameServer.Server).GetField("_accounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server))[PlayerPrefs.GetString("DeviceId")];
             var kept = (HNF)held.GetType().GetField("Progress").GetValue(held);
             Assert.Equal(JOF.PA(game.RXF, false, null), JOF.PA(kept, false, null));

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    // The battle screen RBA as the screen stack opens it for a campaign level: the engine plays the
+    // The battle screen Battle as the screen stack opens it for a campaign level: the engine plays the
     // battle the screen started, and its end opens the results screen OAF.
     public class BattleScreenTests
     {
@@ -23,16 +23,16 @@ namespace Security.Tests
         }
 
         // The battle screen the screen stack opens.
-        internal static RBA Board(UXA screens)
+        internal static Battle Board(UXA screens)
         {
-            return (RBA)typeof(UXA).GetField("XW", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screens);
+            return (Battle)typeof(UXA).GetField("XW", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screens);
         }
 
         // Each move is the one the engine offers, made as the board reports a finished swap;
         // the frames play the board's routines out.
-        internal static EVF Play(RBA screen, int moves = 20)
+        internal static EVF Play(Battle screen, int moves = 20)
         {
-            var controller = (EVF)typeof(RBA).GetField("battleController", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
+            var controller = (EVF)typeof(Battle).GetField("battleController", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
             for (int move = 0; move < moves && !controller.State.ME(); move++)
             {
                 Assert.True(screen.GetMovedElements(out NUF from, out NUF to));
@@ -55,7 +55,7 @@ namespace Security.Tests
                 DDF config = Config();
                 config.Config.Logic.Battle.FastMaxMana = 0;
                 UXA screens = ScreenStackTests.LogIn(config);
-                RBA screen = Board(screens);
+                Battle screen = Board(screens);
                 screens.IYF(new LevelId("province_1", 0), 0);
                 CKF board = AllianceScreenTests.Field<CKF>(screen, "BattleView");
                 AllianceTests.RunUntil(() => board.UserInputEnabled);
@@ -85,7 +85,7 @@ namespace Security.Tests
                 config.Config.Logic.Battle.FastMaxMana = 0;
                 config.Config.Logic.Map.Levels[0].BossFormationId = "three";
                 UXA screens = ScreenStackTests.LogIn(config);
-                RBA screen = Board(screens);
+                Battle screen = Board(screens);
                 screens.IYF(new LevelId("province_1", 0), 0);
                 CKF board = AllianceScreenTests.Field<CKF>(screen, "BattleView");
                 AllianceTests.RunUntil(() => board.UserInputEnabled);
@@ -126,7 +126,7 @@ namespace Security.Tests
                 progress.TutorialsState.OnboardingTutorialState.QA();
                 progress.TutorialsState.ProvinceStoryState.CompletedProvinceIdStories.Add("province_1");
                 UXA screens = ScreenStackTests.LogIn(config, progress);
-                RBA screen = Board(screens);
+                Battle screen = Board(screens);
                 UniRate.Instance.UsesUntilPrompt = 1;
                 UniRate.Instance.DaysUntilPrompt = 0;
                 var results = AllianceScreenTests.Field<OAF>(screens, "QW");
@@ -155,7 +155,7 @@ namespace Security.Tests
             {
                 DDF config = Config();
                 UXA screens = ScreenStackTests.LogIn(config);
-                RBA screen = Board(screens);
+                Battle screen = Board(screens);
                 screens.IYF(new LevelId("province_1", 0), 0);
                 HostLoop.RunFrame(1f / 30f);
                 Assert.Same(screen, screens.ZHF);

@@ -22,7 +22,7 @@ namespace Security.Tests
         private static List<string> Rows(QFF view)
         {
             return Field<RectTransform>(view, "content").GetComponentsInChildren<SFF>()
-                .Select(row => Text(Field<AYA>(row, "EKA")) + ": " + JQF.WF(Field<AYA>(row, "RF").GetComponentInChildren<TDF>(true).GI))
+                .Select(row => Text(Field<AYA>(row, "EKA")) + ": " + JQF.WF(Field<AYA>(row, "RF").GetComponentInChildren<MyText>(true).GI))
                 .ToList();
         }
 
@@ -46,7 +46,7 @@ namespace Security.Tests
                 server.Start();
                 try
                 {
-                    KUF connection = AllianceTests.LogIn(server);
+                    ServerConnection connection = AllianceTests.LogIn(server);
                     AllianceTests.RunUntil(() => connection.NJJ);
                     NXF other = GameServerTests.AskTree(GameServerTests.Connect(server), GameServerTests.Registration());
                     var otherChat = new TcpServerConnection<ChatMessages.ServerToClientMessage, ChatMessages.ClientToServerMessage>(false, "127.0.0.1", server.Port,
@@ -109,7 +109,7 @@ namespace Security.Tests
                 server.Start();
                 try
                 {
-                    KUF connection = AllianceTests.LogIn(server);
+                    ServerConnection connection = AllianceTests.LogIn(server);
                     AllianceTests.RunUntil(() => connection.NJJ);
                     TQA alliances = Object.FindObjectOfType<TQA>();
                     YPF founded = null;

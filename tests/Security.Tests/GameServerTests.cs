@@ -126,7 +126,7 @@ namespace Security.Tests
             MainScene.RegisterTemplates();
             HostLoop.Start();
             GameObject scene = MainScene.Make();
-            KUF connection = scene.GetComponentInChildren<KUF>(true);
+            ServerConnection connection = scene.GetComponentInChildren<ServerConnection>(true);
             AllianceTests.PointAt(connection, server);
             scene.SetActive(true);
             ALA game = scene.GetComponentInChildren<ALA>(true);
@@ -246,7 +246,7 @@ namespace Security.Tests
                 server.Start();
                 try
                 {
-                    KUF connection = AllianceTests.LogIn(server);
+                    ServerConnection connection = AllianceTests.LogIn(server);
                     ZRF quests = UnityEngine.Object.FindObjectOfType<ZRF>();
                     for (int second = 0; second < 31; second++)
                     {

@@ -27,7 +27,7 @@ namespace Security.Tests
                     UXA screens = Object.FindObjectOfType<UXA>();
                     screens.RGF();
                     IJF roster = Assert.IsType<IJF>(screens.ZHF);
-                    AGA[] cards = roster.XMA.GetComponentsInChildren<JJF>().Select(cell => cell.LA).Where(card => card != null).ToArray();
+                    AGA[] cards = roster.XMA.GetComponentsInChildren<HeroRosterModalHero>().Select(cell => cell.LA).Where(card => card != null).ToArray();
                     Assert.Equal(roster.NNF.AF.OwnedIdToHeroDefinitions.Keys.OrderBy(id => id), cards.Select(card => card.name).OrderBy(id => id));
                     Assert.All(cards, card => Assert.Same(roster.NNF.AF.YA(card.name), card.CJF));
                 }

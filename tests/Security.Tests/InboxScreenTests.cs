@@ -15,7 +15,7 @@ using Object = UnityEngine.Object;
 
 namespace Security.Tests
 {
-    // The inbox HJF and the read-mail dialog, opened as the program opens them, with the client
+    // The inbox InboxMenu and the read-mail dialog, opened as the program opens them, with the client
     // logged in.
     public class InboxScreenTests
     {
@@ -37,11 +37,11 @@ namespace Security.Tests
                 int gems = game.RXF.Gems;
                 var mail = new RFI("gift", 1000L, "Gift", "Body", new List<XCI> { new XCI { Type = EntityType.Gem, Amount = 50 } });
                 // The notification as the network hands it to the connection's message router.
-                object router = Field<object>(Object.FindObjectOfType<KUF>(), "_mainRouter");
+                object router = Field<object>(Object.FindObjectOfType<ServerConnection>(), "_mainRouter");
                 router.GetType().GetMethod("Dispatch").Invoke(router, new object[] { new PendingOperationsNotification(new List<ZNF> { new IncomingMailOperation("p1", mail) }) });
 
                 Tap(Field<XHA>(screens.MHF, "KAA"));
-                InboxMessages view = Assert.IsType<HJF>(screens.ZHF).XMA.GetComponent<InboxMessages>();
+                InboxMessages view = Assert.IsType<InboxMenu>(screens.ZHF).XMA.GetComponent<InboxMessages>();
                 HostLoop.RunFrame(1f / 30f);
                 InboxMessageCell cell = Assert.Single(view.GetComponentsInChildren<InboxMessageCell>());
                 Assert.Equal("Gift", Text(Field<AYA>(cell, "m_Title")));
@@ -49,7 +49,7 @@ namespace Security.Tests
                 Assert.Equal("1", Text(Field<AYA>(view, "m_UnreadMailsCount")));
 
                 Tap(cell.Button);
-                WJF dialog = Assert.IsType<PXA>(screens.ZHF).GetComponentInChildren<WJF>(true);
+                ReadMailDialog dialog = Assert.IsType<PXA>(screens.ZHF).GetComponentInChildren<ReadMailDialog>(true);
                 Assert.Equal("Gift", Text(Field<AYA>(dialog, "m_Title")));
                 SFI held = Assert.Single(game.RXF.YF.KA());
                 Assert.True(held.Read);
@@ -59,7 +59,7 @@ namespace Security.Tests
                 Assert.Single(dialog.WA).LF();
                 Assert.Equal(gems + 50, game.RXF.Gems);
                 Assert.Empty(game.RXF.YF.KA());
-                Assert.IsType<HJF>(screens.ZHF);
+                Assert.IsType<InboxMenu>(screens.ZHF);
                 HostLoop.RunFrame(1f / 30f);
                 Assert.Empty(view.GetComponentsInChildren<InboxMessageCell>());
                 Assert.True(Field<GameObject>(view, "m_EmptyHint").activeSelf);

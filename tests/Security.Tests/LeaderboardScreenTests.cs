@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 
 namespace Security.Tests
 {
-    // The leaderboards screen EHF, opened as the program opens it, with the client logged in to
+    // The leaderboards screen LeaderBoardType, opened as the program opens it, with the client logged in to
     // the game server stand-in: it asks the server for the board of its tab and lists it.
     public class LeaderboardScreenTests
     {
@@ -29,7 +29,7 @@ namespace Security.Tests
                     FoundWolvesAndLogIn(server);
                     UXA screens = Object.FindObjectOfType<UXA>();
                     Tap(Field<CGA>(Object.FindObjectOfType<HZA>(), "MKA"));
-                    LeaderboardView view = Assert.IsType<EHF>(screens.ZHF).XMA.GetComponent<LeaderboardView>();
+                    LeaderboardView view = Assert.IsType<LeaderBoardType>(screens.ZHF).XMA.GetComponent<LeaderboardView>();
                     RectTransform list = Field<RectTransform>(view, "_playerContentTransform");
                     AllianceTests.RunUntil(() => list.GetComponentInChildren<PlayerLeaderBoardCell>() != null);
                     Assert.True(Field<GameObject>(view, "_playerCellPrefab").activeSelf);
@@ -69,7 +69,7 @@ namespace Security.Tests
                     IDA alliance = screens.ZHF.XMA.GetComponent<IDA>();
                     AllianceTests.RunUntil(() => Text(Field<AYA>(alliance, "BA")) == "Wolves");
                     Field<Button>(Field<ZHA>(alliance, "RF"), "button").OnPointerClick(new PointerEventData(null));
-                    LeaderboardView view = Assert.IsType<EHF>(screens.ZHF).XMA.GetComponent<LeaderboardView>();
+                    LeaderboardView view = Assert.IsType<LeaderBoardType>(screens.ZHF).XMA.GetComponent<LeaderboardView>();
                     RectTransform list = Field<RectTransform>(view, "_allianceContentTransform");
                     AllianceTests.RunUntil(() => list.GetComponentInChildren<ZQA>() != null);
                     Assert.True(Field<GameObject>(view, "_allianceCellPrefab").activeSelf);

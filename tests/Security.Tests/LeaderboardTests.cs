@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    // The top players service ILA over the client's own link to the game server stand-in: the
+    // The top players service TopPlayersService over the client's own link to the game server stand-in: the
     // board is asked for once and then served from its cache until a refresh is forced.
     public class LeaderboardTests
     {
@@ -18,8 +18,8 @@ namespace Security.Tests
                 try
                 {
                     GameServerTests.AskTree(GameServerTests.Connect(server), GameServerTests.Registration());
-                    KUF connection = AllianceTests.LogIn(server);
-                    ILA topPlayers = Object.FindObjectOfType<ILA>();
+                    ServerConnection connection = AllianceTests.LogIn(server);
+                    TopPlayersService topPlayers = Object.FindObjectOfType<TopPlayersService>();
                     LeaderboardResponse first = null;
                     int retrieved = 0;
                     topPlayers.TopPlayersRetrieved += () => retrieved++;

@@ -143,7 +143,7 @@ namespace Security.Tests
 
             if (thenOversizedFrame)
             {
-                Assert.IsType<JUF>(connection.Error);
+                Assert.IsType<FrameFormatInvalidException>(connection.Error);
             }
             else
             {

@@ -83,11 +83,11 @@ namespace Security.Tests
                     AllianceTests.RunUntil(() => screens.ZHF is ICF);
                     ((ICF)screens.ZHF).GDI(game.RXF.BA.CurrentLevelId);
                     Tap((CGA)Field<XHA>(Assert.IsType<SHF>(screens.ZHF), "start"));
-                    MHF view = Assert.IsType<ZHF>(screens.ZHF).XMA.GetComponent<MHF>();
+                    RaidScreen view = Assert.IsType<ZHF>(screens.ZHF).XMA.GetComponent<RaidScreen>();
                     AllianceTests.RunUntil(() => !Field<GameObject>(view, "ZA").activeSelf);
                     Assert.Equal("Guest", Text(Field<AYA>(Field<IAF>(view, "RA"), "nameLabel")));
 
-                    RBA battle = BattleScreenTests.Board(screens);
+                    Battle battle = BattleScreenTests.Board(screens);
                     Field<ZHA>(view, "Z").LF();
                     AllianceTests.RunUntil(() => screens.ZHF == battle);
                     Assert.Equal(BattleType.PvP, battle.Type);
@@ -112,7 +112,7 @@ namespace Security.Tests
                 try
                 {
                     ALA game = LogInWithWatchtower(server, null, out _);
-                    KUF connection = Object.FindObjectOfType<KUF>();
+                    ServerConnection connection = Object.FindObjectOfType<ServerConnection>();
                     UXA screens = Object.FindObjectOfType<UXA>();
                     // The watchtower's hint dialog is closed.
                     Assert.Single(Assert.IsType<PXA>(screens.ZHF).GetComponentInChildren<ORA>(true).WA).LF();
@@ -144,7 +144,7 @@ namespace Security.Tests
                         HostLoop.RunFrame(0.25f);
                     }
                     Tap((CGA)Field<XHA>(defence.XMA.GetComponent<FHF>(), "EA"));
-                    NSF hunt = Assert.IsType<NSF>(screens.ZHF);
+                    TitanHuntResultsDialog hunt = Assert.IsType<TitanHuntResultsDialog>(screens.ZHF);
                     for (int frame = 0; frame < 5; frame++)
                     {
                         HostLoop.RunFrame(0.25f);
@@ -178,10 +178,10 @@ namespace Security.Tests
                     Assert.Equal("-", Text(Field<AYA>(view, "CA")));
 
                     AllianceTests.RunUntil(() => Text(Field<AYA>(view, "CA")) != "-");
-                    LeaderboardResponse board = Object.FindObjectOfType<ILA>().TopPlayersCache;
+                    LeaderboardResponse board = Object.FindObjectOfType<TopPlayersService>().TopPlayersCache;
                     Assert.Equal(2, board.TopPlayers.Count);
                     int rank = int.Parse(Text(Field<AYA>(view, "CA")));
-                    Assert.Equal(Object.FindObjectOfType<KUF>().PlayerId, board.TopPlayers[rank - 1].Id);
+                    Assert.Equal(Object.FindObjectOfType<ServerConnection>().PlayerId, board.TopPlayers[rank - 1].Id);
                 }
                 finally
                 {
@@ -205,7 +205,7 @@ namespace Security.Tests
                     UXA screens = LogInAndOpenRaids(server, null, out _);
                     Tap(Field<CGA>(screens.ZHF.XMA.GetComponent<EGF>(), "KA"));
                     ZHF opponent = Assert.IsType<ZHF>(screens.ZHF);
-                    MHF view = opponent.XMA.GetComponent<MHF>();
+                    RaidScreen view = opponent.XMA.GetComponent<RaidScreen>();
                     Assert.Equal("1", Text(Field<AYA>(view, "LA")));
                     Assert.Equal("[#!]x[#] 0", Count(Field<NGA>(view, "NA")));
                     Assert.Equal(0, opponent.SelectedTeamId);
@@ -215,7 +215,7 @@ namespace Security.Tests
                     Assert.False(Field<GameObject>(view, "VA").activeSelf);
 
                     AllianceTests.RunUntil(() => Text(Field<AYA>(view, "PA")) != "-");
-                    LeaderboardResponse board = Object.FindObjectOfType<ILA>().TopPlayersCache;
+                    LeaderboardResponse board = Object.FindObjectOfType<TopPlayersService>().TopPlayersCache;
                     Assert.Equal(board.MyRankingPosition.ToString(), Text(Field<AYA>(view, "PA")));
                 }
                 finally
@@ -246,7 +246,7 @@ namespace Security.Tests
                         }
                     });
                     Tap(Field<CGA>(screens.ZHF.XMA.GetComponent<EGF>(), "KA"));
-                    MHF view = screens.ZHF.XMA.GetComponent<MHF>();
+                    RaidScreen view = screens.ZHF.XMA.GetComponent<RaidScreen>();
                     AllianceTests.RunUntil(() => !Field<GameObject>(view, "ZA").activeSelf);
                     // A new player's name and trophies; a tenth of its food (1000, less 200 for the
                     // watchtower); 10 trophies each way between equals, of which the player, with
@@ -259,7 +259,7 @@ namespace Security.Tests
 
                     ALA game = Object.FindObjectOfType<ALA>();
                     int food = game.RXF.Food;
-                    RBA battle = BattleScreenTests.Board(screens);
+                    Battle battle = BattleScreenTests.Board(screens);
                     VAF results = Field<VAF>(screens, "LW");
                     // The attack button's action (its ZHA has no pointer handler to tap).
                     Field<ZHA>(view, "Z").LF();
@@ -282,7 +282,7 @@ namespace Security.Tests
 
                     // The client sends the result's id back; the server applies the result it
                     // sent to its progress, which becomes the client's, and sends it no more.
-                    string player = Object.FindObjectOfType<KUF>().PlayerId;
+                    string player = Object.FindObjectOfType<ServerConnection>().PlayerId;
                     object held = null;
                     foreach (object account in ((System.Collections.IDictionary)typeof(GameServer.Server).GetField("_accounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server)).Values)
                     {

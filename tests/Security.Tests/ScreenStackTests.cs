@@ -15,7 +15,7 @@ namespace Security.Tests
     // and dialogs open in their frame and close.
     public class ScreenStackTests
     {
-        // Builds the Main scene, starts it and switches to the connecting screen CLA, so a test
+        // Builds the Main scene, starts it and switches to the connecting screen ReconnectScene, so a test
         // begins from one screen whatever the start has shown so far.
         internal static UXA Begin(float seconds = 1f / 30f)
         {
@@ -43,7 +43,7 @@ namespace Security.Tests
             {
                 UXA screens = Begin();
                 XTA connecting = screens.ZHF;
-                Assert.IsType<CLA>(connecting);
+                Assert.IsType<ReconnectScene>(connecting);
                 Assert.Single(screens.OW);
 
                 screens.GSF();
@@ -129,7 +129,7 @@ namespace Security.Tests
 
                 // With no buttons given the dialog gets an OK button, which reads so and closes it.
                 XHA ok = Assert.Single(decision.GetComponentInChildren<ORA>(true).WA);
-                Assert.Equal("button.ok", ok.GetComponentInChildren<TDF>(true).GI.I);
+                Assert.Equal("button.ok", ok.GetComponentInChildren<MyText>(true).GI.I);
                 ok.LF();
                 Assert.Equal(new[] { connecting }, screens.OW.ToArray());
                 HostLoop.RunFrame(1f / 30f);
@@ -141,12 +141,12 @@ namespace Security.Tests
             }
         }
 
-        // Registration as the network hands it to KUF (its private handler, called by reflection)
+        // Registration as the network hands it to ServerConnection (its private handler, called by reflection)
         // logs a player past the onboarding in with the given config.
         internal static UXA LogIn(DDF config, HNF progress = null)
         {
             UXA screens = Begin();
-            KUF connection = Object.FindObjectOfType<KUF>();
+            ServerConnection connection = Object.FindObjectOfType<ServerConnection>();
             // A player past the onboarding, whose tutorial would otherwise take the screens.
             if (progress == null)
             {
@@ -154,7 +154,7 @@ namespace Security.Tests
                 progress.TutorialsState.OnboardingTutorialState.QA();
             }
             var response = new RegistrationResponse("device", "token", "public", config, 1000L, progress, "player");
-            typeof(KUF).GetMethod("OnRegistration", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(connection, new object[] { response, 0L, 0 });
+            typeof(ServerConnection).GetMethod("OnRegistration", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(connection, new object[] { response, 0L, 0 });
             HostLoop.RunFrame(1f / 30f);
             return screens;
         }
@@ -205,11 +205,11 @@ namespace Security.Tests
                 // The state holds the stronghold at level 0, under construction, and the slot
                 // area1_a1 free; each slot has a view in the status its building gives.
                 KPA map = baseScreen.XMA.GetComponent<KPA>();
-                FieldInfo status = typeof(ONA).GetField("_status", BindingFlags.Instance | BindingFlags.NonPublic);
+                FieldInfo status = typeof(BuildingEntryGUI).GetField("_status", BindingFlags.Instance | BindingFlags.NonPublic);
                 Assert.Equal(0, baseScreen.OBF("stronghold").Level);
                 Assert.Null(baseScreen.OBF("area1_a1"));
-                Assert.Equal(ONA.BuildingStatus.Building, status.GetValue(map.AF("stronghold")));
-                Assert.Equal(ONA.BuildingStatus.FreeSlot, status.GetValue(map.AF("area1_a1")));
+                Assert.Equal(BuildingEntryGUI.BuildingStatus.Building, status.GetValue(map.AF("stronghold")));
+                Assert.Equal(BuildingEntryGUI.BuildingStatus.FreeSlot, status.GetValue(map.AF("area1_a1")));
                 Assert.True(map.AF("stronghold").gameObject.activeSelf);
             }
             finally

@@ -72,11 +72,11 @@ namespace Security.Tests
 
             NXF longKey = new NXF(NXF.Type.Object);
             longKey.CF(new string('k', 128), 1);
-            Assert.Throws<JUF>(() => Write(longKey));
+            Assert.Throws<FrameFormatInvalidException>(() => Write(longKey));
 
             NXF big = new NXF(NXF.Type.Object);
             big.CF("blob", new string('x', 5000));
-            Assert.Throws<JUF>(() => Write(big));
+            Assert.Throws<FrameFormatInvalidException>(() => Write(big));
         }
 
         [Fact]

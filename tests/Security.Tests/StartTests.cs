@@ -20,10 +20,10 @@ namespace Security.Tests
             try
             {
                 GameObject scene = MainScene.Make();
-                var order = new List<TLF>();
-                foreach (TLF service in scene.GetComponentsInChildren<TLF>(true))
+                var order = new List<Service>();
+                foreach (Service service in scene.GetComponentsInChildren<Service>(true))
                 {
-                    TLF current = service;
+                    Service current = service;
                     service.Initialized += () => order.Add(current);
                 }
 
@@ -34,12 +34,12 @@ namespace Security.Tests
                 QXA root = scene.GetComponentInChildren<QXA>();
                 UXA screens = scene.GetComponentInChildren<UXA>();
                 Assert.Contains(root, order);
-                foreach (TLF service in order)
+                foreach (Service service in order)
                 {
                     foreach (FieldInfo field in service.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {
                         var injected = field.GetCustomAttribute<SXF>();
-                        var dependency = field.GetValue(service) as TLF;
+                        var dependency = field.GetValue(service) as Service;
                         if (injected != null && !injected.InitializationOptional && dependency != null)
                         {
                             Assert.True(order.IndexOf(dependency) >= 0 && order.IndexOf(dependency) < order.IndexOf(service),
@@ -49,11 +49,11 @@ namespace Security.Tests
                 }
 
                 // Dialogs (a failed Play Games sign-in) may come first; the connecting screen follows.
-                for (int frame = 0; frame < 300 && !screens.OW.Exists(activity => activity is CLA); frame++)
+                for (int frame = 0; frame < 300 && !screens.OW.Exists(activity => activity is ReconnectScene); frame++)
                 {
                     HostLoop.RunFrame(1f / 30f);
                 }
-                Assert.Contains(screens.OW, activity => activity is CLA);
+                Assert.Contains(screens.OW, activity => activity is ReconnectScene);
             }
             finally
             {

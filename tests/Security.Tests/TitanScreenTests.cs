@@ -16,7 +16,7 @@ using Object = UnityEngine.Object;
 
 namespace Security.Tests
 {
-    // The titan info dialog VSF, opened as the program opens it, for the titan of the alliance the
+    // The titan info dialog TitanInfoDialog, opened as the program opens it, for the titan of the alliance the
     // client founded on the game server stand-in.
     public class TitanScreenTests
     {
@@ -32,7 +32,7 @@ namespace Security.Tests
         // for 300 of its 1000 health.
         private static void AllianceWithTitan(GameServer.Server server)
         {
-            KUF connection = AllianceTests.LogIn(server);
+            ServerConnection connection = AllianceTests.LogIn(server);
 
             TQA alliances = Object.FindObjectOfType<TQA>();
             YPF founded = null;
@@ -64,9 +64,9 @@ namespace Security.Tests
                     Tap(Field<Button>(Field<LYF>(view, "WF").IA(TabType.AllianceTitans), "SF"));
                     ADA card = Field<ADA>(Field<TDA>(view, "GF"), "AA");
                     Tap(Field<Button>(Field<ZHA>(card, "CA"), "button"));
-                    TitanInfoItem info = Field<TitanInfoItem>(Assert.IsType<VSF>(screens.ZHF), "IG");
+                    TitanInfoItem info = Field<TitanInfoItem>(Assert.IsType<TitanInfoDialog>(screens.ZHF), "IG");
                     Assert.Equal("700 / 1000", Text(Field<AYA>(info, "JA")));
-                    UDailyLeaderItem first = Field<List<UDailyLeaderItem>>(Field<NDA>(info, "XA"), "items")[0];
+                    UDailyLeaderItem first = Field<List<UDailyLeaderItem>>(Field<UDailyLeader>(info, "XA"), "items")[0];
                     AllianceTests.RunUntil(() => Text(Field<AYA>(first, "nameLabel")) == "1. Guest");
                     Assert.Equal("300", Text(Field<AYA>(first, "damageLabel")));
                 }
@@ -107,7 +107,7 @@ namespace Security.Tests
                 server.Start();
                 try
                 {
-                    KUF connection = AllianceTests.LogIn(server, TitanConfig());
+                    ServerConnection connection = AllianceTests.LogIn(server, TitanConfig());
                     TQA alliances = Object.FindObjectOfType<TQA>();
                     YPF founded = null;
                     alliances.JPF("Wolves", "", "wolf", 0, AllianceType.Open, alliance => founded = alliance, error => Assert.Fail(error));
@@ -116,12 +116,12 @@ namespace Security.Tests
                     Assert.Equal((100, 0), (titan.MaxHealth, titan.DamageReceived));
 
                     UXA screens = Object.FindObjectOfType<UXA>();
-                    RBA battle = BattleScreenTests.Board(screens);
+                    Battle battle = BattleScreenTests.Board(screens);
                     screens.EYF(titan.Id, 0);
                     HostLoop.RunFrame(1f / 30f);
                     Assert.True(BattleScreenTests.Play(battle).State.ME());
-                    AllianceTests.RunUntil(() => screens.ZHF is MSF);
-                    EQF dealt = Field<AYA>(Field<KWF>(screens.ZHF, "IG"), "_damageDealtText").GetComponentInChildren<TDF>(true).GI;
+                    AllianceTests.RunUntil(() => screens.ZHF is TitanResultsDialog);
+                    EQF dealt = Field<AYA>(Field<WorldMapTitanBattleOverviewWidget>(screens.ZHF, "IG"), "_damageDealtText").GetComponentInChildren<MyText>(true).GI;
                     Assert.Equal(("titanresults.damagedealt", (int?)100), (dealt.I, dealt.AA));
 
                     ALA game = Object.FindObjectOfType<ALA>();
@@ -154,12 +154,12 @@ namespace Security.Tests
                     AllianceWithTitan(server);
                     UXA screens = Object.FindObjectOfType<UXA>();
                     screens.FYF(new KVF(null, false, new Dictionary<ElementType, int>(), false, 3, 0, 100, 4, "t1", 300));
-                    KWF view = Field<KWF>(Assert.IsType<MSF>(screens.ZHF), "IG");
+                    WorldMapTitanBattleOverviewWidget view = Field<WorldMapTitanBattleOverviewWidget>(Assert.IsType<TitanResultsDialog>(screens.ZHF), "IG");
                     // A translated text holds its key and its argument, each label its own.
-                    EQF top = Field<AYA>(view, "_topDamageText").GetComponentInChildren<TDF>(true).GI;
+                    EQF top = Field<AYA>(view, "_topDamageText").GetComponentInChildren<MyText>(true).GI;
                     AllianceTests.RunUntil(() => top.KA == "Guest");
                     Assert.Equal("titanresults.mostdamage", top.I);
-                    EQF dealt = Field<AYA>(view, "_damageDealtText").GetComponentInChildren<TDF>(true).GI;
+                    EQF dealt = Field<AYA>(view, "_damageDealtText").GetComponentInChildren<MyText>(true).GI;
                     Assert.Equal(("titanresults.damagedealt", (int?)300), (dealt.I, dealt.AA));
                     Assert.Equal("700 / 1000", Text(Field<AYA>(view, "_healthText")));
                 }

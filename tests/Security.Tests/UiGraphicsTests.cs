@@ -43,20 +43,20 @@ namespace Security.Tests
         [Fact]
         public void RemapClampsOnlyWhenAskedAndPolygonsTriangulate()
         {
-            Assert.Equal(250f, BXF.Z(15f, 0f, 10f, 100f, 200f));
-            Assert.Equal(200f, BXF.I(15f, 0f, 10f, 100f, 200f));
-            Assert.Equal(0.5f, BXF.KA(7f, 5f, 9f));
-            Assert.Equal(0f, BXF.KA(1f, 5f, 9f));
+            Assert.Equal(250f, MathMx.Z(15f, 0f, 10f, 100f, 200f));
+            Assert.Equal(200f, MathMx.I(15f, 0f, 10f, 100f, 200f));
+            Assert.Equal(0.5f, MathMx.KA(7f, 5f, 9f));
+            Assert.Equal(0f, MathMx.KA(1f, 5f, 9f));
 
             Vector2 hit;
-            Assert.True(BXF.CA(new Vector2(0f, 1f), Vector2.right, new Vector2(3f, 0f), Vector2.up, out hit));
+            Assert.True(MathMx.CA(new Vector2(0f, 1f), Vector2.right, new Vector2(3f, 0f), Vector2.up, out hit));
             Assert.Equal(3f, hit.x, 4);
             Assert.Equal(1f, hit.y, 4);
-            Assert.False(BXF.CA(Vector2.zero, Vector2.right, Vector2.up, Vector2.left, out hit));
+            Assert.False(MathMx.CA(Vector2.zero, Vector2.right, Vector2.up, Vector2.left, out hit));
 
             var square = new List<Vector2> { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
             var triangles = new List<int>();
-            Assert.True(BXF.WA(square, triangles));
+            Assert.True(MathMx.WA(square, triangles));
             Assert.Equal(6, triangles.Count);
             Assert.All(triangles, index => Assert.InRange(index, 0, 3));
         }

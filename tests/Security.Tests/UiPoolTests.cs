@@ -21,18 +21,18 @@ namespace Security.Tests
             {
                 new GameObject("canvas") { tag = "MainCanvas" };
                 Owner prefab = new GameObject("label").AddComponent<Owner>();
-                FAF.AA(prefab, 2);
+                PoolManager.AA(prefab, 2);
 
-                Owner first = FAF.FA(prefab);
-                Owner second = FAF.FA(prefab);
+                Owner first = PoolManager.FA(prefab);
+                Owner second = PoolManager.FA(prefab);
                 Assert.NotNull(first);
                 Assert.NotNull(second);
                 Assert.NotSame(first, second);
                 Assert.NotSame(prefab, first);
 
-                FAF.IA(first, prefab);
-                Assert.Same(first, FAF.FA(prefab));
-                Assert.NotNull(FAF.FA(prefab));
+                PoolManager.IA(first, prefab);
+                Assert.Same(first, PoolManager.FA(prefab));
+                Assert.NotNull(PoolManager.FA(prefab));
             }
             finally
             {

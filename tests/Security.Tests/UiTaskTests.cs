@@ -23,32 +23,32 @@ namespace Security.Tests
             try
             {
                 Owner owner = new GameObject("owner").AddComponent<Owner>();
-                var tag = new SLA("test_tag");
+                var tag = new TaskTag("test_tag");
                 int steps = 0;
                 bool finalized = false;
                 bool inTask = false;
 
                 IEnumerator Loop()
                 {
-                    ULA.Current.XA(() => finalized = true);
+                    TaskObject.Current.XA(() => finalized = true);
                     while (true)
                     {
-                        inTask |= YLA.JA;
+                        inTask |= TaskManager.JA;
                         steps++;
                         yield return null;
                     }
                 }
 
-                ULA task = MXF.Z(owner, Loop(), tag);
+                TaskObject task = MXF.Z(owner, Loop(), tag);
                 HostLoop.RunFrame(0.1f);
                 HostLoop.RunFrame(0.1f);
                 Assert.True(inTask);
-                Assert.False(YLA.JA);
+                Assert.False(TaskManager.JA);
                 Assert.True(tag.WA());
                 Assert.True(task.WA);
                 Assert.True(steps >= 2);
 
-                YLA.GA(tag);
+                TaskManager.GA(tag);
                 Assert.True(finalized);
                 Assert.False(tag.WA());
                 Assert.False(task.WA);
@@ -70,19 +70,19 @@ namespace Security.Tests
             try
             {
                 Owner owner = new GameObject("owner").AddComponent<Owner>();
-                var fade = new SLA("fade");
-                var other = new SLA("other");
+                var fade = new TaskTag("fade");
+                var other = new TaskTag("other");
                 var progress = new List<float>();
                 bool otherFinalized = false;
 
                 IEnumerator Wait()
                 {
-                    ULA.Current.XA(() => otherFinalized = true);
-                    yield return ULA.QA(10f, () => { });
+                    TaskObject.Current.XA(() => otherFinalized = true);
+                    yield return TaskObject.QA(10f, () => { });
                 }
 
-                ULA tween = MXF.Z(owner, ULA.LA(0.25f, progress.Add), fade);
-                ULA waiting = MXF.Z(owner, Wait(), other);
+                TaskObject tween = MXF.Z(owner, TaskObject.LA(0.25f, progress.Add), fade);
+                TaskObject waiting = MXF.Z(owner, Wait(), other);
                 for (int i = 0; i < 10; i++)
                 {
                     HostLoop.RunFrame(0.1f);
@@ -96,10 +96,10 @@ namespace Security.Tests
                     Assert.True(progress[i] >= progress[i - 1]);
                 }
 
-                YLA.GA(fade);
+                TaskManager.GA(fade);
                 Assert.True(waiting.WA);
                 Assert.False(otherFinalized);
-                YLA.GA(other);
+                TaskManager.GA(other);
                 Assert.True(otherFinalized);
             }
             finally

@@ -222,9 +222,9 @@ namespace Security.Tests
                             Assert.True(Thrown.Count == 0, slot + " " + index + ": " + string.Join("\n", Thrown));
                         }
                     }
-                    Assert.Superset(new HashSet<Type> { typeof(EPA), typeof(KBA), typeof(EVA), typeof(NVA), typeof(PZA) }, opened);
+                    Assert.Superset(new HashSet<Type> { typeof(EPA), typeof(WatchtowerController), typeof(EVA), typeof(NVA), typeof(PZA) }, opened);
                     // The barracks' troop opens its level-up.
-                    Assert.Contains(typeof(CWF), Seen);
+                    Assert.Contains(typeof(TroopAdvancingScreenWidget), Seen);
                 }
                 finally
                 {
@@ -246,7 +246,7 @@ namespace Security.Tests
                 try
                 {
                     UXA screens = Start(server);
-                    Func<bool, RBA> fight = next =>
+                    Func<bool, Battle> fight = next =>
                     {
                         Assert.IsType<ICF>(Tap(Field<Component>(Home().MHF, "HKA")));
                         Tap(screens.ZHF.XMA.GetComponentsInChildren<XCF>().First(province => Field<bool>(province, "interactable")));
@@ -258,7 +258,7 @@ namespace Security.Tests
                         }
                         Assert.IsType<DJF>(screens.ZHF);
                         Assert.IsType<KSF>(Tap(Field<Component>(screens.ZHF.XMA.GetComponentInChildren<ZJF>(true), "KA")));
-                        return Assert.IsType<RBA>(Tap(Field<Component>(screens.ZHF.XMA.GetComponentInChildren<XSF>(true), "IA")));
+                        return Assert.IsType<Battle>(Tap(Field<Component>(screens.ZHF.XMA.GetComponentInChildren<XSF>(true), "IA")));
                     };
                     fight(false);
                     typeof(UXA).GetMethod("HandleBackButton", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(screens, null);
@@ -308,7 +308,7 @@ namespace Security.Tests
                     {
                         { "IKA", typeof(PFF) }, { "CKA", typeof(FEF) }, { "RKA", typeof(FEF) }, { "YKA", typeof(IGF) }, { "WKA", typeof(LRF) },
                         { "PKA", typeof(IJF) }, { "ZKA", typeof(KYF) }, { "ZB", typeof(KYF) }, { "VKA", typeof(PCF) }, { "BKA", typeof(BLA) },
-                        { "MKA", typeof(EHF) }, { "UKA", typeof(RFF) }, { "KAA", typeof(HJF) }, { "AAA", typeof(TJF) }, { "FAA", typeof(ARF) },
+                        { "MKA", typeof(LeaderBoardType) }, { "UKA", typeof(RFF) }, { "KAA", typeof(InboxMenu) }, { "AAA", typeof(InventoryMenu) }, { "FAA", typeof(ARF) },
                         { "HKA", typeof(ICF) }
                     };
                     foreach (var button in expected)
@@ -395,7 +395,7 @@ namespace Security.Tests
                     WNF game = Object.FindObjectOfType<ALA>().RXF;
                     int food = game.Food;
                     OTF.HA(OTF.JA + 3600);
-                    WatchtowerMenu menu = Field<WatchtowerMenu>(Assert.IsType<KBA>(Menu(Slot("watchtower"), 0)), "_menu");
+                    WatchtowerMenu menu = Field<WatchtowerMenu>(Assert.IsType<WatchtowerController>(Menu(Slot("watchtower"), 0)), "_menu");
                     Assert.Equal("[#!]x[#] 3600", Text(Field<AYA>(Field<NGA>(menu, "_ironSlider"), "CY")));
                     Tap(Field<XHA>(menu, "_collectButton"));
                     Assert.Equal(food + 1000, game.Food);

@@ -9,7 +9,7 @@ namespace GameLogic.Inbox {
 	/// <summary>
 	/// Opens the inbox view and keeps it in step with the inbox service while the menu is open.
 	/// </summary>
-	public sealed class HJF : XTA {
+	public sealed class InboxMenu : XTA {
 		public override string LA {
 			get { return "Inbox"; }
 		}

@@ -8,7 +8,7 @@ namespace GameLogic.Inbox {
 	/// <summary>
 	/// Fills in one mail; donation mails also list their items in a horizontal strip.
 	/// </summary>
-	public sealed class WJF : ORA {
+	public sealed class ReadMailDialog : ORA {
 		public override string TrackingId { get { return "ReadMailDialog"; } }
 		public override LHA Frame { get { return m_Frame; } }
 		[UsedImplicitlyAttribute]

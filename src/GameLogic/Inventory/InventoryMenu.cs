@@ -9,7 +9,7 @@ namespace A {
 	/// <summary>
 	/// Opens the inventory dialog and gives it data lookups and navigation to related screens.
 	/// </summary>
-	public sealed class TJF : XTA {
+	public sealed class InventoryMenu : XTA {
 
 		public override string LA {
 			get { return "Inventory"; }

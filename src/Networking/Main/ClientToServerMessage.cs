@@ -236,7 +236,7 @@ namespace Networking.Main
     public class SocialLoginRequest : ClientToServerMessage
     {
         [Json]
-        public DHI SocialLogin;
+        public SocialCredentials SocialLogin;
 
         [Json(Optional = true)]
         public bool ConfirmSwitch;

@@ -23,7 +23,7 @@ namespace Networking.Main
         [Json]
         public string FullName;
         [Json]
-        public List<QHI> Friends;
+        public List<SocialFriend> Friends;
 
         /// <summary>
         /// Parameterless constructor for the Json deserializer.
@@ -34,7 +34,7 @@ namespace Networking.Main
         }
 
         [PublicAPI]
-        public FacebookLoginOkResponse(string id, string fullName, List<QHI> friends)
+        public FacebookLoginOkResponse(string id, string fullName, List<SocialFriend> friends)
         {
             Id = id;
             FullName = fullName;

@@ -52,10 +52,10 @@ namespace UI.Elements {
 		[UsedImplicitlyAttribute]
 		[SerializeField]
 		private AYA m_UnreadMailsCount;
-		private HJF m_Menu;
+		private InboxMenu m_Menu;
 		private ALA m_InboxService;
 		private OQF<SFI, InboxMessageCell> m_List;
-		public void InitializeFromScene( [NotNull] HJF menu, [NotNull] ALA inboxService ) {
+		public void InitializeFromScene( [NotNull] InboxMenu menu, [NotNull] ALA inboxService ) {
 			m_Menu = menu;
 			m_InboxService = inboxService;
 			m_TabbedNavigationController.AA( new List<TabType>() {

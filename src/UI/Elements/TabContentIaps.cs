@@ -63,7 +63,7 @@ namespace UI.Elements {
 		[SerializeField]
 		private RectTransform m_EmptySlotPrefab;
 		private IJF m_Menu;
-		private YQF<EJF, JJF> m_List;
+		private YQF<HeroRosterElementData, HeroRosterModalHero> m_List;
 		private bool m_LevelUpSelectionEnabled;
 		public bool LevelUpSelectionEnabled {
 			get { return m_LevelUpSelectionEnabled; }
@@ -118,7 +118,7 @@ namespace UI.Elements {
 			if( m_List == null ) {
 				return;
 			}
-			m_List.EA.Sort( new Comparison<SQF<EJF, JJF>>( compareBySortingOption ) );
+			m_List.EA.Sort( new Comparison<SQF<HeroRosterElementData, HeroRosterModalHero>>( compareBySortingOption ) );
 			m_List.SA();
 		}
 		void setLevelUpSelection( bool selectionEnabled, bool animated ) {
@@ -136,7 +136,7 @@ namespace UI.Elements {
 			// Both bars move over 0.5 seconds with separate curves; the lambda reads
 			// LevelUpSelectionEnabled at each step, so a later toggle reverses the direction of a
 			// running animation.
-			MQF.IA( this, 0.5f, progress => {
+			ChameleonUtil.IA( this, 0.5f, progress => {
 				var hiding = Vector2.Lerp( displayed, hidden, m_HideCurve.Evaluate( progress ) );
 				var showing = Vector2.Lerp( hidden, displayed, m_ShowCurve.Evaluate( progress ) );
 				m_DefaultBottomBar.anchoredPosition = ( LevelUpSelectionEnabled ? hiding : showing );
@@ -144,7 +144,7 @@ namespace UI.Elements {
 			} );
 		}
 		void populateList() {
-			var entries = new List<KeyValuePair<string, EJF>>();
+			var entries = new List<KeyValuePair<string, HeroRosterElementData>>();
 			// Heroes are sorted once with the dropdown's current comparison, so a fresh list
 			// already matches the chosen sorting.
 			List<UMF> heroes = m_Menu.NNF.AF.OwnedIdToHeroDefinitions.Values.ToList();
@@ -164,7 +164,7 @@ namespace UI.Elements {
 						}
 					}
 				}
-				entries.Add( new KeyValuePair<string, EJF>( heroKey, new EJF() {
+				entries.Add( new KeyValuePair<string, HeroRosterElementData>( heroKey, new HeroRosterElementData() {
 					Prefab = m_HeroRowPrefab,
 					I = hero.HeroDefinition,
 					Z = teamNumbers,
@@ -176,11 +176,11 @@ namespace UI.Elements {
 			// Clamped at zero, so owning more heroes than slots adds no empty rows. With 8 slots
 			// and 5 heroes, 3 rows "EMPTY0".."EMPTY2" are added.
 			for( int emptyCount = Mathf.Max( slotCount - usedCount, 0 ), x = 0; x < emptyCount; x++ ) {
-				entries.Add( new KeyValuePair<string, EJF>( "EMPTY" + x, new EJF() { Prefab = m_EmptySlotPrefab } ) );
+				entries.Add( new KeyValuePair<string, HeroRosterElementData>( "EMPTY" + x, new HeroRosterElementData() { Prefab = m_EmptySlotPrefab } ) );
 			}
 			// The list is rebuilt from scratch on every refresh, which drops any earlier order
 			// made by SortByBattleRating.
-			m_List = new YQF<EJF, JJF>( entries, m_ListContent, m_ListViewport, m_ScrollRect.vertical, null );
+			m_List = new YQF<HeroRosterElementData, HeroRosterModalHero>( entries, m_ListContent, m_ListViewport, m_ScrollRect.vertical, null );
 			// Shows used over total, for example "5/8"; the used count can be above the total.
 			m_SlotsUsedText.VF( "heroroster.slotsused", string.Format( "{0}/{1}", usedCount, slotCount ) );
 		}
@@ -197,7 +197,7 @@ namespace UI.Elements {
 			return m_Menu.MPA.PA.Battle.CA( hero );
 		}
 		public void SortByBattleRating() {
-			m_List.EA.Sort( new Comparison<SQF<EJF, JJF>>( compareByBattleRating ) );
+			m_List.EA.Sort( new Comparison<SQF<HeroRosterElementData, HeroRosterModalHero>>( compareByBattleRating ) );
 			m_List.SA();
 			// Scrolls back to the top so the highest rated hero is in view.
 			m_ScrollRect.verticalNormalizedPosition = 1.0f;
@@ -234,13 +234,13 @@ namespace UI.Elements {
 		void onCancelLevelUpClicked() {
 			setLevelUpSelection( false, true );
 		}
-		int compareBySortingOption( SQF<EJF, JJF> a, SQF<EJF, JJF> b ) {
+		int compareBySortingOption( SQF<HeroRosterElementData, HeroRosterModalHero> a, SQF<HeroRosterElementData, HeroRosterModalHero> b ) {
 			// Rows are wrapped into UMF so the dropdown's hero comparison can be reused for rows
 			// already built.
 			var first = new UMF() { Key = a.I, HeroDefinition = a.Z.I };
 			return m_SortingOptionsDropdown.AEF( first, new UMF() { Key = b.I, HeroDefinition = b.Z.I } );
 		}
-		int compareByBattleRating( SQF<EJF, JJF> a, SQF<EJF, JJF> b ) {
+		int compareByBattleRating( SQF<HeroRosterElementData, HeroRosterModalHero> a, SQF<HeroRosterElementData, HeroRosterModalHero> b ) {
 			return compareHeroes( a.Z.I, b.Z.I );
 		}
 	}

@@ -7,7 +7,7 @@ using UI.TabPopup;
 
 namespace A
 {
-	public sealed class EHF : XTA
+	public sealed class LeaderBoardType : XTA
 	{
 		[SerializeField]
 		[UsedImplicitly]
@@ -20,13 +20,13 @@ namespace A
 		private OWA _assets;
 
 		[SXF]
-		private ILA _serverService;
+		private TopPlayersService _serverService;
 
 		[SXF]
 		private TQA _allianceService;
 
 		[SXF]
-		private KUF _globalPlayerData;
+		private ServerConnection _globalPlayerData;
 
 		private GetAlliancesResponse _topAlliancesCache;
 

@@ -5,7 +5,7 @@ namespace A
 	/// <summary>
 	/// Row data for one top-player cell; Membership is null when the player is in no alliance.
 	/// </summary>
-	public class HHF
+	public class LeaderboardModel
 	{
 		public VNF Z;
 

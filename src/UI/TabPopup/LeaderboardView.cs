@@ -97,10 +97,10 @@ namespace UI.TabPopup
 
 		#endregion
 
-		private EHF _leaderboard;
+		private LeaderBoardType _leaderboard;
 		
 		private OQF<VQA, ZQA> _alliances;
-		private OQF<HHF, PlayerLeaderBoardCell> _players;
+		private OQF<LeaderboardModel, PlayerLeaderBoardCell> _players;
 
 		/// <summary>
 		/// Sorts by descending score, so index 0 is the highest-scoring alliance; ties keep no
@@ -112,7 +112,7 @@ namespace UI.TabPopup
 		/// Init selects the tab and also calls the handler directly, so the first tab's data is
 		/// requested even if Select raises no event.
 		/// </summary>
-		public void Init(EHF leaderboard, TabType tabType)
+		public void Init(LeaderBoardType leaderboard, TabType tabType)
 		{
 			_leaderboard = leaderboard;
 
@@ -149,17 +149,17 @@ namespace UI.TabPopup
 		/// </summary>
 		public void SetPlayers(System.Collections.Generic.IEnumerable<SPF> top20, int myRanking)
 		{
-			var models = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, HHF>>();
+			var models = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, LeaderboardModel>>();
 
 			int i = 1;
 			foreach (var info in top20)
 			{
 				var sprite = _leaderboard.Assets.AF.KA(info.AvatarId);
 
-				var model = new HHF { Z = info, Membership = info.AllianceMembership, AA = sprite, FA = i++, IA = _leaderboard.OnPlayerClicked };
-				models.Add(new System.Collections.Generic.KeyValuePair<string, HHF>(info.Id, model));
+				var model = new LeaderboardModel { Z = info, Membership = info.AllianceMembership, AA = sprite, FA = i++, IA = _leaderboard.OnPlayerClicked };
+				models.Add(new System.Collections.Generic.KeyValuePair<string, LeaderboardModel>(info.Id, model));
 			}
-			_players = new OQF<HHF, PlayerLeaderBoardCell>(items: models,
+			_players = new OQF<LeaderboardModel, PlayerLeaderBoardCell>(items: models,
 			                                               template: _playerCategoryTransform,
 			                                               scroll: _playerScrollRect,
 			                                               content: _playerContentTransform,

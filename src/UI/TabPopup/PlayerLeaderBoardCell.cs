@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 namespace UI.TabPopup
 {
-	public sealed class PlayerLeaderBoardCell : MonoBehaviour, LQF<HHF>
+	public sealed class PlayerLeaderBoardCell : MonoBehaviour, LQF<LeaderboardModel>
 	{
 		[SerializeField]
 		[UsedImplicitly]
@@ -65,12 +65,12 @@ namespace UI.TabPopup
 		/// <summary>
 		/// Must stay equal to CellSize, because the list sizes every row with this value.
 		/// </summary>
-		int LQF<HHF>.FKF(HHF model)
+		int LQF<LeaderboardModel>.FKF(LeaderboardModel model)
 		{
 			return 140;
 		}
 
-		public void IKF(HHF model)
+		public void IKF(LeaderboardModel model)
 		{
 			var info = model.Z;
 			// The player id is captured when the cell is bound; a reused cell gets new values on

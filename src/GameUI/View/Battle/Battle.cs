@@ -19,7 +19,7 @@ namespace GameUI.View.Battle
 	/// <summary>
 	/// Focuses on the presentation logic keeping track of UI state and playing back actions of the logic layer
 	/// </summary>
-	public sealed class RBA : BaseView, IDelegateHolder, OVF, WAF
+	public sealed class Battle : BaseView, IDelegateHolder, OVF, WAF
 	{
 		#region Local Fields
 
