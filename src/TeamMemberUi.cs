@@ -150,7 +150,7 @@ public class TeamMemberUi : MonoBehaviour
     /// Team cost is taken from the ascension entry for the hero's rarity and ascension level. All
     /// three stats are computed from the same hero and ascension config.
     /// </summary>
-    public void FillHeroData(WMF heroConfig, TMF hero, AMF ascensionConfig)
+    public void FillHeroData(HeroConfig heroConfig, HeroDefinition hero, AMF ascensionConfig)
     {
         _heroPortrait.CJF = hero;
         int heroCost = ascensionConfig.KA(heroConfig.Rarity, hero.AscensionLevel).TeamCost;
@@ -160,12 +160,12 @@ public class TeamMemberUi : MonoBehaviour
         _heroHealth.NFF(CharacterStat.Health, heroConfig.IA(CharacterStat.Health, hero, ascensionConfig));
     }
 
-    public void FillTroopData(PMF troopConfig, ZMF troop, KKI langConfig)
+    public void FillTroopData(TroopConfiguration troopConfig, TroopState troop, TroopLevelConfiguration langConfig)
     {
         _troopPortrait.CJF = troop;
         _troopName.VF(EQF.RA(JQF.WJ(troopConfig.Id)));
 
-        MMF stats = troopConfig.KA(troop.Level, langConfig, false);
+        TroopStatsSet stats = troopConfig.KA(troop.Level, langConfig, false);
         // Exactly four stat rows are read, so _troopStats must hold at least four entries or the
         // indexing throws.
         for (int index = 0; index < 4; index++)
@@ -200,7 +200,7 @@ public class TeamMemberUi : MonoBehaviour
             return;
 
         // Percentage stats and plain stats go through different JQF formatters.
-        bool isPerc = PMF.AA(stat);
+        bool isPerc = TroopConfiguration.AA(stat);
         string formattedValue = isPerc
                 ? JQF.OI(value)
                 : JQF.XI(value);

@@ -12,9 +12,9 @@ using A;
 [Serializable]
 public class VisibleProgress {
 	private ALA _progressManager;
-	private Action<SNF> OnGemsChanged;
+	private Action<GemsChangedEvent> OnGemsChanged;
 	private Action<ENF> OnFoodChanged;
-	private Action<UNF> OnIronChanged;
+	private Action<IronChangedEvent> OnIronChanged;
 	private List<int> _gemReserves = new List<int>();
 	private List<int> _ironReserves = new List<int>();
 	private List<int> _foodReserves = new List<int>();
@@ -26,7 +26,7 @@ public class VisibleProgress {
 		_progressManager.XL += OnIronUpdated;
 	}
 
-	public event Action<SNF> I {
+	public event Action<GemsChangedEvent> I {
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		add { OnGemsChanged += value; }
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -40,7 +40,7 @@ public class VisibleProgress {
 		remove { OnFoodChanged -= value; }
 	}
 
-	public event Action<UNF> KA {
+	public event Action<IronChangedEvent> KA {
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		add { OnIronChanged += value; }
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -70,7 +70,7 @@ public class VisibleProgress {
 		}
 		int previous = _gemReserves.Sum();
 		_gemReserves[index] = amount;
-		GVN.I<SNF>(OnGemsChanged, new SNF(previous - _gemReserves.Sum(), Gems));
+		GVN.I<GemsChangedEvent>(OnGemsChanged, new GemsChangedEvent(previous - _gemReserves.Sum(), Gems));
 	}
 
 	public void FA(int index, int amount) {
@@ -88,7 +88,7 @@ public class VisibleProgress {
 		}
 		int previous = _ironReserves.Sum();
 		_ironReserves[index] = amount;
-		GVN.I<UNF>(OnIronChanged, new UNF(previous - _ironReserves.Sum(), Iron));
+		GVN.I<IronChangedEvent>(OnIronChanged, new IronChangedEvent(previous - _ironReserves.Sum(), Iron));
 	}
 
 	/// <summary>
@@ -98,7 +98,7 @@ public class VisibleProgress {
 	public int JA(int amount) {
 		int previous = _gemReserves.Sum();
 		_gemReserves.Add(amount);
-		GVN.I<SNF>(OnGemsChanged, new SNF(previous - _gemReserves.Sum(), Gems));
+		GVN.I<GemsChangedEvent>(OnGemsChanged, new GemsChangedEvent(previous - _gemReserves.Sum(), Gems));
 		return _gemReserves.Count - 1;
 	}
 
@@ -112,7 +112,7 @@ public class VisibleProgress {
 	public int CA(int amount) {
 		int previous = _ironReserves.Sum();
 		_ironReserves.Add(amount);
-		GVN.I<UNF>(OnIronChanged, new UNF(previous - _ironReserves.Sum(), Iron));
+		GVN.I<IronChangedEvent>(OnIronChanged, new IronChangedEvent(previous - _ironReserves.Sum(), Iron));
 		return _ironReserves.Count - 1;
 	}
 
@@ -128,24 +128,24 @@ public class VisibleProgress {
 		_gemReserves.Clear();
 		_foodReserves.Clear();
 		_ironReserves.Clear();
-		GVN.I<SNF>(OnGemsChanged, new SNF(gems, Gems));
+		GVN.I<GemsChangedEvent>(OnGemsChanged, new GemsChangedEvent(gems, Gems));
 		GVN.I<ENF>(OnFoodChanged, new ENF(food, Food));
-		GVN.I<UNF>(OnIronChanged, new UNF(iron, Iron));
+		GVN.I<IronChangedEvent>(OnIronChanged, new IronChangedEvent(iron, Iron));
 	}
 
 	/// <summary>
 	/// Passes the manager's change through unchanged and lowers its total by the reserves still
 	/// held.
 	/// </summary>
-	private void OnGemsUpdated(SNF change) {
-		GVN.I<SNF>(OnGemsChanged, new SNF(change.I, change.Z - _gemReserves.Sum()));
+	private void OnGemsUpdated(GemsChangedEvent change) {
+		GVN.I<GemsChangedEvent>(OnGemsChanged, new GemsChangedEvent(change.I, change.Z - _gemReserves.Sum()));
 	}
 
 	private void OnFoodUpdated(ENF change) {
 		GVN.I<ENF>(OnFoodChanged, new ENF(change.I, change.Z - _foodReserves.Sum()));
 	}
 
-	private void OnIronUpdated(UNF change) {
-		GVN.I<UNF>(OnIronChanged, new UNF(change.I, change.Z - _ironReserves.Sum()));
+	private void OnIronUpdated(IronChangedEvent change) {
+		GVN.I<IronChangedEvent>(OnIronChanged, new IronChangedEvent(change.I, change.Z - _ironReserves.Sum()));
 	}
 }

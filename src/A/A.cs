@@ -24,19 +24,19 @@ namespace A
 
 	public sealed class EVF
 	{
-		private readonly PZF     _battleData;
+		private readonly BattleState     _battleData;
 		private readonly UUF      _random;
 		private bool _isAddingAction;
 		private bool _smartTargeting;
 
-		public EVF(IVF a, PZF b)
+		public EVF(IVF a, BattleState b)
 		{
 			this.State       = a;
 			this._battleData = b;
 			this._random     = b.Random.RA();
 		}
 
-		private List<QZF> Actions
+		private List<BattleActionState> Actions
 		{
 			get
 			{
@@ -77,7 +77,7 @@ namespace A
 		/// The action is recorded in the battle log only when State.CC reports it as Triggered, so
 		/// rejected actions never reach the replayed list.
 		/// </summary>
-		private void AddAction(QZF action)
+		private void AddAction(BattleActionState action)
 		{
 			XUF.YA(!this._isAddingAction, "Adding " + action, "BattleStateManager.cs:65");
 			this._isAddingAction = true;
@@ -238,7 +238,7 @@ namespace A
 		/// Uses item a. Board items need no target and pass -1. Other items need at least one valid
 		/// target and otherwise return false without adding an action.
 		/// </summary>
-		public bool OA(BFI a)
+		public bool OA(BattleItemConfig a)
 		{
 			List<RVF> list = State.YJ(a.SideAffected, a.TargetElement, a.HealthEffect, a.FA);
 			bool flag = a.SideAffected == SideAffectedType.Board;
@@ -372,7 +372,7 @@ namespace A
 		}
 
 		[Json(Optional = true)]
-		public PZF BattleData { get; private set; }
+		public BattleState BattleData { get; private set; }
 
 		[Json(Optional = true, IgnoreInHash = true)]
 		private HBF _lastRaidOpponent;
@@ -450,7 +450,7 @@ namespace A
 				}
 			}
 			XUF.GA(_game.BA.IA(levelId), "BattlingLogic.cs:80");
-			RII rII = _config.Map.IA(levelId);
+			LevelConfiguration rII = _config.Map.IA(levelId);
 			if (!_game.PA.JA(GameLogicModifier.FreeBattle))
 			{
 				XUF.GA(_game.CF.AA() >= rII.EnergyCost, "BattlingLogic.cs:86");
@@ -458,7 +458,7 @@ namespace A
 			}
 			_game.MissionsState.WA(new BII());
 			this.LastTeamIdUsed = a.TeamId;
-			NZF cZF = _game.HeroesState.DA(a.TeamId);
+			NamedDefinitions cZF = _game.HeroesState.DA(a.TeamId);
 			Dictionary<string, FII> dictionary = _game.HeroesState.RF(a.TeamId);
 			// Only one battle may be active at a time. BattleData is cleared only when the battle
 			// is resolved or by ZA.
@@ -477,7 +477,7 @@ namespace A
 			_game.AI(-1);
 			this._game.MissionsState.WA(new FJI());
 			this.LastTeamIdUsed = q.TeamId;
-			NZF heroes = _game.HeroesState.DA(q.TeamId);
+			NamedDefinitions heroes = _game.HeroesState.DA(q.TeamId);
 			Dictionary<string, FII> dictionary = _game.HeroesState.RF(q.TeamId);
 			XUF.GA(BattleData == null, "BattlingLogic.cs:121");
 			this.BattleData = new XBF(UUF.FA(_game.Random.EA()), q.ConfigHash, q.Z, q.InitialDamage, heroes, dictionary);
@@ -523,7 +523,7 @@ namespace A
 			_game.KI(-1);
 			this._game.MissionsState.WA(new KJI());
 			this.LastTeamIdUsed = a.TeamId;
-			NZF heroes = _game.HeroesState.DA(a.TeamId);
+			NamedDefinitions heroes = _game.HeroesState.DA(a.TeamId);
 			XUF.GA(BattleData == null, "BattlingLogic.cs:159");
 			this.BattleData = new RBF(UUF.FA(_game.Random.EA()), a.ConfigHash, levelId, heroes, hbf);
 		}
@@ -531,13 +531,13 @@ namespace A
 		public void UA(DVF a)
 		{
 			LevelId levelId = a.LevelId;
-			SEI xIF = _config.Quests.KA(levelId);
-			RII rII = xIF.Level;
+			QuestEntryConfig xIF = _config.Quests.KA(levelId);
+			LevelConfiguration rII = xIF.Level;
 			XUF.GA(_game.CF.AA() >= rII.EnergyCost, "BattlingLogic.cs:175");
 			_game.MF(-rII.EnergyCost);
 			this._game.MissionsState.WA(new EJI());
 			this.LastTeamIdUsed = a.TeamId;
-			NZF heroes = _game.HeroesState.DA(a.TeamId);
+			NamedDefinitions heroes = _game.HeroesState.DA(a.TeamId);
 			var heroLevels = _game.HeroesState.RF(a.TeamId);
 			XUF.GA(BattleData == null, "BattlingLogic.cs:183");
 			this.BattleData = new YBF(UUF.FA(_game.Random.EA()), a.ConfigHash, levelId, a.ActiveQuestLineId, heroes, heroLevels);
@@ -695,10 +695,10 @@ namespace A
 		/// revives within one battle can cost more. Revives are not counted under
 		/// FreeBattleContinue.
 		/// </summary>
-		private void ApplyPlayerActions(IEnumerable<QZF> a)
+		private void ApplyPlayerActions(IEnumerable<BattleActionState> a)
 		{
 			int num = 0;
-			foreach (QZF item in a)
+			foreach (BattleActionState item in a)
 			{
 				switch (item.ActionType)
 				{
@@ -722,9 +722,9 @@ namespace A
 		/// being subtracted directly. A successful attack report marks the matching earlier report,
 		/// looked up by opponent Id, as revenged before this report is stored.
 		/// </summary>
-		public void PA(DEI report)
+		public void PA(PvpBattleResult report)
 		{
-			LHI      g = (LHI)_game.VA.DA();
+			WatchtowerState      g = (WatchtowerState)_game.VA.DA();
 			XUF.UA(g, "BattlingLogic.cs:364");
 			if (report.IronDelta >= 0)
 			{
@@ -744,7 +744,7 @@ namespace A
 			}
 			if (!report.IsDefense && report.KA)
 			{
-				DEI dEI = _game.QF.JA(report.I.Id);
+				PvpBattleResult dEI = _game.QF.JA(report.I.Id);
 				if (dEI != null)
 				{
 					dEI.Revenged = true;

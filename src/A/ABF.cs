@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Levels up one owned troop by sacrificing the listed owned troops.
     /// </summary>
-    public sealed class ABF : DNF
+    public sealed class ABF : OperationBase
     {
         [GameLogicSupport.Json.Json]
         public string OwnedTroopIdToLevelUp;

@@ -79,7 +79,7 @@ namespace A
 				IA.VF(EQF.RA("titanresults.processing"));
 			}
 		}
-		public void TA(GRI titan, Sprite icon, Color color, RectTransform modelPrefab, RHA enhancement, UQA rewards, Action<string> onSelect, Action<string> onRewardSelected)
+		public void TA(TitanBattle titan, Sprite icon, Color color, RectTransform modelPrefab, RHA enhancement, UQA rewards, Action<string> onSelect, Action<string> onRewardSelected)
 		{
 			// Old model instances are cleared before a new one is placed, so reused cards show one
 			// model.

@@ -8,10 +8,10 @@ namespace A
     public sealed class AEI : GNF
     {
         public readonly int XA;
-        public readonly IEI LA;
-        public readonly IEI QA;
+        public readonly XpLevelConfig LA;
+        public readonly XpLevelConfig QA;
 
-        public AEI(int xpLevel, IEI previous, IEI next)
+        public AEI(int xpLevel, XpLevelConfig previous, XpLevelConfig next)
         {
             XA = xpLevel;
             LA = previous;

@@ -73,7 +73,7 @@ namespace A
         [SXF]
         private OWA gameData;
 
-        private TMF hero;
+        private HeroDefinition hero;
         private bool highlighted;
         private bool inParty;
         private bool favorite;
@@ -86,7 +86,7 @@ namespace A
         private bool interactable = true;
         private bool dirty = true;
         
-        public TMF CJF
+        public HeroDefinition CJF
         {
             get
             {
@@ -281,8 +281,8 @@ namespace A
             // later call.
             if (!dirty || !(gameObject.activeInHierarchy) || CJF == null) return;
             Initialize();
-            DZF battle = gameData.PA.Battle;
-            WMF heroData;
+            BattleConfiguration battle = gameData.PA.Battle;
+            HeroConfig heroData;
             // A hero id with no battle data gets the unknown overlay and the card stops being
             // interactable.
             if (!battle.Heroes.TryGetValue(CJF.Id, out heroData))

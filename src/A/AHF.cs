@@ -15,7 +15,7 @@ namespace A
 		[SXF]
 		private OWA services;
 
-		private Dictionary<int, DEI> results;
+		private Dictionary<int, PvpBattleResult> results;
 
 		public override string LA // window_type
 		{
@@ -46,7 +46,7 @@ namespace A
 			return this.services;
 		}
 
-		public void ECF(Dictionary<int, DEI> results)
+		public void ECF(Dictionary<int, PvpBattleResult> results)
 		{
 			// Data is only stored here; the list is built when GMA shows the window.
 			this.NHF<FHF>(ref this.IG);

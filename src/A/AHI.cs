@@ -26,6 +26,6 @@ namespace A {
 
     bool DA(GameLogicModifier a);
 
-    void NA(DNF a, OperationResult b, List<GNF> c);
+    void NA(OperationBase a, OperationResult b, List<GNF> c);
   }
 }

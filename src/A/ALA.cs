@@ -26,11 +26,11 @@ namespace A
 
 		public event Action<AEI> TL;
 
-		public event Action<SNF> UL;
+		public event Action<GemsChangedEvent> UL;
 
 		public event Action<ENF> OL;
 
-		public event Action<UNF> XL;
+		public event Action<IronChangedEvent> XL;
 
 		public event Action<GNF> LL;
 
@@ -40,13 +40,13 @@ namespace A
 
 		public event Action<GNF> PL;
 
-		public event Action<EZF> ML;
+		public event Action<BuildingUpgradeFinishedEvent> ML;
 
 		public event Action<EPF> NL;
 
 		public event Action<AII> VL;
 
-		public event Action<CZF> BL;
+		public event Action<BuildingUpgradeStartedEvent> BL;
 
 		public event Action<CPF> ZL;
 
@@ -60,15 +60,15 @@ namespace A
 
 		public event Action<GMF> CQ;
 
-		public event Action<JZF> RQ;
+		public event Action<BuildingUpdatedEvent> RQ;
 
-		public event Action<JRI> HQ;
+		public event Action<ShopPendingEvent> HQ;
 
-		public event Action<ZEI> GQ;
+		public event Action<GemProductReceivedEvent> GQ;
 
-		public event Action<VEI> YQ;
+		public event Action<SubscriptionActivatedEvent> YQ;
 
-		public event Action<NMF> SQ;
+		public event Action<TroopAddedEvent> SQ;
 
 		public event Action<ZZF> TQ;
 
@@ -81,9 +81,9 @@ namespace A
 		/// <summary>
 		/// Raised for each operation pushed by the server once it has been applied.
 		/// </summary>
-		public event Action<ZNF> LQ;
+		public event Action<PendingOperation> LQ;
 
-		private readonly List<ZNF> appliedPendingOperations = new List<ZNF>();
+		private readonly List<PendingOperation> appliedPendingOperations = new List<PendingOperation>();
 
 		private long lastTickTime;
 
@@ -151,7 +151,7 @@ namespace A
 				return;
 			}
 			this.Apply(new ApplyPendingOperationsOperation(notification.Operations));
-			foreach (ZNF operation in notification.Operations)
+			foreach (PendingOperation operation in notification.Operations)
 			{
 				this.appliedPendingOperations.Add(operation);
 				GVN.I(this.LQ, operation);
@@ -164,7 +164,7 @@ namespace A
 		/// in full is applied too (what fits is collected). The events it produced are raised
 		/// either way.
 		/// </summary>
-		private OperationResult Apply(DNF operation, Action<OperationResponse> callback = null)
+		private OperationResult Apply(OperationBase operation, Action<OperationResponse> callback = null)
 		{
 			this.NIJ();
 			if (OTF.ServerTimeSynced && OTF.JA > this.QIJ.Time)
@@ -225,16 +225,16 @@ namespace A
 				case AEI levelUp:
 					GVN.I(this.TL, levelUp);
 					break;
-				case SNF gems:
+				case GemsChangedEvent gems:
 					GVN.I(this.UL, gems);
 					break;
 				case ENF food:
 					GVN.I(this.OL, food);
 					break;
-				case UNF iron:
+				case IronChangedEvent iron:
 					GVN.I(this.XL, iron);
 					break;
-				case EZF upgradeStarted:
+				case BuildingUpgradeFinishedEvent upgradeStarted:
 					GVN.I(this.ML, upgradeStarted);
 					break;
 				case EPF trophies:
@@ -243,7 +243,7 @@ namespace A
 				case AII crafted:
 					GVN.I(this.VL, crafted);
 					break;
-				case CZF upgradeFinished:
+				case BuildingUpgradeStartedEvent upgradeFinished:
 					GVN.I(this.BL, upgradeFinished);
 					break;
 				case CPF videoAds:
@@ -258,19 +258,19 @@ namespace A
 				case GMF hero:
 					GVN.I(this.CQ, hero);
 					break;
-				case JZF building:
+				case BuildingUpdatedEvent building:
 					GVN.I(this.RQ, building);
 					break;
-				case JRI package:
+				case ShopPendingEvent package:
 					GVN.I(this.HQ, package);
 					break;
-				case ZEI gemProduct:
+				case GemProductReceivedEvent gemProduct:
 					GVN.I(this.GQ, gemProduct);
 					break;
-				case VEI subscription:
+				case SubscriptionActivatedEvent subscription:
 					GVN.I(this.YQ, subscription);
 					break;
-				case NMF troop:
+				case TroopAddedEvent troop:
 					GVN.I(this.SQ, troop);
 					break;
 				case ZZF battle:
@@ -294,9 +294,9 @@ namespace A
 		/// <summary>
 		/// Hands over the applied server operations of the type; they are not returned again.
 		/// </summary>
-		public List<ZNF> PQF(PendingOperationType type)
+		public List<PendingOperation> PQF(PendingOperationType type)
 		{
-			List<ZNF> operations = this.appliedPendingOperations.FindAll(operation => operation.OperationType == type);
+			List<PendingOperation> operations = this.appliedPendingOperations.FindAll(operation => operation.OperationType == type);
 			this.appliedPendingOperations.RemoveAll(operation => operation.OperationType == type);
 			return operations;
 		}
@@ -305,37 +305,37 @@ namespace A
 		#region Base
 		public void PLF(string buildingId, string slotId)
 		{
-			this.Apply(new GZF { ConfigId = buildingId, Slot = slotId });
+			this.Apply(new CreateBuildingOperation { ConfigId = buildingId, Slot = slotId });
 		}
 
 		public void ZLF(HZF building)
 		{
-			this.Apply(new YZF { Slot = building.Slot });
+			this.Apply(new UpgradeBuildingOperation { Slot = building.Slot });
 		}
 
 		public void VLF(HZF building)
 		{
-			this.Apply(new SZF { Slot = building.Slot });
+			this.Apply(new SkipBuildingTimerOperation { Slot = building.Slot });
 		}
 
 		public OperationResult IWF(HZF building)
 		{
-			return this.Apply(new WZF { Slot = building.Slot });
+			return this.Apply(new CollectResourcesOperation { Slot = building.Slot });
 		}
 
 		public void BLF(string sourceSlotId, string targetSlotId)
 		{
-			this.Apply(new UZF { SourceSlot = sourceSlotId, TargetSlot = targetSlotId });
+			this.Apply(new RelocateBuildingOperation { SourceSlot = sourceSlotId, TargetSlot = targetSlotId });
 		}
 
 		public void MLF(string advancedBuildingId, string slotId)
 		{
-			this.Apply(new OZF { Slot = slotId, AdvancedBuildingId = advancedBuildingId });
+			this.Apply(new ConvertToAdvancedBuildingOperation { Slot = slotId, AdvancedBuildingId = advancedBuildingId });
 		}
 
 		public void KQF(string slotId)
 		{
-			this.Apply(new XZF { Slot = slotId });
+			this.Apply(new ConvertFromAdvancedBuildingOperation { Slot = slotId });
 		}
 
 		public void SLF()
@@ -377,27 +377,27 @@ namespace A
 
 		public void RQF(string slotId, string recipeId)
 		{
-			this.Apply(new URI { SlotId = slotId, RecipeId = recipeId });
+			this.Apply(new TrainingCampStartResearchOperation { SlotId = slotId, RecipeId = recipeId });
 		}
 
 		public void HQF(string slotId)
 		{
-			this.Apply(new ORI { SlotId = slotId });
+			this.Apply(new TrainingCampCollectResearchOperation { SlotId = slotId });
 		}
 
 		public void GQF(string slotId, string recipeId)
 		{
-			this.Apply(new XRI { SlotId = slotId, RecipeId = recipeId });
+			this.Apply(new TrainingCampStartTrainingOperation { SlotId = slotId, RecipeId = recipeId });
 		}
 
 		public void YQF(string slotId, TrainingAmountChange change)
 		{
-			this.Apply(new LRI { SlotId = slotId, Change = change });
+			this.Apply(new TrainingCampChangeTrainingAmountOperation { SlotId = slotId, Change = change });
 		}
 
 		public void SQF(string slotId)
 		{
-			this.Apply(new QRI { SlotId = slotId });
+			this.Apply(new TrainingCampSkipTimerOperation { SlotId = slotId });
 		}
 
 		/// <summary>
@@ -405,7 +405,7 @@ namespace A
 		/// </summary>
 		public void WQF(string slotId)
 		{
-			this.Apply(new WZF { Slot = slotId });
+			this.Apply(new CollectResourcesOperation { Slot = slotId });
 		}
 		#endregion
 
@@ -445,7 +445,7 @@ namespace A
 		/// <summary>
 		/// Buys a product priced in gems or items.
 		/// </summary>
-		public void WXF(string productId, TMF hero, int amount)
+		public void WXF(string productId, HeroDefinition hero, int amount)
 		{
 			this.WXF(productId, (string)null, 0L);
 		}
@@ -455,7 +455,7 @@ namespace A
 		/// </summary>
 		public void WXF(string productId, string transactionId, long expirationTimestamp)
 		{
-			this.Apply(new ICI { ProductId = productId, TransactionId = transactionId, Timestamp = expirationTimestamp });
+			this.Apply(new PurchaseProductOperation { ProductId = productId, TransactionId = transactionId, Timestamp = expirationTimestamp });
 		}
 
 		public void TXF()
@@ -475,12 +475,12 @@ namespace A
 
 		public void LXF(string productId)
 		{
-			this.Apply(new CCI { ProductId = productId });
+			this.Apply(new StartLimitedOfferOperation { ProductId = productId });
 		}
 
 		public void XXF(ResourceType resource, int amount)
 		{
-			this.Apply(new FCI { Resource = resource, Amount = amount });
+			this.Apply(new BuyResourceOperation { Resource = resource, Amount = amount });
 		}
 
 		public void SXF(string itemId)
@@ -589,17 +589,17 @@ namespace A
 
 		public void TQF(string mailId)
 		{
-			this.Apply(new TFI { MailId = mailId });
+			this.Apply(new ReadMail { MailId = mailId });
 		}
 
 		public void UQF(string mailId)
 		{
-			this.Apply(new UFI { MailId = mailId });
+			this.Apply(new ApplyMail { MailId = mailId });
 		}
 
 		public void OQF(string mailId)
 		{
-			this.Apply(new OFI { MailId = mailId });
+			this.Apply(new DeleteMail { MailId = mailId });
 		}
 		#endregion
 
@@ -616,7 +616,7 @@ namespace A
 			return new GBF(listener, (RBF)this.QIJ.XF.BattleData, this.MPA.PA);
 		}
 
-		public IVF YLF(GRI titan, int teamId, OVF listener)
+		public IVF YLF(TitanBattle titan, int teamId, OVF listener)
 		{
 			this.Apply(new QVF(titan) { TeamId = teamId, ConfigHash = this.MPA.GA });
 			return new LBF(listener, (XBF)this.QIJ.XF.BattleData, this.MPA.PA);
@@ -675,7 +675,7 @@ namespace A
 		/// </summary>
 		public void XLF(VZF result, Action<OperationResponse> callback)
 		{
-			PZF battleData = this.QIJ.XF.BattleData;
+			BattleState battleData = this.QIJ.XF.BattleData;
 			this.Apply(new VVF { PlayerActions = battleData.I, AutoMovesCount = battleData.Z, AA = result }, callback);
 		}
 
@@ -704,7 +704,7 @@ namespace A
 		/// </summary>
 		public VZF QLF()
 		{
-			PZF battleData = this.QIJ.XF.BattleData;
+			BattleState battleData = this.QIJ.XF.BattleData;
 			VVF operation = new VVF { PlayerActions = battleData.I, AutoMovesCount = battleData.Z, KA = this.MPA.PA };
 			this.Apply(operation);
 			return operation.AA;

@@ -161,7 +161,7 @@ namespace A
                 });
         }
 
-        public void OnSpentCurrency(SNF savedFlags)
+        public void OnSpentCurrency(GemsChangedEvent savedFlags)
         {
             if (FB.IsInitialized)
             {

@@ -73,7 +73,7 @@ namespace A
         /// Sets the icon, amount and rarity for one reward and makes a tap open its details. A
         /// rarity of -1 hides the rarity bar.
         /// </summary>
-        public void XA(XCI reward, OWA client, UXA callout)
+        public void XA(CatalogueEntity reward, OWA client, UXA callout)
         {
             var rarity = -1;
             // When GA is set, rarity is never shown, whatever the reward type.

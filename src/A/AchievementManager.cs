@@ -158,7 +158,7 @@ namespace A
                 SafeIncrementAchievement(IncrementalAchievementType.WinPvpBattles, 1);
             }
 
-            IndexedDictionary<string, YII> provinces = WorldManager.PA.Map.Provinces;
+            IndexedDictionary<string, ProvinceConfiguration> provinces = WorldManager.PA.Map.Provinces;
             // Last() throws InvalidOperationException when the province map is empty.
             if (ProgressManager.RXF.BA.CurrentLevelId.ProvinceId == provinces.Last().Key)
             {
@@ -169,11 +169,11 @@ namespace A
         /// <summary>
         /// Only titan results count, and only when KA is false. Each one adds a single step.
         /// </summary>
-        private void OnPendingOperationFinished(ZNF result)
+        private void OnPendingOperationFinished(PendingOperation result)
         {
             if (result.OperationType == PendingOperationType.TitanResult)
             {
-                HRI titanResult = (HRI) result;
+                TitanResultOperation titanResult = (TitanResultOperation) result;
                 if (!titanResult.KA)
                 {
                     SafeIncrementAchievement(IncrementalAchievementType.KillTitans, 1);

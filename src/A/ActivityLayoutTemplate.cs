@@ -362,7 +362,7 @@ namespace A {
 
         private struct RewardEntry {
             public int Rarity;
-            public XCI Reward;
+            public CatalogueEntity Reward;
             public IFF View;
         }
 
@@ -370,14 +370,14 @@ namespace A {
         /// Pooled reward views are reused in child order; extra views are created only when the
         /// rewards outnumber the children.
         /// </summary>
-        public void HFF(System.Collections.Generic.IEnumerable<XCI> a) {
+        public void HFF(System.Collections.Generic.IEnumerable<CatalogueEntity> a) {
             {
                 KHJ();
                 rewardEntries.Clear();
 
                 int used = 0;
                 int count = ZA.childCount;
-                foreach (XCI reward in a) {
+                foreach (CatalogueEntity reward in a) {
                     IFF view;
                     if (used < count) {
                         Transform child = ZA.GetChild(used);
@@ -542,7 +542,7 @@ namespace A {
             MXF.Z(this, "ScrollToCurrentIndex", TaskObject.LA(duration, delegate(float x) { VA.content.anchoredPosition = Vector2.Lerp(start, target, x); }));
         }
 
-        private int GetRarity(XCI a) {
+        private int GetRarity(CatalogueEntity a) {
             XNF data = gameData.PA;
 
             switch (a.Type) {
@@ -554,7 +554,7 @@ namespace A {
                     // Gems rank by amount: 10 or more gives 4, 5 to 9 gives 3, fewer gives 1.
                     return a.Amount >= 10 ? 4 : a.Amount >= 5 ? 3 : 1;
                 case GameLogic.Shop.EntityType.Item:
-                    NFI c = data.Inventory.Items[a.Id];
+                    ItemConfig c = data.Inventory.Items[a.Id];
                     switch (c.ItemType) {
                         case GameLogic.Items.ItemType.HeroCrafting:
                         case GameLogic.Items.ItemType.ItemCrafting:

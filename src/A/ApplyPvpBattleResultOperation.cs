@@ -8,18 +8,18 @@ namespace A
     /// Trophies is always set; Result is optional, and older payloads without it still apply
     /// without adding history.
     /// </summary>
-    public sealed class QEI : ZNF
+    public sealed class ApplyPvpBattleResultOperation : PendingOperation
     {
         [Json] public int Trophies;
-        [Json(Optional = true)] public DEI Result;
+        [Json(Optional = true)] public PvpBattleResult Result;
 
         [UsedImplicitly]
-        public QEI()
+        public ApplyPvpBattleResultOperation()
         {
         }
 
         [PUF]
-        public QEI(string id, int trophies, DEI result) : base(id)
+        public ApplyPvpBattleResultOperation(string id, int trophies, PvpBattleResult result) : base(id)
         {
             Trophies = trophies;
             Result = result;

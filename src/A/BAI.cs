@@ -10,12 +10,12 @@ namespace A
     /// A forge: holds one research or crafting job, its recipe, its timer and the current action.
     /// Only the timer and the recipe id are saved; the recipe is found again from the id on load.
     /// </summary>
-    public sealed class BAI : IZF, HZF, MAI
+    public sealed class BAI : BuildingState, HZF, MAI
     {
         private DAI _configuration;
 
         [Json]
-        private YNF _actionTimer;
+        private GameTimer _actionTimer;
         [Json(Optional = true)]
         private string _activeRecipeId;
 
@@ -58,7 +58,7 @@ namespace A
             ActiveRecipe = _activeRecipeId == null ? null : FindRecipe(_activeRecipeId);
             if (_actionTimer == null)
             {
-                _actionTimer = new YNF();
+                _actionTimer = new GameTimer();
             }
             _actionTimer.OA(IA);
         }
@@ -99,7 +99,7 @@ namespace A
             _actionTimer.XA(recipe.ResearchTime, recipe.ResearchTimeSkipPrice);
             Action = ForgeAction.Researching;
             _finishedEventRaised = false;
-            IA.XI(new JZF(Slot));
+            IA.XI(new BuildingUpdatedEvent(Slot));
         }
 
         public OperationResult YF()
@@ -120,7 +120,7 @@ namespace A
             ActiveRecipe = null;
             Action = ForgeAction.Idle;
             _actionTimer.PA();
-            IA.XI(new JZF(Slot));
+            IA.XI(new BuildingUpdatedEvent(Slot));
         }
 
         public OperationResult SF(string itemId)
@@ -160,7 +160,7 @@ namespace A
             _actionTimer.XA(recipe.CraftingTime, recipe.CraftingTimeSkipPrice);
             Action = ForgeAction.Crafting;
             _finishedEventRaised = false;
-            IA.XI(new JZF(Slot));
+            IA.XI(new BuildingUpdatedEvent(Slot));
         }
 
         public OperationResult WF(CraftingAmountChange change)
@@ -230,7 +230,7 @@ namespace A
                 Action = ForgeAction.Idle;
                 _actionTimer.PA();
             }
-            IA.XI(new JZF(Slot));
+            IA.XI(new BuildingUpdatedEvent(Slot));
             return OperationResult.Ok;
         }
 
@@ -255,7 +255,7 @@ namespace A
                 return false;
             }
             _finishedEventRaised = true;
-            IA.XI(new JZF(Slot));
+            IA.XI(new BuildingUpdatedEvent(Slot));
             return true;
         }
 
@@ -273,7 +273,7 @@ namespace A
             _activeRecipeId = null;
             ActiveRecipe = null;
             _actionTimer.PA();
-            IA.XI(new JZF(Slot));
+            IA.XI(new BuildingUpdatedEvent(Slot));
         }
 
         public override OperationResult BA()

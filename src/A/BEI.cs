@@ -10,7 +10,7 @@ namespace A
     /// </summary>
     public interface BEI
     {
-        Dictionary<string, IRI> Transactions { get; }
+        Dictionary<string, ShopPendingOperation> Transactions { get; }
 
         bool FacebookRewardReceived { get; }
 

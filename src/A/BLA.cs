@@ -47,9 +47,9 @@ namespace A
 
 		public override bool PMA => true;
 
-		public YPF QNF => LS.CurrentAlliance;
+		public PlayerAllianceData QNF => LS.CurrentAlliance;
 
-		public GRI DNF => QNF?.TitanState;
+		public TitanBattle DNF => QNF?.TitanState;
 
 		public WNF NNF => AA.RXF;
 
@@ -116,7 +116,7 @@ namespace A
 			WW.YWF(null);
 		}
 
-		public void VNF(YPF yourAlliance, RectTransform r)
+		public void VNF(PlayerAllianceData yourAlliance, RectTransform r)
 		{
 			object[] values = new object[2] { yourAlliance.Trophies, yourAlliance.TitanScore };
 			WW.QHF(EQF.RA("alliance.score.title"), EQF.JA("alliance.score.description", values), r);
@@ -127,7 +127,7 @@ namespace A
 			IG.TI();
 		}
 
-		private void Alliances_OnUpdateMembers(List<SPF> members)
+		private void Alliances_OnUpdateMembers(List<AllianceMemberData> members)
 		{
 			IG.OI(members);
 		}
@@ -153,10 +153,10 @@ namespace A
 			}
 		}
 
-		private void LoadAlliances(Action<List<YPF>> onLoaded)
+		private void LoadAlliances(Action<List<PlayerAllianceData>> onLoaded)
 		{
 			IG.YI(true);
-			LS.KPF(delegate(List<YPF> loadedAlliances)
+			LS.KPF(delegate(List<PlayerAllianceData> loadedAlliances)
 			{
 				// The loading flag is cleared after onLoaded runs, so the list is already filled
 				// when the spinner goes away.
@@ -165,10 +165,10 @@ namespace A
 			});
 		}
 
-		private void SearchAlliances(string querry, Action<List<YPF>> onLoaded)
+		private void SearchAlliances(string querry, Action<List<PlayerAllianceData>> onLoaded)
 		{
 			IG.YI(true);
-			LS.APF(querry, delegate(List<YPF> loadedAlliances)
+			LS.APF(querry, delegate(List<PlayerAllianceData> loadedAlliances)
 			{
 				GVN.I(onLoaded, loadedAlliances);
 				IG.YI(false);
@@ -177,17 +177,17 @@ namespace A
 			});
 		}
 
-		private void ShowAlliances(List<YPF> alliances)
+		private void ShowAlliances(List<PlayerAllianceData> alliances)
 		{
 			// Sorts the caller's list in place, highest score first, so the displayed order is
 			// descending by score.
-			alliances.Sort((YPF left, YPF right) => right.Score.CompareTo(left.Score));
+			alliances.Sort((PlayerAllianceData left, PlayerAllianceData right) => right.Score.CompareTo(left.Score));
 			List<VQA> list = alliances.Select(CreateListItem).ToList();
 			IEnumerable<KeyValuePair<string, VQA>> kvs = list.Select(ToListEntry);
 			IG.LI(kvs);
 		}
 
-		public void IPF(YPF alliance)
+		public void IPF(PlayerAllianceData alliance)
 		{
 			Action jointype_open = null;
 			Action jointype_invite = null;
@@ -230,7 +230,7 @@ namespace A
 			Action obj = delegate
 			{
 				IG.EI(true);
-				LS.JPF(allianceName, description, symbolId, trophies, allianceType, delegate(YPF alliance)
+				LS.JPF(allianceName, description, symbolId, trophies, allianceType, delegate(PlayerAllianceData alliance)
 				{
 					// The valuable sound plays only when gems were actually spent.
 					if (createCostGems > 0)
@@ -258,10 +258,10 @@ namespace A
 			}
 		}
 
-		private void JoinAlliance(YPF loadedAlliance)
+		private void JoinAlliance(PlayerAllianceData loadedAlliance)
 		{
 			IG.EI(true);
-			LS.EPF(loadedAlliance, delegate(YPF alliance)
+			LS.EPF(loadedAlliance, delegate(PlayerAllianceData alliance)
 			{
 				IG.EI(false);
 				IG.JI(true);
@@ -273,7 +273,7 @@ namespace A
 			});
 		}
 
-		private void RequestJoinAlliance(YPF loadedAlliance)
+		private void RequestJoinAlliance(PlayerAllianceData loadedAlliance)
 		{
 			WW.FUF(loadedAlliance, delegate(string message)
 			{
@@ -308,7 +308,7 @@ namespace A
 				LoadAlliances(ShowAlliances);
 				return;
 			}
-			SearchAlliances(querry, delegate(List<YPF> alliances)
+			SearchAlliances(querry, delegate(List<PlayerAllianceData> alliances)
 			{
 				ShowAlliances(alliances);
 			});
@@ -338,7 +338,7 @@ namespace A
 
 		public void WPF()
 		{
-			WW.AUF(QNF, delegate(YPF allianceInfoPayload)
+			WW.AUF(QNF, delegate(PlayerAllianceData allianceInfoPayload)
 			{
 				IG.EI(true);
 				LS.MZF(allianceInfoPayload.Name, allianceInfoPayload.Description, allianceInfoPayload.SymbolId, allianceInfoPayload.TrophyRequirement, allianceInfoPayload.Type, delegate
@@ -381,7 +381,7 @@ namespace A
 			}
 		}
 
-		public Sprite QPF(GRI titanState)
+		public Sprite QPF(TitanBattle titanState)
 		{
 			// Without a boss state, a default icon is used instead of an element lookup.
 			if (titanState == null)
@@ -392,7 +392,7 @@ namespace A
 			return KA.VA.ZA(element);
 		}
 
-		public Color DPF(GRI titanState)
+		public Color DPF(TitanBattle titanState)
 		{
 			// Without a boss state, white is used as a neutral tint.
 			if (titanState == null)
@@ -409,7 +409,7 @@ namespace A
 			IG.EI(false);
 		}
 
-		private VQA CreateListItem(YPF alliance)
+		private VQA CreateListItem(PlayerAllianceData alliance)
 		{
 			return new VQA
 			{

@@ -53,7 +53,7 @@ namespace A
 		/// Fills one map marker from a quest: rarity badges and label colour by line type,
 		/// remaining time, position, and whether it has been started.
 		/// </summary>
-		public void BJF(WEI quest, YEI questLine, Sprite icon, Vector2 position, WNF player, Action<int> onSelected)
+		public void BJF(ActiveQuestLine quest, QuestLineConfig questLine, Sprite icon, Vector2 position, WNF player, Action<int> onSelected)
 		{
 			this.KHJ();
 			this.TH.sprite = icon;

@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Replaces the player's team setups and names which team defends.
     /// </summary>
-    public sealed class BVF : DNF
+    public sealed class BVF : OperationBase
     {
         // Parameters
         [GameLogicSupport.Json.Json]

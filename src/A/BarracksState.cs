@@ -42,7 +42,7 @@ namespace A
         }
     }
 
-    public sealed class NPF : IZF, PPF, HZF
+    public sealed class NPF : BuildingState, PPF, HZF
     {
         public static int I;
 
@@ -81,9 +81,9 @@ namespace A
             // Between 1 and 10 troops can be sacrificed per level-up.
             XUF.GA(count > 0 && count <= 10, "BarracksState.cs:32");
             XUF.XA(ownedTroopIdsToSacrifice, IA.AF.OwnedIdToTroopDefinitions, "BarracksState.cs:33");
-            ZMF troop = XUF.IA(ownedTroopIdToLevelUp, IA.AF.OwnedIdToTroopDefinitions).TroopDefinition;
-            PMF definition = XUF.IA(troop.Id, IA.Config.Battle.Troops);
-            AKI upgradeRarity = IA.Config.TroopLevelUp.I(definition.Rarity);
+            TroopState troop = XUF.IA(ownedTroopIdToLevelUp, IA.AF.OwnedIdToTroopDefinitions).TroopDefinition;
+            TroopConfiguration definition = XUF.IA(troop.Id, IA.Config.Battle.Troops);
+            TroopLevelConfigurationPerRarity upgradeRarity = IA.Config.TroopLevelUp.I(definition.Rarity);
 
             if (troop.Level >= upgradeRarity.MaxLevel)
             {
@@ -116,10 +116,10 @@ namespace A
             List<string> ownedTroopIdsToSacrifice = operation.OwnedTroopIdsToSacrifice;
 
             XUF.SA(OA(ownedTroopIdToLevelUp, ownedTroopIdsToSacrifice), OperationResult.Ok, "BarracksState.cs:61");
-            ZMF troop = XUF.IA(ownedTroopIdToLevelUp, IA.AF.OwnedIdToTroopDefinitions).TroopDefinition;
-            PMF troopDefinition = XUF.IA(troop.Id, IA.Config.Battle.Troops);
+            TroopState troop = XUF.IA(ownedTroopIdToLevelUp, IA.AF.OwnedIdToTroopDefinitions).TroopDefinition;
+            TroopConfiguration troopDefinition = XUF.IA(troop.Id, IA.Config.Battle.Troops);
             // Cost is taken from the troop's level before it rises, matching what OA checked.
-            AKI troopConfigs = IA.Config.TroopLevelUp.I(troopDefinition.Rarity);int value = troopConfigs.Z(troop.Level) * ownedTroopIdsToSacrifice.Count;
+            TroopLevelConfigurationPerRarity troopConfigs = IA.Config.TroopLevelUp.I(troopDefinition.Rarity);int value = troopConfigs.Z(troop.Level) * ownedTroopIdsToSacrifice.Count;
             IA.ZF(-value, false);
             // Sacrifice XP is summed before the sacrificed troops are removed, since XA looks each
             // one up by owned id.
@@ -129,9 +129,9 @@ namespace A
 
             foreach (string ownedId in ownedTroopIdsToSacrifice)
             {
-                ZMF sacrifice = XUF.IA(ownedId, IA.AF.OwnedIdToTroopDefinitions).TroopDefinition;
+                TroopState sacrifice = XUF.IA(ownedId, IA.AF.OwnedIdToTroopDefinitions).TroopDefinition;
                 IA.AF.OwnedIdToTroopDefinitions.Remove(ownedId);
-                IA.XI(new FKI(sacrifice));
+                IA.XI(new TroopRemovedGEF(sacrifice));
             }
 
             // Several levels can be gained in one go. Once the cap is reached, the stored XP is
@@ -169,9 +169,9 @@ namespace A
 
             foreach (string ownedId in ownedIds)
             {
-                ZMF troop = IA.AF.SA(ownedId);
-                PMF definition = XUF.IA(troop.Id, IA.Config.Battle.Troops);
-                AKI upgradeRarity = IA.Config.TroopLevelUp.I(definition.Rarity);
+                TroopState troop = IA.AF.SA(ownedId);
+                TroopConfiguration definition = XUF.IA(troop.Id, IA.Config.Battle.Troops);
+                TroopLevelConfigurationPerRarity upgradeRarity = IA.Config.TroopLevelUp.I(definition.Rarity);
                 int sacrificeXp = upgradeRarity.KA(troop.Level);
 
                 sacrificedXp += sacrificeXp;

@@ -36,7 +36,7 @@ namespace A
         [Json] public int OutpostContributionPerMil;
         [Json][BUF("id")] public Dictionary<string, MPF> Buildings;
         [Json][BUF("id")] public Dictionary<string, FZF> Slots;
-        [Json] public YCI VideoAdsLoot;
+        [Json] public LootTierConfig VideoAdsLoot;
         [Json] public int ConvertToAdvancedStrongholdLevelRequired;
         [Json] public int ConvertToAdvancedBuildingLevelRequired;
         [Json] public int ConvertBuildingSeconds;
@@ -53,9 +53,9 @@ namespace A
         private HNF _gameLogic;
         private VPF _config;
         [Json] private Dictionary<string, string> _slotMapping;
-        [Json] private Dictionary<string, IZF> _advancedBuildings;
+        [Json] private Dictionary<string, BuildingState> _advancedBuildings;
         [Json] private Dictionary<string, string> _slotToAdvancedBuildingId;
-        private Dictionary<string, IZF> _buildings;
+        private Dictionary<string, BuildingState> _buildings;
         public BPF()
         {
         }
@@ -74,7 +74,7 @@ namespace A
             }
         }
         [Json]
-        public Dictionary<string, IZF> Buildings
+        public Dictionary<string, BuildingState> Buildings
         {
             get { return _buildings; }
             private set { _buildings = value; }
@@ -88,9 +88,9 @@ namespace A
         {
             if (wasPreset)
             {
-                Buildings = new Dictionary<string, IZF>();
+                Buildings = new Dictionary<string, BuildingState>();
                 _slotMapping = new Dictionary<string, string>();
-                _advancedBuildings = new Dictionary<string, IZF>();
+                _advancedBuildings = new Dictionary<string, BuildingState>();
                 _slotToAdvancedBuildingId = new Dictionary<string, string>();
             }
 
@@ -98,12 +98,12 @@ namespace A
             _config = _gameLogic.Config.Base;
             Dictionary<string, MPF> configs = _config.Buildings;
 
-            foreach (IZF building in Buildings.Values)
+            foreach (BuildingState building in Buildings.Values)
             {
                 building.UA(_gameLogic, XUF.IA(building.ConfigId, configs));
             }
 
-            foreach (IZF building in _advancedBuildings.Values)
+            foreach (BuildingState building in _advancedBuildings.Values)
             {
                 building.UA(_gameLogic, XUF.IA(building.ConfigId, configs));
             }
@@ -111,18 +111,18 @@ namespace A
             // Placed after UA so that the build checks in FF find an initialised state.
             if (wasPreset)
             {
-                FF(new GZF{ConfigId = "stronghold", Slot = "stronghold"});
+                FF(new CreateBuildingOperation{ConfigId = "stronghold", Slot = "stronghold"});
             }
         }
 
         public void AF()
         {
-            foreach (IZF building in Buildings.Values)
+            foreach (BuildingState building in Buildings.Values)
             {
                 building.ZA();
             }
 
-            foreach (IZF building in _advancedBuildings.Values)
+            foreach (BuildingState building in _advancedBuildings.Values)
             {
                 building.ZA();
             }
@@ -163,7 +163,7 @@ namespace A
             return result;
         }
 
-        public void FF(GZF operation)
+        public void FF(CreateBuildingOperation operation)
         {
             string configId = operation.ConfigId;
             string slot = operation.Slot;
@@ -173,22 +173,22 @@ namespace A
             FZF slotConfig = XUF.IA(slot, _config.Slots);
             // The building's slot type must match the slot it is placed in.
             XUF.SA(slotConfig.Type, config.SlotType, "BaseState.cs:95");
-            IZF building = FF(config, slot);
+            BuildingState building = FF(config, slot);
             building.UA(_gameLogic, config);
             building.BF();
             Buildings[slot] = building;
         }
 
-        private IZF FF(MPF config, string slot)
+        private BuildingState FF(MPF config, string slot)
         {
             switch (config.Id)
             {
                 case "barracks": return new NPF(config, slot);
                 case "forge": return new BAI(config, slot);
-                case "trainingCamp": return new NRI(config, slot);
-                case "watchtower": return new LHI(config, slot);
+                case "trainingCamp": return new TrainingCampBuilding(config, slot);
+                case "watchtower": return new WatchtowerState(config, slot);
                 // Only these ids get specialised types; every other building uses the base type.
-                default: return new IZF(config, slot);
+                default: return new BuildingState(config, slot);
             }
         }
 
@@ -245,7 +245,7 @@ namespace A
         /// An inactive building whose slot has been converted resolves to the advanced building on
         /// that slot. The slot must be present in _slotToAdvancedBuildingId or the lookup throws.
         /// </summary>
-        private IZF IF(IZF building)
+        private BuildingState IF(BuildingState building)
         {
             if (!building.Active)
             {
@@ -258,7 +258,7 @@ namespace A
 
         public HZF WA(string slot, bool requireActive)
         {
-            IZF building;
+            BuildingState building;
             if (Buildings.TryGetValue(slot, out building))
             {
                 return requireActive ? IF(building) : building;
@@ -269,7 +269,7 @@ namespace A
 
         public HZF TA(string configId)
         {
-            IZF building;
+            BuildingState building;
             return _advancedBuildings.TryGetValue(configId, out building) ? building as HZF : null;
         }
 
@@ -354,7 +354,7 @@ namespace A
         {
             List<HZF> buildings = new List<HZF>();
 
-            foreach (IZF building in Buildings.Values)
+            foreach (BuildingState building in Buildings.Values)
             {
                 if (building.ConfigId == configId)
                 {
@@ -365,7 +365,7 @@ namespace A
                 }
             }
 
-            foreach (IZF building in _advancedBuildings.Values)
+            foreach (BuildingState building in _advancedBuildings.Values)
             {
                 if (building.ConfigId == configId)
                 {
@@ -411,19 +411,19 @@ namespace A
             return count;
         }
 
-        public void JF(YZF operation)
+        public void JF(UpgradeBuildingOperation operation)
         {
             string slot = operation.Slot;
             IF(XUF.IA(slot, Buildings)).BF();
         }
 
-        public void EF(SZF operation)
+        public void EF(SkipBuildingTimerOperation operation)
         {
             string slot = operation.Slot;
             IF(XUF.IA(slot, Buildings)).MF();
         }
 
-        public OperationResult CF(WZF operation)
+        public OperationResult CF(CollectResourcesOperation operation)
         {
             string slot = operation.Slot;
             return IF(XUF.IA(slot, Buildings)).CF(false);
@@ -457,7 +457,7 @@ namespace A
             return targetSlotConfig.LevelRequirement <= CA.Level;
         }
 
-        public OperationResult RF(UZF operation)
+        public OperationResult RF(RelocateBuildingOperation operation)
         {
             XUF.GA(PA(operation.SourceSlot, operation.TargetSlot) == OperationResult.Ok, "BaseState.cs:302");
             string sourceBuildingId = VA(operation.SourceSlot);
@@ -468,8 +468,8 @@ namespace A
             HF(operation.SourceSlot, targetBuildingId);
             HF(operation.TargetSlot, sourceBuildingId);
 
-            _gameLogic.XI(new JZF(operation.SourceSlot, true));
-            _gameLogic.XI(new JZF(operation.TargetSlot, true));
+            _gameLogic.XI(new BuildingUpdatedEvent(operation.SourceSlot, true));
+            _gameLogic.XI(new BuildingUpdatedEvent(operation.TargetSlot, true));
 
             return OperationResult.Ok;
         }
@@ -518,19 +518,19 @@ namespace A
                 _slotToAdvancedBuildingId.Remove(slot);
             }
 
-            _gameLogic.XI(new JZF(slot, false));
+            _gameLogic.XI(new BuildingUpdatedEvent(slot, false));
         }
 
         public void SF(string slot)
         {
             IF(Buildings[slot]).JI();
-            _gameLogic.XI(new JZF(slot, false));
+            _gameLogic.XI(new BuildingUpdatedEvent(slot, false));
         }
 
         public void WF(string slot)
         {
             IF(Buildings[slot]).EI();
-            _gameLogic.XI(new JZF(slot, false));
+            _gameLogic.XI(new BuildingUpdatedEvent(slot, false));
         }
 
         public void TF()
@@ -553,7 +553,7 @@ namespace A
         public OperationResult BA(string configId, string targetSlot)
         {
             MPF config = XUF.IA(configId, _config.Buildings);
-            IZF advancedBuilding;
+            BuildingState advancedBuilding;
             if (_advancedBuildings.TryGetValue(configId, out advancedBuilding) && advancedBuilding.Active)
             {
                 return OperationResult.AdvancedBuildingAlreadyExists;
@@ -568,7 +568,7 @@ namespace A
                 }
             }
 
-            IZF building = XUF.IA(targetSlot, Buildings);
+            BuildingState building = XUF.IA(targetSlot, Buildings);
             var result1 = building.KF(true);
             if (result1 != OperationResult.Ok)
             {
@@ -588,19 +588,19 @@ namespace A
         /// first use. The linked entry must not already exist because Add throws on a duplicate
         /// key.
         /// </summary>
-        public void OF(OZF operation)
+        public void OF(ConvertToAdvancedBuildingOperation operation)
         {
             string slot = operation.Slot;
             string advancedBuildingId = operation.AdvancedBuildingId;
 
             XUF.SA(BA(advancedBuildingId, slot), OperationResult.Ok, "BaseState.cs:404");
 
-            IZF oldBuilding = XUF.IA(slot, Buildings);
+            BuildingState oldBuilding = XUF.IA(slot, Buildings);
             oldBuilding.KI();
 
             MPF config = XUF.IA(advancedBuildingId, _config.Buildings);
 
-            IZF advancedBuilding;
+            BuildingState advancedBuilding;
             bool isNewAdvancedBuilding = false;
             if (!_advancedBuildings.TryGetValue(advancedBuildingId, out advancedBuilding))
             {
@@ -628,7 +628,7 @@ namespace A
         public OperationResult MA(string targetSlot)
         {
             string oldBuildingId = XUF.IA(targetSlot, _slotToAdvancedBuildingId);
-            IZF advancedBuilding = XUF.IA(oldBuildingId, _advancedBuildings);
+            BuildingState advancedBuilding = XUF.IA(oldBuildingId, _advancedBuildings);
             return advancedBuilding.KF(false);
         }
 
@@ -636,17 +636,17 @@ namespace A
         /// Reverses a conversion. The advanced building is kept in _advancedBuildings for a later
         /// conversion, and the original is reactivated.
         /// </summary>
-        public void XF(XZF operation)
+        public void XF(ConvertFromAdvancedBuildingOperation operation)
         {
             string slot = operation.Slot;
             XUF.SA(MA(slot), OperationResult.Ok, "BaseState.cs:441");
 
             string advancedBuildingId = XUF.IA(slot, _slotToAdvancedBuildingId);
-            IZF advancedBuilding = XUF.IA(advancedBuildingId, _advancedBuildings);
+            BuildingState advancedBuilding = XUF.IA(advancedBuildingId, _advancedBuildings);
             advancedBuilding.KI();
             _slotToAdvancedBuildingId.Remove(slot);
 
-            IZF building = XUF.IA(slot, Buildings);
+            BuildingState building = XUF.IA(slot, Buildings);
             building.AI(false);
         }
 

@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Blocks a player, reporting the chat message that led to it.
     /// </summary>
-    public sealed class BlockPlayerOperation : DNF
+    public sealed class BlockPlayerOperation : OperationBase
     {
         [Json] public string AccountId;
         [Json] public string Message;

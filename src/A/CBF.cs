@@ -31,8 +31,8 @@ namespace A
             UA.Add(ElementType.Yellow);
             UA.Add(ElementType.Purple);
 
-            RII levelJson = DA.Map.IA(DI);
-            YII provinceJson = DA.Map.FA(DI.ProvinceId);
+            LevelConfiguration levelJson = DA.Map.IA(DI);
+            ProvinceConfiguration provinceJson = DA.Map.FA(DI.ProvinceId);
 
             ZA = provinceJson.AttackHeroesWithHigherHealth;
 
@@ -49,7 +49,7 @@ namespace A
 
         public override BattleType II => BattleType.PvE;
 
-        private void AssignRewards(RII levelJson, YII provinceJson, List<TVF> enemies)
+        private void AssignRewards(LevelConfiguration levelJson, ProvinceConfiguration provinceJson, List<TVF> enemies)
         {
             // Base reward plus a random extra from 0 to the configured maximum inclusive, since
             // the bound is max + 1.
@@ -72,7 +72,7 @@ namespace A
         /// <summary>
         /// Weight index 0 means no troop. Any other index n picks from recruit group n - 1.
         /// </summary>
-        private List<string> RollTroopRewards(YII provinceJson)
+        private List<string> RollTroopRewards(ProvinceConfiguration provinceJson)
         {
             List<string> result = new List<string>();
 
@@ -93,7 +93,7 @@ namespace A
         /// <summary>
         /// Shared with quest battles. Rolls crafting and ascension items, then hero rewards.
         /// </summary>
-        public static void LC(UUF rng, YII provinceJson, DZF battleConfig, out List<string> itemRewards, out List<string> characterRewards)
+        public static void LC(UUF rng, ProvinceConfiguration provinceJson, BattleConfiguration battleConfig, out List<string> itemRewards, out List<string> characterRewards)
         {
             itemRewards = new List<string>();
             itemRewards.AddRange(RollBonusRewards(rng, rarity => provinceJson.JA(rarity), provinceJson.CraftingRarityWeights, provinceJson.CraftingRewardLimit));
@@ -118,7 +118,7 @@ namespace A
         /// A limit below 2 always gives 1 reward. Otherwise the count comes from max(1, limit - 2)
         /// and limit, so a limit of 5 gives a count starting at 3.
         /// </summary>
-        private static List<string> RollBonusRewards(UUF rng, Func<int, List<SII>> getBonusRewardsList, List<int> weightsList, int rewardLimit)
+        private static List<string> RollBonusRewards(UUF rng, Func<int, List<ItemProbability>> getBonusRewardsList, List<int> weightsList, int rewardLimit)
         {
             List<string> result = new List<string>();
 
@@ -138,12 +138,12 @@ namespace A
         /// <summary>
         /// Picks with replacement, so the same id can be chosen more than once.
         /// </summary>
-        private static List<string> PickWeightedRewards(UUF rng, List<SII> bonusRewardsList, int quantity)
+        private static List<string> PickWeightedRewards(UUF rng, List<ItemProbability> bonusRewardsList, int quantity)
         {
             List<string> chosenRewards = new List<string>();
             List<int> totalWeights = new List<int>();
 
-            foreach (SII reward in bonusRewardsList)
+            foreach (ItemProbability reward in bonusRewardsList)
                 totalWeights.Add(reward.Weight);
 
             for (int i = 0; i < quantity; i++)
@@ -162,7 +162,7 @@ namespace A
             _lootDropCount += enemy.ItemsRewardOnDefeat + enemy.HeroesRewardOnDefeat + enemy.TroopsRewardOnDefeat;
         }
 
-        protected override BattleActionResultCode JI(QZF action)
+        protected override BattleActionResultCode JI(BattleActionState action)
         {
             switch (action.ActionType)
             {
@@ -181,7 +181,7 @@ namespace A
         }
 
         [PUF]
-        public static BZF SC(IBF clientCommand, XNF gameConfig, List<QZF> actions, bool halveFinalScore = false)
+        public static BZF SC(IBF clientCommand, XNF gameConfig, List<BattleActionState> actions, bool halveFinalScore = false)
         {
             // A fresh GVF is used so that the replay only depends on the command and the actions.
             CBF logic = new CBF(new GVF(), clientCommand, gameConfig);

@@ -29,7 +29,7 @@ namespace A
         [UsedImplicitlyAttribute]
         [SerializeField] private AYA CA;
         private TCF _cm;
-        private GRI _hd;
+        private TitanBattle _hd;
         private WNF _clock;
         private bool _el;
 
@@ -37,7 +37,7 @@ namespace A
         /// e is added to the escape time only for processed encounters. It shifts the "next"
         /// countdown, so EscapeTime 1000, e 60 and Time 900 give 160.
         /// </summary>
-        public void SA(GRI a, WNF b, TCF c, VSA d, int e)
+        public void SA(TitanBattle a, WNF b, TCF c, VSA d, int e)
         {
             _clock = b;
             _cm = c;

@@ -34,10 +34,10 @@ namespace A
             }
         }
 
-        private BCI
+        private LotteryProduct
             FeaturedSlot
         {
-            get { return (BCI)lotteryState.FF.GetRotationState(ProductRotationSlot.LotteryFeatured).EA; }
+            get { return (LotteryProduct)lotteryState.FF.GetRotationState(ProductRotationSlot.LotteryFeatured).EA; }
         }
 
         private FEF view;

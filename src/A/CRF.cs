@@ -110,7 +110,7 @@ namespace A
       gameData = data;
       shop = offers;
 
-      Refresh((BCI)offers.GetRotationState(ProductRotationSlot.LotteryFeatured).EA);
+      Refresh((LotteryProduct)offers.GetRotationState(ProductRotationSlot.LotteryFeatured).EA);
     }
 
     /* MonoBehaviour. */
@@ -139,7 +139,7 @@ namespace A
     }
 
     /* Methods. */
-    private void Refresh(BCI offer)
+    private void Refresh(LotteryProduct offer)
     {
       // Only this one event switches the panel to its alternate tint and image.
       bool eventPromo = offer.AssociatedEvent == EventId.Easter2017;
@@ -159,7 +159,7 @@ namespace A
 
       string unitId = offer.FeaturedEntity.Id;
       // The indexer lookup expects the featured entity id to be a known hero id.
-      WMF unit = gameData.PA.Battle.Heroes[unitId];
+      HeroConfig unit = gameData.PA.Battle.Heroes[unitId];
 
       // Subview.
       string promoId = JQF.JJ(unitId);

@@ -18,7 +18,7 @@ namespace A {
     /// Sets the bar from data without playing the flash; _isAutoSlide stays true afterwards, so
     /// later value changes also skip effects.
     /// </summary>
-    public void DA(GRI a) {
+    public void DA(TitanBattle a) {
       maxValue = a.MaxHealth;
       _isAutoSlide = true;
       value = a.PA;
@@ -61,7 +61,7 @@ namespace A {
     /// result counts as a full life.
     /// </summary>
     public static int PA(int a) {
-      GPF settings = CLF.HA<OWA>().PA.Alliance;
+      AllianceConfig settings = CLF.HA<OWA>().PA.Alliance;
       return Mathf.CeilToInt(MathMx.I(a, 1, 100, settings.TitanLivesMin, settings.TitanLivesMax));
     }
 

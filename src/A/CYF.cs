@@ -22,7 +22,7 @@ namespace A
 		[SerializeField, UsedImplicitly]
 		private ZHA KA; //Buy Button
 
-		public void PA(OCI product, BEI catalog, OWA stateManager, SRA store, Action onBuy)
+		public void PA(CatalogueProduct product, BEI catalog, OWA stateManager, SRA store, Action onBuy)
 		{
 			I.VF(JQF.YJ(product.Id));
 			Z.sprite = stateManager.KF.Z[product.Id].I();

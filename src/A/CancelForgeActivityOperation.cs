@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Stops the research or crafting running in the forge in SlotId.
     /// </summary>
-    public sealed class CancelForgeActivityOperation : DNF
+    public sealed class CancelForgeActivityOperation : OperationBase
     {
         [Json] public string SlotId;
 

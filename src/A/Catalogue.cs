@@ -8,10 +8,10 @@ using System;
 using System.Collections.Generic;
 
 namespace A {
-	public sealed class WCI
+	public sealed class ShopCatalogueSettings
 	{
 		[Json]
-		public List<UCI> FeaturedRotation;
+		public List<FeaturedProductEntry> FeaturedRotation;
 		[Json]
 		public string HeroLotteryProductId;
 		[Json]
@@ -24,7 +24,7 @@ namespace A {
 		public long PromoTimerDuration;
 	}
 
-	public sealed class TCI
+	public sealed class ShopTimerSettings
 	{
 	    [Json]
 		public long ReferenceDate;
@@ -34,7 +34,7 @@ namespace A {
 		public int Duration;
 	}
 
-	public sealed class UCI
+	public sealed class FeaturedProductEntry
 	{
 		[Json]
 		public string ProductId;
@@ -44,7 +44,7 @@ namespace A {
 		public int LimitPerCycle;
 	}
 
-	public abstract class OCI
+	public abstract class CatalogueProduct
 	{
 		[Json]
 		public string Id;
@@ -60,14 +60,14 @@ namespace A {
 		[UsedImplicitly]
 		static Dictionary<object, Type> _typesByTag = new Dictionary<object, Type>
 		{
-			{ ProductType.Gem, typeof(LCI) },
-			{ ProductType.Refill, typeof(DCI) },
+			{ ProductType.Gem, typeof(GemProduct) },
+			{ ProductType.Refill, typeof(RefillProduct) },
 			{ ProductType.BattleItem, typeof(BattleItemProduct) },
-			{ ProductType.HeroCapIncrease, typeof(PCI) },
-			{ ProductType.Bundle, typeof(ZCI) },
-			{ ProductType.Chest, typeof(VCI) },
-			{ ProductType.Lottery, typeof(BCI) },
-			{ ProductType.LimitedOffer, typeof(MCI) },
+			{ ProductType.HeroCapIncrease, typeof(HeroCapIncreaseProduct) },
+			{ ProductType.Bundle, typeof(BundleProduct) },
+			{ ProductType.Chest, typeof(ChestProduct) },
+			{ ProductType.Lottery, typeof(LotteryProduct) },
+			{ ProductType.LimitedOffer, typeof(LimitedOfferProduct) },
 			{ ProductType.Subscription, typeof(SubscriptionProduct) }
 		};
 
@@ -115,7 +115,7 @@ namespace A {
 		}
 	}
 
-	public sealed class XCI
+	public sealed class CatalogueEntity
 	{
 		[Json]
 		public EntityType Type;
@@ -142,14 +142,14 @@ namespace A {
 		public int Rarity(XNF state) => Type switch
 		{
 			EntityType.Food or EntityType.Iron => 1,
-			EntityType.Item => XUF.IA<NFI, string>(Id, state.Inventory.Items).Rarity,
-			EntityType.Hero => XUF.IA<WMF, string>(Id, state.Battle.Heroes).Rarity,
-			EntityType.Troop => XUF.IA<PMF, string>(Id, state.Battle.Troops).Rarity,
+			EntityType.Item => XUF.IA<ItemConfig, string>(Id, state.Inventory.Items).Rarity,
+			EntityType.Hero => XUF.IA<HeroConfig, string>(Id, state.Battle.Heroes).Rarity,
+			EntityType.Troop => XUF.IA<TroopConfiguration, string>(Id, state.Battle.Troops).Rarity,
 			_ => 0
 		};
 	}
 
-	public sealed class LCI : OCI
+	public sealed class GemProduct : CatalogueProduct
 	{
 		public override ProductType ProductType => ProductType.Gem;
 
@@ -157,12 +157,12 @@ namespace A {
 		public int Gems;
 	}
 
-	public sealed class SubscriptionProduct : OCI
+	public sealed class SubscriptionProduct : CatalogueProduct
 	{
 		public override ProductType ProductType => ProductType.Subscription;
 	}
 
-	public sealed class DCI : OCI
+	public sealed class RefillProduct : CatalogueProduct
 	{
 		public override ProductType ProductType => ProductType.Refill;
 
@@ -172,12 +172,12 @@ namespace A {
 		public bool Halfway;
 	}
 
-	public sealed class BattleItemProduct : OCI
+	public sealed class BattleItemProduct : CatalogueProduct
 	{
 		public override ProductType ProductType => ProductType.BattleItem;
 	}
 
-	public sealed class PCI : OCI
+	public sealed class HeroCapIncreaseProduct : CatalogueProduct
 	{
 		public override ProductType ProductType => ProductType.HeroCapIncrease;
 
@@ -191,15 +191,15 @@ namespace A {
 		public int PriceIncreaseStepCount;
 	}
 
-	public sealed class ZCI : OCI
+	public sealed class BundleProduct : CatalogueProduct
 	{
 		public override ProductType ProductType => ProductType.Bundle;
 
 		[Json]
-		public List<XCI> Contents;
+		public List<CatalogueEntity> Contents;
 	}
 
-	public sealed class VCI : OCI
+	public sealed class ChestProduct : CatalogueProduct
 	{
 		public override ProductType ProductType => ProductType.Chest;
 
@@ -208,7 +208,7 @@ namespace A {
 		[Json]
 		public List<int> RarityWeights;
 		[Json]
-		public List<XCI> Contents;
+		public List<CatalogueEntity> Contents;
 
 		/// <summary>
 		/// Not marked for JSON, so it is never read from the catalogue data.
@@ -216,7 +216,7 @@ namespace A {
 		public List<int> CachedWeights;
 	}
 
-	public sealed class BCI : OCI
+	public sealed class LotteryProduct : CatalogueProduct
 	{
 		public override ProductType ProductType => ProductType.Lottery;
 
@@ -231,11 +231,11 @@ namespace A {
 		[Json]
 		public ElementType Element;
 		[Json(Optional = true)]
-		public XCI FeaturedEntity;
+		public CatalogueEntity FeaturedEntity;
 		[Json(Optional = true)]
 		public EventId AssociatedEvent;
 
-		public string Label => GCI.GetBulkProductId(Id);
+		public string Label => ShopConfig.GetBulkProductId(Id);
 		/// <summary>
 		/// A per-mil chance of 0 means no heroes can be drawn.
 		/// </summary>
@@ -247,14 +247,14 @@ namespace A {
 		public bool CanDrawTroops => HeroProbabilityPerMil < 1000;
 	}
 
-	public sealed class MCI : OCI
+	public sealed class LimitedOfferProduct : CatalogueProduct
 	{
 		public override ProductType ProductType => ProductType.LimitedOffer;
 
 		[Json]
 		public LimitedOfferType OfferType;
 		[Json]
-		public List<XCI> Contents;
+		public List<CatalogueEntity> Contents;
 		[Json]
 		public int Duration;
 		[Json]

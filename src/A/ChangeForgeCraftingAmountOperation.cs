@@ -7,7 +7,7 @@ namespace A
     /// <summary>
     /// Raises or lowers the number of items the forge in SlotId crafts.
     /// </summary>
-    public sealed class ChangeForgeCraftingAmountOperation : DNF
+    public sealed class ChangeForgeCraftingAmountOperation : OperationBase
     {
         [Json] public string SlotId;
         [Json] public CraftingAmountChange Change;

@@ -10,7 +10,7 @@ using GameLogicSupport.Json;
 
 namespace A
 {
-	public sealed class WMF : MBF
+	public sealed class HeroConfig : MBF
 	{
 		[Json]
 		public int Rarity;
@@ -35,19 +35,19 @@ namespace A
 		}
 	}
 
-	public sealed class TMF : KMF
+	public sealed class HeroDefinition : KMF
 	{
 		[Json]
 		public int Xp;
 	}
 
-	public sealed class UMF
+	public sealed class OwnedHero
 	{
 		[Json]
 		public string Key;
 
 		[Json]
-		public TMF HeroDefinition;
+		public HeroDefinition HeroDefinition;
 	}
 
 	public sealed class HeroesState : LMF
@@ -57,7 +57,7 @@ namespace A
 
 		private HNF game;
 		private XNF config;
-		private Dictionary<string, UMF> ownedIdToHeroDefinitions;
+		private Dictionary<string, OwnedHero> ownedIdToHeroDefinitions;
 		private Dictionary<string, VMF> ownedIdToTroopDefinitions;
 		private HashSet<string> favoriteHeroes;
 		private List<QMF> teams;
@@ -65,7 +65,7 @@ namespace A
 		private int defenseTeamPower;
 
 		[Json]
-		public Dictionary<string, UMF> OwnedIdToHeroDefinitions
+		public Dictionary<string, OwnedHero> OwnedIdToHeroDefinitions
 		{
 			get { return ownedIdToHeroDefinitions; }
 			private set { ownedIdToHeroDefinitions = value; }
@@ -128,7 +128,7 @@ namespace A
 						elements.Add(hero.Element);
 					}
 				}
-				OwnedIdToHeroDefinitions = new Dictionary<string, UMF>();
+				OwnedIdToHeroDefinitions = new Dictionary<string, OwnedHero>();
 				// The starter team below refers to owned ids "0" to "4", so it assumes the id
 				// generator hands out those values to these five heroes in this order.
 				AddHero("forest_woodsman", null, false, false);
@@ -142,13 +142,13 @@ namespace A
 				{
 					new QMF
 					{
-						TeamMembers = new List<DMF>
+						TeamMembers = new List<TeamMember>
 						{
-							new DMF {OwnedHeroId = "0", OwnedTroopId = "default"},
-							new DMF {OwnedHeroId = "1", OwnedTroopId = "default"},
-							new DMF {OwnedHeroId = "2", OwnedTroopId = "default"},
-							new DMF {OwnedHeroId = "3", OwnedTroopId = "default"},
-							new DMF {OwnedHeroId = "4", OwnedTroopId = "default"}
+							new TeamMember {OwnedHeroId = "0", OwnedTroopId = "default"},
+							new TeamMember {OwnedHeroId = "1", OwnedTroopId = "default"},
+							new TeamMember {OwnedHeroId = "2", OwnedTroopId = "default"},
+							new TeamMember {OwnedHeroId = "3", OwnedTroopId = "default"},
+							new TeamMember {OwnedHeroId = "4", OwnedTroopId = "default"}
 						},
 						BattleItemIds = new List<string>(4)
 					},
@@ -194,9 +194,9 @@ namespace A
 		/// The hero is stored before its config is read, so an unknown hero id fails after the hero
 		/// has already been added.
 		/// </summary>
-		public void AddHero(string heroId, ZRI source = null, bool highlight = false, bool notify = true)
+		public void AddHero(string heroId, TrainingCampRecipe source = null, bool highlight = false, bool notify = true)
 		{
-			var definition = new TMF
+			var definition = new HeroDefinition
 			{
 				Id = heroId,
 				Level = 1,
@@ -204,7 +204,7 @@ namespace A
 				SpecialLevel = 1
 			};
 			var ownedId = game.TI();
-			OwnedIdToHeroDefinitions.Add(ownedId, new UMF
+			OwnedIdToHeroDefinitions.Add(ownedId, new OwnedHero
 			{
 				Key = ownedId,
 				HeroDefinition = definition
@@ -233,7 +233,7 @@ namespace A
 
 		public void AddHeroWithLevel(string heroId, int level)
 		{
-			var definition = new TMF
+			var definition = new HeroDefinition
 			{
 				Id = heroId,
 				Level = level,
@@ -241,7 +241,7 @@ namespace A
 				SpecialLevel = 1
 			};
 			var ownedId = game.TI();
-			OwnedIdToHeroDefinitions.Add(ownedId, new UMF
+			OwnedIdToHeroDefinitions.Add(ownedId, new OwnedHero
 			{
 				Key = ownedId,
 				HeroDefinition = definition
@@ -253,7 +253,7 @@ namespace A
 		public void AddTroop(string troopId, bool notify = true)
 		{
 			var ownedId = game.TI();
-			var troopDefinition = new ZMF
+			var troopDefinition = new TroopState
 			{
 				Id = troopId,
 				Level = 1
@@ -265,7 +265,7 @@ namespace A
 			});
 			if (notify)
 			{
-				game.XI(new NMF(troopDefinition));
+				game.XI(new TroopAddedEvent(troopDefinition));
 			}
 		}
 
@@ -316,7 +316,7 @@ namespace A
 			{
 				if (!member.IsEmpty)
 				{
-					XUF.OA(member.OwnedHeroId, (IDictionary<string, UMF>)OwnedIdToHeroDefinitions, "Heroes.cs:197");
+					XUF.OA(member.OwnedHeroId, (IDictionary<string, OwnedHero>)OwnedIdToHeroDefinitions, "Heroes.cs:197");
 					XUF.YA(!heroIds.Contains(member.OwnedHeroId), member.OwnedHeroId, "Heroes.cs:198");
 					heroIds.Add(member.OwnedHeroId);
 					if (!member.HasDefaultTroop)
@@ -333,12 +333,12 @@ namespace A
 			}
 		}
 
-		public TMF GetHeroDefinition(string ownedId)
+		public HeroDefinition GetHeroDefinition(string ownedId)
 		{
 			return XUF.IA(ownedId, OwnedIdToHeroDefinitions).HeroDefinition;
 		}
 
-		public ZMF GetTroopDefinition(string ownedId)
+		public TroopState GetTroopDefinition(string ownedId)
 		{
 			return XUF.IA(ownedId, OwnedIdToTroopDefinitions).TroopDefinition;
 		}
@@ -434,7 +434,7 @@ namespace A
 		/// other hero adds rarity times a multiplier, scaled by a per-mil factor when the elements
 		/// match.
 		/// </summary>
-		public int GetSpecialLevelUpChance(WMF heroConfig, IEnumerable<string> sacrificeIds)
+		public int GetSpecialLevelUpChance(HeroConfig heroConfig, IEnumerable<string> sacrificeIds)
 		{
 			var total = 0;
 			foreach (var sacrificeId in sacrificeIds)
@@ -465,7 +465,7 @@ namespace A
 			return Math.Min(1000, total);
 		}
 
-		public int GetSacrificeXp(WMF heroConfig, IEnumerable<string> sacrificeIds)
+		public int GetSacrificeXp(HeroConfig heroConfig, IEnumerable<string> sacrificeIds)
 		{
 			var total = 0;
 			foreach (var sacrificeId in sacrificeIds)
@@ -519,7 +519,7 @@ namespace A
 					var heroConfig = XUF.IA(heroDefinition.Id, config.Battle.Heroes);
 					// A default troop is built as a level 1 troop of the hero's element, the same
 					// way GetTeamDefinitions does it.
-					var troopDefinition = member.HasDefaultTroop ? new ZMF
+					var troopDefinition = member.HasDefaultTroop ? new TroopState
 					{
 						Id = config.Battle.Z[heroConfig.Element],
 						Level = 1
@@ -534,7 +534,7 @@ namespace A
 		/// <summary>
 		/// This relies on HeroDefinitions and TroopDefinitions having matching order and length.
 		/// </summary>
-		public int GetTeamPower(NZF teamDefinitions)
+		public int GetTeamPower(NamedDefinitions teamDefinitions)
 		{
 			var total = 0;
 			for (var i = 0; i < teamDefinitions.HeroDefinitions.Count; i++)
@@ -547,7 +547,7 @@ namespace A
 			return total;
 		}
 
-		private int GetMemberPower(WMF heroConfig, TMF heroDefinition, ZMF troopDefinition)
+		private int GetMemberPower(HeroConfig heroConfig, HeroDefinition heroDefinition, TroopState troopDefinition)
 		{
 			var troopConfig = FindTroop(troopDefinition.Id, heroConfig.Element);
 			// A troop id missing from config adds no power and does not fail.
@@ -558,13 +558,13 @@ namespace A
 			return config.Battle.CA((int)health, (int)attack, defense, heroDefinition.SpecialLevel, heroConfig.AA()) + troopPower;
 		}
 
-		private PMF FindTroop(string troopId, ElementType element)
+		private TroopConfiguration FindTroop(string troopId, ElementType element)
 		{
 			if (troopId == "default")
 			{
 				troopId = config.Battle.Z[element];
 			}
-			PMF result;
+			TroopConfiguration result;
 			return config.Battle.Troops.TryGetValue(troopId, out result) ? result : null;
 		}
 
@@ -603,10 +603,10 @@ namespace A
 			game.MissionsState.WA(new PII());
 		}
 
-		public NZF GetTeamDefinitions(int teamIndex)
+		public NamedDefinitions GetTeamDefinitions(int teamIndex)
 		{
-			var heroDefinitions = new List<TMF>();
-			var troopDefinitions = new List<ZMF>();
+			var heroDefinitions = new List<HeroDefinition>();
+			var troopDefinitions = new List<TroopState>();
 			foreach (var member in Teams[teamIndex].TeamMembers)
 			{
 				// Empty slots are skipped, so the returned lists may hold fewer than TeamSize
@@ -616,7 +616,7 @@ namespace A
 					var heroDefinition = GetHeroDefinition(member.OwnedHeroId);
 					heroDefinitions.Add(heroDefinition);
 					var heroConfig = XUF.IA(heroDefinition.Id, config.Battle.Heroes);
-					var troopDefinition = member.HasDefaultTroop ? new ZMF
+					var troopDefinition = member.HasDefaultTroop ? new TroopState
 					{
 						Id = config.Battle.Z[heroConfig.Element],
 						Level = 1
@@ -624,7 +624,7 @@ namespace A
 					troopDefinitions.Add(troopDefinition);
 				}
 			}
-			return new NZF(heroDefinitions, troopDefinitions);
+			return new NamedDefinitions(heroDefinitions, troopDefinitions);
 		}
 
 		public Dictionary<string, FII> GetTeamBattleItems(int teamIndex)
@@ -638,7 +638,7 @@ namespace A
 				XUF.SA(item.ItemType, ItemType.Battle, "Heroes.cs:488");
 				// The amount is capped by both the inventory and the item's per-battle limit; the
 				// same item listed twice throws on Add.
-				dictionary.Add(itemId, new FII(item, Math.Min(availableAmount, ((BFI)item).AmountLimitPerBattle)));
+				dictionary.Add(itemId, new FII(item, Math.Min(availableAmount, ((BattleItemConfig)item).AmountLimitPerBattle)));
 			}
 			return dictionary;
 		}
@@ -661,7 +661,7 @@ namespace A
 			return false;
 		}
 
-		public void VA(string heroId, ZRI source = null, bool highlight = false, bool notify = true)
+		public void VA(string heroId, TrainingCampRecipe source = null, bool highlight = false, bool notify = true)
 		{
 			AddHero(heroId, source, highlight, notify);
 		}
@@ -696,12 +696,12 @@ namespace A
 			get { return HasFreeSlot; }
 		}
 
-		public TMF YA(string ownedId)
+		public HeroDefinition YA(string ownedId)
 		{
 			return GetHeroDefinition(ownedId);
 		}
 
-		public ZMF SA(string ownedId)
+		public TroopState SA(string ownedId)
 		{
 			return GetTroopDefinition(ownedId);
 		}
@@ -716,12 +716,12 @@ namespace A
 			return IsInAnyTeam(ownedHeroId);
 		}
 
-		public int OA(WMF heroConfig, IEnumerable<string> sacrificeIds)
+		public int OA(HeroConfig heroConfig, IEnumerable<string> sacrificeIds)
 		{
 			return GetSacrificeXp(heroConfig, sacrificeIds);
 		}
 
-		public int UA(WMF heroConfig, IEnumerable<string> sacrificeIds)
+		public int UA(HeroConfig heroConfig, IEnumerable<string> sacrificeIds)
 		{
 			return GetSpecialLevelUpChance(heroConfig, sacrificeIds);
 		}
@@ -736,12 +736,12 @@ namespace A
 			return GetTeamPower(team);
 		}
 
-		public int LA(NZF teamDefinitions)
+		public int LA(NamedDefinitions teamDefinitions)
 		{
 			return GetTeamPower(teamDefinitions);
 		}
 
-		public NZF DA(int teamIndex)
+		public NamedDefinitions DA(int teamIndex)
 		{
 			return GetTeamDefinitions(teamIndex);
 		}
@@ -759,14 +759,14 @@ namespace A
 
 	public sealed class HeroRemovedEvent : GNF
 	{
-		public readonly TMF Definition;
+		public readonly HeroDefinition Definition;
 
 		public override GameProgressEventType VA
 		{
 			get { return GameProgressEventType.HeroRemoved; }
 		}
 
-		public HeroRemovedEvent(TMF definition)
+		public HeroRemovedEvent(HeroDefinition definition)
 		{
 			Definition = definition;
 		}
@@ -779,17 +779,17 @@ namespace A
 	public sealed class QMF
 	{
 		[Json]
-		public List<DMF> TeamMembers;
+		public List<TeamMember> TeamMembers;
 
 		[Json]
 		public List<string> BattleItemIds;
 		
 		public static QMF CreateEmpty()
 		{
-			var list = new List<DMF>();
+			var list = new List<TeamMember>();
 			for (var i = 0; i < HeroesState.TeamSize; i++)
 			{
-				list.Add(DMF.CreateEmpty());
+				list.Add(TeamMember.CreateEmpty());
 			}
 			return new QMF
 			{
@@ -804,7 +804,7 @@ namespace A
 		}
 	}
 
-	public sealed class DMF
+	public sealed class TeamMember
 	{
 		public static string EmptyHeroId = HeroesState.EmptyHeroId;
 
@@ -829,9 +829,9 @@ namespace A
 			get { return OwnedHeroId == EmptyHeroId; }
 		}
 
-		public static DMF CreateEmpty()
+		public static TeamMember CreateEmpty()
 		{
-			return new DMF
+			return new TeamMember
 			{
 				OwnedHeroId = HeroesState.EmptyHeroId,
 				OwnedTroopId = DefaultTroopId
@@ -860,16 +860,16 @@ namespace A
 		}
 	}
 
-	public sealed class NMF : GNF
+	public sealed class TroopAddedEvent : GNF
 	{
-		public readonly ZMF SA;
+		public readonly TroopState SA;
 
 		public override GameProgressEventType VA
 		{
 			get { return GameProgressEventType.TroopAdded; }
 		}
 
-		public NMF(ZMF definition)
+		public TroopAddedEvent(TroopState definition)
 		{
 			SA = definition;
 		}

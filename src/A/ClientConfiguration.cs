@@ -302,11 +302,11 @@ namespace A
 
 		/// <summary>
 		/// Builds a description whose script names come from the item's status effects only when
-		/// item.AA is set. Ids that aren't a BFI get empty names throughout.
+		/// item.AA is set. Ids that aren't a BattleItemConfig get empty names throughout.
 		/// </summary>
 		public EQF CreateItemDescription(string id)
 		{
-			var item = Logic.Inventory.Items[id] as BFI;
+			var item = Logic.Inventory.Items[id] as BattleItemConfig;
 			Func<string, string> getScriptName = GetEmptyScriptName;
 			if (item != null && item.AA)
 			{
@@ -332,7 +332,7 @@ namespace A
 		/// Returns the first non-empty script name across the item's status effects, in list order,
 		/// or empty if none match.
 		/// </summary>
-		private string GetStatusEffectScriptName(BFI item, string key)
+		private string GetStatusEffectScriptName(BattleItemConfig item, string key)
 		{
 			foreach (var statusEffect in item.StatusEffects)
 			{

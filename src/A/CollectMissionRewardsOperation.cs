@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Collects the rewards of the finished mission track TrackId.
     /// </summary>
-    public sealed class CollectMissionRewardsOperation : DNF
+    public sealed class CollectMissionRewardsOperation : OperationBase
     {
         [Json] public string TrackId;
 

@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Collects the rewards of the finished wanted mission MissionId.
     /// </summary>
-    public sealed class CollectWantedMissionRewardsOperation : DNF
+    public sealed class CollectWantedMissionRewardsOperation : OperationBase
     {
         [Json] public string MissionId;
 

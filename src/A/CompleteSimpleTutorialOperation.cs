@@ -6,7 +6,7 @@ namespace A {
   /// <summary>
   /// Marks a one-step tutorial as done.
   /// </summary>
-  public sealed class CompleteSimpleTutorialOperation : DNF {
+  public sealed class CompleteSimpleTutorialOperation : OperationBase {
     [GameLogicSupport.Json.Json]
     public SimpleTutorialType Tutorial;
 

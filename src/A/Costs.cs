@@ -203,12 +203,12 @@ namespace A
         /// Must run after loading, before KA is read; it checks the item names against config and
         /// counts duplicates, so ["a","a"] needs two of "a".
         /// </summary>
-        public void RA(DFI config)
+        public void RA(Inventory config)
         {
             if (Items == null)
                 return;
 
-            XUF.XA<NFI, string>(Items, config.Items, "Costs.cs:156");
+            XUF.XA<ItemConfig, string>(Items, config.Items, "Costs.cs:156");
             KA = new Dictionary<string, int>();
             foreach (string item in Items)
             {

@@ -9,17 +9,17 @@ namespace A
     public sealed class DBF
     {
         public readonly NUF I;
-        public readonly BMF Z;
+        public readonly TroopInformation Z;
         public readonly List<NBF> KA = new List<NBF>();
         public List<TBF> AA = new List<TBF>();
 
-        public DBF(NUF position, BMF troop)
+        public DBF(NUF position, TroopInformation troop)
         {
             I = position;
             Z = troop;
         }
 
-        public static DBF RA(NUF position, BMF troop, List<TBF> manaGained)
+        public static DBF RA(NUF position, TroopInformation troop, List<TBF> manaGained)
         {
             return new DBF(position, troop) { AA = manaGained };
         }

@@ -57,13 +57,13 @@ namespace A{
 			}
 		}
 
-		private YII CurrentProvince{
+		private ProvinceConfiguration CurrentProvince{
 			get{
 				return this.context.PA.Map.FA(this.levelId.ProvinceId);
 			}
 		}
 
-		private RII CurrentLevel{
+		private LevelConfiguration CurrentLevel{
 			get{
 				return this.context.PA.Map.IA(this.levelId);
 			}

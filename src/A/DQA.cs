@@ -48,7 +48,7 @@ namespace A
 			}
 		}
 
-		public void PFF(YPF alliance)
+		public void PFF(PlayerAllianceData alliance)
 		{
 			KHJ();
 			ZP.KI(alliance.Name);

@@ -15,7 +15,7 @@ namespace A
 
 		protected override Button Button => SF;
 
-		public void BJF(OWA gameData, UXA ui, SEI quest, YEI questLine, bool unlocked, bool completed, int index, QuestLineType lineType, System.Action<int> onClick, int iteration)
+		public void BJF(OWA gameData, UXA ui, QuestEntryConfig quest, QuestLineConfig questLine, bool unlocked, bool completed, int index, QuestLineType lineType, System.Action<int> onClick, int iteration)
 		{
 			SetState(unlocked, completed);
 
@@ -53,12 +53,12 @@ namespace A
 			// the first quest uses the key for difficulty 2.
 			AXA.VF(new EQF("quests.difficulty." + (lineType == QuestLineType.RecurringRare || lineType == QuestLineType.RecurringUncommon ? number + 1 : number)));
 
-			List<XCI> rewards = quest.Z(gameData.PA, quest.KA(iteration, index));
+			List<CatalogueEntity> rewards = quest.Z(gameData.PA, quest.KA(iteration, index));
 			// Rewards are sorted in descending order of the value Rarity returns. Subtraction as the
 			// comparer can overflow for very large values.
 			rewards.Sort((first, second) => second.Rarity(gameData.PA) - first.Rarity(gameData.PA));
 
-			List<XCI> shownRewards = new List<XCI>();
+			List<CatalogueEntity> shownRewards = new List<CatalogueEntity>();
 			// Configured display rewards take priority; the computed list is used only when none
 			// are configured.
 			shownRewards.AddRange(quest.RewardsDisplayed.Count > 0 ? quest.RewardsDisplayed : THA.UA(rewards));

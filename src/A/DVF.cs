@@ -8,7 +8,7 @@ namespace A
     /// Sent to the server to start a quest battle. The quest line id and team id pick the quest
     /// context and the attacking team.
     /// </summary>
-    public sealed class DVF : DNF
+    public sealed class DVF : OperationBase
     {
         // Parameters
         [GameLogicSupport.Json.Json]

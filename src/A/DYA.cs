@@ -32,11 +32,11 @@ namespace A
     /// Reward items are added to WantedReward and never removed, so each call adds more on top of
     /// the earlier ones.
     /// </summary>
-    public void PFF(string wanteMissionDescriptionKey, List<XCI> wantedRewardData)
+    public void PFF(string wanteMissionDescriptionKey, List<CatalogueEntity> wantedRewardData)
     {
       WantedMissionDescription.VF(EQF.RA("missions.description." + wanteMissionDescriptionKey));
 
-      foreach (XCI wantedReward in wantedRewardData)
+      foreach (CatalogueEntity wantedReward in wantedRewardData)
       {
         IFF wantedRewards = UnityEngine.Object.Instantiate(WantedItem);
         wantedRewards.transform.SetParent(WantedReward, false);

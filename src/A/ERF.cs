@@ -80,9 +80,9 @@ namespace A
       {
         BEI shop = session.RXF.FF;
 
-        // The cast assumes the featured lottery slot holds a BCI. Any other entry type makes it
+        // The cast assumes the featured lottery slot holds a LotteryProduct. Any other entry type makes it
         // throw an InvalidCastException.
-        BCI featuredEventOffer = (BCI)shop.GetRotationState(ProductRotationSlot.LotteryFeatured).EA;
+        LotteryProduct featuredEventOffer = (LotteryProduct)shop.GetRotationState(ProductRotationSlot.LotteryFeatured).EA;
 
         WW.ISF(featuredEventOffer);
         WW.AutomaticallySwitchingActivities = false;

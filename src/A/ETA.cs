@@ -54,7 +54,7 @@ namespace A
 		[JXF("Id")]
 		public LotteryItemToPreviewConfig JA;
 
-		public void CA(GCI configurationData)
+		public void CA(ShopConfig configurationData)
 		{
 		}
 

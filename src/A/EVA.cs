@@ -163,7 +163,7 @@ namespace A
 			list.XA();
 		}
 
-		private void OnBuildingUpdated(JZF change)
+		private void OnBuildingUpdated(BuildingUpdatedEvent change)
 		{
 			if (change.IA == buildingId)
 			{

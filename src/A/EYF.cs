@@ -19,11 +19,11 @@ namespace A
 		[SerializeField, UsedImplicitly]
 		private GameObject KA; //Active Mark
 
-		private OCI product;
+		private CatalogueProduct product;
 		private BEI shopCatalog;
 		private SRA purchasing;
 
-		public void EA(OCI shopItem, BEI catalog, SRA store, UXA contractManager, Action onBuy)
+		public void EA(CatalogueProduct shopItem, BEI catalog, SRA store, UXA contractManager, Action onBuy)
 		{
 			product = shopItem;
 			shopCatalog = catalog;

@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Sets a hero's favorite flag to ChangeValue.
     /// </summary>
-    public sealed class FBF : DNF
+    public sealed class FBF : OperationBase
     {
         [Json]
         public string OwnedHeroId;

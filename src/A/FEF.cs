@@ -41,7 +41,7 @@ namespace A
 		{
 			WW.ASF(TabType.ShopGems);
 		}
-		public void YQI(BCI offer)
+		public void YQI(LotteryProduct offer)
 		{
 			WW.ISF(offer);
 		}
@@ -50,18 +50,18 @@ namespace A
 			THA.SA(button, KA, WW);
 		}
 		/// <summary>
-		/// Fixed order of hero, troop, then magic. Each cast throws if the product is not a BCI.
+		/// Fixed order of hero, troop, then magic. Each cast throws if the product is not a LotteryProduct.
 		/// </summary>
-		public List<BCI> WQI()
+		public List<LotteryProduct> WQI()
 		{
-			List<BCI> list = new List<BCI>();
-			WCI lottery = KA.PA.Shop.Lottery;
-			list.Add((BCI)TQI(lottery.HeroLotteryProductId));
-			list.Add((BCI)TQI(lottery.TroopLotteryProductId));
-			list.Add((BCI)TQI(lottery.MagicLotteryProductId));
+			List<LotteryProduct> list = new List<LotteryProduct>();
+			ShopCatalogueSettings lottery = KA.PA.Shop.Lottery;
+			list.Add((LotteryProduct)TQI(lottery.HeroLotteryProductId));
+			list.Add((LotteryProduct)TQI(lottery.TroopLotteryProductId));
+			list.Add((LotteryProduct)TQI(lottery.MagicLotteryProductId));
 			return list;
 		}
-		public OCI TQI(string itemId)
+		public CatalogueProduct TQI(string itemId)
 		{
 			return KA.PA.Shop.Products[itemId];
 		}
@@ -78,7 +78,7 @@ namespace A
 				WW.AWF();
 				return;
 			}
-			WCI lottery = KA.PA.Shop.Lottery;
+			ShopCatalogueSettings lottery = KA.PA.Shop.Lottery;
 			string id = RC.PFJ.Id;
 			switch (id)
 			{

@@ -63,7 +63,7 @@ namespace A
 			}
 		}
 
-		public void HA(AHF screen, Dictionary<int, DEI> results)
+		public void HA(AHF screen, Dictionary<int, PvpBattleResult> results)
 		{
 			this.screen = screen;
 			// Sum of TrophyDelta over all attacks; for example, +12, -30 and +5 give -13, shown in
@@ -72,7 +72,7 @@ namespace A
 			var list = new List<KeyValuePair<string, FGF>>();
 			foreach (var pair in results)
 			{
-				DEI result = pair.Value;
+				PvpBattleResult result = pair.Value;
 				int id = pair.Key;
 				list.Add(new KeyValuePair<string, FGF>(id.ToString(), new FGF(result, this.screen.get_MPA().AF, id, new Action<string>(this.screen.RPF), true)));
 				trophyDelta += result.TrophyDelta;

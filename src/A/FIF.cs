@@ -70,8 +70,8 @@ namespace A
 			// The operation result, hero and requirement are all read before switching on the
 			// result.
 			OperationResult result = AH.RXF.AF.QA (heroId);
-			TMF hero = AH.RXF.AF.YA (heroId);
-			WMF heroConfig = KA.PA.Battle.Heroes [hero.Id];
+			HeroDefinition hero = AH.RXF.AF.YA (heroId);
+			HeroConfig heroConfig = KA.PA.Battle.Heroes [hero.Id];
 			// The requirement is looked up by rarity and the next ascension level (current level +
 			// 1).
 			RarityAscensionPairId key = new RarityAscensionPairId (heroConfig.Rarity, hero.AscensionLevel + 1);

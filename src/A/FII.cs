@@ -11,20 +11,20 @@ namespace A
         [Json] public string Id;
         [Json] public int Amount;
 
-        public NFI Config;
+        public ItemConfig Config;
 
         public FII()
         {
         }
 
-        public FII(NFI config, int amount)
+        public FII(ItemConfig config, int amount)
         {
             Config = config;
             Id = config.Id;
             Amount = amount;
         }
 
-        public void AA(DFI inventory)
+        public void AA(Inventory inventory)
         {
             Config = inventory.Items[Id];
         }

@@ -18,7 +18,7 @@ namespace A
 		[SXF]
 		private OWA context;
 
-		public void BJF(XCI content, bool showAmount)
+		public void BJF(CatalogueEntity content, bool showAmount)
 		{
 			THA.YHA info = THA.KF(content, this.context);
 			this.I.sprite = info.I;

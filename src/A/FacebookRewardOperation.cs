@@ -4,7 +4,7 @@ using JetBrains.Annotations;
 namespace A
 {
     [QUF]
-    public sealed class FacebookRewardOperation : ZNF
+    public sealed class FacebookRewardOperation : PendingOperation
     {
         [UsedImplicitly]
         public FacebookRewardOperation()

@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Completes the finished research of the forge in SlotId.
     /// </summary>
-    public sealed class FinishForgeResearchOperation : DNF
+    public sealed class FinishForgeResearchOperation : OperationBase
     {
         [Json] public string SlotId;
 

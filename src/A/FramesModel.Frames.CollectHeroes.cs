@@ -57,7 +57,7 @@ namespace A
 		/// Views are only added, never cleared, so calling this twice shows each entry twice; an
 		/// empty list adds nothing.
 		/// </summary>
-		public void PFF(List<TMF> heroes)
+		public void PFF(List<HeroDefinition> heroes)
 		{
 			foreach (var hero in heroes)
 			{

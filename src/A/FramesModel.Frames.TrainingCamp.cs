@@ -47,7 +47,7 @@ namespace A
 
 		private string buildingId;
 
-		private PRI campConfig;
+		private TrainingCampConfiguration campConfig;
 
 		#endregion
 
@@ -175,7 +175,7 @@ namespace A
 			IG.XA();
 		}
 
-		private void OnBuildingUpdated(JZF change)
+		private void OnBuildingUpdated(BuildingUpdatedEvent change)
 		{
 			if (change.IA == buildingId)
 			{
@@ -324,7 +324,7 @@ namespace A
 		private void StartResearch(string recipeId)
 		{
 			OperationResult result = camp.UF(recipeId);
-			ZRI recipe = GetRecipe(recipeId);
+			TrainingCampRecipe recipe = GetRecipe(recipeId);
 
 			switch (result)
 			{
@@ -399,7 +399,7 @@ namespace A
 		private void StartTraining(string recipeId)
 		{
 			OperationResult result = camp.OF(recipeId);
-			ZRI recipe = GetRecipe(recipeId);
+			TrainingCampRecipe recipe = GetRecipe(recipeId);
 
 			switch (result)
 			{
@@ -492,7 +492,7 @@ namespace A
 		/// <summary>
 		/// Throws if the id is not among the configured recipes.
 		/// </summary>
-		private ZRI GetRecipe(string id)
+		private TrainingCampRecipe GetRecipe(string id)
 		{
 			return config.PA.TrainingCamp.Recipes[id];
 		}
@@ -517,7 +517,7 @@ namespace A
 			return camp.HF;
 		}
 
-		public ZRI PJI()
+		public TrainingCampRecipe PJI()
 		{
 			return camp.ActiveRecipe;
 		}

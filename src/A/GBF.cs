@@ -48,10 +48,10 @@ namespace A
                 int positionIndex = GetEnemyPositionIndex(i, enemyCount);
                 BBF position = outpostBattle.EnemyPositions[positionIndex];
 
-                TMF enemyTeamHeroDef = clientCommand.OpponentData.Team.HeroDefinitions[i];
-                ZMF enemyTeamTroopDef = clientCommand.OpponentData.Team.TroopDefinitions[i];
+                HeroDefinition enemyTeamHeroDef = clientCommand.OpponentData.Team.HeroDefinitions[i];
+                TroopState enemyTeamTroopDef = clientCommand.OpponentData.Team.TroopDefinitions[i];
 
-                BMF enemyTroop = new BMF(DA.Battle.Troops[enemyTeamTroopDef.Id], enemyTeamTroopDef, DA.TroopLevelUp);
+                TroopInformation enemyTroop = new TroopInformation(DA.Battle.Troops[enemyTeamTroopDef.Id], enemyTeamTroopDef, DA.TroopLevelUp);
 
                 RMF enemyHero = RMF.RA(DA.Battle.Heroes[enemyTeamHeroDef.Id], DA.Battle);
                 enemyHero.HA(DA.Battle.CharacterSpecials);
@@ -96,7 +96,7 @@ namespace A
         /// <summary>
         /// PvP accepts no player actions, so every action throws.
         /// </summary>
-        protected override BattleActionResultCode JI(QZF action)
+        protected override BattleActionResultCode JI(BattleActionState action)
         {
             switch (action.ActionType)
             {
@@ -106,7 +106,7 @@ namespace A
         }
 
         [PUF]
-        public static MZF SC(RBF clientCommand, XNF gameConfig, List<QZF> actions, bool halveFinalScore = false)
+        public static MZF SC(RBF clientCommand, XNF gameConfig, List<BattleActionState> actions, bool halveFinalScore = false)
         {
             GBF logic = new GBF(new GVF(), clientCommand, gameConfig);
             logic.GA = halveFinalScore;

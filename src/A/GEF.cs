@@ -40,12 +40,12 @@ namespace A
             get { return true; }
         }
 
-        public GCI LQI
+        public ShopConfig LQI
         {
             get { return game.PA.Shop; }
         }
 
-        public void ECF (BCI slot)
+        public void ECF (LotteryProduct slot)
         {
             // Called before IG is used, since the slot is handed straight to IG.
             NHF (ref IG);
@@ -89,7 +89,7 @@ namespace A
 
         public void QQI(string a)
         {
-            WCI lottery = game.PA.Shop.Lottery;
+            ShopCatalogueSettings lottery = game.PA.Shop.Lottery;
             BEI shopContext = shop.RXF.FF;
 
             // The magic lottery takes its own purchase path whenever shopContext.FreeMagicLotteryAvailable is set,
@@ -107,11 +107,11 @@ namespace A
                     // shows a prompt built from DA, and buys after it is confirmed.
                     if (shopContext.CanPayWithCurrency(a) || shopContext.IsFreeByTutorial(a))
                     {
-                        RunWithRewards(() => shop.WXF(a, (TMF) null, 0));
+                        RunWithRewards(() => shop.WXF(a, (HeroDefinition) null, 0));
                     }
                     else
                     {
-                        WW.QUF(shopContext.GetGemPrice(a), () => RunWithRewards(() => shop.WXF(a, (TMF)null, 0)));
+                        WW.QUF(shopContext.GetGemPrice(a), () => RunWithRewards(() => shop.WXF(a, (HeroDefinition)null, 0)));
                     }
                     break;
                 case OperationResult.NotEnoughGems:
@@ -130,20 +130,20 @@ namespace A
         /// </summary>
         private void RunWithRewards(Action a)
         {
-            var items = new List<XCI>();
-            var heroes = new List<TMF>();
+            var items = new List<CatalogueEntity>();
+            var heroes = new List<HeroDefinition>();
 
             Action<GMF> addHero = (d) =>
             {
                 // Each hero or troop event counts as one item with an amount of 1. Only heroes are
                 // also passed on to ESF.
-                items.Add(new XCI { Id = d.HA.Id, Type = EntityType.Hero, Amount = 1});
+                items.Add(new CatalogueEntity { Id = d.HA.Id, Type = EntityType.Hero, Amount = 1});
                 heroes.Add(d.HA);
             };
 
-            Action<NMF> addTroop = (t) =>
+            Action<TroopAddedEvent> addTroop = (t) =>
             {
-                items.Add(new XCI { Id = t.SA.Id, Type = EntityType.Troop, Amount = 1});
+                items.Add(new CatalogueEntity { Id = t.SA.Id, Type = EntityType.Troop, Amount = 1});
             };
 
             shop.CQ += addHero;

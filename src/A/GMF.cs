@@ -8,7 +8,7 @@ namespace A
     /// </summary>
     public sealed class GMF : GNF
     {
-        public readonly TMF HA;
+        public readonly HeroDefinition HA;
         public readonly bool Highlight;
         public string SourceId;
 
@@ -17,13 +17,13 @@ namespace A
             get { return GameProgressEventType.HeroAdded; }
         }
 
-        public GMF(TMF definition, bool highlight = false)
+        public GMF(HeroDefinition definition, bool highlight = false)
         {
             HA = definition;
             Highlight = highlight;
         }
 
-        public static GMF BA(TMF definition, string sourceId)
+        public static GMF BA(HeroDefinition definition, string sourceId)
         {
             return new GMF(definition) { SourceId = sourceId };
         }

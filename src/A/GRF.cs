@@ -79,7 +79,7 @@ namespace A
 
     #endregion
 
-    public void BJF(SEI stage, bool unlocked, bool cleared, int index, System.Action<int> onClick, bool marked, HashSet<ElementType> elements)
+    public void BJF(QuestEntryConfig stage, bool unlocked, bool cleared, int index, System.Action<int> onClick, bool marked, HashSet<ElementType> elements)
     {
       // The label is 1-based. Index 0 is shown as level 1.
       int zOrdering = index + 1;

@@ -16,7 +16,7 @@ namespace A {
 
     public System.Action TC;
 
-    public ZMF CJF {
+    public TroopState CJF {
       get {
         return _troopStateCopy;
       }
@@ -145,7 +145,7 @@ namespace A {
 
       EnsureInitialized();
 
-      PMF a = _logicLookupTables.PA.Battle.Troops[CJF.Id];
+      TroopConfiguration a = _logicLookupTables.PA.Battle.Troops[CJF.Id];
 
       _levelLabelStateDisplay.KI(CJF.Level.ToString("D"));
 
@@ -317,7 +317,7 @@ namespace A {
       }
     }
 
-    private ZMF _troopStateCopy;
+    private TroopState _troopStateCopy;
 
     private Image _elementImage;
 

@@ -5,12 +5,12 @@ namespace A
     /// <summary>
     /// Opponent snapshot with the team to fight, the trophy stakes and the loot that can be won.
     /// </summary>
-    public sealed class HBF : VNF
+    public sealed class HBF : ClientPlayerData
     {
         [GameLogicSupport.Json.Json(Optional = true)]
         public int RankingPosition;
         [GameLogicSupport.Json.Json]
-        public NZF Team;
+        public NamedDefinitions Team;
         [GameLogicSupport.Json.Json]
         public int TrophiesOnWin;
         [GameLogicSupport.Json.Json]
@@ -25,7 +25,7 @@ namespace A
         public HBF() { }
 
         public HBF(string userId, string displayName, string playerLevelId, int level, int trophies, int rankingPosition, int prestige,
-            NZF team, int trophiesOnWin, int trophiesOnDefeat, int foodLoot, int ironLoot, OPF allianceMembership)
+            NamedDefinitions team, int trophiesOnWin, int trophiesOnDefeat, int foodLoot, int ironLoot, OPF allianceMembership)
             : base(userId, displayName, playerLevelId, level, trophies, prestige)
         {
             RankingPosition = rankingPosition;

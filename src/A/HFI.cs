@@ -14,10 +14,10 @@ namespace A {
 
     void AA(SFI p0);
 
-    void FA(TFI p0);
+    void FA(ReadMail p0);
 
-    void IA(UFI p0);
+    void IA(ApplyMail p0);
 
-    void JA(OFI p0);
+    void JA(DeleteMail p0);
   }
 }

@@ -29,7 +29,7 @@ namespace A
 		/// slot groups in Z. The profile is stored before setup because SetupTeam looks heroes up
 		/// in it.
 		/// </summary>
-		public void JA(List<QMF> teams, int selectedTeamId, WNF playerProfile, Action<TMF> onHeroClicked)
+		public void JA(List<QMF> teams, int selectedTeamId, WNF playerProfile, Action<HeroDefinition> onHeroClicked)
 		{
 			this.profile = playerProfile;
 			for (int i = 0; i < teams.Count; i++)
@@ -53,14 +53,14 @@ namespace A
 			}
 			GVN.I(this.FA);
 		}
-		private void SetupTeam(int index, QMF team, Action<TMF> onHeroClicked)
+		private void SetupTeam(int index, QMF team, Action<HeroDefinition> onHeroClicked)
 		{
 			HeroesOnlyTeam heroesOnlyTeam = this.Z[index];
 			for (int i = 0; i < heroesOnlyTeam.Heroes.Count; i++)
 			{
 				AGA heroSlot = heroesOnlyTeam.Heroes[i];
 				// TeamMembers must have at least as many entries as the slot group has heroes.
-				DMF member = team.TeamMembers[i];
+				TeamMember member = team.TeamMembers[i];
 				heroSlot.HJF = member.AA;
 				if (member.AA)
 				{
@@ -70,13 +70,13 @@ namespace A
 				}
 				else
 				{
-					TMF hero = this.profile.AF.YA(member.OwnedHeroId);
+					HeroDefinition hero = this.profile.AF.YA(member.OwnedHeroId);
 					heroSlot.CJF = hero;
 					// The lambda captures this hero, so each slot reports its own hero when
 					// clicked.
 					heroSlot.LF = delegate
 					{
-						GVN.I<TMF>(onHeroClicked, hero);
+						GVN.I<HeroDefinition>(onHeroClicked, hero);
 					};
 				}
 			}

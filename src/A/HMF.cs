@@ -5,7 +5,7 @@ namespace A
     /// </summary>
     public sealed class HMF : KMF
     {
-        public static HMF AA(TMF hero)
+        public static HMF AA(HeroDefinition hero)
         {
             return new HMF
             {

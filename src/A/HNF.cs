@@ -214,7 +214,7 @@ namespace A
             }
 
             Gems += amount;
-            _events.Add(new SNF(amount, Gems));
+            _events.Add(new GemsChangedEvent(amount, Gems));
         }
 
         /// <summary>
@@ -246,7 +246,7 @@ namespace A
 
             var oldIron = Iron;
             Iron = Math.Min(Iron + amount, _baseState.XA(ResourceType.Iron));
-            _events.Add(new UNF(Iron - oldIron, Iron));
+            _events.Add(new IronChangedEvent(Iron - oldIron, Iron));
             if (!silently)
             {
                 _missionsState.WA(new ResourceMissionEvent(ResourceType.Iron, Iron - oldIron));
@@ -360,7 +360,7 @@ namespace A
         /// <summary>
         /// Reports a finished battle with its outcome.
         /// </summary>
-        public void DI(PZF battle, VZF result)
+        public void DI(BattleState battle, VZF result)
         {
             XI(new ZZF(battle, result));
         }
@@ -384,7 +384,7 @@ namespace A
         /// Applies one player operation and lets the current tutorial see it and its result; the
         /// statistics are kept up after it.
         /// </summary>
-        public OperationResult EI(DNF operation)
+        public OperationResult EI(OperationBase operation)
         {
             var result = ApplyOperation(operation);
             _tutorialsState.NA(operation, result, _events);
@@ -402,15 +402,15 @@ namespace A
             return events;
         }
 
-        private OperationResult ApplyOperation(DNF operation)
+        private OperationResult ApplyOperation(OperationBase operation)
         {
             switch (operation.OperationType)
             {
                 case OperationType.BuyResource:
-                    _shop.RefillResource((FCI)operation);
+                    _shop.RefillResource((BuyResourceOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.PurchaseProduct:
-                    _shop.Purchase((ICI)operation);
+                    _shop.Purchase((PurchaseProductOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.PlayFreeLottery:
                     _shop.ClaimFreeMagicLottery();
@@ -422,7 +422,7 @@ namespace A
                     _shop.AcknowledgeSlotRotations();
                     return OperationResult.Ok;
                 case OperationType.StartLimitedOffer:
-                    _shop.ShowLimitedOffer((CCI)operation);
+                    _shop.ShowLimitedOffer((StartLimitedOfferOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.UseRefillItem:
                     _inventoryState.UseRefillItem((UseRefillItemOperation)operation);
@@ -488,23 +488,23 @@ namespace A
                     _heroesState.SetFavorite(favorite.OwnedHeroId, favorite.ChangeValue);
                     return OperationResult.Ok;
                 case OperationType.CreateBuilding:
-                    _baseState.FF((GZF)operation);
+                    _baseState.FF((CreateBuildingOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.UpgradeBuilding:
-                    _baseState.JF((YZF)operation);
+                    _baseState.JF((UpgradeBuildingOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.SkipBuildingTimer:
-                    _baseState.EF((SZF)operation);
+                    _baseState.EF((SkipBuildingTimerOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.CollectResources:
-                    return _baseState.CF((WZF)operation);
+                    return _baseState.CF((CollectResourcesOperation)operation);
                 case OperationType.RelocateBuilding:
-                    return _baseState.RF((UZF)operation);
+                    return _baseState.RF((RelocateBuildingOperation)operation);
                 case OperationType.ConvertToAdvancedBuilding:
-                    _baseState.OF((OZF)operation);
+                    _baseState.OF((ConvertToAdvancedBuildingOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.ConvertFromAdvancedBuilding:
-                    _baseState.XF((XZF)operation);
+                    _baseState.XF((ConvertFromAdvancedBuildingOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.ViewVideoAd:
                     _baseState.TF();
@@ -528,22 +528,22 @@ namespace A
                     _forges.CancelActivity((CancelForgeActivityOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.StartTrainingCampResearch:
-                    _trainingCamps.StartResearch((URI)operation);
+                    _trainingCamps.StartResearch((TrainingCampStartResearchOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.FinishTrainingCampResearch:
-                    _trainingCamps.CompleteResearch((ORI)operation);
+                    _trainingCamps.CompleteResearch((TrainingCampCollectResearchOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.StartTrainingCampTraining:
-                    _trainingCamps.StartTraining((XRI)operation);
+                    _trainingCamps.StartTraining((TrainingCampStartTrainingOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.ChangeTrainingCampTrainingAmount:
-                    _trainingCamps.ChangeTrainingAmount((LRI)operation);
+                    _trainingCamps.ChangeTrainingAmount((TrainingCampChangeTrainingAmountOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.SkipTrainingCampTimer:
-                    _trainingCamps.SkipTimer((QRI)operation);
+                    _trainingCamps.SkipTimer((TrainingCampSkipTimerOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.CancelTrainingCampActivity:
-                    _trainingCamps.CancelTraining((DRI)operation);
+                    _trainingCamps.CancelTraining((TrainingCampCancelActivityOperation)operation);
                     return OperationResult.Ok;
                 case OperationType.CollectMissionRewards:
                     _missionsState.CollectReward((CollectMissionRewardsOperation)operation);
@@ -570,13 +570,13 @@ namespace A
                     }
                     return OperationResult.Ok;
                 case OperationType.ReadMail:
-                    _inboxState.FA((TFI)operation);
+                    _inboxState.FA((ReadMail)operation);
                     return OperationResult.Ok;
                 case OperationType.ApplyMail:
-                    _inboxState.IA((UFI)operation);
+                    _inboxState.IA((ApplyMail)operation);
                     return OperationResult.Ok;
                 case OperationType.DeleteMail:
-                    _inboxState.JA((OFI)operation);
+                    _inboxState.JA((DeleteMail)operation);
                     return OperationResult.Ok;
                 case OperationType.AllianceChatSeen:
                     LastAllianceChatSeenTime = ((XPF)operation).LastChatSeenTime;

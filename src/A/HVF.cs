@@ -6,7 +6,7 @@ namespace A
 	/// <summary>
 	/// Battle action that ends the battle as a win for debugging.
 	/// </summary>
-	public sealed class HVF : QZF
+	public sealed class HVF : BattleActionState
 	{
 		public HVF()
 		{

@@ -25,13 +25,13 @@ namespace A {
     /// Fills the panel for one troop; b hides the hire info. The troop id must exist in both the
     /// battle table and the sprite table or the lookup throws.
     /// </summary>
-    public void MFF(ZMF a, bool b) {
+    public void MFF(TroopState a, bool b) {
       KHJ();
 
       _troop = a;
 
-      DZF battle = _logicLookupTables.PA.Battle;
-      PMF troopDefinition = battle.Troops[a.Id];
+      BattleConfiguration battle = _logicLookupTables.PA.Battle;
+      TroopConfiguration troopDefinition = battle.Troops[a.Id];
 
       string id = troopDefinition.Id;
       _troopName.VF(EQF.RA(JQF.WJ(id)));
@@ -50,7 +50,7 @@ namespace A {
 
       _levelText.KI(_troop.Level.ToString("D"));
 
-      MMF troopStats = troopDefinition.KA(_troop.Level, _logicLookupTables.PA.TroopLevelUp, false);
+      TroopStatsSet troopStats = troopDefinition.KA(_troop.Level, _logicLookupTables.PA.TroopLevelUp, false);
 
       // Always reads four stat slots and expects _statCells to hold at least four cells; slots
       // with TroopStat.None are hidden.
@@ -62,7 +62,7 @@ namespace A {
         statCell.gameObject.SetActive(flag);
 
         if (flag) {
-          bool isSpecialFormat = PMF.AA(keyValuePair.Key);
+          bool isSpecialFormat = TroopConfiguration.AA(keyValuePair.Key);
           string h = isSpecialFormat ? JQF.OI(keyValuePair.Value) : JQF.XI(keyValuePair.Value);
 
           statCell.NFF(keyValuePair.Key, h);
@@ -120,6 +120,6 @@ namespace A {
     [SXF]
     private ALA _playerState;
 
-    private ZMF _troop;
+    private TroopState _troop;
   }
 }

@@ -530,7 +530,7 @@
             /// <summary>
             /// Handles rushed operations
             /// </summary>
-            private void OnOperationRushed(ZNF operation)
+            private void OnOperationRushed(PendingOperation operation)
             {
                 this.UpdateLotteryFlag();
                 // Every rushed operation refreshes the lottery flag. Only timed quests also

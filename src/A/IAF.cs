@@ -48,7 +48,7 @@ namespace A
 		/// Same as the overload above, for callers holding only a name and an alliance, which may
 		/// be null.
 		/// </summary>
-		public void AA(string playerName, YPF alliance, [CanBeNull] OWA assets = null)
+		public void AA(string playerName, PlayerAllianceData alliance, [CanBeNull] OWA assets = null)
 		{
 			this.nameLabel.KI(playerName);
 			bool hasAlliance = alliance != null;

@@ -11,7 +11,7 @@ namespace A
     /// Client command for a PvE battle. It carries the battle items and any tutorial modifiers used
     /// when the battle is replayed.
     /// </summary>
-    public sealed class IBF : PZF
+    public sealed class IBF : BattleState
     {
         [GameLogicSupport.Json.Json]
         public Dictionary<string, FII> Items;
@@ -30,7 +30,7 @@ namespace A
         /// </summary>
         public IBF() { }
 
-        public IBF(UUF rng, int teamId, LevelId levelId, NZF team, JBF tutorialBattleModifiers, Dictionary<string, FII> items)
+        public IBF(UUF rng, int teamId, LevelId levelId, NamedDefinitions team, JBF tutorialBattleModifiers, Dictionary<string, FII> items)
             : base(rng, teamId, team)
         {
             Items = items;

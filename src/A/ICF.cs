@@ -246,7 +246,7 @@ namespace A
 
 		public bool SDI(LevelId levelId)
 		{
-			RII level = this.PNF.Map.IA(levelId);
+			LevelConfiguration level = this.PNF.Map.IA(levelId);
 			return level.BossEnemyDefinitions.Any((HMF boss) => this.PNF.Battle.Enemies[boss.Id].Type == EnemyType.Elite) || level.CommonEnemyIds.Any((string enemyId) => this.PNF.Battle.Enemies[enemyId].Type == EnemyType.Elite);
 		}
 
@@ -298,8 +298,8 @@ namespace A
 				return false;
 			}
 			LevelId levelId = battleResult.I;
-			HII map = this.KA.PA.Map;
-			List<RII> levels = map.Levels;
+			MapConfiguration map = this.KA.PA.Map;
+			List<LevelConfiguration> levels = map.Levels;
 			int nextIndex = map.IA(levelId).Z + 1;
 			// The final level of the map has no successor and never counts as completing a
 			// province.
@@ -435,7 +435,7 @@ namespace A
 			case "open_roster":
 				// Players who already leveled a hero skip the level-up steps straight to
 				// battle_1_4_start.
-				if (AH.RXF.AF.OwnedIdToHeroDefinitions.Values.Any((UMF hero) => hero.HeroDefinition.Level > 1))
+				if (AH.RXF.AF.OwnedIdToHeroDefinitions.Values.Any((OwnedHero hero) => hero.HeroDefinition.Level > 1))
 				{
 					JLA.YDF("Skipping level up tutorial since hero is already leveled up!");
 					JumpToTutorialStep("battle_1_4_start");
@@ -448,7 +448,7 @@ namespace A
 				}
 				break;
 			case "open_roster_upgrade":
-				if (AH.RXF.AF.OwnedIdToHeroDefinitions.Values.Any((UMF hero) => hero.HeroDefinition.AscensionLevel > 1))
+				if (AH.RXF.AF.OwnedIdToHeroDefinitions.Values.Any((OwnedHero hero) => hero.HeroDefinition.AscensionLevel > 1))
 				{
 					JLA.YDF("Skipping ascension tutorial since hero is already ascended!");
 					JumpToTutorialStep("battle_1_5_start");

@@ -228,7 +228,7 @@ public sealed partial class IDA : MonoBehaviour
     ALA account;
     UFF uiService;
     TQA featureGate;
-    YPF currentAlliance;
+    PlayerAllianceData currentAlliance;
     bool hasAlliance;
 
     void ShowJoinOrCreate()
@@ -410,7 +410,7 @@ public sealed partial class IDA : MonoBehaviour
         this.featureGate.UZF(symbols => { this.ShowFeatured(symbols); });
     }
 
-    public void OI(List<SPF> symbols)
+    public void OI(List<AllianceMemberData> symbols)
     {
         if (!this.featureGate.JZF)
             return;
@@ -534,12 +534,12 @@ public sealed partial class IDA : MonoBehaviour
     /// Passes every service the titan panel needs, including the icon and colour derived from the
     /// titan state.
     /// </summary>
-    public void ZI(GRI titanState)
+    public void ZI(TitanBattle titanState)
     {
         this.GF.IA(titanState, this.alliances.QPF(titanState), this.alliances.DPF(titanState), this.gameData.VA, this.gameData.PA.Alliance, this.account.RXF, this.featureGate, this.alliances.XPF, this.alliances.TPF);
     }
 
-    void ShowFeatured(List<SPF> symbols)
+    void ShowFeatured(List<AllianceMemberData> symbols)
     {
         if (!this.featureGate.JZF)
             return;

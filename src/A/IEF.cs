@@ -17,14 +17,14 @@ namespace A
 		{
 			get { return this.SF; }
 		}
-		public void NFF(BCI offer, WNF controller, OWA context, Action closeCallback)
+		public void NFF(LotteryProduct offer, WNF controller, OWA context, Action closeCallback)
 		{
 			this.LF = closeCallback;
 			this.lotteryController = controller;
 			this.gameContext = context;
 			ApplyOffer(offer);
 		}
-		private void ApplyOffer(BCI offer)
+		private void ApplyOffer(LotteryProduct offer)
 		{
 			this.currentOffer = offer;
 			string id = offer.Id;
@@ -33,7 +33,7 @@ namespace A
 			// Stored before UpdateIndicators, which reads it to show or hide the owned-currency
 			// display.
 			this.resourceAmount = this.lotteryController.IF.Z(resourceString);
-			WCI lottery = this.gameContext.PA.Shop.Lottery;
+			ShopCatalogueSettings lottery = this.gameContext.PA.Shop.Lottery;
 			QWA.VF(EQF.RA(THA.LA(id, lottery)));
 			this.PZ.VF(EQF.RA(THA.QA(id, lottery)));
 			UpdateIndicators(false, false, false);
@@ -129,7 +129,7 @@ namespace A
 		{
 			if (itemId.Contains("featured"))
 			{
-				BCI bci = (BCI)this.gameContext.PA.Shop.Products[itemId];
+				LotteryProduct bci = (LotteryProduct)this.gameContext.PA.Shop.Products[itemId];
 				return this.gameContext.VA.AA.JA(bci.FeaturedEntity.Id).CA();
 			}
 			return this.gameContext.KF.Z[itemId].I();
@@ -140,7 +140,7 @@ namespace A
 			// A finished timer rebinds every frame until the rebind installs an unfinished timer.
 			if (this.featuredTimer != null && this.featuredTimer.Finished)
 			{
-				this.ApplyOffer((BCI)this.lotteryController.FF.GetRotationState(ProductRotationSlot.LotteryFeatured).EA);
+				this.ApplyOffer((LotteryProduct)this.lotteryController.FF.GetRotationState(ProductRotationSlot.LotteryFeatured).EA);
 			}
 			if (this.freeTimer != null && this.freeTimer.Finished)
 			{
@@ -336,7 +336,7 @@ namespace A
 
 		private TNF freeTimer;
 
-		private BCI currentOffer;
+		private LotteryProduct currentOffer;
 
 		private int resourceAmount;
 

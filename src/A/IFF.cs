@@ -104,7 +104,7 @@ namespace A
                     sprite = this.gameData.MA.I[id].I();
                     value = EQF.RA(JQF.KJ(id));
                     {
-                        NFI item = this.gameData.PA.Inventory.Items[id];
+                        ItemConfig item = this.gameData.PA.Inventory.Items[id];
                         // Only crafting and refill items show rarity stars.
                         if (item.ItemType == GameLogic.Items.ItemType.HeroCrafting || item.ItemType == GameLogic.Items.ItemType.ItemCrafting || item.ItemType == GameLogic.Items.ItemType.Refill)
                         {
@@ -163,7 +163,7 @@ namespace A
                     {
                         // The popup shows the base form of the hero, with every level at 1, not
                         // the player's own copy.
-                        TMF heroData = new TMF();
+                        HeroDefinition heroData = new HeroDefinition();
                         heroData.Id = id;
                         heroData.Level = 1;
                         heroData.AscensionLevel = 1;
@@ -176,14 +176,14 @@ namespace A
                     }
                     case GameLogic.Shop.EntityType.Troop:
                     {
-                        ZMF troopData = new ZMF();
+                        TroopState troopData = new TroopState();
                         troopData.Id = id;
                         troopData.Level = 1;
                         this.popups.QWF(troopData, true);
                         break;
                     }
                     default:
-                        THA.FF(new XCI
+                        THA.FF(new CatalogueEntity
                         {
                             Id = id,
                             Type = type

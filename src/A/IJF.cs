@@ -122,14 +122,14 @@ namespace A
 
 		public void MXI(string ownedHeroId)
 		{
-			TMF ownedHero = NNF.AF.YA(ownedHeroId);
+			HeroDefinition ownedHero = NNF.AF.YA(ownedHeroId);
 			WW.LWF(ownedHero, true, ownedHeroId, new EHA("button.ok"));
 		}
 
 		/// <summary>
 		/// Whether the hero is in one of the teams.
 		/// </summary>
-		public bool WLI(TMF hero)
+		public bool WLI(HeroDefinition hero)
 		{
 			foreach (var team in NNF.AF.Teams)
 			{

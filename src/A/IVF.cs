@@ -83,7 +83,7 @@ namespace A {
 			}
 		}
 
-		protected IVF(OVF view, PZF setup, XNF config) {
+		protected IVF(OVF view, BattleState setup, XNF config) {
 			this.DA = config;
 			this.NA = view;
 			this.OA = setup.Random.RA();
@@ -91,12 +91,12 @@ namespace A {
 			int heroCount = setup.OwnTeam.HeroDefinitions.Count;
 			this.Heroes = new List<UVF>(heroCount);
 			for (int index = 0; index < heroCount; index++) {
-				ZMF troopDefinition = setup.OwnTeam.TroopDefinitions[index];
-				BMF troop = new BMF(
+				TroopState troopDefinition = setup.OwnTeam.TroopDefinitions[index];
+				TroopInformation troop = new TroopInformation(
 					this.DA.Battle.Troops[troopDefinition.Id], troopDefinition,
 					config.TroopLevelUp);
-				TMF heroDefinition = setup.OwnTeam.HeroDefinitions[index];
-				WMF heroConfig = this.DA.Battle.Heroes[heroDefinition.Id];
+				HeroDefinition heroDefinition = setup.OwnTeam.HeroDefinitions[index];
+				HeroConfig heroConfig = this.DA.Battle.Heroes[heroDefinition.Id];
 				JMF special = this.DA.Battle.CharacterSpecials[heroConfig.SpecialId];
 				UVF hero = new UVF(
 					heroConfig, heroDefinition, this.DA.Battle, this.DA.CharacterLevelUp, troop, special, index);
@@ -124,7 +124,7 @@ namespace A {
 		/// placed one row lower.
 		/// </summary>
 		protected List<TVF> PI(
-			RII level, bool limitRows, out List<List<TVF>> waves) {
+			LevelConfiguration level, bool limitRows, out List<List<TVF>> waves) {
 			List<TVF> allEnemies = new List<TVF>();
 			int waveCount = level.NumberOfWaves;
 			waves = new List<List<TVF>>(waveCount);
@@ -203,7 +203,7 @@ namespace A {
 			}
 			return allEnemies;
 		}
-		protected virtual int TI(RII level) {
+		protected virtual int TI(LevelConfiguration level) {
 			return level.EnemyAttackMultiplierPerMil;
 		}
 		/// <summary>
@@ -345,12 +345,12 @@ namespace A {
 			XUF.GA(index < SpecialSymbols.Length, "BattleState.cs:375");
 			return SpecialSymbols[index];
 		}
-		public void IJ(QZF action = null, bool includeDetails = true) {
+		public void IJ(BattleActionState action = null, bool includeDetails = true) {
 		}
-		public string JJ(QZF action = null, bool includeDetails = true) {
+		public string JJ(BattleActionState action = null, bool includeDetails = true) {
 			return this.Describe(action, includeDetails);
 		}
-		private string Describe(QZF action, bool includeDetails) {
+		private string Describe(BattleActionState action, bool includeDetails) {
 			StringBuilder builder = new StringBuilder();
 			builder.AppendLine("Action #" + this.actionCount + ": " + action);
 			if (includeDetails) {
@@ -579,7 +579,7 @@ namespace A {
 				return BattleActionResultCode.NotEnoughItems;
 			}
 			fii.Amount--;
-			BFI bfi = (BFI) XUF.IA<NFI, string>(itemId, this.DA.Inventory.Items);
+			BattleItemConfig bfi = (BattleItemConfig) XUF.IA<ItemConfig, string>(itemId, this.DA.Inventory.Items);
 			List<RVF> list = this.GetTargets(
 				bfi.TypeOfTarget, targetIsEnemy, targetIndex, bfi.SideAffected,
 				bfi.TargetElement, bfi.HealthEffect, bfi.FA);
@@ -684,7 +684,7 @@ namespace A {
 				List<RVF> list3 = this.GetHeroesOfElement(type);
 				bool noHero = list3.Count == 0;
 				RVF rvf = noHero ? null : this.QE<RVF>(list3);
-				BMF troop = noHero ? this.CreateDefaultTroop(type) : rvf.Troop;
+				TroopInformation troop = noHero ? this.CreateDefaultTroop(type) : rvf.Troop;
 				List<TVF> list4 = this.GetFrontEnemies(position);
 				int count = list4.Count;
 				// With no enemy in the column, the troop reaches the end of the field and only
@@ -739,13 +739,13 @@ namespace A {
 			}
 			this.NA.UKF(list2);
 		}
-		private BMF CreateDefaultTroop(ElementType type) {
+		private TroopInformation CreateDefaultTroop(ElementType type) {
 			string id = this.DA.Battle.Z[type];
-			ZMF definition = new ZMF {
+			TroopState definition = new TroopState {
 				Id = id,
 				Level = 1
 			};
-			return new BMF(
+			return new TroopInformation(
 				this.DA.Battle.Troops[id], definition, this.DA.TroopLevelUp);
 		}
 		/// <summary>
@@ -754,7 +754,7 @@ namespace A {
 		/// reports true only when something was reflected.
 		/// </summary>
 		public bool OJ(RVF target, IEnumerable<RVF> attackers, int damage, List<TBF> effects) {
-			QKI qKI = target.QF<QKI>(
+			DamageDeflectionSEI qKI = target.QF<DamageDeflectionSEI>(
 				StatusEffectType.DamageDeflection);
 			if (qKI == null) {
 				return false;
@@ -1565,7 +1565,7 @@ namespace A {
 		/// <summary>
 		/// Only a result of Ok counts toward actionCount. Items are refused in PvP.
 		/// </summary>
-		public BattleActionResultCode CC(QZF action) {
+		public BattleActionResultCode CC(BattleActionState action) {
 			if (!this.JC() && action.ActionType != BattleActionType.ReviveHeroes) {
 				UnityEngine.Debug.LogError(
 					"Tried to perform a BattleAction but all enemies are already dead. This is a non-fatal bug.");
@@ -1610,7 +1610,7 @@ namespace A {
 		/// Replay entry point: any result other than Ok throws, together with a dump of the board
 		/// and characters.
 		/// </summary>
-		public void RC(QZF action) {
+		public void RC(BattleActionState action) {
 			if (this.GA) {
 				this.IJ(action, true);
 			}
@@ -1636,7 +1636,7 @@ namespace A {
 			get;
 		}
 		protected abstract void RI(TVF enemy);
-		protected abstract BattleActionResultCode JI(QZF action);
+		protected abstract BattleActionResultCode JI(BattleActionState action);
 		private BattleActionResultCode DebugWin() {
 			this.GC();
 			return BattleActionResultCode.Ok;
@@ -1657,9 +1657,9 @@ namespace A {
 			this.BE();
 		}
 		[PUF]
-		protected static void SC(IVF state, IEnumerable<QZF> actions) {
+		protected static void SC(IVF state, IEnumerable<BattleActionState> actions) {
 			state.ZI();
-			foreach (QZF current in actions) {
+			foreach (BattleActionState current in actions) {
 				state.RC(current);
 			}
 		}

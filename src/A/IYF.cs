@@ -27,7 +27,7 @@ namespace A
 				return this.CF;
 			}
 		}
-		public void PFF(OCI product)
+		public void PFF(CatalogueProduct product)
 		{
 			this.productName.VF(EQF.RA(JQF.YJ(product.Id)));
 		}

@@ -5,11 +5,11 @@ namespace A
     /// <summary>
     /// Raised with the product id of a received gem product.
     /// </summary>
-    public sealed class ZEI : GNF
+    public sealed class GemProductReceivedEvent : GNF
     {
         public string ProductId;
 
-        public ZEI(string productId)
+        public GemProductReceivedEvent(string productId)
         {
             ProductId = productId;
         }
@@ -20,7 +20,7 @@ namespace A
     /// <summary>
     /// Carries no data; the event type alone signals activation.
     /// </summary>
-    public sealed class VEI : GNF
+    public sealed class SubscriptionActivatedEvent : GNF
     {
         public override GameProgressEventType VA => GameProgressEventType.SubscriptionActivated;
     }

@@ -46,7 +46,7 @@ namespace A {
       }
     }
 
-    public void FA(TFI operation) {
+    public void FA(ReadMail operation) {
       SFI mail;
       // Reading, applying or deleting an id that is not in the inbox does nothing.
       if (_inbox.TryGetValue(operation.MailId, out mail)) {
@@ -54,14 +54,14 @@ namespace A {
       }
     }
 
-    public void IA(UFI operation) {
+    public void IA(ApplyMail operation) {
       SFI mail;
       if (_inbox.TryGetValue(operation.MailId, out mail)) {
         mail.Apply(_state);
       }
     }
 
-    public void JA(OFI operation) {
+    public void JA(DeleteMail operation) {
       _inbox.Remove(operation.MailId);
     }
   }

@@ -17,7 +17,7 @@ namespace A
 		/// <summary>
 		/// Has no body, so applying inventory logic changes nothing on this asset.
 		/// </summary>
-		public void ApplyInventory(DFI inventory)
+		public void ApplyInventory(Inventory inventory)
 		{
 		}
 		#endregion

@@ -71,7 +71,7 @@ namespace A
         /// Entries with no hero definition sort after all others. Every mode groups by team first,
         /// then uses its own tie-breakers.
         /// </summary>
-        public int AEF(UMF first, UMF second)
+        public int AEF(OwnedHero first, OwnedHero second)
         {
             bool firstNull = first.HeroDefinition == null;
             bool secondNull = second.HeroDefinition == null;
@@ -91,7 +91,7 @@ namespace A
             }
         }
         
-        private int CompareByPower(UMF first, UMF second)
+        private int CompareByPower(OwnedHero first, OwnedHero second)
         {
             int num = CompareTeams(first, second);
             if (num == 0)
@@ -111,7 +111,7 @@ namespace A
             return num;
         }
         
-        private int CompareByElement(UMF first, UMF second)
+        private int CompareByElement(OwnedHero first, OwnedHero second)
         {
             int num = CompareTeams(first, second);
             if (num == 0)
@@ -131,7 +131,7 @@ namespace A
             return num;
         }
         
-        private int CompareByName(UMF first, UMF second)
+        private int CompareByName(OwnedHero first, OwnedHero second)
         {
             int num = CompareTeams(first, second);
             if (num == 0)
@@ -150,7 +150,7 @@ namespace A
         /// Orders by the first team that contains each hero. Heroes in no team get int.MaxValue and
         /// so come last.
         /// </summary>
-        private int CompareTeams(UMF first, UMF second)
+        private int CompareTeams(OwnedHero first, OwnedHero second)
         {
             var teams = teamsProvider.RXF.AF.Teams;
             var assignedInAreindex = Int32.MaxValue;
@@ -170,7 +170,7 @@ namespace A
             return assignedInAreindex.CompareTo(assignedInBreindex);
         }
         
-        private int ComparePower(UMF first, UMF second)
+        private int ComparePower(OwnedHero first, OwnedHero second)
         {
             int num = GetPower(first.HeroDefinition);
             int num2 = GetPower(second.HeroDefinition);
@@ -178,14 +178,14 @@ namespace A
             return num2.CompareTo(num);
         }
         
-        private int CompareNames(UMF first, UMF second)
+        private int CompareNames(OwnedHero first, OwnedHero second)
         {
             string name = JQF.WF(JQF.JJ(first.HeroDefinition.Id));
             string name2 = JQF.WF(JQF.JJ(second.HeroDefinition.Id));
             return ZHI.I(name, name2);
         }
         
-        private int CompareElements(UMF first, UMF second)
+        private int CompareElements(OwnedHero first, OwnedHero second)
         {
             int num = GetElement(first.HeroDefinition);
             int num2 = GetElement(second.HeroDefinition);
@@ -193,14 +193,14 @@ namespace A
             return num2.CompareTo(num);
         }
         
-        private int GetPower(TMF hero)
+        private int GetPower(HeroDefinition hero)
         {
             return gameData.PA.Battle.CA(hero);
         }
         
-        private int GetElement(TMF hero)
+        private int GetElement(HeroDefinition hero)
         {
-            WMF wmf = gameData.PA.Battle.Heroes[hero.Id];
+            HeroConfig wmf = gameData.PA.Battle.Heroes[hero.Id];
             return (int)wmf.Element;
         }
         

@@ -136,8 +136,8 @@ namespace A
 		public void DA (IIF dialog, string heroId, KNF requirement)
 		{
 			owner = dialog;
-			TMF hero = owner.NNF.AF.YA (heroId);
-			WMF heroConfig = owner.MPA.PA.Battle.Heroes [hero.Id];
+			HeroDefinition hero = owner.NNF.AF.YA (heroId);
+			HeroConfig heroConfig = owner.MPA.PA.Battle.Heroes [hero.Id];
 			Sprite portrait = owner.MPA.VA.AA.JA (heroConfig.Id).CA ();
 			Color primaryColor = owner.MPA.VA.I [heroConfig.Element].KA;
 			Color secondaryColor = owner.MPA.VA.I [heroConfig.Element].AA;

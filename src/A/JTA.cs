@@ -18,7 +18,7 @@ namespace A
 
 		public List<Vector2> Z;
 
-		public void KA(GEI configurationData)
+		public void KA(QuestConfig configurationData)
 		{
 		}
 

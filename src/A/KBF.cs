@@ -5,7 +5,7 @@ namespace A
     /// <summary>
     /// Ascends a single owned hero, picked by its owned-hero id.
     /// </summary>
-    public sealed class KBF : DNF
+    public sealed class KBF : OperationBase
     {
         [GameLogicSupport.Json.Json]
         public string OwnedHeroIdToAscend;

@@ -23,7 +23,7 @@ namespace A {
       get;
     }
 
-    IEI EA {
+    XpLevelConfig EA {
       get;
     }
 

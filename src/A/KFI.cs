@@ -2,7 +2,7 @@ using GameLogic.Items;
 
 namespace A {
   /// <summary>
-  /// This has the same shape as TRI, but returns NAI where TRI returns ZRI.
+  /// This has the same shape as TRI, but returns NAI where TRI returns TrainingCampRecipe.
   /// </summary>
   public interface KFI {
     bool KA(string p0);

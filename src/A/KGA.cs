@@ -193,7 +193,7 @@ namespace A
 		[SXF]
 		private ALA player;
 
-		private TMF hero;
+		private HeroDefinition hero;
 
 		private string heroKey;
 
@@ -215,7 +215,7 @@ namespace A
 			}
 		}
 
-		public void MFF(TMF heroData, bool isPreview, string key, params EHA[] customButtons)
+		public void MFF(HeroDefinition heroData, bool isPreview, string key, params EHA[] customButtons)
 		{
 			this.KHJ();
 			this.hero = heroData;
@@ -223,10 +223,10 @@ namespace A
 			// Favourite state is read once here and only written back to the player in OnDisable,
 			// so toggling the star costs nothing until the card closes.
 			this.isFavorite = this.player.RXF.AF.HA(key);
-			DZF battle = this.gameData.PA.Battle;
+			BattleConfiguration battle = this.gameData.PA.Battle;
 			// The Heroes lookup by heroData.Id has no fallback; a hero id missing from the battle
 			// data fails here before any UI is touched.
-			WMF dbsencharacter = battle.Heroes[heroData.Id];
+			HeroConfig dbsencharacter = battle.Heroes[heroData.Id];
 			bool isTrainer = dbsencharacter.IsTrainer;
 			// Trainer heroes are shown at their rarity's top ascension and that ascension's max
 			// level. This writes into heroData itself, so the caller's object keeps the raised
@@ -438,7 +438,7 @@ namespace A
 
 		private void RefreshStats()
 		{
-			WMF dbsencharacter = this.gameData.PA.Battle.Heroes[this.hero.Id];
+			HeroConfig dbsencharacter = this.gameData.PA.Battle.Heroes[this.hero.Id];
 			AMF dbscharacterlevelupconfig = this.gameData.PA.CharacterLevelUp;
 			IMF dbscharacterleveluprarityconfig = dbscharacterlevelupconfig.KA(dbsencharacter.Rarity, this.hero.AscensionLevel);
 			JMF dbsspecial = this.gameData.PA.Battle.CharacterSpecials[dbsencharacter.SpecialId];

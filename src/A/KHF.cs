@@ -108,7 +108,7 @@ namespace A
 				unOccupied.Remove(0);
 				unOccupied.Remove(2);
 			}
-			foreach (WEI current in this.quests.WZI)
+			foreach (ActiveQuestLine current in this.quests.WZI)
 			{
 				// Stops once every recurring marker is used, so quests beyond the marker pool are
 				// not shown, daily ones included.
@@ -117,7 +117,7 @@ namespace A
 					break;
 				}
 				// The indexer throws if the quest's line is missing from the config.
-				YEI questLine = this.controller.PPI.QuestLines[current.QuestLineId];
+				QuestLineConfig questLine = this.controller.PPI.QuestLines[current.QuestLineId];
 				bool isDailyQuest = questLine.KA;
 				BRF marker = (!isDailyQuest) ? this.IA[recurringQuestCount] : this.GA;
 				Vector2 position;
@@ -161,7 +161,7 @@ namespace A
 			{
 				return;
 			}
-			WEI quest = this.quests.UZI(selectedQuestId);
+			ActiveQuestLine quest = this.quests.UZI(selectedQuestId);
 			if (quest == null)
 			{
 				this.controller.MPI(false); // close_completable
@@ -181,8 +181,8 @@ namespace A
 				return;
 			}
 			UEI progress = this.session.RXF.EF.KA(selectedQuestId); // quest_progressions
-			YEI questLine = this.quests.CTI(quest.QuestLineId);
-			List<SEI> questList = questLine.Quests;
+			QuestLineConfig questLine = this.quests.CTI(quest.QuestLineId);
+			List<QuestEntryConfig> questList = questLine.Quests;
 			for (int i = 0; i < this.JA.Count; i++)
 			{
 				DRF step = this.JA[i];

@@ -380,7 +380,7 @@ namespace A
 			return viewCenter - (impactPoint - screenPoint);
 		}
 
-		public void OF(EZF aEvent)
+		public void OF(BuildingUpgradeFinishedEvent aEvent)
 		{
 			// A stronghold change can unlock sections and decorations, so the whole base is
 			// refreshed. Any other slot refreshes only itself.
@@ -413,7 +413,7 @@ namespace A
 			MF();
 		}
 
-		public void QF(CZF anEvent)
+		public void QF(BuildingUpgradeStartedEvent anEvent)
 		{
 			RefreshSlot(anEvent.IA);
 		}
@@ -428,7 +428,7 @@ namespace A
 			RefreshSlotKeepSelection(anEvent.IA);
 		}
 
-		public void PF(JZF anEvent)
+		public void PF(BuildingUpdatedEvent anEvent)
 		{
 			if (focusedSlot == anEvent.IA)
 				buildingViews[focusedSlot].ResetTooltip();

@@ -32,7 +32,7 @@ namespace A
 		private LevelId levelToStart;
 		private string titanToAttack;
 		private int questIndex;
-		private RII stage;
+		private LevelConfiguration stage;
 		private bool refreshViewOnResume;
 
 		public override string LA
@@ -194,7 +194,7 @@ namespace A
 			THA.IF(stat, anchor, WW);
 		}
 
-		public void GJI(ZMF troop)
+		public void GJI(TroopState troop)
 		{
 			WW.QWF(troop, true);
 		}

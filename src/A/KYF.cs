@@ -77,14 +77,14 @@ namespace A
 			this.UG.JF(TabType.ShopGems);
 		}
 
-		public IEnumerable<OCI> EMI(List<ProductType> types)
+		public IEnumerable<CatalogueProduct> EMI(List<ProductType> types)
 		{
 			return this.gameData.PA.Shop.Products.Values.Where(product => types.Contains(product.ProductType));
 		}
 
-		public OCI CMI(string productId)
+		public CatalogueProduct CMI(string productId)
 		{
-			return XUF.IA<OCI, string>(productId, this.gameData.PA.Shop.Products);
+			return XUF.IA<CatalogueProduct, string>(productId, this.gameData.PA.Shop.Products);
 		}
 
 		/// <summary>
@@ -102,7 +102,7 @@ namespace A
 
 		public void RMI(string productId)
 		{
-			OCI product = this.CMI(productId);
+			CatalogueProduct product = this.CMI(productId);
 			BEI shop = this.accountService.RXF.FF;
 			switch (product.ProductType)
 			{

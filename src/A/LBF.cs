@@ -24,7 +24,7 @@ namespace A
 
             Items = NI(clientCommand.Items);
 
-            GRI titan = clientCommand.Titan;
+            TitanBattle titan = clientCommand.Titan;
             _titanId = titan.Id;
 
             RMF titanConfig = DA.Battle.Enemies[titan.EnemyConfigId];
@@ -57,7 +57,7 @@ namespace A
             // Nothing to do. The titan gives no loot in battle.
         }
 
-        protected override BattleActionResultCode JI(QZF action)
+        protected override BattleActionResultCode JI(BattleActionState action)
         {
             switch (action.ActionType)
             {
@@ -67,7 +67,7 @@ namespace A
         }
 
         [PUF]
-        public static KVF SC(XBF clientCommand, XNF gameConfig, List<QZF> actions, bool halveFinalScore = false)
+        public static KVF SC(XBF clientCommand, XNF gameConfig, List<BattleActionState> actions, bool halveFinalScore = false)
         {
             LBF logic = new LBF(new GVF(), clientCommand, gameConfig);
             logic.GA = halveFinalScore;

@@ -24,7 +24,7 @@ namespace A
 		private POF screenService;
 		[SXF]
 		private ALA eventManager;
-		private List<TMF> summonedEntities;
+		private List<HeroDefinition> summonedEntities;
 		
 		public override string LA
 		{
@@ -50,7 +50,7 @@ namespace A
 			}
 		}
 		
-		public void ECF(List<XCI> items, List<TMF> entities)
+		public void ECF(List<CatalogueEntity> items, List<HeroDefinition> entities)
 		{
 			NHF(ref IG);
 			// The entity list is stored after the view is bound, so MQI can only look up entities
@@ -84,11 +84,11 @@ namespace A
 		
 		public void KDI(string itemId)
 		{
-			var data = new ZMF {Id = itemId, Level = 1};
+			var data = new TroopState {Id = itemId, Level = 1};
 			WW.QWF(data, true);
 		}
 		
-		public bool BQI(XCI item)
+		public bool BQI(CatalogueEntity item)
 		{
 			var constraint = eventManager.RXF.TF;
 			if (constraint == null || item.Type != EntityType.Hero)

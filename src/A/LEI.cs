@@ -3,13 +3,13 @@ using GameLogic;
 
 namespace A {
   /// <summary>
-  /// AA keys DEI by int, while KA returns them as a list.
+  /// AA keys PvpBattleResult by int, while KA returns them as a list.
   /// </summary>
   public interface LEI {
-    List<DEI> KA();
+    List<PvpBattleResult> KA();
 
-    Dictionary<int, DEI> AA();
+    Dictionary<int, PvpBattleResult> AA();
 
-    void FA(DEI p0);
+    void FA(PvpBattleResult p0);
   }
 }

@@ -7,7 +7,7 @@ namespace A {
       get;
     }
 
-    NFI Config {
+    ItemConfig Config {
       get;
     }
 

@@ -7,7 +7,7 @@ namespace A {
   /// them in place.
   /// </summary>
   public interface LMF {
-    Dictionary<string, UMF> OwnedIdToHeroDefinitions {
+    Dictionary<string, OwnedHero> OwnedIdToHeroDefinitions {
       get;
     }
 
@@ -44,25 +44,25 @@ namespace A {
       get;
     }
 
-    TMF YA(string p0);
+    HeroDefinition YA(string p0);
 
-    ZMF SA(string p0);
+    TroopState SA(string p0);
 
     bool HA(string p0);
 
-    int OA(WMF p0, IEnumerable<string> p1);
+    int OA(HeroConfig p0, IEnumerable<string> p1);
 
     int XA(QMF p0);
 
     /// <summary>
-    /// LA is overloaded for QMF and NZF; the argument's type selects the version.
+    /// LA is overloaded for QMF and NamedDefinitions; the argument's type selects the version.
     /// </summary>
     int LA(QMF p0);
 
-    int LA(NZF p0);
+    int LA(NamedDefinitions p0);
 
-    NZF DA(int p0);
+    NamedDefinitions DA(int p0);
 
-    int UA(WMF p0, IEnumerable<string> p1);
+    int UA(HeroConfig p0, IEnumerable<string> p1);
   }
 }

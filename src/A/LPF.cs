@@ -4,7 +4,7 @@ using JetBrains.Annotations;
 
 namespace A
 {
-    public sealed class LPF : ZNF
+    public sealed class LPF : PendingOperation
     {
         [UsedImplicitly]
         public LPF()

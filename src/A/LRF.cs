@@ -59,7 +59,7 @@ namespace A
 
 		public OWA MPA => gameData;
 
-		public GEI PPI => gameData.PA.Quests;
+		public QuestConfig PPI => gameData.PA.Quests;
 
 		public UXA ZLI => WW;
 
@@ -94,21 +94,21 @@ namespace A
 
 		public bool AZI(int questLineId)
 		{
-			YEI questLine = questLines.OZI(questLineId);
+			QuestLineConfig questLine = questLines.OZI(questLineId);
 			return questLine != null && questLine.KA;
 		}
 
 		public void FZI(int questIndex)
 		{
-			WEI entry = questLines.UZI(selectedQuestLineId);
-			YEI questLine = questLines.CTI(entry.QuestLineId);
+			ActiveQuestLine entry = questLines.UZI(selectedQuestLineId);
+			QuestLineConfig questLine = questLines.CTI(entry.QuestLineId);
 			WW.MGF(questLine.Quests[questIndex].Level.I, selectedQuestLineId);
 		}
 
 		public void FZI(int questLineId, int questIndex)
 		{
-			WEI entry = questLines.UZI(questLineId);
-			YEI questLine = questLines.CTI(entry.QuestLineId);
+			ActiveQuestLine entry = questLines.UZI(questLineId);
+			QuestLineConfig questLine = questLines.CTI(entry.QuestLineId);
 			// The level is opened with the requested questLineId, which may differ from the
 			// selected line.
 			WW.MGF(questLine.Quests[questIndex].Level.I, questLineId);
@@ -129,7 +129,7 @@ namespace A
 
 		private void ShowStartStory(int questLineId, System.Action<bool> onDone)
 		{
-			WEI entry = questLines.UZI(questLineId);
+			ActiveQuestLine entry = questLines.UZI(questLineId);
 			// The start story plays only for a line that has no state yet. onDone gets false when
 			// the story is skipped.
 			if (RXF.EF.Z(questLineId))
@@ -193,7 +193,7 @@ namespace A
 				return;
 			}
 
-			WEI entry = questLines.UZI(selectedQuestLineId);
+			ActiveQuestLine entry = questLines.UZI(selectedQuestLineId);
 			if (entry == null)
 			{
 				MPI(false);

@@ -7,7 +7,7 @@ namespace A
 	/// <summary>
 	/// Request that starts a PvE battle for a level with a given team.
 	/// </summary>
-	public sealed class LVF : DNF 
+	public sealed class LVF : OperationBase 
 	{
 		[Json]
 		public LevelId LevelId;

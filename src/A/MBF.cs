@@ -107,7 +107,7 @@ namespace A
             }
         }
 
-        public int FA(DZF constants)
+        public int FA(BattleConfiguration constants)
         {
             switch (ManaSpeed)
             {

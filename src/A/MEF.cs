@@ -106,7 +106,7 @@ namespace A
         /// </summary>
         private bool restarted;
         private bool skipped;
-        private List<XCI> items;
+        private List<CatalogueEntity> items;
         private int currentIndex = -1;
         private float startTime;
 
@@ -125,7 +125,7 @@ namespace A
         /// Resetting before storing anything clears routines and animations left from a previous
         /// run.
         /// </summary>
-        public void CF(OEF summonOwner, List<XCI> summonItems)
+        public void CF(OEF summonOwner, List<CatalogueEntity> summonItems)
         {
             owner = summonOwner;
             items = summonItems;
@@ -177,7 +177,7 @@ namespace A
             PlayItem(item, playIntro, () => OnItemFinished());
         }
 
-        private void PlayItem([NotNull] XCI item, bool playIntro, System.Action callback)
+        private void PlayItem([NotNull] CatalogueEntity item, bool playIntro, System.Action callback)
         {
             bool owned = owner.BQI(item);
             // Both coroutines are tagged with the item id and placed in separate groups so each
@@ -216,7 +216,7 @@ namespace A
         }
 
         [NotNull]
-        private IEnumerator AnimateSummon(XCI item, bool playIntro, bool owned, [NotNull] System.Action callback)
+        private IEnumerator AnimateSummon(CatalogueEntity item, bool playIntro, bool owned, [NotNull] System.Action callback)
         {
             var element = ElementType.Blue;
             Sprite icon = null;
@@ -287,7 +287,7 @@ namespace A
         }
 
         [NotNull]
-        private IEnumerator AnimateStats(XCI item, bool playIntro, bool owned)
+        private IEnumerator AnimateStats(CatalogueEntity item, bool playIntro, bool owned)
         {
             var element = ElementType.Blue;
             int rarity = 1;

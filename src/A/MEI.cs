@@ -1,6 +1,6 @@
 namespace A {
   public interface MEI {
-    OCI EA {
+    CatalogueProduct EA {
       get;
     }
 

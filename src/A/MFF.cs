@@ -229,14 +229,14 @@ namespace A
             }
         }
 
-        private int CompareByPower(UMF first, UMF second)
+        private int CompareByPower(OwnedHero first, OwnedHero second)
         {
             var firstPower = GetPower(first.HeroDefinition);
             // The operands are swapped so the sort is descending.
             return GetPower(second.HeroDefinition).CompareTo(firstPower);
         }
 
-        private int GetPower(TMF hero)
+        private int GetPower(HeroDefinition hero)
         {
             return config.PA.Battle.CA(hero);
         }

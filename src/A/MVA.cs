@@ -13,7 +13,7 @@ namespace A
         [UsedImplicitly, SerializeField] private XHA _collectButton;
         [UsedImplicitly, SerializeField] private AYA _collectText;
 
-        public void UA(NVA model, PRI configuration)
+        public void UA(NVA model, TrainingCampConfiguration configuration)
         {
             _list.Populate(model, configuration);
             WA();

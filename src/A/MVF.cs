@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Levels up one owned hero by sacrificing the listed owned heroes.
     /// </summary>
-    public sealed class MVF : DNF
+    public sealed class MVF : OperationBase
     {
         [GameLogicSupport.Json.Json]
         public string OwnedHeroIdToLevelUp;

@@ -141,15 +141,15 @@ namespace A {
       }
     }
 
-    public void NA(DNF a, GameLogic.OperationResult b, System.Collections.Generic.List<GNF> c) {
+    public void NA(OperationBase a, GameLogic.OperationResult b, System.Collections.Generic.List<GNF> c) {
       switch (a.OperationType) {
         case GameLogic.OperationType.PurchaseProduct:
           // One purchase can complete at most the magic or the hero summon step, matched by
           // product id.
-          if (!MagicSummonCompleted && ((ICI)a).ProductId == _config.Shop.Lottery.MagicLotteryProductId) {
+          if (!MagicSummonCompleted && ((PurchaseProductOperation)a).ProductId == _config.Shop.Lottery.MagicLotteryProductId) {
             MagicSummonCompleted = true;
           }
-          if (!HeroSummonCompleted && ((ICI)a).ProductId == _config.Shop.Lottery.HeroLotteryProductId) {
+          if (!HeroSummonCompleted && ((PurchaseProductOperation)a).ProductId == _config.Shop.Lottery.HeroLotteryProductId) {
             HeroSummonCompleted = true;
           }
           break;
@@ -169,7 +169,7 @@ namespace A {
           var d = _config.Map.Levels[0].I;
           // Only the stronghold upgrade counts, and only while LevelId.EqualsImpl holds for the current
           // level against the first map level.
-          if (((YZF)a).Slot == "stronghold" && LevelId.EqualsImpl(_state.BA.CurrentLevelId, d)) {
+          if (((UpgradeBuildingOperation)a).Slot == "stronghold" && LevelId.EqualsImpl(_state.BA.CurrentLevelId, d)) {
             _state.QI(_state.BA.CurrentLevelId);
           }
           break;
@@ -192,7 +192,7 @@ namespace A {
       }
     }
 
-    private TMF FindArcherHero() {
+    private HeroDefinition FindArcherHero() {
       foreach (var a in _state.HeroesState.OwnedIdToHeroDefinitions.Values) {
         // Only heroes for which HF returns true are considered.
         if (a.HeroDefinition.Id == "nomad_female_archer" && _state.HeroesState.HF(a.Key)) {

@@ -18,13 +18,13 @@ namespace A
 		public float AA = 350f;
 
 		#region ConfigProperties
-		public HII IA;
+		public MapConfiguration IA;
 		#endregion
 
 		/// <summary>
 		/// Links the logic map once the game config has loaded.
 		/// </summary>
-		public void JA(HII map)
+		public void JA(MapConfiguration map)
 		{
 			IA = map;
 		}

@@ -4,7 +4,7 @@ using JetBrains.Annotations;
 namespace A
 {
     [QUF]
-    public sealed class MarkAsReturningUserOperation : ZNF
+    public sealed class MarkAsReturningUserOperation : PendingOperation
     {
         [UsedImplicitly]
         public MarkAsReturningUserOperation()

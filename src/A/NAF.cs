@@ -269,8 +269,8 @@ namespace A
 
 			MasterAudio.PlaySoundAndForget(FI);
 
-			IEI oldResources = this.levelUpData.LA;
-			IEI newResources = this.levelUpData.QA;
+			XpLevelConfig oldResources = this.levelUpData.LA;
+			XpLevelConfig newResources = this.levelUpData.QA;
 
 			// Each stat that changed starts its animation 0.2 s after the one before it, beginning
 			// at 0.8 s. Stats that did not change add no delay, so the gaps close up.
@@ -362,7 +362,7 @@ namespace A
 					dictionary.TryGetValue(id, out count);
 					dictionary[id] = count + 1;
 				}
-				List<XCI> list = THA.UA(dictionary.Select((KeyValuePair<string, int> pair) => new XCI
+				List<CatalogueEntity> list = THA.UA(dictionary.Select((KeyValuePair<string, int> pair) => new CatalogueEntity
 				{
 					Amount = pair.Value, 
 					Id = pair.Key, 
@@ -370,13 +370,13 @@ namespace A
 				}));
 				// Heroes and troops carry Amount -1 instead of a count. Troops share this list, so
 				// they count toward heroRewardCount.
-				List<XCI> heroList = result.WA.Select((string heroId) => new XCI
+				List<CatalogueEntity> heroList = result.WA.Select((string heroId) => new CatalogueEntity
 				{
 					Amount = -1, 
 					Id = heroId, 
 					Type = EntityType.Hero
 				}).ToList();
-				heroList.AddRange(result.TA.Select((string troopId) => new XCI
+				heroList.AddRange(result.TA.Select((string troopId) => new CatalogueEntity
 				{
 					Amount = -1, 
 					Id = troopId, 
@@ -392,8 +392,8 @@ namespace A
 				if (levelUp == null)
 					return;
 
-				IEI oldResources = levelUp.LA;
-				IEI newResources = levelUp.QA;
+				XpLevelConfig oldResources = levelUp.LA;
+				XpLevelConfig newResources = levelUp.QA;
 				// The roster cap shown is shifted by the gap between the caller's rosterCap and
 				// the level-up's new cap. Example: rosterCap 30, new cap 25, old cap 20 gives an
 				// offset of 5, so the panel shows 25 → 30.
@@ -415,10 +415,10 @@ namespace A
 				this.OF.VF("common.amount", newResources.GemReward);
 				// Lottery tokens are picked out by matching the reward ids against the
 				// lottery-token items in the player's inventory.
-				List<string> lotteryTokenIds = this.controller.FTI.Inventory.Items.Values.ToList().FindAll((NFI item) => item.ItemType == ItemType.LotteryToken).ConvertAll((NFI item) => item.Id);
+				List<string> lotteryTokenIds = this.controller.FTI.Inventory.Items.Values.ToList().FindAll((ItemConfig item) => item.ItemType == ItemType.LotteryToken).ConvertAll((ItemConfig item) => item.Id);
 				// Sums the amounts of every item reward whose id is a lottery token; with none it
 				// is 0.
-				int lotteryTokenReward = newResources.ItemsReward.Where((JEI reward) => lotteryTokenIds.Contains(reward.ItemId)).Select((JEI reward) => reward.Amount).Sum();
+				int lotteryTokenReward = newResources.ItemsReward.Where((ItemRewardConfig reward) => lotteryTokenIds.Contains(reward.ItemId)).Select((ItemRewardConfig reward) => reward.Amount).Sum();
 				this.XF.VF("common.amount", lotteryTokenReward);
 
 				this.ZF.SetActive(oldResources.MaximumPveEnergy != newResources.MaximumPveEnergy);
@@ -461,8 +461,8 @@ namespace A
 
 			if (result.Z)
 			{
-				string questLineId = GEI.AA(result.I);
-				YEI questLine = this.controller.FTI.Quests.QuestLines[questLineId];
+				string questLineId = QuestConfig.AA(result.I);
+				QuestLineConfig questLine = this.controller.FTI.Quests.QuestLines[questLineId];
 				this.FA.VF(EQF.RA(JQF.FE(questLineId)));
 				// Stage indexes are zero-based, and the label shows them starting at 1.
 				int stageNumber = result.I.Index + 1;
@@ -528,14 +528,14 @@ namespace A
 					dictionary.TryGetValue(id, out count);
 					dictionary[id] = count + 1;
 				}
-				List<XCI> list = THA.UA(dictionary.Select((KeyValuePair<string, int> pair) => new XCI
+				List<CatalogueEntity> list = THA.UA(dictionary.Select((KeyValuePair<string, int> pair) => new CatalogueEntity
 				{
 					Amount = pair.Value, 
 					Id = pair.Key, 
 					Type = EntityType.Item
 				}));
 
-				List<XCI> heroList = result.WA.Select((string heroId) => new XCI
+				List<CatalogueEntity> heroList = result.WA.Select((string heroId) => new CatalogueEntity
 				{
 					Amount = -1,
 					Id = heroId,
@@ -545,7 +545,7 @@ namespace A
 				// join the item list, not the hero list, so a gem-only win still hides the
 				// empty-items placeholder BA.
 				if (result.VA > 0)
-					list.Add(new XCI
+					list.Add(new CatalogueEntity
 					{
 						Amount = result.VA,
 						Type = EntityType.Gem
@@ -560,8 +560,8 @@ namespace A
 				this.MA.SetActive(this.heroRewardCount == 0);
 				if (levelUp == null)
 					return;
-				IEI oldResources = levelUp.LA;
-				IEI newResources = levelUp.QA;
+				XpLevelConfig oldResources = levelUp.LA;
+				XpLevelConfig newResources = levelUp.QA;
 				// Same roster-cap offset as the PvP path: both the old and the new value move by
 				// rosterCap minus the new cap, so the "new" figure always equals rosterCap.
 				int rosterCapOffset = rosterCap - newResources.HeroRosterCap;
@@ -575,8 +575,8 @@ namespace A
 				this.WF.color = Color.white;
 				this.UF.color = Color.white;
 				this.OF.VF("common.amount", newResources.GemReward);
-				List<string> lotteryTokenIds = this.controller.FTI.Inventory.Items.Values.ToList().FindAll((NFI item) => item.ItemType == ItemType.LotteryToken).ConvertAll((NFI item) => item.Id);
-				int lotteryTokenReward = newResources.ItemsReward.Where((JEI reward) => lotteryTokenIds.Contains(reward.ItemId)).Select((JEI reward) => reward.Amount).Sum();
+				List<string> lotteryTokenIds = this.controller.FTI.Inventory.Items.Values.ToList().FindAll((ItemConfig item) => item.ItemType == ItemType.LotteryToken).ConvertAll((ItemConfig item) => item.Id);
+				int lotteryTokenReward = newResources.ItemsReward.Where((ItemRewardConfig reward) => lotteryTokenIds.Contains(reward.ItemId)).Select((ItemRewardConfig reward) => reward.Amount).Sum();
 				this.XF.VF("common.amount", lotteryTokenReward);
 				this.ZF.SetActive(oldResources.MaximumPveEnergy != newResources.MaximumPveEnergy);
 				this.VF.SetActive(oldResources.HeroRosterCap != newResources.HeroRosterCap);
@@ -603,7 +603,7 @@ namespace A
 		/// Maps the seasonal quest-line types to fixed difficulty keys. Any other type returns an
 		/// empty key, which gives an empty difficulty part before " - ".
 		/// </summary>
-		private string GetSeasonalDifficultyKey(YEI questLine)
+		private string GetSeasonalDifficultyKey(QuestLineConfig questLine)
 		{
 			switch (questLine.Type)
 			{

@@ -45,7 +45,7 @@ namespace A
         /// cell is instantiated per item in order. An empty list leaves no cells. The state is
         /// stored first because CreateCell reads it.
         /// </summary>
-        public void CA([NotNull] List<XCI> items, [NotNull] OWA window, [NotNull] LEF state)
+        public void CA([NotNull] List<CatalogueEntity> items, [NotNull] OWA window, [NotNull] LEF state)
         {
             summonState = state;
             ChameleonUtil.GA(Z);
@@ -58,7 +58,7 @@ namespace A
         }
 
         [NotNull]
-        private QEF CreateCell([NotNull] XCI item, OWA window)
+        private QEF CreateCell([NotNull] CatalogueEntity item, OWA window)
         {
             var cell = Object.Instantiate(KA);
             // Parenting can change the scale the instance picked up, so the scale is reset to one

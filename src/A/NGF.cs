@@ -58,7 +58,7 @@ namespace A
 		}
 		private void ShowOffer(string offerId)
 		{
-			MCI mCI = (MCI)XUF.IA<OCI, string>(offerId, this.gameData.PA.Shop.Products);
+			LimitedOfferProduct mCI = (LimitedOfferProduct)XUF.IA<CatalogueProduct, string>(offerId, this.gameData.PA.Shop.Products);
 			FTA fTA = this.gameData.KF.EA.JA(offerId);
 			// More than 5 contents switch to a sorted scrolling list. Otherwise fixed labels are
 			// used.
@@ -88,8 +88,8 @@ namespace A
 			if (flag)
 			{
 				ItemType preferredType = fTA.AA;
-				List<XCI> list = Enumerable.ToList<XCI>(mCI.Contents);
-				list.Sort((XCI first, XCI second) => this.controller.LBI(first, second, preferredType));
+				List<CatalogueEntity> list = Enumerable.ToList<CatalogueEntity>(mCI.Contents);
+				list.Sort((CatalogueEntity first, CatalogueEntity second) => this.controller.LBI(first, second, preferredType));
 				this.ShowItemList(list);
 			}
 			else
@@ -109,10 +109,10 @@ namespace A
 				ZOF.Z(rectTransform);
 			}
 		}
-		private void ShowItemLabels(IEnumerable<XCI> contents)
+		private void ShowItemLabels(IEnumerable<CatalogueEntity> contents)
 		{
 			int num = 0;
-			foreach (XCI current in contents)
+			foreach (CatalogueEntity current in contents)
 			{
 				EntityType type = current.Type;
 				if (type != EntityType.Gem)
@@ -148,9 +148,9 @@ namespace A
 				}
 			}
 		}
-		private void ShowItemList(IEnumerable<XCI> contents)
+		private void ShowItemList(IEnumerable<CatalogueEntity> contents)
 		{
-			foreach (XCI content in contents)
+			foreach (CatalogueEntity content in contents)
 			{
 				FYF fYF = UnityEngine.Object.Instantiate<FYF>(this.SA, this.YA, false);
 				fYF.BJF(content, true);

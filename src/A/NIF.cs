@@ -97,8 +97,8 @@ namespace A
 
         private void RefreshXpBar()
         {
-            TMF ownedHero = trainingContext.get_NNF().AF.YA(trainingContext.OwnedHeroId);
-            WMF hero = trainingContext.get_MPA().PA.Battle.Heroes[ownedHero.Id];
+            HeroDefinition ownedHero = trainingContext.get_NNF().AF.YA(trainingContext.OwnedHeroId);
+            HeroConfig hero = trainingContext.get_MPA().PA.Battle.Heroes[ownedHero.Id];
             IMF levelTable = trainingContext.get_MPA().PA.CharacterLevelUp.KA(hero.Rarity, ownedHero.AscensionLevel);
             Dictionary<int, int> xpByLevel = new Dictionary<int, int>();
             // Holds requirements only from the current level up to the table's maximum, inclusive.
@@ -126,8 +126,8 @@ namespace A
         public void ZA()
         {
             Z.UMA(false);
-            TMF ownedHero = trainingContext.get_NNF().AF.YA(trainingContext.OwnedHeroId);
-            WMF hero = trainingContext.get_MPA().PA.Battle.Heroes[ownedHero.Id];
+            HeroDefinition ownedHero = trainingContext.get_NNF().AF.YA(trainingContext.OwnedHeroId);
+            HeroConfig hero = trainingContext.get_MPA().PA.Battle.Heroes[ownedHero.Id];
             EA.CJF = ownedHero;
             EA.GJF = false;
             AMF levelUp = trainingContext.get_MPA().PA.CharacterLevelUp;
@@ -174,10 +174,10 @@ namespace A
             selectedHeroIds.Clear();
             VA();
             // The hero being trained is left out so it cannot be chosen to train itself.
-            List<UMF> candidates = trainingContext.get_NNF().AF.OwnedIdToHeroDefinitions.Values.Where(IsNotTrainedHero).ToList();
+            List<OwnedHero> candidates = trainingContext.get_NNF().AF.OwnedIdToHeroDefinitions.Values.Where(IsNotTrainedHero).ToList();
             candidates.Sort(KA.AEF);
             List<KeyValuePair<string, HeroRosterElementData>> entries = new List<KeyValuePair<string, HeroRosterElementData>>();
-            foreach (UMF candidate in candidates)
+            foreach (OwnedHero candidate in candidates)
             {
                 // Heroes in any team, or locked, are listed but get FA false.
                 bool inTeam = trainingContext.get_NNF().AF.Teams.Any(team => team.TeamMembers.Any(member => member.OwnedHeroId == candidate.Key));
@@ -197,8 +197,8 @@ namespace A
                     {
                         // Everything is read again on each click rather than captured, so the
                         // preview tracks the hero's current state.
-                        TMF trainedHero = trainingContext.get_NNF().AF.YA(trainingContext.OwnedHeroId);
-                        WMF hero = trainingContext.get_MPA().PA.Battle.Heroes[trainedHero.Id];
+                        HeroDefinition trainedHero = trainingContext.get_NNF().AF.YA(trainingContext.OwnedHeroId);
+                        HeroConfig hero = trainingContext.get_MPA().PA.Battle.Heroes[trainedHero.Id];
                         AMF levelUp = trainingContext.get_MPA().PA.CharacterLevelUp;
                         IMF levelTable = levelUp.KA(hero.Rarity, trainedHero.AscensionLevel);
                         bool specialMaxed = trainedHero.SpecialLevel >= trainingContext.get_MPA().PA.Battle.CharacterSpecials[hero.SpecialId].MaxLevel;
@@ -315,18 +315,18 @@ namespace A
 
         private int CompareHeroEntries(SQF<HeroRosterElementData, HeroRosterModalHero> first, SQF<HeroRosterElementData, HeroRosterModalHero> second)
         {
-            return KA.AEF(new UMF
+            return KA.AEF(new OwnedHero
             {
                 Key = first.I,
                 HeroDefinition = first.Z.I
-            }, new UMF
+            }, new OwnedHero
             {
                 Key = second.I,
                 HeroDefinition = second.Z.I
             });
         }
 
-        private bool IsNotTrainedHero(UMF candidate)
+        private bool IsNotTrainedHero(OwnedHero candidate)
         {
             return candidate.Key != trainingContext.OwnedHeroId;
         }

@@ -79,7 +79,7 @@ namespace A
         }
         private long lastActivityTime;
         
-        private readonly VTF<HNF, DNF, OperationResponse> track = new VTF<HNF, DNF, OperationResponse>(DNF.JA);
+        private readonly VTF<HNF, OperationBase, OperationResponse> track = new VTF<HNF, OperationBase, OperationResponse>(OperationBase.JA);
 
         public void NIJ()
         {
@@ -184,7 +184,7 @@ namespace A
                     // Battle fields are stored outside the track and put back onto the restored
                     // progress.
                     nxf.WF(ref battleData.Z, "autoMovesCount", null);
-                    battleData.I = JOF.UA<List<QZF>>(nxf.WF("battleActions"));
+                    battleData.I = JOF.UA<List<BattleActionState>>(nxf.WF("battleActions"));
                     JLA.SDF("Loaded battle of type " + (object)battleData.BattleType + " with " + (object)battleData.I.Count + " actions.");
                 }
             }
@@ -272,7 +272,7 @@ namespace A
                 new UpdateProgressRequest(
                     this.track.EA, 
                     this.track.CA,
-                    new List<DNF>(this.track.RA)),
+                    new List<OperationBase>(this.track.RA)),
                 true);
         }
 
@@ -306,7 +306,7 @@ namespace A
         /// Stamps the operation with the time and hash of the progress it was applied to, then
         /// queues it along with that progress as a snapshot.
         /// </summary>
-        protected void EJJ(DNF a, Action<OperationResponse> b = null)
+        protected void EJJ(OperationBase a, Action<OperationResponse> b = null)
         {
             a.Time = this.lastProgress.Time;
             a.Hash = (int) JOF.PA(this.lastProgress, false, null);
@@ -321,7 +321,7 @@ namespace A
         {
         }
 
-        protected IEnumerable<DNF> CJJ()
+        protected IEnumerable<OperationBase> CJJ()
         {
             return this.track.RA;
         }

@@ -8,7 +8,7 @@ namespace A
     /// Asks the server for a PvP opponent. Reroll asks for a different opponent than the current
     /// one.
     /// </summary>
-    public sealed class NVF : DNF
+    public sealed class NVF : OperationBase
     {
         // Parameters
         [Json]

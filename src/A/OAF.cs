@@ -96,7 +96,7 @@ namespace A
                 AH.VisibleProgress.JA(
                     GetTotalContinueCost(continueCount));
 
-                OnProgressChanged(new SNF(0, AH.VisibleProgress.Gems));
+                OnProgressChanged(new GemsChangedEvent(0, AH.VisibleProgress.Gems));
             }
         }
 
@@ -123,11 +123,11 @@ namespace A
                 AH.VisibleProgress.JA(
                     GetTotalContinueCost(continueCount));
 
-                OnProgressChanged(new SNF(0, AH.VisibleProgress.Gems));
+                OnProgressChanged(new GemsChangedEvent(0, AH.VisibleProgress.Gems));
             }
         }
 
-        public YEI CTI(string id)
+        public QuestLineConfig CTI(string id)
         {
             return LD.CTI(id);
         }
@@ -150,7 +150,7 @@ namespace A
             if (battleResult.BA == BattleType.PvE
                 && !battleResult.Z)
             {
-                OnProgressChanged(new SNF
+                OnProgressChanged(new GemsChangedEvent
                           (0,
                            AH.VisibleProgress.Gems));
             }
@@ -177,7 +177,7 @@ namespace A
             return true;
         }
 
-        private void OnProgressChanged(SNF progress)
+        private void OnProgressChanged(GemsChangedEvent progress)
         {
             IG.WE(progress.Z, continueCount);
         }

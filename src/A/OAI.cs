@@ -55,35 +55,35 @@ namespace A {
         case StatusEffectType.Burn:
           return new BurnSEI((BurnStatusEffect)this, level, amount, turnsDuration);
         case StatusEffectType.AttackModifier:
-          return new CKI((AttackModifierStatusEffect)this, level, turnsDuration);
+          return new AttackModifierSEI((AttackModifierStatusEffect)this, level, turnsDuration);
         case StatusEffectType.FixedHealthRecovery:
           return new FixedHealthRecoverySEI((FixedHealthRecoveryStatusEffect)this, level, turnsDuration);
         case StatusEffectType.DodgeModifier:
-          return new ZKI((DodgeModifierStatusEffect)this, level, turnsDuration);
+          return new DodgeModifierSEI((DodgeModifierStatusEffect)this, level, turnsDuration);
         case StatusEffectType.AccuracyModifier:
-          return new JKI((AccuracyModifierStatusEffect)this, level, turnsDuration);
+          return new AccuracyModifierSEI((AccuracyModifierStatusEffect)this, level, turnsDuration);
         case StatusEffectType.DefenseModifier:
-          return new NKI((DefenseModifierStatusEffect)this, level, turnsDuration);
+          return new DefenseModifierSEI((DefenseModifierStatusEffect)this, level, turnsDuration);
         case StatusEffectType.Paralyze:
           return new ParalyzeSEI((ParalyzeStatusEffect)this, level, turnsDuration);
         case StatusEffectType.SoulConnection:
           return new WAI((SoulConnectionStatusEffect)this, level, turnsDuration);
         case StatusEffectType.DamageDeflection:
-          return new QKI((DamageDeflectionStatusEffect)this, level, turnsDuration);
+          return new DamageDeflectionSEI((DamageDeflectionStatusEffect)this, level, turnsDuration);
         case StatusEffectType.Gamble:
-          return new FAI((GambleStatusEffect)this, level, turnsDuration);
+          return new GambleSEI((GambleStatusEffect)this, level, turnsDuration);
         case StatusEffectType.Berserk:
-          return new HKI((BerserkStatusEffect)this, level, turnsDuration);
+          return new BerserkSEI((BerserkStatusEffect)this, level, turnsDuration);
         case StatusEffectType.ManaFreeze:
           return new ManaFreezeSEI((ManaFreezeStatusEffect)this, level, turnsDuration);
         case StatusEffectType.CrushedDefense:
-          return new XKI((CrushedDefenseStatusEffect)this, level, turnsDuration);
+          return new CrushedDefenseSEI((CrushedDefenseStatusEffect)this, level, turnsDuration);
         case StatusEffectType.CritModifier:
-          return new UKI((CritModifierStatusEffect)this, level, turnsDuration);
+          return new CritModifierSEI((CritModifierStatusEffect)this, level, turnsDuration);
         case StatusEffectType.ManaGenerationModifier:
-          return new CAI((ManaGenerationModifierStatusEffect)this, level, turnsDuration);
+          return new ManaGenerationModifierSEI((ManaGenerationModifierStatusEffect)this, level, turnsDuration);
         case StatusEffectType.ElementBarrier:
-          return new BKI((ElementBarrierStatusEffect)this, level, turnsDuration);
+          return new ElementBarrierSEI((ElementBarrierStatusEffect)this, level, turnsDuration);
         case StatusEffectType.SpecialSkillDefenseModifier:
           return new UAI((SpecialSkillDefenseModifierStatusEffect)this, level,
             turnsDuration);

@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Swaps the elements at (X1, Y1) and (X2, Y2).
     /// </summary>
-    public sealed class OBF : QZF
+    public sealed class OBF : BattleActionState
     {
         [Json] public int X1;
         [Json] public int Y1;

@@ -55,7 +55,7 @@ namespace A
 			}
 		}
 		
-		public void ECF(List<XCI> items, Action cb)
+		public void ECF(List<CatalogueEntity> items, Action cb)
 		{
 			NHF(ref IG);
 			onComplete = cb;
@@ -104,7 +104,7 @@ namespace A
 		/// True only for heroes whose origin matches the event constraint currently active; with no
 		/// constraint it is always false.
 		/// </summary>
-		public bool BQI(XCI item)
+		public bool BQI(CatalogueEntity item)
 		{
 			var constraint = eventManager.RXF.TF;
 			if (constraint == null || item.Type != EntityType.Hero)

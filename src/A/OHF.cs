@@ -24,7 +24,7 @@ namespace A
 
 		private string playerId;
 
-		private MNF player;
+		private ClientEnemyData player;
 
 		/// <summary>
 		/// Told to hide while the profile is open and to show again once it closes.
@@ -104,12 +104,12 @@ namespace A
 			WW.YWF (null);
 		}
 
-		public void DZF (MNF member)
+		public void DZF (ClientEnemyData member)
 		{
 			alliance.DZF (member, Load, OnAllianceError);
 		}
 
-		public void PZF (MNF member)
+		public void PZF (ClientEnemyData member)
 		{
 			alliance.PZF (member, Load, OnAllianceError);
 		}
@@ -123,11 +123,11 @@ namespace A
 		/// <summary>
 		/// Team cost of the player's defence team: the sum of its heroes' costs at their ascension.
 		/// </summary>
-		public int DVI (MNF member)
+		public int DVI (ClientEnemyData member)
 		{
 			int cost = 0;
-			foreach (TMF hero in member.Team.HeroDefinitions) {
-				WMF config = KA.PA.Battle.Heroes [hero.Id];
+			foreach (HeroDefinition hero in member.Team.HeroDefinitions) {
+				HeroConfig config = KA.PA.Battle.Heroes [hero.Id];
 				cost += KA.PA.CharacterLevelUp.KA (config.Rarity, hero.AscensionLevel).TeamCost;
 			}
 			return cost;
@@ -136,7 +136,7 @@ namespace A
 		/// <summary>
 		/// The highest team cost the player's level allows.
 		/// </summary>
-		public int NVI (MNF member)
+		public int NVI (ClientEnemyData member)
 		{
 			return KA.PA.Progression.XpLevels [member.XpLevel - 1].MaximumTeamCost;
 		}
@@ -146,12 +146,12 @@ namespace A
 			WW.QHF (title, text, target, offset);
 		}
 
-		public void MXI (TMF hero)
+		public void MXI (HeroDefinition hero)
 		{
 			WW.LWF (hero, false, null, new EHA ("button.ok"));
 		}
 
-		public void GJI (ZMF troop)
+		public void GJI (TroopState troop)
 		{
 			WW.QWF (troop, false);
 		}

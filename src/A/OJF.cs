@@ -115,7 +115,7 @@ namespace A{
 			if(!visible){
 				return;
 			}
-			var isPercent=PMF.AA(stat);
+			var isPercent=TroopConfiguration.AA(stat);
 			var text=isPercent?JQF.OI(value):JQF.XI(value);
 			view.NFF(stat,text);
 		}
@@ -151,11 +151,11 @@ namespace A{
 
 		public LFI SA;
 
-		public PMF WA;
+		public TroopConfiguration WA;
 
-		public ZMF TA;
+		public TroopState TA;
 
-		public KKI UA;
+		public TroopLevelConfiguration UA;
 
 		public Sprite OA;
 

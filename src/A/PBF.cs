@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Casts the special of hero HeroIndex on the target at TargetIndex.
     /// </summary>
-    public sealed class PBF : QZF
+    public sealed class PBF : BattleActionState
     {
         [Json] public int HeroIndex;
         [Json] public int TargetIndex;

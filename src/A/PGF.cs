@@ -45,7 +45,7 @@ namespace A
 		/// <summary>
 		/// Only the gem amount is set here. The icon stays as configured.
 		/// </summary>
-		public void PFF(LCI gemPack, OWA data)
+		public void PFF(GemProduct gemPack, OWA data)
 		{
 			this.gameData = data;
 			this.FJA.KI("x " + gemPack.Gems.ToString());

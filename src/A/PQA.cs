@@ -50,7 +50,7 @@ namespace A
 		[SXF]
 		private OWA XS;
 
-		private YPF editedAlliance;
+		private PlayerAllianceData editedAlliance;
 		public override string TrackingId
 		{
 			get
@@ -66,7 +66,7 @@ namespace A
 			}
 		}
 		[UsedImplicitly]
-		public YPF GVF
+		public PlayerAllianceData GVF
 		{
 			get
 			{
@@ -76,7 +76,7 @@ namespace A
 				return editedAlliance;
 			}
 		}
-		public void PFF(YPF alliance)
+		public void PFF(PlayerAllianceData alliance)
 		{
 			KHJ();
 			// Edits go to a copy, so the passed clan stays unchanged until the caller uses the

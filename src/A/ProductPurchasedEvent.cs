@@ -5,11 +5,11 @@ namespace A
     /// <summary>
     /// Carries the purchased product's config so listeners can read its type and contents.
     /// </summary>
-    public sealed class HCI : GNF
+    public sealed class ProductPurchasedEvent : GNF
     {
-        public readonly OCI Product;
+        public readonly CatalogueProduct Product;
 
-        public HCI(OCI product)
+        public ProductPurchasedEvent(CatalogueProduct product)
         {
             Product = product;
         }

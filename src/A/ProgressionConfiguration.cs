@@ -9,7 +9,7 @@ namespace A
     /// </summary>
     public sealed class ProgressionConfig
     {
-        [Json] public List<IEI> XpLevels;
+        [Json] public List<XpLevelConfig> XpLevels;
 
         /// <summary>
         /// Fails through XUF.OA when any level rewards an item id missing from the inventory item
@@ -27,7 +27,7 @@ namespace A
         }
     }
 
-    public sealed class IEI
+    public sealed class XpLevelConfig
     {
         [Json] public int Level;
         [Json] public int RequiredXp;
@@ -36,10 +36,10 @@ namespace A
         [Json] public int HeroRosterCap;
 
         [Json] public int GemReward;
-        [Json] public List<JEI> ItemsReward;
+        [Json] public List<ItemRewardConfig> ItemsReward;
     }
 
-    public sealed class JEI
+    public sealed class ItemRewardConfig
     {
         [Json] public string ItemId;
         [Json] public int Amount;

@@ -26,9 +26,9 @@ namespace A
         /// XpLevel is 1-based, so level 1 reads index 0; NextLevel reads index XpLevel, one entry
         /// ahead.
         /// </summary>
-        public IEI CurrentLevel => _state.Config.Progression.XpLevels[XpLevel - 1];
+        public XpLevelConfig CurrentLevel => _state.Config.Progression.XpLevels[XpLevel - 1];
 
-        private IEI NextLevel => _state.Config.Progression.XpLevels[XpLevel];
+        private XpLevelConfig NextLevel => _state.Config.Progression.XpLevels[XpLevel];
 
         int KEI.FA => XpLevelCount;
 
@@ -36,7 +36,7 @@ namespace A
 
         int KEI.JA => HeroRosterCap;
 
-        IEI KEI.EA => CurrentLevel;
+        XpLevelConfig KEI.EA => CurrentLevel;
 
         int KEI.CA => MaximumTeamCost;
 

@@ -2,11 +2,11 @@ using GameLogicSupport.Json;
 
 namespace A
 {
-    public sealed class DEI
+    public sealed class PvpBattleResult
     {
         [Json] public long ServerTime;
 
-        [Json] private VNF _attacker;
+        [Json] private ClientPlayerData _attacker;
         [Json] public int TrophyDelta;
         [Json] public int FoodDelta;
         [Json] public int IronDelta;
@@ -17,7 +17,7 @@ namespace A
         /// <summary>
         /// Backed by a private field so the serializer keeps the attacker.
         /// </summary>
-        public VNF I
+        public ClientPlayerData I
         {
             get { return _attacker; }
             set { _attacker = value; }
@@ -34,11 +34,11 @@ namespace A
         public bool AA => IsDefense && !KA && !Z;
 
         [JetBrains.Annotations.UsedImplicitlyAttribute]
-        public DEI()
+        public PvpBattleResult()
         {
         }
 
-        public DEI(long serverTime, VNF attacker, int trophyDelta, int foodDelta, int ironDelta, bool isDefense, bool opponentRevenge)
+        public PvpBattleResult(long serverTime, ClientPlayerData attacker, int trophyDelta, int foodDelta, int ironDelta, bool isDefense, bool opponentRevenge)
         {
             ServerTime = serverTime;
             I = attacker;

@@ -11,19 +11,19 @@ namespace A
         /// </summary>
         private int _seenCount;
 
-        [Json] private List<DEI> _results;
+        [Json] private List<PvpBattleResult> _results;
 
         public void Initialize(bool isNew)
         {
             if (isNew)
             {
-                _results = new List<DEI>();
+                _results = new List<PvpBattleResult>();
             }
 
             _seenCount = _results.Count;
         }
 
-        public void FA(DEI result)
+        public void FA(PvpBattleResult result)
         {
             _results.Add(result);
 
@@ -37,7 +37,7 @@ namespace A
             }
         }
 
-        public List<DEI> KA()
+        public List<PvpBattleResult> KA()
         {
             return _results;
         }
@@ -46,9 +46,9 @@ namespace A
         /// Keys are current list indices, newest first; calling it again returns nothing until new
         /// results arrive.
         /// </summary>
-        public Dictionary<int, DEI> AA()
+        public Dictionary<int, PvpBattleResult> AA()
         {
-            var results = new Dictionary<int, DEI>();
+            var results = new Dictionary<int, PvpBattleResult>();
 
             for (var i = _results.Count - 1; i >= _seenCount; --i)
             {
@@ -64,7 +64,7 @@ namespace A
             return results;
         }
 
-        public DEI JA(string attackerId)
+        public PvpBattleResult JA(string attackerId)
         {
             // Searches newest first, so the latest revengeable loss to that attacker is returned,
             // or null.

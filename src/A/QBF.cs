@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Sets off the special element at (X, Y).
     /// </summary>
-    public sealed class QBF : QZF
+    public sealed class QBF : BattleActionState
     {
         [Json] public int X;
         [Json] public int Y;

@@ -92,7 +92,7 @@ namespace A
         /// branch sets IA and JA, so those keep whatever a previous call left. onChanged is wired
         /// to TA in both branches. Any other type only logs an error and leaves the cell as it was.
         /// </summary>
-        public void LA([NotNull] XCI item, bool shouldSelect, [NotNull] OWA window, System.Action onChanged)
+        public void LA([NotNull] CatalogueEntity item, bool shouldSelect, [NotNull] OWA window, System.Action onChanged)
         {
             // OA shows whether the item counts as selected, and is set before the type check, so
             // it updates even for unsupported types.

@@ -9,7 +9,7 @@ namespace A {
   public interface QFI {
     int Z(string p0);
 
-    KII KA(RefillType p0);
+    RefillItemConfig KA(RefillType p0);
 
     List<LFI> AA(ItemType p0);
   }

@@ -126,7 +126,7 @@ namespace A
 			this.XA.SetActive(a);
 			this.LA.SetActive(!a);
 		}
-		public void MA(MNF a, AllianceRank b)
+		public void MA(ClientEnemyData a, AllianceRank b)
 		{
 			this.IA.KI(a.XpLevel.ToString("D"));
 			this.JA.KI(a.Name);
@@ -197,7 +197,7 @@ namespace A
 				{
 					// hero and troop are loop-local so each delegate captures its own entry and
 					// not the last one.
-					TMF hero = a.Team.HeroDefinitions[i];
+					HeroDefinition hero = a.Team.HeroDefinitions[i];
 					AGA aGA = this.Z[i];
 					aGA.gameObject.SetActive(true);
 					aGA.CJF = hero;
@@ -205,7 +205,7 @@ namespace A
 					{
 						this.owner.MXI(hero);
 					};
-					ZMF troop = a.Team.TroopDefinitions[i];
+					TroopState troop = a.Team.TroopDefinitions[i];
 					GYA gYA = this.KA[i];
 					gYA.gameObject.SetActive(true);
 					gYA.CJF = troop;

@@ -222,7 +222,7 @@ namespace A{
 		/// Builds troop entries without level or level-up data, unlike the troop tab which fills
 		/// them from owned troops.
 		/// </summary>
-		private List<XJF> CreateItems(IEnumerable<PMF> troops){
+		private List<XJF> CreateItems(IEnumerable<TroopConfiguration> troops){
 			var result = new List<XJF>();
 			foreach(var troop in troops){
 				result.Add(new XJF{
@@ -242,7 +242,7 @@ namespace A{
 				YA=item.Id,
 				SA=item,
 				LA=this.context.XF(item.Id),
-				QA=item.Config.ItemType==ItemType.Refill&&this.CanUseRefill(((KII)item.Config).TypeOfRefill,this.controller.PlayerData),
+				QA=item.Config.ItemType==ItemType.Refill&&this.CanUseRefill(((RefillItemConfig)item.Config).TypeOfRefill,this.controller.PlayerData),
 				OA=this.context.MA.I[item.Id].I(),
 				KA=this.ShowItemInfo,
 				DA=this.UseRefill,
@@ -300,7 +300,7 @@ namespace A{
 			if(config.ItemType!=ItemType.Refill){
 				return;
 			}
-			this.controller.DHF((KII)config);
+			this.controller.DHF((RefillItemConfig)config);
 		}
 
 		private void SetButtons(bool visible, params EHA[] buttons){

@@ -10,7 +10,7 @@ namespace A
 	{
 		public sealed class LQA
 		{
-			public SPF I;
+			public AllianceMemberData I;
 
 			public int Z;
 
@@ -40,7 +40,7 @@ namespace A
 		[SXF]
 		private OWA configProvider;
 
-		private List<SPF> members;
+		private List<AllianceMemberData> members;
 
 		private Action<string> onMemberSelected;
 
@@ -62,7 +62,7 @@ namespace A
 		/// Hides the loading indicator, keeps the list and its selection callback, and shows
 		/// members by trophies first.
 		/// </summary>
-		public void EVF(List<SPF> a, Action<string> b)
+		public void EVF(List<AllianceMemberData> a, Action<string> b)
 		{
 			LP.SetActive(false);
 			members = a;
@@ -89,7 +89,7 @@ namespace A
 			// Rows are keyed by member id.
 			for (int i = 0; i < members.Count; i++)
 			{
-				SPF member = members[i];
+				AllianceMemberData member = members[i];
 				LQA entry = new LQA
 				{
 					I = member,
@@ -105,7 +105,7 @@ namespace A
 		/// <summary>
 		/// Ascending rank, then more trophies first.
 		/// </summary>
-		private static int CompareByRank(SPF a, SPF b)
+		private static int CompareByRank(AllianceMemberData a, AllianceMemberData b)
 		{
 			int result = a.Rank.CompareTo(b.Rank);
 			if (result != 0)
@@ -118,7 +118,7 @@ namespace A
 		/// <summary>
 		/// More trophies first, then higher rank value first.
 		/// </summary>
-		private static int CompareByTrophies(SPF a, SPF b)
+		private static int CompareByTrophies(AllianceMemberData a, AllianceMemberData b)
 		{
 			int result = b.Trophies.CompareTo(a.Trophies);
 			if (result != 0)

@@ -7,7 +7,7 @@ namespace A
 	/// Request that starts a titan battle, carrying the titan id and the damage it has already
 	/// taken.
 	/// </summary>
-	public sealed class QVF : DNF 
+	public sealed class QVF : OperationBase 
 	{
 		[Json]
 		public string TitanId;
@@ -28,7 +28,7 @@ namespace A
 		/// <summary>
 		/// Copies the id and the damage received from data and keeps data itself in Z.
 		/// </summary>
-		public QVF(GRI data)
+		public QVF(TitanBattle data)
 		{
 			Z = data;
 			TitanId = data.Id;
@@ -44,6 +44,6 @@ namespace A
 		}
 		
 		[Json]
-		public GRI Z;
+		public TitanBattle Z;
 	}
 }

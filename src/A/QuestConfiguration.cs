@@ -4,7 +4,7 @@ using GameLogicSupport.Json;
 
 namespace A
 {
-    public sealed class GEI
+    public sealed class QuestConfig
     {
         private static string _reserved;
 
@@ -14,8 +14,8 @@ namespace A
         [Json] public int SimultaneousRecurringQuestsCount;
         [Json] public int RareQuestProbabilityPerMil;
         [Json] public int UncommonQuestProbabilityPerMil;
-        [Json, BUF("id")] public Support.IndexedDictionary<string, YEI> QuestLines;
-        [Json] public List<YCI> LootTiers;
+        [Json, BUF("id")] public Support.IndexedDictionary<string, QuestLineConfig> QuestLines;
+        [Json] public List<LootTierConfig> LootTiers;
 
         /// <summary>
         /// Must run after loading and before KA, since it gives every quest its level id and
@@ -40,7 +40,7 @@ namespace A
         /// <summary>
         /// Throws if the line id is unknown or the index is past the end of that line.
         /// </summary>
-        public SEI KA(GameLogic.Map.LevelId levelId)
+        public QuestEntryConfig KA(GameLogic.Map.LevelId levelId)
         {
             return QuestLines[AA(levelId)].Quests[levelId.Index];
         }
@@ -52,7 +52,7 @@ namespace A
         }
     }
 
-    public sealed class YEI
+    public sealed class QuestLineConfig
     {
         public static int Reserved;
 
@@ -61,7 +61,7 @@ namespace A
         [Json] public int Duration;
         [Json] public string LootProvince;
         [Json] public int LootItemLimit;
-        [Json] public List<SEI> Quests;
+        [Json] public List<QuestEntryConfig> Quests;
         [Json] public int MinDifficultyMultiplierPerMil;
         [Json] public int MaxDifficultyMultiplierPerMil;
 
@@ -73,16 +73,16 @@ namespace A
         public bool KA => Type != QuestLineType.BuiltIn && Type != QuestLineType.RecurringCommon && Type != QuestLineType.RecurringRare && Type != QuestLineType.RecurringUncommon;
     }
 
-    public sealed class SEI
+    public sealed class QuestEntryConfig
     {
-        [Json] public RII Level;
+        [Json] public LevelConfiguration Level;
         [Json] public int RecommendedTeamPower;
         [Json] public int GemReward;
         [Json] public string HeroReward;
 
         [Json] public List<string> ItemRewards;
         [Json] public List<string> ItemRewardsAlternative;
-        [Json] public List<XCI> RewardsDisplayed;
+        [Json] public List<CatalogueEntity> RewardsDisplayed;
 
         [Json] public int LootTier;
 
@@ -114,9 +114,9 @@ namespace A
             }
         }
 
-        public List<XCI> Z(XNF config, UUF random)
+        public List<CatalogueEntity> Z(XNF config, UUF random)
         {
-            var contents = new List<XCI>();
+            var contents = new List<CatalogueEntity>();
             var list = ItemRewards;
             // When an alternative list exists, random.CA(500) chooses between the two lists; the
             // main list is used whenever the alternative is empty.
@@ -125,7 +125,7 @@ namespace A
             {
                 // Each listed id yields one item, so a repeated id gives several single entries
                 // rather than a larger amount.
-                contents.Add(new XCI { Amount = 1, Id = item, Type = GameLogic.Shop.EntityType.Item });
+                contents.Add(new CatalogueEntity { Amount = 1, Id = item, Type = GameLogic.Shop.EntityType.Item });
             }
             return contents;
         }

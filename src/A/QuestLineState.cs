@@ -3,18 +3,18 @@ using GameLogicSupport.Json;
 
 namespace A
 {
-    public sealed class WEI
+    public sealed class ActiveQuestLine
     {
         [Json] public int Id { get; private set; }
         [Json] public string QuestLineId { get; private set; }
         [Json] public long ExpirationTime { get; private set; }
         [Json] public int MapPositionIndex { get; private set; }
 
-        public WEI()
+        public ActiveQuestLine()
         {
         }
 
-        public WEI(int id, string questLineId, long expirationTime, int mapPositionIndex)
+        public ActiveQuestLine(int id, string questLineId, long expirationTime, int mapPositionIndex)
         {
             Id = id;
             QuestLineId = questLineId;
@@ -119,7 +119,7 @@ namespace A
         [Json] public int NextQuestIndex { get; set; }
         [Json] public bool EndStoryShown { get; set; }
 
-        public bool AA(YEI questLine)
+        public bool AA(QuestLineConfig questLine)
         {
             // Also true for a line with no quests, since index 0 is already past the end.
             return NextQuestIndex >= questLine.Quests.Count;

@@ -8,7 +8,7 @@ namespace A
     /// <summary>
     /// Client command for a PvP battle against the opponent snapshot it carries.
     /// </summary>
-    public sealed class RBF : PZF
+    public sealed class RBF : BattleState
     {
         // Parameters
         [GameLogicSupport.Json.Json]
@@ -19,7 +19,7 @@ namespace A
 
         public RBF() { }
 
-        public RBF(UUF rng, int teamId, LevelId levelId, NZF team, HBF opponentData)
+        public RBF(UUF rng, int teamId, LevelId levelId, NamedDefinitions team, HBF opponentData)
             : base(rng, teamId, team)
         {
             OpponentData = opponentData;

@@ -28,7 +28,7 @@ namespace A {
     /// Fills the health, attack and defense rows for the "from" and "to" states. Each row shows
     /// both values and the difference text produced by JQF.LI.
     /// </summary>
-    public void RA(WMF hero, AMF levelup, int levelFrom, int levelTo, int ascensionFrom, int ascensionTo, bool parseColor = false) {
+    public void RA(HeroConfig hero, AMF levelup, int levelFrom, int levelTo, int ascensionFrom, int ascensionTo, bool parseColor = false) {
       int hp1 = hero.JA(CharacterStat.Health, levelFrom, ascensionFrom, levelup);
       int hp2 = hero.JA(CharacterStat.Health, levelTo, ascensionTo, levelup);
       this.I.KI(hp1.ToString("D"));

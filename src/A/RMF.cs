@@ -23,7 +23,7 @@ namespace A
         {
         }
 
-        private RMF(WMF hero)
+        private RMF(HeroConfig hero)
             : base(hero)
         {
         }
@@ -58,7 +58,7 @@ namespace A
             return specials.Count == 0 ? null : specials[occurrence % specials.Count];
         }
 
-        public static RMF RA(WMF hero, DZF battle)
+        public static RMF RA(HeroConfig hero, BattleConfiguration battle)
         {
             return new RMF(hero)
             {

@@ -19,7 +19,7 @@ namespace A
     /// Shows one view per item, using the slots in order. A slot without an item is hidden. Items
     /// beyond the number of slots are not shown.
     /// </summary>
-    public void Z(List<XCI> items, OWA gameData, UXA context)
+    public void Z(List<CatalogueEntity> items, OWA gameData, UXA context)
     {
       for (int index = 0; index < I.Count; index++)
       {

@@ -160,7 +160,7 @@ namespace A
 			}
 		}
 
-		public BMF Troop
+		public TroopInformation Troop
 		{
 			get
 			{
@@ -220,7 +220,7 @@ namespace A
 			}
 		}
 
-		protected RVF(MBF definition, KMF progress, DZF constants, AMF heroesData, JMF specialData, BMF troop, int index)
+		protected RVF(MBF definition, KMF progress, BattleConfiguration constants, AMF heroesData, JMF specialData, TroopInformation troop, int index)
 		{
 			Index = index;
 
@@ -229,7 +229,7 @@ namespace A
 			Troop = troop;
 
 			// Troop multipliers are per mil, so 1000 leaves a stat unchanged; with no troop the
-			// PMF defaults are used.
+			// TroopConfiguration defaults are used.
 			var healthMultiplier = DF(TroopStat.HealthMultiplier);
 			var defenseMultiplier = DF(TroopStat.DefenseMultiplier);
 			var attackMultiplier = DF(TroopStat.AttackMultiplier);
@@ -275,7 +275,7 @@ namespace A
 			var recalculatedAttackMultiplierPerMil = Math.Max(attackMultiplierPerMil, 1000);
 			var reducedAttackMultiplierPerMil = Math.Min(attackMultiplierPerMil, 1000);
 
-			CKI attackModifierStatusEffect = QF<CKI>(StatusEffectType.AttackModifier);
+			AttackModifierSEI attackModifierStatusEffect = QF<AttackModifierSEI>(StatusEffectType.AttackModifier);
 			if (attackModifierStatusEffect != null)
 			{
 				if (attackModifierStatusEffect.LA >= 1000)
@@ -288,13 +288,13 @@ namespace A
 				}
 			}
 
-			FAI gambleStatusEffect = QF<FAI>(StatusEffectType.Gamble);
+			GambleSEI gambleStatusEffect = QF<GambleSEI>(StatusEffectType.Gamble);
 			if (gambleStatusEffect != null)
 			{
 				recalculatedAttackMultiplierPerMil += gambleStatusEffect.LA - 1000;
 			}
 
-			HKI berserkStatusEffect = QF<HKI>(StatusEffectType.Berserk);
+			BerserkSEI berserkStatusEffect = QF<BerserkSEI>(StatusEffectType.Berserk);
 			if (berserkStatusEffect != null)
 			{
 				recalculatedAttackMultiplierPerMil += berserkStatusEffect.LA - 1000;
@@ -313,7 +313,7 @@ namespace A
 		{
 			var recalculatedDefensePerMil = 1000;
 			var recalculatedDefenseMultiplierPerMil = 1000;
-			NKI defenseModifierStatusEffect = QF<NKI>(StatusEffectType.DefenseModifier);
+			DefenseModifierSEI defenseModifierStatusEffect = QF<DefenseModifierSEI>(StatusEffectType.DefenseModifier);
 			if (defenseModifierStatusEffect != null)
 			{
 				if (defenseModifierStatusEffect.KF >= 1000)
@@ -332,13 +332,13 @@ namespace A
 				recalculatedDefensePerMil += soulConnectionStatusEffect.KF - 1000;
 			}
 
-			XKI crushedDefenseStatusEffect = QF<XKI>(StatusEffectType.CrushedDefense);
+			CrushedDefenseSEI crushedDefenseStatusEffect = QF<CrushedDefenseSEI>(StatusEffectType.CrushedDefense);
 			if (crushedDefenseStatusEffect != null)
 			{
 				recalculatedDefenseMultiplierPerMil = recalculatedDefenseMultiplierPerMil * crushedDefenseStatusEffect.ZA / 1000;
 			}
 
-			BKI elementBarrierStatusEffect = QF<BKI>(StatusEffectType.ElementBarrier);
+			ElementBarrierSEI elementBarrierStatusEffect = QF<ElementBarrierSEI>(StatusEffectType.ElementBarrier);
 			// Barrier counts only against attackers of its element; the default None attacker
 			// matches only a barrier whose element is None.
 			if (elementBarrierStatusEffect != null && elementoAttackingUnit == elementBarrierStatusEffect.FF)
@@ -363,12 +363,12 @@ namespace A
 			get
 			{
 				var accuracy = I.AccuracyPerMil;
-				JKI accuracyModifierStatusEffect = QF<JKI>(StatusEffectType.AccuracyModifier);
+				AccuracyModifierSEI accuracyModifierStatusEffect = QF<AccuracyModifierSEI>(StatusEffectType.AccuracyModifier);
 				if (accuracyModifierStatusEffect != null)
 				{
 					accuracy += accuracyModifierStatusEffect.XA;
 				}
-				FAI gambleStatusEffect = QF<FAI>(StatusEffectType.Gamble);
+				GambleSEI gambleStatusEffect = QF<GambleSEI>(StatusEffectType.Gamble);
 				if (gambleStatusEffect != null)
 				{
 					accuracy = accuracy * gambleStatusEffect.JF / 1000;
@@ -382,7 +382,7 @@ namespace A
 			get
 			{
 				var dodgeChance = I.DodgePerMil;
-				ZKI dodgeModifierStatusEffect = QF<ZKI>(StatusEffectType.DodgeModifier);
+				DodgeModifierSEI dodgeModifierStatusEffect = QF<DodgeModifierSEI>(StatusEffectType.DodgeModifier);
 				if (dodgeModifierStatusEffect != null)
 				{
 					dodgeChance += dodgeModifierStatusEffect.AF;
@@ -396,7 +396,7 @@ namespace A
 			get
 			{
 				var criticalChance = BaseCriticalChancePerMil;
-				UKI critModifierStatusEffect = QF<UKI>(StatusEffectType.CritModifier);
+				CritModifierSEI critModifierStatusEffect = QF<CritModifierSEI>(StatusEffectType.CritModifier);
 				if (critModifierStatusEffect != null)
 				{
 					criticalChance += critModifierStatusEffect.PA;
@@ -417,7 +417,7 @@ namespace A
 
 		private int DF(TroopStat stat)
 		{
-			return Troop == null ? PMF.FA(stat) : Troop.JA(stat);
+			return Troop == null ? TroopConfiguration.FA(stat) : Troop.JA(stat);
 		}
 
 		/// <summary>
@@ -428,13 +428,13 @@ namespace A
 		{
 			CurrentHealth = Math.Max(0, CurrentHealth - damage);
 
-			HKI berserkStatusEffect = QF<HKI>(StatusEffectType.Berserk);
+			BerserkSEI berserkStatusEffect = QF<BerserkSEI>(StatusEffectType.Berserk);
 			if (berserkStatusEffect != null)
 			{
 				berserkStatusEffect.I++;
 			}
 
-			XKI crushedDefenseStatusEffect = QF<XKI>(StatusEffectType.CrushedDefense);
+			CrushedDefenseSEI crushedDefenseStatusEffect = QF<CrushedDefenseSEI>(StatusEffectType.CrushedDefense);
 			if (crushedDefenseStatusEffect != null)
 			{
 				crushedDefenseStatusEffect.I++;
@@ -472,7 +472,7 @@ namespace A
 				}
 				var manaBonus = DF(TroopStat.ManaBonus);
 				mana = (amount * manaBonus) / 1000;
-				CAI manaGenerationModifierStatusEffect = QF<CAI>(StatusEffectType.ManaGenerationModifier);
+				ManaGenerationModifierSEI manaGenerationModifierStatusEffect = QF<ManaGenerationModifierSEI>(StatusEffectType.ManaGenerationModifier);
 				if (manaGenerationModifierStatusEffect != null)
 				{
 					mana = mana * manaGenerationModifierStatusEffect.EF / 1000;
@@ -571,7 +571,7 @@ namespace A
 		/// Applies this unit's special to one target: mana change, heal or revive, or damage with
 		/// drain and consumed effects.
 		/// </summary>
-		public TBF AI(RVF target, bool targetIsEnemy, DZF constants, IVF battle)
+		public TBF AI(RVF target, bool targetIsEnemy, BattleConfiguration constants, IVF battle)
 		{
 			var mana = target.MaxMana * Special.YA / 1000;
 			mana = target.PF(mana);
@@ -711,7 +711,7 @@ namespace A
 		
 		private XAI[] currentStatusEffects;
 		
-		private BMF troop;
+		private TroopInformation troop;
 		
 		private int maxHealth;
 		

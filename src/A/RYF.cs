@@ -129,7 +129,7 @@ namespace A
 			// whatever product now occupies the slot.
 			MEI entree = shopCatalog.GetRotationState(slot);
 			offerTimer = entree.CA;
-			OCI shopProduct = entree.EA;
+			CatalogueProduct shopProduct = entree.EA;
 
 			// Only bundles and chests have a Contents list and the art and colour data read below,
 			// so any other product type stops here before those lookups run.
@@ -212,12 +212,12 @@ namespace A
 					break;
 			}
 
-			List<XCI> childItems = new List<XCI>();
+			List<CatalogueEntity> childItems = new List<CatalogueEntity>();
 
 			switch (shopProduct.ProductType)
 			{
 				case ProductType.Chest:
-					VCI chestProduct = (VCI)shopProduct;
+					ChestProduct chestProduct = (ChestProduct)shopProduct;
 					childItems = chestProduct.Contents;
 					IA.gameObject.SetActive(true);
 					IA.VF("shop.bundle.goodchance",
@@ -227,7 +227,7 @@ namespace A
 					PA.color = UnityEngine.Color.white;
 					break;
 				case ProductType.Bundle:
-					ZCI bundleProduct = (ZCI)shopProduct;
+					BundleProduct bundleProduct = (BundleProduct)shopProduct;
 					childItems = bundleProduct.Contents;
 					AA.gameObject.SetActive(true);
 					AA.color = activeClientData.FrameColor;
@@ -242,7 +242,7 @@ namespace A
 			// expiry and would otherwise duplicate the items.
 			ChameleonUtil.GA(UA);
 			ChameleonUtil.GA(OA);
-			foreach (XCI childItem in childItems)
+			foreach (CatalogueEntity childItem in childItems)
 			{
 				// The row depends on the total count, not the item position. With 4 items all go
 				// in the OA row; with 5 or more all go in UA.
@@ -290,7 +290,7 @@ namespace A
 		/// AddContentItem parents one content item under OA or UA and passes the
 		/// sold-out-independent data to it.
 		/// </summary>
-		private void AddContentItem(XCI itemAndCost, bool bottomRow)
+		private void AddContentItem(CatalogueEntity itemAndCost, bool bottomRow)
 		{
 			AVA item = Instantiate(XA);
 			// The bottomRow flag picks both the parent and the OA flag, so the two always match.

@@ -28,7 +28,7 @@ namespace A
 
         public void IKF(FGF item)
         {
-            DEI result = item.RaidResult;
+            PvpBattleResult result = item.RaidResult;
             // KA decides both the won/lost text and the green/red colour.
             this.PLA.VF(EQF.RA(result.KA ? "defenseresults.youwon" : "defenseresults.youlost"));
             this.ZLA.color = result.KA ? Color.green : Color.red;
@@ -123,7 +123,7 @@ namespace A
     /// </summary>
     public sealed class FGF
     {
-        public FGF(DEI raidResult, ITA avatars, int revengeIndex, System.Action<string> onClick, bool isDefenseResult)
+        public FGF(PvpBattleResult raidResult, ITA avatars, int revengeIndex, System.Action<string> onClick, bool isDefenseResult)
         {
             RaidResult = raidResult;
             this.avatars = avatars;
@@ -132,14 +132,14 @@ namespace A
             OnClick = onClick;
         }
 
-        public DEI RaidResult { get { return this.raidResult; } private set { this.raidResult = value; } }
+        public PvpBattleResult RaidResult { get { return this.raidResult; } private set { this.raidResult = value; } }
         public int RevengeIndex { get { return this.revengeIndex; } private set { this.revengeIndex = value; } }
         public System.Action<string> OnClick { get { return this.onClick; } private set { this.onClick = value; } }
         public bool IsDefenseResult { get { return this.isDefenseResult; } private set { this.isDefenseResult = value; } }
         public Sprite IA() { return this.avatars.KA(this.RaidResult.I.AvatarId); }
 
         private ITA avatars;
-        private DEI raidResult;
+        private PvpBattleResult raidResult;
         private int revengeIndex;
         private System.Action<string> onClick;
         private bool isDefenseResult;
@@ -155,7 +155,7 @@ namespace A
         public override GameObject XMA { get { return IG.gameObject; } }
         public override bool LMA { get { return true; } }
         public WNF NNF { get { return this.AH.RXF; } }
-        public YPF QNF { get { return this.LS.CurrentAlliance; } }
+        public PlayerAllianceData QNF { get { return this.LS.CurrentAlliance; } }
 
         public bool RefreshViewOnResume { get { return this.refreshViewOnResume; } set { this.refreshViewOnResume = value; } }
 
@@ -224,7 +224,7 @@ namespace A
             this.ELA.EDF(onLoaded, null, true);
         }
 
-        public void MXI(TMF hero)
+        public void MXI(HeroDefinition hero)
         {
             this.WW.LWF(hero, true, string.Empty, new EHA("button.ok"));
         }
@@ -293,7 +293,7 @@ namespace A
             for (int i = 0; i < slotCount; i++)
             {
                 AGA slot = this.YA[i];
-                DMF member = team.TeamMembers[i];
+                TeamMember member = team.TeamMembers[i];
                 slot.HJF = member.AA;
                 // A member flagged by get_AA gets no click handler, and no hero is assigned to its
                 // slot.
@@ -303,7 +303,7 @@ namespace A
                 }
                 else
                 {
-                    TMF hero = this.controller.NNF.AF.YA(member.OwnedHeroId);
+                    HeroDefinition hero = this.controller.NNF.AF.YA(member.OwnedHeroId);
                     slot.CJF = hero;
                     slot.LF = () => this.controller.MXI(hero);
                 }

@@ -148,7 +148,7 @@ namespace A
             int heroCount = opponent.Team.HeroDefinitions.Count;
             for (int i = 0; i < heroCount; i++)
             {
-                TMF hero = opponent.Team.HeroDefinitions[i];
+                HeroDefinition hero = opponent.Team.HeroDefinitions[i];
                 AGA slot = this.JA[i];
                 ((Component)slot).gameObject.SetActive(true);
                 slot.CJF = hero;

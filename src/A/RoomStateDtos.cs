@@ -13,8 +13,8 @@ namespace A
         /// <summary>
         /// Optional; may be null.
         /// </summary>
-        [Json(Optional = true)] public VNF SourcePlayer;
-        [Json(Optional = true)] public VNF TargetPlayer;
+        [Json(Optional = true)] public ClientPlayerData SourcePlayer;
+        [Json(Optional = true)] public ClientPlayerData TargetPlayer;
         [Json(Optional = true)] public List<string> Params;
 
         public UPF()
@@ -24,7 +24,7 @@ namespace A
         /// <summary>
         /// The target and params are optional and default to null.
         /// </summary>
-        public UPF(long timestamp, string type, VNF sourcePlayer, VNF targetPlayer = null, List<string> _params = null)
+        public UPF(long timestamp, string type, ClientPlayerData sourcePlayer, ClientPlayerData targetPlayer = null, List<string> _params = null)
         {
             Timestamp = timestamp;
             Type = type;

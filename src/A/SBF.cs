@@ -32,8 +32,8 @@ namespace A
             UA.Add(ElementType.Yellow);
             UA.Add(ElementType.Purple);
 
-            SEI questConfig = DA.Quests.KA(DI);
-            YEI questLineConfig = XUF.IA<YEI, string>(GEI.AA(DI), gameConfig.Quests.QuestLines);
+            QuestEntryConfig questConfig = DA.Quests.KA(DI);
+            QuestLineConfig questLineConfig = XUF.IA<QuestLineConfig, string>(QuestConfig.AA(DI), gameConfig.Quests.QuestLines);
 
             Items = NI(clientCommand.Items);
 
@@ -51,16 +51,16 @@ namespace A
 
         public override BattleType II => BattleType.Quest;
 
-        private void AssignRewards(SEI questConfig, YEI questLine, List<TVF> enemies)
+        private void AssignRewards(QuestEntryConfig questConfig, QuestLineConfig questLine, List<TVF> enemies)
         {
-            RII level = questConfig.Level;
+            LevelConfiguration level = questConfig.Level;
             int randomRewardFood = level.FoodReward;
             int randomRewardIron = level.IronReward;
             int randomRewardRecruits = level.RecruitsReward;
             _xpReward = level.XpReward;
             _gemReward = questConfig.GemReward;
 
-            YII provinceJson = DA.Map.FA(questLine.LootProvince);
+            ProvinceConfiguration provinceJson = DA.Map.FA(questLine.LootProvince);
 
             List<string> equipments;
             CBF.LC(OA, provinceJson, DA.Battle, out equipments, out _heroRewards);
@@ -81,9 +81,9 @@ namespace A
             _itemRewards.AddRange(equipments);
 
             // Extra rewards for this quest. Types other than item, gem or hero are ignored.
-            List<XCI> additionalRewards = questConfig.Z(DA, questConfig.KA(_questLineId, _questIndex));
+            List<CatalogueEntity> additionalRewards = questConfig.Z(DA, questConfig.KA(_questLineId, _questIndex));
 
-            foreach (XCI reward in additionalRewards)
+            foreach (CatalogueEntity reward in additionalRewards)
             {
                 switch (reward.Type)
                 {
@@ -109,7 +109,7 @@ namespace A
             PE(1, enemies, enemies.Count / 4, (enemy, amount) => enemy.HeroesRewardOnDefeat = amount);
         }
 
-        protected override int TI(RII levelJson)
+        protected override int TI(LevelConfiguration levelJson)
         {
             // Both factors are per-mil. For example, 1500 * 1200 / 1000 = 1800, and integer
             // division truncates the result.
@@ -122,7 +122,7 @@ namespace A
             _lootDropCount += enemy.ItemsRewardOnDefeat + enemy.HeroesRewardOnDefeat + enemy.TroopsRewardOnDefeat;
         }
 
-        protected override BattleActionResultCode JI(QZF action)
+        protected override BattleActionResultCode JI(BattleActionState action)
         {
             switch (action.ActionType)
             {
@@ -139,7 +139,7 @@ namespace A
         }
 
         [PUF]
-        public static AVF SC(YBF clientCommand, XNF gameConfig, List<QZF> actions, bool halveFinalScore = false)
+        public static AVF SC(YBF clientCommand, XNF gameConfig, List<BattleActionState> actions, bool halveFinalScore = false)
         {
             SBF logic = new SBF(new GVF(), clientCommand, gameConfig)
             {

@@ -37,7 +37,7 @@ public sealed class SDA : ORA
     /// Shows the alliance. The join button appears only with an action to join an open alliance,
     /// the request button only with an action to ask an invite-only one.
     /// </summary>
-    public void PFF(YPF alliance, Action join, Action requestJoin)
+    public void PFF(PlayerAllianceData alliance, Action join, Action requestJoin)
     {
         this.CZ.sprite = this.gameData.CF.Z(alliance.SymbolId);
         this.ZP.KI(alliance.Name);
@@ -54,7 +54,7 @@ public sealed class SDA : ORA
         this.UVF();
     }
 
-    public void TVF(List<SPF> symbols, Action<string> onSelected)
+    public void TVF(List<AllianceMemberData> symbols, Action<string> onSelected)
     {
         this.VZ.EVF(symbols, onSelected);
     }

@@ -79,21 +79,21 @@ namespace A
 		/// Products of any type other than Chest or Bundle get no title and an empty content list,
 		/// but still need an entry in KF.KA or the lookup throws.
 		/// </summary>
-		public void PFF(OCI product, TNF offerTimer, OWA data)
+		public void PFF(CatalogueProduct product, TNF offerTimer, OWA data)
 		{
 			this.KHJ();
 			this.timer = offerTimer;
 			this.EQA.VF(JQF.YJ(product.Id));
-			List<XCI> list = new List<XCI>();
+			List<CatalogueEntity> list = new List<CatalogueEntity>();
 			switch (product.ProductType)
 			{
 			case ProductType.Chest:
 				this.JQA.VF(EQF.RA(product.Id.Contains("trainer_heroes") ? "shop.bundledialog.trainerchest" : "shop.bundledialog.chest"));
-				list = ((VCI)product).Contents;
+				list = ((ChestProduct)product).Contents;
 				break;
 			case ProductType.Bundle:
 				this.JQA.VF(EQF.RA("shop.bundledialog.bundle"));
-				list = ((ZCI)product).Contents;
+				list = ((BundleProduct)product).Contents;
 				break;
 			}
 			ETA.ShopBundleItemClientData item = data.KF.KA[product.Id];
@@ -108,7 +108,7 @@ namespace A
 				transform.localScale = Vector3.one * 0.7f;
 			}
 			this.SetupGrid(list.Count);
-			foreach (XCI current in list)
+			foreach (CatalogueEntity current in list)
 			{
 				this.AddItem(current, data);
 			}
@@ -122,7 +122,7 @@ namespace A
 			component.constraintCount = (itemCount > 7) ? 2 : 4;
 			component.spacing = new Vector2((float)((itemCount > 8) ? 0 : 25), component.spacing.y);
 		}
-		private void AddItem(XCI content, OWA data)
+		private void AddItem(CatalogueEntity content, OWA data)
 		{
 			AVA aVA = Object.Instantiate<AVA>(this.HQA);
 			// The parent is set without keeping world position, so the scale is reset to 1

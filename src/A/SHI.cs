@@ -14,14 +14,14 @@ namespace A
         public static string BA(HNF game, XNF config)
         {
             ElementType? element = null;
-            foreach (UMF owned in game.AF.OwnedIdToHeroDefinitions.Values)
+            foreach (OwnedHero owned in game.AF.OwnedIdToHeroDefinitions.Values)
             {
                 element = config.Battle.Heroes[owned.HeroDefinition.Id].Element;
                 break;
             }
 
             string firstCommon = null;
-            foreach (PMF troop in config.Battle.Troops.Values)
+            foreach (TroopConfiguration troop in config.Battle.Troops.Values)
             {
                 if (troop.Rarity != 1)
                 {

@@ -30,6 +30,6 @@ namespace A
         /// <summary>
         /// The rewards as entries, as THA.OA lists them.
         /// </summary>
-        List<XCI> OA();
+        List<CatalogueEntity> OA();
     }
 }

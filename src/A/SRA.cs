@@ -60,7 +60,7 @@ namespace A
 		private void OnConfigUpdated()
 		{
 			ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
-			foreach (OCI product in gameData.PA.Shop.Products.Values)
+			foreach (CatalogueProduct product in gameData.PA.Shop.Products.Values)
 			{
 				// Only products without a gem price are bought with real money.
 				if (product.GemPrice != 0)

@@ -15,7 +15,7 @@ namespace A
 		[JXF("Id")]
 		public RecipeIdToClientData I;
 
-		public void Z(PRI configurationData)
+		public void Z(TrainingCampConfiguration configurationData)
 		{
 		}
 

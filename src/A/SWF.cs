@@ -113,16 +113,16 @@ namespace A
 		{
 			Z.UMA(false);
 
-			ZMF ownedTroopData = screen.PlayerState.AF.SA(screen.OwnedTroopId);
-			PMF troopStat = screen.GameData.PA.Battle.Troops[ownedTroopData.Id];
+			TroopState ownedTroopData = screen.PlayerState.AF.SA(screen.OwnedTroopId);
+			TroopConfiguration troopStat = screen.GameData.PA.Battle.Troops[ownedTroopData.Id];
 			CA.CJF = ownedTroopData;
 			CA.GJF = false;
 
-			KKI troopLevelUp = screen.GameData.PA.TroopLevelUp;
+			TroopLevelConfiguration troopLevelUp = screen.GameData.PA.TroopLevelUp;
 
 			EA.Setup(troopStat, troopLevelUp, ownedTroopData.Level, ownedTroopData.Level, screen.ShowStatInfo, false);
 
-			AKI levelUpDefinition = screen.GameData.PA.TroopLevelUp.I(troopStat.Rarity);
+			TroopLevelConfigurationPerRarity levelUpDefinition = screen.GameData.PA.TroopLevelUp.I(troopStat.Rarity);
 			int maxTroopCardLevel = screen.GetMaxLevel(ownedTroopData, levelUpDefinition);
 			
 			YA.BF("barracks.maxtrooplevel", maxTroopCardLevel, screen.GetBarracks().Level);
@@ -137,10 +137,10 @@ namespace A
 		}
 		private void RefreshXpBar()
 		{
-			ZMF troop = screen.PlayerState.AF.SA(screen.OwnedTroopId);
-			PMF troopStat = screen.GameData.PA.Battle.Troops[troop.Id];
+			TroopState troop = screen.PlayerState.AF.SA(screen.OwnedTroopId);
+			TroopConfiguration troopStat = screen.GameData.PA.Battle.Troops[troop.Id];
 
-			AKI levelUpDefinition = screen.GameData.PA.TroopLevelUp.I(troopStat.Rarity);
+			TroopLevelConfigurationPerRarity levelUpDefinition = screen.GameData.PA.TroopLevelUp.I(troopStat.Rarity);
 
 			int maxTroopCardLevel = screen.GetMaxLevel(troop, levelUpDefinition);
 
@@ -172,7 +172,7 @@ namespace A
 
 			troopList.SA();
 		}
-		private bool IsCandidate(VMF kvp, PMF findTroopStat)
+		private bool IsCandidate(VMF kvp, TroopConfiguration findTroopStat)
 		{
 			// The troop being levelled can never feed itself.
 			if (kvp.Key == screen.OwnedTroopId)
@@ -180,14 +180,14 @@ namespace A
 				return false;
 			}
 
-			ZMF troop = screen.PlayerState.AF.SA(kvp.Key);
-			PMF troopStat = screen.GameData.PA.Battle.Troops[troop.Id];
+			TroopState troop = screen.PlayerState.AF.SA(kvp.Key);
+			TroopConfiguration troopStat = screen.GameData.PA.Battle.Troops[troop.Id];
 			return troopStat.Element == findTroopStat.Element;
 		}
 		private void PopulateTroopList()
 		{
-			ZMF ownedTroopData = screen.PlayerState.AF.SA(screen.OwnedTroopId);
-			PMF troopStat = screen.GameData.PA.Battle.Troops[ownedTroopData.Id];
+			TroopState ownedTroopData = screen.PlayerState.AF.SA(screen.OwnedTroopId);
+			TroopConfiguration troopStat = screen.GameData.PA.Battle.Troops[ownedTroopData.Id];
 
 			selectedTroopIds.Clear();
 			NA();
@@ -234,11 +234,11 @@ namespace A
 		}
 		private void OnTroopSelected(string selected)
 		{
-			ZMF ownedTroopData = screen.PlayerState.AF.SA(screen.OwnedTroopId);
-			PMF troopStat = screen.GameData.PA.Battle.Troops[ownedTroopData.Id];
+			TroopState ownedTroopData = screen.PlayerState.AF.SA(screen.OwnedTroopId);
+			TroopConfiguration troopStat = screen.GameData.PA.Battle.Troops[ownedTroopData.Id];
 
-			KKI troopLevelUp = screen.GameData.PA.TroopLevelUp;
-			AKI levelUpDefinition = troopLevelUp.I(troopStat.Rarity);
+			TroopLevelConfiguration troopLevelUp = screen.GameData.PA.TroopLevelUp;
+			TroopLevelConfigurationPerRarity levelUpDefinition = troopLevelUp.I(troopStat.Rarity);
 
 			SQF<VZA, ZZA> item = troopList.HA(selected);
 			VZA sunkenTroop = item.Z;

@@ -6,20 +6,20 @@ using GameLogicSupport.Json;
 
 namespace A
 {
-    public sealed class GCI
+    public sealed class ShopConfig
     {
         /// <summary>
         /// Products are keyed by their "id" field; Validate walks all of them.
         /// </summary>
-        [Json, BUF("id")] public Support.IndexedDictionary<string, OCI> Products;
+        [Json, BUF("id")] public Support.IndexedDictionary<string, CatalogueProduct> Products;
 
         [Json] public int FoodPerGem;
         [Json] public int IronPerGem;
-        [Json] public List<UCI> Slot1Rotation;
-        [Json] public List<UCI> Slot2Rotation;
-        [Json] public List<UCI> Slot3Rotation;
-        [Json] public WCI Lottery;
-        [Json] public TCI RecurringOffers;
+        [Json] public List<FeaturedProductEntry> Slot1Rotation;
+        [Json] public List<FeaturedProductEntry> Slot2Rotation;
+        [Json] public List<FeaturedProductEntry> Slot3Rotation;
+        [Json] public ShopCatalogueSettings Lottery;
+        [Json] public ShopTimerSettings RecurringOffers;
         [Json] public int ReturningUserTimeToTriggerSeconds;
         [Json] public bool LimitedOffersEnabled;
         [Json] public List<int> HeroGemValues;
@@ -36,7 +36,7 @@ namespace A
         /// <summary>
         /// Filled only by Validate, so it stays empty until Validate has run.
         /// </summary>
-        public Dictionary<EventId, BCI> LotteriesByEvent = new Dictionary<EventId, BCI>();
+        public Dictionary<EventId, LotteryProduct> LotteriesByEvent = new Dictionary<EventId, LotteryProduct>();
 
         /// <summary>
         /// Rounds up so a partial gem still costs a whole gem: with 100 food per gem, 101 food
@@ -87,7 +87,7 @@ namespace A
             return productId.EndsWith("_bulk");
         }
 
-        public static int GetRarity(XCI entity, DZF battleConfig)
+        public static int GetRarity(CatalogueEntity entity, BattleConfiguration battleConfig)
         {
             switch (entity.Type)
             {
@@ -115,15 +115,15 @@ namespace A
                         break;
 
                     case ProductType.Bundle:
-                        ValidateContents(((ZCI)product).Contents, config);
+                        ValidateContents(((BundleProduct)product).Contents, config);
                         break;
 
                     case ProductType.LimitedOffer:
-                        ValidateContents(((MCI)product).Contents, config);
+                        ValidateContents(((LimitedOfferProduct)product).Contents, config);
                         break;
 
                     case ProductType.Chest:
-                        var chest = (VCI)product;
+                        var chest = (ChestProduct)product;
                         var contents = chest.Contents;
                         ValidateContents(contents, config);
 
@@ -161,7 +161,7 @@ namespace A
                         break;
 
                     case ProductType.Lottery:
-                        var lottery = (BCI)product;
+                        var lottery = (LotteryProduct)product;
 
                         if (lottery.AssociatedEvent != EventId.None)
                         {
@@ -188,7 +188,7 @@ namespace A
             ValidateRotation(Lottery.FeaturedRotation, catalogue);
         }
 
-        private void ValidateRotation(List<UCI> rotations, HashSet<string> catalogue)
+        private void ValidateRotation(List<FeaturedProductEntry> rotations, HashSet<string> catalogue)
         {
             foreach (var rotation in rotations)
             {
@@ -196,7 +196,7 @@ namespace A
             }
         }
 
-        private void ValidateContents(List<XCI> contents, XNF config)
+        private void ValidateContents(List<CatalogueEntity> contents, XNF config)
         {
             // Only heroes, troops and items are checked against their tables; other entry types
             // pass unchecked.
@@ -222,15 +222,15 @@ namespace A
         /// <summary>
         /// Returns a new list on each call, empty when no offer of that type exists.
         /// </summary>
-        public List<MCI> GetLimitedOffers(LimitedOfferType offerType)
+        public List<LimitedOfferProduct> GetLimitedOffers(LimitedOfferType offerType)
         {
-            var result = new List<MCI>();
+            var result = new List<LimitedOfferProduct>();
 
             foreach (var apr in Products.Values)
             {
                 if (apr.ProductType != ProductType.LimitedOffer) continue;
 
-                var lo = (MCI)apr;
+                var lo = (LimitedOfferProduct)apr;
 
                 if (lo.OfferType == offerType)
                 {
@@ -242,7 +242,7 @@ namespace A
         }
     }
 
-    public sealed class YCI
+    public sealed class LootTierConfig
     {
         /// <summary>
         /// Index tables for weighted draws; entry 0 means no reward, so a weight at index 0 is the

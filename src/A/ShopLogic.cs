@@ -17,17 +17,17 @@ namespace A
 		[Json]
 		private UUF _random;
 		[Json]
-		private YNF _freeMagicLotteryTimer;
+		private GameTimer _freeMagicLotteryTimer;
 		[Json]
-		private YNF _lotteryPromoTimer;
+		private GameTimer _lotteryPromoTimer;
 		[Json]
 		private int _firstSpenderSummons;
 		[Json(Optional = true)]
 		private string _lastSummonedEntity;
 		[Json]
-		private FRI _recurringOffers;
+		private ShopOfferState _recurringOffers;
 		[Json]
-		private YNF _limitedOfferTimer;
+		private GameTimer _limitedOfferTimer;
 		[Json]
 		private HashSet<string> _shownOffers;
 		[Json(Optional = true)]
@@ -46,7 +46,7 @@ namespace A
 		private long _subscriptionExpirationTime;
 
 		private HNF _environment;
-		private GCI _config;
+		private ShopConfig _config;
 		public static string I;
 		public static string Z;
 		public static string KA;
@@ -62,35 +62,35 @@ namespace A
 		}
 
 		[Json]
-		public ARI Slot1RotationState
+		public ShopTimedProductsState Slot1RotationState
 		{
 			get;
 			private set;
 		}
 
 		[Json]
-		public ARI Slot2RotationState
+		public ShopTimedProductsState Slot2RotationState
 		{
 			get;
 			private set;
 		}
 
 		[Json]
-		public ARI Slot3RotationState
+		public ShopTimedProductsState Slot3RotationState
 		{
 			get;
 			private set;
 		}
 
 		[Json]
-		public ARI LotteryFeaturedRotationState
+		public ShopTimedProductsState LotteryFeaturedRotationState
 		{
 			get;
 			private set;
 		}
 
 		[Json, BUF("transactionId")]
-		public Dictionary<string, IRI> Transactions
+		public Dictionary<string, ShopPendingOperation> Transactions
 		{
 			get;
 			private set;
@@ -142,7 +142,7 @@ namespace A
 		{
 			get
 			{
-				YNF result;
+				GameTimer result;
 				if (_limitedOfferTimer.Finished)
 				{
 					result = _recurringOffers.Timer;
@@ -209,8 +209,8 @@ namespace A
 		{
 			get
 			{
-				List<MCI> list = _config.GetLimitedOffers(GameLogic.Shop.LimitedOfferType.Starter);
-				foreach (MCI current in list)
+				List<LimitedOfferProduct> list = _config.GetLimitedOffers(GameLogic.Shop.LimitedOfferType.Starter);
+				foreach (LimitedOfferProduct current in list)
 				{
 					if (!_shownOffers.Contains(current.Id))
 					{
@@ -229,7 +229,7 @@ namespace A
 		{
 			get
 			{
-				foreach (MCI current in _config.GetLimitedOffers(GameLogic.Shop.LimitedOfferType.TriggeredOnXp))
+				foreach (LimitedOfferProduct current in _config.GetLimitedOffers(GameLogic.Shop.LimitedOfferType.TriggeredOnXp))
 				{
 					if (_shownOffers.Contains(current.Id))
 					{
@@ -258,18 +258,18 @@ namespace A
 			this._environment = environment;
 			if (isNewDatabase)
 			{
-				Slot1RotationState = new ARI();
-				Slot2RotationState = new ARI();
-				Slot3RotationState = new ARI();
-				LotteryFeaturedRotationState = new ARI();
-				Transactions = new Dictionary<string, IRI>();
-				_freeMagicLotteryTimer = new YNF();
-				_lotteryPromoTimer = new YNF();
-				_limitedOfferTimer = new YNF();
+				Slot1RotationState = new ShopTimedProductsState();
+				Slot2RotationState = new ShopTimedProductsState();
+				Slot3RotationState = new ShopTimedProductsState();
+				LotteryFeaturedRotationState = new ShopTimedProductsState();
+				Transactions = new Dictionary<string, ShopPendingOperation>();
+				_freeMagicLotteryTimer = new GameTimer();
+				_lotteryPromoTimer = new GameTimer();
+				_limitedOfferTimer = new GameTimer();
 				_shownOffers = new HashSet<string>();
 				_random = this._environment.Random.RA();
 				_firstSpenderSummons = -1;
-				_recurringOffers = new FRI();
+				_recurringOffers = new ShopOfferState();
 			}
 			this._config = this._environment.Config.Shop;
 			Slot1RotationState.SA(this._environment, this._config.Slot1Rotation, isNewDatabase, false);
@@ -291,26 +291,26 @@ namespace A
 
 		public int GetGemPrice(string productId)
 		{
-			return this.GetGemPrice(XUF.IA<OCI, string>(productId, this._config.Products));
+			return this.GetGemPrice(XUF.IA<CatalogueProduct, string>(productId, this._config.Products));
 		}
 
 		/// <summary>
 		/// Refill prices depend on how much is missing right now, and hero cap prices depend on how
 		/// many were bought before. Everything else uses the fixed GemPrice.
 		/// </summary>
-		private int GetGemPrice(OCI product)
+		private int GetGemPrice(CatalogueProduct product)
 		{
 			GameLogic.Shop.ProductType productType = product.ProductType;
 			if (productType == GameLogic.Shop.ProductType.HeroCapIncrease)
 			{
-				PCI product2 = (PCI)product;
+				HeroCapIncreaseProduct product2 = (HeroCapIncreaseProduct)product;
 				// The price steps up once every PriceIncreaseStepCount purchases. With base 100,
 				// increase 50, step 3 and 7 purchases: 100 + 50 * (7 / 3) = 100 + 50 * 2 = 200.
 				return product2.BasePrice + product2.PriceIncrease * (this.HeroRosterCapPurchasesCount / product2.PriceIncreaseStepCount);
 			}
 			if (productType == GameLogic.Shop.ProductType.Refill)
 			{
-				DCI product3 = (DCI)product;
+				RefillProduct product3 = (RefillProduct)product;
 				GameLogic.Shop.RefillType refillKind = product3.RefillKind;
 				switch (refillKind)
 				{
@@ -325,7 +325,7 @@ namespace A
 
 		public bool CanPayWithCurrency(string productId)
 		{
-			OCI product = XUF.IA<OCI, string>(productId, this._config.Products);
+			CatalogueProduct product = XUF.IA<CatalogueProduct, string>(productId, this._config.Products);
 			return this.CanPayWithCurrency(product);
 		}
 
@@ -333,7 +333,7 @@ namespace A
 		/// Returns what the purchase would add right now, not a fixed amount. Food and Iron fill up
 		/// to the storage cap, and Halfway products give half the gap, rounded down.
 		/// </summary>
-		public int GetRefillAmount(DCI product)
+		public int GetRefillAmount(RefillProduct product)
 		{
 			switch (product.RefillKind)
 			{
@@ -403,16 +403,16 @@ namespace A
 			{
 				return OperationResult.ItemUnavailable;
 			}
-			return this.CanPurchase(XUF.IA<OCI, string>(productId, this._config.Products));
+			return this.CanPurchase(XUF.IA<CatalogueProduct, string>(productId, this._config.Products));
 		}
 
 		/// <summary>
 		/// Refills that would add nothing can't be bought, even when they are free or paid with an
 		/// item. Tutorial freebies and item payment skip the gem check.
 		/// </summary>
-		private OperationResult CanPurchase(OCI product)
+		private OperationResult CanPurchase(CatalogueProduct product)
 		{
-			if (product.ProductType == GameLogic.Shop.ProductType.Refill && this.GetRefillAmount((DCI)product) == 0)
+			if (product.ProductType == GameLogic.Shop.ProductType.Refill && this.GetRefillAmount((RefillProduct)product) == 0)
 			{
 				return OperationResult.ItemUnavailable;
 			}
@@ -433,7 +433,7 @@ namespace A
 
 		public OperationResult CheckTransaction(string transactionId, string productId, long expirationTimestamp)
 		{
-			return this.CheckTransaction(transactionId, XUF.IA<OCI, string>(productId, this._config.Products), expirationTimestamp);
+			return this.CheckTransaction(transactionId, XUF.IA<CatalogueProduct, string>(productId, this._config.Products), expirationTimestamp);
 		}
 
 		/// <summary>
@@ -441,7 +441,7 @@ namespace A
 		/// later expiry, which counts as a renewal; an expiry no later than the current one is
 		/// already owned.
 		/// </summary>
-		private OperationResult CheckTransaction(string transactionId, OCI product, long expirationTimestamp)
+		private OperationResult CheckTransaction(string transactionId, CatalogueProduct product, long expirationTimestamp)
 		{
 			GameLogic.Shop.ProductType productType = product.ProductType;
 			if (productType == GameLogic.Shop.ProductType.Subscription)
@@ -481,11 +481,11 @@ namespace A
 		/// granting. A repeated id fails the assert before anything is paid or given. Gem-priced
 		/// products go through CanPurchase instead.
 		/// </summary>
-		public void Purchase(ICI purchaseDetails)
+		public void Purchase(PurchaseProductOperation purchaseDetails)
 		{
 			string productId = purchaseDetails.ProductId;
 			XUF.UA(productId, "ShopLogic.cs:220");
-			OCI product = XUF.IA<OCI, string>(productId, this._config.Products);
+			CatalogueProduct product = XUF.IA<CatalogueProduct, string>(productId, this._config.Products);
 			int num = this.GetGemPrice(product);
 			if (num == 0)
 			{
@@ -493,7 +493,7 @@ namespace A
 				XUF.SA<OperationResult>(this.CheckTransaction(purchaseDetails.TransactionId, product, purchaseDetails.Timestamp), OperationResult.Ok, "ShopLogic.cs:226");
 				// The transaction is recorded even if GiveProduct later returns false, as it does
 				// for a subscription whose expiry is no later than the current one.
-				this.Transactions.Add(purchaseDetails.TransactionId, new IRI
+				this.Transactions.Add(purchaseDetails.TransactionId, new ShopPendingOperation
 				{
 					TransactionId = purchaseDetails.TransactionId,
 					ProductId = productId,
@@ -520,7 +520,7 @@ namespace A
 			// Purchase side effects apply only when the grant actually happened.
 			if (this.GiveProduct(product, purchaseDetails.Timestamp))
 			{
-				this._environment.XI(new HCI(product));
+				this._environment.XI(new ProductPurchasedEvent(product));
 				this.UpdateFirstSpenderSummons(product);
 				if (product.PriceTier == GameLogic.Shop.RealPriceTier.Expensive)
 				{
@@ -537,13 +537,13 @@ namespace A
 		/// Only non-cheap Gem or LimitedOffer purchases arm the draw count, and only the first
 		/// time: once it is 0 or above, it is never reset from config here.
 		/// </summary>
-		private void UpdateFirstSpenderSummons(OCI product)
+		private void UpdateFirstSpenderSummons(CatalogueProduct product)
 		{
 			switch (product.ProductType)
 			{
 			case GameLogic.Shop.ProductType.Gem:
 			{
-				LCI lCI = (LCI)product;
+				GemProduct lCI = (GemProduct)product;
 				if (this._firstSpenderSummons < 0 && lCI.PriceTier != GameLogic.Shop.RealPriceTier.Cheap)
 				{
 					this._firstSpenderSummons = this._config.FirstSpenderSummons;
@@ -552,7 +552,7 @@ namespace A
 			}
 			case GameLogic.Shop.ProductType.LimitedOffer:
 			{
-				MCI mCI = (MCI)product;
+				LimitedOfferProduct mCI = (LimitedOfferProduct)product;
 				if (this._firstSpenderSummons < 0 && mCI.PriceTier != GameLogic.Shop.RealPriceTier.Cheap)
 				{
 					this._firstSpenderSummons = this._config.FirstSpenderSummons;
@@ -562,7 +562,7 @@ namespace A
 			}
 		}
 
-		private bool CanPayWithCurrency(OCI product)
+		private bool CanPayWithCurrency(CatalogueProduct product)
 		{
 			return !string.IsNullOrEmpty(product.CatalogueKey) && this._environment.IF.Z(product.CatalogueKey) >= 1;
 		}
@@ -592,7 +592,7 @@ namespace A
 			XUF.GA(this.FreeMagicLotteryAvailable, "ShopLogic.cs:294");
 			// The free draw goes through GiveProduct directly, so no gems are charged and no
 			// transaction is recorded.
-			this.GiveProduct(XUF.IA<OCI, string>(this._config.Lottery.MagicLotteryProductId, this._config.Products), 0L);
+			this.GiveProduct(XUF.IA<CatalogueProduct, string>(this._config.Lottery.MagicLotteryProductId, this._config.Products), 0L);
 			this._freeMagicLotteryTimer.XA(this._config.Lottery.FreeDrawWaitingTime, 0, 0L);
 		}
 
@@ -620,7 +620,7 @@ namespace A
 			{
 				return false;
 			}
-			MCI mCI = (MCI)XUF.IA<OCI, string>(productId, this._config.Products);
+			LimitedOfferProduct mCI = (LimitedOfferProduct)XUF.IA<CatalogueProduct, string>(productId, this._config.Products);
 			switch (mCI.OfferType)
 			{
 			case GameLogic.Shop.LimitedOfferType.Starter:
@@ -656,11 +656,11 @@ namespace A
 		/// </summary>
 		private bool HasExpensivePurchase()
 		{
-			foreach (IRI current in this.Transactions.Values)
+			foreach (ShopPendingOperation current in this.Transactions.Values)
 			{
 				if (!string.IsNullOrEmpty(current.ProductId))
 				{
-					OCI oCI = this._config.Products[current.ProductId];
+					CatalogueProduct oCI = this._config.Products[current.ProductId];
 					if (oCI.PriceTier == GameLogic.Shop.RealPriceTier.Expensive)
 					{
 						return true;
@@ -673,10 +673,10 @@ namespace A
 		/// <summary>
 		/// Showing an offer marks it as shown for good and starts the single limited-offer timer.
 		/// </summary>
-		public void ShowLimitedOffer(CCI args)
+		public void ShowLimitedOffer(StartLimitedOfferOperation args)
 		{
 			XUF.GA(this.CanShowLimitedOffer(args.ProductId), "ShopLogic.cs:345");
-			MCI mCI = (MCI)XUF.IA<OCI, string>(args.ProductId, this._config.Products);
+			LimitedOfferProduct mCI = (LimitedOfferProduct)XUF.IA<CatalogueProduct, string>(args.ProductId, this._config.Products);
 			this._activeOfferProductId = args.ProductId;
 			this._shownOffers.Add(args.ProductId);
 			this._limitedOfferTimer.XA(mCI.Duration, 0, 0L);
@@ -694,15 +694,15 @@ namespace A
 		/// Returns false only for a subscription that would not extend the current expiry. Every
 		/// other known type always grants and returns true, and unknown types throw.
 		/// </summary>
-		private bool GiveProduct(OCI product, long timestamp = 0L)
+		private bool GiveProduct(CatalogueProduct product, long timestamp = 0L)
 		{
 			switch (product.ProductType)
 			{
 			case GameLogic.Shop.ProductType.Gem:
 			{
-				LCI lCI = (LCI)product;
+				GemProduct lCI = (GemProduct)product;
 				this._environment.PF(lCI.Gems);
-				this._environment.XI(new ZEI(product.Id));
+				this._environment.XI(new GemProductReceivedEvent(product.Id));
 				return true;
 			}
 			case GameLogic.Shop.ProductType.BattleItem:
@@ -710,7 +710,7 @@ namespace A
 				return true;
 			case GameLogic.Shop.ProductType.Refill:
 			{
-				DCI dCI = (DCI)product;
+				RefillProduct dCI = (RefillProduct)product;
 				switch (dCI.RefillKind)
 				{
 				case GameLogic.Shop.RefillType.Food:
@@ -730,19 +730,19 @@ namespace A
 			}
 			case GameLogic.Shop.ProductType.HeroCapIncrease:
 				this.HeroRosterCapPurchasesCount++;
-				this._environment.ProgressionState.YA(((PCI)product).Amount);
+				this._environment.ProgressionState.YA(((HeroCapIncreaseProduct)product).Amount);
 				return true;
 			case GameLogic.Shop.ProductType.Bundle:
 			{
-				ZCI zCI = (ZCI)product;
+				BundleProduct zCI = (BundleProduct)product;
 				this.GiveEntities(zCI.Contents);
 				this.AdvanceRotation(zCI.Id);
-				this._environment.XI(new JRI(zCI.Id, zCI.Contents));
+				this._environment.XI(new ShopPendingEvent(zCI.Id, zCI.Contents));
 				return true;
 			}
 			case GameLogic.Shop.ProductType.LimitedOffer:
 			{
-				MCI mCI = (MCI)product;
+				LimitedOfferProduct mCI = (LimitedOfferProduct)product;
 				this.GiveEntities(mCI.Contents);
 				// Buying the offer ends its timer at once.
 				this._limitedOfferTimer.PA();
@@ -750,35 +750,35 @@ namespace A
 				// so no offer of that type can be shown again.
 				if (mCI.OfferType == GameLogic.Shop.LimitedOfferType.Starter || mCI.OfferType == GameLogic.Shop.LimitedOfferType.SuperRich)
 				{
-					List<MCI> list = this._config.GetLimitedOffers(mCI.OfferType);
-					foreach (MCI current in list)
+					List<LimitedOfferProduct> list = this._config.GetLimitedOffers(mCI.OfferType);
+					foreach (LimitedOfferProduct current in list)
 					{
 						this._shownOffers.Add(current.Id);
 					}
 				}
-				this._environment.XI(new JRI(mCI.Id, mCI.Contents));
+				this._environment.XI(new ShopPendingEvent(mCI.Id, mCI.Contents));
 				return true;
 			}
 			case GameLogic.Shop.ProductType.Chest:
 			{
-				VCI vCI = (VCI)product;
+				ChestProduct vCI = (ChestProduct)product;
 				// The weighted pick is offset by +1, so a chest always gives at least one entry.
-				List<XCI> list2 = this.PickChestContents(vCI.Contents, vCI.CachedWeights, HNF.NI(this._random, vCI.Weights) + 1);
+				List<CatalogueEntity> list2 = this.PickChestContents(vCI.Contents, vCI.CachedWeights, HNF.NI(this._random, vCI.Weights) + 1);
 				this.GiveEntities(list2);
 				this.AdvanceRotation(vCI.Id);
-				this._environment.XI(new JRI(vCI.Id, list2));
+				this._environment.XI(new ShopPendingEvent(vCI.Id, list2));
 				return true;
 			}
 			case GameLogic.Shop.ProductType.Lottery:
 			{
-				BCI bCI = (BCI)product;
+				LotteryProduct bCI = (LotteryProduct)product;
 				XNF config = this._environment.Config;
 				this._environment.MissionsState.WA(new RJI(bCI.Amount));
 				// Tutorial summons give a fixed entity in place of a random draw, and skip the
 				// pity count and the seasonal bonus.
 				if (bCI.Id == this._config.Lottery.MagicLotteryProductId && this._environment.PA.JA(GameLogic.Tutorials.GameLogicModifier.FreeMagicSummon))
 				{
-					TMF tMF = new TMF
+					HeroDefinition tMF = new HeroDefinition
 					{
 						Id = "cultist_female_poisoner",
 						Level = 1,
@@ -790,7 +790,7 @@ namespace A
 				}
 				if (bCI.Id == this._config.Lottery.HeroLotteryProductId && this._environment.PA.JA(GameLogic.Tutorials.GameLogicModifier.FreeHeroSummon))
 				{
-					TMF tMF2 = new TMF
+					HeroDefinition tMF2 = new HeroDefinition
 					{
 						Id = "oriental_brawler",
 						Level = 1,
@@ -807,18 +807,18 @@ namespace A
 					// before that it is added straight to the roster.
 					if (this._environment.TutorialsState.TroopsTutorialState.MagicSummonCompleted)
 					{
-						ZMF zMF = new ZMF
+						TroopState zMF = new TroopState
 						{
 							Id = nonMagicUnitToId,
 							Level = 1
 						};
-						this._environment.XI(new NMF(zMF));
+						this._environment.XI(new TroopAddedEvent(zMF));
 						return true;
 					}
 					this._environment.HeroesState.MA(nonMagicUnitToId, true);
 					return true;
 				}
-				List<XCI> list3 = new List<XCI>();
+				List<CatalogueEntity> list3 = new List<CatalogueEntity>();
 				bool flag = bCI.CanDrawHeroes && !bCI.CanDrawTroops;
 				EventId associatedEvent = bCI.AssociatedEvent;
 				List<List<string>> list4;
@@ -881,7 +881,7 @@ namespace A
 						}
 					}
 					this._lastSummonedEntity = text;
-					list3.Add(new XCI
+					list3.Add(new CatalogueEntity
 					{
 						Type = (flag2 ? GameLogic.Shop.EntityType.Hero : GameLogic.Shop.EntityType.Troop),
 						Id = text,
@@ -905,7 +905,7 @@ namespace A
 				}
 				if (this._subscriptionExpirationTime < this._environment.Time)
 				{
-					this._environment.XI(new VEI());
+					this._environment.XI(new SubscriptionActivatedEvent());
 				}
 				this._subscriptionExpirationTime = timestamp;
 				return true;
@@ -971,10 +971,10 @@ namespace A
 		{
 			XNF config = this._environment.Config;
 			List<int> list = new List<int>();
-			Support.IndexedDictionary<string, WMF> heroes = config.Battle.Heroes;
+			Support.IndexedDictionary<string, HeroConfig> heroes = config.Battle.Heroes;
 			foreach (string current in heroIds)
 			{
-				EventId origin = XUF.IA<WMF, string>(current, heroes).Origin;
+				EventId origin = XUF.IA<HeroConfig, string>(current, heroes).Origin;
 				list.Add((origin != EventId.None) ? ((origin == featuredEvent) ? config.Events.KA(featuredEvent).FeaturedSummonWeightPerMil : 0) : 1000);
 			}
 			return HNF.NI(this._random, list);
@@ -985,15 +985,15 @@ namespace A
 		/// lists stay unchanged. When amount covers every entry, the config list itself is
 		/// returned.
 		/// </summary>
-		private List<XCI> PickChestContents(List<XCI> entities, List<int> weights, int amount)
+		private List<CatalogueEntity> PickChestContents(List<CatalogueEntity> entities, List<int> weights, int amount)
 		{
 			if (amount >= entities.Count)
 			{
 				return entities;
 			}
-			List<XCI> list = new List<XCI>(entities);
+			List<CatalogueEntity> list = new List<CatalogueEntity>(entities);
 			List<int> list2 = new List<int>(weights);
-			List<XCI> list3 = new List<XCI>();
+			List<CatalogueEntity> list3 = new List<CatalogueEntity>();
 			for (int i = 0; i < amount; i++)
 			{
 				int index = HNF.NI(this._random, list2);
@@ -1023,9 +1023,9 @@ namespace A
 			}
 		}
 
-		public void GiveEntities(List<XCI> entities)
+		public void GiveEntities(List<CatalogueEntity> entities)
 		{
-			foreach (XCI current in entities)
+			foreach (CatalogueEntity current in entities)
 			{
 				switch (current.Type)
 				{
@@ -1106,7 +1106,7 @@ namespace A
 		/// This repeats the cost rule from CanRefillResource. Both must stay the same, or the check
 		/// and the charge will disagree.
 		/// </summary>
-		public void RefillResource(FCI args)
+		public void RefillResource(BuyResourceOperation args)
 		{
 			ResourceType type = args.Resource;
 			int amount = args.Amount;
@@ -1185,7 +1185,7 @@ namespace A
 			this._eligibleForReturningUserOffer = true;
 		}
 
-		public List<XCI> GiveTitanLoot(int tier)
+		public List<CatalogueEntity> GiveTitanLoot(int tier)
 		{
 			return this.GiveLoot(this._environment.Config.Alliance.TitanLootTiers[tier]);
 		}
@@ -1194,12 +1194,12 @@ namespace A
 		/// MissionTier starts at 1, so tier 1 reads index 0. Titan tiers are used as indexes
 		/// directly.
 		/// </summary>
-		public List<XCI> GiveWantedMissionLoot(int missionTier)
+		public List<CatalogueEntity> GiveWantedMissionLoot(int missionTier)
 		{
 			return this.GiveLoot(this._environment.Config.Missions.WantedMissionLootTiers[missionTier - 1]);
 		}
 
-		public List<XCI> GiveVideoAdLoot()
+		public List<CatalogueEntity> GiveVideoAdLoot()
 		{
 			return this.GiveLoot(this._environment.Config.Base.VideoAdsLoot);
 		}
@@ -1207,16 +1207,16 @@ namespace A
 		/// <summary>
 		/// Food and iron are a per-mil share of the storage cap.
 		/// </summary>
-		public List<XCI> GiveLoot(YCI lootConfig)
+		public List<CatalogueEntity> GiveLoot(LootTierConfig lootConfig)
 		{
-			List<XCI> list = new List<XCI>();
+			List<CatalogueEntity> list = new List<CatalogueEntity>();
 			// The product is computed in long because cap times per-mil can overflow int. With a
 			// cap of 10000 and a roll of 150, the result is 10000 * 150 / 1000 = 1500.
 			long num = (long)this._environment.VA.XA(GameLogic.ResourceType.Food) * (long)this._random.EA(lootConfig.FoodMinPerMil, lootConfig.FoodMaxPerMil) / 1000L;
 			long num2 = (long)this._environment.VA.XA(GameLogic.ResourceType.Iron) * (long)this._random.EA(lootConfig.IronMinPerMil, lootConfig.IronMaxPerMil) / 1000L;
 			if (num > 0L)
 			{
-				list.Add(new XCI
+				list.Add(new CatalogueEntity
 				{
 					Type = GameLogic.Shop.EntityType.Food,
 					Amount = (int)num
@@ -1224,7 +1224,7 @@ namespace A
 			}
 			if (num2 > 0L)
 			{
-				list.Add(new XCI
+				list.Add(new CatalogueEntity
 				{
 					Type = GameLogic.Shop.EntityType.Iron,
 					Amount = (int)num2
@@ -1238,7 +1238,7 @@ namespace A
 		/// <summary>
 		/// This is static, so callers can pass any random source and config.
 		/// </summary>
-		public static void AddRandomLootItems(UUF random, XNF clientConfig, YCI lootingConfig, List<XCI> loot)
+		public static void AddRandomLootItems(UUF random, XNF clientConfig, LootTierConfig lootingConfig, List<CatalogueEntity> loot)
 		{
 			for (int i = 0; i < lootingConfig.CraftingRewardDraws; i++)
 			{
@@ -1247,8 +1247,8 @@ namespace A
 				// to the ascension, battle item and trainer hero draws below.
 				if (tierIndex >= 1)
 				{
-					List<NFI> list = clientConfig.Inventory.EA(GameLogic.Items.ItemType.ItemCrafting, tierIndex, true);
-					loot.Add(new XCI
+					List<ItemConfig> list = clientConfig.Inventory.EA(GameLogic.Items.ItemType.ItemCrafting, tierIndex, true);
+					loot.Add(new CatalogueEntity
 					{
 						Type = GameLogic.Shop.EntityType.Item,
 						Id = list[random.EA(list.Count)].Id,
@@ -1261,8 +1261,8 @@ namespace A
 				int tierIndex2 = HNF.NI(random, lootingConfig.AscensionRarityWeights);
 				if (tierIndex2 >= 1)
 				{
-					List<NFI> list2 = clientConfig.Inventory.EA(GameLogic.Items.ItemType.HeroCrafting, tierIndex2, true);
-					loot.Add(new XCI
+					List<ItemConfig> list2 = clientConfig.Inventory.EA(GameLogic.Items.ItemType.HeroCrafting, tierIndex2, true);
+					loot.Add(new CatalogueEntity
 					{
 						Type = GameLogic.Shop.EntityType.Item,
 						Id = list2[random.EA(list2.Count)].Id,
@@ -1275,8 +1275,8 @@ namespace A
 				int tierIndex3 = HNF.NI(random, lootingConfig.BattleItemRarityWeights);
 				if (tierIndex3 >= 1)
 				{
-					List<NFI> list3 = clientConfig.Inventory.EA(GameLogic.Items.ItemType.Battle, tierIndex3, true);
-					loot.Add(new XCI
+					List<ItemConfig> list3 = clientConfig.Inventory.EA(GameLogic.Items.ItemType.Battle, tierIndex3, true);
+					loot.Add(new CatalogueEntity
 					{
 						Type = GameLogic.Shop.EntityType.Item,
 						Id = list3[random.EA(list3.Count)].Id,
@@ -1284,11 +1284,11 @@ namespace A
 					});
 				}
 			}
-			// A single gem draw, looked up in YCI.I. A value of 0 adds no gem entry.
-			int num = YCI.GemRewardValues[HNF.NI(random, lootingConfig.GemRewardWeights)];
+			// A single gem draw, looked up in LootTierConfig.I. A value of 0 adds no gem entry.
+			int num = LootTierConfig.GemRewardValues[HNF.NI(random, lootingConfig.GemRewardWeights)];
 			if (num > 0)
 			{
-				loot.Add(new XCI
+				loot.Add(new CatalogueEntity
 				{
 					Type = GameLogic.Shop.EntityType.Gem,
 					Amount = num
@@ -1297,10 +1297,10 @@ namespace A
 			for (int l = 0; l < lootingConfig.TokenRewardDraws; l++)
 			{
 				// An empty id from the table means this draw gives no token.
-				string text = YCI.TokenRewardIds[HNF.NI(random, lootingConfig.TokenRewardWeights)];
+				string text = LootTierConfig.TokenRewardIds[HNF.NI(random, lootingConfig.TokenRewardWeights)];
 				if (!string.IsNullOrEmpty(text))
 				{
-					loot.Add(new XCI
+					loot.Add(new CatalogueEntity
 					{
 						Type = GameLogic.Shop.EntityType.Item,
 						Id = text,
@@ -1308,10 +1308,10 @@ namespace A
 					});
 				}
 			}
-			string text2 = YCI.RefillItemIds[HNF.NI(random, lootingConfig.RefillItemWeights)];
+			string text2 = LootTierConfig.RefillItemIds[HNF.NI(random, lootingConfig.RefillItemWeights)];
 			if (!string.IsNullOrEmpty(text2))
 			{
-				loot.Add(new XCI
+				loot.Add(new CatalogueEntity
 				{
 					Type = GameLogic.Shop.EntityType.Item,
 					Id = text2,
@@ -1324,7 +1324,7 @@ namespace A
 				if (num2 >= 1)
 				{
 					List<string> list4 = clientConfig.Battle.RA(num2);
-					loot.Add(new XCI
+					loot.Add(new CatalogueEntity
 					{
 						Type = GameLogic.Shop.EntityType.Hero,
 						Id = list4[random.EA(list4.Count)],

@@ -3,7 +3,7 @@ using GameLogicSupport.Json;
 
 namespace A
 {
-    public sealed class FCI : DNF
+    public sealed class BuyResourceOperation : OperationBase
     {
         [Json] public ResourceType Resource;
         [Json] public int Amount;
@@ -15,7 +15,7 @@ namespace A
     /// Only the product id is required; transaction, currency and price are optional. Timestamp is
     /// not serialized.
     /// </summary>
-    public sealed class ICI : DNF
+    public sealed class PurchaseProductOperation : OperationBase
     {
         [Json] public string ProductId;
         [Json(Optional = true)] public string TransactionId;
@@ -27,12 +27,12 @@ namespace A
         public override OperationType OperationType => OperationType.PurchaseProduct;
     }
 
-    public sealed class PlayFreeLotteryOperation : DNF
+    public sealed class PlayFreeLotteryOperation : OperationBase
     {
         public override OperationType OperationType => OperationType.PlayFreeLottery;
     }
 
-    public sealed class ResetPromoTimerOperation : DNF
+    public sealed class ResetPromoTimerOperation : OperationBase
     {
         public override OperationType OperationType => OperationType.ResetPromoTimer;
     }
@@ -40,7 +40,7 @@ namespace A
     /// <summary>
     /// Starts the limited offer named by ProductId.
     /// </summary>
-    public sealed class CCI : DNF
+    public sealed class StartLimitedOfferOperation : OperationBase
     {
         [Json] public string ProductId;
 
@@ -50,7 +50,7 @@ namespace A
     /// <summary>
     /// No payload; the operation type alone drives the change.
     /// </summary>
-    public sealed class MarkRotatingProductsAsSeenOperation : DNF
+    public sealed class MarkRotatingProductsAsSeenOperation : OperationBase
     {
         public override OperationType OperationType => OperationType.MarkRotatingProductsAsSeen;
     }

@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Pays to finish the running activity of the forge in SlotId at once.
     /// </summary>
-    public sealed class SkipForgeTimerOperation : DNF
+    public sealed class SkipForgeTimerOperation : OperationBase
     {
         [Json] public string SlotId;
 

@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Pays to end the cooldown of the wanted mission MissionId.
     /// </summary>
-    public sealed class SkipWantedMissionCooldownOperation : DNF
+    public sealed class SkipWantedMissionCooldownOperation : OperationBase
     {
         [Json] public string MissionId;
 

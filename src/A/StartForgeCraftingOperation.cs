@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Starts crafting ItemId in the forge in SlotId.
     /// </summary>
-    public sealed class StartForgeCraftingOperation : DNF
+    public sealed class StartForgeCraftingOperation : OperationBase
     {
         [Json] public string SlotId;
         [Json] public string ItemId;

@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Starts researching the recipe of ItemId in the forge in SlotId.
     /// </summary>
-    public sealed class StartForgeResearchOperation : DNF
+    public sealed class StartForgeResearchOperation : OperationBase
     {
         [Json] public string SlotId;
         [Json] public string ItemId;

@@ -6,7 +6,7 @@ namespace A {
   /// <summary>
   /// Starts a province's story at the given first step.
   /// </summary>
-  public sealed class StartProvinceStoryOperation : DNF {
+  public sealed class StartProvinceStoryOperation : OperationBase {
     [GameLogicSupport.Json.Json]
     public string ProvinceId;
 

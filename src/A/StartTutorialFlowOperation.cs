@@ -6,7 +6,7 @@ namespace A {
   /// <summary>
   /// Starts a tutorial flow at the given first step.
   /// </summary>
-  public sealed class StartTutorialFlowOperation : DNF {
+  public sealed class StartTutorialFlowOperation : OperationBase {
     [GameLogicSupport.Json.Json]
     public string FirstStepId;
 

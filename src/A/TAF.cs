@@ -56,7 +56,7 @@ namespace A
 
         public TAF(
             [NotNull] OVF       rng,
-            [NotNull] PZF       battleConfig,
+            [NotNull] BattleState       battleConfig,
             [NotNull] XNF       playerProfile,
             [NotNull] WAF battleView)
             : base(rng, battleConfig, playerProfile)
@@ -76,7 +76,7 @@ namespace A
                 UA.Add(ElementType.Yellow);
             }
 
-            RII tutorialBattle
+            LevelConfiguration tutorialBattle
                 = DA.Map.IA(DI);
 
             ZA
@@ -210,7 +210,7 @@ namespace A
         /// <summary>
         /// Every player action type is rejected in this battle and raises CNF.
         /// </summary>
-        protected override BattleActionResultCode JI(QZF action)
+        protected override BattleActionResultCode JI(BattleActionState action)
         {
             throw new CNF(
                 "Unknown player action " + action.ActionType);

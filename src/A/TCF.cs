@@ -219,7 +219,7 @@ namespace A {
       BuildTitans(owner.JDI.DNF);
     }
 
-    void BuildTitans(GRI titan) {
+    void BuildTitans(TitanBattle titan) {
       ChameleonUtil.GA(IA);
       titanButtons.Clear();
       // The titan is placed only if the map has a position at its MapPositionIndex. Otherwise no

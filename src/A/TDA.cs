@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public sealed class TDA : MonoBehaviour
 {
-    public void IA(GRI titanState, Sprite icon, Color color, VSA gameConfig, GPF allianceSettings, WNF timeSource, UQA features, Action<string> primaryAction, Action<string> secondaryAction)
+    public void IA(TitanBattle titanState, Sprite icon, Color color, VSA gameConfig, AllianceConfig allianceSettings, WNF timeSource, UQA features, Action<string> primaryAction, Action<string> secondaryAction)
     {
         // With no titan state both the titan entry and the timer are cleared.
         if (titanState == null)

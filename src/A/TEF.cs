@@ -93,7 +93,7 @@ namespace A
 		private List<JHA> RF;
 		private GEF owner;
 		private OWA gameController;
-		private BCI product;
+		private LotteryProduct product;
 		private WNF summoning;
 		private BEI userSummoning;
 		private KHI tutorial;
@@ -171,7 +171,7 @@ namespace A
 		/// Binds the panel to a product and its controllers; every later refresh depends on these
 		/// fields.
 		/// </summary>
-		public void BF(BCI item, GEF callback, WNF summonController, KHI tutorialController, OWA controller)
+		public void BF(LotteryProduct item, GEF callback, WNF summonController, KHI tutorialController, OWA controller)
 		{
 			owner = callback;
 			product = item;
@@ -306,11 +306,11 @@ namespace A
 		/// featured entity. With no featured entity it opens on the first entry at the highest
 		/// rarity drawn.
 		/// </summary>
-		private void ShowRewardPreviews(BCI item)
+		private void ShowRewardPreviews(LotteryProduct item)
 		{
 			var stats = gameController.PA.Battle;
 			
-			var values = new List<XCI>();
+			var values = new List<CatalogueEntity>();
 			
 			// Stays -1 when nothing can be drawn, so no entry matches and the start falls back to
 			// index 0.
@@ -355,7 +355,7 @@ namespace A
 				featuredId = item.FeaturedEntity.Id;
 			}
 			
-			Func<XCI, KEF> func = value =>
+			Func<CatalogueEntity, KEF> func = value =>
 			{
 				KEF KEF = new KEF();
 				KEF.I = value.Id;
@@ -432,7 +432,7 @@ namespace A
 			Z.FF(troopIndex);
 		}
 		
-		private Color GetBackgroundColor(XCI data)
+		private Color GetBackgroundColor(CatalogueEntity data)
 		{
 			// Entries that are neither hero nor troop use the colours stored under
 			// ElementType.All.
@@ -449,7 +449,7 @@ namespace A
 			return gameController.VA.I[element].KA;
 		}
 		
-		private Color GetElementEffectColor(XCI data)
+		private Color GetElementEffectColor(CatalogueEntity data)
 		{
 			var element = ElementType.All;
 			switch (data.Type)
@@ -464,7 +464,7 @@ namespace A
 			return gameController.VA.I[element].AA;
 		}
 		
-		private Sprite GetIcon(XCI value)
+		private Sprite GetIcon(CatalogueEntity value)
 		{
 			switch (value.Type)
 			{
@@ -497,7 +497,7 @@ namespace A
 			return 0;
 		}
 		
-		private void SetHeroPreviewData(WMF data)
+		private void SetHeroPreviewData(HeroConfig data)
 		{
 			var valuesProvider = gameController.VA;
 			
@@ -519,7 +519,7 @@ namespace A
 		/// <summary>
 		/// Previews the stat at the maximum level reachable for the hero's level-up group.
 		/// </summary>
-		private int Stat(CharacterStat stat, WMF data)
+		private int Stat(CharacterStat stat, HeroConfig data)
 		{
 			var levelUp = gameController.PA.CharacterLevelUp;
 			
@@ -529,7 +529,7 @@ namespace A
 			return data.JA(stat, maxLevel, totalLevel, levelUp);
 		}
 		
-		private void SetTroopPreviewData(PMF data)
+		private void SetTroopPreviewData(TroopConfiguration data)
 		{
 			CF.VF(EQF.RA(JQF.WJ(data.Id)));
 			
@@ -562,7 +562,7 @@ namespace A
 				return;
 			}
 			
-			var isSpeedStat = PMF.AA(stat);
+			var isSpeedStat = TroopConfiguration.AA(stat);
 			var valueString = isSpeedStat ? JQF.OI(value) : JQF.XI(value);
 			
 			component.NFF(stat, valueString);
@@ -583,14 +583,14 @@ namespace A
 			owner.NQI("rabbit_green");
 		}
 		
-		private static XCI CreateHeroEntry(string item)
+		private static CatalogueEntity CreateHeroEntry(string item)
 		{
-			return new XCI {Type = EntityType.Hero, Id = item, Amount = 1};
+			return new CatalogueEntity {Type = EntityType.Hero, Id = item, Amount = 1};
 		}
 		
-		private static XCI CreateTroopEntry(string item)
+		private static CatalogueEntity CreateTroopEntry(string item)
 		{
-			return new XCI {Type = EntityType.Troop, Id = item, Amount = 1};
+			return new CatalogueEntity {Type = EntityType.Troop, Id = item, Amount = 1};
 		}
 	}
 }

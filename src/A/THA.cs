@@ -91,7 +91,7 @@ namespace A {
         /// Types other than item, hero and troop have no catalogue entry to check and count as
         /// present.
         /// </summary>
-        public static bool GA([NotNull] OWA context, [NotNull] XCI entity) {
+        public static bool GA([NotNull] OWA context, [NotNull] CatalogueEntity entity) {
             switch (entity.Type) {
                 case EntityType.Item:
                     return context.PA.Inventory.Items.ContainsKey(entity.Id);
@@ -143,7 +143,7 @@ namespace A {
         public static void WA(string troopId, OWA context, UXA ui) {
             var troop = context.PA.Battle.Troops[troopId];
             var levelUp = context.PA.TroopLevelUp;
-            var maxedTroop = new ZMF {
+            var maxedTroop = new TroopState {
                 Id = troopId,
                 Level = levelUp.I(troop.Rarity).MaxLevel,
                 Xp = 0
@@ -155,12 +155,12 @@ namespace A {
         /// The ascension value is taken first because the maximum level lookup depends on both
         /// rarity and ascension.
         /// </summary>
-        public static TMF TA(string heroId, OWA context) {
+        public static HeroDefinition TA(string heroId, OWA context) {
             var hero = context.PA.Battle.Heroes[heroId];
             var levelUp = context.PA.CharacterLevelUp;
             var special = context.PA.Battle.CharacterSpecials[hero.SpecialId];
             int ascension = levelUp.Z(hero.Rarity), maxLevel = levelUp.KA(hero.Rarity, ascension).MaxLevel, specialLevel = special.MaxLevel;
-            var maxedHero = new TMF {
+            var maxedHero = new HeroDefinition {
                 Id = heroId,
                 Level = maxLevel,
                 AscensionLevel = ascension,
@@ -170,10 +170,10 @@ namespace A {
         }
 
         [NotNull]
-        public static List<XCI> UA(IEnumerable<XCI> entities) {
-            var merged = new List<XCI>();
+        public static List<CatalogueEntity> UA(IEnumerable<CatalogueEntity> entities) {
+            var merged = new List<CatalogueEntity>();
             foreach (var group in entities.GroupBy(GroupKey)) {
-                var total = new XCI();
+                var total = new CatalogueEntity();
                 foreach (var entity in group) {
                     total.Id = entity.Id;
                     total.Type = entity.Type;
@@ -189,20 +189,20 @@ namespace A {
         /// set, whatever its amount.
         /// </summary>
         [NotNull]
-        public static List<XCI> OA(SJI source) {
-            var rewards = new List<XCI>();
+        public static List<CatalogueEntity> OA(SJI source) {
+            var rewards = new List<CatalogueEntity>();
 
             if (source.FoodReward > 0)
-                rewards.Add(new XCI { Amount = source.FoodReward, Type = EntityType.Food });
+                rewards.Add(new CatalogueEntity { Amount = source.FoodReward, Type = EntityType.Food });
 
             if (source.IronReward > 0)
-                rewards.Add(new XCI { Amount = source.IronReward, Type = EntityType.Iron });
+                rewards.Add(new CatalogueEntity { Amount = source.IronReward, Type = EntityType.Iron });
 
             if (source.GemReward > 0)
-                rewards.Add(new XCI { Amount = source.GemReward, Type = EntityType.Gem });
+                rewards.Add(new CatalogueEntity { Amount = source.GemReward, Type = EntityType.Gem });
 
             if (!string.IsNullOrEmpty(source.RewardItemId))
-                rewards.Add(new XCI { Amount = source.RewardItemAmount, Id = source.RewardItemId, Type = EntityType.Item });
+                rewards.Add(new CatalogueEntity { Amount = source.RewardItemAmount, Id = source.RewardItemId, Type = EntityType.Item });
 
             return rewards;
         }
@@ -219,7 +219,7 @@ namespace A {
             return screenPoints;
         }
 
-        public static string LA(string productId, WCI config) {
+        public static string LA(string productId, ShopCatalogueSettings config) {
             if (productId == config.HeroLotteryProductId)
                 return "lottery.title.hero";
 
@@ -237,7 +237,7 @@ namespace A {
             return "lottery.title.featured";
         }
 
-        public static string QA(string productId, WCI config) {
+        public static string QA(string productId, ShopCatalogueSettings config) {
             if (productId == config.HeroLotteryProductId)
                 return "lottery.description.hero";
 
@@ -260,10 +260,10 @@ namespace A {
         }
 
         public static void AF(string itemId, OWA context, UXA ui, RectTransform anchor, bool showDescription = true) {
-            FF(new XCI { Id = itemId, Type = EntityType.Item }, context, ui, anchor, showDescription);
+            FF(new CatalogueEntity { Id = itemId, Type = EntityType.Item }, context, ui, anchor, showDescription);
         }
 
-        private static string GroupKey(XCI entity) {
+        private static string GroupKey(CatalogueEntity entity) {
             // The key combines type and id so that equal ids of different types stay apart.
             return entity.Type + "_" + entity.Id;
         }
@@ -276,7 +276,7 @@ namespace A {
         /// Builds icon, title and description for one entity. Heroes get no description, and
         /// unknown types get a placeholder icon and title.
         /// </summary>
-        public static YHA KF(XCI entity, OWA context) {
+        public static YHA KF(CatalogueEntity entity, OWA context) {
             switch (entity.Type) {
                 case EntityType.Food:
                     return new YHA {
@@ -342,7 +342,7 @@ namespace A {
         /// Heroes and troops open their own detail views; items and the plain resources show a
         /// tooltip at the anchor. Other types do nothing, though KF still runs for them.
         /// </summary>
-        public static void FF(XCI entity, OWA context, UXA ui, RectTransform anchor, bool showDescription = true) {
+        public static void FF(CatalogueEntity entity, OWA context, UXA ui, RectTransform anchor, bool showDescription = true) {
             var info = KF(entity, context);
             switch (entity.Type) {
                 case EntityType.Hero:
@@ -422,7 +422,7 @@ namespace A {
         /// Sums food, iron and gems per resource type. Other entity types are ignored, and
         /// resources that never appear get no key.
         /// </summary>
-        public static Dictionary<ResourceType, int> ZA([NotNull] IEnumerable<XCI> entities) {
+        public static Dictionary<ResourceType, int> ZA([NotNull] IEnumerable<CatalogueEntity> entities) {
             var totals = new Dictionary<ResourceType, int>();
             foreach (var entity in entities) {
                 switch (entity.Type) {
@@ -465,32 +465,32 @@ namespace A {
         /// exceeded.
         /// </summary>
         [NotNull]
-        public static List<XCI> VA([NotNull] XNF player, [NotNull] YCI lottery, int maxCount = int.MaxValue) {
-            var rewards = new List<XCI>();
+        public static List<CatalogueEntity> VA([NotNull] XNF player, [NotNull] LootTierConfig lottery, int maxCount = int.MaxValue) {
+            var rewards = new List<CatalogueEntity>();
             var gemWeights = lottery.GemRewardWeights.ToList();
             gemWeights.RemoveAt(0);
             if (gemWeights.Any(IsPositive)) {
-                rewards.Add(new XCI {Type = EntityType.Gem, Amount = 1});
+                rewards.Add(new CatalogueEntity {Type = EntityType.Gem, Amount = 1});
             }
             var tokenIds = new List<string>();
             for (var i = 1; i < lottery.TokenRewardWeights.Count; i++) {
                 var weight = lottery.TokenRewardWeights[i];
                 if (weight > 0) {
-                    tokenIds.Add(YCI.TokenRewardIds[i]);
+                    tokenIds.Add(LootTierConfig.TokenRewardIds[i]);
                 }
             }
             foreach (var tokenId in tokenIds) {
-                rewards.Add(new XCI {Type = EntityType.Item, Id = tokenId, Amount = 1});
+                rewards.Add(new CatalogueEntity {Type = EntityType.Item, Id = tokenId, Amount = 1});
             }
             var refillIds = new List<string>();
             for (var i = 1; i < lottery.RefillItemWeights.Count; i++) {
                 var weight = lottery.RefillItemWeights[i];
                 if (weight > 0) {
-                    refillIds.Add(YCI.RefillItemIds[i]);
+                    refillIds.Add(LootTierConfig.RefillItemIds[i]);
                 }
             }
             foreach (var refillId in refillIds) {
-                rewards.Add(new XCI {Type = EntityType.Item, Id = refillId, Amount = 1});
+                rewards.Add(new CatalogueEntity {Type = EntityType.Item, Id = refillId, Amount = 1});
             }
             var candidates = new List<string>();
             if (lottery.CraftingRewardDraws > 0) {
@@ -511,14 +511,14 @@ namespace A {
                 candidates.Remove(candidate);
             }
             rewards.AddRange(picked.Select(ToItemReward));
-            // Sorting by hash code mixes item and resource entries; the order depends on how XCI
+            // Sorting by hash code mixes item and resource entries; the order depends on how CatalogueEntity
             // hashes.
             rewards.Sort(CompareByHash);
             return rewards;
         }
 
         [NotNull]
-        private static List<string> CollectItemIds([NotNull] DFI inventory, ItemType itemType, [NotNull] List<int> rarityWeights) {
+        private static List<string> CollectItemIds([NotNull] Inventory inventory, ItemType itemType, [NotNull] List<int> rarityWeights) {
             var itemIds = new List<string>();
             var rarities = new List<int>();
             for (var rarity = 1; rarity < rarityWeights.Count; rarity++) {
@@ -534,15 +534,15 @@ namespace A {
             return itemIds;
         }
 
-        private static XCI ToItemReward(string itemId) {
-            return new XCI {Type = EntityType.Item, Id = itemId, Amount = 1};
+        private static CatalogueEntity ToItemReward(string itemId) {
+            return new CatalogueEntity {Type = EntityType.Item, Id = itemId, Amount = 1};
         }
 
-        private static int CompareByHash(XCI left, XCI right) {
+        private static int CompareByHash(CatalogueEntity left, CatalogueEntity right) {
             return left.GetHashCode().CompareTo(right.GetHashCode());
         }
 
-        private static string GetItemId(NFI item) {
+        private static string GetItemId(ItemConfig item) {
             return item.Id;
         }
 

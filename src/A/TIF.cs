@@ -166,10 +166,10 @@ namespace A {
     /// skipped unless exceptTrainers is false.
     /// </summary>
     private List<string> GetValuableHeroIds(IEnumerable<string> data, bool exceptTrainers = true) {
-      List<TMF> list = new List<TMF>();
+      List<HeroDefinition> list = new List<HeroDefinition>();
       foreach (var str in data) {
-        TMF item = get_NNF().AF.YA(str);
-        WMF hero = this.dataService.PA.Battle.Heroes[item.Id];
+        HeroDefinition item = get_NNF().AF.YA(str);
+        HeroConfig hero = this.dataService.PA.Battle.Heroes[item.Id];
         if (!exceptTrainers || !hero.IsTrainer) {
           if (hero.AA() >= 3 || item.AscensionLevel > 1) {
             list.Add(item);
@@ -180,7 +180,7 @@ namespace A {
       // Id are listed once.
       list.Sort(CompareByPower);
       List<string> list2 = new List<string>();
-      foreach (TMF ownedHero in list) {
+      foreach (HeroDefinition ownedHero in list) {
         if (!list2.Contains(ownedHero.Id)) {
           list2.Add(ownedHero.Id);
         }
@@ -188,7 +188,7 @@ namespace A {
       return list2;
     }
 
-    private int GetHeroPower(TMF herodata) {
+    private int GetHeroPower(HeroDefinition herodata) {
       return this.dataService.PA.Battle.CA(herodata);
     }
 
@@ -197,7 +197,7 @@ namespace A {
     /// levels stop at levelTable.MaxLevel. For example, with Xp 30, a gain of 100 and costs 50 and
     /// 60, the pool of 130 buys 2 levels with a leftover of 20.
     /// </summary>
-    public int BXI(TMF ownedHero, IMF levelTable, int expGain, out int leftoverExp, out int exceedingExp) {
+    public int BXI(HeroDefinition ownedHero, IMF levelTable, int expGain, out int leftoverExp, out int exceedingExp) {
       leftoverExp = expGain;
       exceedingExp = expGain;
       expGain += ownedHero.Xp;
@@ -227,7 +227,7 @@ namespace A {
       WW.YWF(null);
     }
 
-    private int CompareByPower(TMF a, TMF b) {
+    private int CompareByPower(HeroDefinition a, HeroDefinition b) {
       return GetHeroPower(b).CompareTo(this.GetHeroPower(a));
     }
 

@@ -20,15 +20,15 @@ namespace A
 
 		private bool membersOutdated;
 
-		private readonly Dictionary<string,SPF> members = new Dictionary<string, SPF>();
+		private readonly Dictionary<string,AllianceMemberData> members = new Dictionary<string, AllianceMemberData>();
 
 		private long membersUpdateTime;
 
-		private Action<List<SPF>> pendingMembersCallbacks;
+		private Action<List<AllianceMemberData>> pendingMembersCallbacks;
 
 		private bool resetEventsPending;
 
-		private YPF alliance;
+		private PlayerAllianceData alliance;
 
 		private List<UPF> allianceEvents;
 
@@ -36,9 +36,9 @@ namespace A
 
 		public event Action<List<UPF>, bool> AP;
 
-		public event Action<List<SPF>> FP;
+		public event Action<List<AllianceMemberData>> FP;
 
-		public YPF CurrentAlliance
+		public PlayerAllianceData CurrentAlliance
 		{
 			get
 			{
@@ -50,9 +50,9 @@ namespace A
 			}
 		}
 
-		public GRI DNF
+		public TitanBattle DNF
 		{ get {
-			YPF currentAlliance = CurrentAlliance;
+			PlayerAllianceData currentAlliance = CurrentAlliance;
 			return currentAlliance?.TitanState;
 		} }
 
@@ -82,7 +82,7 @@ namespace A
 		/// Compares by id only, treating null as id 0; a refreshed copy of the same alliance does
 		/// not count as a change.
 		/// </summary>
-		private bool HasAllianceChanged(YPF a)
+		private bool HasAllianceChanged(PlayerAllianceData a)
 		{
 			int currentId = (CurrentAlliance != null) ? CurrentAlliance.Id : 0;
 			int newId = a?.Id ?? 0;
@@ -93,7 +93,7 @@ namespace A
 		/// Order matters: events are reset before the new alliance is stored, the titan is checked,
 		/// listeners are told, and only on a real change are the members refetched.
 		/// </summary>
-		private void SetCurrentAlliance(YPF a)
+		private void SetCurrentAlliance(PlayerAllianceData a)
 		{
 			bool changed = HasAllianceChanged(a);
 			if (changed)
@@ -210,7 +210,7 @@ namespace A
 		{
 			if (CurrentAlliance == null)
 			{
-				SetMembers(new List<SPF>());
+				SetMembers(new List<AllianceMemberData>());
 				return;
 			}
 			RequestMembers(CurrentAlliance.Id);
@@ -241,12 +241,12 @@ namespace A
 		/// Duplicate member ids in the list make Dictionary.Add throw. Queued callbacks run once
 		/// and are then cleared, before the general event fires.
 		/// </summary>
-		private void SetMembers(List<SPF> a)
+		private void SetMembers(List<AllianceMemberData> a)
 		{
 			membersOutdated = false;
 			membersUpdateTime = XLF.HA.WA;
 			members.Clear();
-			foreach (SPF item in a)
+			foreach (AllianceMemberData item in a)
 			{
 				members.Add(item.Id, item);
 			}
@@ -259,7 +259,7 @@ namespace A
 		/// The cache is reused while it is fresh and less than 60000 time units old, for example
 		/// 30000 after the last update. Otherwise the callback is queued and a refetch starts.
 		/// </summary>
-		public void UZF(Action<List<SPF>> a)
+		public void UZF(Action<List<AllianceMemberData>> a)
 		{
 			if (!membersOutdated && XLF.HA.WA - membersUpdateTime < 60000)
 			{
@@ -277,7 +277,7 @@ namespace A
 		/// <summary>
 		/// Fetches another alliance's members without touching this cache.
 		/// </summary>
-		public void OZF(int a, Action<List<SPF>> b, Action<string> c)
+		public void OZF(int a, Action<List<AllianceMemberData>> b, Action<string> c)
 		{
 			server.OEJ(new Networking.Main.GetAllianceMembersRequest
 			{
@@ -291,7 +291,7 @@ namespace A
 			}, c);
 		}
 
-		public void XZF(string a, Action<List<SRI>> b, Action<string> c)
+		public void XZF(string a, Action<List<GetTopPlayersOperationResult>> b, Action<string> c)
 		{
 			server.OEJ(new Networking.Main.GetTitanTopDamageListRequest
 			{
@@ -306,9 +306,9 @@ namespace A
 			}, c);
 		}
 
-		private void UpdateTopPlayers(string a, List<SRI> b)
+		private void UpdateTopPlayers(string a, List<GetTopPlayersOperationResult> b)
 		{
-			GRI titan = DNF;
+			TitanBattle titan = DNF;
 			if (titan != null && titan.Id == a)
 			{
 				titan.TopPlayers.Clear();
@@ -316,8 +316,8 @@ namespace A
 				int count = Mathf.Min(b.Count, 3);
 				for (int i = 0; i < count; i++)
 				{
-					SRI entry = b[i];
-					titan.TopPlayers.Add(new YRI(entry.PlayerData.Id, entry.Damage));
+					GetTopPlayersOperationResult entry = b[i];
+					titan.TopPlayers.Add(new PlayerDamageEntry(entry.PlayerData.Id, entry.Damage));
 				}
 			}
 		}
@@ -328,7 +328,7 @@ namespace A
 		/// </summary>
 		public void AKF(string a, Action<string> b)
 		{
-			if (members.TryGetValue(a, out SPF member))
+			if (members.TryGetValue(a, out AllianceMemberData member))
 			{
 				GVN.I(b, member.Name);
 			}
@@ -349,14 +349,14 @@ namespace A
 
 		private string GetMemberName(string a)
 		{
-			if (members.TryGetValue(a, out SPF member))
+			if (members.TryGetValue(a, out AllianceMemberData member))
 			{
 				return member.Name;
 			}
 			return JQF.WF("alliance.exmember");
 		}
 
-		public void KPF(Action<List<YPF>> a)
+		public void KPF(Action<List<PlayerAllianceData>> a)
 		{
 			server.OEJ(new Networking.Main.GetRecommendedAlliancesRequest(), delegate(Networking.Main.GetAlliancesResponse b)
 			{
@@ -364,7 +364,7 @@ namespace A
 			});
 		}
 
-		public void APF(string a, Action<List<YPF>> b)
+		public void APF(string a, Action<List<PlayerAllianceData>> b)
 		{
 			server.OEJ(new Networking.Main.SearchAlliancesRequest
 			{
@@ -380,7 +380,7 @@ namespace A
 			server.OEJ<Networking.Main.GetTopAlliancesRequest, Networking.Main.GetAlliancesResponse>(new Networking.Main.GetTopAlliancesRequest(), a);
 		}
 
-		public void JPF(string a, string b, string c, int d, GameLogic.Alliance.AllianceType e, Action<YPF> g, Action<string> i)
+		public void JPF(string a, string b, string c, int d, GameLogic.Alliance.AllianceType e, Action<PlayerAllianceData> g, Action<string> i)
 		{
 			server.OEJ(new Networking.Main.CreateAllianceRequest
 			{
@@ -395,7 +395,7 @@ namespace A
 			}, i);
 		}
 
-		public void EPF(YPF a, Action<YPF> b, Action<string> c)
+		public void EPF(PlayerAllianceData a, Action<PlayerAllianceData> b, Action<string> c)
 		{
 			server.OEJ(new Networking.Main.JoinAllianceRequest
 			{
@@ -412,7 +412,7 @@ namespace A
 			server.UEJ<Networking.Main.LeaveAllianceRequest>(new Networking.Main.LeaveAllianceRequest(), true);
 		}
 
-		public void DZF(MNF a, Action b, Action<string> c)
+		public void DZF(ClientEnemyData a, Action b, Action<string> c)
 		{
 			XUF.UA(CurrentAlliance, "AllianceManager.cs:522");
 			GameLogic.Alliance.AllianceRank rank = a.AllianceMembership.Rank;
@@ -432,7 +432,7 @@ namespace A
 		/// Demoting a plain member removes them, so the list, the member count and the alliance
 		/// listeners are all updated. Higher ranks drop one step in the cache.
 		/// </summary>
-		private void ApplyDemotion(MNF a)
+		private void ApplyDemotion(ClientEnemyData a)
 		{
 			if (a.AllianceMembership.Rank == GameLogic.Alliance.AllianceRank.Member)
 			{
@@ -444,7 +444,7 @@ namespace A
 				}
 				return;
 			}
-			if (!members.TryGetValue(a.Id, out SPF member))
+			if (!members.TryGetValue(a.Id, out AllianceMemberData member))
 			{
 				return;
 			}
@@ -452,7 +452,7 @@ namespace A
 			GVN.I(FP, members.Values.ToList());
 		}
 
-		public void PZF(MNF a, Action b, Action<string> c)
+		public void PZF(ClientEnemyData a, Action b, Action<string> c)
 		{
 			XUF.UA(CurrentAlliance, "AllianceManager.cs:583");
 			GameLogic.Alliance.AllianceRank rank = a.AllianceMembership.Rank;
@@ -468,20 +468,20 @@ namespace A
 			}, c);
 		}
 
-		private void ApplyPromotion(MNF a)
+		private void ApplyPromotion(ClientEnemyData a)
 		{
 			// Promoting a coleader also drops the local player one rank and copies that onto the
 			// alliance, so the two ranks stay in step.
 			if (a.AllianceMembership.Rank == GameLogic.Alliance.AllianceRank.Coleader)
 			{
-				if (!members.TryGetValue(server.PlayerId, out SPF self))
+				if (!members.TryGetValue(server.PlayerId, out AllianceMemberData self))
 				{
 					return;
 				}
 				self.Rank = WPF.AA(self.Rank);
 				CurrentAlliance.Rank = self.Rank;
 			}
-			if (members.TryGetValue(a.Id, out SPF member))
+			if (members.TryGetValue(a.Id, out AllianceMemberData member))
 			{
 				member.Rank = WPF.Z(member.Rank);
 				GVN.I(FP, members.Values.ToList());
@@ -523,7 +523,7 @@ namespace A
 			}, c);
 		}
 
-		public void MZF(string a, string b, string c, int d, GameLogic.Alliance.AllianceType e, Action<YPF> g, Action<string> i)
+		public void MZF(string a, string b, string c, int d, GameLogic.Alliance.AllianceType e, Action<PlayerAllianceData> g, Action<string> i)
 		{
 			XUF.UA(CurrentAlliance, "AllianceManager.cs:743");
 			XUF.GA(WPF.FA(CurrentAlliance.Rank), "AllianceManager.cs:744");
@@ -554,7 +554,7 @@ namespace A
 			}
 		}
 
-		private void OnAllianceUpdated(Networking.Main.UpdateAllianceResponse a, Action<YPF> b)
+		private void OnAllianceUpdated(Networking.Main.UpdateAllianceResponse a, Action<PlayerAllianceData> b)
 		{
 			SetCurrentAlliance(a.Alliance);
 			GVN.I(b, CurrentAlliance);

@@ -78,7 +78,7 @@ namespace A
 			PoolManager.AA<GRF>(IA, 30);
 		}
 
-		public void DA(WEI input)
+		public void DA(ActiveQuestLine input)
 		{
 			I.VF(EQF.RA(JQF.FE(input.QuestLineId)));
 
@@ -137,7 +137,7 @@ namespace A
 			switch (tab)
 			{
 				case TabType.EventsEasy:
-					WEI e = questLines.WZI.FirstOrDefault(line => IsEasy(line));
+					ActiveQuestLine e = questLines.WZI.FirstOrDefault(line => IsEasy(line));
 					ShowQuestLine(e);
 					// If no quest line of this difficulty exists, the hidden page is left empty
 					// and the selected id keeps its old value.
@@ -158,7 +158,7 @@ namespace A
 			MXF.Z(questsTab, SlideTabs(tabChanged, fromLeft), new TaskTag[] { slideLock });
 		}
 
-		private void ShowQuestLine(WEI questLine)
+		private void ShowQuestLine(ActiveQuestLine questLine)
 		{
 			// Items from the last time this page was shown go back to the pool before new ones are
 			// fetched, so pooled instances are not stacked up.
@@ -175,8 +175,8 @@ namespace A
 			}
 
 			UEI entry = progress.RXF.EF.KA(questLine.Id);
-			YEI definition = questLines.CTI(questLine.QuestLineId);
-			List<SEI> quests = definition.Quests;
+			QuestLineConfig definition = questLines.CTI(questLine.QuestLineId);
+			List<QuestEntryConfig> quests = definition.Quests;
 			nextQuestIndex = entry.NextQuestIndex;
 			for (int i = 0; i < quests.Count; i++)
 			{
@@ -187,7 +187,7 @@ namespace A
 				// current one, and item 3 is locked.
 				bool solved = entry.NextQuestIndex > i;
 				bool unlocked = entry.NextQuestIndex >= i;
-				SEI currentQuest = quests[i];
+				QuestEntryConfig currentQuest = quests[i];
 				HashSet<ElementType> elements = GetQuestsElements(currentQuest.Level);
 				questItem.BJF(currentQuest, unlocked, solved, i, index => questsTab.FZI(questLine.Id, index), i == quests.Count - 1, elements);
 				questItem.gameObject.SetActive(true);
@@ -198,7 +198,7 @@ namespace A
 			// marker is shown in place of the reward indicator.
 			if (nextQuestIndex < quests.Count)
 			{
-				List<XCI> rewards = quests.Last().RewardsDisplayed;
+				List<CatalogueEntity> rewards = quests.Last().RewardsDisplayed;
 				RRF eventRewardExpandedIndicator = Instantiate(JA, HiddenPage.Content, false);
 				eventRewardExpandedIndicator.Z(rewards, questsTab.MPA, questsTab.ZLI);
 			}
@@ -208,12 +208,12 @@ namespace A
 			}
 		}
 
-		private HashSet<ElementType> GetQuestsElements(RII level)
+		private HashSet<ElementType> GetQuestsElements(LevelConfiguration level)
 		{
 			HashSet<ElementType> result = new HashSet<ElementType>();
 			List<string> enemyDefinitionIds = level.CommonEnemyIds.ToList();
 			enemyDefinitionIds.AddRange(level.BossEnemyDefinitions.Select(definition => definition.Id));
-			DZF data = questsTab.MPA.PA.Battle;
+			BattleConfiguration data = questsTab.MPA.PA.Battle;
 			// Every common and boss enemy id has to exist in Enemies, or the indexer throws. The
 			// set removes duplicate elements.
 			IEnumerable<ElementType> elements = enemyDefinitionIds.Select(id => data.Enemies[id].Element);
@@ -273,17 +273,17 @@ namespace A
 			return 1f - Mathf.Clamp01((itemCenter - (viewportHeight - itemHeight) * 0.5f) / scrollableHeight);
 		}
 
-		private bool IsEasy(WEI questLine)
+		private bool IsEasy(ActiveQuestLine questLine)
 		{
 			return questLines.CTI(questLine.QuestLineId).Type == QuestLineType.SeasonalEasy;
 		}
 
-		private bool IsMedium(WEI questLine)
+		private bool IsMedium(ActiveQuestLine questLine)
 		{
 			return questLines.CTI(questLine.QuestLineId).Type == QuestLineType.SeasonalMedium;
 		}
 
-		private bool IsHard(WEI questLine)
+		private bool IsHard(ActiveQuestLine questLine)
 		{
 			return questLines.CTI(questLine.QuestLineId).Type == QuestLineType.SeasonalHard;
 		}

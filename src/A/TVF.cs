@@ -38,7 +38,7 @@ namespace A
 			}
 		}
 
-		public TVF(RMF source, HMF start, DZF constants, AMF playerHeroesData, BBF battlePosition, JMF data, int turnsPerAttack, BMF troop, int index, int attackMultiplierPerMil) : base(source, start, constants, playerHeroesData, data, troop, index)
+		public TVF(RMF source, HMF start, BattleConfiguration constants, AMF playerHeroesData, BBF battlePosition, JMF data, int turnsPerAttack, TroopInformation troop, int index, int attackMultiplierPerMil) : base(source, start, constants, playerHeroesData, data, troop, index)
 		{
 			// -1 means no column is chosen yet, so DI matches no turn until NI runs.
 			targetColumn = -1;
@@ -319,7 +319,7 @@ namespace A
 			return false;
 		}
 
-		public void ZI(DZF dzf)
+		public void ZI(BattleConfiguration dzf)
 		{
 			int manaPerTurn = GI.KA ? dzf.PvpHeroManaPerTurn : WI ? dzf.TitanManaPerTurn : dzf.EnemyManaPerTurn;
 			PF(manaPerTurn);
@@ -329,7 +329,7 @@ namespace A
 		/// Mana from troop hits falls with each consecutive hit but never drops below the minimum
 		/// share.
 		/// </summary>
-		public int VI(DZF dzf, int consecutiveHits)
+		public int VI(BattleConfiguration dzf, int consecutiveHits)
 		{
 			var manaPerHit = GI.KA ? dzf.PvpHeroManaPerTroopHit : WI ? dzf.TitanManaPerTroopHit : dzf.EnemyManaPerTroopHit;
 			var manaDecrement = manaPerHit * dzf.ManaPerTroopHitDecrementPerComboPerMil / 1000;

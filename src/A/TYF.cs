@@ -138,7 +138,7 @@ namespace A
 			// order.
 			bool goingRight = (int)currentTab > (int)tab;
 			currentTab = tab;
-			List<OCI> items = new List<OCI>();
+			List<CatalogueProduct> items = new List<CatalogueProduct>();
 
 			switch (tab)
 			{
@@ -147,7 +147,7 @@ namespace A
 					{
 						// When subscriptions are enabled, First() throws if the inventory has no
 						// subscription product.
-						OCI product = inventory.EMI(new List<ProductType> { ProductType.Subscription }).ToList().First();
+						CatalogueProduct product = inventory.EMI(new List<ProductType> { ProductType.Subscription }).ToList().First();
 						AddSubscriptionItem(product);
 					}
 					items = inventory.EMI(new List<ProductType> { ProductType.Refill, ProductType.HeroCapIncrease }).ToList();
@@ -212,15 +212,15 @@ namespace A
 			}
 		}
 
-		private int GetBattleItemOrder(OCI shopItem)
+		private int GetBattleItemOrder(CatalogueProduct shopItem)
 		{
 			List<ETA.OrderedShopBattleItem> battleItemsOrder = shopState.KF.FA;
 			return battleItemsOrder.FindIndex(item => item.Id == shopItem.Id);
 		}
 
-		private void AddGridItems(IEnumerable<OCI> items)
+		private void AddGridItems(IEnumerable<CatalogueProduct> items)
 		{
-			foreach (OCI itemDefinition in items)
+			foreach (CatalogueProduct itemDefinition in items)
 			{
 				AddGridItem(itemDefinition);
 			}
@@ -237,7 +237,7 @@ namespace A
 			featuredItems.Add(featuredShopItem);
 		}
 
-		private void AddSubscriptionItem(OCI shopItem)
+		private void AddSubscriptionItem(CatalogueProduct shopItem)
 		{
 			EYF subscriptionItem = Instantiate(JA);
 			subscriptionItem.transform.SetParent(IncomingScroll.VerticalLayoutContent);
@@ -252,7 +252,7 @@ namespace A
 			Z.FA(tab);
 		}
 
-		private void AddGridItem(OCI itemDefinition)
+		private void AddGridItem(CatalogueProduct itemDefinition)
 		{
 			CYF item = Instantiate(FA);
 			item.transform.SetParent(IncomingScroll.GridContent);
@@ -302,7 +302,7 @@ namespace A
 			AA.YI(unused.ToString("D"));
 		}
 
-		private int CompareBattleItemOrder(OCI first, OCI second)
+		private int CompareBattleItemOrder(CatalogueProduct first, CatalogueProduct second)
 		{
 			return GetBattleItemOrder(first).CompareTo(GetBattleItemOrder(second));
 		}

@@ -25,7 +25,7 @@ namespace A
         /// IG is passed by ref to NHF, so Fill must come after it and act on whatever IG holds
         /// afterwards.
         /// </summary>
-        public void Setup(HRI hunt)
+        public void Setup(TitanResultOperation hunt)
         {
             NHF(ref IG);
             IG.Fill(this, hunt);

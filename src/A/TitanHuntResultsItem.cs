@@ -61,12 +61,12 @@ namespace A
             ChameleonUtil.SA(Z, 1f);
         }
 
-        public void Fill(TitanHuntResultsDialog dialog, HRI hunt)
+        public void Fill(TitanHuntResultsDialog dialog, TitanResultOperation hunt)
         {
             _dialog = dialog;
-            // Wraps the hunt in a GRI so the shared slider code and the fields below can read it.
+            // Wraps the hunt in a TitanBattle so the shared slider code and the fields below can read it.
             // Values this screen doesn't use are zero or empty.
-            GRI info = new GRI(string.Empty, hunt.EnemyConfigId, 0, hunt.Stars, 0, hunt.MaxHealth, hunt.DamageReceived, 0L, hunt.TopPlayers, hunt.PlayerDamage, true);
+            TitanBattle info = new TitanBattle(string.Empty, hunt.EnemyConfigId, 0, hunt.Stars, 0, hunt.MaxHealth, hunt.DamageReceived, 0L, hunt.TopPlayers, hunt.PlayerDamage, true);
 
             AA.VF(EQF.RA(hunt.KA ? "titan.huntresults.escaped" : "titan.huntresults.defeated"));
             FA.VF(EQF.RA(JQF.EJ(info.EnemyConfigId)));
@@ -126,7 +126,7 @@ namespace A
 
             YA.VF("titan.huntresults.loottier", JQF.UI(hunt.RewardTier));
 
-            List<XCI> rewards = THA.UA(hunt.I);
+            List<CatalogueEntity> rewards = THA.UA(hunt.I);
             SA.HFF(rewards);
         }
 

@@ -17,7 +17,7 @@ namespace A
         private OWA _gameData;
         [SXF]
         private TQA _allianceManager;
-        private GRI _titan;
+        private TitanBattle _titan;
         
         public override string LA { get { return "TitanInfo"; } }
 
@@ -44,7 +44,7 @@ namespace A
         }
 
 
-        public void Setup(GRI hunt)
+        public void Setup(TitanBattle hunt)
         {
             NHF(ref IG);
             _titan = hunt;
@@ -119,12 +119,12 @@ namespace A
             WW.YWF(null);
         }
 
-        private UnityEngine.Sprite GetElementSprite(GRI info)
+        private UnityEngine.Sprite GetElementSprite(TitanBattle info)
         {
             return _gameData.VA.ZA(_gameData.PA.Battle.Enemies[info.EnemyConfigId].Element, YVF.SpecialType.None);
         }
 
-        private UnityEngine.Color GetElementColor(GRI info)
+        private UnityEngine.Color GetElementColor(TitanBattle info)
         {
             return _gameData.VA.I[_gameData.PA.Battle.Enemies[info.EnemyConfigId].Element].Z;
         }

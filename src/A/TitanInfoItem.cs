@@ -79,7 +79,7 @@ namespace A
             AA.LF = _dialog.Attack;
             KA.LF = _dialog.Close;
         }
-        public void Fill(TitanInfoDialog screenParent, GRI info, Sprite faction, Color factionColor, UQA userManager)
+        public void Fill(TitanInfoDialog screenParent, TitanBattle info, Sprite faction, Color factionColor, UQA userManager)
         {
             _dialog = screenParent;
             Z.TF = _dialog.Close;
@@ -98,7 +98,7 @@ namespace A
             Refresh(info, userManager);
         }
 
-        public void Refresh(GRI info, UQA userManager)
+        public void Refresh(TitanBattle info, UQA userManager)
         {
             int maxHealth = info.MaxHealth;
             int health = info.YA;

@@ -16,7 +16,7 @@ namespace A
         [SXF]
         private TQA _allianceManager;
 
-        private GRI _titan;
+        private TitanBattle _titan;
         private KVF _timeline;
         public override string LA { get { return "TitanResults"; } }
         /// <summary>
@@ -26,7 +26,7 @@ namespace A
         public override UnityEngine.GameObject XMA { get { return IG.gameObject; } }
         public WNF NNF { get { return _playerService.RXF; } }
         public override bool LMA { get { return true; } }
-        public void Setup(GRI wreck, KVF timeline)
+        public void Setup(TitanBattle wreck, KVF timeline)
         {
             NHF(ref IG);
             _titan = wreck;

@@ -14,22 +14,22 @@ namespace A {
   /// Only the timer and recipe id are persisted; the recipe object is resolved again from the id on
   /// load.
   /// </summary>
-  public sealed class NRI : IZF, HZF, WRI {
+  public sealed class TrainingCampBuilding : BuildingState, HZF, WRI {
     private TrainingCamps _trainingCamps;
-    private PRI _configuration;
+    private TrainingCampConfiguration _configuration;
 
     [Json]
-    private YNF _actionTimer;
+    private GameTimer _actionTimer;
     [Json(Optional = true)]
     private string _activeRecipeId;
 
     private bool _finishedEventRaised;
     private GameLogic.TrainingCamp.TrainingCampAction _action;
-    private ZRI _activeRecipe;
+    private TrainingCampRecipe _activeRecipe;
 
-    public NRI() {}
+    public TrainingCampBuilding() {}
 
-    public NRI(MPF a, string b) : base(a, b) {}
+    public TrainingCampBuilding(MPF a, string b) : base(a, b) {}
 
     public override BuildingType TypeOfBuilding => BuildingType.TrainingCamp;
 
@@ -44,7 +44,7 @@ namespace A {
       private set => _action = value;
     }
 
-    public ZRI ActiveRecipe {
+    public TrainingCampRecipe ActiveRecipe {
       get => _activeRecipe;
       private set => _activeRecipe = value;
     }
@@ -58,7 +58,7 @@ namespace A {
       // A null id means no active recipe.
       ActiveRecipe = XUF.JA(_activeRecipeId, _configuration.Recipes);
       if (_actionTimer == null) {
-        _actionTimer = new YNF();
+        _actionTimer = new GameTimer();
       }
       // The timer is created on first load and always rebound to the current state before use.
       _actionTimer.OA(IA);
@@ -121,7 +121,7 @@ namespace A {
       ActiveRecipe = null;
       Action = GameLogic.TrainingCamp.TrainingCampAction.Idle;
       _actionTimer.PA();
-      IA.XI(new JZF(Slot));
+      IA.XI(new BuildingUpdatedEvent(Slot));
     }
 
     public OperationResult CanStartTraining(string a) {
@@ -160,7 +160,7 @@ namespace A {
       _actionTimer.XA(b.TrainingTime, b.TrainingTimeSkipPrice);
       Action = GameLogic.TrainingCamp.TrainingCampAction.Training;
       _finishedEventRaised = false;
-      IA.XI(new JZF(Slot));
+      IA.XI(new BuildingUpdatedEvent(Slot));
     }
 
     public OperationResult CanChangeTrainingAmount(GameLogic.TrainingCamp.TrainingAmountChange a) {
@@ -239,7 +239,7 @@ namespace A {
         Action = GameLogic.TrainingCamp.TrainingCampAction.Idle;
         _actionTimer.PA();
       }
-      IA.XI(new JZF(Slot));
+      IA.XI(new BuildingUpdatedEvent(Slot));
       return OperationResult.Ok;
     }
 
@@ -285,7 +285,7 @@ namespace A {
         _activeRecipeId = null;
         ActiveRecipe = null;
         _actionTimer.PA();
-        IA.XI(new JZF(Slot));
+        IA.XI(new BuildingUpdatedEvent(Slot));
       }
     }
 

@@ -9,10 +9,10 @@ namespace A {
   /// Recipes keyed by id. Their order also decides which recipe the tutorials treat as the first
   /// one.
   /// </summary>
-  public sealed class PRI {
+  public sealed class TrainingCampConfiguration {
     [BUF("id")]
     [GameLogicSupport.Json.Json]
-    public IndexedDictionary<string, ZRI> Recipes;
+    public IndexedDictionary<string, TrainingCampRecipe> Recipes;
 
     public void Initialize(XNF a) {
       foreach (var b in Recipes.Values) {

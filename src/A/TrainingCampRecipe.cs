@@ -9,7 +9,7 @@ namespace A {
   /// <summary>
   /// Static recipe data, plus hero pools per rarity that are built in Initialize.
   /// </summary>
-  public sealed class ZRI {
+  public sealed class TrainingCampRecipe {
     [GameLogicSupport.Json.Json]
     public string Id;
 

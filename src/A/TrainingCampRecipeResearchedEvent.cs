@@ -6,9 +6,9 @@ namespace A {
   /// Raised once when a research timer finishes, from the building's ZA.
   /// </summary>
   public sealed class TrainingCampRecipeResearchedEvent : GNF {
-    public readonly ZRI Recipe;
+    public readonly TrainingCampRecipe Recipe;
 
-    public TrainingCampRecipeResearchedEvent(ZRI a) {
+    public TrainingCampRecipeResearchedEvent(TrainingCampRecipe a) {
       Recipe = a;
     }
 

@@ -69,6 +69,6 @@ namespace A {
       }
     }
 
-    public void NA(DNF a, GameLogic.OperationResult b, System.Collections.Generic.List<GNF> c) {}
+    public void NA(OperationBase a, GameLogic.OperationResult b, System.Collections.Generic.List<GNF> c) {}
   }
 }

@@ -12,7 +12,7 @@ namespace A {
     [GameLogicSupport.Json.Json]
     private List<string> _knownRecipeIds;
 
-    private Dictionary<string, ZRI> _knownRecipes;
+    private Dictionary<string, TrainingCampRecipe> _knownRecipes;
     private BPF _baseState;
 
     public void JA(HNF a, BPF b, bool c) {
@@ -25,7 +25,7 @@ namespace A {
       _knownRecipes = XUF.CA(_knownRecipeIds, a.Config.TrainingCamp.Recipes);
     }
 
-    public void AddKnownRecipe(ZRI a) {
+    public void AddKnownRecipe(TrainingCampRecipe a) {
       // Adds to both collections without a duplicate check. AddKnownRecipes is the call that skips
       // recipes already known.
       _knownRecipeIds.Add(a.Id);
@@ -34,14 +34,14 @@ namespace A {
 
     public bool IsRecipeKnown(string a) => _knownRecipes.ContainsKey(a);
 
-    public ZRI FindKnownRecipe(string a) {
+    public TrainingCampRecipe FindKnownRecipe(string a) {
       return _knownRecipes.TryGetValue(a, out var c) ? c : null;
     }
 
     /// <summary>
     /// Unlike FindKnownRecipe, this expects the recipe to be known.
     /// </summary>
-    public ZRI GetKnownRecipe(string a) => XUF.IA(a, _knownRecipes);
+    public TrainingCampRecipe GetKnownRecipe(string a) => XUF.IA(a, _knownRecipes);
 
     public bool IsRecipeBeingResearched(string a) {
       var b = _baseState.QA("trainingCamp", false);
@@ -54,38 +54,38 @@ namespace A {
       return false;
     }
 
-    private NRI GetTrainingCamp(string a) {
+    private TrainingCampBuilding GetTrainingCamp(string a) {
       var b = XUF.IA(a, _baseState.Buildings);
       // Operations are only allowed on an active building.
       XUF.GA(b.Active, "TrainingCamps.cs:59");
-      return (NRI)b;
+      return (TrainingCampBuilding)b;
     }
 
-    public void StartResearch(URI a) {
+    public void StartResearch(TrainingCampStartResearchOperation a) {
       GetTrainingCamp(a.SlotId).StartResearch(a.RecipeId);
     }
 
-    public void CompleteResearch(ORI a) {
+    public void CompleteResearch(TrainingCampCollectResearchOperation a) {
       GetTrainingCamp(a.SlotId).CompleteResearch();
     }
 
-    public void StartTraining(XRI a) {
+    public void StartTraining(TrainingCampStartTrainingOperation a) {
       GetTrainingCamp(a.SlotId).StartTraining(a.RecipeId);
     }
 
-    public void ChangeTrainingAmount(LRI a) {
+    public void ChangeTrainingAmount(TrainingCampChangeTrainingAmountOperation a) {
       GetTrainingCamp(a.SlotId).ChangeTrainingAmount(a.Change);
     }
 
-    public void SkipTimer(QRI a) {
+    public void SkipTimer(TrainingCampSkipTimerOperation a) {
       GetTrainingCamp(a.SlotId).SkipTimer();
     }
 
-    public void CancelTraining(DRI a) {
+    public void CancelTraining(TrainingCampCancelActivityOperation a) {
       GetTrainingCamp(a.SlotId).CancelTraining();
     }
 
-    public void AddKnownRecipes(ICollection<ZRI> a) {
+    public void AddKnownRecipes(ICollection<TrainingCampRecipe> a) {
       foreach (var b in a) {
         if (!_knownRecipes.ContainsKey(b.Id)) {
           AddKnownRecipe(b);
@@ -95,9 +95,9 @@ namespace A {
 
     public bool KA(string a) => IsRecipeKnown(a);
 
-    public ZRI AA(string a) => FindKnownRecipe(a);
+    public TrainingCampRecipe AA(string a) => FindKnownRecipe(a);
 
-    public ZRI FA(string a) => GetKnownRecipe(a);
+    public TrainingCampRecipe FA(string a) => GetKnownRecipe(a);
 
     public bool IA(string a) => IsRecipeBeingResearched(a);
   }

@@ -6,9 +6,9 @@ namespace A {
   /// Raised once when a training timer finishes, from the building's ZA.
   /// </summary>
   public sealed class TrainingFinishedEvent : GNF {
-    public readonly ZRI Recipe;
+    public readonly TrainingCampRecipe Recipe;
 
-    public TrainingFinishedEvent(ZRI a) {
+    public TrainingFinishedEvent(TrainingCampRecipe a) {
       Recipe = a;
     }
 

@@ -56,13 +56,13 @@ namespace A
 			_scrollView.DA(_scrollView.UA.FindIndex(IsInFirstCategory));
 		}
 		
-		public void Populate([NotNull] NVA model, PRI research)
+		public void Populate([NotNull] NVA model, TrainingCampConfiguration research)
 		{
 			_model = model;
 			
 			List<KeyValuePair<string, Entry>> values = new  List<KeyValuePair<string, Entry>>();
 
-			foreach (ZRI recipeResearch in research.Recipes.Values)
+			foreach (TrainingCampRecipe recipeResearch in research.Recipes.Values)
 			{
 				var recipeId = recipeResearch.Id;
 				var currentLevel = _model.PEI(recipeId);

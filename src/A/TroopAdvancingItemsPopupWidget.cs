@@ -38,7 +38,7 @@ namespace A
         [UsedImplicitly][SerializeField] private XHA _fourthStatButton;
         private Action<TroopStat, RectTransform> _onStatClick;
 
-        public void Setup(PMF troopSpec, KKI levelUpConfig, int currentLevel, int nextLevel, Action<TroopStat, RectTransform> onStatClick, bool ignoreStatsImprovement = false)
+        public void Setup(TroopConfiguration troopSpec, TroopLevelConfiguration levelUpConfig, int currentLevel, int nextLevel, Action<TroopStat, RectTransform> onStatClick, bool ignoreStatsImprovement = false)
         {
             _onStatClick = onStatClick;
 
@@ -65,7 +65,7 @@ namespace A
                 _fourthStatObject, _fourthStatIcon, _fourthStatCurrentValue, _fourthStatNextValue, _fourthStatImprovement, _fourthStatButton, ignoreStatsImprovement);
         }
 
-        private void DisplayStat(MMF currentStats, MMF nextStats, int statOrder,
+        private void DisplayStat(TroopStatsSet currentStats, TroopStatsSet nextStats, int statOrder,
             GameObject attributeGameObject, Image icon, AYA currentValue, AYA nextValue, AYA improvement, XHA onClick, bool ignoreStatsImprovement)
         {
             // The next-level entry is read at the same index, so both stat sets are assumed to
@@ -114,7 +114,7 @@ namespace A
         private static string FormatStatValue(TroopStat troopStat, int value)
         {
             // The stat type decides which of the two number formats is used.
-            return PMF.AA(troopStat)
+            return TroopConfiguration.AA(troopStat)
                        ? JQF.OI(value)
                        : JQF.XI(value);
         }

@@ -70,7 +70,7 @@ namespace A
             
             var troop = _layer.PlayerState.AF.SA(ownedTroopId);
             var characterDef = _layer.GameData.PA.Battle.Troops[troop.Id];
-            KKI troopAdvanceInfo = _layer.GameData.PA.TroopLevelUp;
+            TroopLevelConfiguration troopAdvanceInfo = _layer.GameData.PA.TroopLevelUp;
             var targetAdvancingRate = troopAdvanceInfo.I(characterDef.Rarity);
             
             var sprite = _layer.GameData.VA.UA[characterDef.Id].I();

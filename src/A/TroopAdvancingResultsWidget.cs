@@ -80,7 +80,7 @@ namespace A
             return cell;
         }
         
-        public int GetMaxLevel(ZMF troop, AKI advancingRate)
+        public int GetMaxLevel(TroopState troop, TroopLevelConfigurationPerRarity advancingRate)
         {
             var barracks = GetBarracks();
 

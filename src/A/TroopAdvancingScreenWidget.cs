@@ -202,7 +202,7 @@ namespace A
 
         private List<string> GetUnexpectedLosses(IEnumerable<string> foodTroopIds)
         {
-            List<ZMF> unexpectedLossOfTroops = new List<ZMF>();
+            List<TroopState> unexpectedLossOfTroops = new List<TroopState>();
             
             foreach (var foodTroopId in foodTroopIds)
             {
@@ -241,7 +241,7 @@ namespace A
         /// <param name="extraXP">XP not assigned to the maximum level</param>
         /// <param name="consummedFoodXP">XP taken from selected food</param>
         /// <returns>gained levels</returns>
-        public int CalculateLevelsGained(ZMF troop, AKI advancingRate, int availableFoodCount, out int extraXP, out int consummedFoodXP)
+        public int CalculateLevelsGained(TroopState troop, TroopLevelConfigurationPerRarity advancingRate, int availableFoodCount, out int extraXP, out int consummedFoodXP)
         {
             // A run that never reaches a level leaves extraXP at the raw food amount. Reaching the
             // max level sets it to 0.
@@ -296,7 +296,7 @@ namespace A
             return cell;
         }
         
-        public int GetMaxLevel(ZMF troop, AKI advancingRate)
+        public int GetMaxLevel(TroopState troop, TroopLevelConfigurationPerRarity advancingRate)
         {
             var barracks = GetBarracks();
 
@@ -325,7 +325,7 @@ namespace A
             WW.YWF(null);
         }
 
-        private static int SortByDescendingLevel(ZMF ownedTroop, ZMF otherTroop)
+        private static int SortByDescendingLevel(TroopState ownedTroop, TroopState otherTroop)
         {
             return otherTroop.Level.CompareTo(ownedTroop.Level);
         }

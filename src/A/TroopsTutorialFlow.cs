@@ -64,10 +64,10 @@ namespace A {
       }
     }
 
-    public void NA(DNF a, GameLogic.OperationResult b, System.Collections.Generic.List<GNF> c) {
+    public void NA(OperationBase a, GameLogic.OperationResult b, System.Collections.Generic.List<GNF> c) {
       switch (a.OperationType) {
         case GameLogic.OperationType.PurchaseProduct:
-          if (!MagicSummonCompleted && ((ICI)a).ProductId == _config.Shop.Lottery.MagicLotteryProductId) {
+          if (!MagicSummonCompleted && ((PurchaseProductOperation)a).ProductId == _config.Shop.Lottery.MagicLotteryProductId) {
             MagicSummonCompleted = true;
           }
           break;

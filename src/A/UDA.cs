@@ -34,7 +34,7 @@ namespace A
 		/// <summary>
 		/// Shows the entries in the order given, ranked from 1.
 		/// </summary>
-		public void ZVF(List<SRI> entries)
+		public void ZVF(List<GetTopPlayersOperationResult> entries)
 		{
 			ChameleonUtil.GA(this.content);
 			for (int i = 0; i < entries.Count; i++)

@@ -18,9 +18,9 @@ namespace A
 		/// <summary>
 		/// Fills the fixed slots from the top players; slots beyond the list are cleared.
 		/// </summary>
-		public void FA(GRI tourney, UQA nameResolver, Action<string> onShowAll)
+		public void FA(TitanBattle tourney, UQA nameResolver, Action<string> onShowAll)
 		{
-			List<YRI> topPlayers;
+			List<PlayerDamageEntry> topPlayers;
 			
 			int count, index, playerCount;
 			bool hasEnoughPlayers;

@@ -34,7 +34,7 @@ namespace A
 			}
 		}
 		
-		public void NFF(WMF data)
+		public void NFF(HeroConfig data)
 		{
 			// Digits are stripped from the lowercased event name, so the monthly events share one
 			// text key per month name across years.

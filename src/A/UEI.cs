@@ -15,6 +15,6 @@ namespace A {
       get;
     }
 
-    bool AA(YEI p0);
+    bool AA(QuestLineConfig p0);
   }
 }

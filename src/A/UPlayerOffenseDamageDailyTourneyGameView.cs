@@ -30,7 +30,7 @@ namespace A
 		public override string TrackingId { get { return "TitanTopDamage"; } }
 		public override LHA Frame { get { return frame; } }
 
-		public void ShowLeaderboard(List<SRI> players)
+		public void ShowLeaderboard(List<GetTopPlayersOperationResult> players)
 		{
 			KHJ();
 			var items = new List<KeyValuePair<string, PlayerOffenseDamageLeaderboardItemData>>();

@@ -14,10 +14,10 @@ namespace A
 		public XNF Logic;
 
 		[Json]
-		public HII Map;
+		public MapConfiguration Map;
 
 		[Json]
-		public DZF Battle;
+		public BattleConfiguration Battle;
 
 		[Json]
 		public List<WTA> LevelParameters;

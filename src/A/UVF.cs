@@ -9,7 +9,7 @@ namespace A
 	/// </summary>
 	public sealed class UVF : RVF
 	{
-		public UVF(WMF source, TMF targetDefinition, DZF dzf, AMF heroesData, BMF troop, JMF data, int index) : base(source, targetDefinition, dzf, heroesData, data, troop, index)
+		public UVF(HeroConfig source, HeroDefinition targetDefinition, BattleConfiguration dzf, AMF heroesData, TroopInformation troop, JMF data, int index) : base(source, targetDefinition, dzf, heroesData, data, troop, index)
 		{
 		}
 		

@@ -464,7 +464,7 @@ namespace A
             this.Push(VT, delegate { VT.ECF(tab); });
         }
 
-        public void VGF(Dictionary<int, DEI> entries)
+        public void VGF(Dictionary<int, PvpBattleResult> entries)
         {
             this.Push(BT, delegate { BT.ECF(entries); });
         }
@@ -491,7 +491,7 @@ namespace A
 
         public void FYF(KVF info)
         {
-            WithTitan(info.DA, false, delegate(GRI titan)
+            WithTitan(info.DA, false, delegate(TitanBattle titan)
             {
                 SwitchTo(this.BW, delegate { this.BW.Setup(titan, info); });
             });
@@ -509,7 +509,7 @@ namespace A
 
         public void EYF(string titanId, int value)
         {
-            WithTitan(titanId, true, delegate(GRI titan)
+            WithTitan(titanId, true, delegate(TitanBattle titan)
             {
                 SwitchTo(this.XW, delegate { this.XW.StartTitanBattle(titan, value); });
             });
@@ -545,7 +545,7 @@ namespace A
             this.Push(QW, delegate { QW.ETI(battle, rewards, result); });
         }
 
-        public void WYF(HRI data)
+        public void WYF(TitanResultOperation data)
         {
             this.Push(YU, delegate { YU.Setup(data); });
         }
@@ -617,7 +617,7 @@ namespace A
         /// </summary>
         public bool ZYF()
         {
-            Dictionary<int, DEI> entries = game.RXF.SF.AA();
+            Dictionary<int, PvpBattleResult> entries = game.RXF.SF.AA();
             if (entries.Count > 0)
             {
                 VGF(entries);
@@ -674,7 +674,7 @@ namespace A
             this.Push(this.OT);
         }
 
-        public void ISF(BCI data)
+        public void ISF(LotteryProduct data)
         {
             this.Push(MT, delegate { MT.ECF(data); });
         }
@@ -684,7 +684,7 @@ namespace A
         /// screens listed in OGF are flagged to refresh when they resume, and XT is pushed with the
         /// same items and onDone.
         /// </summary>
-        public void JSF(List<XCI> items, Action onDone)
+        public void JSF(List<CatalogueEntity> items, Action onDone)
         {
             if (items.Count == 0)
             {
@@ -697,7 +697,7 @@ namespace A
             this.Push(XT, delegate { XT.ECF(items, onDone); });
         }
 
-        public void ESF(List<XCI> items, List<TMF> equipment)
+        public void ESF(List<CatalogueEntity> items, List<HeroDefinition> equipment)
         {
             this.Push(QT, delegate { QT.ECF(items, equipment); });
         }
@@ -861,9 +861,9 @@ namespace A
         /// later than the game time. Otherwise the player is sent back through DYF and a
         /// "TitanNotFound" dialog is pushed on top.
         /// </summary>
-        private void WithTitan(string titanId, bool mustBeAlive, Action<GRI> action)
+        private void WithTitan(string titanId, bool mustBeAlive, Action<TitanBattle> action)
         {
-            GRI titan = this.onlineService.DNF;
+            TitanBattle titan = this.onlineService.DNF;
             if (titan != null && titan.Id == titanId && (!mustBeAlive || (titan.YA > 0 && titan.EscapeTime > this.game.RXF.Time)))
             {
                 action(titan);
@@ -1185,7 +1185,7 @@ namespace A
             ShowDialog(EQF.RA("teamedit.equiptoother.title"), dialog, DialogType.Normal, buttons);
         }
 
-        public void LWF(TMF item, bool canEquip, string text, params EHA[] buttons)
+        public void LWF(HeroDefinition item, bool canEquip, string text, params EHA[] buttons)
         {
             KGA dialog = Object.Instantiate(this.EO);
             dialog.MFF(item, canEquip, text, buttons);
@@ -1194,7 +1194,7 @@ namespace A
             ShowBareDialog(EQF.RA(string.Empty), dialog, DialogType.Normal);
         }
 
-        public void QWF(ZMF item, bool flag)
+        public void QWF(TroopState item, bool flag)
         {
             HYA dialog = Object.Instantiate(this.CO);
             dialog.MFF(item, flag);
@@ -1216,7 +1216,7 @@ namespace A
             ShowDialog(title, dialog, DialogType.Normal, buttons);
         }
 
-        public void PWF(EQF title, ZRI data, XZA.DialogType type, params EHA[] buttons)
+        public void PWF(EQF title, TrainingCampRecipe data, XZA.DialogType type, params EHA[] buttons)
         {
             XZA dialog = Object.Instantiate(this.MU);
             dialog.XFA = type;
@@ -1229,7 +1229,7 @@ namespace A
         /// item and recurses, so onDone runs once, after the list is empty. The list passed in is
         /// emptied by this.
         /// </summary>
-        public void ZWF(List<TMF> items, Action onDone)
+        public void ZWF(List<HeroDefinition> items, Action onDone)
         {
             if (items.Count == 0)
             {
@@ -1252,7 +1252,7 @@ namespace A
         /// The OK button pops this dialog before calling onDone. ZWF relies on this order so that
         /// the next item's dialog is pushed onto the screen below, not onto this one.
         /// </summary>
-        public void VWF(TMF item, Action onDone)
+        public void VWF(HeroDefinition item, Action onDone)
         {
             KGA dialog = Object.Instantiate(this.EO);
             dialog.MFF(item, true, string.Empty, new EHA("button.ok", delegate
@@ -1309,7 +1309,7 @@ namespace A
         /// with RA on claim. The dialog closes only when the fly-in animation's onDone fires, 1
         /// second delay plus 2.4 seconds duration after the claim.
         /// </summary>
-        public void MWF(LCI product)
+        public void MWF(GemProduct product)
         {
             PGF dialog = Object.Instantiate(this.UO);
             dialog.PFF(product, this.content);
@@ -1331,7 +1331,7 @@ namespace A
                 new EHA("common.claim"));
         }
 
-        public void ATF(List<TMF> items)
+        public void ATF(List<HeroDefinition> items)
         {
             OVA dialog = Object.Instantiate(this.RO);
             dialog.PFF(items);
@@ -1346,7 +1346,7 @@ namespace A
             ShowBareDialog(EQF.RA(JQF.KJ(itemId)), dialog, DialogType.Normal);
         }
 
-        public void ITF(OCI bundle, TNF details = null)
+        public void ITF(CatalogueProduct bundle, TNF details = null)
         {
             SGF dialog = Object.Instantiate(this.GO);
             dialog.PFF(bundle, details, this.content);
@@ -1375,7 +1375,7 @@ namespace A
         /// resource types are skipped. The counters are reset on claim, after the dialog has closed
         /// and onClaimed has run.
         /// </summary>
-        public void JTF(string title, List<XCI> rewards, Action onClaimed = null, EQF message = null, bool first = true,
+        public void JTF(string title, List<CatalogueEntity> rewards, Action onClaimed = null, EQF message = null, bool first = true,
             bool second = false)
         {
             WGF dialog = Object.Instantiate(this.YO);
@@ -1407,7 +1407,7 @@ namespace A
             }));
         }
 
-        public void ETF(OCI product, Action onConfirmed)
+        public void ETF(CatalogueProduct product, Action onConfirmed)
         {
             IYF dialog = Object.Instantiate(this.SO);
             dialog.PFF(product);
@@ -1438,9 +1438,9 @@ namespace A
                 return;
             }
 
-            // The cast assumes the hero_cap_increase product entry is of type PCI; any other type
+            // The cast assumes the hero_cap_increase product entry is of type HeroCapIncreaseProduct; any other type
             // throws here.
-            PCI product = (PCI) this.content.PA.Shop.Products["hero_cap_increase"];
+            HeroCapIncreaseProduct product = (HeroCapIncreaseProduct) this.content.PA.Shop.Products["hero_cap_increase"];
             int price = game.RXF.FF.GetGemPrice("hero_cap_increase");
 
             TWF("HeroTrainingCap", EQF.RA("herocap.notenough.title"), EQF.RA("herocap.notenough.message"),
@@ -1829,7 +1829,7 @@ namespace A
         {
             UDA dialog = Object.Instantiate(this.QO);
             ShowDialog(EQF.RA("titans.topdmg"), dialog, DialogType.Normal);
-            this.onlineService.XZF(titanId, delegate(List<SRI> entries)
+            this.onlineService.XZF(titanId, delegate(List<GetTopPlayersOperationResult> entries)
             {
                 if (!dialog)
                 {
@@ -1854,12 +1854,12 @@ namespace A
         /// while the dialog still exists, and a tapped member opens that player's screen through
         /// PGF.
         /// </summary>
-        public void VTF(YPF alliance, Action first, Action second)
+        public void VTF(PlayerAllianceData alliance, Action first, Action second)
         {
             SDA dialog = Object.Instantiate(this.XO);
             dialog.PFF(alliance, first, second);
             ShowDialog(EQF.RA("alliance.title"), dialog, DialogType.Normal);
-            this.onlineService.OZF(alliance.Id, delegate(List<SPF> members)
+            this.onlineService.OZF(alliance.Id, delegate(List<AllianceMemberData> members)
             {
                 if (!dialog)
                 {
@@ -1929,7 +1929,7 @@ namespace A
             }, infoType == AllianceInfoType.ConfirmPromote && rank != 0 ? ZHA.ButtonStyle.Normal : ZHA.ButtonStyle.Red));
         }
 
-        public void AUF(YPF alliance, Action<YPF> onSaved, Action onClosed)
+        public void AUF(PlayerAllianceData alliance, Action<PlayerAllianceData> onSaved, Action onClosed)
         {
             PQA dialog = Object.Instantiate(this.PO);
             dialog.PFF(alliance);
@@ -1940,7 +1940,7 @@ namespace A
             }));
         }
 
-        public void FUF(YPF alliance, Action<string> onSend)
+        public void FUF(PlayerAllianceData alliance, Action<string> onSend)
         {
             DQA dialog = Object.Instantiate(this.ZO);
             dialog.PFF(alliance);
@@ -1970,8 +1970,8 @@ namespace A
         /// </summary>
         public void EUF(string heroId)
         {
-            YCI lootTier = this.content.PA.Missions.WantedMissionLootTiers[0];
-            List<XCI> loot = THA.VA(this.content.PA, lootTier, 10);
+            LootTierConfig lootTier = this.content.PA.Missions.WantedMissionLootTiers[0];
+            List<CatalogueEntity> loot = THA.VA(this.content.PA, lootTier, 10);
 
             DYA dialog = Object.Instantiate(this.BO);
             dialog.PFF(heroId, loot);
@@ -2020,7 +2020,7 @@ namespace A
             ShowDialog(EQF.RA("titaninfo.notenoughenergy.title"), dialog, DialogType.Normal, buttons);
         }
 
-        public void WUF(KII item)
+        public void WUF(RefillItemConfig item)
         {
             ZGF dialog = Object.Instantiate(this.NO);
             dialog.PFF(item);
@@ -2165,7 +2165,7 @@ namespace A
         /// If an XGF screen is on top when rewards arrive, it is popped at once. The reward dialog
         /// itself is held back through KGF.
         /// </summary>
-        private void OnRewardsGranted(JRI reward)
+        private void OnRewardsGranted(ShopPendingEvent reward)
         {
             if (ZHF is XGF)
                 YWF();
@@ -2176,11 +2176,11 @@ namespace A
             });
         }
 
-        private void OnProductPurchased(ZEI purchase)
+        private void OnProductPurchased(GemProductReceivedEvent purchase)
         {
             // The product is looked up when the purchase event arrives, not when the queued dialog
             // finally shows.
-            LCI product = (LCI) this.content.PA.Shop.Products[purchase.ProductId];
+            GemProduct product = (GemProduct) this.content.PA.Shop.Products[purchase.ProductId];
 
             KGF(delegate
             {
@@ -2208,15 +2208,15 @@ namespace A
         /// A titan hunt's result and a PvP defence's result come from the server as pending
         /// operations; their screens are held back through KGF like the reward dialogs.
         /// </summary>
-        private void OnPendingOperationApplied(ZNF operation)
+        private void OnPendingOperationApplied(PendingOperation operation)
         {
             if (operation.OperationType == PendingOperationType.TitanResult)
-                KGF(delegate { WYF((HRI)operation); });
+                KGF(delegate { WYF((TitanResultOperation)operation); });
             else if (operation.OperationType == PendingOperationType.ApplyPvpBattleResult)
                 KGF(delegate { ZYF(); });
         }
 
-        private void ShowTitan(GRI titan)
+        private void ShowTitan(TitanBattle titan)
         {
             this.Push(VW, delegate { VW.Setup(titan); });
         }

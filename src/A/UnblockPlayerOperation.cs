@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Lifts the block on a player.
     /// </summary>
-    public sealed class UnblockPlayerOperation : DNF
+    public sealed class UnblockPlayerOperation : OperationBase
     {
         [Json] public string AccountId;
 

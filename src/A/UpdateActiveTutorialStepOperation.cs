@@ -6,7 +6,7 @@ namespace A {
   /// <summary>
   /// Client report of tutorial progress. Checkpoint and Skipped mark how the step ended.
   /// </summary>
-  public sealed class UpdateActiveTutorialStepOperation : DNF {
+  public sealed class UpdateActiveTutorialStepOperation : OperationBase {
     [GameLogicSupport.Json.Json]
     public string Tutorial;
 

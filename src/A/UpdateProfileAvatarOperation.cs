@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Sets the player's avatar.
     /// </summary>
-    public sealed class UpdateProfileAvatarOperation : DNF
+    public sealed class UpdateProfileAvatarOperation : OperationBase
     {
         [Json] public string AvatarId;
 

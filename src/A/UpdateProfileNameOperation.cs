@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Sets the player's name.
     /// </summary>
-    public sealed class UpdateProfileNameOperation : DNF
+    public sealed class UpdateProfileNameOperation : OperationBase
     {
         [Json] public string Name;
 

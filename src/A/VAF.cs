@@ -162,10 +162,10 @@ namespace A
             {
                 return;
             }
-            List<ZNF> operations = this.serverState.PQF(GameLogic.PendingOperationType.ApplyPvpBattleResult);
-            foreach (ZNF operation in operations)
+            List<PendingOperation> operations = this.serverState.PQF(GameLogic.PendingOperationType.ApplyPvpBattleResult);
+            foreach (PendingOperation operation in operations)
             {
-                QEI pvpResult = (QEI)operation;
+                ApplyPvpBattleResultOperation pvpResult = (ApplyPvpBattleResultOperation)operation;
                 // Defense results belong to attacks on this player, not to this battle, so they
                 // are skipped. Only the first attack result is used.
                 if (pvpResult.Result != null && !pvpResult.Result.IsDefense)

@@ -8,6 +8,6 @@ namespace A
         public string Key;
 
         [Json]
-        public ZMF TroopDefinition;
+        public TroopState TroopDefinition;
     }
 }

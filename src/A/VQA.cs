@@ -12,7 +12,7 @@ namespace A
 		/// </summary>
 		public int I;
 
-		public YPF Z;
+		public PlayerAllianceData Z;
 
 		public Sprite KA;
 

@@ -100,7 +100,7 @@ namespace A
 		/// Gives every hero, troop, special, status effect and enemy of the logic config an entry,
 		/// so lookups by id never miss.
 		/// </summary>
-		public void BA(DZF battle, DZF translations, DFI inventory)
+		public void BA(BattleConfiguration battle, BattleConfiguration translations, Inventory inventory)
 		{
 			foreach (string id in battle.Heroes.Keys)
 			{

@@ -7,11 +7,11 @@ namespace A
     /// <summary>
     /// Finishes a battle by sending the player's actions so the outcome can be replayed from them.
     /// </summary>
-    public sealed class VVF : DNF
+    public sealed class VVF : OperationBase
     {
         // Parameters
         [GameLogicSupport.Json.Json]
-        public List<QZF> PlayerActions;
+        public List<BattleActionState> PlayerActions;
         /// <summary>
         /// Count of moves made automatically, sent along with the explicit player actions.
         /// </summary>

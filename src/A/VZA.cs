@@ -6,7 +6,7 @@ namespace A
 {
 	public sealed class VZA : TQF
 	{
-		public ZMF I;
+		public TroopState I;
 		public List<int> Z;
 		public Action<string> KA;
 		public Action<string> AA;

@@ -1,6 +1,6 @@
 namespace A
 {
-    public sealed class WBF : QZF
+    public sealed class WBF : BattleActionState
     {
         public override GameLogic.Battle.BattleActionType ActionType => GameLogic.Battle.BattleActionType.ReviveHeroes;
 

@@ -36,7 +36,7 @@ namespace A
 		/// Shows a list of collected items. The title is optional, and flipped mirrors both the
 		/// item view and the frame style.
 		/// </summary>
-		public void PFF(List<XCI> items, bool animate, EQF title = null, bool flipped = false)
+		public void PFF(List<CatalogueEntity> items, bool animate, EQF title = null, bool flipped = false)
 		{
 			this.UUA.RFF = flipped;
 			this.UUA.HFF(items);

@@ -180,7 +180,7 @@ namespace A
         
         #region Registered Callbacks
 
-        private void OnBuildingStarted(EZF buildingEvent)
+        private void OnBuildingStarted(BuildingUpgradeFinishedEvent buildingEvent)
         {
             if (Status == LTA.KA || Status == LTA.Z)
             {
@@ -202,12 +202,12 @@ namespace A
             _gui.NF(buildingEvent);
         }
 
-        private void OnMessageReceived(VEI message)
+        private void OnMessageReceived(SubscriptionActivatedEvent message)
         {
             _gui.MF();
         }
 
-        private void OnSlotsConverted(CZF convertEvent)
+        private void OnSlotsConverted(BuildingUpgradeStartedEvent convertEvent)
         {
             foreach (BaseConfigurationData.BuildingSlotClientData slot in BVF)
             {
@@ -392,14 +392,14 @@ namespace A
                             return OperationResult.HeroCapReached;
                         }
 
-                        List<TMF> heroes = new List<TMF>();
+                        List<HeroDefinition> heroes = new List<HeroDefinition>();
                         Action<GMF> onHeroClaim = claim => heroes.Add(claim.HA);
                         _playerData.CQ += onHeroClaim;
                         _playerData.IWF(building);
                         _playerData.CQ -= onHeroClaim;
 
-                        List<TMF> uniqueHeroes = new List<TMF>(heroes.GroupBy(hero => hero.Id).Select(group => group.First()));
-                        List<XCI> rewards = heroes.Select(hero => new XCI
+                        List<HeroDefinition> uniqueHeroes = new List<HeroDefinition>(heroes.GroupBy(hero => hero.Id).Select(group => group.First()));
+                        List<CatalogueEntity> rewards = heroes.Select(hero => new CatalogueEntity
                         {
                             Id = hero.Id,
                             Type = EntityType.Hero,
@@ -703,9 +703,9 @@ namespace A
         private void ShowConstructionOngoing(Action onSkipped)
         {
             HZF buildingToSkip = FindCheapestBuildingToSkip();
-            GCI shop = _dataInterface.PA.Shop;
-            ICollection<OCI> products = shop.Products.Values;
-            OCI subscription = products.First(product => product.ProductType == ProductType.Subscription);
+            ShopConfig shop = _dataInterface.PA.Shop;
+            ICollection<CatalogueProduct> products = shop.Products.Values;
+            CatalogueProduct subscription = products.First(product => product.ProductType == ProductType.Subscription);
             bool noSubscriptionOffer = _shopManager.ZAF(subscription.Id) == null || !shop.SubscriptionEnabled;
             if (MVF.IA > 1 || noSubscriptionOffer)
             {
@@ -1044,8 +1044,8 @@ namespace A
                 JRF.VA = OTF.EA;
                 return;
             }
-            IEnumerable<OCI> limitedOffers = _dataInterface.PA.Shop.Products.Values.Where(product => product.ProductType == ProductType.LimitedOffer);
-            foreach (OCI product in limitedOffers)
+            IEnumerable<CatalogueProduct> limitedOffers = _dataInterface.PA.Shop.Products.Values.Where(product => product.ProductType == ProductType.LimitedOffer);
+            foreach (CatalogueProduct product in limitedOffers)
             {
                 if (offers.CanShowLimitedOffer(product.Id) && _shopManager.ZAF(product.Id) != null)
                 {

@@ -4,7 +4,7 @@ using GameLogic.TrainingCamp;
 
 namespace A {
   /// <summary>
-  /// This mirrors MAI with ZRI and TrainingAmountChange in place of NAI and CraftingAmountChange.
+  /// This mirrors MAI with TrainingCampRecipe and TrainingAmountChange in place of NAI and CraftingAmountChange.
   /// </summary>
   public interface WRI: HZF {
     TrainingCampAction Action {
@@ -15,7 +15,7 @@ namespace A {
       get;
     }
 
-    ZRI ActiveRecipe {
+    TrainingCampRecipe ActiveRecipe {
       get;
     }
 

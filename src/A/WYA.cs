@@ -191,13 +191,13 @@ namespace A {
       return GetElement(b.TroopDefinition).CompareTo(elementA);
     }
 
-    private int GetRarity(ZMF a) {
-      PMF troopDefinition = _logicLookupTables.PA.Battle.Troops[a.Id];
+    private int GetRarity(TroopState a) {
+      TroopConfiguration troopDefinition = _logicLookupTables.PA.Battle.Troops[a.Id];
       return troopDefinition.Rarity;
     }
 
-    private int GetElement(ZMF a) {
-      PMF troopDefinition = _logicLookupTables.PA.Battle.Troops[a.Id];
+    private int GetElement(TroopState a) {
+      TroopConfiguration troopDefinition = _logicLookupTables.PA.Battle.Troops[a.Id];
       return (int) troopDefinition.Element;
     }
   }

@@ -57,7 +57,7 @@ namespace A
             _attackButton.LF = _controller.HAJ;
         }
 
-        public void SA(TitanResultsDialog component, GRI battleState, KVF playerAttacks, UQA accountState)
+        public void SA(TitanResultsDialog component, TitanBattle battleState, KVF playerAttacks, UQA accountState)
         {
             _controller = component;
             _backgroundButton.TF = _controller.RTI;

@@ -5,11 +5,11 @@ using GameLogic.Map;
 
 namespace A
 {
-    public sealed class XBF : PZF
+    public sealed class XBF : BattleState
     {
         // Parameters
         [GameLogicSupport.Json.Json]
-        public GRI Titan;
+        public TitanBattle Titan;
 
         [GameLogicSupport.Json.Json]
         public int InitialDamage;
@@ -19,7 +19,7 @@ namespace A
 
         public XBF() { }
 
-        public XBF(UUF rng, int teamId, GRI titan, int initialDamage, NZF team, Dictionary<string, FII> items)
+        public XBF(UUF rng, int teamId, TitanBattle titan, int initialDamage, NamedDefinitions team, Dictionary<string, FII> items)
             : base(rng, teamId, team)
         {
             Titan = titan;

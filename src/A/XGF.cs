@@ -72,11 +72,11 @@ namespace A
 		/// <summary>
 		/// Sorts descending: the item with the higher weight comes first.
 		/// </summary>
-		public int LBI(XCI first, XCI second, ItemType preferredType)
+		public int LBI(CatalogueEntity first, CatalogueEntity second, ItemType preferredType)
 		{
 			return this.GetSortWeight(second, preferredType).CompareTo(this.GetSortWeight(first, preferredType));
 		}
-		private int GetSortWeight(XCI content, ItemType preferredType)
+		private int GetSortWeight(CatalogueEntity content, ItemType preferredType)
 		{
 			int weight = content.GemValue(this.gameData.PA);
 			if (content.Type == EntityType.Gem)
@@ -123,15 +123,15 @@ namespace A
 			{
 				return "??";
 			}
-			LCI gemPack = (LCI)this.gameData.PA.Shop.Products[gemPackId];
+			GemProduct gemPack = (GemProduct)this.gameData.PA.Shop.Products[gemPackId];
 			float pricePerGem = (float)gemPackPrice.IA / (float)gemPack.Gems;
 			IRA offerPrice = this.store.ZAF(productId);
 			if (offerPrice == null)
 			{
 				return "??";
 			}
-			MCI offer = (MCI)XUF.IA<OCI, string>(productId, this.gameData.PA.Shop.Products);
-			int gemValue = Enumerable.Sum<XCI>(offer.Contents, (XCI content) => content.GemValue(this.gameData.PA));
+			LimitedOfferProduct offer = (LimitedOfferProduct)XUF.IA<CatalogueProduct, string>(productId, this.gameData.PA.Shop.Products);
+			int gemValue = Enumerable.Sum<CatalogueEntity>(offer.Contents, (CatalogueEntity content) => content.GemValue(this.gameData.PA));
 			float fullPrice = (float)gemValue * pricePerGem;
 			double price = (double)offerPrice.IA;
 			double discount = 1.0 - price / (double)fullPrice;
@@ -143,7 +143,7 @@ namespace A
 		/// so an offer priced at 20 is worth 200 gems. Contents worth 300 gems give (300 - 200) /
 		/// 200 = 50.
 		/// </summary>
-		public int PBI(MCI offer)
+		public int PBI(LimitedOfferProduct offer)
 		{
 			string gemPackId = this.gameData.KF.I;
 			IRA gemPackPrice = this.store.ZAF(gemPackId);
@@ -151,7 +151,7 @@ namespace A
 			{
 				return 0;
 			}
-			LCI gemPack = (LCI)this.gameData.PA.Shop.Products[gemPackId];
+			GemProduct gemPack = (GemProduct)this.gameData.PA.Shop.Products[gemPackId];
 			float gemsPerPrice = (float)gemPack.Gems / (float)gemPackPrice.IA;
 			IRA offerPrice = this.store.ZAF(offer.Id);
 			if (offerPrice == null)
@@ -159,9 +159,9 @@ namespace A
 				return 0;
 			}
 			float offerValue = (float)offerPrice.IA * gemsPerPrice;
-			return Mathf.RoundToInt(((float)offer.Contents.Sum(new Func<XCI, int>(this.GetGemValue)) - offerValue) / offerValue * 100f);
+			return Mathf.RoundToInt(((float)offer.Contents.Sum(new Func<CatalogueEntity, int>(this.GetGemValue)) - offerValue) / offerValue * 100f);
 		}
-		private int GetGemValue(XCI content)
+		private int GetGemValue(CatalogueEntity content)
 		{
 			return content.GemValue(this.gameData.PA);
 		}

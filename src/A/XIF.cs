@@ -102,8 +102,8 @@ namespace A
         public void PA(OIF context, string ownedHeroId, int xpGained, int levelsGained, int specialLevelsGained, List<Sprite> sprites)
         {
             screenContext = context;
-            TMF ownedHero = screenContext.get_NNF().AF.YA(ownedHeroId);
-            WMF hero = screenContext.get_MPA().PA.Battle.Heroes[ownedHero.Id];
+            HeroDefinition ownedHero = screenContext.get_NNF().AF.YA(ownedHeroId);
+            HeroConfig hero = screenContext.get_MPA().PA.Battle.Heroes[ownedHero.Id];
             AMF levelUp = screenContext.get_MPA().PA.CharacterLevelUp;
             IMF levelTable = levelUp.KA(hero.Rarity, ownedHero.AscensionLevel);
             Sprite portrait = screenContext.get_MPA().VA.AA.JA(hero.Id).CA();

@@ -8,9 +8,9 @@ namespace A
     /// </summary>
     public sealed class XII : GNF
     {
-        public readonly List<XCI> AA;
+        public readonly List<CatalogueEntity> AA;
 
-        public XII(List<XCI> rewards)
+        public XII(List<CatalogueEntity> rewards)
         {
             AA = rewards;
         }

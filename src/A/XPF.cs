@@ -3,7 +3,7 @@ using GameLogicSupport.Json;
 
 namespace A
 {
-    public sealed class XPF : DNF
+    public sealed class XPF : OperationBase
     {
         /// <summary>
         /// Time the alliance chat was last seen, in the same units as the timestamps it is compared

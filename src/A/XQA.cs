@@ -91,7 +91,7 @@ namespace A
 		/// </summary>
 		public void IKF(QQA.LQA a)
 		{
-			SPF member = a.I;
+			AllianceMemberData member = a.I;
 			SF.LF = delegate
 			{
 				GVN.I(a.AA, member.Id);

@@ -322,7 +322,7 @@ namespace A
 			this.BuildHeroList();
 			foreach (SQF<HeroRosterElementData, HeroRosterModalHero> entry in this.heroList.EA)
 			{
-				TMF hero = entry.Z.I;
+				HeroDefinition hero = entry.Z.I;
 				if (hero != null && !(entry.KA == null))
 				{
 					// Only an entry with a visible widget that is not marked as taken by another
@@ -418,7 +418,7 @@ namespace A
 			this.SelectTeam(this.controller.TeamSelectedId);
 		}
 
-		public void KJ(KSF owner, RII battle)
+		public void KJ(KSF owner, LevelConfiguration battle)
 		{
 			this.controller = owner;
 			this.WA.BJF();
@@ -455,7 +455,7 @@ namespace A
 			this.JJ();
 		}
 
-		public void AJ(RII battle)
+		public void AJ(LevelConfiguration battle)
 		{
 			switch (this.controller.TeamEditPreparationType)
 			{
@@ -522,7 +522,7 @@ namespace A
 				{
 					int slot = i;
 					TeamMemberUi memberUi = list[slot];
-					DMF member = teamData.TeamMembers[slot];
+					TeamMember member = teamData.TeamMembers[slot];
 					memberUi.OnClickHero = delegate
 					{
 						// Clicks are ignored while the team carousel moves or a panel animates,
@@ -582,19 +582,19 @@ namespace A
 					// click handlers.
 					if (!member.AA)
 					{
-						TMF hero = this.controller.NNF.AF.YA(member.OwnedHeroId);
-						WMF heroConfig = this.controller.MPA.PA.Battle.Heroes[hero.Id];
+						HeroDefinition hero = this.controller.NNF.AF.YA(member.OwnedHeroId);
+						HeroConfig heroConfig = this.controller.MPA.PA.Battle.Heroes[hero.Id];
 						memberUi.FillHeroData(heroConfig, hero, this.controller.MPA.PA.CharacterLevelUp);
 						memberUi.OnClickHeroInfo = delegate
 						{
 							this.controller.MXI(member.OwnedHeroId);
 						};
-						ZMF troop;
+						TroopState troop;
 						// member.KA marks the stock troop, so the shown troop is built from the
 						// element's troop id at level 1 instead of read from owned troops.
 						if (member.KA)
 						{
-							troop = new ZMF
+							troop = new TroopState
 							{
 								Id = this.controller.MPA.PA.Battle.Z[heroConfig.Element],
 								Level = 1
@@ -604,7 +604,7 @@ namespace A
 						{
 							troop = this.controller.NNF.AF.SA(member.OwnedTroopId);
 						}
-						PMF troopConfig = this.controller.MPA.PA.Battle.Troops[troop.Id];
+						TroopConfiguration troopConfig = this.controller.MPA.PA.Battle.Troops[troop.Id];
 						memberUi.FillTroopData(troopConfig, troop, this.controller.MPA.PA.TroopLevelUp);
 					}
 				}
@@ -676,7 +676,7 @@ namespace A
 				YGA itemUi = this.EF[l];
 				// The shown count is the per-battle limit capped by the owned amount. With a limit
 				// of 3 and 1 owned it shows 1.
-				itemUi.VEF(itemId, Mathf.Min(((BFI)this.controller.MPA.PA.Inventory.Items[itemId]).AmountLimitPerBattle, this.controller.NNF.IF.Z(itemId)), 0);
+				itemUi.VEF(itemId, Mathf.Min(((BattleItemConfig)this.controller.MPA.PA.Inventory.Items[itemId]).AmountLimitPerBattle, this.controller.NNF.IF.Z(itemId)), 0);
 				itemUi.gameObject.SetActive(true);
 				this.JF[l].SetActive(false);
 				num++;
@@ -774,9 +774,9 @@ namespace A
 			}
 			this.heroListBuilt = true;
 			RectTransform prefab = this.OF.GetComponent<RectTransform>();
-			List<UMF> list = this.controller.NNF.AF.OwnedIdToHeroDefinitions.Values.ToList<UMF>();
-			list.Sort(new Comparison<UMF>(this.WA.AEF));
-			List<KeyValuePair<string, HeroRosterElementData>> entries = list.Select((UMF hero) => new KeyValuePair<string, HeroRosterElementData>(hero.Key, new HeroRosterElementData
+			List<OwnedHero> list = this.controller.NNF.AF.OwnedIdToHeroDefinitions.Values.ToList<OwnedHero>();
+			list.Sort(new Comparison<OwnedHero>(this.WA.AEF));
+			List<KeyValuePair<string, HeroRosterElementData>> entries = list.Select((OwnedHero hero) => new KeyValuePair<string, HeroRosterElementData>(hero.Key, new HeroRosterElementData
 			{
 				Prefab = prefab,
 				I = hero.HeroDefinition
@@ -784,7 +784,7 @@ namespace A
 			this.heroList = new YQF<HeroRosterElementData, HeroRosterModalHero>(entries, this.FF, this.VA, true, null);
 		}
 
-		private int GetHeroPower(TMF hero)
+		private int GetHeroPower(HeroDefinition hero)
 		{
 			return this.controller.MPA.PA.Battle.CA(hero);
 		}
@@ -827,7 +827,7 @@ namespace A
 					troopItem.gameObject.SetActive(true);
 				}
 				num++;
-				ZMF troop = current.Value.TroopDefinition;
+				TroopState troop = current.Value.TroopDefinition;
 				troopItem.CJF = troop;
 				troopItem.TJF = !this.controller.CDI;
 				troopItem.TC = delegate
@@ -860,9 +860,9 @@ namespace A
 			{
 				SQF<HeroRosterElementData, HeroRosterModalHero> pair = list[i];
 				string heroKey = pair.I;
-				List<DMF> teamMembers = this.teams[team].TeamMembers;
-				bool inTeam = teamMembers.Any((DMF m) => heroKey == m.OwnedHeroId);
-				DMF slotMember = teamMembers[slot];
+				List<TeamMember> teamMembers = this.teams[team].TeamMembers;
+				bool inTeam = teamMembers.Any((TeamMember m) => heroKey == m.OwnedHeroId);
+				TeamMember slotMember = teamMembers[slot];
 				bool inSlot = heroKey == slotMember.OwnedHeroId;
 				HeroRosterElementData entry = pair.Z;
 				entry.IA = inSlot;
@@ -924,9 +924,9 @@ namespace A
 			{
 				string key = current.Key;
 				GYA value = current.Value;
-				List<DMF> members = this.teams[team].TeamMembers;
-				DMF slotMember = members[slot];
-				TMF hero = this.controller.NNF.AF.YA(slotMember.OwnedHeroId);
+				List<TeamMember> members = this.teams[team].TeamMembers;
+				TeamMember slotMember = members[slot];
+				HeroDefinition hero = this.controller.NNF.AF.YA(slotMember.OwnedHeroId);
 				ElementType element = this.controller.MPA.PA.Battle.Heroes[hero.Id].Element;
 				ElementType element2 = this.controller.MPA.PA.Battle.Troops[value.CJF.Id].Element;
 				// Only troops whose element matches the slot hero's element are offered.
@@ -940,7 +940,7 @@ namespace A
 					bool selected = key == slotMember.OwnedTroopId;
 					value.RJF = selected;
 					bool used = false;
-					foreach (DMF member in members)
+					foreach (TeamMember member in members)
 					{
 						if (key == member.OwnedTroopId)
 						{
@@ -957,7 +957,7 @@ namespace A
 						// slot's current troop.
 						for (int i = 0; i < members.Count; i++)
 						{
-							DMF teamMember = members[i];
+							TeamMember teamMember = members[i];
 							if (key == teamMember.OwnedTroopId)
 							{
 								int otherSlot = i;
@@ -1082,20 +1082,20 @@ namespace A
 		private void SetHero(string ownedHeroId, int team, int slot, string previousTroopId)
 		{
 			this.teamsChanged = true;
-			DMF member = this.teams[team].TeamMembers[slot];
+			TeamMember member = this.teams[team].TeamMembers[slot];
 			member.OwnedHeroId = ownedHeroId;
 			// The troop is reset first, so a hero never keeps a troop of the wrong element.
 			// SetTroop restores a matching one below.
 			member.OwnedTroopId = "default";
 			TeamMemberUi teamMemberUi = this.GA[team].List[slot];
 			teamMemberUi.SetHeroSlotEmpty(true);
-			TMF hero = this.controller.NNF.AF.YA(ownedHeroId);
-			DZF battle = this.controller.MPA.PA.Battle;
-			WMF heroConfig = battle.Heroes[hero.Id];
+			HeroDefinition hero = this.controller.NNF.AF.YA(ownedHeroId);
+			BattleConfiguration battle = this.controller.MPA.PA.Battle;
+			HeroConfig heroConfig = battle.Heroes[hero.Id];
 			// previousTroopId is empty when the slot had no hero, so an empty slot never carries a
 			// troop over.
 			bool hasTroop = !string.IsNullOrEmpty(previousTroopId) && previousTroopId != "default";
-			ZMF troop;
+			TroopState troop;
 			if (hasTroop)
 			{
 				troop = this.controller.NNF.AF.SA(previousTroopId);
@@ -1104,7 +1104,7 @@ namespace A
 			{
 				troop = null;
 			}
-			PMF troopConfig;
+			TroopConfiguration troopConfig;
 			if (hasTroop)
 			{
 				troopConfig = battle.Troops[troop.Id];
@@ -1118,7 +1118,7 @@ namespace A
 			if (troopConfig == null || troopConfig.Element != heroConfig.Element)
 			{
 				troopConfig = battle.Troops[battle.Z[heroConfig.Element]];
-				troop = new ZMF
+				troop = new TroopState
 				{
 					Id = troopConfig.Id,
 					Level = 1
@@ -1156,16 +1156,16 @@ namespace A
 		private void SetTroop(string ownedTroopId, int team, int slot)
 		{
 			this.teamsChanged = true;
-			DMF member = this.teams[team].TeamMembers[slot];
+			TeamMember member = this.teams[team].TeamMembers[slot];
 			member.OwnedTroopId = ownedTroopId;
 			TeamMemberUi teamMemberUi = this.GA[team].List[slot];
-			KKI troopLevelUp = this.controller.MPA.PA.TroopLevelUp;
+			TroopLevelConfiguration troopLevelUp = this.controller.MPA.PA.TroopLevelUp;
 			if (member.KA)
 			{
 				string id = this.controller.NNF.AF.YA(member.OwnedHeroId).Id;
 				ElementType element = this.controller.MPA.PA.Battle.Heroes[id].Element;
 				string id2 = this.controller.MPA.PA.Battle.Z[element];
-				teamMemberUi.FillTroopData(this.controller.MPA.PA.Battle.Troops[id2], new ZMF
+				teamMemberUi.FillTroopData(this.controller.MPA.PA.Battle.Troops[id2], new TroopState
 				{
 					Id = id2,
 					Level = 1
@@ -1173,7 +1173,7 @@ namespace A
 			}
 			else
 			{
-				ZMF troop = this.controller.NNF.AF.SA(ownedTroopId);
+				TroopState troop = this.controller.NNF.AF.SA(ownedTroopId);
 				teamMemberUi.FillTroopData(this.controller.MPA.PA.Battle.Troops[troop.Id], troop, troopLevelUp);
 			}
 		}
@@ -1198,7 +1198,7 @@ namespace A
 				YGA itemUi = UnityEngine.Object.Instantiate<GameObject>(this.LF).GetComponent<YGA>();
 				string itemId = item.Config.Id;
 				bool equipped = this.SelectedBattleItemIds.Contains(itemId);
-				int limit = ((BFI)item.Config).AmountLimitPerBattle;
+				int limit = ((BattleItemConfig)item.Config).AmountLimitPerBattle;
 				// An equipped item shows its stock minus the per-battle limit, floored at zero.
 				// With 5 owned and a limit of 3, an equipped item shows 2.
 				itemUi.VEF(itemId, Mathf.Max(0, item.Amount - (equipped ? limit : 0)), 0);
@@ -1254,7 +1254,7 @@ namespace A
 			for (int i = 0; i < this.SelectedBattleItemIds.Count; i++)
 			{
 				string itemId = this.SelectedBattleItemIds[i];
-				BFI bFI = (BFI)this.controller.MPA.PA.Inventory.Items[itemId];
+				BattleItemConfig bFI = (BattleItemConfig)this.controller.MPA.PA.Inventory.Items[itemId];
 				int amount = this.controller.NNF.IF.Z(itemId);
 				int amountMax = bFI.AmountLimitPerBattle;
 				this.CF[i].Set(itemId, this.controller.MPA.XF(itemId), Mathf.Min(amount, amountMax), amountMax, delegate
@@ -1342,7 +1342,7 @@ namespace A
 			this.YA.verticalNormalizedPosition = 1f;
 		}
 
-		private int CompareHeroes(TMF first, TMF second)
+		private int CompareHeroes(HeroDefinition first, HeroDefinition second)
 		{
 			if (first.Id == second.Id)
 			{
@@ -1436,12 +1436,12 @@ namespace A
 		private int CompareHeroEntries(SQF<HeroRosterElementData, HeroRosterModalHero> first, SQF<HeroRosterElementData, HeroRosterModalHero> second)
 		{
 			JGA sorter = this.WA;
-			UMF firstHero = new UMF
+			OwnedHero firstHero = new OwnedHero
 			{
 				Key = first.I,
 				HeroDefinition = first.Z.I
 			};
-			return sorter.AEF(firstHero, new UMF
+			return sorter.AEF(firstHero, new OwnedHero
 			{
 				Key = second.I,
 				HeroDefinition = second.Z.I

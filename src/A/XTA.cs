@@ -117,7 +117,7 @@ namespace A
 			WW.QHF(header, body, anchor, 0, TextAnchor.MiddleCenter, position, null);
 		}
 
-		public void DHF(KII data)
+		public void DHF(RefillItemConfig data)
 		{
 			WW.WUF(data);
 		}

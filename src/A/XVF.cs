@@ -6,7 +6,7 @@ namespace A {
   /// IA and JA share the LevelId signature, so a mix-up still compiles.
   /// </summary>
   public interface XVF {
-    PZF BattleData {
+    BattleState BattleData {
       get;
     }
 

@@ -104,7 +104,7 @@ namespace A
 			}
 		}
 
-		public void PFF(ZRI unit, OWA gameData)
+		public void PFF(TrainingCampRecipe unit, OWA gameData)
 		{
 			_NAME.VF(EQF.RA(JQF.HJ(unit.Id)));
 			_INVENTORY.VF(EQF.RA(string.Empty));

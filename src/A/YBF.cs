@@ -9,7 +9,7 @@ namespace A
     /// <summary>
     /// Client command for a quest battle, tied to a quest line.
     /// </summary>
-    public sealed class YBF : PZF
+    public sealed class YBF : BattleState
     {
         // Parameters
         [GameLogicSupport.Json.Json]
@@ -22,7 +22,7 @@ namespace A
 
         public YBF() { }
 
-        public YBF(UUF rng, int teamId, LevelId levelId, int activeQuestLineId, NZF team, Dictionary<string, FII> items)
+        public YBF(UUF rng, int teamId, LevelId levelId, int activeQuestLineId, NamedDefinitions team, Dictionary<string, FII> items)
             : base(rng, teamId, team)
         {
             Items = items;

@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Uses one battle item on the target at TargetIndex; -1 for items that need no target.
     /// </summary>
-    public sealed class ZBF : QZF
+    public sealed class ZBF : BattleActionState
     {
         [Json] public string ItemId;
         [Json] public int TargetIndex;

@@ -28,7 +28,7 @@ namespace A
 				return this.CF;
 			}
 		}
-		public void PFF(KII item)
+		public void PFF(RefillItemConfig item)
 		{
 			this.description.VF(this.gameData.XF(item.Id));
 		}

@@ -32,7 +32,7 @@ namespace A
 		
 		private LevelId levelId;
 		
-		private NZF opponentTeam;
+		private NamedDefinitions opponentTeam;
 		
 		private int revengeTargetId;
 		
@@ -76,7 +76,7 @@ namespace A
 			}
 		}
 		
-		public YPF QNF
+		public PlayerAllianceData QNF
 		{
 			get
 			{
@@ -240,7 +240,7 @@ namespace A
 			// and otherwise a button that opens the resources shop.
 			if (this.NNF.RF.AA() < 1)
 			{
-				KII refill = this.NNF.IF.KA(RefillType.PvpEnergy);
+				RefillItemConfig refill = this.NNF.IF.KA(RefillType.PvpEnergy);
 				EHA eHA = (refill == null) ? new EHA("button.buyrefill", new Action(delegate
 				{
 					this.WW.YWF(new Action(delegate
@@ -311,7 +311,7 @@ namespace A
 			this.WW.BGF(TeamEditType.EditRaidsAttackTeam, null, this.SelectedTeamId);
 		}
 		
-		public void MXI(TMF a)
+		public void MXI(HeroDefinition a)
 		{
 			this.WW.LWF(a, true, string.Empty, new EHA[]
 			{
@@ -347,10 +347,10 @@ namespace A
 		/// <summary>
 		/// Loads the opponent's heroes one after another and calls onLoaded once all are in.
 		/// </summary>
-		private IEnumerator MVI(NZF team, Action onLoaded)
+		private IEnumerator MVI(NamedDefinitions team, Action onLoaded)
 		{
 			var loader = this.KA.VA.FA;
-			foreach (TMF hero in team.HeroDefinitions)
+			foreach (HeroDefinition hero in team.HeroDefinitions)
 			{
 				yield return loader.EA(hero.Id);
 			}

@@ -76,7 +76,7 @@ namespace A{
 		}
 
 
-		public void TA(DJF screen, YII province, RII level, HWA.EnemyIdToData enemyData){
+		public void TA(DJF screen, ProvinceConfiguration province, LevelConfiguration level, HWA.EnemyIdToData enemyData){
 			// Pool of enemy views is prepared with three instances.
 			PoolManager.AA<NHA>(this.CA,3);
 			this.screen=screen;

@@ -25,7 +25,7 @@ namespace A
 
 		private int requestCooldown;
 
-		private readonly IndexedDictionary<int, WEI> activeQuests = new IndexedDictionary<int, WEI>();
+		private readonly IndexedDictionary<int, ActiveQuestLine> activeQuests = new IndexedDictionary<int, ActiveQuestLine>();
 		private List<int> seenQuestIds = new List<int>();
 
 		private static readonly AXF SeenQuestsSetting = new AXF("seen_quests", string.Empty);
@@ -39,14 +39,14 @@ namespace A
 			return this.session.LIJ && this.GetQuestConfig().Enabled && !(this.session.RXF.DA.XpLevel < this.services.PA.Quests.PlayerLevelRequirement);
 		} }
 
-		private GEI GetQuestConfig() // quest_config
+		private QuestConfig GetQuestConfig() // quest_config
 		{
 			return this.services.PA.Quests;
 		}
 
-		public List<WEI> WZI // active_quests
+		public List<ActiveQuestLine> WZI // active_quests
 		{ get {
-			return this.activeQuests.Values.ToList<WEI>();
+			return this.activeQuests.Values.ToList<ActiveQuestLine>();
 		} }
 
 		public bool TZI // has_free_daily_quest
@@ -55,11 +55,11 @@ namespace A
 			return this.WZI.Any(this.IsFreeQuest);
 		} }
 
-		public YEI CTI(string questLineId) // quest_line_by_id
+		public QuestLineConfig CTI(string questLineId) // quest_line_by_id
 		{
 			if (!string.IsNullOrEmpty(questLineId))
 			{
-				YEI result;
+				QuestLineConfig result;
 				if (this.GetQuestConfig().QuestLines.TryGetValue(questLineId, out result))
 				{
 					return result;
@@ -68,9 +68,9 @@ namespace A
 			return null;
 		}
 
-		public WEI UZI(int questId) // active_quest_by_id
+		public ActiveQuestLine UZI(int questId) // active_quest_by_id
 		{
-			WEI result;
+			ActiveQuestLine result;
 			if (this.activeQuests.TryGetValue(questId, out result))
 			{
 				return result;
@@ -78,9 +78,9 @@ namespace A
 			return null;
 		}
 
-		public YEI OZI(int questId) // quest_line_for_id
+		public QuestLineConfig OZI(int questId) // quest_line_for_id
 		{
-			WEI quest = this.UZI(questId);
+			ActiveQuestLine quest = this.UZI(questId);
 			if (quest == null)
 			{
 				return null;
@@ -115,18 +115,18 @@ namespace A
 
 		public bool LZI(int questId) // time_has_passed_for_quest
 		{
-			WEI quest;
+			ActiveQuestLine quest;
 			// An unknown id counts as expired, so callers treat a quest that vanished after a
 			// refresh the same as one that ran out.
 			return !this.activeQuests.TryGetValue(questId, out quest) || quest.ExpirationTime < OTF.JA;
 		}
 
-		private void SetActiveQuests(List<WEI> quests) // set_active_quests
+		private void SetActiveQuests(List<ActiveQuestLine> quests) // set_active_quests
 		{
 			// The server list fully replaces the local one; a duplicate Id in the response makes
 			// Add throw.
 			this.activeQuests.Clear();
-			foreach (WEI current in quests)
+			foreach (ActiveQuestLine current in quests)
 			{
 				this.activeQuests.Add(current.Id, current);
 			}
@@ -180,7 +180,7 @@ namespace A
 		public int PZI() // unseen_quest_count
 		{
 			this.LoadSeenQuests();
-			return this.activeQuests.Count(delegate(KeyValuePair<int, WEI> entry)
+			return this.activeQuests.Count(delegate(KeyValuePair<int, ActiveQuestLine> entry)
 			{
 				return !this.seenQuestIds.Contains(entry.Key);
 			});
@@ -217,7 +217,7 @@ namespace A
 			this.seenQuestIds = JOF.UA<List<int>>(json);
 		}
 
-		private bool IsFreeQuest(WEI quest) // is_quest_free
+		private bool IsFreeQuest(ActiveQuestLine quest) // is_quest_free
 		{
 			// Throws if the quest line id is not in the config, because CTI then returns null.
 			return this.CTI(quest.QuestLineId).KA;

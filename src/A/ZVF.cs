@@ -7,7 +7,7 @@ namespace A
     /// <summary>
     /// Starts a PvP battle. LevelId is optional in the JSON, unlike the quest battle command.
     /// </summary>
-    public sealed class ZVF : DNF
+    public sealed class ZVF : OperationBase
     {
         [GameLogicSupport.Json.Json(Optional = true)]
         public LevelId LevelId;

@@ -7,10 +7,10 @@ namespace A
     /// </summary>
     public sealed class ZZF : GNF
     {
-        public readonly PZF CA;
+        public readonly BattleState CA;
         public readonly VZF RA;
 
-        public ZZF(PZF battle, VZF result)
+        public ZZF(BattleState battle, VZF result)
         {
             CA = battle;
             RA = result;

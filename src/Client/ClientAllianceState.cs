@@ -11,7 +11,7 @@ namespace A
     /// <summary>
     /// Alliance settings from the game config. Energy has its own cap and refill rate.
     /// </summary>
-    public sealed class GPF
+    public sealed class AllianceConfig
     {
         [Json] public bool Enabled;
         [Json] public int PlayerLevelRequirement;
@@ -26,13 +26,13 @@ namespace A
 
         [Json] public int CreateCostGems;
 
-        [Json] public List<YCI> TitanLootTiers;
+        [Json] public List<LootTierConfig> TitanLootTiers;
     }
 
     /// <summary>
     /// Summary of the player's own alliance, including the player's rank in it.
     /// </summary>
-    public sealed class YPF
+    public sealed class PlayerAllianceData
     {
         [Json] public int Id;
         [Json] public string Name;
@@ -46,14 +46,14 @@ namespace A
         [Json] public int TrophyRequirement;
         [Json] public AllianceRank Rank;
         [Json] public AllianceType Type;
-        [Json(Optional = true)] public GRI TitanState;
+        [Json(Optional = true)] public TitanBattle TitanState;
         [Json] public bool CanAttackTitan;
 
-        public YPF()
+        public PlayerAllianceData()
         {
         }
 
-        public YPF(int id, string name, string description, string symbolId, AllianceRank rank, string leaderName, int score, int trophies, int titanScore, int membersCount, int trophyRequirement, AllianceType type, GRI titanState, bool canAttackTitan)
+        public PlayerAllianceData(int id, string name, string description, string symbolId, AllianceRank rank, string leaderName, int score, int trophies, int titanScore, int membersCount, int trophyRequirement, AllianceType type, TitanBattle titanState, bool canAttackTitan)
         {
             Id = id;
             Name = name;
@@ -74,9 +74,9 @@ namespace A
         /// <summary>
         /// Shallow copy: TitanState is shared with the original, not cloned.
         /// </summary>
-        public YPF I()
+        public PlayerAllianceData I()
         {
-            return new YPF(Id, Name, Description, SymbolId, Rank, LeaderName, Score, Trophies, TitanScore, MembersCount, TrophyRequirement, Type, TitanState, CanAttackTitan);
+            return new PlayerAllianceData(Id, Name, Description, SymbolId, Rank, LeaderName, Score, Trophies, TitanScore, MembersCount, TrophyRequirement, Type, TitanState, CanAttackTitan);
         }
     }
 
@@ -84,19 +84,19 @@ namespace A
     /// Alliance member record. Its XP level is always set to zero, and the lastActiveTime argument
     /// is not stored.
     /// </summary>
-    public sealed class SPF : VNF
+    public sealed class AllianceMemberData : ClientPlayerData
     {
         [Json] public AllianceRank Rank;
         // On a leaderboard: the alliance the player is in.
         [Json(Optional = true)] public OPF AllianceMembership;
 
         [UsedImplicitly]
-        public SPF()
+        public AllianceMemberData()
         {
         }
 
         [PUF]
-        public SPF(string id, string name, string avatarId, int trophies, int defenseTeamPower, AllianceRank rank, long lastActiveTime)
+        public AllianceMemberData(string id, string name, string avatarId, int trophies, int defenseTeamPower, AllianceRank rank, long lastActiveTime)
             : base(id, name, avatarId, 0, trophies, defenseTeamPower)
         {
             Rank = rank;

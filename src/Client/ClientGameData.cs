@@ -8,7 +8,7 @@ namespace A
     /// <summary>
     /// Public profile of another player as the client sees it.
     /// </summary>
-    public class VNF
+    public class ClientPlayerData
     {
         [Json] public string Id;
         /// <summary>
@@ -20,11 +20,11 @@ namespace A
         [Json(Optional = true)] public int Trophies;
         [Json(Optional = true)] public int DefenseTeamPower;
 
-        public VNF()
+        public ClientPlayerData()
         {
         }
 
-        public VNF(string id, string name, string avatarId, int xpLevel, int trophies, int defenseTeamPower)
+        public ClientPlayerData(string id, string name, string avatarId, int xpLevel, int trophies, int defenseTeamPower)
         {
             Id = id;
             Name = name;
@@ -35,19 +35,19 @@ namespace A
         }
 
         /// <summary>
-        /// Copies only the base fields, so it returns a plain VNF even when called on
+        /// Copies only the base fields, so it returns a plain ClientPlayerData even when called on
         /// a subclass.
         /// </summary>
-        public VNF Clone()
+        public ClientPlayerData Clone()
         {
-            return new VNF(Id,  Name,  AvatarId,  XpLevel,  Trophies,  DefenseTeamPower);
+            return new ClientPlayerData(Id,  Name,  AvatarId,  XpLevel,  Trophies,  DefenseTeamPower);
         }
     }
 
     /// <summary>
     /// Friend entry. The alliance membership is optional and may be null.
     /// </summary>
-    public sealed class FriendData : VNF
+    public sealed class FriendData : ClientPlayerData
     {
         [Json(Optional = true)] public OPF AllianceMembership;
 
@@ -68,18 +68,18 @@ namespace A
     /// Opponent record. The optional fields may be missing from older payloads and then default to
     /// null or zero.
     /// </summary>
-    public sealed class MNF : VNF
+    public sealed class ClientEnemyData : ClientPlayerData
     {
         [Json] public int RankingPosition;
-        [Json(Optional = true)] public NZF Team;
+        [Json(Optional = true)] public NamedDefinitions Team;
         [Json(Optional = true)] public long LastActiveTime;
         [Json(Optional = true)] public OPF AllianceMembership;
 
-        public MNF()
+        public ClientEnemyData()
         {
         }
 
-        public MNF(string id, string name, string avatarId, int xpLevel, int trophies, int defenseTeamPower, OPF allianceMembership, int rankingPosition, NZF team, long lastActiveTime)
+        public ClientEnemyData(string id, string name, string avatarId, int xpLevel, int trophies, int defenseTeamPower, OPF allianceMembership, int rankingPosition, NamedDefinitions team, long lastActiveTime)
             : base(id, name, avatarId, xpLevel, trophies, defenseTeamPower)
         {
             RankingPosition = rankingPosition;

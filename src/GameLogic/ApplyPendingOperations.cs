@@ -9,7 +9,7 @@ namespace A
     /// Client operation that confirms which pending operations were applied. Only their ids are
     /// serialized.
     /// </summary>
-    public sealed class ApplyPendingOperationsOperation : DNF
+    public sealed class ApplyPendingOperationsOperation : OperationBase
     {
         [Json] public List<string> OperationIds;
 
@@ -17,7 +17,7 @@ namespace A
         /// Not serialized, so it stays null on an instance rebuilt from JSON and is set only by the
         /// list constructor.
         /// </summary>
-        public List<ZNF> Operations;
+        public List<PendingOperation> Operations;
 
         [UsedImplicitly]
         public ApplyPendingOperationsOperation()
@@ -27,10 +27,10 @@ namespace A
         /// <summary>
         /// Keeps the ids in the same order as the given list.
         /// </summary>
-        public ApplyPendingOperationsOperation(List<ZNF> pendingOperations)
+        public ApplyPendingOperationsOperation(List<PendingOperation> pendingOperations)
         {
             OperationIds = new List<string>(pendingOperations.Count);
-            foreach (ZNF operation in pendingOperations) {
+            foreach (PendingOperation operation in pendingOperations) {
                 OperationIds.Add(operation.Id);
             }
             Operations = pendingOperations;

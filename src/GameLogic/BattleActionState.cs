@@ -9,7 +9,7 @@ namespace A
     /// <summary>
     /// Base of the saved player actions; the tag map picks the concrete class when loading.
     /// </summary>
-    public abstract class QZF
+    public abstract class BattleActionState
     {
         [UsedImplicitly]
         static readonly Dictionary<object, Type> _typesByTag = new Dictionary<object, Type>
@@ -25,7 +25,7 @@ namespace A
         [Json(TypeTag = true)]
         public abstract BattleActionType ActionType { get; }
 
-        protected QZF()
+        protected BattleActionState()
         {
         }
     }

@@ -12,19 +12,19 @@ namespace A
     /// <summary>
     /// The team's heroes and troops as saved with a battle.
     /// </summary>
-    public sealed class NZF
+    public sealed class NamedDefinitions
     {
         [Json]
-        public List<TMF> HeroDefinitions;
+        public List<HeroDefinition> HeroDefinitions;
 
         [Json]
-        public List<ZMF> TroopDefinitions;
+        public List<TroopState> TroopDefinitions;
 
-        public NZF()
+        public NamedDefinitions()
         {
         }
 
-        public NZF(List<TMF> heroDefinitions, List<ZMF> troopDefinitions)
+        public NamedDefinitions(List<HeroDefinition> heroDefinitions, List<TroopState> troopDefinitions)
         {
             HeroDefinitions = heroDefinitions;
             TroopDefinitions = troopDefinitions;
@@ -34,7 +34,7 @@ namespace A
     /// <summary>
     /// Saved battle; the tag map picks the concrete class from BattleType.
     /// </summary>
-    public abstract class PZF
+    public abstract class BattleState
     {
         [UsedImplicitly]
         static readonly Dictionary<object, Type> _typesByTag = new Dictionary<object, Type>
@@ -55,20 +55,20 @@ namespace A
         public int ConfigHash;
 
         [Json]
-        public NZF OwnTeam;
+        public NamedDefinitions OwnTeam;
 
         /// <summary>
         /// Not marked Json, so the action log and round counter are not saved with this state.
         /// </summary>
-        public List<QZF> I = new List<QZF>();
+        public List<BattleActionState> I = new List<BattleActionState>();
 
         public int Z;
 
-        protected PZF()
+        protected BattleState()
         {
         }
 
-        protected PZF(UUF random, int configHash, NZF ownTeam)
+        protected BattleState(UUF random, int configHash, NamedDefinitions ownTeam)
         {
             Random = random;
             ConfigHash = configHash;

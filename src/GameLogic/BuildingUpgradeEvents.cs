@@ -5,11 +5,11 @@ namespace A
 	/// <summary>
 	/// Raised when an upgrade timer starts, identifying the building by slot.
 	/// </summary>
-	public sealed class CZF : GNF
+	public sealed class BuildingUpgradeStartedEvent : GNF
 	{
 		public readonly string IA;
 
-		public CZF(string slot)
+		public BuildingUpgradeStartedEvent(string slot)
 		{
 			IA = slot;
 		}
@@ -20,12 +20,12 @@ namespace A
 	/// <summary>
 	/// Raised when an upgrade completes; EA is the level after the increment.
 	/// </summary>
-	public sealed class EZF : GNF
+	public sealed class BuildingUpgradeFinishedEvent : GNF
 	{
 		public readonly string IA;
 		public readonly int EA;
 
-		public EZF(string slot, int level)
+		public BuildingUpgradeFinishedEvent(string slot, int level)
 		{
 			IA = slot;
 			EA = level;
@@ -38,12 +38,12 @@ namespace A
 	/// Tells listeners a building changed; JA asks for a redraw even without a
 	/// level change.
 	/// </summary>
-	public sealed class JZF : GNF
+	public sealed class BuildingUpdatedEvent : GNF
 	{
 		public readonly string IA;
 		public readonly bool JA;
 
-		public JZF(string slot, bool forceVisualRefresh = false)
+		public BuildingUpdatedEvent(string slot, bool forceVisualRefresh = false)
 		{
 			IA = slot;
 			JA = forceVisualRefresh;

@@ -7,7 +7,7 @@ namespace GameLogic
     /// Operation that grants the listed amounts and unlocks in one step. Zero or false fields grant
     /// nothing for that entry.
     /// </summary>
-    public sealed class DonateOperation : A.DNF
+    public sealed class DonateOperation : A.OperationBase
     {
         [Json] public int Gems;
         [Json] public int Food;

@@ -6,9 +6,9 @@ namespace A
     /// Progress event raised when the gem balance changes, carrying both the delta and the
     /// resulting amount.
     /// </summary>
-    public sealed class SNF : ANF
+    public sealed class GemsChangedEvent : ANF
     {
-        public SNF(int amountDelta, int newAmount)
+        public GemsChangedEvent(int amountDelta, int newAmount)
             : base(amountDelta, newAmount)
         {
         }
@@ -20,9 +20,9 @@ namespace A
     /// Progress event raised when the iron amount changes, carrying both the delta and the
     /// resulting amount.
     /// </summary>
-    public sealed class UNF : ANF
+    public sealed class IronChangedEvent : ANF
     {
-        public UNF(int amountDelta, int newAmount)
+        public IronChangedEvent(int amountDelta, int newAmount)
             : base(amountDelta, newAmount)
         {
         }

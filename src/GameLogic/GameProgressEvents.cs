@@ -41,9 +41,9 @@ namespace A
     /// </summary>
     public sealed class RPF : GNF
     {
-        public List<XCI> AA;
+        public List<CatalogueEntity> AA;
 
-        public RPF(List<XCI> rewards)
+        public RPF(List<CatalogueEntity> rewards)
         {
             AA = rewards;
         }

@@ -8,7 +8,7 @@ namespace A
     /// Timer for a batch of TotalAmount equal units that finish one after another from StartTime.
     /// OA must be called with the game data before any time-based member is read.
     /// </summary>
-    public sealed class YNF : TNF
+    public sealed class GameTimer : TNF
     {
         /// <summary>
         /// A StartTime of zero marks the timer as inactive; Active and PA rely on this value.
@@ -29,7 +29,7 @@ namespace A
         [Json]
         public int TotalAmount { get; private set; }
 
-        public YNF()
+        public GameTimer()
         {
         }
 

@@ -24,7 +24,7 @@ namespace A
         public Support.IndexedDictionary<string, YJI> WantedMissions;
 
         [Json]
-        public List<YCI> WantedMissionLootTiers;
+        public List<LootTierConfig> WantedMissionLootTiers;
 
         [Json]
         public int RareWantedMissionCooldownMin;
@@ -143,7 +143,7 @@ namespace A
         [Json(Optional = true)]
         public int RewardItemAmount { get; set; }
 
-        public List<XCI> OA()
+        public List<CatalogueEntity> OA()
         {
             return THA.OA(this);
         }
@@ -656,8 +656,8 @@ namespace A
 
         private string _id;
         private int _index;
-        private YNF _cooldownTimer;
-        private YNF _missionPausedTimer;
+        private GameTimer _cooldownTimer;
+        private GameTimer _missionPausedTimer;
         private Mission _activeMission;
 
         [Json]
@@ -687,7 +687,7 @@ namespace A
         }
 
         [Json]
-        public YNF CooldownTimer
+        public GameTimer CooldownTimer
         {
             get
             {
@@ -700,7 +700,7 @@ namespace A
         }
 
         [Json]
-        public YNF MissionPausedTimer
+        public GameTimer MissionPausedTimer
         {
             get
             {
@@ -771,8 +771,8 @@ namespace A
             Index = index;
             Id = id;
 
-            CooldownTimer = new YNF();
-            MissionPausedTimer = new YNF();
+            CooldownTimer = new GameTimer();
+            MissionPausedTimer = new GameTimer();
             Initialize(player);
         }
 

@@ -10,7 +10,7 @@ namespace A
     /// Base class for every player action sent with a hash and a time. JSON uses the type tag to
     /// choose the concrete class.
     /// </summary>
-    public abstract class DNF
+    public abstract class OperationBase
     {
         /// <summary>
         /// Tag-to-type table for deserialization. Every OperationType that can be sent needs an
@@ -18,9 +18,9 @@ namespace A
         /// </summary>
         [UsedImplicitly]
         static Dictionary<object, System.Type> _typesByTag = new Dictionary<object, System.Type> {
-            { OperationType.BuyResource, typeof(FCI) },
+            { OperationType.BuyResource, typeof(BuyResourceOperation) },
             { OperationType.UseRefillItem, typeof(UseRefillItemOperation) },
-            { OperationType.PurchaseProduct, typeof(ICI) },
+            { OperationType.PurchaseProduct, typeof(PurchaseProductOperation) },
 
             { OperationType.StartPveBattle, typeof(LVF) },
             { OperationType.StartTitanBattle, typeof(QVF) },
@@ -34,10 +34,10 @@ namespace A
             { OperationType.AscendHero, typeof(KBF) },
             { OperationType.LevelUpTroop, typeof(ABF) },
 
-            { OperationType.CreateBuilding, typeof(GZF) },
-            { OperationType.UpgradeBuilding, typeof(YZF) },
-            { OperationType.SkipBuildingTimer, typeof(SZF) },
-            { OperationType.CollectResources, typeof(WZF) },
+            { OperationType.CreateBuilding, typeof(CreateBuildingOperation) },
+            { OperationType.UpgradeBuilding, typeof(UpgradeBuildingOperation) },
+            { OperationType.SkipBuildingTimer, typeof(SkipBuildingTimerOperation) },
+            { OperationType.CollectResources, typeof(CollectResourcesOperation) },
             { OperationType.AllianceChatSeen, typeof(XPF) },
 
             { OperationType.StartForgeResearch, typeof(StartForgeResearchOperation) },
@@ -47,12 +47,12 @@ namespace A
             { OperationType.SkipForgeTimer, typeof(SkipForgeTimerOperation) },
             { OperationType.CancelForgeActivity, typeof(CancelForgeActivityOperation) },
 
-            { OperationType.StartTrainingCampResearch, typeof(URI) },
-            { OperationType.FinishTrainingCampResearch, typeof(ORI) },
-            { OperationType.StartTrainingCampTraining, typeof(XRI) },
-            { OperationType.ChangeTrainingCampTrainingAmount, typeof(LRI) },
-            { OperationType.SkipTrainingCampTimer, typeof(QRI) },
-            { OperationType.CancelTrainingCampActivity, typeof(DRI) },
+            { OperationType.StartTrainingCampResearch, typeof(TrainingCampStartResearchOperation) },
+            { OperationType.FinishTrainingCampResearch, typeof(TrainingCampCollectResearchOperation) },
+            { OperationType.StartTrainingCampTraining, typeof(TrainingCampStartTrainingOperation) },
+            { OperationType.ChangeTrainingCampTrainingAmount, typeof(TrainingCampChangeTrainingAmountOperation) },
+            { OperationType.SkipTrainingCampTimer, typeof(TrainingCampSkipTimerOperation) },
+            { OperationType.CancelTrainingCampActivity, typeof(TrainingCampCancelActivityOperation) },
 
             { OperationType.UpdateProfileName, typeof(UpdateProfileNameOperation) },
             { OperationType.UpdateProfileAvatar, typeof(UpdateProfileAvatarOperation) },
@@ -71,11 +71,11 @@ namespace A
             { OperationType.ResetPromoTimer, typeof(ResetPromoTimerOperation) },
             { OperationType.ApplyPendingOperations, typeof(ApplyPendingOperationsOperation) },
 
-            { OperationType.ReadMail, typeof(TFI) },
-            { OperationType.ApplyMail, typeof(UFI) },
-            { OperationType.DeleteMail, typeof(OFI) },
+            { OperationType.ReadMail, typeof(ReadMail) },
+            { OperationType.ApplyMail, typeof(ApplyMail) },
+            { OperationType.DeleteMail, typeof(DeleteMail) },
 
-            { OperationType.StartLimitedOffer, typeof(CCI) },
+            { OperationType.StartLimitedOffer, typeof(StartLimitedOfferOperation) },
             { OperationType.MarkRotatingProductsAsSeen, typeof(MarkRotatingProductsAsSeenOperation) },
             { OperationType.ViewVideoAd, typeof(ViewVideoAdOperation) },
 
@@ -83,11 +83,11 @@ namespace A
             { OperationType.ConcludeQuestLine, typeof(ConcludeQuestLineOperation) },
             { OperationType.RemoveOldQuestLines, typeof(RemoveOldQuestLinesOperation) },
 
-            { OperationType.RelocateBuilding, typeof(UZF) },
+            { OperationType.RelocateBuilding, typeof(RelocateBuildingOperation) },
 
             { OperationType.SkipWantedMissionCooldown, typeof(SkipWantedMissionCooldownOperation) },
-            { OperationType.ConvertToAdvancedBuilding, typeof(OZF) },
-            { OperationType.ConvertFromAdvancedBuilding, typeof(XZF) },
+            { OperationType.ConvertToAdvancedBuilding, typeof(ConvertToAdvancedBuildingOperation) },
+            { OperationType.ConvertFromAdvancedBuilding, typeof(ConvertFromAdvancedBuildingOperation) },
 
             { OperationType.ChangeHeroFavoriteStatus, typeof(FBF) },
             { OperationType.Donate, typeof(DonateOperation) },
@@ -107,14 +107,14 @@ namespace A
         [Json(TypeTag = true)]
         public abstract OperationType OperationType { get; }
 
-        protected DNF()
+        protected OperationBase()
         {
         }
 
         /// <summary>
         /// Static accessor for the hash, usable as a method group where a delegate is expected.
         /// </summary>
-        public static int JA(DNF operation)
+        public static int JA(OperationBase operation)
         {
             return operation.Hash;
         }

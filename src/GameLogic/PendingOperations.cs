@@ -11,7 +11,7 @@ namespace A
     /// rewards or battle results.
     /// </summary>
     [QUF]
-    public abstract class ZNF
+    public abstract class PendingOperation
     {
         /// <summary>
         /// Maps each type tag to a concrete class so JSON can rebuild the right subclass. A new
@@ -20,11 +20,11 @@ namespace A
         [UsedImplicitly] static Dictionary<object, System.Type> _typesByTag = new Dictionary<object, System.Type> {
             { PendingOperationType.IncomingMail, typeof(IncomingMailOperation) },
             { PendingOperationType.FacebookReward, typeof(FacebookRewardOperation) },
-            { PendingOperationType.TitanResult, typeof(HRI) },
+            { PendingOperationType.TitanResult, typeof(TitanResultOperation) },
             { PendingOperationType.ShowPopup, typeof(ShowPopupOperation) },
             { PendingOperationType.ApplyCost, typeof(ApplyCostOperation) },
             { PendingOperationType.MarkAsReturningUser, typeof(MarkAsReturningUserOperation) },
-            { PendingOperationType.ApplyPvpBattleResult, typeof(QEI) },
+            { PendingOperationType.ApplyPvpBattleResult, typeof(ApplyPvpBattleResultOperation) },
             { PendingOperationType.AllianceLeft, typeof(LPF) },
         };
 
@@ -42,12 +42,12 @@ namespace A
         /// Parameterless constructor used by deserialization.
         /// </summary>
         [UsedImplicitly]
-        protected ZNF()
+        protected PendingOperation()
         {
         }
 
         [PUF]
-        protected ZNF(string id)
+        protected PendingOperation(string id)
         {
             Id = id;
         }
@@ -62,7 +62,7 @@ namespace A
     /// Only tells the client to show a popup by key, so applying it leaves the game data unchanged.
     /// </summary>
     [QUF]
-    public sealed class ShowPopupOperation : ZNF
+    public sealed class ShowPopupOperation : PendingOperation
     {
         [Json] public string Key;
         /// <summary>
@@ -109,7 +109,7 @@ namespace A
     /// Applies a stored cost to the game data when the operation is processed.
     /// </summary>
     [QUF]
-    public sealed class ApplyCostOperation : ZNF
+    public sealed class ApplyCostOperation : PendingOperation
     {
         [Json] public KNF Cost;
 

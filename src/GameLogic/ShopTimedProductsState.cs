@@ -11,10 +11,10 @@ namespace A
 /// Rotates a list of timed products one after another on a repeating cycle, or shows the active
 /// event's product while an event runs.
 /// </summary>
-public sealed class ARI : MEI
+public sealed class ShopTimedProductsState : MEI
 {
 	[Json]
-	private YNF _timer;
+	private GameTimer _timer;
 
 	[Json(Optional = true)]
 	private EventId _associatedEvent;
@@ -25,7 +25,7 @@ public sealed class ARI : MEI
 	private HNF Game;
 
 	// Reference: List of timed products.
-	private List<UCI> TimedProducts;
+	private List<FeaturedProductEntry> TimedProducts;
 
 	// The total duration of the products contained in TimedProducts
 	private long TotalDuration;
@@ -54,7 +54,7 @@ public sealed class ARI : MEI
 	/// </summary>
 	string Id => TimedProducts[Math.Min(Index, TimedProducts.Count - 1)].ProductId;
 	
-	public OCI EA => _associatedEvent != EventId.None ? Game.Config.Shop.LotteriesByEvent[_associatedEvent] : Game.Config.Shop.Products[Id];
+	public CatalogueProduct EA => _associatedEvent != EventId.None ? Game.Config.Shop.LotteriesByEvent[_associatedEvent] : Game.Config.Shop.Products[Id];
 	
 	public int RA => CurrentLimit;
 	
@@ -71,7 +71,7 @@ public sealed class ARI : MEI
 	/// A restored state keeps its saved Index, timer and limit; only a new state starts at the
 	/// first product with a full limit.
 	/// </summary>
-	public void SA(HNF baseGame, List<UCI> timedProducts, bool isNewState, bool isEvent = false)
+	public void SA(HNF baseGame, List<FeaturedProductEntry> timedProducts, bool isNewState, bool isEvent = false)
 	{
 		Game = baseGame;
 		TimedProducts = timedProducts;
@@ -85,7 +85,7 @@ public sealed class ARI : MEI
 
 		if(_timer == null)
 		{
-			_timer = new YNF();
+			_timer = new GameTimer();
 		}
 
 		_timer.OA(Game);
@@ -110,7 +110,7 @@ public sealed class ARI : MEI
 			_timer.PA();
 			_associatedEvent = oldEvent.Id;
 
-			_timer = new YNF();
+			_timer = new GameTimer();
 			_timer.OA(Game);
 
 			// The timer is offset so it ends one tick after the event's EndTime. For example, an
@@ -147,7 +147,7 @@ public sealed class ARI : MEI
 			}
 			
 			_associatedEvent = EventId.None;
-			_timer = new YNF();
+			_timer = new GameTimer();
 			_timer.OA(Game);
 			// The negated offset is the time already spent in the new slot; from the example
 			// above, 30 - 5 = 25 gives an offset of -25.

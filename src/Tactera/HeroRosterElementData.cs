@@ -11,10 +11,10 @@ namespace A
 	public sealed class HeroRosterElementData : TQF
 	{
 		/// <summary>
-		/// <see cref="TMF"/> hero object encapsulating information about the hero to
+		/// <see cref="HeroDefinition"/> hero object encapsulating information about the hero to
 		/// display in this roster modal element.
 		/// </summary>
-		public TMF I;
+		public HeroDefinition I;
 
 		/// <summary>
 		/// List of integers representing the team slots which this hero is slotted into.

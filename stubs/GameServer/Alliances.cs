@@ -14,7 +14,7 @@ namespace GameServer
     {
         private sealed class Alliance
         {
-            public YPF Data;
+            public PlayerAllianceData Data;
             public readonly List<Account> Members = new List<Account>();
             public readonly List<Account> Requests = new List<Account>();
             public Titan Titan;
@@ -35,10 +35,10 @@ namespace GameServer
         /// The alliance as the given member sees it: with that member's rank, the count and
         /// trophies of its members now, and its titan with the member's damage.
         /// </summary>
-        private YPF View(Alliance alliance, Account viewer)
+        private PlayerAllianceData View(Alliance alliance, Account viewer)
         {
             UpdateTitan(alliance);
-            YPF view = alliance.Data.I();
+            PlayerAllianceData view = alliance.Data.I();
             view.MembersCount = alliance.Members.Count;
             view.Trophies = 0;
             foreach (Account member in alliance.Members)
@@ -50,9 +50,9 @@ namespace GameServer
             return view;
         }
 
-        private List<YPF> Alliances(Func<Alliance, bool> filter, Account viewer)
+        private List<PlayerAllianceData> Alliances(Func<Alliance, bool> filter, Account viewer)
         {
-            var list = new List<YPF>();
+            var list = new List<PlayerAllianceData>();
             foreach (Alliance alliance in _alliances.Values)
             {
                 if (filter(alliance))
@@ -143,7 +143,7 @@ namespace GameServer
             if (members != null)
             {
                 Alliance alliance;
-                var list = new List<SPF>();
+                var list = new List<AllianceMemberData>();
                 if (_alliances.TryGetValue(members.AllianceId, out alliance))
                 {
                     list = alliance.Members.ConvertAll(Member);
@@ -156,10 +156,10 @@ namespace GameServer
             {
                 // Every member who hit the alliance's titan, most damage first.
                 Titan titan = player.Alliance != null ? player.Alliance.Titan : null;
-                var list = new List<SRI>();
+                var list = new List<GetTopPlayersOperationResult>();
                 if (titan != null && titan.Id == damage.TitanId)
                 {
-                    list = Ranked(titan).ConvertAll(entry => new SRI(Member(Find(entry.Key)), entry.Value));
+                    list = Ranked(titan).ConvertAll(entry => new GetTopPlayersOperationResult(Member(Find(entry.Key)), entry.Value));
                 }
                 Send(client, new GetTitanTopDamageListResponse(damage.TitanId, list));
                 return true;
@@ -176,7 +176,7 @@ namespace GameServer
             {
                 var alliance = new Alliance
                 {
-                    Data = new YPF
+                    Data = new PlayerAllianceData
                     {
                         Id = ++_lastAllianceId, Name = create.Name, Description = create.Description, SymbolId = create.SymbolId,
                         LeaderName = player.Progress.ProfileState.Name, TrophyRequirement = create.RequiredTrophiesToJoin, Type = create.Type,
@@ -364,17 +364,17 @@ namespace GameServer
         }
 
         // The titan as a member sees it: the three who dealt most and the member's own damage.
-        private static GRI TitanView(Titan titan, Account viewer)
+        private static TitanBattle TitanView(Titan titan, Account viewer)
         {
             if (titan == null)
             {
                 return null;
             }
             List<KeyValuePair<string, int>> ranked = Ranked(titan);
-            List<YRI> top = ranked.GetRange(0, Math.Min(3, ranked.Count)).ConvertAll(entry => new YRI(entry.Key, entry.Value));
+            List<PlayerDamageEntry> top = ranked.GetRange(0, Math.Min(3, ranked.Count)).ConvertAll(entry => new PlayerDamageEntry(entry.Key, entry.Value));
             int dealt;
             titan.Damage.TryGetValue(viewer != null ? viewer.PlayerId : "", out dealt);
-            return new GRI(titan.Id, titan.EnemyId, 1, 1, 0, titan.MaxHealth, Received(titan), titan.EscapeTime, top, dealt, titan.Processed);
+            return new TitanBattle(titan.Id, titan.EnemyId, 1, 1, 0, titan.MaxHealth, Received(titan), titan.EscapeTime, top, dealt, titan.Processed);
         }
 
         /// <summary>
@@ -409,11 +409,11 @@ namespace GameServer
             int received = Received(titan);
             bool defeated = received >= titan.MaxHealth;
             alliance.Data.TitanScore += defeated ? 1 : 0;
-            List<YRI> top = TitanView(titan, null).TopPlayers;
+            List<PlayerDamageEntry> top = TitanView(titan, null).TopPlayers;
             int tier = Math.Min(defeated ? 1 : 0, _config.Config.Logic.Alliance.TitanLootTiers.Count - 1);
             foreach (KeyValuePair<string, int> hunter in titan.Damage)
             {
-                Deliver(Find(hunter.Key), new HRI(NewId(8), titan.EnemyId, 1, titan.MaxHealth, received, top, hunter.Value,
+                Deliver(Find(hunter.Key), new TitanResultOperation(NewId(8), titan.EnemyId, 1, titan.MaxHealth, received, top, hunter.Value,
                     hunter.Value * 100 / Math.Max(1, titan.MaxHealth), tier));
             }
         }

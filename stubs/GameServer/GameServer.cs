@@ -45,10 +45,10 @@ namespace GameServer
             public Alliance Alliance;
             public AllianceRank Rank;
             // Sent and not yet applied by the client, by id.
-            public readonly Dictionary<string, ZNF> Pending = new Dictionary<string, ZNF>();
+            public readonly Dictionary<string, PendingOperation> Pending = new Dictionary<string, PendingOperation>();
             // The quest lines running for the player, the seasonal lines it was given and the
             // mails of the file it was sent (by their place in the file).
-            public readonly List<WEI> Quests = new List<WEI>();
+            public readonly List<ActiveQuestLine> Quests = new List<ActiveQuestLine>();
             public readonly HashSet<string> SeasonalLines = new HashSet<string>();
             public readonly HashSet<int> Mails = new HashSet<int>();
         }
@@ -62,7 +62,7 @@ namespace GameServer
             [Json(Optional = true)] public string To;
             [Json] public string Title;
             [Json] public string Body;
-            [Json(Optional = true)] public List<XCI> Gifts;
+            [Json(Optional = true)] public List<CatalogueEntity> Gifts;
         }
 
         private sealed class Client
@@ -366,7 +366,7 @@ namespace GameServer
                 }
                 // The alliance is seen before the link counts as the player's: what the titan's
                 // hunt brought while the player was away comes with the other pending operations.
-                YPF alliance = account.Alliance != null ? View(account.Alliance, account) : null;
+                PlayerAllianceData alliance = account.Alliance != null ? View(account.Alliance, account) : null;
                 client.Account = account;
                 // A client's start sets up the progress it saved, as this one is.
                 account.Progress = SetUp(account.Progress);
@@ -452,7 +452,7 @@ namespace GameServer
             {
                 // No friends are kept: a friends board holds the player alone.
                 List<Account> ranked = leaderboard.FriendsOnly ? new List<Account> { player } : Ranking();
-                var top = new List<SPF>();
+                var top = new List<AllianceMemberData>();
                 for (int i = 0; i < ranked.Count && i < 100; i++)
                 {
                     top.Add(Member(ranked[i]));
@@ -487,11 +487,11 @@ namespace GameServer
         /// A player's profile as others see it: its place in the ranking, its alliance with its
         /// rank there, and its defence team.
         /// </summary>
-        private MNF Info(Account account)
+        private ClientEnemyData Info(Account account)
         {
             HeroesState heroes = account.Progress.HeroesState;
             Alliance alliance = account.Alliance;
-            return new MNF
+            return new ClientEnemyData
             {
                 Id = account.PlayerId, Name = account.Progress.ProfileState.Name, AvatarId = account.Progress.ProfileState.AvatarId,
                 XpLevel = account.Progress.DA.XpLevel, Trophies = account.Progress.Trophies, DefenseTeamPower = heroes.DefenseTeamPower,
@@ -501,9 +501,9 @@ namespace GameServer
             };
         }
 
-        private static SPF Member(Account account)
+        private static AllianceMemberData Member(Account account)
         {
-            return new SPF
+            return new AllianceMemberData
             {
                 Id = account.PlayerId, Name = account.Progress.ProfileState.Name, AvatarId = account.Progress.ProfileState.AvatarId,
                 XpLevel = account.Progress.DA.XpLevel, Trophies = account.Progress.Trophies, Rank = account.Rank,
@@ -543,10 +543,10 @@ namespace GameServer
 
         // A pending operation is kept for the player until its client applies it, and sent to it
         // now if it is online.
-        private void Deliver(Account account, ZNF operation)
+        private void Deliver(Account account, PendingOperation operation)
         {
             account.Pending.Add(operation.Id, operation);
-            Tell(account, new PendingOperationsNotification(new List<ZNF> { operation }));
+            Tell(account, new PendingOperationsNotification(new List<PendingOperation> { operation }));
         }
 
         // The pending operations again, once the client's progress was replaced by the server's
@@ -555,7 +555,7 @@ namespace GameServer
         {
             if (player.Pending.Count > 0)
             {
-                Send(client, new PendingOperationsNotification(new List<ZNF>(player.Pending.Values)));
+                Send(client, new PendingOperationsNotification(new List<PendingOperation>(player.Pending.Values)));
             }
         }
 
@@ -585,24 +585,24 @@ namespace GameServer
         /// drawn by the config's chances (rare, uncommon, else common) on a free map position. A
         /// line runs for its duration from when it is handed out. None while quests are disabled.
         /// </summary>
-        private List<WEI> ActiveQuests(Account player)
+        private List<ActiveQuestLine> ActiveQuests(Account player)
         {
-            GEI config = _config.Config.Logic.Quests;
+            QuestConfig config = _config.Config.Logic.Quests;
             player.Quests.RemoveAll(quest => quest.ExpirationTime <= Now);
             if (!config.Enabled)
             {
-                return new List<WEI>();
+                return new List<ActiveQuestLine>();
             }
-            var recurring = new List<YEI>();
+            var recurring = new List<QuestLineConfig>();
             int running = 0;
-            foreach (YEI line in config.QuestLines.Values)
+            foreach (QuestLineConfig line in config.QuestLines.Values)
             {
                 bool runs = player.Quests.Exists(quest => quest.QuestLineId == line.Id);
                 if (line.Type >= QuestLineType.SeasonalEasy)
                 {
                     if (player.SeasonalLines.Add(line.Id))
                     {
-                        player.Quests.Add(new WEI(++_lastQuestId, line.Id, Now + line.Duration, -1));
+                        player.Quests.Add(new ActiveQuestLine(++_lastQuestId, line.Id, Now + line.Duration, -1));
                     }
                 }
                 else if (line.Type != QuestLineType.BuiltIn)
@@ -619,18 +619,18 @@ namespace GameServer
                 int roll = _random.Next(1000);
                 QuestLineType type = roll < config.RareQuestProbabilityPerMil ? QuestLineType.RecurringRare
                     : roll < config.RareQuestProbabilityPerMil + config.UncommonQuestProbabilityPerMil ? QuestLineType.RecurringUncommon : QuestLineType.RecurringCommon;
-                List<YEI> lines = recurring.FindAll(line => line.Type == type);
+                List<QuestLineConfig> lines = recurring.FindAll(line => line.Type == type);
                 lines = lines.Count > 0 ? lines : recurring;
-                YEI picked = lines[_random.Next(lines.Count)];
+                QuestLineConfig picked = lines[_random.Next(lines.Count)];
                 recurring.Remove(picked);
                 int position = 0;
                 while (player.Quests.Exists(quest => quest.MapPositionIndex == position))
                 {
                     position++;
                 }
-                player.Quests.Add(new WEI(++_lastQuestId, picked.Id, Now + picked.Duration, position < config.MapPositionsCount ? position : -1));
+                player.Quests.Add(new ActiveQuestLine(++_lastQuestId, picked.Id, Now + picked.Duration, position < config.MapPositionsCount ? position : -1));
             }
-            return new List<WEI>(player.Quests);
+            return new List<ActiveQuestLine>(player.Quests);
         }
 
         /// <summary>
@@ -649,7 +649,7 @@ namespace GameServer
                 return null;
             }
             Account other = revengeId != null ? Find(revengeId) : others[_random.Next(others.Count)];
-            MNF info = Info(other);
+            ClientEnemyData info = Info(other);
             int gap = (Trophies(other) - Trophies(player)) / 10;
             // A copy, as the client holds it: the team is the other's, whose operations change it.
             return Copy(new HBF(info.Id, info.Name, info.AvatarId, info.XpLevel, Trophies(other), info.RankingPosition, info.DefenseTeamPower, info.Team,
@@ -660,13 +660,13 @@ namespace GameServer
         /// The attacker's result of a PvP battle: a win takes the opponent's trophies on a win and
         /// its loot, a defeat loses its trophies on a defeat, no more than the player holds.
         /// </summary>
-        private QEI Result(HNF attacker, HBF opponent, bool won)
+        private ApplyPvpBattleResultOperation Result(HNF attacker, HBF opponent, bool won)
         {
             int trophies = Math.Max(0, attacker.Trophies);
             int delta = won ? opponent.TrophiesOnWin : -Math.Min(opponent.TrophiesOnDefeat, trophies);
-            var enemy = new VNF(opponent.Id, opponent.Name, opponent.AvatarId, opponent.XpLevel, opponent.Trophies, opponent.DefenseTeamPower);
-            return new QEI(NewId(8), trophies + delta,
-                new DEI(Now, enemy, delta, won ? opponent.FoodLoot : 0, won ? opponent.IronLoot : 0, false, false));
+            var enemy = new ClientPlayerData(opponent.Id, opponent.Name, opponent.AvatarId, opponent.XpLevel, opponent.Trophies, opponent.DefenseTeamPower);
+            return new ApplyPvpBattleResultOperation(NewId(8), trophies + delta,
+                new PvpBattleResult(Now, enemy, delta, won ? opponent.FoodLoot : 0, won ? opponent.IronLoot : 0, false, false));
         }
 
         /// <summary>
@@ -675,13 +675,13 @@ namespace GameServer
         /// gains the trophies the attacker lost. A revenge is marked so that it cannot be revenged
         /// in turn.
         /// </summary>
-        private QEI Defence(Account defender, Account attacker, QEI attack, bool revenge)
+        private ApplyPvpBattleResultOperation Defence(Account defender, Account attacker, ApplyPvpBattleResultOperation attack, bool revenge)
         {
             int trophies = Trophies(defender);
             int delta = attack.Result.TrophyDelta > 0 ? -Math.Min(attack.Result.TrophyDelta, trophies) : -attack.Result.TrophyDelta;
             HNF game = attacker.Progress;
-            var enemy = new VNF(attacker.PlayerId, game.ProfileState.Name, game.ProfileState.AvatarId, game.DA.XpLevel, attack.Trophies, game.HeroesState.DefenseTeamPower);
-            return new QEI(NewId(8), trophies + delta, new DEI(Now, enemy, delta, -attack.Result.FoodDelta, -attack.Result.IronDelta, true, revenge));
+            var enemy = new ClientPlayerData(attacker.PlayerId, game.ProfileState.Name, game.ProfileState.AvatarId, game.DA.XpLevel, attack.Trophies, game.HeroesState.DefenseTeamPower);
+            return new ApplyPvpBattleResultOperation(NewId(8), trophies + delta, new PvpBattleResult(Now, enemy, delta, -attack.Result.FoodDelta, -attack.Result.IronDelta, true, revenge));
         }
 
         /// <summary>
@@ -705,11 +705,11 @@ namespace GameServer
                 return new UpdateProgressConflictResponse(UpdateProgressReason.FastForward, player.Version, sent, Now);
             }
             var results = new List<OperationResponse>();
-            foreach (DNF operation in update.Operations ?? new List<DNF>())
+            foreach (OperationBase operation in update.Operations ?? new List<OperationBase>())
             {
                 string refusal = null;
                 OperationResponse result = AckResponse.Ack;
-                QEI pvpResult = null;
+                ApplyPvpBattleResultOperation pvpResult = null;
                 Account defender = null;
                 bool revenge = false;
                 string saved = JOF.DA(player.Progress, null).BF(false);
@@ -737,7 +737,7 @@ namespace GameServer
                         }
                     }
                     // The battle's result is not sent: the state replays it from the actions.
-                    PZF battle = null;
+                    BattleState battle = null;
                     if (finish != null)
                     {
                         finish.KA = _config.Config.Logic;
@@ -797,7 +797,7 @@ namespace GameServer
                     after.Add(() => Deliver(player, pvpResult));
                     if (defender != null && defender.Progress.VA.DA() != null)
                     {
-                        QEI defence = Defence(defender, player, pvpResult, revenge);
+                        ApplyPvpBattleResultOperation defence = Defence(defender, player, pvpResult, revenge);
                         after.Add(() => Deliver(defender, defence));
                     }
                 }

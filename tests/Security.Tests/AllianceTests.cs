@@ -98,13 +98,13 @@ namespace Security.Tests
                     LogIn(server);
 
                     TQA alliances = Object.FindObjectOfType<TQA>();
-                    List<YPF> recommended = null;
+                    List<PlayerAllianceData> recommended = null;
                     alliances.KPF(list => recommended = list);
                     RunUntil(() => recommended != null);
-                    YPF wolves = Assert.Single(recommended);
+                    PlayerAllianceData wolves = Assert.Single(recommended);
                     Assert.False(alliances.JZF);
 
-                    YPF joined = null;
+                    PlayerAllianceData joined = null;
                     alliances.EPF(wolves, alliance => joined = alliance, error => Assert.Fail(error));
                     RunUntil(() => joined != null);
                     Assert.Same(joined, alliances.CurrentAlliance);
@@ -112,7 +112,7 @@ namespace Security.Tests
                     Assert.Equal(AllianceRank.Member, joined.Rank);
                     Assert.Equal(2, joined.MembersCount);
                     // The change refetched the members.
-                    List<SPF> members = null;
+                    List<AllianceMemberData> members = null;
                     alliances.UZF(list => members = list);
                     RunUntil(() => members != null);
                     Assert.Equal(2, members.Count);
@@ -151,7 +151,7 @@ namespace Security.Tests
                     ServerConnection connection = LogIn(server);
                     RunUntil(() => connection.NJJ);
                     TQA alliances = Object.FindObjectOfType<TQA>();
-                    YPF founded = null;
+                    PlayerAllianceData founded = null;
                     alliances.JPF("Wolves", "", "wolf", 0, AllianceType.Open, alliance => founded = alliance, error => Assert.Fail(error));
                     RunUntil(() => founded != null);
                     Assert.Equal(AllianceRank.Leader, founded.Rank);
@@ -197,7 +197,7 @@ namespace Security.Tests
                 {
                     ServerConnection connection = LogIn(server);
                     TQA alliances = Object.FindObjectOfType<TQA>();
-                    YPF founded = null;
+                    PlayerAllianceData founded = null;
                     alliances.JPF("Wolves", "", "wolf", 0, AllianceType.InviteOnly, alliance => founded = alliance, error => Assert.Fail(error));
                     RunUntil(() => founded != null);
                     var other = GameServerTests.Connect(server);
@@ -214,14 +214,14 @@ namespace Security.Tests
                     // new member at once.
                     int listed = 0;
                     RunUntil(() => { alliances.UZF(list => listed = list.Count); return listed == 2; });
-                    MNF Profile()
+                    ClientEnemyData Profile()
                     {
-                        MNF info = null;
+                        ClientEnemyData info = null;
                         connection.OEJ<GetPlayerInfoRequest, GetPlayerInfoResponse>(new GetPlayerInfoRequest { PlayerId = asker }, response => info = response.PlayerInfo);
                         RunUntil(() => info != null);
                         return info;
                     }
-                    MNF member = Profile();
+                    ClientEnemyData member = Profile();
                     Assert.Equal(AllianceRank.Member, member.AllianceMembership.Rank);
                     done = false;
                     alliances.PZF(member, () => done = true, error => Assert.Fail(error));

@@ -38,7 +38,7 @@ namespace Security.Tests
             HNF game = NewGame();
             Assert.Equal(1, game.VA.CA.Level);
 
-            game.EI(new GZF { ConfigId = "mine", Slot = "area1_a2" });
+            game.EI(new CreateBuildingOperation { ConfigId = "mine", Slot = "area1_a2" });
             HZF mine = game.VA.WA("area1_a2", true);
             Assert.Equal(900, game.Food);
             Assert.True(mine.QA);
@@ -59,17 +59,17 @@ namespace Security.Tests
             HNF game = NewGame();
             // Until the onboarding's collect step is done a producer shows a fixed amount ready.
             game.TutorialsState.OnboardingTutorialState.QA();
-            game.EI(new GZF { ConfigId = "mine", Slot = "area1_a2" });
+            game.EI(new CreateBuildingOperation { ConfigId = "mine", Slot = "area1_a2" });
             game.WI(1660L);
 
             // 300 s at 3600 an hour make 300 iron; all of it fits.
             game.WI(1960L);
-            Assert.Equal(OperationResult.Ok, game.EI(new WZF { Slot = "area1_a2" }));
+            Assert.Equal(OperationResult.Ok, game.EI(new CollectResourcesOperation { Slot = "area1_a2" }));
             Assert.Equal(300, game.Iron);
 
             // Much later the mine is full at 1000, but storage takes only 100 more; the rest stays.
             game.WI(9000L);
-            Assert.Equal(OperationResult.OutOfStorage, game.EI(new WZF { Slot = "area1_a2" }));
+            Assert.Equal(OperationResult.OutOfStorage, game.EI(new CollectResourcesOperation { Slot = "area1_a2" }));
             Assert.Equal(400, game.Iron);
             Assert.Equal(900, game.VA.WA("area1_a2", true).JF());
         }
@@ -78,7 +78,7 @@ namespace Security.Tests
         public void BuildingLimitsAndTheConstructionQueueRefuse()
         {
             HNF game = NewGame();
-            game.EI(new GZF { ConfigId = "mine", Slot = "area1_a2" });
+            game.EI(new CreateBuildingOperation { ConfigId = "mine", Slot = "area1_a2" });
 
             // One mine per stronghold level 1, one construction at a time, and no second building
             // on a taken slot.
@@ -100,18 +100,18 @@ namespace Security.Tests
             var game = new HNF(logic, 1000L, UUF.FA(3));
             long time = 1060L;
             game.WI(time);
-            game.EI(new GZF { ConfigId = "mine", Slot = "area1_a2" });
+            game.EI(new CreateBuildingOperation { ConfigId = "mine", Slot = "area1_a2" });
             foreach (string slot in new[] { game.VA.CA.Slot, "area1_a2", game.VA.CA.Slot })
             {
                 game.WI(time += 10000L);
-                Assert.Equal(OperationResult.Ok, game.EI(new YZF { Slot = slot }));
+                Assert.Equal(OperationResult.Ok, game.EI(new UpgradeBuildingOperation { Slot = slot }));
             }
             game.WI(time += 10000L);
-            game.EI(new OZF { Slot = "area1_a2", AdvancedBuildingId = "barracks" });
+            game.EI(new ConvertToAdvancedBuildingOperation { Slot = "area1_a2", AdvancedBuildingId = "barracks" });
             for (int level = 2; level <= 3; level++)
             {
                 game.WI(time += 10000L);
-                Assert.Equal(OperationResult.Ok, game.EI(new YZF { Slot = "area1_a2" }));
+                Assert.Equal(OperationResult.Ok, game.EI(new UpgradeBuildingOperation { Slot = "area1_a2" }));
                 game.WI(time += 10000L);
                 Assert.Equal(level, game.VA.WA("area1_a2", true).Level);
             }
@@ -134,11 +134,11 @@ namespace Security.Tests
                     AllianceTests.LogIn(server, null, progress =>
                     {
                         progress.WI(progress.Time + 60);
-                        progress.EI(new YZF { Slot = "stronghold" });
+                        progress.EI(new UpgradeBuildingOperation { Slot = "stronghold" });
                         progress.WI(progress.Time + 120);
                         foreach (string[] building in new[] { new[] { "mine", "area1_a3" }, new[] { "watchtower", "watchtower" } })
                         {
-                            progress.EI(new GZF { ConfigId = building[0], Slot = building[1] });
+                            progress.EI(new CreateBuildingOperation { ConfigId = building[0], Slot = building[1] });
                             progress.WI(progress.Time + 600);
                         }
                     });
@@ -188,7 +188,7 @@ namespace Security.Tests
         // holds the client's progress: its iron and gems.
         private static int[] Synced(GameServer.Server server, ALA game)
         {
-            var queued = (IEnumerable<DNF>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
+            var queued = (IEnumerable<OperationBase>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
             AllianceTests.RunUntil(() => !queued.Any());
             Assert.DoesNotContain(Object.FindObjectOfType<UXA>().OW, screen => screen is ReconnectScene);
             object held = ((IDictionary)typeof(GameServer.Server).GetField("_accounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server))[PlayerPrefs.GetString("DeviceId")];

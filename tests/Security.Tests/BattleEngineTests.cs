@@ -28,24 +28,24 @@ namespace Security.Tests
 
         private static XBF TitanBattle(int seed)
         {
-            List<TMF> heroes = new List<TMF>();
-            List<ZMF> troops = new List<ZMF>();
+            List<HeroDefinition> heroes = new List<HeroDefinition>();
+            List<TroopState> troops = new List<TroopState>();
             for (int i = 0; i < Elements.Length; i++)
             {
-                heroes.Add(new TMF { Id = Heroes[i], Level = 1, AscensionLevel = 1, SpecialLevel = 1 });
-                troops.Add(new ZMF { Id = Elements[i].ToString().ToLower() + "_troop", Level = 1 });
+                heroes.Add(new HeroDefinition { Id = Heroes[i], Level = 1, AscensionLevel = 1, SpecialLevel = 1 });
+                troops.Add(new TroopState { Id = Elements[i].ToString().ToLower() + "_troop", Level = 1 });
             }
-            GRI titan = new GRI("t1", "titan_beholder", 1, 1, 0, 50000, 0, 0, new List<YRI>(), 0, false);
+            TitanBattle titan = new TitanBattle("t1", "titan_beholder", 1, 1, 0, 50000, 0, 0, new List<PlayerDamageEntry>(), 0, false);
             Dictionary<string, FII> items = new Dictionary<string, FII> { { "battle_healing_potion", new FII { Id = "battle_healing_potion", Amount = 1 } } };
-            return new XBF(UUF.FA(seed), 0, titan, 0, new NZF(heroes, troops), items);
+            return new XBF(UUF.FA(seed), 0, titan, 0, new NamedDefinitions(heroes, troops), items);
         }
 
         // A PvP opponent's team fielded as the enemies of the one wave.
         private static RBF PvpBattle(int seed)
         {
             XBF titan = TitanBattle(seed);
-            NZF team = titan.OwnTeam;
-            HBF opponent = new HBF("u2", "Rival", "p2", 10, 500, 1, 0, new NZF(team.HeroDefinitions.GetRange(0, 3), team.TroopDefinitions.GetRange(0, 3)), 30, 12, 400, 300, null);
+            NamedDefinitions team = titan.OwnTeam;
+            HBF opponent = new HBF("u2", "Rival", "p2", 10, 500, 1, 0, new NamedDefinitions(team.HeroDefinitions.GetRange(0, 3), team.TroopDefinitions.GetRange(0, 3)), 30, 12, 400, 300, null);
             return new RBF(UUF.FA(seed), 0, null, team, opponent);
         }
 
@@ -90,7 +90,7 @@ namespace Security.Tests
 
             LBF replay = new LBF(new GVF(), data, config);
             replay.ZI();
-            foreach (QZF action in data.I)
+            foreach (BattleActionState action in data.I)
             {
                 replay.RC(action);
             }
@@ -176,10 +176,10 @@ namespace Security.Tests
         [Fact]
         public void StatusEffectsReadFromTheConfigFollowTheRulesOfTheirType()
         {
-            DZF battle = Config().Battle;
+            BattleConfiguration battle = Config().Battle;
 
             // The attack modifier grows with the level.
-            CKI rallied = Assert.IsType<CKI>(battle.StatusEffects["attack_up"].Z(2, 0, 3));
+            AttackModifierSEI rallied = Assert.IsType<AttackModifierSEI>(battle.StatusEffects["attack_up"].Z(2, 0, 3));
             Assert.Equal(1400, rallied.LA);
             Assert.Equal("+40%", rallied.UA("attack"));
             // Regeneration heals a flat amount a turn, whatever the caster's stat.
@@ -230,7 +230,7 @@ namespace Security.Tests
             Assert.False(defeat.MA);
 
             RBF data = PvpBattle(5);
-            MZF victory = GBF.SC(data, config, new List<QZF> { new HVF() });
+            MZF victory = GBF.SC(data, config, new List<BattleActionState> { new HVF() });
             Assert.True(victory.Z);
             Assert.Equal(400, victory.KA);
             Assert.Equal(300, victory.AA);

@@ -62,7 +62,7 @@ namespace Security.Tests
                 var controller = AllianceScreenTests.Field<EVF>(screen, "battleController");
 
                 AllianceScreenTests.Tap((CGA)AllianceScreenTests.Field<List<XHA>>(board, "heroAnchors")[4]);
-                PBF cast = Assert.IsType<PBF>(Assert.Single(AllianceScreenTests.Field<PZF>(controller, "_battleData").I));
+                PBF cast = Assert.IsType<PBF>(Assert.Single(AllianceScreenTests.Field<BattleState>(controller, "_battleData").I));
                 Assert.Equal(4, cast.HeroIndex);
                 Assert.True(controller.State.ME());
             }
@@ -99,7 +99,7 @@ namespace Security.Tests
                 int hero = AllianceScreenTests.Field<int>(board, "pointedHero");
                 AllianceScreenTests.Tap((CGA)AllianceScreenTests.Field<List<XHA>>(board, "heroAnchors")[hero]);
                 var controller = AllianceScreenTests.Field<EVF>(screen, "battleController");
-                PBF cast = Assert.IsType<PBF>(Assert.Single(AllianceScreenTests.Field<PZF>(controller, "_battleData").I));
+                PBF cast = Assert.IsType<PBF>(Assert.Single(AllianceScreenTests.Field<BattleState>(controller, "_battleData").I));
                 Assert.Equal((hero, enemy.EnemyInstance.Index), (cast.HeroIndex, cast.TargetIndex));
                 Assert.True(enemy.EnemyInstance.CurrentHealth < enemy.EnemyInstance.MaxHealth);
                 Assert.True(Object.FindObjectOfType<ALA>().RXF.PA.IA(GameLogic.Tutorials.SimpleTutorialType.EnemyTargeting));

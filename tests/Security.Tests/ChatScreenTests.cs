@@ -112,7 +112,7 @@ namespace Security.Tests
                     ServerConnection connection = AllianceTests.LogIn(server);
                     AllianceTests.RunUntil(() => connection.NJJ);
                     TQA alliances = Object.FindObjectOfType<TQA>();
-                    YPF founded = null;
+                    PlayerAllianceData founded = null;
                     alliances.JPF("Wolves", "", "wolf", 0, AllianceType.Open, alliance => founded = alliance, error => Assert.Fail(error));
                     AllianceTests.RunUntil(() => founded != null);
 

@@ -37,14 +37,14 @@ namespace Security.Tests
             Assert.Equal(new LevelId("province_2", 0), config.Map.Levels[5].I);
             // Quests name their levels by their line, and a chest weighs its contents by rarity.
             Assert.Equal(new LevelId("quest_forest", 1), config.Quests.KA(new LevelId("quest_forest", 1)).Level.I);
-            Assert.Equal(new List<int> { 3, 3 }, ((VCI)config.Shop.Products["chest_some_items"]).CachedWeights);
+            Assert.Equal(new List<int> { 3, 3 }, ((ChestProduct)config.Shop.Products["chest_some_items"]).CachedWeights);
             Assert.True(new HNF(config, 1000L, UUF.FA(1)).AF.DefenseTeamPower > 0);
         }
 
         [Fact]
         public void LootListsFilterByTypeRarityAndLootFlag()
         {
-            DFI inventory = GameServerTests.Config().Config.Logic.Inventory;
+            Inventory inventory = GameServerTests.Config().Config.Logic.Inventory;
 
             Assert.Single(inventory.EA(ItemType.LotteryToken, 1, false));
             Assert.Empty(inventory.EA(ItemType.LotteryToken, 1, true));
@@ -73,11 +73,11 @@ namespace Security.Tests
             Assert.Throws<CNF>(() => JOF.UA<DDF>(new NXF(unprefixed, -2, false, true)));
 
             XNF config = GameServerTests.Config().Config.Logic;
-            foreach (NFI item in new NFI[]
+            foreach (ItemConfig item in new ItemConfig[]
             {
                 new HeroCraftingItemConfig { Id = "item_feather" },
-                new BFI { Id = "battle_potion", StatusEffects = new List<string> { "frost" } },
-                new KII { Id = "refill_food", TypeOfRefill = RefillType.Food }
+                new BattleItemConfig { Id = "battle_potion", StatusEffects = new List<string> { "frost" } },
+                new RefillItemConfig { Id = "refill_food", TypeOfRefill = RefillType.Food }
             })
             {
                 Assert.Throws<CNF>(() => item.Validate(config));

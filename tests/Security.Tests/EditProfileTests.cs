@@ -53,7 +53,7 @@ namespace Security.Tests
                     Assert.Equal(0, account.RXF.QA.FreeRenames);
 
                     // The rename reaches the server, whose progress holds it once acknowledged.
-                    var queued = (IEnumerable<DNF>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(account, null);
+                    var queued = (IEnumerable<OperationBase>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(account, null);
                     AllianceTests.RunUntil(() => !queued.Any());
                     var raw = GameServerTests.Connect(server);
                     GameServerTests.Ask<LoginResponse>(raw, GameServerTests.Login(PlayerPrefs.GetString("DeviceId"), PlayerPrefs.GetString("AuthToken")));

@@ -94,11 +94,11 @@ namespace Security.Tests
                 int baseHash = (int)JOF.PA(game, false, null);
                 game.GI(config.Config.Logic, false);
                 game.WI(game.Time + 100L);
-                var build = new GZF { ConfigId = "mine", Slot = "area1_a2" };
+                var build = new CreateBuildingOperation { ConfigId = "mine", Slot = "area1_a2" };
                 game.EI(build);
                 build.Time = game.Time;
                 build.Hash = (int)JOF.PA(game, false, null);
-                var ok = Ask<UpdateProgressOkResponse>(second, new UpdateProgressRequest(0, baseHash, new List<DNF> { build }));
+                var ok = Ask<UpdateProgressOkResponse>(second, new UpdateProgressRequest(0, baseHash, new List<OperationBase> { build }));
                 Assert.Equal(new List<OperationResponse> { AckResponse.Ack }, ok.Results);
 
                 var progress = Ask<GetProgressResponse>(second, new GetProgressRequest());
@@ -108,7 +108,7 @@ namespace Security.Tests
                 // The progress received is the new base; an operation made against another
                 // progress is not applied, and the answer carries the server's progress.
                 var stale = new XPF { LastChatSeenTime = 5L, Time = game.Time, Hash = build.Hash };
-                var conflict = Ask<UpdateProgressConflictResponse>(second, new UpdateProgressRequest(1, (int)JOF.PA(progress.Progress, false, null), new List<DNF> { stale }));
+                var conflict = Ask<UpdateProgressConflictResponse>(second, new UpdateProgressRequest(1, (int)JOF.PA(progress.Progress, false, null), new List<OperationBase> { stale }));
                 Assert.Equal(UpdateProgressReason.StateConflict, conflict.Reason);
                 Assert.Equal(1, conflict.Version);
                 Assert.Equal(0L, conflict.Progress.LastAllianceChatSeenTime);
@@ -260,7 +260,7 @@ namespace Security.Tests
                     ALA game = UnityEngine.Object.FindObjectOfType<ALA>();
                     int started = quests.WZI[0].Id;
                     game.MXF(new List<int> { started });
-                    var queued = (IEnumerable<DNF>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
+                    var queued = (IEnumerable<OperationBase>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
                     AllianceTests.RunUntil(() => !queued.Any());
                     Assert.True(connection.FEJ);
                     var raw = Connect(server);

@@ -68,7 +68,7 @@ namespace Security.Tests
             game.EI(new MVF { OwnedHeroIdToLevelUp = hero, OwnedHeroIdsToSacrifice = new List<string> { first, second } });
 
             // 2 x 150 XP buys three levels of 100; 2 x 50 food is paid.
-            TMF levelled = game.AF.YA(hero);
+            HeroDefinition levelled = game.AF.YA(hero);
             Assert.Equal(4, levelled.Level);
             Assert.Equal(0, levelled.Xp);
             Assert.Equal(food - 100, game.Food);
@@ -116,7 +116,7 @@ namespace Security.Tests
             Assert.Equal(OperationResult.Ok, game.AF.QA(hero));
             game.EI(new KBF { OwnedHeroIdToAscend = hero });
 
-            TMF ascended = game.AF.YA(hero);
+            HeroDefinition ascended = game.AF.YA(hero);
             Assert.Equal(2, ascended.AscensionLevel);
             Assert.Equal(2, ascended.SpecialLevel);
             Assert.Equal(100, game.Food);
@@ -157,14 +157,14 @@ namespace Security.Tests
         public void TroopLevelsSpreadOverItsStats()
         {
             XNF config = GameServerTests.Config().Config.Logic;
-            PMF troop = config.Battle.Troops["red_troop"];
-            KKI levels = config.TroopLevelUp;
+            TroopConfiguration troop = config.Battle.Troops["red_troop"];
+            TroopLevelConfiguration levels = config.TroopLevelUp;
 
-            MMF level4 = troop.KA(4, levels, false);
+            TroopStatsSet level4 = troop.KA(4, levels, false);
             Assert.Equal(1020, level4.JA(TroopStat.HealthMultiplier));
             Assert.Equal(1010, level4.JA(TroopStat.AttackMultiplier));
             Assert.Equal(3, level4.KA(config.Battle));
-            MMF last = troop.KA(10, levels, true);
+            TroopStatsSet last = troop.KA(10, levels, true);
             Assert.Equal(1060, last.JA(TroopStat.HealthMultiplier));
             Assert.Equal(1030, last.JA(TroopStat.AttackMultiplier));
             Assert.Equal(1000, last.JA(TroopStat.HealingBonus));
@@ -205,7 +205,7 @@ namespace Security.Tests
         {
             HNF game = NewGame();
             game.WI(1060L);
-            game.EI(new GZF { ConfigId = buildingId, Slot = slot });
+            game.EI(new CreateBuildingOperation { ConfigId = buildingId, Slot = slot });
             game.WI(1120L);
             return game;
         }
@@ -230,7 +230,7 @@ namespace Security.Tests
             game.WI(1299L);
             Assert.Equal(OperationResult.InvalidForgeState, forge.TF());
             game.WI(1300L);
-            game.EI(new WZF { Slot = "area1_b1" });
+            game.EI(new CollectResourcesOperation { Slot = "area1_b1" });
             Assert.Equal(1, game.InventoryState.Z("battle_healing_potion"));
             Assert.Equal(ForgeAction.Idle, forge.Action);
         }
@@ -240,16 +240,16 @@ namespace Security.Tests
         {
             // The first recipe trains a hero of rarity 1 of any element for 200 food in 120 s.
             HNF game = GameWith("trainingCamp", "area1_a1");
-            game.EI(new URI { SlotId = "area1_a1", RecipeId = "novice" });
+            game.EI(new TrainingCampStartResearchOperation { SlotId = "area1_a1", RecipeId = "novice" });
             game.WI(1180L);
-            game.EI(new ORI { SlotId = "area1_a1" });
+            game.EI(new TrainingCampCollectResearchOperation { SlotId = "area1_a1" });
             int food = game.Food;
             var before = new HashSet<string>(game.AF.OwnedIdToHeroDefinitions.Keys);
 
-            game.EI(new XRI { SlotId = "area1_a1", RecipeId = "novice" });
+            game.EI(new TrainingCampStartTrainingOperation { SlotId = "area1_a1", RecipeId = "novice" });
             Assert.Equal(food - 200, game.Food);
             game.WI(1300L);
-            game.EI(new WZF { Slot = "area1_a1" });
+            game.EI(new CollectResourcesOperation { Slot = "area1_a1" });
 
             // One hero more, drawn from the recipe's element and rarity.
             Assert.Equal(before.Count + 1, game.AF.OwnedIdToHeroDefinitions.Count);

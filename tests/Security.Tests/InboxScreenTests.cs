@@ -35,10 +35,10 @@ namespace Security.Tests
                 UXA screens = ScreenStackTests.LogIn(GameServerTests.Config());
                 ALA game = Object.FindObjectOfType<ALA>();
                 int gems = game.RXF.Gems;
-                var mail = new RFI("gift", 1000L, "Gift", "Body", new List<XCI> { new XCI { Type = EntityType.Gem, Amount = 50 } });
+                var mail = new RFI("gift", 1000L, "Gift", "Body", new List<CatalogueEntity> { new CatalogueEntity { Type = EntityType.Gem, Amount = 50 } });
                 // The notification as the network hands it to the connection's message router.
                 object router = Field<object>(Object.FindObjectOfType<ServerConnection>(), "_mainRouter");
-                router.GetType().GetMethod("Dispatch").Invoke(router, new object[] { new PendingOperationsNotification(new List<ZNF> { new IncomingMailOperation("p1", mail) }) });
+                router.GetType().GetMethod("Dispatch").Invoke(router, new object[] { new PendingOperationsNotification(new List<PendingOperation> { new IncomingMailOperation("p1", mail) }) });
 
                 Tap(Field<XHA>(screens.MHF, "KAA"));
                 InboxMessages view = Assert.IsType<InboxMenu>(screens.ZHF).XMA.GetComponent<InboxMessages>();
@@ -64,8 +64,8 @@ namespace Security.Tests
                 Assert.Empty(view.GetComponentsInChildren<InboxMessageCell>());
                 Assert.True(Field<GameObject>(view, "m_EmptyHint").activeSelf);
                 // Each step went through the game service, queued for the server in order.
-                var queued = (IEnumerable<DNF>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
-                Assert.Equal(new[] { typeof(ApplyPendingOperationsOperation), typeof(TFI), typeof(UFI), typeof(OFI) }, queued.Select(operation => operation.GetType()));
+                var queued = (IEnumerable<OperationBase>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
+                Assert.Equal(new[] { typeof(ApplyPendingOperationsOperation), typeof(ReadMail), typeof(ApplyMail), typeof(DeleteMail) }, queued.Select(operation => operation.GetType()));
             }
             finally
             {

@@ -36,11 +36,11 @@ namespace Security.Tests
             Assert.Equal("Hello", inbox.KA()[0].Title);
             Assert.Contains("Mail already exists in the inbox but the contents are different", errors);
 
-            inbox.FA(new TFI { MailId = "m1" });
-            inbox.FA(new TFI { MailId = "missing" });
+            inbox.FA(new ReadMail { MailId = "m1" });
+            inbox.FA(new ReadMail { MailId = "missing" });
             Assert.Equal(1, inbox.Z);
 
-            inbox.JA(new OFI { MailId = "m2" });
+            inbox.JA(new DeleteMail { MailId = "m2" });
             Assert.Single(inbox.KA());
             Assert.Equal(0, inbox.Z);
         }
@@ -53,14 +53,14 @@ namespace Security.Tests
             XNF config = GameServerTests.Config().Config.Logic;
             var game = new HNF(config, 1000L, UUF.FA(1));
             int gems = game.Gems;
-            new IncomingMailOperation("p1", new RFI("gift", 1000L, "Gift", "Body", new List<XCI> { new XCI { Type = EntityType.Gem, Amount = 50 } })).Z(game);
-            Assert.Equal(OperationResult.Ok, game.EI(new UFI { MailId = "gift" }));
+            new IncomingMailOperation("p1", new RFI("gift", 1000L, "Gift", "Body", new List<CatalogueEntity> { new CatalogueEntity { Type = EntityType.Gem, Amount = 50 } })).Z(game);
+            Assert.Equal(OperationResult.Ok, game.EI(new ApplyMail { MailId = "gift" }));
             Assert.Equal(gems + 50, game.Gems);
 
             HNF loaded = JOF.UA<HNF>(new NXF(JOF.DA(game, null).BF(false), -2, false, false));
             loaded.GI(config, false);
             Assert.True(Assert.Single(loaded.YF.KA()).Applied);
-            Assert.Throws<CNF>(() => loaded.EI(new UFI { MailId = "gift" }));
+            Assert.Throws<CNF>(() => loaded.EI(new ApplyMail { MailId = "gift" }));
             Assert.Equal(gems + 50, loaded.Gems);
         }
 
@@ -90,7 +90,7 @@ namespace Security.Tests
                     Assert.True(mail.Read);
                     Assert.Equal(gems + 50, game.RXF.Gems);
 
-                    var queued = (IEnumerable<DNF>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
+                    var queued = (IEnumerable<OperationBase>)typeof(NTF).GetMethod("CJJ", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
                     AllianceTests.RunUntil(() => !queued.Any());
                     var again = GameServerTests.Connect(server);
                     GameServerTests.Ask<LoginResponse>(again, GameServerTests.Login(PlayerPrefs.GetString("DeviceId"), PlayerPrefs.GetString("AuthToken")));

@@ -14,10 +14,10 @@ namespace Security.Tests
         public void LevelsAreNumberedInMapOrderAndItemsNameTheirProvinces()
         {
             // The shipped map: five levels in the first province, two in the second.
-            HII map = GameServerTests.Config().Config.Logic.Map;
+            MapConfiguration map = GameServerTests.Config().Config.Logic.Map;
 
             Assert.Equal(7, map.Levels.Count);
-            RII level = map.IA(new LevelId("province_2", 1));
+            LevelConfiguration level = map.IA(new LevelId("province_2", 1));
             Assert.Same(map.Levels[6], level);
             Assert.Equal(6, level.Z);
             Assert.Equal(new LevelId("province_2", 1), level.I);

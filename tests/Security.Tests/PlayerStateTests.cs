@@ -24,13 +24,13 @@ namespace Security.Tests
         [Fact]
         public void QueuedOperationsSurviveSavingAndAcknowledgementMovesTheBase()
         {
-            var track = new VTF<ProgressionState, DNF, OperationResponse>(DNF.JA);
+            var track = new VTF<ProgressionState, OperationBase, OperationResponse>(OperationBase.JA);
             track.UA(5, 77, State(10));
             var answers = new List<OperationResponse>();
             track.XA(ChatSeen(100, 11), State(20), answers.Add);
             track.XA(ChatSeen(200, 12), State(30), answers.Add);
 
-            var restored = new VTF<ProgressionState, DNF, OperationResponse>(DNF.JA);
+            var restored = new VTF<ProgressionState, OperationBase, OperationResponse>(OperationBase.JA);
             restored.WA(new NXF(track.TA().BF(false), -2, false, false));
 
             Assert.Equal(7, restored.HA);
@@ -52,7 +52,7 @@ namespace Security.Tests
         [Fact]
         public void AcknowledgingMoreOperationsThanQueuedIsRefused()
         {
-            var track = new VTF<ProgressionState, DNF, OperationResponse>(DNF.JA);
+            var track = new VTF<ProgressionState, OperationBase, OperationResponse>(OperationBase.JA);
             track.UA(0, 1, State(0));
             track.XA(ChatSeen(1, 2), State(1));
 
@@ -66,14 +66,14 @@ namespace Security.Tests
         {
             var game = new HNF(GameServerTests.Config().Config.Logic, 1000L, UUF.FA(1));
             int gems = game.Gems;
-            var sent = new PendingOperationsNotification(new List<ZNF> { new ShowPopupOperation("p1", "welcome", "Ann"), new ApplyCostOperation("p2", new KNF { Gems = 5 }) });
+            var sent = new PendingOperationsNotification(new List<PendingOperation> { new ShowPopupOperation("p1", "welcome", "Ann"), new ApplyCostOperation("p2", new KNF { Gems = 5 }) });
             var read = JOF.UA<PendingOperationsNotification>(new NXF(JOF.DA(sent, null).BF(false), -2, false, false));
             Assert.Equal("Ann", Assert.IsType<ShowPopupOperation>(read.Operations[0]).Params[0]);
             Assert.Equal(OperationResult.Ok, game.EI(new ApplyPendingOperationsOperation { OperationIds = new List<string> { "p1", "p2" }, Operations = read.Operations }));
             Assert.Equal(gems - 5, game.Gems);
-            foreach (DNF operation in new DNF[] { new DonateOperation { Gems = 5 }, new GameLogicSupport.Operations.CollectWatchtowerResourcesOperation() })
+            foreach (OperationBase operation in new OperationBase[] { new DonateOperation { Gems = 5 }, new GameLogicSupport.Operations.CollectWatchtowerResourcesOperation() })
             {
-                Assert.IsType(operation.GetType(), JOF.UA<DNF>(new NXF(JOF.DA(operation, null).BF(false), -2, false, false)));
+                Assert.IsType(operation.GetType(), JOF.UA<OperationBase>(new NXF(JOF.DA(operation, null).BF(false), -2, false, false)));
             }
         }
     }

@@ -20,11 +20,11 @@ namespace Security.Tests
             var game = new HNF(config, 1000L, UUF.FA(1));
             // The stronghold is built after a minute; then the watchtower.
             game.WI(1060L);
-            game.EI(new GZF { ConfigId = "watchtower", Slot = "watchtower" });
+            game.EI(new CreateBuildingOperation { ConfigId = "watchtower", Slot = "watchtower" });
             int food = game.Food;
-            var attack = new QEI("p1", 25, new DEI(1000L, new VNF("enemy", "enemy", "avatar", 3, 100, 50), 25, 30, 0, false, false));
-            var defense = new QEI("p2", 13, new DEI(1000L, new VNF("other", "other", "avatar", 3, 100, 50), -12, 0, 0, true, false));
-            Assert.Equal(OperationResult.Ok, game.EI(new ApplyPendingOperationsOperation { OperationIds = new List<string> { "p1", "p2" }, Operations = new List<ZNF> { attack, defense } }));
+            var attack = new ApplyPvpBattleResultOperation("p1", 25, new PvpBattleResult(1000L, new ClientPlayerData("enemy", "enemy", "avatar", 3, 100, 50), 25, 30, 0, false, false));
+            var defense = new ApplyPvpBattleResultOperation("p2", 13, new PvpBattleResult(1000L, new ClientPlayerData("other", "other", "avatar", 3, 100, 50), -12, 0, 0, true, false));
+            Assert.Equal(OperationResult.Ok, game.EI(new ApplyPendingOperationsOperation { OperationIds = new List<string> { "p1", "p2" }, Operations = new List<PendingOperation> { attack, defense } }));
             Assert.Equal(13, game.Trophies);
             Assert.Equal(food + 30, game.Food);
             Assert.Equal(2, game.QF.KA().Count);
@@ -47,9 +47,9 @@ namespace Security.Tests
             Assert.Same(opponent, game.XF.RaidOpponent);
         }
 
-        private static DEI Defense(string attacker, int trophies)
+        private static PvpBattleResult Defense(string attacker, int trophies)
         {
-            return new DEI(1000, new VNF(attacker, attacker, "avatar", 3, 100, 50), trophies, 0, 0, true, false);
+            return new PvpBattleResult(1000, new ClientPlayerData(attacker, attacker, "avatar", 3, 100, 50), trophies, 0, 0, true, false);
         }
 
         [Fact]
@@ -59,7 +59,7 @@ namespace Security.Tests
             pvp.Initialize(true);
             var lost = Defense("enemy", -10);
             pvp.FA(lost);
-            pvp.FA(new DEI(2000, new VNF("other", "other", "avatar", 1, 10, 5), 12, 30, 40, false, false));
+            pvp.FA(new PvpBattleResult(2000, new ClientPlayerData("other", "other", "avatar", 1, 10, 5), 12, 30, 40, false, false));
 
             Assert.Equal(2, pvp.KA().Count);
             var defenses = pvp.AA();
@@ -76,7 +76,7 @@ namespace Security.Tests
         public void WonDefensesAndRevengesCannotBeRevenged()
         {
             var won = Defense("a", 5);
-            var revenge = new DEI(1, new VNF("b", "b", "x", 1, 1, 1), -5, 0, 0, true, true);
+            var revenge = new PvpBattleResult(1, new ClientPlayerData("b", "b", "x", 1, 1, 1), -5, 0, 0, true, true);
             Assert.False(won.AA);
             Assert.False(revenge.AA);
             Assert.True(Defense("c", -5).AA);

@@ -31,7 +31,7 @@ namespace Security.Tests
                     ZRF quests = Object.FindObjectOfType<ZRF>();
                     AllianceTests.RunUntil(() => quests.WZI.Count > 0);
                     KHF map = Assert.IsType<LRF>(WalkThroughTests.Tap(Field<Component>(WalkThroughTests.Home().MHF, "WKA"))).XMA.GetComponent<KHF>();
-                    WEI forest = quests.WZI.Single(quest => quest.QuestLineId == "forest");
+                    ActiveQuestLine forest = quests.WZI.Single(quest => quest.QuestLineId == "forest");
                     BRF marker = Field<Dictionary<int, BRF>>(map, "markers")[forest.Id];
                     Assert.Contains(marker, Field<List<BRF>>(map, "IA"));
                     Assert.True(marker.gameObject.activeInHierarchy);
@@ -48,7 +48,7 @@ namespace Security.Tests
         {
             var quests = new QuestsState();
             quests.Initialize(null, true);
-            var line = new YEI { Id = "forest", Quests = new List<SEI> { new SEI(), new SEI() } };
+            var line = new QuestLineConfig { Id = "forest", Quests = new List<QuestEntryConfig> { new QuestEntryConfig(), new QuestEntryConfig() } };
 
             quests.StartQuestLines(new StartQuestLineOperation { ActiveQuestLineIds = new List<int> { 7 } });
             Assert.True(quests.Z(7));

@@ -42,11 +42,11 @@ namespace Security.Tests
             int hash = (int)JOF.PA(progress, false, null);
             progress.GI((config ?? GameServerTests.Config()).Config.Logic, false);
             progress.WI(progress.Time + 100L);
-            var watchtower = new GZF { ConfigId = "watchtower", Slot = "watchtower" };
+            var watchtower = new CreateBuildingOperation { ConfigId = "watchtower", Slot = "watchtower" };
             progress.EI(watchtower);
             watchtower.Time = progress.Time;
             watchtower.Hash = (int)JOF.PA(progress, false, null);
-            GameServerTests.Ask<UpdateProgressOkResponse>(connection, new UpdateProgressRequest(0, hash, new List<DNF> { watchtower }));
+            GameServerTests.Ask<UpdateProgressOkResponse>(connection, new UpdateProgressRequest(0, hash, new List<OperationBase> { watchtower }));
             connection.Close();
             AllianceTests.LogIn(server, config, start);
             ALA game = Object.FindObjectOfType<ALA>();
@@ -117,11 +117,11 @@ namespace Security.Tests
                     // The watchtower's hint dialog is closed.
                     Assert.Single(Assert.IsType<PXA>(screens.ZHF).GetComponentInChildren<ORA>(true).WA).LF();
                     Assert.IsType<WNA>(screens.ZHF);
-                    var raider = new VNF("raider", "Raider", "profile_icon_02", 1, 10, 100);
-                    var results = new List<ZNF>
+                    var raider = new ClientPlayerData("raider", "Raider", "profile_icon_02", 1, 10, 100);
+                    var results = new List<PendingOperation>
                     {
-                        new QEI("defence", 0, new DEI(game.RXF.Time, raider, 0, -10, 0, true, false)),
-                        new HRI("hunt", "titan_beholder", 1, 1000, 1000, new List<YRI> { new YRI(connection.PlayerId, 1000) }, 1000, 100, 0)
+                        new ApplyPvpBattleResultOperation("defence", 0, new PvpBattleResult(game.RXF.Time, raider, 0, -10, 0, true, false)),
+                        new TitanResultOperation("hunt", "titan_beholder", 1, 1000, 1000, new List<PlayerDamageEntry> { new PlayerDamageEntry(connection.PlayerId, 1000) }, 1000, 100, 0)
                     };
                     // The stand-in delivers them as it delivers a raid's defence and a hunt's end:
                     // it keeps each for the player and sends it; the client applies both.
@@ -276,7 +276,7 @@ namespace Security.Tests
                     Assert.True(shown.Z);
                     Assert.Equal(10, shown.LA);
                     Assert.Equal(80, shown.KA);
-                    DEI result = Assert.Single(((HNF)game.RXF).QF.KA());
+                    PvpBattleResult result = Assert.Single(((HNF)game.RXF).QF.KA());
                     Assert.Equal("Guest", result.I.Name);
                     Assert.Equal(10, result.TrophyDelta);
 
@@ -305,7 +305,7 @@ namespace Security.Tests
                     var defender = GameServerTests.Connect(server);
                     GameServerTests.Ask<LoginResponse>(defender, GameServerTests.Login(other.WF("deviceId").HA, other.WF("authToken").HA));
                     // The defence came after the login's answer, before the ping's.
-                    DEI defence = ((QEI)Assert.Single(GameServerTests.Ask<PendingOperationsNotification>(defender, new PingRequest()).Operations)).Result;
+                    PvpBattleResult defence = ((ApplyPvpBattleResultOperation)Assert.Single(GameServerTests.Ask<PendingOperationsNotification>(defender, new PingRequest()).Operations)).Result;
                     defender.Close();
                     Assert.True(defence.IsDefense);
                     Assert.Equal((player, -80, 0), (defence.I.Id, defence.FoodDelta, defence.TrophyDelta));

@@ -35,7 +35,7 @@ namespace Security.Tests
             Assert.Equal(100, shop.GetGemPrice("refill_food"));
             Assert.Equal(50, shop.GetGemPrice("refill_food_half"));
 
-            game.EI(new ICI { ProductId = "refill_food" });
+            game.EI(new PurchaseProductOperation { ProductId = "refill_food" });
             Assert.Equal(50, game.Gems);
             Assert.Equal(2000, game.Food);
 
@@ -84,7 +84,7 @@ namespace Security.Tests
             var game = new HNF(Config(), 1000L, UUF.FA(9));
             int troops = game.AF.OwnedIdToTroopDefinitions.Count;
 
-            game.EI(new ICI { ProductId = "lottery_troop" });
+            game.EI(new PurchaseProductOperation { ProductId = "lottery_troop" });
 
             // The troop lottery draws one troop of rarity 1 for 30 gems.
             Assert.Equal(120, game.Gems);
@@ -165,7 +165,7 @@ namespace Security.Tests
                     string Previewed()
                     {
                         PXA info = Assert.IsType<PXA>(WalkThroughTests.Tap(Field<XHA>(draw, "AF")));
-                        string id = Field<ZMF>(info.GetComponentInChildren<HYA>(true), "_troop").Id;
+                        string id = Field<TroopState>(info.GetComponentInChildren<HYA>(true), "_troop").Id;
                         screens.YWF();
                         return id;
                     }
@@ -193,16 +193,16 @@ namespace Security.Tests
                 foreach (string id in new[] { "red_common", "red_rare", "red_rare_2", "red_epic", "red_epic_2" })
                 {
                     int rarity = id.StartsWith("red_common") ? 1 : id.StartsWith("red_rare") ? 2 : 3;
-                    config.Battle.Troops.Add(id, new PMF { Id = id, Element = ElementType.Red, Rarity = rarity });
+                    config.Battle.Troops.Add(id, new TroopConfiguration { Id = id, Element = ElementType.Red, Rarity = rarity });
                 }
-                config.Shop.Products.Add("troop_summon_20", new BCI
+                config.Shop.Products.Add("troop_summon_20", new LotteryProduct
                 {
                     Id = "troop_summon_20", GemPrice = 100, Amount = 20, Element = ElementType.Red,
                     HeroProbabilityPerMil = 0, HeroRarityWeights = new List<int>(), TroopRarityWeights = new List<int> { 1, 3, 0 }
                 });
                 var game = new HNF(config, 1000L, UUF.FA(21));
                 var before = new HashSet<string>(game.AF.OwnedIdToTroopDefinitions.Keys);
-                game.EI(new ICI { ProductId = "troop_summon_20" });
+                game.EI(new PurchaseProductOperation { ProductId = "troop_summon_20" });
                 Assert.Equal(50, game.Gems);
                 var drawn = new List<string>();
                 foreach (KeyValuePair<string, VMF> troop in game.AF.OwnedIdToTroopDefinitions)
@@ -230,15 +230,15 @@ namespace Security.Tests
         {
             XNF config = Config();
             config.Shop.LimitedOffersEnabled = true;
-            config.Shop.Products.Add("xp_offer", new MCI
+            config.Shop.Products.Add("xp_offer", new LimitedOfferProduct
             {
-                Id = "xp_offer", OfferType = LimitedOfferType.TriggeredOnXp, Contents = new List<XCI>(), Duration = 3600, PlayerLevelToTrigger = 1
+                Id = "xp_offer", OfferType = LimitedOfferType.TriggeredOnXp, Contents = new List<CatalogueEntity>(), Duration = 3600, PlayerLevelToTrigger = 1
             });
             var game = new HNF(config, 1000L, UUF.FA(9));
             BEI shop = game.FF;
             Assert.True(shop.CanShowLimitedOffer("xp_offer"));
 
-            game.EI(new CCI { ProductId = "xp_offer" });
+            game.EI(new StartLimitedOfferOperation { ProductId = "xp_offer" });
             game.WI(4599L);
             Assert.True(shop.HasActiveOffer);
             Assert.Equal("xp_offer", shop.ActiveOfferProductId);
@@ -246,7 +246,7 @@ namespace Security.Tests
             game.WI(4600L);
             Assert.False(shop.HasActiveOffer);
             Assert.False(shop.CanShowLimitedOffer("xp_offer"));
-            Assert.Throws<CNF>(() => game.EI(new CCI { ProductId = "xp_offer" }));
+            Assert.Throws<CNF>(() => game.EI(new StartLimitedOfferOperation { ProductId = "xp_offer" }));
         }
     }
 }

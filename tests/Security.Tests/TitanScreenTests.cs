@@ -35,14 +35,14 @@ namespace Security.Tests
             ServerConnection connection = AllianceTests.LogIn(server);
 
             TQA alliances = Object.FindObjectOfType<TQA>();
-            YPF founded = null;
+            PlayerAllianceData founded = null;
             alliances.JPF("Wolves", "", "wolf", 0, AllianceType.Open, alliance => founded = alliance, error => Assert.Fail(error));
             AllianceTests.RunUntil(() => founded != null);
             // The alliance data with a titan already hit comes through the client's own handler of
             // the server's notification.
-            YPF hunting = founded.I();
+            PlayerAllianceData hunting = founded.I();
             long now = Object.FindObjectOfType<ALA>().RXF.Time;
-            hunting.TitanState = new GRI("t1", "titan_beholder", 1, 2, 0, 1000, 300, now + 3600, new List<YRI> { new YRI(connection.PlayerId, 300) }, 300, false);
+            hunting.TitanState = new TitanBattle("t1", "titan_beholder", 1, 2, 0, 1000, 300, now + 3600, new List<PlayerDamageEntry> { new PlayerDamageEntry(connection.PlayerId, 300) }, 300, false);
             typeof(TQA).GetMethod("OnAllianceDataNotification", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(alliances, new object[] { new UpdateAllianceDataNotification(hunting) });
         }
 
@@ -82,13 +82,13 @@ namespace Security.Tests
         private static DDF TitanConfig()
         {
             DDF config = BattleScreenTests.Config();
-            DZF battle = config.Config.Logic.Battle;
+            BattleConfiguration battle = config.Config.Logic.Battle;
             RMF titan = battle.Enemies["titan_beholder"];
             titan.Health = 100;
             titan.Attack = 1;
             titan.Defense = 1;
             battle.TitanBattleSecondsLimit = 3600;
-            foreach (WMF hero in battle.Heroes.Values)
+            foreach (HeroConfig hero in battle.Heroes.Values)
             {
                 hero.Attack = 1000;
             }
@@ -109,10 +109,10 @@ namespace Security.Tests
                 {
                     ServerConnection connection = AllianceTests.LogIn(server, TitanConfig());
                     TQA alliances = Object.FindObjectOfType<TQA>();
-                    YPF founded = null;
+                    PlayerAllianceData founded = null;
                     alliances.JPF("Wolves", "", "wolf", 0, AllianceType.Open, alliance => founded = alliance, error => Assert.Fail(error));
                     AllianceTests.RunUntil(() => founded != null);
-                    GRI titan = founded.TitanState;
+                    TitanBattle titan = founded.TitanState;
                     Assert.Equal((100, 0), (titan.MaxHealth, titan.DamageReceived));
 
                     UXA screens = Object.FindObjectOfType<UXA>();
@@ -128,7 +128,7 @@ namespace Security.Tests
                     AllianceTests.RunUntil(() => alliances.DNF.Processed && game.RXF.NA.TitansDefeated == 1);
                     Assert.Equal(100, alliances.DNF.DamageReceived);
                     Assert.Equal(connection.PlayerId, Assert.Single(alliances.DNF.TopPlayers).PlayerId);
-                    List<SRI> hunters = null;
+                    List<GetTopPlayersOperationResult> hunters = null;
                     alliances.XZF(titan.Id, list => hunters = list, error => Assert.Fail(error));
                     AllianceTests.RunUntil(() => hunters != null);
                     Assert.Equal((connection.PlayerId, 100), (Assert.Single(hunters).PlayerData.Id, hunters[0].Damage));

@@ -4,14 +4,14 @@ using Xunit;
 
 namespace Security.Tests
 {
-    // GRI is an alliance titan: hits add up in its damage and the player's total, and TopPlayers
+    // TitanBattle is an alliance titan: hits add up in its damage and the player's total, and TopPlayers
     // keeps the three best totals, each player once.
     public class TitanTests
     {
         [Fact]
         public void DamageAddsUpAndTopPlayersStayRanked()
         {
-            var titan = new GRI("t1", "titan_fire", 3, 2, 0, 1000, 0, 0L, new List<YRI> { new YRI("a", 300), new YRI("b", 200), new YRI("c", 100) }, 0, false);
+            var titan = new TitanBattle("t1", "titan_fire", 3, 2, 0, 1000, 0, 0L, new List<PlayerDamageEntry> { new PlayerDamageEntry("a", 300), new PlayerDamageEntry("b", 200), new PlayerDamageEntry("c", 100) }, 0, false);
 
             titan.SA(150, "me");
             titan.SA(100, "me");
@@ -43,11 +43,11 @@ namespace Security.Tests
             Assert.Equal(1, statistics.FinalStrikesAgainstTitan);
 
             // An escaped titan does not count; of the defeated ones the one with most health stays.
-            statistics.Update(new ApplyPendingOperationsOperation(new List<ZNF>
+            statistics.Update(new ApplyPendingOperationsOperation(new List<PendingOperation>
             {
-                new HRI("1", "titan_big", 3, 9000, 100, new List<YRI>(), 100, 1, 0),
-                new HRI("2", "titan_small", 1, 1000, 1000, new List<YRI>(), 500, 50, 1),
-                new HRI("3", "titan_mid", 2, 5000, 5000, new List<YRI>(), 500, 10, 1)
+                new TitanResultOperation("1", "titan_big", 3, 9000, 100, new List<PlayerDamageEntry>(), 100, 1, 0),
+                new TitanResultOperation("2", "titan_small", 1, 1000, 1000, new List<PlayerDamageEntry>(), 500, 50, 1),
+                new TitanResultOperation("3", "titan_mid", 2, 5000, 5000, new List<PlayerDamageEntry>(), 500, 10, 1)
             }), noEvents);
             Assert.Equal(2, statistics.TitansDefeated);
             Assert.Equal("titan_mid", statistics.StrongestTitanDefeated.EnemyId);

@@ -6,11 +6,11 @@ namespace A
     /// Game progress event raised when a troop leaves the player's inventory. It carries the
     /// removed state.
     /// </summary>
-    public sealed class FKI : GNF
+    public sealed class TroopRemovedGEF : GNF
     {
-        public readonly ZMF Troop;
+        public readonly TroopState Troop;
 
-        public FKI(ZMF troop)
+        public TroopRemovedGEF(TroopState troop)
         {
             this.Troop = troop;
         }

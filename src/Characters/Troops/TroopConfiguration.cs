@@ -11,7 +11,7 @@ namespace A
     /// Static stat layout of one troop type, loaded from JSON. Each of the four stats has a base
     /// and a max value in per-mil, and every level-up adds exactly 10 per-mil to one of them.
     /// </summary>
-    public sealed class PMF
+    public sealed class TroopConfiguration
     {
         [Json]
         public string Id;
@@ -48,7 +48,7 @@ namespace A
         /// Checks the config against its rarity table. Each stat's gain divided by 10 is the number
         /// of levels it receives, and those counts must add up to MaxLevel - 1.
         /// </summary>
-        public void AssertSelf(KKI troopLevelConfig)
+        public void AssertSelf(TroopLevelConfiguration troopLevelConfig)
         {
             // Integer division, so a gain that is not a multiple of 10 is quietly truncated and
             // the sum check below can fail.
@@ -65,7 +65,7 @@ namespace A
 
             // Runs the full simulation to the last level, bypassing the shortcut, so the simulated
             // result is compared against the stored max values.
-            MMF statsFinal = KA(maxLevel, troopLevelConfig, true);
+            TroopStatsSet statsFinal = KA(maxLevel, troopLevelConfig, true);
             Debug.Assert(this.FirstMaxStatValuePerMil == statsFinal.JA(this.FirstTroopStat), "Troop Id:" + this.Id);
             Debug.Assert(this.SecondMaxStatValuePerMil == statsFinal.JA(this.SecondTroopStat), "Troop Id:" + this.Id);
             Debug.Assert(this.ThirdMaxStatValuePerMil == statsFinal.JA(this.ThirdTroopStat), "Troop Id:" + this.Id);
@@ -77,14 +77,14 @@ namespace A
         /// proportion to each stat's total gain, so all stats reach their max at the same final
         /// level.
         /// </summary>
-        public MMF KA(int level, KKI troopLevelConfig, bool allowExtendedInterpolation = false)
+        public TroopStatsSet KA(int level, TroopLevelConfiguration troopLevelConfig, bool allowExtendedInterpolation = false)
         {
             int maxLevel = troopLevelConfig.I(this.Rarity).MaxLevel;
             // Shortcut that returns the stored max values directly. AssertSelf passes true so that
             // it can check the simulation against these values.
             if (!allowExtendedInterpolation && level == maxLevel)
             {
-                return new MMF(new IndexedDictionary<TroopStat, int>
+                return new TroopStatsSet(new IndexedDictionary<TroopStat, int>
                 {
                     { this.FirstTroopStat, this.FirstMaxStatValuePerMil },
                     { this.SecondTroopStat, this.SecondMaxStatValuePerMil },
@@ -159,7 +159,7 @@ namespace A
                 progressValues[leastBoost] += 10;
             }
 
-            return new MMF(new IndexedDictionary<TroopStat, int>
+            return new TroopStatsSet(new IndexedDictionary<TroopStat, int>
             {
                 { this.FirstTroopStat, progressValues[0] },
                 { this.SecondTroopStat, progressValues[1] },
@@ -182,7 +182,7 @@ namespace A
         /// </summary>
         public static int FA(TroopStat troopStat)
         {
-            if (troopStat == TroopStat.None || !PMF.AA(troopStat))
+            if (troopStat == TroopStat.None || !TroopConfiguration.AA(troopStat))
             {
                 return 0;
             }

@@ -9,13 +9,13 @@ namespace A
     /// Joins a troop's static configuration with the player's saved state. Stats are worked out
     /// once in the constructor.
     /// </summary>
-    public sealed class BMF
+    public sealed class TroopInformation
     {
-        private PMF abilities;
-        private ZMF inventoryTroopState;
-        private MMF stats;
+        private TroopConfiguration abilities;
+        private TroopState inventoryTroopState;
+        private TroopStatsSet stats;
 
-        public BMF(PMF configuration, ZMF inventoryState, KKI troopLevelConfig)
+        public TroopInformation(TroopConfiguration configuration, TroopState inventoryState, TroopLevelConfiguration troopLevelConfig)
         {
             this.abilities = configuration;
             this.inventoryTroopState = inventoryState;
@@ -51,7 +51,7 @@ namespace A
 
         /// <summary>
         /// Per-mil value, so 1000 means 1.0×. Stats the troop does not list fall back to
-        /// PMF.FA.
+        /// TroopConfiguration.FA.
         /// </summary>
         public int JA(TroopStat troopStat)
         {

@@ -7,12 +7,12 @@ namespace A
     /// <summary>
     /// Per-rarity level-up tables, indexed by rarity starting at 1.
     /// </summary>
-    public sealed class KKI
+    public sealed class TroopLevelConfiguration
     {
         [Json]
-        public List<AKI> LevelUpParametersPerRarity;
+        public List<TroopLevelConfigurationPerRarity> LevelUpParametersPerRarity;
 
-        public AKI I(int rarity)
+        public TroopLevelConfigurationPerRarity I(int rarity)
         {
             // Rarity 1 maps to list index 0. A rarity of 0 or a rarity above the list count
             // throws.
@@ -23,7 +23,7 @@ namespace A
     /// <summary>
     /// Linear cost and reward curves for one rarity. Each value is Base + Increment × (level - 1).
     /// </summary>
-    public sealed class AKI
+    public sealed class TroopLevelConfigurationPerRarity
     {
         [Json]
         public int MaxLevel;

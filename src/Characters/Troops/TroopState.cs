@@ -5,10 +5,10 @@ namespace A
     using GameLogicSupport.Json;
 
     /// <summary>
-    /// A player's owned troop as saved to JSON. Id matches PMF.Id, and Level starts
+    /// A player's owned troop as saved to JSON. Id matches TroopConfiguration.Id, and Level starts
     /// at 1.
     /// </summary>
-    public sealed class ZMF
+    public sealed class TroopState
     {
         [Json]
         public string Id;

@@ -9,11 +9,11 @@ namespace A
     /// <summary>
     /// Per-mil values keyed by stat, in the order the four configured stats were given.
     /// </summary>
-    public sealed class MMF
+    public sealed class TroopStatsSet
     {
         private readonly IndexedDictionary<TroopStat, int> stats;
 
-        public MMF(IndexedDictionary<TroopStat, int> stats)
+        public TroopStatsSet(IndexedDictionary<TroopStat, int> stats)
         {
             this.stats = stats;
         }
@@ -31,14 +31,14 @@ namespace A
                 return this.stats[troopStat];
             }
 
-            return PMF.FA(troopStat);
+            return TroopConfiguration.FA(troopStat);
         }
 
         /// <summary>
         /// Counts the levels gained above base at 10 per-mil per level, then scales the total by a
         /// per-mil bonus. For example, 30 levels with a bonus of 500 gives 15.
         /// </summary>
-        public int KA(DZF info)
+        public int KA(BattleConfiguration info)
         {
             int level = 0;
             foreach (TroopStat stat in this.stats.Keys)
@@ -48,7 +48,7 @@ namespace A
                     continue;
                 }
 
-                level += (this.stats[stat] - PMF.FA(stat)) / 10;
+                level += (this.stats[stat] - TroopConfiguration.FA(stat)) / 10;
             }
 
             return level * info.TroopPowerBonusPerStatPerMil / 1000;

@@ -11,6 +11,6 @@ namespace Characters.Troops
         [Json]
         public string Key;
         [Json]
-        public ZMF TroopDefinition;
+        public TroopState TroopDefinition;
     }
 }

@@ -11,11 +11,11 @@ namespace A
 	/// <summary>
 	/// Battle balance settings loaded from config; PerMil fields are scaled by 1000.
 	/// </summary>
-	public sealed class DZF
+	public sealed class BattleConfiguration
 	{
-		[Json] [BUF("id")] public IndexedDictionary<string, WMF> Heroes;
+		[Json] [BUF("id")] public IndexedDictionary<string, HeroConfig> Heroes;
 		[Json] [BUF("id")] public IndexedDictionary<string, JMF> CharacterSpecials;
-		[Json] [BUF("id")] public IndexedDictionary<string, PMF> Troops;
+		[Json] [BUF("id")] public IndexedDictionary<string, TroopConfiguration> Troops;
 		public Dictionary<ElementType, string> Z;
 
 		[Json] public int DamageDivisorForTroopsPerMil;
@@ -107,12 +107,12 @@ namespace A
 
 		/// <summary>
 		/// Checks cross-references between battle, map and base configs and builds derived data;
-		/// must run before lookups such as CA(TMF), which needs the holder's LevelUp.
+		/// must run before lookups such as CA(HeroDefinition), which needs the holder's LevelUp.
 		/// </summary>
 		public void JA(XNF holder)
 		{
 			LevelUp = holder.CharacterLevelUp;
-			foreach (WMF hero in Heroes.Values)
+			foreach (HeroConfig hero in Heroes.Values)
 			{
 				XUF.OA(hero.SpecialId, CharacterSpecials, "BattleConfiguration.cs:96");
 			}
@@ -128,16 +128,16 @@ namespace A
 				}
 			}
 
-			foreach (YII province in holder.Map.Provinces.Values)
+			foreach (ProvinceConfiguration province in holder.Map.Provinces.Values)
 			{
-				foreach (SII rewardHero in province.RewardHeroes)
+				foreach (ItemProbability rewardHero in province.RewardHeroes)
 				{
 					XUF.OA(rewardHero.Id, holder.Battle.Heroes, "BattleConfiguration.cs:116");
 				}
 			}
 
 
-			foreach (RII level in holder.Map.Levels)
+			foreach (LevelConfiguration level in holder.Map.Levels)
 			{
 				XUF.XA(level.CommonEnemyIds, Enemies, "BattleConfiguration.cs:121");
 				XUF.XA(level.CommonFormationIds, WaveFormations, "BattleConfiguration.cs:122");
@@ -162,7 +162,7 @@ namespace A
 			XUF.OA(TitanBackgroundId, Backgrounds, "BattleConfiguration.cs:136");
 
 			Z = new Dictionary<ElementType, string>(Troops.Count);
-			foreach (PMF definition in Troops.Values)
+			foreach (TroopConfiguration definition in Troops.Values)
 			{
 				// The first troop seen for an element is kept; later troops of the same element
 				// are ignored.
@@ -219,7 +219,7 @@ namespace A
 		public List<string> RA(int rarity)
 		{
 			List<string> ids = new List<string>();
-			foreach (WMF hero in Heroes.Values)
+			foreach (HeroConfig hero in Heroes.Values)
 			{
 				if (!hero.IsTrainer || hero.Rarity != rarity)
 				{
@@ -241,7 +241,7 @@ namespace A
                 heroes.Add(null);
             }
 
-            foreach (WMF hero in Heroes.Values)
+            foreach (HeroConfig hero in Heroes.Values)
             {
                 if (exceptTrainer && hero.IsTrainer)
                 {
@@ -270,7 +270,7 @@ namespace A
         public List<string> GA(EventId eventId)
         {
             List<string> ids = new List<string>();
-            foreach (WMF hero in Heroes.Values)
+            foreach (HeroConfig hero in Heroes.Values)
             {
                 if (hero.Origin != eventId)
                 {
@@ -288,7 +288,7 @@ namespace A
 			{
 				troops.Add(null);
 			}
-			foreach (PMF troop in Troops.Values)
+			foreach (TroopConfiguration troop in Troops.Values)
 			{
 				// Troops whose id ends with "_common_villager" are skipped when exceptCommonTroop
 				// is set.
@@ -309,9 +309,9 @@ namespace A
 			return troops;
 		}
 
-		public int CA(TMF heroState)
+		public int CA(HeroDefinition heroState)
 		{
-			WMF hero = Heroes[heroState.Id];
+			HeroConfig hero = Heroes[heroState.Id];
 			AMF info = LevelUp;
 
 			int health = hero.IA(CharacterStat.Health, heroState, info);
@@ -325,7 +325,7 @@ namespace A
 		/// </summary>
 		public void HardcodedFixForElements()
 		{
-			foreach (WMF hero in Heroes.Values)
+			foreach (HeroConfig hero in Heroes.Values)
 			{
 				JMF special = CharacterSpecials[hero.SpecialId];
 				if (special.StrongAttackElement != ElementType.None && special.StrongAttackElement != ElementType.All)

@@ -13,7 +13,7 @@ namespace A
 	/// A base building whose level, slot, active flag and single upgrade/convert timer are saved;
 	/// subclasses add behaviour through the virtual hooks.
 	/// </summary>
-	public class IZF : HZF
+	public class BuildingState : HZF
 	{
 		public static int STRONGHOLD_CONVERT_SECONDS;
 		public static int BARRACK_CONVERT_SECONDS;
@@ -22,17 +22,17 @@ namespace A
 		[UsedImplicitly]
 		static private Dictionary<object, Type> _typesByTag = new Dictionary<object, Type>
 		{
-			{BuildingType.Basic, typeof(IZF)},
+			{BuildingType.Basic, typeof(BuildingState)},
 			{BuildingType.Barracks, typeof(NPF)},
 			{BuildingType.Forge, typeof(BAI)},
-			{BuildingType.TrainingCamp, typeof(NRI)},
-			{BuildingType.Watchtower, typeof(LHI)}
+			{BuildingType.TrainingCamp, typeof(TrainingCampBuilding)},
+			{BuildingType.Watchtower, typeof(WatchtowerState)}
 		};
 
 		protected HNF IA;
 		[Json] private long _lastCollectionTime;
 		[Json] private BuildingActionType _buildingAction;
-		[Json] private YNF _buildingTimer;
+		[Json] private GameTimer _buildingTimer;
 
 		[Json(TypeTag = true)] public virtual BuildingType TypeOfBuilding { get { return BuildingType.Basic; } }
 		[Json] public string ConfigId { get; private set; }
@@ -48,7 +48,7 @@ namespace A
 		public virtual bool PA { get { return NA; } }
 
 		//used for deserialization
-		public IZF()
+		public BuildingState()
 		{
 			
 		}
@@ -57,7 +57,7 @@ namespace A
 		/// Advanced configs start at level 1; basic ones start at 0 and reach level 1 when their
 		/// first upgrade finishes.
 		/// </summary>
-		public IZF(MPF config, string slot)
+		public BuildingState(MPF config, string slot)
 		{
 			ConfigId = config.Id;
 			Slot = slot;
@@ -80,7 +80,7 @@ namespace A
 			Config = config;
 			if (_buildingTimer == null)
 			{
-				_buildingTimer = new YNF();
+				_buildingTimer = new GameTimer();
 			}
 			_buildingTimer.OA(IA);
 			UA();
@@ -133,7 +133,7 @@ namespace A
 			}
 			_buildingTimer.PA();
 			_buildingAction = BuildingActionType.None;
-			IA.XI(new EZF(Slot, Level));
+			IA.XI(new BuildingUpgradeFinishedEvent(Slot, Level));
 			return false;
 		}
 
@@ -237,7 +237,7 @@ namespace A
 			Config.KA(Level).FA(IA);
 			_buildingTimer.XA(Config.AA(Level).Value, Config.FA(Level).Value, 0L);
 			_buildingAction = BuildingActionType.Upgrading;
-			IA.XI(new CZF(Slot));
+			IA.XI(new BuildingUpgradeStartedEvent(Slot));
 		}
 
 		public void MF()

@@ -7,14 +7,14 @@ namespace A
 	/// Saved request to place a building of ConfigId in Slot; the empty constructor is for
 	/// deserialization.
 	/// </summary>
-	public sealed class GZF : DNF
+	public sealed class CreateBuildingOperation : OperationBase
 	{
 		[Json]
 		public string ConfigId;
 		[Json]
 		public string Slot;
 
-		public GZF()
+		public CreateBuildingOperation()
 		{
 			
 		}
@@ -25,12 +25,12 @@ namespace A
 	/// <summary>
 	/// Saved request to upgrade the building in Slot.
 	/// </summary>
-	public sealed class YZF : DNF
+	public sealed class UpgradeBuildingOperation : OperationBase
 	{
 		[Json]
 		public string Slot;
 
-		public YZF()
+		public UpgradeBuildingOperation()
 		{
 			
 		}
@@ -41,12 +41,12 @@ namespace A
 	/// <summary>
 	/// Saved request to finish the running timer of the building in Slot.
 	/// </summary>
-	public sealed class SZF : DNF
+	public sealed class SkipBuildingTimerOperation : OperationBase
 	{
 		[Json]
 		public string Slot;
 
-		public SZF()
+		public SkipBuildingTimerOperation()
 		{
 			
 		}
@@ -57,12 +57,12 @@ namespace A
 	/// <summary>
 	/// Saved request to collect production from the building in Slot.
 	/// </summary>
-	public sealed class WZF : DNF
+	public sealed class CollectResourcesOperation : OperationBase
 	{
 		[Json]
 		public string Slot;
 
-		public WZF()
+		public CollectResourcesOperation()
 		{
 			
 		}
@@ -73,7 +73,7 @@ namespace A
 	/// <summary>
 	/// Records that a video ad was watched; carries no data.
 	/// </summary>
-	public sealed class ViewVideoAdOperation : DNF
+	public sealed class ViewVideoAdOperation : OperationBase
 	{
 		public ViewVideoAdOperation()
 		{
@@ -86,14 +86,14 @@ namespace A
 	/// <summary>
 	/// Saved request to move a building between two slots.
 	/// </summary>
-	public sealed class UZF : DNF
+	public sealed class RelocateBuildingOperation : OperationBase
 	{
 		[Json]
 		public string SourceSlot;
 		[Json]
 		public string TargetSlot;
 
-		public UZF()
+		public RelocateBuildingOperation()
 		{
 			
 		}
@@ -104,14 +104,14 @@ namespace A
 	/// <summary>
 	/// Saved request to convert the building in Slot into the advanced building AdvancedBuildingId.
 	/// </summary>
-	public sealed class OZF : DNF
+	public sealed class ConvertToAdvancedBuildingOperation : OperationBase
 	{
 		[Json]
 		public string Slot;
 		[Json]
 		public string AdvancedBuildingId;
 
-		public OZF()
+		public ConvertToAdvancedBuildingOperation()
 		{
 			
 		}
@@ -122,12 +122,12 @@ namespace A
 	/// <summary>
 	/// Saved request to turn the advanced building in Slot back into a basic one.
 	/// </summary>
-	public sealed class XZF : DNF
+	public sealed class ConvertFromAdvancedBuildingOperation : OperationBase
 	{
 		[Json]
 		public string Slot;
 
-		public XZF()
+		public ConvertFromAdvancedBuildingOperation()
 		{
 			
 		}

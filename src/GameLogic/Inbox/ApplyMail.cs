@@ -5,7 +5,7 @@ namespace GameLogic.Inbox
     /// <summary>
     /// Operation tag for applying a mail to the user; it carries only the mail's id.
     /// </summary>
-    public sealed class UFI : A.DNF
+    public sealed class ApplyMail : A.OperationBase
     {
         [Json] public string MailId;
 

@@ -6,7 +6,7 @@ namespace GameLogic.Inbox
     /// <summary>
     /// Operation tag for deleting a mail; it carries only the mail's id.
     /// </summary>
-    public sealed class OFI : A.DNF
+    public sealed class DeleteMail : A.OperationBase
     {
         [Json] public string MailId;
 

@@ -47,7 +47,7 @@ namespace GameLogic.Inbox {
 			m_InboxService.LQ -= OnInboxServiceUpdate;
 		}
 
-		void OnInboxServiceUpdate( ZNF xEventData ) {
+		void OnInboxServiceUpdate( PendingOperation xEventData ) {
 			// Only incoming mails rebuild the list; other operation types are ignored.
 			switch( xEventData.OperationType ) {
 				case PendingOperationType.IncomingMail:

@@ -4,7 +4,7 @@ using JetBrains.Annotations;
 
 namespace GameLogic.Inbox {
   [JsonPolymorphic]
-  public sealed class IncomingMailOperation : ZNF {
+  public sealed class IncomingMailOperation : PendingOperation {
     [Json] public SFI NewMail;
     [UsedImplicitly]
     public IncomingMailOperation() {}

@@ -7,16 +7,16 @@ namespace GameLogic.Inbox {
   [JsonPolymorphic]
   public sealed class RFI : SFI {
     [Json] bool _applied;
-    [Json] List<XCI> _donations;
+    [Json] List<CatalogueEntity> _donations;
     [UsedImplicitly]
     public RFI() {}
 
     [PUF]
-    public RFI(string id, long serverTime, string title, string body, List<XCI> donations) : base(id, serverTime, title, body) {
+    public RFI(string id, long serverTime, string title, string body, List<CatalogueEntity> donations) : base(id, serverTime, title, body) {
       _donations = donations;
     }
 
-    public List<XCI> KA => _donations;
+    public List<CatalogueEntity> KA => _donations;
 
     public override MailType MailType => MailType.Donation;
 

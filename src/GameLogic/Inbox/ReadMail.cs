@@ -5,7 +5,7 @@ namespace GameLogic.Inbox
     /// <summary>
     /// Operation tag for reading a mail; it carries only the mail's id.
     /// </summary>
-    public sealed class TFI : A.DNF
+    public sealed class ReadMail : A.OperationBase
     {
         [Json] public string MailId;
 

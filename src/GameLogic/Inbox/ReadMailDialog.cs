@@ -47,7 +47,7 @@ namespace GameLogic.Inbox {
 		private string m_SoundOnInit;
 		private OWA m_ConfigService;
 		public string SoundOnInit { get { return m_SoundOnInit; } }
-		void instantiateItem( XCI xItemsId ) {
+		void instantiateItem( CatalogueEntity xItemsId ) {
 			var lUiItem = Object.Instantiate( m_ItemDisplayPrefab );
 			lUiItem.transform.SetParent( m_ItemsContainer );
 			// Reset to unit scale because reparenting can keep a scale inherited from elsewhere.

@@ -8,7 +8,7 @@ namespace A
     /// <summary>
     /// Item definitions loaded from config, keyed by their "id" field.
     /// </summary>
-    public sealed class DFI
+    public sealed class Inventory
     {
         public static string ExperimentalKey;
         public static string HeroReincarnationKey;
@@ -19,9 +19,9 @@ namespace A
 
         [BUF("id")]
         [Json]
-        public IndexedDictionary<string, NFI> Items;
+        public IndexedDictionary<string, ItemConfig> Items;
 
-        public DFI()
+        public Inventory()
         {
         }
 
@@ -40,9 +40,9 @@ namespace A
         /// A rarity of 0 means any rarity. Results keep the order of Items, so callers see the same
         /// list every time.
         /// </summary>
-        public List<NFI> EA(ItemType itemType, int rarity = 0, bool excludeNotAllowedAsLoot = false)
+        public List<ItemConfig> EA(ItemType itemType, int rarity = 0, bool excludeNotAllowedAsLoot = false)
         {
-            var listItems = new List<NFI>();
+            var listItems = new List<ItemConfig>();
             foreach (var item in Items.Values)
             {
                 if (itemType != item.ItemType)

@@ -13,7 +13,7 @@ namespace GameLogic.Items
         {
         }
 
-        public Item(NFI config, int amount)
+        public Item(ItemConfig config, int amount)
         {
             Id = config.Id;
             Config = config;
@@ -26,12 +26,12 @@ namespace GameLogic.Items
         [Json]
         public int Amount { get; set; }
 
-        public NFI Config { get; private set; }
+        public ItemConfig Config { get; private set; }
 
         /// <summary>
         /// Must run after loading, before Config is used; it fails if the id is no longer defined.
         /// </summary>
-        public void Initialize(DFI inventory)
+        public void Initialize(Inventory inventory)
         {
             Config = XUF.IA(Id, inventory.Items);
         }

@@ -13,7 +13,7 @@ namespace A
     /// Base type for item definitions. The JSON type tag (ItemType) picks the concrete class
     /// through _typesByTag, so a new item type needs an entry there.
     /// </summary>
-    public abstract class NFI
+    public abstract class ItemConfig
     {
         /// <summary>
         /// Read through reflection by the JSON layer, which is why it looks unused.
@@ -23,9 +23,9 @@ namespace A
         {
             {ItemType.HeroCrafting, typeof(HeroCraftingItemConfig)},
             {ItemType.ItemCrafting, typeof(ItemCraftingItemConfig)},
-            {ItemType.Battle, typeof(BFI)},
+            {ItemType.Battle, typeof(BattleItemConfig)},
             {ItemType.LotteryToken, typeof(LotteryItemConfig)},
-            {ItemType.Refill, typeof(KII)}
+            {ItemType.Refill, typeof(RefillItemConfig)}
         };
 
         [Json]
@@ -47,7 +47,7 @@ namespace A
     }
 
     [UsedImplicitly]
-    public sealed class HeroCraftingItemConfig : NFI
+    public sealed class HeroCraftingItemConfig : ItemConfig
     {
         [Json]
         public int FirstProvince;
@@ -81,7 +81,7 @@ namespace A
     }
 
     [UsedImplicitly]
-    public sealed class ItemCraftingItemConfig : NFI
+    public sealed class ItemCraftingItemConfig : ItemConfig
     {
         [Json]
         public int FirstProvince;
@@ -109,7 +109,7 @@ namespace A
         }
     }
 
-    public sealed class BFI : NFI
+    public sealed class BattleItemConfig : ItemConfig
     {
         public static int ReviveEffectId;
 
@@ -199,7 +199,7 @@ namespace A
     }
 
     [UsedImplicitly]
-    public sealed class LotteryItemConfig : NFI
+    public sealed class LotteryItemConfig : ItemConfig
     {
         public override ItemType ItemType
         {
@@ -216,12 +216,12 @@ namespace A
     }
 
     [UsedImplicitly]
-    public sealed class KII : NFI
+    public sealed class RefillItemConfig : ItemConfig
     {
         [Json]
         public RefillType TypeOfRefill;
 
-        public KII()
+        public RefillItemConfig()
         {
         }
 

@@ -94,12 +94,12 @@ namespace A
         /// <summary>
         /// Returns the first owned refill item of that type, or null if the player holds none.
         /// </summary>
-        public KII KA(RefillType refillType)
+        public RefillItemConfig KA(RefillType refillType)
         {
             var refillItems = AA(ItemType.Refill);
             foreach (var item in refillItems)
             {
-                var config = (KII) item.Config;
+                var config = (RefillItemConfig) item.Config;
                 if (config.TypeOfRefill == refillType)
                 {
                     return config;
@@ -118,7 +118,7 @@ namespace A
             var id = command.ItemId;
             XUF.TA(id);
 
-            var config = (KII) XUF.IA(id, _user.Config.Inventory.Items);
+            var config = (RefillItemConfig) XUF.IA(id, _user.Config.Inventory.Items);
             XUF.UA(config);
 
             var item = XUF.IA(id, _inventory);

@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Client command naming which refill item to spend.
     /// </summary>
-    public sealed class UseRefillItemOperation : DNF
+    public sealed class UseRefillItemOperation : OperationBase
     {
         [Json]
         public string ItemId;

@@ -5,7 +5,7 @@ namespace A
     /// <summary>
     /// One entry in a weighted draw; Weight is relative to the other entries in the same list.
     /// </summary>
-    public sealed class SII
+    public sealed class ItemProbability
     {
         [Json]
         public string Id;
@@ -13,7 +13,7 @@ namespace A
         [Json]
         public int Weight;
 
-        public SII()
+        public ItemProbability()
         {
         }
     }

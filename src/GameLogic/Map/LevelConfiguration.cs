@@ -5,10 +5,10 @@ using GameLogicSupport.Json;
 namespace A
 {
     /// <summary>
-    /// One map level. I and Z are not in the JSON; HII.KA fills them
+    /// One map level. I and Z are not in the JSON; MapConfiguration.KA fills them
     /// in.
     /// </summary>
-    public sealed class RII
+    public sealed class LevelConfiguration
     {
         [Json]
         public string ProvinceId;

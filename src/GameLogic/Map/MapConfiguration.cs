@@ -5,19 +5,19 @@ using Support;
 
 namespace A
 {
-    public sealed class HII
+    public sealed class MapConfiguration
     {
         [Json]
         [BUF("id")]
-        public IndexedDictionary<string, YII> Provinces;
+        public IndexedDictionary<string, ProvinceConfiguration> Provinces;
 
         [Json]
-        public List<RII> Levels;
+        public List<LevelConfiguration> Levels;
 
-        public Dictionary<LevelId, RII> LevelById;
+        public Dictionary<LevelId, LevelConfiguration> LevelById;
         private Dictionary<string, List<int>> _rewardedItems;
 
-        public HII()
+        public MapConfiguration()
         {
         }
 
@@ -46,7 +46,7 @@ namespace A
                 order++;
             }
 
-            LevelById = new Dictionary<LevelId, RII>();
+            LevelById = new Dictionary<LevelId, LevelConfiguration>();
             foreach (var level in Levels)
             {
                 LevelById[level.I] = level;
@@ -71,12 +71,12 @@ namespace A
             }
         }
 
-        public YII FA(string provinceId)
+        public ProvinceConfiguration FA(string provinceId)
         {
             return XUF.IA(provinceId, Provinces);
         }
 
-        public RII IA(LevelId levelId)
+        public LevelConfiguration IA(LevelId levelId)
         {
             return XUF.IA(levelId, LevelById);
         }

@@ -17,7 +17,7 @@ namespace A
         /// <summary>
         /// Tracks the next level to play and which outpost levels the player holds.
         /// </summary>
-        private HII _map;
+        private MapConfiguration _map;
         private HNF _user;
 
         public MapState()

@@ -9,7 +9,7 @@ namespace A
     /// Reward tables for one province. The weight lists are indexed by rarity 1 to 4 and must hold
     /// at least 4 entries.
     /// </summary>
-    public sealed class YII
+    public sealed class ProvinceConfiguration
     {
         [Json]
         public string Id;
@@ -33,7 +33,7 @@ namespace A
         public bool AttackHeroesWithHigherHealth;
 
         [Json]
-        public List<SII> RewardHeroes;
+        public List<ItemProbability> RewardHeroes;
 
         [Json]
         public WeightedDrawConfig TrainerHeroReward;
@@ -42,15 +42,15 @@ namespace A
         public List<int> TroopRewardWeights;
 
         [Json]
-        public List<SII> IncreasedProbabilityItems;
+        public List<ItemProbability> IncreasedProbabilityItems;
 
         public List<string> I;
         public List<string> Z;
 
-        private List<List<SII>> _itemCraftingProbabilitiesByRarity;
-        private List<List<SII>> _ascensionProbabilitiesByRarity;
+        private List<List<ItemProbability>> _itemCraftingProbabilitiesByRarity;
+        private List<List<ItemProbability>> _ascensionProbabilitiesByRarity;
 
-        public YII()
+        public ProvinceConfiguration()
         {
         }
 
@@ -81,14 +81,14 @@ namespace A
 
             Z = new List<string>();
             I = new List<string>();
-            _itemCraftingProbabilitiesByRarity = new List<List<SII>>();
-            _ascensionProbabilitiesByRarity = new List<List<SII>>();
+            _itemCraftingProbabilitiesByRarity = new List<List<ItemProbability>>();
+            _ascensionProbabilitiesByRarity = new List<List<ItemProbability>>();
 
             // Four buckets, one per rarity 1 to 4; an item with any other rarity throws.
             for (var j = 0; j < 4; j++)
             {
-                _itemCraftingProbabilitiesByRarity.Add(new List<SII>());
-                _ascensionProbabilitiesByRarity.Add(new List<SII>());
+                _itemCraftingProbabilitiesByRarity.Add(new List<ItemProbability>());
+                _ascensionProbabilitiesByRarity.Add(new List<ItemProbability>());
             }
 
             foreach (var item in config.Inventory.Items.Values)
@@ -129,7 +129,7 @@ namespace A
                             Z.Add(item.Id);
                             var itemWeight = heroItem.ProvinceRewardWeight * increasedProbabilityWeight / 1000;
                             _ascensionProbabilitiesByRarity[heroItem.Rarity - 1]
-                                .Add(new SII {Id = item.Id, Weight = itemWeight});
+                                .Add(new ItemProbability {Id = item.Id, Weight = itemWeight});
                         }
 
                         break;
@@ -141,7 +141,7 @@ namespace A
                             I.Add(item.Id);
                             var itemWeight = craftingItem.ProvinceRewardWeight * increasedProbabilityWeight / 1000;
                             _itemCraftingProbabilitiesByRarity[craftingItem.Rarity - 1]
-                                .Add(new SII {Id = item.Id, Weight = itemWeight});
+                                .Add(new ItemProbability {Id = item.Id, Weight = itemWeight});
                         }
 
                         break;
@@ -164,12 +164,12 @@ namespace A
         /// <summary>
         /// Rarity is 1-based, from 1 to 4.
         /// </summary>
-        public List<SII> JA(int rarity)
+        public List<ItemProbability> JA(int rarity)
         {
             return _itemCraftingProbabilitiesByRarity[rarity - 1];
         }
 
-        public List<SII> EA(int rarity)
+        public List<ItemProbability> EA(int rarity)
         {
             return _ascensionProbabilitiesByRarity[rarity - 1];
         }

@@ -9,28 +9,28 @@ namespace A
 /// Picks one offer per fixed cycle from the shuffled list, counting cycles from a configured
 /// reference date.
 /// </summary>
-public sealed class FRI
+public sealed class ShopOfferState
 {
 	[Json] private int _index;
-	[Json] public YNF Timer;
+	[Json] public GameTimer Timer;
 	[Json(Optional = true)] public bool CurrentOfferPurchased;
 
 
 
 	private HNF Game;
-	private TCI Config;
-	private List<MCI> Offers;
+	private ShopTimerSettings Config;
+	private List<LimitedOfferProduct> Offers;
 
 	public bool AA => !Timer.Finished && !CurrentOfferPurchased;
 	public string FA => Timer.Finished || CurrentOfferPurchased ? string.Empty : Offers[Math.Min(_index, Offers.Count - 1)].Id;
 
 
 
-	public void IA(HNF baseGame, List<MCI> shuffledOffers, bool isNew)
+	public void IA(HNF baseGame, List<LimitedOfferProduct> shuffledOffers, bool isNew)
 	{
 		if(isNew)
 		{
-			Timer = new YNF();
+			Timer = new GameTimer();
 		}
 
 		Game = baseGame;

@@ -8,13 +8,13 @@ namespace A
 /// <summary>
 /// Records a store transaction with the product and time it applies to.
 /// </summary>
-public sealed class IRI
+public sealed class ShopPendingOperation
 {
 	[Json] public string TransactionId;
 	[Json] public string ProductId;
 	[Json] public long Time;
 
-	public IRI()
+	public ShopPendingOperation()
 	{
 	}
 }
@@ -22,12 +22,12 @@ public sealed class IRI
 /// <summary>
 /// Progress event reporting a shop package and the rewards it granted.
 /// </summary>
-public sealed class JRI : GNF
+public sealed class ShopPendingEvent : GNF
 {
 	public string DA;
-	public List<XCI> AA;
+	public List<CatalogueEntity> AA;
 
-	public JRI(string offerId, List<XCI> reward) : base()
+	public ShopPendingEvent(string offerId, List<CatalogueEntity> reward) : base()
 	{
 		DA = offerId;
 		AA = reward;

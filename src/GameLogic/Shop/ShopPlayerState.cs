@@ -60,7 +60,7 @@ public sealed class StatisticsState : ERI
 		}
 	}
 
-	public void Update(DNF operation, List<GNF> gameProgressEvents)
+	public void Update(OperationBase operation, List<GNF> gameProgressEvents)
 	{
 		switch(operation.OperationType)
 		{
@@ -123,12 +123,12 @@ public sealed class StatisticsState : ERI
 	/// <summary>
 	/// Only a defeated titan counts; one that escaped is ignored.
 	/// </summary>
-	private void HandlePendingOperation(ZNF pendingOperation)
+	private void HandlePendingOperation(PendingOperation pendingOperation)
 	{
 		switch(pendingOperation.OperationType)
 		{
 			case PendingOperationType.TitanResult:
-				var titanResultOperation = (HRI)pendingOperation;
+				var titanResultOperation = (TitanResultOperation)pendingOperation;
 				if(!titanResultOperation.KA)
 				{
 					TitansDefeated++;

@@ -7,27 +7,27 @@ using JetBrains.Annotations;
 namespace A
 {
 
-public sealed class HRI : ZNF
+public sealed class TitanResultOperation : PendingOperation
 {
 	[Json] public string EnemyConfigId;
 	[Json] public int Stars;
 	[Json] public int MaxHealth;
 	[Json] public int DamageReceived;
 	// Always is sorted descending
-	[Json] public List<YRI> TopPlayers;
+	[Json] public List<PlayerDamageEntry> TopPlayers;
 	[Json] public int PlayerDamage;
 	[Json] public int Contribution;
 	[Json] public int RewardTier;
 
-	public List<XCI> I;
+	public List<CatalogueEntity> I;
 
 	[UsedImplicitly]
-	private HRI()
+	private TitanResultOperation()
 	{
 	}
 
 	[PUF]
-	public HRI(string id, string enemyConfigId, int stars, int maxHealth, int damageReceived, List<YRI> topPlayers, int playerDamage, int contribution, int rewardTier) : base(id)
+	public TitanResultOperation(string id, string enemyConfigId, int stars, int maxHealth, int damageReceived, List<PlayerDamageEntry> topPlayers, int playerDamage, int contribution, int rewardTier) : base(id)
 	{
 		EnemyConfigId = enemyConfigId;
 		Stars = stars;
@@ -58,7 +58,7 @@ public sealed class HRI : ZNF
 	}
 }
 
-public sealed class GRI
+public sealed class TitanBattle
 {
 	public static int Counter;
 
@@ -88,7 +88,7 @@ public sealed class GRI
 
 	// Always is sorted descending
 	[Json]
-	public List<YRI> TopPlayers { get; private set; }
+	public List<PlayerDamageEntry> TopPlayers { get; private set; }
 
 	[Json]
 	public int PlayerDamage { get; private set; }
@@ -96,11 +96,11 @@ public sealed class GRI
 	[Json]
 	public bool Processed { get; private set; }
 
-	public GRI()
+	public TitanBattle()
 	{
 	}
 
-	public GRI(string id, string enemyConfigId, int level, int stars, int mapPositionIndex, int maxHealth, int damageReceived, long escapeTime, List<YRI> topPlayers, int playerDamage, bool processed)
+	public TitanBattle(string id, string enemyConfigId, int level, int stars, int mapPositionIndex, int maxHealth, int damageReceived, long escapeTime, List<PlayerDamageEntry> topPlayers, int playerDamage, bool processed)
 	{
 		Id = id;
 		EnemyConfigId = enemyConfigId;
@@ -137,7 +137,7 @@ public sealed class GRI
 			{
 				if(!inserted)
 				{
-					TopPlayers.Add(new YRI(playerId, PlayerDamage));
+					TopPlayers.Add(new PlayerDamageEntry(playerId, PlayerDamage));
 				}
 
 				break;
@@ -160,7 +160,7 @@ public sealed class GRI
 			// Ties place the newer damage above the earlier entry.
 			if(!inserted && entry.Damage <= PlayerDamage)
 			{
-				TopPlayers.Insert(position, new YRI(playerId, PlayerDamage));
+				TopPlayers.Insert(position, new PlayerDamageEntry(playerId, PlayerDamage));
 				// Skip the entry that has just been moved down
 				position++;
 				inserted = true;
@@ -175,39 +175,39 @@ public sealed class GRI
 	}
 }
 
-public sealed class YRI
+public sealed class PlayerDamageEntry
 {
 	[Json] public string PlayerId;
 	[Json] public int Damage;
 
 	[UsedImplicitly]
-	public YRI()
+	public PlayerDamageEntry()
 	{
 	}
 
 	[PUF]
-	public YRI(string playerId, int damage)
+	public PlayerDamageEntry(string playerId, int damage)
 	{
 		PlayerId = playerId;
 		Damage = damage;
 	}
 }
 
-public sealed class SRI
+public sealed class GetTopPlayersOperationResult
 {
 	/// <summary>
 	/// Player data may be absent from the serialized result.
 	/// </summary>
-	[Json(Optional = true)] public VNF PlayerData;
+	[Json(Optional = true)] public ClientPlayerData PlayerData;
 	[Json] public int Damage;
 
 	[UsedImplicitly]
-	public SRI()
+	public GetTopPlayersOperationResult()
 	{
 	}
 
 	[PUF]
-	public SRI(VNF playerData, int damage)
+	public GetTopPlayersOperationResult(ClientPlayerData playerData, int damage)
 	{
 		PlayerData = playerData;
 		Damage = damage;
@@ -217,69 +217,69 @@ public sealed class SRI
 /// <summary>
 /// Request to start research with a recipe in a training camp slot.
 /// </summary>
-public sealed class URI : DNF
+public sealed class TrainingCampStartResearchOperation : OperationBase
 {
 	[Json] public string SlotId;
 	[Json] public string RecipeId;
 
-	public URI()
+	public TrainingCampStartResearchOperation()
 	{
 	}
 
 	public override OperationType OperationType => OperationType.StartTrainingCampResearch;
 }
 
-public sealed class ORI : DNF
+public sealed class TrainingCampCollectResearchOperation : OperationBase
 {
 	[Json] public string SlotId;
 
-	public ORI()
+	public TrainingCampCollectResearchOperation()
 	{
 	}
 
 	public override OperationType OperationType => OperationType.FinishTrainingCampResearch;
 }
 
-public sealed class XRI : DNF
+public sealed class TrainingCampStartTrainingOperation : OperationBase
 {
 	[Json] public string SlotId;
 	[Json] public string RecipeId;
 
-	public XRI()
+	public TrainingCampStartTrainingOperation()
 	{
 	}
 
 	public override OperationType OperationType => OperationType.StartTrainingCampTraining;
 }
 
-public sealed class LRI : DNF
+public sealed class TrainingCampChangeTrainingAmountOperation : OperationBase
 {
 	[Json] public string SlotId;
 	[Json] public GameLogic.TrainingCamp.TrainingAmountChange Change;
 
-	public LRI()
+	public TrainingCampChangeTrainingAmountOperation()
 	{
 	}
 
 	public override OperationType OperationType => OperationType.ChangeTrainingCampTrainingAmount;
 }
 
-public sealed class QRI : DNF
+public sealed class TrainingCampSkipTimerOperation : OperationBase
 {
 	[Json] public string SlotId;
 
-	public QRI()
+	public TrainingCampSkipTimerOperation()
 	{
 	}
 
 	public override OperationType OperationType => OperationType.SkipTrainingCampTimer;
 }
 
-public sealed class DRI : DNF
+public sealed class TrainingCampCancelActivityOperation : OperationBase
 {
 	[Json] public string SlotId;
 
-	public DRI()
+	public TrainingCampCancelActivityOperation()
 	{
 	}
 

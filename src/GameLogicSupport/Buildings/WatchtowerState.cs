@@ -9,7 +9,7 @@ namespace A
     /// Resources accumulate lazily. The stored amounts are valid as of _lastResourcesUpdatedTime,
     /// and production since then is added when read, up to the capacity.
     /// </summary>
-    public sealed class LHI : IZF, UHI
+    public sealed class WatchtowerState : BuildingState, UHI
     {
         [Json]
         private int _lastFoodGenerated;
@@ -30,11 +30,11 @@ namespace A
         [Json]
         private long _lastResourcesUpdatedTime;
 
-        public LHI()
+        public WatchtowerState()
         {
         }
 
-        public LHI(MPF config, string slot)
+        public WatchtowerState(MPF config, string slot)
             : base(config, slot)
         {
         }
@@ -170,7 +170,7 @@ namespace A
             _lastResourcesCollectionTime = IA.Time;
             _lastResourcesUpdatedTime = IA.Time;
 
-            IA.XI(new JZF(Slot, false));
+            IA.XI(new BuildingUpdatedEvent(Slot, false));
 
             // Anything left behind means the storage could not hold it
             if (_lastIronGenerated > 0)

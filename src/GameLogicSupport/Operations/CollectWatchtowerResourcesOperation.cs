@@ -6,7 +6,7 @@ namespace GameLogicSupport.Operations
     /// Has no payload; the target watchtower must be worked out without any fields on the
     /// operation.
     /// </summary>
-    public sealed class CollectWatchtowerResourcesOperation : A.DNF
+    public sealed class CollectWatchtowerResourcesOperation : A.OperationBase
     {
         public override OperationType OperationType
         {

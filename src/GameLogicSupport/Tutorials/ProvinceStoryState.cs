@@ -64,7 +64,7 @@ namespace A
             return false;
         }
 
-        public void NA(DNF operation, OperationResult result, List<GNF> resultEvents)
+        public void NA(OperationBase operation, OperationResult result, List<GNF> resultEvents)
         {
             // nothing to track, for now
         }

@@ -265,7 +265,7 @@ namespace A
         /// Tutorials that are not current never see operations, so their progress only advances
         /// while they are current.
         /// </summary>
-        public void NA(DNF operation, OperationResult result, List<GNF> resultEvents)
+        public void NA(OperationBase operation, OperationResult result, List<GNF> resultEvents)
         {
             if (CurrentTutorialType == TutorialType.None)
             {

@@ -212,14 +212,14 @@ namespace Networking.Main
         public int BaseHash;
 
         [Json]
-        public List<DNF> Operations;
+        public List<OperationBase> Operations;
 
         [UsedImplicitly]
         public UpdateProgressRequest()
         {
         }
 
-        public UpdateProgressRequest(int baseVersion, int baseHash, List<DNF> operations)
+        public UpdateProgressRequest(int baseVersion, int baseHash, List<OperationBase> operations)
         {
             BaseVersion = baseVersion;
             BaseHash = baseHash;

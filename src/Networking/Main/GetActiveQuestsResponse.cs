@@ -12,7 +12,7 @@ namespace Networking.Main
     public class GetActiveQuestsResponse : ServerToClientMessage
     {
 		[Json]
-		public List<WEI> ActiveQuestLines;
+		public List<ActiveQuestLine> ActiveQuestLines;
 
         [UsedImplicitlyAttribute]
         public GetActiveQuestsResponse()
@@ -20,7 +20,7 @@ namespace Networking.Main
         }
 
         [PublicAPI]
-        public GetActiveQuestsResponse(List<WEI> activeQuestLines)
+        public GetActiveQuestsResponse(List<ActiveQuestLine> activeQuestLines)
         {
             ActiveQuestLines = activeQuestLines;
         }

@@ -10,14 +10,14 @@ namespace Networking.Main {
     /// </summary>
     public class GetAlliancesResponse : ServerToClientMessage {
         [Json]
-        public List<YPF> Alliances;
+        public List<PlayerAllianceData> Alliances;
 
         [UsedImplicitlyAttribute]
         public GetAlliancesResponse() {
         }
 
         [PublicAPI]
-        public GetAlliancesResponse(List<YPF> alliances) {
+        public GetAlliancesResponse(List<PlayerAllianceData> alliances) {
             Alliances = alliances;
         }
     }
@@ -29,14 +29,14 @@ namespace Networking.Main {
         [Json]
         public int AllianceId;
         [Json]
-        public List<SPF> Members;
+        public List<AllianceMemberData> Members;
 
         [UsedImplicitlyAttribute]
         public GetAllianceMembersResponse() {
         }
 
         [PublicAPI]
-        public GetAllianceMembersResponse(int allianceId, List<SPF> members) {
+        public GetAllianceMembersResponse(int allianceId, List<AllianceMemberData> members) {
             AllianceId = allianceId;
             Members = members;
         }
@@ -49,14 +49,14 @@ namespace Networking.Main {
         [Json]
         public string TitanId;
         [Json]
-        public List<SRI> TopPlayers;
+        public List<GetTopPlayersOperationResult> TopPlayers;
 
         [UsedImplicitlyAttribute]
         public GetTitanTopDamageListResponse() {
         }
 
         [PublicAPI]
-        public GetTitanTopDamageListResponse(string titanId, List<SRI> topPlayers) {
+        public GetTitanTopDamageListResponse(string titanId, List<GetTopPlayersOperationResult> topPlayers) {
             TitanId = titanId;
             TopPlayers = topPlayers;
         }
@@ -67,14 +67,14 @@ namespace Networking.Main {
     /// </summary>
     public class GetPlayerInfoResponse : ServerToClientMessage {
         [Json]
-        public MNF PlayerInfo;
+        public ClientEnemyData PlayerInfo;
 
         [UsedImplicitlyAttribute]
         public GetPlayerInfoResponse() {
         }
 
         [PublicAPI]
-        public GetPlayerInfoResponse(MNF playerInfo) {
+        public GetPlayerInfoResponse(ClientEnemyData playerInfo) {
             PlayerInfo = playerInfo;
         }
     }
@@ -85,14 +85,14 @@ namespace Networking.Main {
     /// </summary>
     public class UpdateAllianceResponse : ServerToClientMessage {
 	    [Json]
-	    public YPF Alliance;
+	    public PlayerAllianceData Alliance;
 
         [UsedImplicitlyAttribute]
         public UpdateAllianceResponse() {
         }
 
         [PublicAPI]
-        public UpdateAllianceResponse(YPF alliance) {
+        public UpdateAllianceResponse(PlayerAllianceData alliance) {
             Alliance = alliance;
         }
     }
@@ -107,7 +107,7 @@ namespace Networking.Main {
         }
 
         [PublicAPI]
-        public CreateAllianceResponse(YPF alliance) : base(alliance) {
+        public CreateAllianceResponse(PlayerAllianceData alliance) : base(alliance) {
         }
     }
 
@@ -131,14 +131,14 @@ namespace Networking.Main {
 		/// <summary>
 		/// Optional, so this can arrive with no alliance at all.
 		/// </summary>
-		[Json(Optional = true)] public YPF Alliance;
+		[Json(Optional = true)] public PlayerAllianceData Alliance;
 
         [UsedImplicitlyAttribute]
         public UpdateAllianceDataNotification() {
         }
 
         [PublicAPI]
-        public UpdateAllianceDataNotification(YPF alliance) {
+        public UpdateAllianceDataNotification(PlayerAllianceData alliance) {
             Alliance = alliance;
         }
     }
@@ -168,14 +168,14 @@ namespace Networking.Main {
 	public class PendingOperationsNotification : ServerToClientMessage
 	{
 		[Json]
-		public List<ZNF> Operations;
+		public List<PendingOperation> Operations;
 
         [UsedImplicitlyAttribute]
         public PendingOperationsNotification() {
         }
 
         [PublicAPI]
-        public PendingOperationsNotification(List<ZNF> operations) {
+        public PendingOperationsNotification(List<PendingOperation> operations) {
             Operations = operations;
         }
 

@@ -11,7 +11,7 @@ namespace Networking.Main
     public class LeaderboardResponse : ServerToClientMessage
     {
         [Json]
-        public List<SPF> TopPlayers;
+        public List<AllianceMemberData> TopPlayers;
         /// <summary>
         /// The requesting player's own position, sent apart from TopPlayers, which may not include
         /// that player.
@@ -27,7 +27,7 @@ namespace Networking.Main
         }
 
         [PublicAPI]
-        public LeaderboardResponse(List<SPF> topPlayers, int myRankingPosition, bool friendsOnly)
+        public LeaderboardResponse(List<AllianceMemberData> topPlayers, int myRankingPosition, bool friendsOnly)
         {
             TopPlayers = topPlayers;
             MyRankingPosition = myRankingPosition;

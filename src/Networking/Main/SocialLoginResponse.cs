@@ -7,7 +7,7 @@ namespace Networking.Main
     /// <summary>
     /// Adds Gems and StrongholdLevel to the player overview, shown when choosing between accounts.
     /// </summary>
-    public class AccountOverview : VNF
+    public class AccountOverview : ClientPlayerData
     {
         [Json]
         public int Gems;

@@ -147,8 +147,8 @@ namespace UI.Elements {
 			var entries = new List<KeyValuePair<string, HeroRosterElementData>>();
 			// Heroes are sorted once with the dropdown's current comparison, so a fresh list
 			// already matches the chosen sorting.
-			List<UMF> heroes = m_Menu.NNF.AF.OwnedIdToHeroDefinitions.Values.ToList();
-			heroes.Sort( new Comparison<UMF>( m_SortingOptionsDropdown.AEF ) );
+			List<OwnedHero> heroes = m_Menu.NNF.AF.OwnedIdToHeroDefinitions.Values.ToList();
+			heroes.Sort( new Comparison<OwnedHero>( m_SortingOptionsDropdown.AEF ) );
 			foreach( var hero in heroes ) {
 				string heroKey = hero.Key;
 				var teamNumbers = new List<int>();
@@ -193,7 +193,7 @@ namespace UI.Elements {
 				m_Menu.MXI( heroKey );
 			}
 		}
-		int getBattleRating( TMF hero ) {
+		int getBattleRating( HeroDefinition hero ) {
 			return m_Menu.MPA.PA.Battle.CA( hero );
 		}
 		public void SortByBattleRating() {
@@ -206,7 +206,7 @@ namespace UI.Elements {
 		/// Null heroes sort last. The featured hero goes first only when WLI is true for it;
 		/// otherwise heroes are ordered by battle rating, highest first.
 		/// </summary>
-		int compareHeroes( TMF a, TMF b ) {
+		int compareHeroes( HeroDefinition a, HeroDefinition b ) {
 			if( a == null && b == null ) {
 				return 0;
 			}
@@ -235,10 +235,10 @@ namespace UI.Elements {
 			setLevelUpSelection( false, true );
 		}
 		int compareBySortingOption( SQF<HeroRosterElementData, HeroRosterModalHero> a, SQF<HeroRosterElementData, HeroRosterModalHero> b ) {
-			// Rows are wrapped into UMF so the dropdown's hero comparison can be reused for rows
+			// Rows are wrapped into OwnedHero so the dropdown's hero comparison can be reused for rows
 			// already built.
-			var first = new UMF() { Key = a.I, HeroDefinition = a.Z.I };
-			return m_SortingOptionsDropdown.AEF( first, new UMF() { Key = b.I, HeroDefinition = b.Z.I } );
+			var first = new OwnedHero() { Key = a.I, HeroDefinition = a.Z.I };
+			return m_SortingOptionsDropdown.AEF( first, new OwnedHero() { Key = b.I, HeroDefinition = b.Z.I } );
 		}
 		int compareByBattleRating( SQF<HeroRosterElementData, HeroRosterModalHero> a, SQF<HeroRosterElementData, HeroRosterModalHero> b ) {
 			return compareHeroes( a.Z.I, b.Z.I );

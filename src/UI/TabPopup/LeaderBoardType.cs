@@ -143,12 +143,12 @@ namespace A
 			WW.PGF(playerId, false);
 		}
 
-		public void OnTrophyInfoClicked(YPF info, RectTransform rectTransform)
+		public void OnTrophyInfoClicked(PlayerAllianceData info, RectTransform rectTransform)
 		{
 			WW.QHF(EQF.RA("alliance.score.title"), EQF.JA("alliance.score.description", info.Trophies, info.TitanScore), rectTransform, 0, TextAnchor.MiddleCenter, GGA.VerticalPosition.Auto, null);
 		}
 
-		public void OnAllianceClicked(YPF info)
+		public void OnAllianceClicked(PlayerAllianceData info)
 		{
 			System.Action onJoinClickAction = null;
 			System.Action onRequestJoinClickAction = null;
@@ -173,7 +173,7 @@ namespace A
 			WW.VTF(info, onJoinClickAction, onRequestJoinClickAction);
 		}
 
-		private void OnJoinClicked(YPF info)
+		private void OnJoinClicked(PlayerAllianceData info)
 		{
 			// The spinner hides the alliance list until the join finishes; both the success and
 			// failure callbacks clear it.
@@ -181,7 +181,7 @@ namespace A
 			_allianceService.EPF(info, OnAllianceJoined, OnJoinFailed);
 		}
 
-		private void OnRequestJoinClicked(YPF info)
+		private void OnRequestJoinClicked(PlayerAllianceData info)
 		{
 			WW.FUF(info, message =>
 				_allianceService.CPF(info.Id, message, () => WW.NSF(EQF.RA("alliance.requestjoin.sent"), 0, false), WW.ZSF));
@@ -197,7 +197,7 @@ namespace A
 			_allianceService.QZF(SetTopAlliances);
 		}
 
-		private void OnAllianceJoined(YPF info)
+		private void OnAllianceJoined(PlayerAllianceData info)
 		{
 			_view.SetAlliancesLoading(false);
 			WW.BTF(AllianceInfoType.Joined, info.Name);

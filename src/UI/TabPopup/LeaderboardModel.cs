@@ -7,7 +7,7 @@ namespace A
 	/// </summary>
 	public class LeaderboardModel
 	{
-		public VNF Z;
+		public ClientPlayerData Z;
 
 		public OPF Membership;
 

@@ -106,7 +106,7 @@ namespace UI.TabPopup
 		/// Sorts by descending score, so index 0 is the highest-scoring alliance; ties keep no
 		/// guaranteed order because List.Sort is not stable.
 		/// </summary>
-		private static System.Comparison<YPF> AllianceRanksComparison = (a, b) => b.Score.CompareTo(a.Score);
+		private static System.Comparison<PlayerAllianceData> AllianceRanksComparison = (a, b) => b.Score.CompareTo(a.Score);
 
 		/// <summary>
 		/// Init selects the tab and also calls the handler directly, so the first tab's data is
@@ -147,7 +147,7 @@ namespace UI.TabPopup
 		/// Ranking starts at 1 in the order the server sent the entries; the list is not re-sorted
 		/// here.
 		/// </summary>
-		public void SetPlayers(System.Collections.Generic.IEnumerable<SPF> top20, int myRanking)
+		public void SetPlayers(System.Collections.Generic.IEnumerable<AllianceMemberData> top20, int myRanking)
 		{
 			var models = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, LeaderboardModel>>();
 
@@ -175,7 +175,7 @@ namespace UI.TabPopup
 		/// Sorts the passed list in place, so the cached response in the popup ends up sorted as
 		/// well.
 		/// </summary>
-		public void SetAlliances(System.Collections.Generic.List<YPF> leaderboard)
+		public void SetAlliances(System.Collections.Generic.List<PlayerAllianceData> leaderboard)
 		{
 			leaderboard.Sort(AllianceRanksComparison);
 			// TopRank is the index after sorting plus one, for example the third-highest score

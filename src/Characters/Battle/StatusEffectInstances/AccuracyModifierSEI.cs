@@ -9,9 +9,9 @@ namespace A
     /// <summary>
     /// Runtime accuracy buff. The value scales linearly with effect level.
     /// </summary>
-    public sealed class JKI : XAI
+    public sealed class AccuracyModifierSEI : XAI
     {
-        public JKI(AccuracyModifierStatusEffect definition, int level, int turnsDuration)
+        public AccuracyModifierSEI(AccuracyModifierStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
 

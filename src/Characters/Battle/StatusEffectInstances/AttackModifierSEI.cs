@@ -9,9 +9,9 @@ namespace A
     /// <summary>
     /// Runtime attack multiplier that scales linearly with effect level.
     /// </summary>
-    public sealed class CKI : XAI
+    public sealed class AttackModifierSEI : XAI
     {
-        public CKI(AttackModifierStatusEffect definition, int level, int turnsDuration)
+        public AttackModifierSEI(AttackModifierStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
 

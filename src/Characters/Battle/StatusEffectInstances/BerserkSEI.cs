@@ -10,11 +10,11 @@ namespace A
     /// Runtime berserk. I is public and is bumped elsewhere, and only the first
     /// MaxNumberOfHits hits count.
     /// </summary>
-    public sealed class HKI : XAI
+    public sealed class BerserkSEI : XAI
     {
         public int I;
 
-        public HKI(BerserkStatusEffect definition, int level, int turnsDuration)
+        public BerserkSEI(BerserkStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
         }

@@ -9,9 +9,9 @@ namespace A
     /// <summary>
     /// Runtime crit buff that scales linearly with level.
     /// </summary>
-    public sealed class UKI : XAI
+    public sealed class CritModifierSEI : XAI
     {
-        public UKI(CritModifierStatusEffect definition, int level, int turnsDuration)
+        public CritModifierSEI(CritModifierStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
         }

@@ -10,11 +10,11 @@ namespace A
     /// Runtime crushed defense. I is updated elsewhere, and only the first MaxNumberOfHits
     /// hits count.
     /// </summary>
-    public sealed class XKI : XAI
+    public sealed class CrushedDefenseSEI : XAI
     {
         public int I;
 
-        public XKI(CrushedDefenseStatusEffect definition, int level, int turnsDuration)
+        public CrushedDefenseSEI(CrushedDefenseStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
         }

@@ -8,9 +8,9 @@ namespace A
     /// <summary>
     /// Runtime deflection that scales linearly with level.
     /// </summary>
-    public sealed class QKI : XAI
+    public sealed class DamageDeflectionSEI : XAI
     {
-        public QKI(DamageDeflectionStatusEffect definition, int level, int turnsDuration)
+        public DamageDeflectionSEI(DamageDeflectionStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
 

@@ -9,9 +9,9 @@ namespace A
     /// <summary>
     /// Runtime defense multiplier that scales linearly with level.
     /// </summary>
-    public sealed class NKI : XAI
+    public sealed class DefenseModifierSEI : XAI
     {
-        public NKI(DefenseModifierStatusEffect definition, int level, int turnsDuration)
+        public DefenseModifierSEI(DefenseModifierStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
 

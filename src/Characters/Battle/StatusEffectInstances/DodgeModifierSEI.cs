@@ -9,9 +9,9 @@ namespace A
     /// <summary>
     /// Runtime dodge buff that scales linearly with level.
     /// </summary>
-    public sealed class ZKI : XAI
+    public sealed class DodgeModifierSEI : XAI
     {
-        public ZKI(DodgeModifierStatusEffect definition, int level, int turnsDuration)
+        public DodgeModifierSEI(DodgeModifierStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
         }

@@ -9,9 +9,9 @@ namespace A
     /// <summary>
     /// Runtime element barrier. The element is read from the definition and does not change.
     /// </summary>
-    public sealed class BKI : XAI
+    public sealed class ElementBarrierSEI : XAI
     {
-        public BKI(ElementBarrierStatusEffect definition, int level, int turnsDuration)
+        public ElementBarrierSEI(ElementBarrierStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
         }

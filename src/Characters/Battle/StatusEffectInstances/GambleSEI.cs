@@ -9,9 +9,9 @@ namespace A
     /// <summary>
     /// Runtime gamble. The accuracy multiplier is fixed and ignores level.
     /// </summary>
-    public sealed class FAI : XAI
+    public sealed class GambleSEI : XAI
     {
-        public FAI(GambleStatusEffect definition, int level, int turnsDuration)
+        public GambleSEI(GambleStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
         }

@@ -9,9 +9,9 @@ namespace A
     /// <summary>
     /// Runtime mana generation multiplier that scales linearly with level.
     /// </summary>
-    public sealed class CAI : XAI
+    public sealed class ManaGenerationModifierSEI : XAI
     {
-        public CAI(ManaGenerationModifierStatusEffect definition, int level, int turnsDuration)
+        public ManaGenerationModifierSEI(ManaGenerationModifierStatusEffect definition, int level, int turnsDuration)
             : base(definition, level, turnsDuration)
         {
         }

@@ -319,7 +319,7 @@ namespace GameUI.View.Battle
 
 		#region Titan
 
-		public void StartTitanBattle(GRI titan, int backgroundId)
+		public void StartTitanBattle(TitanBattle titan, int backgroundId)
 		{
 			NHF<CKF>(ref BattleView);
 			ResetDictumCameraTimeValues(true);
@@ -427,7 +427,7 @@ namespace GameUI.View.Battle
 			battleController.TA(enemyIndex, damage);
 		}
 
-		public void SelectItem(BFI item)
+		public void SelectItem(BattleItemConfig item)
 		{
 			if (IsGameMaster)
 				return;
@@ -768,18 +768,18 @@ namespace GameUI.View.Battle
 
 			onBoardingTutorialCompletion = completion;
 
-			List<TMF> instancesOb = new List<TMF>();
-			List<ZMF> instancesOb2 = new List<ZMF>();
+			List<HeroDefinition> instancesOb = new List<HeroDefinition>();
+			List<TroopState> instancesOb2 = new List<TroopState>();
 			// Each onboarding level has its own fixed team and seed, taken from the onboarding
 			// parameters by level index.
 			UTA.WTA battleParameters = world.QA.LevelParameters[levelId.Index];
 			foreach (UTA.TTA unit in battleParameters.TeamMembers) {
 				// Special level is fixed at 1 for every onboarding hero.
-				instancesOb.Add(new TMF { Id = unit.HeroId, Level = unit.HeroLevel, AscensionLevel = unit.AscensionLevel, SpecialLevel = 1 });
-				instancesOb2.Add(new ZMF { Id = unit.TroopId, Level = unit.TroopLevel });
+				instancesOb.Add(new HeroDefinition { Id = unit.HeroId, Level = unit.HeroLevel, AscensionLevel = unit.AscensionLevel, SpecialLevel = 1 });
+				instancesOb2.Add(new TroopState { Id = unit.TroopId, Level = unit.TroopLevel });
 			}
 
-			var instance = new NZF(instancesOb, instancesOb2);
+			var instance = new NamedDefinitions(instancesOb, instancesOb2);
 
 			// A fixed seed makes every run of an onboarding level play out the same way, so the
 			// hand prompts at fixed board cells line up.
