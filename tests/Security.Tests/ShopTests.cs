@@ -108,6 +108,20 @@ namespace Security.Tests
             Assert.Throws<CNF>(() => game.EI(new UseRefillItemOperation { ItemId = "refill_energy_pve_full" }));
         }
 
+        // One refill item used tells of one item spent.
+        [Fact]
+        public void ARefillItemUsedIsCountedOnce()
+        {
+            var game = new HNF(Config(), 1000L, UUF.FA(9));
+            game.JI("refill_energy_pve_full", 2);
+            game.MF(-game.CF.AA());
+            game.OI();
+
+            game.EI(new UseRefillItemOperation { ItemId = "refill_energy_pve_full" });
+            Assert.Equal(-1, game.OI().OfType<GameLogic.Items.ItemCountChanged>().Sum(changed => changed.Delta));
+            Assert.Equal(1, game.InventoryState.Z("refill_energy_pve_full"));
+        }
+
         // Logged in, the player opens the summon from the HUD; the troop lottery's tile opens its
         // draw, which takes its gems once they are confirmed and gives a troop. The draw of ten
         // heroes costs more gems than are left and is refused: the player is told to get gems.

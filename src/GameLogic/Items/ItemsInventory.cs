@@ -125,8 +125,7 @@ namespace A
             // The item must be owned with a positive amount before it is spent.
             XUF.GA(item.Amount > 0);
 
-            // Add already raises an ItemCountChanged event, so together with the event below, one
-            // use raises two events.
+            // Add raises the ItemCountChanged event for the spent item.
             IA(id, -1);
             switch (config.TypeOfRefill)
             {
@@ -142,8 +141,6 @@ namespace A
                 default:
                     throw new CNF("Unsupported item refill type: " + config.TypeOfRefill);
             }
-
-            _user.XI(new ItemCountChanged(item, -1));
         }
     }
 }
