@@ -78,7 +78,7 @@ namespace A
         /// </summary>
         public long EA()
         {
-            return JA() + (FA - AA() - 1) * Config.ProductionSecondsPerUnit;
+            return IA ? 0 : JA() + (FA - AA() - 1) * Config.ProductionSecondsPerUnit;
         }
 
         /// <summary>
