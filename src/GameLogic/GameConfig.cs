@@ -57,11 +57,11 @@ namespace GameLogic
             HeroAscension.InitDataLinks(this);
             Progression.InitDataLinks(this);
             Shop.InitDataLinks(this);
+            Barracks.InitDataLinks(this);
             // Quest, mission, event and FTUE updates run last, once every data link they may read
             // has been set up.
             Quests.StartAvailableQuestLines();
             Missions.UpdateMissions();
-            Barracks.InitDataLinks(this);
             Events.UpdatePveEventAvailability();
             Battle.UpdateFtueQuest();
         }
