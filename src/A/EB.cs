@@ -359,13 +359,13 @@ namespace A
 
 		public void CIJ(string stepId)
 		{
-			// Loops until the step with stepId is reached. An id not in the list never ends the
-			// loop.
+			// Loops until the step with stepId is reached. An id not found ahead in the list runs
+			// the tutorial to its end.
 			do
 			{
 				AdvanceStep(resetInternal: true);
 			}
-			while (PFJ == null || PFJ.Id != stepId);
+			while (PFJ != null && PFJ.Id != stepId);
 			GIJ();
 		}
 

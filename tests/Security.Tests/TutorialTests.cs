@@ -58,6 +58,34 @@ namespace Security.Tests
             }
         }
 
+        // The map's tutorial steps jump ahead to a step named by its id. A new player on the
+        // onboarding's first step is jumped to a step the onboarding does not hold: the
+        // onboarding runs to its end and the game goes on.
+        [Fact]
+        public void AJumpToAStepTheTutorialLacksEndsTheTutorial()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                server.Start();
+                try
+                {
+                    GameServerTests.Register(server);
+                    UXA screens = Object.FindObjectOfType<UXA>();
+                    AllianceTests.RunUntil(() => screens.ZHF is VWF);
+                    CTF tutorial = Object.FindObjectOfType<CTF>();
+                    Assert.Equal("dialog_1_1", tutorial.PFJ.Id);
+                    var jump = System.Threading.Tasks.Task.Run(() => tutorial.CIJ("start_training_camp_tutorial"));
+                    Assert.True(jump.Wait(System.TimeSpan.FromSeconds(10)), "the jump never ended");
+                    Assert.Null(tutorial.PFJ);
+                    Assert.True(Object.FindObjectOfType<ALA>().RXF.PA.IA(TutorialType.Onboarding));
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
+        }
+
         [Fact]
         public void FlowAdvancesStepByStepAndCompletesOnce()
         {
