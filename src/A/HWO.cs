@@ -109,7 +109,7 @@ namespace A {
 				} else if (YY == XO || YY == NO || YY == TO) {
 					GY();
 				} else if (YY == QO) {
-					HY();
+					QO.DA();
 				} else if (YY == FO) {
 					SY();
 				} else if (YY == UO) {
