@@ -107,7 +107,7 @@ namespace A
 				{
 					ShowMainMenu();
 				}
-				else if (GetCurrentActivity() == GameOverDialogPrefab) { ShowReceivedInvitationRoom(); }
+				else if (GetCurrentActivity() == GameOverDialogPrefab) { GameOverDialogPrefab.OJ(); }
 				else if (GetCurrentActivity() == CoinPromoPrefab) { ShowReboundPromo(); }
 				else if (GetCurrentActivity() == FriendlyTournamentActivityPrefab)
 				{
