@@ -379,7 +379,7 @@ namespace A
     /// <summary>
     /// 滑动停止后将最靠近中间的子项居中
     /// </summary>
-    public sealed class ScrollCenterSnap : MonoBehaviour, IEndDragHandler, IInitializePotentialDragHandler
+    public sealed class ScrollCenterSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IInitializePotentialDragHandler
     {
         /// <summary>
         /// 滑动模拟视差效果部分
@@ -445,8 +445,8 @@ namespace A
             // IsMoving stays true until the next drag or Sync, so each stop snaps only once.
             IsMoving = true;
             // A focus set by Sync wins over the nearest child, and only once. Delta moves the
-            // content so that this child lands on the content origin.
-            Delta(Content.InverseTransformPoint(Content.GetChild(Index >= 0 ? Index : minIndex).position).x); //归位到中间位置
+            // content so that this child lands on this object's origin.
+            Delta(Root.InverseTransformPoint(Content.GetChild(Index >= 0 ? Index : minIndex).position).x); //归位到中间位置
             MaskPanel.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 0); //隐藏MaskPanel
             Index = -1;
         }
@@ -463,6 +463,11 @@ namespace A
 
         public void OnPointerEvent(PointerEventData eventData)
         {
+        }
+
+        public void OnBeginDrag(PointerEventData eventData)
+        {
+            BeginDrag = true;
         }
 
         public void OnEndDrag(PointerEventData eventData)
@@ -486,9 +491,8 @@ namespace A
 
         public void OnInitializePotentialDrag(PointerEventData eventData)
         {
-            // Content x is reset to 0 here as well. A new snap can run once the drag ends and the
-            // speed drops.
-            BeginDrag = true;
+            // Content x is reset to 0 here as well. A new snap can run once no drag is under way
+            // and the speed drops.
             IsMoving  = false;
             MaskPanel.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, Content.rect.width); //控制MaskPanel正常显示
             Delta(Content.localPosition.x);
