@@ -320,9 +320,7 @@ namespace A
 			JLA.SDF( "Chat service connection closed due to " + reason );
 			_chatConnection.Close( null );
 			_chatConnection = null;
-			// Invoke is called directly, so a null subscriber list throws here, unlike the
-			// GVN.I calls elsewhere.
-			MZA.Invoke( false );
+			GVN.I( MZA, false );
 		}
 
 		public void AEJ()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -175,6 +176,39 @@ namespace Security.Tests
             router.Dispatch(new ErrorResponse("y"));
             Assert.Equal(1, logins);
             Assert.Equal(2, errors);
+        }
+
+        // Logged in with the chat up and its preview hidden, the player's next login
+        // brings a configuration that names another chat server: the chat link closes and the
+        // login still completes.
+        [Fact]
+        public void ALoginThatMovesTheChatServerStillCompletes()
+        {
+            DDF served = GameServerTests.Config();
+            using (var server = new GameServer.Server(0, served, false))
+            {
+                server.Start();
+                try
+                {
+                    ServerConnection connection = AllianceTests.LogIn(server);
+                    AllianceTests.RunUntil(() => connection.NJJ);
+                    TZA preview = AllianceScreenTests.Field<TZA>(UnityEngine.Object.FindObjectOfType<UXA>().MHF, "OKA");
+                    AllianceScreenTests.Tap((CGA)AllianceScreenTests.Field<XHA>(preview, "_CANVASSCROLLRECT"));
+                    Assert.False(preview.gameObject.activeSelf);
+                    served.ConfigId++;
+
+                    connection.CloseMain();
+                    AllianceTests.RunUntil(() => !connection.FEJ);
+                    connection.Connect(false);
+                    AllianceTests.PointAt(connection, server);
+                    AllianceTests.RunUntil(() => connection.FEJ);
+                    Assert.False(connection.NJJ);
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
         }
     }
 }
