@@ -5,8 +5,8 @@ namespace A
 {
 	/// <summary>
 	/// Hands each received message to the handlers registered for its exact type. On handlers stay
-	/// until the router is dropped (adding the same delegate again is ignored); Once handlers run
-	/// for the next matching message only and are cleared by Reset.
+	/// until Off takes them off or the router is dropped (adding the same delegate again is
+	/// ignored); Once handlers run for the next matching message only and are cleared by Reset.
 	/// </summary>
 	public sealed class MessageRouter<TMessage> where TMessage : class
 	{
@@ -27,6 +27,11 @@ namespace A
 				list.Add( Wrap( handler ) );
 			}
 			return this;
+		}
+
+		public void Off<T>( Action<T> handler ) where T : TMessage
+		{
+			GetList( _handlers, typeof( T ) ).RemoveAll( entry => entry.Key.Equals( handler ) );
 		}
 
 		public MessageRouter<TMessage> Once<T>( Action<T> handler ) where T : TMessage

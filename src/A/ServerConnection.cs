@@ -607,9 +607,15 @@ namespace A
 			{
 				return;
 			}
-			// Response handlers are added with On rather than Once, so each call adds another
-			// handler that stays until the router is reset.
-			_mainRouter.On<TResponse>( onResponse );
+			// Each response handler takes itself off on the first response of its type, so it runs
+			// once and earlier requests' handlers do not pile up.
+			Action<TResponse> handler = null;
+			handler = response =>
+			{
+				_mainRouter.Off( handler );
+				onResponse( response );
+			};
+			_mainRouter.On<TResponse>( handler );
 			if ( onError != null )
 			{
 				// Error callbacks are keyed by request frame, so a second request of the same type
@@ -623,8 +629,8 @@ namespace A
 		{
 			OEJ<MainMessages.GetLeaderboardRequest, MainMessages.LeaderboardResponse>( new MainMessages.GetLeaderboardRequest { FriendsOnly = friendsOnly }, response =>
 			{
-				// Drops a leaderboard response of the other kind, since handlers from earlier
-				// requests stay registered.
+				// Drops a leaderboard response of the other kind, since every handler waiting for a
+				// leaderboard gets the next one.
 				if ( response.FriendsOnly == friendsOnly )
 				{
 					onResponse( response );

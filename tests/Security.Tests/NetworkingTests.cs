@@ -210,5 +210,30 @@ namespace Security.Tests
                 }
             }
         }
+
+        // Logged in, the client checks two player names in turn: each answer reaches only the
+        // check that asked for it.
+        [Fact]
+        public void EachNameCheckGetsOnlyItsOwnAnswer()
+        {
+            using (var server = new GameServer.Server(0, GameServerTests.Config(), false))
+            {
+                server.Start();
+                try
+                {
+                    ServerConnection connection = AllianceTests.LogIn(server);
+                    var answers = new List<string>();
+                    connection.LEJ("Anna", response => answers.Add("first " + response.Name));
+                    AllianceTests.RunUntil(() => answers.Count == 1);
+                    connection.LEJ("Bert", response => answers.Add("second " + response.Name));
+                    AllianceTests.RunUntil(() => answers.Contains("second Bert"));
+                    Assert.Equal(new[] { "first Anna", "second Bert" }, answers);
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
+        }
     }
 }
