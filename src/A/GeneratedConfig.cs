@@ -406,11 +406,11 @@ namespace A
 		        return;
 		    }
 			currentConfig = json;
-            // The cache is written before parsing, so a payload that throws partway through
-            // ApplyServerConfig is still stored and replayed on the next start.
-            PlayerPrefs.SetString(PrefsKey, CacheVersionPrefix + currentConfig);
             Config.ApplyServerConfig(json, fromCache);
             YZV.WV(json.DN("textOverrides"));
+            // The cache is written only once the payload has parsed, so one that throws partway
+            // through is not replayed on the next start.
+            PlayerPrefs.SetString(PrefsKey, CacheVersionPrefix + currentConfig);
 
             // Listeners are notified only after every section has been applied.
             GVN.I(ConfigUpdated);
