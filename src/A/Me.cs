@@ -409,13 +409,13 @@ namespace A
             if (!result.YY)
             {
                 currentConfig = result;
-                // The prefix written here must match the one checked in Awake, or the cache read
-                // back on the next launch is dropped.
-                PlayerPrefs.SetString("server_config", "1.7.1:" + currentConfig);
                 // Settings are applied before text overrides and before listeners run, so handlers
                 // of ZO see the fully loaded configuration.
                 CO.IO(result, setDefault);
                 UUO.MO(result.WY("textOverrides"));
+                // The prefix written here must match the one checked in Awake, or the cache read
+                // back on the next launch is dropped.
+                PlayerPrefs.SetString("server_config", "1.7.1:" + currentConfig);
                 JYY.Z(configLoaded);
             }
         }
