@@ -256,20 +256,20 @@ namespace Facebook.Unity
         /// These are mutable static fields, not constants. Each value is read when an event is
         /// logged, so a reassignment affects every later log call.
         /// </summary>
-        public static string AchievedLevel;
-        public static string ActivatedApp;
-        public static string AddedPaymentInfo;
-        public static string AddedToCart;
-        public static string AddedToWishlist;
-        public static string CompletedRegistration;
-        public static string CompletedTutorial;
-        public static string InitiatedCheckout;
-        public static string Purchased;
-        public static string Rated;
-        public static string Searched;
-        public static string SpentCredits;
-        public static string UnlockedAchievement;
-        public static string ViewedContent;
+        public static string AchievedLevel = "fb_mobile_level_achieved";
+        public static string ActivatedApp = "fb_mobile_activate_app";
+        public static string AddedPaymentInfo = "fb_mobile_add_payment_info";
+        public static string AddedToCart = "fb_mobile_add_to_cart";
+        public static string AddedToWishlist = "fb_mobile_add_to_wishlist";
+        public static string CompletedRegistration = "fb_mobile_complete_registration";
+        public static string CompletedTutorial = "fb_mobile_tutorial_completion";
+        public static string InitiatedCheckout = "fb_mobile_initiated_checkout";
+        public static string Purchased = "fb_mobile_purchase";
+        public static string Rated = "fb_mobile_rate";
+        public static string Searched = "fb_mobile_search";
+        public static string SpentCredits = "fb_mobile_spent_credits";
+        public static string UnlockedAchievement = "fb_mobile_achievement_unlocked";
+        public static string ViewedContent = "fb_mobile_content_view";
     };
 
     /// <summary>
@@ -282,17 +282,17 @@ namespace Facebook.Unity
         /// Like the event names, these are static fields read at use time, not constants folded in
         /// at compile time.
         /// </summary>
-        public static string ContentID;
-        public static string ContentType;
-        public static string Currency;
-        public static string Description;
-        public static string Level;
-        public static string MaxRatingValue;
-        public static string NumItems;
-        public static string PaymentInfoAvailable;
-        public static string RegistrationMethod;
-        public static string SearchString;
-        public static string Success;
+        public static string ContentID = "fb_content_id";
+        public static string ContentType = "fb_content_type";
+        public static string Currency = "fb_currency";
+        public static string Description = "fb_description";
+        public static string Level = "fb_level";
+        public static string MaxRatingValue = "fb_max_rating_value";
+        public static string NumItems = "fb_num_items";
+        public static string PaymentInfoAvailable = "fb_payment_info_available";
+        public static string RegistrationMethod = "fb_registration_method";
+        public static string SearchString = "fb_search_string";
+        public static string Success = "fb_success";
     }
 }
 
