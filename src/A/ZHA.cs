@@ -42,6 +42,8 @@ namespace A
 		
 		private MyText defaultLabel;
 		
+		private bool faceBuilt;
+		
 		private LayoutElement layoutElement;
 		private HorizontalLayoutGroup layoutGroup;
 		
@@ -144,6 +146,7 @@ namespace A
 			// Cleared before rebuilding so Update and RefreshDefaultLabel never touch labels
 			// destroyed below.
 			defaultLabel = null;
+			faceBuilt = true;
 			skipSource = null;
 			skipCostLabel = null;
 			// -1 is never a real cost, so the next Update always writes the label.
@@ -169,6 +172,8 @@ namespace A
 			}
 			
 			Color? pendingColor = null;
+			
+			int offset = 0;
 			
 			for (int i = 0; i < items.Length; i++)
 			{
@@ -200,7 +205,7 @@ namespace A
 				
 				if (phrase != null)
 				{
-					RectTransform element = CreateElement(i, XYA.LA.Z);
+					RectTransform element = CreateElement(i + offset, XYA.LA.Z);
 					
 					MyText label = element.GetComponent<MyText>();
 
@@ -239,7 +244,7 @@ namespace A
 				
 				if (sprite != null)
 				{
-					RectTransform rect = CreateElement(i, XYA.LA.KA);
+					RectTransform rect = CreateElement(i + offset, XYA.LA.KA);
 					
 					ApplyTextEffects(rect.gameObject, false);
 
@@ -285,7 +290,7 @@ namespace A
 					skipSource = skippable;
 				
 					{
-						RectTransform rect = CreateElement(i, XYA.LA.Z);
+						RectTransform rect = CreateElement(i + offset, XYA.LA.Z);
 						
 						MyText label = rect.GetComponent<MyText>();
 						
@@ -298,9 +303,9 @@ namespace A
 					}
 					
 					{
-						// Sibling indices i, i+1 and i+2 keep the skip text, gem icon and cost
-						// label in order ahead of later items.
-						RectTransform rect = CreateElement(i + 1, XYA.LA.KA);
+						// Sibling indices i, i+1 and i+2, shifted by two for each earlier skip group,
+						// keep the skip text, gem icon and cost label in order ahead of later items.
+						RectTransform rect = CreateElement(i + offset + 1, XYA.LA.KA);
 
 						Sprite gemsSprite = HHA.IA(GameLogic.ResourceType.Gems);
 
@@ -320,7 +325,7 @@ namespace A
 					}
 
 					{
-						RectTransform rect = CreateElement(i + 2, XYA.LA.Z);
+						RectTransform rect = CreateElement(i + offset + 2, XYA.LA.Z);
 
 						skipCostLabel = rect.GetComponent<MyText>();
 						skipCostLabel.TI = XYA.LA.PA(textSize);
@@ -329,6 +334,8 @@ namespace A
 
 						rect.gameObject.SetActive(true);
 					}
+					
+					offset += 2;
 				}
 			}
 			
@@ -401,11 +408,11 @@ namespace A
 		
 		private void RefreshDefaultLabel()
 		{
-			// The first call builds the face from the default key and remembers the first label;
-			// later calls only retranslate and resize it.
+			// The first call builds the face from the default key, unless IIF has built one, and
+			// remembers the first label; later calls only retranslate and resize it.
 			if (defaultLabel == null)
 			{
-				if (string.IsNullOrEmpty(defaultTextKey))
+				if (string.IsNullOrEmpty(defaultTextKey) || faceBuilt)
 				{
 					return;
 				}
