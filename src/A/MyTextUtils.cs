@@ -60,8 +60,8 @@ namespace A
 
 			float drawLeft = characterData.Bounds.xMin + thickness;
 			float drawRight = characterData.Bounds.xMax - thickness;
-			float drawBottom = characterData.Bounds.yMin - thickness;
-			float drawTop = characterData.Bounds.yMax + thickness;
+			float drawBottom = characterData.Bounds.yMin + thickness;
+			float drawTop = characterData.Bounds.yMax - thickness;
 
 			float left = characterData.Uv.xMin + k;
 			float right = characterData.Uv.xMax - k;

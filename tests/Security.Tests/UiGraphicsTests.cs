@@ -60,5 +60,57 @@ namespace Security.Tests
             Assert.Equal(6, triangles.Count);
             Assert.All(triangles, index => Assert.InRange(index, 0, 3));
         }
+
+        // A left-aligned text on a canvas scaled by 2, in a font at size 20, with the font manager
+        // the host makes.
+        private static MyText ScaledText(string text, int letterSpacing, float outline)
+        {
+            var fonts = new GameObject("FontManager");
+            fonts.tag = "FontManager";
+            DynamicFontManager manager = fonts.AddComponent<DynamicFontManager>();
+            manager.fontMaterial = manager.blitMaterial = new Material((Shader)null);
+            var canvas = new GameObject("Canvas", typeof(RectTransform));
+            canvas.AddComponent<Canvas>().scaleFactor = 2f;
+            var label = new GameObject("Label", typeof(RectTransform));
+            label.transform.SetParent(canvas.transform, false);
+            MyText myText = label.AddComponent<MyText>();
+            DynamicFont font = ScriptableObject.CreateInstance<DynamicFont>();
+            font.fontData = new TextAsset("font");
+            myText.QF = font;
+            myText.TI = 20;
+            myText.TF = TextAnchor.UpperLeft;
+            myText.LetterSpacing = letterSpacing;
+            myText.LI = outline;
+            myText.SI = text;
+            return myText;
+        }
+
+        // With a thin outline each glyph's quad covers as many pixels as the part of its atlas
+        // cell it shows, across and down, so the glyph keeps its shape.
+        [Fact]
+        public void AnOutlinedGlyphQuadMatchesItsAtlasCell()
+        {
+            HostLoop.Reset();
+            HostLoop.Start();
+            try
+            {
+                MyText text = ScaledText("A", 0, 0.5f);
+                text.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 100f);
+                text.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 40f);
+                Canvas.ForceUpdateCanvases();
+
+                Mesh mesh = text.canvasRenderer.mesh;
+                Vector3[] v = mesh.vertices;
+                Vector2[] uv = mesh.uv;
+                Assert.Equal(4, v.Length);
+                Texture atlas = text.mainTexture;
+                Assert.Equal(Mathf.Abs(uv[1].x - uv[0].x) * atlas.width, (v[1].x - v[0].x) * 2f, 3);
+                Assert.Equal(Mathf.Abs(uv[2].y - uv[1].y) * atlas.height, (v[2].y - v[1].y) * 2f, 3);
+            }
+            finally
+            {
+                HostLoop.Reset();
+            }
+        }
     }
 }
