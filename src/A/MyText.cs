@@ -880,7 +880,7 @@ namespace A
 					if (byteCode > 0xFFFFFF)
 						continue;
 
-					length += font.GetAdvance(byteCode, scaledFontSize) + letterSpacing;
+					length += font.GetAdvance(byteCode, scaledFontSize) + Mathf.RoundToInt(letterSpacing * scaleFactor);
 				}
 
 				result = Mathf.Max(result, length / scaleFactor);
@@ -895,7 +895,7 @@ namespace A
 				return 0;
 
 			Rect rect = GetPixelAdjustedRect();
-			List<List<int>> lineIndexes = textData.UA(font, fontSize, canvas.scaleFactor, rect.size, horizontalOverflow, VerticalWrapMode.Overflow, lineSpacing, letterSpacing);
+			List<List<int>> lineIndexes = textData.UA(font, fontSize, canvas.scaleFactor, rect.size, horizontalOverflow, VerticalWrapMode.Overflow, lineSpacing, Mathf.RoundToInt(letterSpacing * canvas.scaleFactor));
 
 			return fontSize + (fontSize + lineSpacing) * (lineIndexes.Count - 1);
 		}
@@ -907,7 +907,7 @@ namespace A
 				return 0;
 
 			Rect rect = GetPixelAdjustedRect();
-			List<List<int>> lineIndexes = textData.UA(font, fontSize, canvas.scaleFactor, rect.size, horizontalOverflow, VerticalWrapMode.Overflow, lineSpacing, letterSpacing);
+			List<List<int>> lineIndexes = textData.UA(font, fontSize, canvas.scaleFactor, rect.size, horizontalOverflow, VerticalWrapMode.Overflow, lineSpacing, Mathf.RoundToInt(letterSpacing * canvas.scaleFactor));
 
 			return fontSize + (fontSize + lineSpacing) * (lineIndexes.Count - 1);
 		}
@@ -920,7 +920,7 @@ namespace A
 			Rect rect = GetPixelAdjustedRect();
 
 			float scaleFactor = canvas.scaleFactor;
-			List<List<int>> lineIndexes = textData.UA(font, fontSize, scaleFactor, rect.size, HorizontalWrapMode.Wrap, VerticalWrapMode.Truncate, lineSpacing, letterSpacing);
+			List<List<int>> lineIndexes = textData.UA(font, fontSize, scaleFactor, rect.size, HorizontalWrapMode.Wrap, VerticalWrapMode.Truncate, lineSpacing, Mathf.RoundToInt(letterSpacing * scaleFactor));
 
 			List <int> line = lineIndexes[0];
 

@@ -85,6 +85,55 @@ namespace Security.Tests
             return myText;
         }
 
+        // Laid out at its preferred width, a spaced text draws inside that width.
+        [Fact]
+        public void ASpacedTextOnAScaledCanvasDrawsWithinItsPreferredWidth()
+        {
+            HostLoop.Reset();
+            HostLoop.Start();
+            try
+            {
+                MyText text = ScaledText("aaaaa", 10, 0f);
+                float width = text.preferredWidth;
+                text.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
+                text.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 40f);
+                Canvas.ForceUpdateCanvases();
+
+                Vector3[] vertices = text.canvasRenderer.mesh.vertices;
+                Assert.Equal(20, vertices.Length);
+                Rect rect = text.GetPixelAdjustedRect();
+                Assert.All(vertices, v => Assert.InRange(v.x, rect.xMin, rect.xMin + width));
+            }
+            finally
+            {
+                HostLoop.Reset();
+            }
+        }
+
+        // Wrapped at a width, a spaced text draws inside its preferred height.
+        [Fact]
+        public void AWrappedSpacedTextOnAScaledCanvasDrawsWithinItsPreferredHeight()
+        {
+            HostLoop.Reset();
+            HostLoop.Start();
+            try
+            {
+                MyText text = ScaledText("aaa aaa", 10, 0f);
+                text.XF = HorizontalWrapMode.Wrap;
+                text.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 120f);
+                float height = text.preferredHeight;
+                text.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
+                Canvas.ForceUpdateCanvases();
+
+                Rect rect = text.GetPixelAdjustedRect();
+                Assert.All(text.canvasRenderer.mesh.vertices, v => Assert.InRange(v.y, rect.yMax - height, rect.yMax));
+            }
+            finally
+            {
+                HostLoop.Reset();
+            }
+        }
+
         // With a thin outline each glyph's quad covers as many pixels as the part of its atlas
         // cell it shows, across and down, so the glyph keeps its shape.
         [Fact]
