@@ -510,9 +510,9 @@ namespace A
 
 		float CalculatePreferredHeight() {
 			var r = GetPixelAdjustedRect();
-			var lines = TO.WO( YO, ZO, canvas.scaleFactor, r.size, WO, VerticalWrapMode.Overflow, JO, XO );
+			var lines = TO.WO( YO, ZO, canvas.scaleFactor, r.size, WO, VerticalWrapMode.Overflow, JO, Mathf.RoundToInt( XO * canvas.scaleFactor ) );
 
-			// Same block height as in OnPopulateMesh, here using unscaled spacing and only
+			// Same block height as in OnPopulateMesh, here using unscaled line spacing and only
 			// horizontal wrapping.
 			return ZO + (ZO + JO) * (lines.Count - 1);
 		}
