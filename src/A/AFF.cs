@@ -124,10 +124,10 @@ namespace A
 
         protected void MC(Slider slider, float value, float maxValue, YGA icon = null, GameObject fullIndicator = null)
         {
-            // Value is set before maxValue, so the Slider clamps it to the old maximum; isFull is
+            // maxValue is set before value, so the Slider clamps it to the new maximum; isFull is
             // read after both are set.
-            slider.value = value;
             slider.maxValue = maxValue;
+            slider.value = value;
             bool isFull = slider.value >= slider.maxValue;
             if (isFull)
             {

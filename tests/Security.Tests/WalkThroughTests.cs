@@ -480,5 +480,45 @@ namespace Security.Tests
                 }
             }
         }
+
+        // A level won from the map that brings no recruits shows its results, whose recruits bar
+        // stands at the player's ten recruits against their storage.
+        [Fact]
+        public void AWonLevelsResultsShowTheRecruitsAgainstTheirStorage()
+        {
+            Action<XNF> noRecruits = logic =>
+            {
+                logic.Battle.RewardExtraRecruitsMaximum = 0;
+                logic.Map.Levels.ForEach(level => level.RecruitsReward = 0);
+            };
+            DDF config = Config();
+            noRecruits(config.Config.Logic);
+            using (var server = new GameServer.Server(0, config, false))
+            {
+                try
+                {
+                    UXA screens = Start(server, progress => progress.BF(10, true));
+                    noRecruits(Object.FindObjectOfType<OWA>().PA);
+                    Assert.IsType<ICF>(Tap(Field<Component>(Home().MHF, "HKA")));
+                    Tap(screens.ZHF.XMA.GetComponentsInChildren<XCF>().First(province => Field<bool>(province, "interactable")));
+                    ECF level = Object.FindObjectsOfType<ECF>().Where(shown => Field<bool>(shown, "_unlocked")).OrderBy(shown => Field<GameLogic.Map.LevelId>(shown, "_levelId").Index).First();
+                    for (XTA shown = Tap(Field<Component>(level, "I")); shown is VWF; shown = Tap(Field<CGA>(Field<ATF>(shown, "IG"), "BNA")))
+                    {
+                    }
+                    Assert.IsType<KSF>(Tap(Field<Component>(screens.ZHF.XMA.GetComponentInChildren<ZJF>(true), "KA")));
+                    Assert.True(BattleScreenTests.Play(Assert.IsType<Battle>(Tap(Field<Component>(screens.ZHF.XMA.GetComponentInChildren<XSF>(true), "IA")))).State.ME());
+                    Frames(150);
+                    UnityEngine.UI.Slider recruits = Field<UnityEngine.UI.Slider>(Field<NAF>(Assert.IsType<OAF>(screens.ZHF), "IG"), "DA");
+                    WNF game = Object.FindObjectOfType<ALA>().RXF;
+                    Assert.Equal(game.VA.XA(GameLogic.ResourceType.Recruits), recruits.maxValue);
+                    Assert.Equal(game.Recruits, recruits.value);
+                    Assert.True(Thrown.Count == 0, string.Join("\n", Thrown));
+                }
+                finally
+                {
+                    AllianceTests.LogOut();
+                }
+            }
+        }
     }
 }
