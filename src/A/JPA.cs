@@ -103,6 +103,7 @@ namespace A {
             // This restores the alpha that the fade coroutines drove toward zero.
             _image.JA(1f);
             _resourceLogo.JA(1f);
+            UpdateGenerated();
             gameObject.SetActive(true);
         }
 
