@@ -269,12 +269,10 @@ namespace A
 
 		private void OnUpgradeConfirmed(string slot, HZF data, Action onPaid, bool collectFirst)
 		{
-			// When production was collected first, the payment callback is skipped.
 			if (collectFirst)
 				CollectProduction(data);
 			baseController.IMF(data);
-			if (!collectFirst)
-				GVN.I(onPaid);
+			GVN.I(onPaid);
 			FI(slot);
 		}
 
